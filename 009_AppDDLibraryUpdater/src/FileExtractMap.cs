@@ -1,0 +1,50 @@
+using System;
+
+using VALBERA.UI.Forms;
+using VALBERA.UI.Services;
+using VALBERA.UI.Controls;
+using VALBERA.UI.WindowsForms.Controls;
+
+using SelreFen.IO;
+using SelreFen.IO.Zip;
+using SelreFen.JSon;
+using SelreFen.OS;
+using SelreFen.IO.Profile;
+
+#if DEBUG
+using VALBERA.Logger;
+
+#endif // DEBUG
+
+namespace App.DDLibraryUpdater
+{
+	public struct FileExtractMap
+	{
+		private String _TargetPath;
+		private String _SourcePath;
+
+		public String TargetPath
+		{
+			set
+			{
+				this._TargetPath = value;
+			}
+			get
+			{
+				return this._TargetPath;
+			}
+		}
+
+		public String SourcePath
+		{
+			set
+			{
+				this._SourcePath = value;
+			}
+			get
+			{
+				return this._SourcePath;
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace VALBERA.Core
+{
+    public enum DoubleDisplayStyle : byte
+    {
+        ScientificNotation,
+        Decimal
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBERA.Core.TriggerSource
+{
+    public enum CommandTriggerSource
+    {
+        Internal,
+        Keyboard,
+        SCPI,
+    }
+}

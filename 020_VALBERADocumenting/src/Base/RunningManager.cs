@@ -1,0 +1,41 @@
+using VALBERA.Documenting.Common;
+using VALBERA.Documenting.Instruments;
+using SelreFen.SensorLib.AMS;
+using VALBERA.Module.DataAccess;
+using VALBERA.Documenting.Helper;
+using VALBERA.Module.ExternalDevice;
+using VALBERA.Module.ExternalDevice.AMS;
+using VALBERA.Documenting.Events;
+using VALBERA.Module.ExternalModules;
+using VALBERA.Resources;
+using VALBERA.Documenting.ExternalModules;
+using SelreFen.SensorLib;
+using SelreFen.SensorLib.CA;
+using SelreFen.Conversion;
+using VALBERA.Module;
+using VALBERA.Documenting.Search;
+
+namespace VALBERA.Documenting.Base
+{
+    /// <summary>
+    /// Explicit values keep the stored or transmitted numbers fixed if members are reordered.
+    /// </summary>
+    public enum RunningPointActionType
+    {
+        Forward = 0,
+        Backward = 1,
+        Stop = 2,
+        Start = 3
+    }
+
+    /// <summary>
+    /// Handlers get both the new and the previous point, so they can undo or compare without
+    /// tracking state themselves.
+    /// </summary>
+    public delegate void RunningPointChangedHandler(TRunningPointList sender, TRunningPoint curPoint, TRunningPoint prePoint, RunningPointActionType changedType);
+    /// <summary>
+    /// The reading index is reported per point together with the action that moved it.
+    /// </summary>
+    public delegate void RunningPointReadingIndexChangedHandler(TRunningPoint processRunningPoint, int readingIndex, RunningPointActionType changedType);
+    public delegate void TappingPointTappedStateChangedHandler(TRunningPoint processRunningPoint, bool tapped);
+}

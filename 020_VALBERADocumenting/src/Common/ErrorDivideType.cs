@@ -1,0 +1,13 @@
+using SelreFen.Application.Core;
+
+namespace VALBERA.Documenting.Common
+{
+    /// <summary>
+    /// Value is zero, so the default divide type is an absolute value, not a percentage.
+    /// </summary>
+    public enum ErrorDivideType
+    {
+        Value = 0,
+        Percent = 1
+    }
+}

@@ -1,0 +1,104 @@
+using VALBERA.Documenting.Instruments;
+
+namespace VALBERA.Documenting.Common
+{
+    /// <summary>
+    /// Numbers are grouped by family: pressure from 1, loop from 10, temperature from 20, flow from
+    /// 30, valve at 40.
+    /// </summary>
+    public enum InstrumentCategory
+    {
+        /// <summary>
+        /// 未知
+        /// </summary>
+        Unkown = 0,
+
+        #region  仪表
+        /// <summary>
+        /// 模拟压力表
+        /// </summary>
+        PressureDialGauge = 1,
+        /// <summary>
+        /// 数字压力表
+        /// </summary>
+        PressureDigitalGauge = 2,
+        /// <summary>
+        /// 压力变送器
+        /// </summary>
+        PressureTransmitter = 3,
+        /// <summary>
+        /// 压力开关
+        /// </summary>
+        PressureSwitch = 4,
+        /// <summary>
+        /// I/P 转换器
+        /// </summary>
+        IPConverter = 5,
+        /// <summary>
+        /// 压力传感器
+        /// </summary>
+        PressureSensor = 6,
+        /// <summary>
+        /// 显示表
+        /// </summary>
+        LoopDisplayer = 10,
+        /// <summary>
+        /// 隔离器
+        /// </summary>
+        SignalIsolator = 11,
+        /// <summary>
+        /// 回路发生器
+        /// </summary>
+        LoopTransmitter = 12,
+        /// <summary>
+        /// 接点开关
+        /// </summary>
+        LimitSwitch = 13,
+        /// <summary>
+        /// 温度指示表
+        /// </summary>
+        TemperatureIndicator = 20,
+        /// <summary>
+        /// 温度变送器
+        /// </summary>
+        TemperatureTransmitter = 21,
+        /// <summary>
+        /// 温度开关
+        /// </summary>
+        TemperatureSwitch = 22,
+        /// <summary>
+        /// 温度开关（带传感器）
+        /// </summary>
+        TemperatureSwitchWithSensor = 23,
+        /// <summary>
+        /// 温度变送器（带传感器）
+        /// </summary>
+        TemperatureTransmitterWithSensor = 24,
+        /// <summary>
+        /// 温度指示表（带传感器）
+        /// </summary>
+        TemperatureIndicatorWithSensor = 25,
+
+        /// <summary>
+        /// 流量计
+        /// </summary>
+        DPFlowmeter = 30,
+        /// <summary>
+        /// Flow devices continue the 30 block; add new ones in this range.
+        /// </summary>
+        InstantaneousFlowmeter = 31, // 瞬时流量计
+        FlowIntegrator = 32, // 流量累积器
+        VortexFlowmeter = 33, // 旋涡流量计
+
+        /// <summary>
+        /// 阀门定位器
+        /// </summary>
+        ValveOpeningMeter = 40,
+        #endregion
+
+        /// <summary>
+        /// 仪表组
+        /// </summary>
+        Group = 100,
+    }
+}

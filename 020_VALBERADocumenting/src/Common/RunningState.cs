@@ -1,0 +1,28 @@
+namespace VALBERA.Documenting.Common
+{
+    /// <summary>
+    /// Values are implicit, so inserting a state shifts every later number.
+    /// </summary>
+    public enum RunningState
+    {
+        None,
+
+        Ready,
+        AutoRunning,
+        AutoPause,
+        ManualRunning,
+        ManualPause,
+
+        /// <summary>
+        /// Contact states form their own group for switch testing, between the general states and
+        /// Finished.
+        /// </summary>
+        ContactReady,
+        ContactAutoRunning,
+        ContactAutoPause,
+        ContactNotFound,
+        ContactManualRunning,
+
+        Finished
+    }
+}

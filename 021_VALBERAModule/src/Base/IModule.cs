@@ -1,0 +1,69 @@
+using SelreFen.Comm.Dispatcher;
+using SelreFen.Application.Core;
+using System.Drawing;
+
+namespace VALBERA.Module.Base
+{
+    public delegate void OnModuleStatusChangedEventHandler(IModule sender, ModuleStatus status);
+
+    /// <summary>
+    /// Values are spaced by ten and rise as a module comes up, so None is the only negative value.
+    /// </summary>
+    public enum ModuleStatus
+    {
+        None = -1,
+        Initialized = 10,
+        Offline = 20,
+        Connected = 30,
+        Online = 40
+    }
+
+    /// <summary>
+    /// Numeric values identify module kinds, so existing numbers must stay unchanged when entries
+    /// are added.
+    /// </summary>
+    public enum ModuleType
+    {
+        Unknown = 0,
+        ElectricityM = 1,
+        ElectricityS = 2,
+        EPMA = 3,
+        EPMB = 4,
+        ATM = 5,
+        Temperature = 6,
+        ACDC = 7,
+        EPDIFF = 8,
+        CurrentClampMA = 9,
+        CurrentClampMB = 10,
+        CurrentOutputA = 11,
+        CurrentOutputB = 12,
+        EMHA = 13,
+        EMHB = 14,
+        Fieldbus = 15,
+        SerailClient = 16
+    }
+
+    /// <summary>
+    /// A plug-in module owning one or more channels, reached through its dispatcher.
+    /// </summary>
+    public interface IModule
+    {
+        event OnModuleStatusChangedEventHandler OnModuleStatusChanged;
+
+        ModuleType ModuleType { get; }
+        IDispatcher Dispatcher { get; }
+        string Name { get; }
+        Image Image { get; }
+        string SN { get; }
+        iVersion SWVersion { get; }
+        iVersion HWVersion { get; }
+        
+        ModuleStatus ModuleStatus { get; }
+        IChannel[] Channels { get; }
+        bool IsOnline { get; }
+        /// <summary>
+        /// Brings the module up; the result reports success.
+        /// </summary>
+        bool Initialize();
+    }
+}

@@ -1,0 +1,61 @@
+using SelreFen.Application.Core;
+using VALBERA.Module.Common;
+using VALBERA.Module.Base;
+using Newtonsoft.Json;
+
+namespace VALBERA.Module.ChannelConfigs
+{
+    public enum ESWaveShape
+    {
+        Square = 0,
+        Sine,
+        Triangle,
+    }
+
+    public enum ESWaveShapeAmplitudeType
+    {
+        Vpp = 0,
+        RMS
+    }
+
+    /// <summary>
+    /// Indicates the electricity source voltage range. If SVRanges == Auto, this indicate the max auto range value.
+    /// </summary>
+    public enum ESVRange
+    {
+        /// <summary>
+        /// Comments give the span of each range; numeric values are fixed and Auto keeps the last
+        /// value.
+        /// </summary>
+        Half15V = 0, //1.5V ~ 8.0V
+        New15V = 1,  //1.28V ~ 15.9V
+        New1V = 2,   //0V ~ 1.01V
+        New100mV = 3, //0V ~ 121mV
+        /// <summary>
+        /// When chosen, the upper limit is taken as the largest auto range.
+        /// </summary>
+        Auto = 4
+    }
+
+    /// <summary>
+    /// Ref. definition in electricity THeatVoltageRanges
+    /// </summary>
+    public enum ACMPV
+    {
+        /// <summary>
+        /// The order matches the heat voltage ranges of the electricity module.
+        /// </summary>
+        AC = 0,
+        DC = 1,
+        Hz = 2
+    }
+
+    /// <summary>
+    /// AC measure type.
+    /// </summary>
+    public enum ACMType
+    {
+        AC = 0,
+        DC = 1
+    }
+}

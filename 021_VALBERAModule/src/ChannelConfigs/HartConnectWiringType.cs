@@ -1,0 +1,15 @@
+using VALBERA.Module.Base;
+
+namespace VALBERA.Module.ChannelConfigs
+{
+    public enum HartConnectWiringType
+    {
+        /// <summary>
+        /// Wiring layouts for connecting to a HART device.
+        /// </summary>
+        IPIR,
+        Valve,
+        CommunicatorModel,
+        ExtPIntR
+    }
+}

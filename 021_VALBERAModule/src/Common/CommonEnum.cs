@@ -1,0 +1,129 @@
+using SelreFen.Application.Core;
+using VALBERA.Module.Base;
+
+namespace VALBERA.Module.Common
+{
+    #region CommonEnum
+
+    /// <summary>
+    /// Curve shapes take values from zero upward; Switch and Formula sit at 16 and 32, apart from
+    /// them.
+    /// </summary>
+    public enum XferFunType
+    {
+        /// <summary>
+        /// Each description is a text key looked up for display.
+        /// </summary>
+        [EnumDescription("Scale_Linear")] Linear = 0,
+        [EnumDescription("Scale_SquareRoot")] SquareRoot,
+        [EnumDescription("Scale_Square")] Square,
+        [EnumDescription("Scale_Pow3SquareRoot")] Pow3SquareRoot,
+        [EnumDescription("Scale_Pow5SquareRoot")] Pow5SquareRoot,
+        [EnumDescription("Scale_Switch")] Switch = 16,
+        [EnumDescription("Scale_Formula")] Formula = 32
+    }
+
+    /// <summary>
+    /// for output activating
+    /// </summary>
+    public enum StepMode
+    {
+        /// <summary>
+        /// Selects how an automatic step size is defined.
+        /// </summary>
+        [EnumDescription("StepMode_Point")] Point = 0,
+        [EnumDescription("StepMode_Percent")] Percent = 1,
+        [EnumDescription("StepMode_Value")] Value = 2,
+        [EnumDescription("StepMode_Custom")] Custom = 3
+    }
+
+    /// <summary>
+    /// Used for checking the channel IsBusy property
+    /// </summary>
+    public enum SourceType
+    {
+        /// <summary>
+        /// Output kind used when checking whether a channel is busy.
+        /// </summary>
+        Normal = 0,
+        Slope = 1,
+    }
+
+    /// <summary>
+    /// Each value equals its wire count, so casting to int gives the number of wires.
+    /// </summary>
+    public enum Wires
+    {
+        Two = 2,
+        Three = 3,
+        Four = 4
+    }
+
+    /// <summary>
+    /// The input type of digital input.
+    /// </summary>
+    public enum SwitchCategory
+    {
+        /// <summary>
+        /// Mechanical contact, or an NPN or PNP transistor output.
+        /// </summary>
+        [EnumDescription("Switch_Mechanical")] Normal = 0,
+        [EnumDescription("Switch_NPN")] NPN,
+        [EnumDescription("Switch_PNP")] PNP
+    }
+
+    /// <summary>
+    /// The status type of switch
+    /// </summary>
+    public enum SwitchStatus
+    {
+        Open = 0,
+        Closed = 1,
+    }
+
+    #endregion
+
+
+    #region HartEnum
+
+    public enum Stroke
+    {
+        /// <summary>
+        /// Round trip runs up then back down; one way runs up only.
+        /// </summary>
+        [EnumDescription("Stroke_RoundTrip")] NUpNDown = 0,
+        [EnumDescription("Stroke_Oneway")] NUp = 1,
+    }
+
+    /// <summary>
+    /// HART process types.
+    /// </summary>
+    public enum HARTProcessType
+    {
+        /// <summary>
+        /// Values are spaced by ten so new entries can be inserted; PA entries are profibus style
+        /// and FF entries fieldbus block values.
+        /// </summary>
+        [EnumDescription("HART_PV")] PV = 0,
+        [EnumDescription("HART_Percent_Of_Range")] PERCENT = 10,
+        [EnumDescription("HART_PVAO")] AO = 20,
+        [EnumDescription("HART_Loop_Current")] CA = 30,
+        [EnumDescription("HART_SV")] SV = 40,
+        [EnumDescription("HART_TV")] TV = 50,
+        [EnumDescription("HART_FV")] FV = 60,
+        [EnumDescription("HART_Travel")] Travel = 70,
+        [EnumDescription("HART_Setpoint")] Setpoint = 80,
+        [EnumDescription("TRANS1_PRIMARY_VALUE")] PA_PRIMARYVALUE = 90,
+        [EnumDescription("TRANS1_TRIMMED_VALUE")] PA_TRIMMEDVALUE = 100,
+        [EnumDescription("TRANS1_SENSOR_VALUE")] PA_SENSORVALUE = 110,
+        [EnumDescription("TRANS1_SECONDARY_VALUE_1")] PA_SECONDARYVALUE1 = 120,
+        [EnumDescription("TRANS1_SECONDARY_VALUE_2")] PA_SECONDARYVALUE2 = 130,
+        [EnumDescription("FUNC1_OUT_VALUE")] PA_OUT = 140,
+        [EnumDescription("PTB_PRIMARY_VALUE")] FF_PRIMARYVALUE = 150,
+        [EnumDescription("AI_PV")] FF_PV = 160,
+        [EnumDescription("AI_OUT")] FF_OUT = 170,
+        [EnumDescription("AI_FIELD_VAL")] FF_FIELDVAL = 180,
+    }
+
+    #endregion
+}

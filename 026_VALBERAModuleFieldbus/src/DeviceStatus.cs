@@ -1,0 +1,14 @@
+namespace VALBERA.Module.Fieldbus
+{
+    /// <summary>
+    /// The members are ordered 0, 1 and 2, from OFFLINE to ONLINE.
+    /// </summary>
+    public enum DeviceStatus
+    {
+        OFFLINE = 0,
+
+        CONNECTED,
+
+        ONLINE
+    }
+}

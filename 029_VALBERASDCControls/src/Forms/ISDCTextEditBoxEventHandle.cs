@@ -1,0 +1,12 @@
+namespace VALBERA.SDCControls.Forms
+{
+    using VALBERA.SDCControls.Properties;
+    using VALBERA.UICore.Util;
+    using VALBERA.Windows.Forms.UIComponents;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Returns true to accept the typed character.
+    /// </summary>
+    public delegate bool SDCTextEditBoxIsInputValidEventHandler(char key, string editBoxText, bool isEditBoxTextSelected);
+}

@@ -1,0 +1,7 @@
+namespace VALBERA.FieldBus.HART.Device
+{
+    /// <summary>
+    /// Parses a received frame and returns HartError describing whether parsing succeeded.
+    /// </summary>
+    public delegate HartError CommandParserHandler(HartFrame rcvFrame);
+}

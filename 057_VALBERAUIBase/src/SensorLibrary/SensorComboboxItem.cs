@@ -1,0 +1,9 @@
+using SelreFen.SensorLib;
+
+namespace VALBERA.UI.Base.SensorLibrary
+{
+    /// <summary>
+    /// Receives the sensor info of the item that was clicked.
+    /// </summary>
+    public delegate void ItemClikedCallBack(TemperatureSensorInfo SensorInfo);
+}

@@ -1,0 +1,7 @@
+namespace Valbera
+{
+    /// <summary>
+    /// A local note attached to a specific message.
+    /// </summary>
+    internal sealed record ChatNote(string Text);
+}

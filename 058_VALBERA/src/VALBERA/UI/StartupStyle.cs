@@ -1,0 +1,25 @@
+using VALBERA.Core.Tokens;
+using SelreFen.IO.Profile;
+using VALBERA.Core.Settings;
+using VALBERA.Core.Sensors;
+using VALBERA.Core;
+using SelreFen.Application.Core;
+using VALBERA.Core.Module.ADCurrent;
+using VALBERA.Resources;
+using VALBERA.Windows.Forms;
+using VALBERA.UI.FullScreen;
+
+namespace VALBERA.UI
+{
+    /// <summary>
+    /// None is -1 so it cannot be confused with a real style that starts at 0.
+    /// </summary>
+    public enum StartupStyle
+    {
+        None = -1,
+        //启动后，进入Waiting等待用户操作。用于手持式。
+        Waiting = 0,
+        //待机，启动后机，直接进入到任务
+        StandBy = 1
+    }
+}

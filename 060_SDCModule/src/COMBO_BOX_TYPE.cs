@@ -1,0 +1,22 @@
+using Log;
+using OS_LinuxCE;
+using System.Windows;
+using System.Windows.Forms;
+using IO;
+
+namespace SDCModule
+{
+    /// <summary>
+    /// The int backing type keeps these values the same as the integers used across native or
+    /// interop boundaries.
+    /// </summary>
+    public enum COMBO_BOX_TYPE : int
+    {
+        /// <summary>
+        /// Zero means no type has been set yet.
+        /// </summary>
+        UNKNOWN_COMBO_BOX_TYPE = 0,
+        COMBO_BOX_TYPE_SINGLE_SELECT,
+        COMBO_BOX_TYPE_MULTI_SELECT
+    }
+}
