@@ -15,7 +15,20 @@ namespace VALBERA.Module.Base
         Initialized = 10,
         Offline = 20,
         Connected = 30,
-        Online = 40
+        Online = 40,
+        // Added after Online so the existing values stay.
+        WaitingToInitialize = 50,
+        Handshaken = 60,
+        WorkingOnline = 70,
+        Running = 80,
+        Busy = 90,
+        Suspended = 100,
+        Disconnected = 110,
+        Exception = 120,
+        IOError = 130,
+        Disposed = 140,
+        Ready = 150,
+        Unknown = 160
     }
 
     /// <summary>
@@ -40,7 +53,8 @@ namespace VALBERA.Module.Base
         EMHA = 13,
         EMHB = 14,
         Fieldbus = 15,
-        SerailClient = 16
+        SerailClient = 16,
+        ADCurrent = ACDC
     }
 
     /// <summary>

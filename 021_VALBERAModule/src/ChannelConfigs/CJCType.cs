@@ -14,6 +14,15 @@ namespace VALBERA.Module.ChannelConfigs
         Inner = 0,          // T module's internal CJC 
         Fixed,              // Custom CJC value 
         Ext,                // External CJC 
-        TCAdapter           // TC adapter for D5A T module
+        TCAdapter,          // TC adapter for D5A T module
+        AUTO,               // chosen by the module from what is connected
+        AutoExt,            // automatic, with an external reference
+
+        // Names the temperature part uses for the methods above: same codes.
+        InnerRTD = Inner,
+        FIXED = Fixed,
+        EXTRTD = Ext,
+        ExtRTD = Ext,
+        ADAPTER = TCAdapter
     }
 }

@@ -47,7 +47,10 @@ namespace VALBERA.Module.ChannelConfigs
         /// </summary>
         AC = 0,
         DC = 1,
-        Hz = 2
+        Hz = 2,
+        // 300 A ranges, added after Hz so the existing values stay.
+        DC300 = 3,
+        AC300 = 4
     }
 
     /// <summary>

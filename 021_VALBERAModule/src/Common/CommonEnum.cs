@@ -47,6 +47,12 @@ namespace VALBERA.Module.Common
         /// </summary>
         Normal = 0,
         Slope = 1,
+
+        // Names the module parts use for a plain (not slope) output: same code as Normal.
+        None = Normal,
+        Null = Normal,
+        Simple = Normal,
+        DC = Normal,
     }
 
     /// <summary>
@@ -56,7 +62,8 @@ namespace VALBERA.Module.Common
     {
         Two = 2,
         Three = 3,
-        Four = 4
+        Four = 4,
+        W2 = Two
     }
 
     /// <summary>

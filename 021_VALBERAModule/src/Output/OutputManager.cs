@@ -27,6 +27,14 @@ namespace VALBERA.Module.Output
         AutoStepPause = 3,
         AutoStepRunning = 4,
         SlopePause = 5,
-        SlopeRunning = 6
+        SlopeRunning = 6,
+        SSlope = 7,
+        SlopeConfig = 8,
+
+        // Names the source channels use: no automatic output is Normal, a running ramp is SlopeRunning.
+        None = Normal,
+        OutputOff = Normal,
+        Slope = SlopeRunning,
+        RateCtrl = SlopeRunning
     }
 }
