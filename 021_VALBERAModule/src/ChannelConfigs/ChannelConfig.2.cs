@@ -10,4 +10,11 @@ namespace VALBERA.Module.ChannelConfigs
     /// Raised with the feature whose settings changed.
     /// </summary>
     public delegate void OnChannelFeatureSettingsChangedEventHandler(FeatureType item);
+
+    /// <summary>
+    /// Base of the configurations a channel is set to (PressureConfig, ESVUnitConfig, ...).
+    /// </summary>
+    public abstract class ChannelConfig
+    {
+    }
 }

@@ -80,20 +80,20 @@ namespace VALBERA.Module.Common
         {
         }
 
-        public TRange(string name, int digits, double lrv, double urv, Unit unit, string text, double lrvLimit, double urvLimit)
+        public TRange(string name, int digits, double lrv, double urv, Unit unit, string text, double? lrvLimit, double? urvLimit)
             : this(name, digits, lrv, urv, unit, text, lrvLimit, urvLimit, digits)
         {
         }
 
-        public TRange(string name, int digits, double lrv, double urv, Unit unit, string text, double lrvLimit, double urvLimit, int digitsLimit)
+        public TRange(string name, int digits, double lrv, double urv, Unit unit, string text, double? lrvLimit, double? urvLimit, int digitsLimit)
         {
             this.name = name;
             this.unit = unit;
             this.text = text;
             this.lrv = lrv;
             this.urv = urv;
-            this.lrvLimit = lrvLimit;
-            this.urvLimit = urvLimit;
+            this.lrvLimit = lrvLimit ?? lrv;
+            this.urvLimit = urvLimit ?? urv;
             this.digitsLimit = digitsLimit;
             SetDigits(this, digits);
         }
@@ -106,7 +106,7 @@ namespace VALBERA.Module.Common
         {
         }
 
-        public TRange(string name, int digits, int decimals, double lrv, double urv, Unit unit, string text, double lrvLimit, double urvLimit, int digitsLimit)
+        public TRange(string name, int digits, int decimals, double lrv, double urv, Unit unit, string text, double? lrvLimit, double? urvLimit, int digitsLimit)
             : this(name, digits, lrv, urv, unit, text, lrvLimit, urvLimit, digitsLimit)
         {
             this.decimals = Math.Max(0, decimals);
@@ -166,27 +166,46 @@ namespace VALBERA.Module.Common
         }
 
         /// <summary>
-        /// Changes the unit and converts the bounds and limits into it.
+        /// Changes the unit and converts the bounds and limits into it. Returns false, leaving the
+        /// range as it was, when the range's values can't be expressed in that unit.
         /// </summary>
-        public static void SetUnit(TRange range, Unit unit)
+        public static bool SetUnit(TRange range, Unit unit)
         {
             if (range == null || unit == null)
-                return;
+                return false;
             if (range.unit != null && range.unit != unit)
             {
-                range.lrv = Unit.Convert(range.lrv, range.unit, unit);
-                range.urv = Unit.Convert(range.urv, range.unit, unit);
-                range.lrvLimit = Unit.Convert(range.lrvLimit, range.unit, unit);
-                range.urvLimit = Unit.Convert(range.urvLimit, range.unit, unit);
+                double[] values = { range.lrv, range.urv, range.lrvLimit, range.urvLimit };
+                try
+                {
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        double converted = Unit.Convert(values[i], range.unit, unit);
+                        if (double.IsNaN(converted) && !double.IsNaN(values[i]))
+                            return false;
+                        values[i] = converted;
+                    }
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+                range.lrv = values[0];
+                range.urv = values[1];
+                range.lrvLimit = values[2];
+                range.urvLimit = values[3];
             }
             range.unit = unit;
             SetDigits(range, range.digits);
+            return true;
         }
 
-        public static void SetUnit(TRange range, Unit unit, int digits)
+        public static bool SetUnit(TRange range, Unit unit, int digits)
         {
-            SetUnit(range, unit);
+            if (!SetUnit(range, unit))
+                return false;
             SetDigits(range, digits);
+            return true;
         }
 
         public bool IsInRange(double value)
