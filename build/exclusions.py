@@ -30,3 +30,22 @@ s = re.sub(r'  <!-- Files left out of the build.*?</ItemGroup>\n', '', s, flags=
 s = s.replace('  <Import Project="build/Excluded.props" />\n', '')
 s = s.replace('</Project>', block + '</Project>')
 open(proj, 'w').write(s)
+
+# README's section "Left out of the build" is made from the Compile Remove lines of every project.
+import glob, os
+rows = []
+for p in sorted(glob.glob('*.csproj') + glob.glob('*/*.csproj') + glob.glob('*/*/*.csproj')):
+    if p.startswith('tests/'): continue
+    txt = open(p).read()
+    base = os.path.dirname(p)
+    for c, f in re.findall(r'<!-- (.*?) -->\s*<Compile Remove="([^"]+)" />', txt):
+        rows.append((os.path.normpath(os.path.join(base, f)), c, p))
+if os.path.exists('README.md'):
+    r = open('README.md').read()
+    sec = ['## Left out of the build', '',
+           'Each file below does not compile yet, or repeats a file that is built; it is removed in its project',
+           'with a `<Compile Remove>` line that says why (`build/exclusions.py` writes this list from the projects).',
+           f'{len(rows)} files in all.', '']
+    sec += [f'- `{f}` ({p}): {c}' for f, c, p in rows]
+    r = re.sub(r'## Left out of the build\n.*?(?=\n## |\Z)', '\n'.join(sec) + '\n', r, flags=re.S)
+    open('README.md', 'w').write(r)
