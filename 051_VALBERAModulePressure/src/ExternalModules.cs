@@ -98,6 +98,42 @@ namespace VALBERA.Module.Pressure
 
         #endregion
 
+        /// <summary>
+        /// Current clamp, current output and fieldbus modules on ports A (COM5) and B (COM6),
+        /// and the external serial link.
+        /// </summary>
+        public VALBERA.Module.CurrentClamp.CurrentClampModule ExtCCA { get; private set; }
+        public VALBERA.Module.CurrentClamp.CurrentClampModule ExtCCB { get; private set; }
+        public VALBERA.Module.CurrentOutput.CurrentOutputModule ExtCOA { get; private set; }
+        public VALBERA.Module.CurrentOutput.CurrentOutputModule ExtCOB { get; private set; }
+        public VALBERA.Module.Fieldbus.FieldbusModule ExtBusA { get; private set; }
+        public VALBERA.Module.Fieldbus.FieldbusModule ExtBusB { get; private set; }
+        public global::VALBERA.Module.ExternalModules.SerialClient.SerialClientChannel ExtSerial { get; private set; }
+
+        /// <summary>
+        /// Whether a module is online on port A, and its function.
+        /// </summary>
+        public bool ExtA_Online { get { return ExtA_Online_Type != FunctionType.Unknown; } }
+        public FunctionType ExtA_Online_Type
+        {
+            get { return OnlineType(ExtPA, ExtCCA, ExtCOA, ExtBusA, FunctionType.Ext_CC_A, FunctionType.Ext_CO_A); }
+        }
+
+        public bool ExtB_Online { get { return ExtB_Online_Type != FunctionType.Unknown; } }
+        public FunctionType ExtB_Online_Type
+        {
+            get { return OnlineType(ExtPB, ExtCCB, ExtCOB, ExtBusB, FunctionType.Ext_CC_B, FunctionType.Ext_CO_B); }
+        }
+
+        private static FunctionType OnlineType(PressureModule pm, IModule cc, IModule co, IModule bus, FunctionType ccType, FunctionType coType)
+        {
+            if (pm != null && pm.IsOnline) return pm.FunctionType;
+            if (cc != null && cc.IsOnline) return ccType;
+            if (co != null && co.IsOnline) return coType;
+            if (bus != null && bus.IsOnline) return FunctionType.ExtFieldbus;
+            return FunctionType.Unknown;
+        }
+
         #region 外接压力线程
 
         private Thread _moduleAThread = null;
@@ -231,6 +267,17 @@ namespace VALBERA.Module.Pressure
                 "EPMDIFF", VALBERA.Module.Base.FunctionType.EPMDIFF, ImagesManager.Channel.DP, ImagesManager.Channel.DP_Active);
             ///默认关闭差压模块超量程报警
             ExtDiff.OverRangeAlarmEnabled = false;
+            ExtCCA = new VALBERA.Module.CurrentClamp.CurrentClampModule(new Guid(0, 100, 1, 0, 0, 0, 0, 0, 0, 0, 72),
+                "Ext_CC_A", FunctionType.Ext_CC_A, ImagesManager.Channel.mAIn, ImagesManager.Channel.mAIn_Active, commClients[2]);
+            ExtCCB = new VALBERA.Module.CurrentClamp.CurrentClampModule(new Guid(0, 100, 1, 0, 0, 0, 0, 0, 0, 0, 73),
+                "Ext_CC_B", FunctionType.Ext_CC_B, ImagesManager.Channel.mAIn, ImagesManager.Channel.mAIn_Active, commClients[3]);
+            ExtCOA = new VALBERA.Module.CurrentOutput.CurrentOutputModule(new Guid(0, 100, 1, 0, 0, 0, 0, 0, 0, 0, 70),
+                "Ext_CO_A", FunctionType.Ext_CO_A, ImagesManager.Channel.mAOut, ImagesManager.Channel.mAOut_Active, commClients[2]);
+            ExtCOB = new VALBERA.Module.CurrentOutput.CurrentOutputModule(new Guid(0, 100, 1, 0, 0, 0, 0, 0, 0, 0, 71),
+                "Ext_CO_B", FunctionType.Ext_CO_B, ImagesManager.Channel.mAOut, ImagesManager.Channel.mAOut_Active, commClients[3]);
+            ExtBusA = new VALBERA.Module.Fieldbus.FieldbusModule(new FieldbusDispatcher(commClients[2]), VALBERA.Module.Fieldbus.ExtNumberType.ExtA);
+            ExtBusB = new VALBERA.Module.Fieldbus.FieldbusModule(new FieldbusDispatcher(commClients[3]), VALBERA.Module.Fieldbus.ExtNumberType.ExtB);
+            ExtSerial = new global::VALBERA.Module.ExternalModules.SerialClient.SerialClientChannel();
         }
 
         public void registerSCPIEvent(bool initial,string com)

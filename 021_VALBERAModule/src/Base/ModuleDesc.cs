@@ -121,6 +121,7 @@ namespace VALBERA.Module.Base
         ACDC_Current,
 
         // Names the module parts use: the codes above.
+        None = Unknown,
         mA = EM_mA,
         ElectircM_ElectircIn_mA = EM_mA,
         ElectircM_ElectircIn_V = EM_V,
