@@ -1,6 +1,6 @@
 using System;
 using VALBERA.Core.Platform.TdxAllLibraries;
-using VALBERA.Core.Platform.TdxAllLibraries.TdxCommon;
+using static VALBERA.Core.Platform.TdxAllLibraries.TdxCommon;
 
 namespace VALBERA.Core.Platform
 {

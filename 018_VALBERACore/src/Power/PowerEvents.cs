@@ -39,4 +39,9 @@ namespace VALBERA.Core.Power
     /// </summary>
     /// <param name="bPowerOff">true/false = 同意/取消关机</param>
     public delegate void OnPowerToShutdownHandler(out bool bPowerOff);
+    /// <summary>
+    /// 电源即将断开：isShutdownByKill 为 true 时由程序切断电源，否则由电源键
+    /// </summary>
+    /// <param name="isShutdownByKill"></param>
+    public delegate void OnPowerWillShutdownHandler(bool isShutdownByKill);
 }

@@ -1,0 +1,34 @@
+// Stand-in for the board's audio codec volume (wave-out volume and the codec's gain register).
+// The volume is kept in memory; no hardware is touched.
+namespace VALBERA.Core.Platform
+{
+    public static class Multimedia
+    {
+        private static uint _volume;
+        private static uint _audioRegister;
+
+        /// <summary>Starts at the full volume the configuration allows.</summary>
+        public static void InitializeVolume()
+        {
+            _volume = Settings.VALBERAConfiguration.VolumeMax;
+            _audioRegister = _volume;
+        }
+
+        public static uint GetWaveOutVolume() { return _volume; }
+
+        public static uint GetWaveOutVolumePercent()
+        {
+            uint max = Settings.VALBERAConfiguration.VolumeMax;
+            return max == 0 ? 0 : _volume * 100 / max;
+        }
+
+        public static bool SetWaveOutVolumePercent(uint percent)
+        {
+            if (percent > 100) percent = 100;
+            _volume = Settings.VALBERAConfiguration.VolumeMax * percent / 100;
+            return true;
+        }
+
+        public static bool SetAudioRegister(uint value) { _audioRegister = value; return true; }
+    }
+}
