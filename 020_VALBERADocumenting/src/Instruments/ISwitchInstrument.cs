@@ -1,4 +1,4 @@
-using VALBERA.Documenting.Entities;
+
 using VALBERA.Documenting.Common;
 
 namespace VALBERA.Documenting.Instruments
