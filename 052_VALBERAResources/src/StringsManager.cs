@@ -74,7 +74,7 @@ namespace VALBERA.Resources
 		/// </summary>
         public static readonly string LangRootPath
             = string.Format("{0}\\{1}",
-				System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase ),
+				System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ),
 				@"lang" );
 
         /// <summary>

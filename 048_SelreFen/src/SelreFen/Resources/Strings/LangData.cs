@@ -7,7 +7,7 @@ namespace SelreFen.Resources.Strings
     /// <summary>
     /// Identifier and names of one language, inherited by LangData.
     /// </summary>
-    class LangDataInfo
+    public class LangDataInfo
     {
         /// <summary>
         /// Property Id.
@@ -51,7 +51,7 @@ namespace SelreFen.Resources.Strings
     /// <summary>
     /// the lang data which read from outside.
     /// </summary>
-    class LangData : LangDataInfo
+    public class LangData : LangDataInfo
     {
         /// <summary>
         /// Property Dictionary.
