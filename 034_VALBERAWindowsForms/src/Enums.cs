@@ -280,4 +280,10 @@ namespace VALBERA.Windows.Forms
     }
 
     public delegate void OnOptionsSelectedChangedHandler(object sender, System.EventArgs e);
+
+    public delegate void OnFlipTabControlSelectIndexChangedEventHandler(int selectedIndex);
+
+    public delegate void OnPadEnterEventHandler(object sender, System.EventArgs e);
+
+    public delegate void OnKeyboardClickEventHander(string text, System.Windows.Forms.Keys key);
 }

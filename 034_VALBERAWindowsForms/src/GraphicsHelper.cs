@@ -106,6 +106,25 @@ namespace VALBERA.Windows.Forms
             g.DrawImage(image, Align(image.Size, rect, alignment));
         }
 
+        /// <summary>
+        /// Draws the part srcRect of the image into destRect, placed by alignment, with the given
+        /// attributes (none when null).
+        /// </summary>
+        public static void DrawImage(Graphics g, Image image, Rectangle destRect, Rectangle srcRect, Alignment alignment, ImageAttributes attributes)
+        {
+            if (image == null)
+                return;
+            Rectangle target = Align(srcRect.Size, destRect, alignment);
+            g.DrawImage(image, target, srcRect.X, srcRect.Y, srcRect.Width, srcRect.Height, GraphicsUnit.Pixel, attributes);
+        }
+
+        public static void DrawImageWithDefaultColorKey(Graphics g, Image image, int x, int y)
+        {
+            if (image == null)
+                return;
+            DrawImageWithDefaultColorKey(g, image, new Rectangle(x, y, image.Width, image.Height), Alignment.TopLeft);
+        }
+
         public static void DrawImageWithDefaultColorKey(Graphics g, Image image, Rectangle rect)
         {
             DrawImageWithDefaultColorKey(g, image, rect, Alignment.MiddleCenter);

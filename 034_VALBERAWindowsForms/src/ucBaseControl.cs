@@ -30,7 +30,16 @@ namespace VALBERA.Windows.Forms
 
         private const int HoldTime = 1000;
 
-        public event EventHandler Tapped;
+        /// <summary>
+        /// The handlers of Tapped; a control may look whether any is attached.
+        /// </summary>
+        protected EventHandler TappedEvent;
+
+        public event EventHandler Tapped
+        {
+            add { TappedEvent += value; }
+            remove { TappedEvent -= value; }
+        }
 
         private Timer holdTimer;
         private bool holdDone;
@@ -221,7 +230,7 @@ namespace VALBERA.Windows.Forms
                 parent.OnTap(new GestureEventArgs(e.X + Left, e.Y + Top));
                 return;
             }
-            EventHandler handler = Tapped;
+            EventHandler handler = TappedEvent;
             if (handler != null)
                 handler(this, e);
         }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using SelreFen.OS;
-using SelreFen.Device;
 
 using VALBERA.Resources;
 using VALBERA.Windows.Drawing;

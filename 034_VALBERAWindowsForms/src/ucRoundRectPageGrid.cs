@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using SelreFen.OS;
 
 using VALBERA.Core;
-using VALBERA.Core.Collections;
 using VALBERA.Resources.Themes;
 using SelreFen.IO.Log;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using SelreFen.OS;
 using VALBERA.Resources;
-using VALBERA.Resources.Theme;
 #endregion
 
 namespace VALBERA.Windows.Forms.ListView

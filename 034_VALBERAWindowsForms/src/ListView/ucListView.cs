@@ -1,6 +1,5 @@
 #region using statements
 using VALBERA.Resources;
-using VALBERA.Resources.Theme;
 using SelreFen.OS;
 #endregion
 
