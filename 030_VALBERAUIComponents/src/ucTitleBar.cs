@@ -1,0 +1,200 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+using VALBERA.Resources;
+using VALBERA.Windows;
+using VALBERA.Windows.Forms;
+
+namespace VALBERA.UI.Components
+{
+    /// <summary>
+    /// The bar under the status bar of a screen: the title in the middle, a left button (back or
+    /// cancel), a right button (OK or the screen's own) and a home button, as Style names them.
+    /// A back or cancel button closes the screen with Cancel, an OK button with OK, through the
+    /// DialogResult each button hands to its form.
+    /// </summary>
+    public class ucTitleBar : ucUserControl
+    {
+        private const int BarHeight = 70;
+        private const int ButtonWidth = 90;
+
+        private readonly ucButton leftButton = new ucButton();
+        private readonly ucButton rightButton = new ucButton();
+        private readonly ucButton rightFirstButton = new ucButton();
+        private readonly ucButton homeButton = new ucButton();
+
+        public ucTitleBar()
+        {
+            Size = new Size(ucBaseControl.NormalWidth, BarHeight);
+            BackColor = ThemesManager.Theme.PanelBackClr;
+            ForeColor = ThemesManager.Theme.ForeColor;
+            Font = new Font("Lucida Sans Unicode", 18, FontStyle.Bold);
+            foreach (ucButton button in new[] { leftButton, rightButton, rightFirstButton, homeButton })
+            {
+                button.TransParent = true;
+                button.Size = new Size(ButtonWidth, BarHeight);
+                Controls.Add(button);
+            }
+            homeButton.Image = ImagesManager.General.Home;
+            homeButton.Tapped += btnHome_Tapped;
+            Style = TitleBarStyle.Back;
+        }
+
+        public ucButton LeftButton
+        {
+            get { return leftButton; }
+        }
+
+        public ucButton RightButton
+        {
+            get { return rightButton; }
+        }
+
+        /// <summary>
+        /// A second button left of the right button.
+        /// </summary>
+        public ucButton RightFirstButton
+        {
+            get { return rightFirstButton; }
+        }
+
+        private string title = string.Empty;
+        public string Title
+        {
+            get { return title; }
+            set { title = value; Invalidate(); }
+        }
+
+        private string secondTitle = string.Empty;
+        /// <summary>
+        /// A smaller line under the title.
+        /// </summary>
+        public string SecondTitle
+        {
+            get { return secondTitle; }
+            set { secondTitle = value; Invalidate(); }
+        }
+
+        private string localizableTitleKeyword = null;
+        public string LocalizableTitleKeyword
+        {
+            get { return localizableTitleKeyword; }
+            set
+            {
+                localizableTitleKeyword = value;
+                if (!string.IsNullOrEmpty(value))
+                    Title = StringsManager.GetString(value);
+            }
+        }
+
+        private bool isShowHome = false;
+        public bool IsShowHome
+        {
+            get { return isShowHome; }
+            set { isShowHome = value; LayoutButtons(); }
+        }
+
+        private bool isShowThreeButton = false;
+        /// <summary>
+        /// Shows RightFirstButton beside the right button.
+        /// </summary>
+        public bool IsShowThreeButton
+        {
+            get { return isShowThreeButton; }
+            set { isShowThreeButton = value; LayoutButtons(); }
+        }
+
+        private TitleBarStyle style;
+        /// <summary>
+        /// Which buttons the bar has, read from the style's name: Back, Cancel, Close or Left
+        /// give a left button; OK, Confirm, Accecpt, Save, Enter or Right a right button; Home
+        /// the home button.
+        /// </summary>
+        public TitleBarStyle Style
+        {
+            get { return style; }
+            set
+            {
+                style = value;
+                string name = value.ToString();
+                bool back = Has(name, "Back", "Return", "WithBack");
+                bool cancel = Has(name, "Cancel", "Close");
+                leftButton.Visible = back || cancel || Has(name, "Left", "BothLeft");
+                if (leftButton.Image == null || leftButton.Image == ImagesManager.General.Back || leftButton.Image == ImagesManager.General.Cancel)
+                    leftButton.Image = back || !cancel ? ImagesManager.General.Back : ImagesManager.General.Cancel;
+                leftButton.DialogResult = DialogResult.Cancel;
+                bool ok = Has(name, "OK", "Confirm", "Accecpt", "Save", "Enter");
+                rightButton.Visible = ok || Has(name, "Right", "BothLeft");
+                if (ok && rightButton.Image == null)
+                    rightButton.Image = ImagesManager.General.Ok;
+                rightButton.DialogResult = ok ? DialogResult.OK : DialogResult.None;
+                if (Has(name, "Home"))
+                    isShowHome = true;
+                LayoutButtons();
+            }
+        }
+
+        private static bool Has(string name, params string[] words)
+        {
+            foreach (string word in words)
+                if (name.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
+                    return true;
+            return false;
+        }
+
+        private void LayoutButtons()
+        {
+            leftButton.Location = new Point(0, 0);
+            rightButton.Location = new Point(Width - ButtonWidth, 0);
+            rightFirstButton.Location = new Point(Width - 2 * ButtonWidth, 0);
+            rightFirstButton.Visible = isShowThreeButton;
+            homeButton.Visible = isShowHome;
+            homeButton.Location = new Point(leftButton.Visible ? ButtonWidth : 0, 0);
+            Invalidate();
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            LayoutButtons();
+        }
+
+        /// <summary>
+        /// Goes home: closes, from the top, every screen above the home screen, unless the
+        /// screen of this bar intercepts the home key.
+        /// </summary>
+        public void btnHome_Tapped(object sender, EventArgs e)
+        {
+            ucForm form = FindForm() as ucForm;
+            if (form != null && form.InterceptHomeKey)
+                return;
+            ucForm[] forms;
+            lock (ucForm.FormListLocker)
+                forms = ucForm.ucFormList.ToArray();
+            for (int i = forms.Length - 1; i > 0; i--)
+            {
+                forms[i].DialogResult = DialogResult.Cancel;
+                forms[i].Close();
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            e.Graphics.Clear(BackColor);
+            int left = ButtonWidth * (isShowHome && leftButton.Visible ? 2 : 1);
+            Rectangle rect = new Rectangle(left, 0, Math.Max(0, Width - 2 * left), Height);
+            if (string.IsNullOrEmpty(secondTitle))
+                GraphicsHelper.DrawString(e.Graphics, title, Font, ForeColor, rect, Alignment.MiddleCenter, true, true);
+            else
+            {
+                GraphicsHelper.DrawString(e.Graphics, title, Font, ForeColor, new Rectangle(rect.X, 0, rect.Width, Height * 3 / 5), Alignment.BottomCenter, true, true);
+                using (Font small = new Font(Font.FontFamily, 12, FontStyle.Regular))
+                    GraphicsHelper.DrawString(e.Graphics, secondTitle, small, ForeColor, new Rectangle(rect.X, Height * 3 / 5, rect.Width, Height * 2 / 5), Alignment.TopCenter, true, true);
+            }
+            using (Pen pen = new Pen(ThemesManager.Theme.LineClr))
+                e.Graphics.DrawLine(pen, 0, Height - 1, Width, Height - 1);
+            base.OnPaint(e);
+        }
+    }
+}
