@@ -188,16 +188,29 @@ namespace VALBERA.Windows.Forms
             }
         }
 
+        /// <summary>
+        /// The image drawn now: ActiveImage while pressed, else Image.
+        /// </summary>
+        protected virtual Image CurrentImage
+        {
+            get { return active && ActiveImage != null ? ActiveImage : image; }
+        }
+
+        protected virtual Color CurrentBackColor
+        {
+            get { return BackColor; }
+        }
+
         private void Draw(Graphics g)
         {
             if (transparent)
                 GraphicsHelper.DrawBackground(g, this);
             else
-                g.Clear(active ? ThemesManager.Theme.LabelBoxActivedBackColor : BackColor);
+                g.Clear(active ? ThemesManager.Theme.LabelBoxActivedBackColor : CurrentBackColor);
 
             bool grayed = !Enabled || isGrayed;
             Rectangle textRect = ClientRectangle;
-            Image shown = active && ActiveImage != null ? ActiveImage : image;
+            Image shown = CurrentImage;
             if (shown != null)
             {
                 Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(textImageRelationStyle, ClientRectangle, shown, out textRect, textHeight);

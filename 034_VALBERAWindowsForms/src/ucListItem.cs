@@ -202,6 +202,14 @@ namespace VALBERA.Windows.Forms
         }
 
         /// <summary>
+        /// The head text as drawn.
+        /// </summary>
+        protected virtual string HeadDisplayText
+        {
+            get { return headText; }
+        }
+
+        /// <summary>
         /// Draws the head image and head text.
         /// </summary>
         protected void OnDrawListHead(Graphics g)
@@ -209,7 +217,7 @@ namespace VALBERA.Windows.Forms
             if (headImage != null && headImageVisible)
                 GraphicsHelper.DrawImageWithDefaultColorKey(g, headImage, new Rectangle(Margin, 0, headImage.Width, Height), Alignment.MiddleLeft);
             Color color = Enabled ? ForeColor : ThemesManager.Theme.DisabledTextClr;
-            GraphicsHelper.DrawString(g, headText, Font, color, HeadRectangle, headTextAlignment, true, true);
+            GraphicsHelper.DrawString(g, HeadDisplayText, Font, color, HeadRectangle, headTextAlignment, true, true);
         }
 
         /// <summary>

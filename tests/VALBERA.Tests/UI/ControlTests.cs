@@ -20,6 +20,16 @@ namespace VALBERA.Tests.UI
         }
     }
 
+    class PressableCombo : ucListComboItem
+    {
+        public void Press() { OnTap(new GestureEventArgs(1, 1)); }
+    }
+
+    class PressableRadio : ucRadioButton
+    {
+        public void Press() { OnTap(new GestureEventArgs(1, 1)); }
+    }
+
     class TestScreen : ucForm
     {
         public void Activated() { OnActivated(EventArgs.Empty); }
@@ -106,6 +116,38 @@ namespace VALBERA.Tests.UI
                 Assert.False(inked(false));
                 item.TailText = "20 mA";
                 Assert.True(inked(false));
+            }
+        }
+    
+        [Fact]
+        public void AComboItemTapSelectsTheNextOptionAndWrapsToTheFirst()
+        {
+            using (var item = new PressableCombo { OptionsTexts = new[] { "°C", "°F" }, SelectedIndex = 1 })
+            {
+                int changes = 0;
+                item.OnOptionsSelectedChanged += delegate { changes++; };
+                item.Press();
+                Assert.Equal(0, item.SelectedIndex);
+                Assert.Equal("°C", item.TailText);
+                Assert.Equal(1, changes);
+            }
+        }
+
+        [Fact]
+        public void CheckingARadioButtonUnchecksTheOthersOfItsGroup()
+        {
+            using (var panel = new Panel())
+            {
+                var a = new PressableRadio { Checked = true };
+                var b = new PressableRadio();
+                panel.Controls.Add(a);
+                panel.Controls.Add(b);
+                int changes = 0;
+                a.CheckedChanged += delegate { changes++; };
+                b.Press();
+                Assert.True(b.Checked);
+                Assert.False(a.Checked);
+                Assert.Equal(1, changes);
             }
         }
     }
