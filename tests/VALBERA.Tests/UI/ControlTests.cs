@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using VALBERA.Windows;
+using VALBERA.Windows.Forms;
+using Xunit;
+
+namespace VALBERA.Tests.UI
+{
+    [CollectionDefinition("UI", DisableParallelization = true)]
+    public class UICollection { }
+
+    class PressableLabel : ucLabel
+    {
+        public void Press(int x, int y)
+        {
+            OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+    }
+
+    class PressableCombo : ucListComboItem
+    {
+        public void Press() { OnTap(new GestureEventArgs(1, 1)); }
+    }
+
+    class PressableRadio : ucRadioButton
+    {
+        public void Press() { OnTap(new GestureEventArgs(1, 1)); }
+    }
+
+    class TestScreen : ucForm
+    {
+        public void Activated() { OnActivated(EventArgs.Empty); }
+    }
+
+    [Collection("UI")]
+    public class ControlTests
+    {
+        [Fact]
+        public void APressReleasedOverALabelRaisesTappedButNotWhileLockedOrAsleep()
+        {
+            using (var label = new PressableLabel { Size = new Size(100, 40) })
+            {
+                int taps = 0;
+                label.Tapped += delegate { taps++; };
+                label.Press(10, 10);
+                Assert.Equal(1, taps);
+                label.Press(150, 10);
+                Assert.Equal(1, taps);
+                label.Locked = true;
+                label.Press(10, 10);
+                label.Locked = false;
+                Utils.TouchEnabled = false;
+                try { label.Press(10, 10); }
+                finally { Utils.TouchEnabled = true; }
+                Assert.Equal(1, taps);
+            }
+        }
+
+        [Fact]
+        public void AScreenIsListedWhileOpenAndReportsActivationAndClosing()
+        {
+            var activated = new List<ucForm>();
+            int listedWhileClosing = -1;
+            Action<ucForm> oldActivated = ucForm.OnucFormActivated;
+            Action oldClosing = ucForm.OnucFormClosing;
+            var screen = new TestScreen();
+            ucForm.OnucFormActivated = f => activated.Add(f);
+            ucForm.OnucFormClosing = () => listedWhileClosing = ucForm.ucFormList.IndexOf(screen);
+            try
+            {
+                screen.Show();
+                Assert.Contains(screen, ucForm.ucFormList);
+                screen.Activated();
+                Assert.Same(screen, ucForm._ForegroundForm);
+                Assert.Equal(new[] { screen }, activated);
+                screen.StatusBarVisible = false;
+                screen.Activated();
+                Assert.Single(activated);
+                screen.Close();
+                Assert.True(listedWhileClosing >= 0);
+                Assert.DoesNotContain(screen, ucForm.ucFormList);
+                Assert.NotSame(screen, ucForm._ForegroundForm);
+            }
+            finally
+            {
+                ucForm.OnucFormActivated = oldActivated;
+                ucForm.OnucFormClosing = oldClosing;
+                screen.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AListItemShowsItsHeadTextOnTheLeftAndItsValueOnTheRight()
+        {
+            using (var item = new ucListItem { Size = new Size(480, 60), Border = false })
+            {
+                Color back = item.BackColor;
+                Func<bool, bool> inked = left =>
+                {
+                    using (var bmp = new Bitmap(480, 60))
+                    {
+                        item.DrawToBitmap(bmp, new Rectangle(0, 0, 480, 60));
+                        for (int x = left ? 0 : 240; x < (left ? 240 : 480); x++)
+                            for (int y = 0; y < 60; y++)
+                                if (bmp.GetPixel(x, y).ToArgb() != back.ToArgb())
+                                    return true;
+                        return false;
+                    }
+                };
+                Assert.False(inked(true) || inked(false));
+                item.HeadText = "Range";
+                Assert.True(inked(true));
+                Assert.False(inked(false));
+                item.TailText = "20 mA";
+                Assert.True(inked(false));
+            }
+        }
+    
+        [Fact]
+        public void AComboItemTapSelectsTheNextOptionAndWrapsToTheFirst()
+        {
+            using (var item = new PressableCombo { OptionsTexts = new[] { "°C", "°F" }, SelectedIndex = 1 })
+            {
+                int changes = 0;
+                item.OnOptionsSelectedChanged += delegate { changes++; };
+                item.Press();
+                Assert.Equal(0, item.SelectedIndex);
+                Assert.Equal("°C", item.TailText);
+                Assert.Equal(1, changes);
+            }
+        }
+
+        [Fact]
+        public void CheckingARadioButtonUnchecksTheOthersOfItsGroup()
+        {
+            using (var panel = new Panel())
+            {
+                var a = new PressableRadio { Checked = true };
+                var b = new PressableRadio();
+                panel.Controls.Add(a);
+                panel.Controls.Add(b);
+                int changes = 0;
+                a.CheckedChanged += delegate { changes++; };
+                b.Press();
+                Assert.True(b.Checked);
+                Assert.False(a.Checked);
+                Assert.Equal(1, changes);
+            }
+        }
+    }
+}
