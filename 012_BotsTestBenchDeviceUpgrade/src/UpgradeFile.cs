@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 using Bots.TestBench.Device.Base.Properties;
 using Bots.TestBench.MVVM.Windows.Mvvm;
 using Bots.TestBench.Util;
-using Xmas11.Json;
+using Newtonsoft.Json;
 
 
 namespace Bots.TestBench.Device.Upgrade
