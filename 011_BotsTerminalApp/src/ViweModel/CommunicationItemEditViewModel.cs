@@ -1,13 +1,11 @@
 using Bots.Terminal.App.Models;
 using Bots.TestBench.Device;
+using Bots.TestBench.Device.Base.Comm;
 using Bots.TestBench.Metro.Controls;
 using Bots.TestBench.MVVM.Core.Extensions;
 using Bots.TestBench.MVVM.Windows.Interfaces;
 using Bots.TestBench.MVVM.Windows.Mvvm;
 using Bots.TestBench.Util;
-using Bots.TestBench.Util.Secs.DeviceConfig;
-using Bots.TestBench.Util.Secs.Gem;
-using Bots.TestBench.Util.Secs.Messages;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

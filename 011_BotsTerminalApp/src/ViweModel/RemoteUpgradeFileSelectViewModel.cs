@@ -9,7 +9,7 @@ using Bots.TestBench.Device.Upgrade;
 using Bots.TestBench.MVVM.Windows.Interfaces;
 using Bots.TestBench.MVVM.Windows.Mvvm;
 using Bots.TestBench.Util;
-using Xmas11.Json;
+using Newtonsoft.Json;
 
 namespace Bots.Terminal.App.ViweModel
 {

@@ -24,20 +24,6 @@ namespace Bots.TestBench.MVVM.Windows.UI
     }
 
     /// <summary>
-    /// Marks a view model under its name.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
-    public class ExportViewModelAttribute : Attribute
-    {
-        public ExportViewModelAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-    }
-
-    /// <summary>
     /// Finds the window exported under a key in the entry assembly, binds the view model to it
     /// and shows it modally; the view model's close request sets the dialog result.
     /// </summary>

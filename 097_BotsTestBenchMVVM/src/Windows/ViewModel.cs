@@ -53,6 +53,20 @@ namespace Bots.TestBench.MVVM.Windows.Mvvm
         }
     }
 
+    /// <summary>
+    /// Marks a view model under its name.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public class ExportViewModelAttribute : Attribute
+    {
+        public ExportViewModelAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+    }
+
     public class CloseRequestEventArgs : EventArgs
     {
         public CloseRequestEventArgs(bool? dialogResult)
