@@ -8,10 +8,6 @@ using Bots.TestBench.MVVM.Windows.Mvvm;
 using Bots.TestBench.MVVM.Windows.Interfaces;
 using System.Windows;
 using Newtonsoft.Json;
-using Bots.TestBench.Metro.Base.Interfaces;
-using Xmas11.Case.Settings;
-using Bots.TestBench.MVVM.ValidationRules;
-using Bots.TestBench.MVVM.Helpers;
 using System.Xml.Serialization;
 
 namespace Bots.Terminal.App.Models

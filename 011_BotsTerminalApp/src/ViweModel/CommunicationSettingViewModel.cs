@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
-using Xmas11.Comm.Model;
 using Xmas11.Tool;
 
 namespace Bots.Terminal.App.ViweModel

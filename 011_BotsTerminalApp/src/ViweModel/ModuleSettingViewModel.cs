@@ -14,7 +14,6 @@ using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using Xmas11.Comm.Model;
 using Xmas11.Tool;
 
 namespace Bots.Terminal.App.ViweModel

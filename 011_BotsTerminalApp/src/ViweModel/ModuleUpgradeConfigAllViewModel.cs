@@ -10,7 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
-using Selbera.Tool;
+using Xmas11.Tool;
 
 namespace Bots.Terminal.App.ViweModel
 {
