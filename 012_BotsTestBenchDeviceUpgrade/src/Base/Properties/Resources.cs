@@ -4,7 +4,7 @@ using System.Resources;
 namespace Bots.TestBench.Device.Base.Properties
 {
     /// <summary>
-    /// The device library's strings (Resources.resx beside this file), looked up in Culture.
+    /// The device library's strings (Resources.restext beside this file), looked up in Culture.
     /// </summary>
     public class Resources
     {
