@@ -7,9 +7,6 @@ using Bots.TestBench.MVVM.Core.Extensions;
 using Bots.TestBench.MVVM.Windows.Interfaces;
 using Bots.TestBench.MVVM.Windows.Mvvm;
 using Bots.TestBench.Util;
-using Bots.TestBench.Util.Secs.DeviceConfig;
-using Bots.TestBench.Util.Secs.Gem;
-using Bots.TestBench.Util.Secs.Messages;
 using Microsoft.Win32;
 using System;
 using System.Collections.ObjectModel;
@@ -17,7 +14,6 @@ using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using Xmas11.Comm.Model;
 using Xmas11.Tool;
 
 namespace Bots.Terminal.App.ViweModel
