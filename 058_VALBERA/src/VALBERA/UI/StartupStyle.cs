@@ -1,13 +1,9 @@
-using VALBERA.Core.Tokens;
 using SelreFen.IO.Profile;
 using VALBERA.Core.Settings;
-using VALBERA.Core.Sensors;
 using VALBERA.Core;
 using SelreFen.Application.Core;
-using VALBERA.Core.Module.ADCurrent;
 using VALBERA.Resources;
 using VALBERA.Windows.Forms;
-using VALBERA.UI.FullScreen;
 
 namespace VALBERA.UI
 {
