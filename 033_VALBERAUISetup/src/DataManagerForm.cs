@@ -23,7 +23,6 @@ namespace VALBERA.UI.Setup
             this.InitializeComponent();
             this.SuspendLayout();
             this.titleBar.Title = StringsManager.GetString("Setup_DataManagement");
-            this.titleBar.LeftButton.DialogResult = DialogResult.Cancel;
 
             // Views is null until DataManagers has finished loading; the list is then empty.
             List<IDataView> views = DataManagers.Views;
@@ -35,7 +34,7 @@ namespace VALBERA.UI.Setup
                 item.HeadImage = views[i].DMImage;
                 item.HeadText = views[i].DMName;
                 item.TailText = views[i].ProgressText;
-                item.Tag = views[i];
+                item.BindingObject = views[i];
                 item.Tapped += new EventHandler(item_Tapped);
                 item.Parent = this;
             }
@@ -44,7 +43,7 @@ namespace VALBERA.UI.Setup
 
         private void item_Tapped(object sender, EventArgs e)
         {
-            IDataView view = (sender as Control).Tag as IDataView;
+            IDataView view = (sender as ucListItem).BindingObject as IDataView;
             if (view != null) view.DMShow();
         }
 

@@ -29,7 +29,6 @@ namespace VALBERA.UI.Setup
             this.InitializeComponent();
             this.SuspendLayout();
             this.titleBar.Title = StringsManager.GetString("Setup_Title");
-            this.titleBar.LeftButton.DialogResult = DialogResult.Cancel;
 
             this.liPersonalization.HeadImage = ImagesManager.Setup.Personalization;
             this.liPersonalization.HeadText = StringsManager.GetString("Setup_Personalization");

@@ -25,7 +25,6 @@ namespace VALBERA.UI.Calibrator
         {
             this.InitializeComponent();
             this.titleBar.Title = StringsManager.GetString("Calibrator");
-            this.titleBar.LeftButton.DialogResult = DialogResult.Cancel;
 
             this.measureForm = new ucMeasure();
             this.measureForm.Location = new System.Drawing.Point(0, 120);
