@@ -2,18 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 
 using VALBERA.UI;
-using VALBERA.UI.Controls;
-using VALBERA.UI.Forms;
-using VALBERA.UI.Sensors;
-using VALBERA.UI.Services;
-using VALBERA.UI.WindowsForms;
-using VALBERA.UI.WindowsForms.Controls;
 
 using SelreFen.IO;
-using SelreFen.IO.Files;
 using SelreFen.OS;
-using xm = SelreFen.Managed;
-using xn = SelreFen.NETCF;
 
 namespace App.DDLibraryUpdater
 {

@@ -4,7 +4,6 @@ using System.Text;
 
 using System.Windows.Forms;
 using System.IO;
-using SelreFen.OS.Driver;
 using SelreFen.IO.Profile;
 using System.Reflection;
 using VALBERA.Windows.Forms;

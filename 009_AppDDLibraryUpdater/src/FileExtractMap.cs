@@ -1,20 +1,11 @@
 using System;
 
-using VALBERA.UI.Forms;
-using VALBERA.UI.Services;
-using VALBERA.UI.Controls;
-using VALBERA.UI.WindowsForms.Controls;
 
 using SelreFen.IO;
 using SelreFen.IO.Zip;
 using SelreFen.JSon;
 using SelreFen.OS;
 using SelreFen.IO.Profile;
-
-#if DEBUG
-using VALBERA.Logger;
-
-#endif // DEBUG
 
 namespace App.DDLibraryUpdater
 {

@@ -1,5 +1,4 @@
 using System.IO.Ports;
-using CSTLoader;
 using Log = Diagnostics.Log;
 
 namespace App.Updater

@@ -1,6 +1,8 @@
 using System;
+using Diagnostics;
 using System.IO;
 using SelreFen.OS;
+using App.Updater.Ware.ExtCO;
 
 namespace App.Updater
 {

@@ -10,6 +10,7 @@ namespace RecoveryMonitor
     using System.Windows.Forms;
 
     using Microsoft.Win32;
+    using SelreFen.OS;
 
     class Program
     {
