@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Globalization;
 using VALBERA.Resources;
-using VALBERA.Resources.LanguageConfig;
 using Log = Diagnostics.Log;
 
 namespace App.Updater

@@ -13,7 +13,7 @@ namespace Diagnostics
         {
             get
             {
-                if (entity == null) entity = new Log(SelreFen.OS.Utility.StartupPath);
+                if (entity == null) entity = new Log(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/'));
                 return entity;
             }
             set { entity = value; }
