@@ -5,7 +5,6 @@ using System.Diagnostics;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using boot_serialport_recovery.Util;
-using boot_serialport_recovery.Resource;
 namespace VALBERA.UI.Setup.Service.Update
 {
     public class UpdateHelper
