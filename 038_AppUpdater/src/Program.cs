@@ -59,6 +59,8 @@ namespace App.Updater
             {
                 using (UpdateInfomationNew dlg = new UpdateInfomationNew(updateInfo))
                 {
+                    // Above the splash, which stays top-most after the update steps.
+                    dlg.TopMost = true;
                     dlg.ShowDialog();
                 }
             }
