@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using SelreFen.Application.Core;
 using VALBERA.Module.Common;
 using VALBERA.Core;
+using Settings = VALBERA.Core.Settings;
 using SelreFen.Conversion;
 
 namespace VALBERA.Module

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using VALBERA.Core;
+using Settings = VALBERA.Core.Settings;
 using VALBERA.Core.Platform;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;

@@ -1,9 +1,7 @@
 using VALBERA.Core;
-using VALBERA.Core.UI.ControlHelper;
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;
 using VALBERA.Module.Functions;
-using VALBERA.Module.Xmpp;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using SelreFen.Formulae;

@@ -1,7 +1,6 @@
 using System;
 using VALBERA.Core;
 using VALBERA.Module.Common;
-using VALBERA.Module.Xmpp;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using SelreFen.Protocols.Xmpp;

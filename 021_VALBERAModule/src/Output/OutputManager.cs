@@ -31,10 +31,110 @@ namespace VALBERA.Module.Output
         SSlope = 7,
         SlopeConfig = 8,
 
-        // Names the source channels use: no automatic output is Normal, a running ramp is SlopeRunning.
+        // Names the source channels and their screens use: no automatic output is Normal (a
+        // stopped slope or a finished test goes back to it), a running ramp is SlopeRunning.
         None = Normal,
         OutputOff = Normal,
+        SlopeStop = Normal,
+        TestFinish = Normal,
         Slope = SlopeRunning,
-        RateCtrl = SlopeRunning
+        RateCtrl = SlopeRunning,
+        TestRunning = SlopeRunning,
+        SlopePaused = SlopePause,
+        SlopeHold = SlopePause,
+        AutoOutput = AutoStepRunning,
+        AutoOutputPause = AutoStepPause
+    }
+
+    /// <summary>
+    /// Keeps the output type of a source channel (plain, auto step or slope), raises
+    /// OnOutputTypeChanged on each change and drives the channel's running auto test.
+    /// </summary>
+    public class OutputManager
+    {
+        private OutputType type = OutputType.Normal;
+
+        protected readonly IOutputable Channel;
+
+        public event OnOutputTypeChangedEventHandler OnOutputTypeChanged;
+
+        public OutputManager(IOutputable channel)
+        {
+            Channel = channel;
+        }
+
+        public OutputType PreType { get; private set; }
+
+        public OutputType Type
+        {
+            get { return type; }
+            set
+            {
+                if (type == value)
+                    return;
+                PreType = type;
+                type = value;
+                OnOutputTypeChangedEventHandler handler = OnOutputTypeChanged;
+                if (handler != null)
+                    handler(Channel, type, PreType);
+            }
+        }
+
+        public bool IsAutoStepOutput
+        {
+            get { return type == OutputType.AutoStepRunning || type == OutputType.AutoStepPause; }
+        }
+
+        public bool IsSlopeOutput
+        {
+            get { return type == OutputType.SlopeRunning || type == OutputType.SlopePause || type == OutputType.SSlope || type == OutputType.SlopeConfig; }
+        }
+
+        /// <summary>
+        /// The auto test the channel runs, or null.
+        /// </summary>
+        public SimpleAutoTestMethod AutoTestMethod { get; protected set; }
+
+        public bool PauseAutoStep()
+        {
+            if (AutoTestMethod == null || type != OutputType.AutoStepRunning || !AutoTestMethod.Pause())
+                return false;
+            Type = OutputType.AutoStepPause;
+            return true;
+        }
+
+        public bool ContinueAutoStep()
+        {
+            if (AutoTestMethod == null || type != OutputType.AutoStepPause || !AutoTestMethod.Continue())
+                return false;
+            Type = OutputType.AutoStepRunning;
+            return true;
+        }
+
+        public bool AutoStepMoveToNext()
+        {
+            return AutoTestMethod != null && IsAutoStepOutput && AutoTestMethod.MoveToNext();
+        }
+
+        public bool AutoStepMoveToPrevious()
+        {
+            return AutoTestMethod != null && IsAutoStepOutput && AutoTestMethod.MoveToPrevious();
+        }
+
+        /// <summary>
+        /// Ends the auto test, if one runs, and takes the channel back to plain output.
+        /// </summary>
+        public bool StopAutoStep()
+        {
+            SimpleAutoTestMethod method = AutoTestMethod;
+            if (method != null)
+            {
+                method.Stop();
+                AutoTestMethod = null;
+            }
+            if (IsAutoStepOutput)
+                Type = OutputType.Normal;
+            return true;
+        }
     }
 }
