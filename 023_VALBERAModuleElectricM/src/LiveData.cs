@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using SelreFen.Conversion;
+using LivedataDiagnosis = VALBERA.Module.Temperature.LivedataDiagnosis;
 
 namespace VALBERA.Module.ElectricM
 {

@@ -66,10 +66,44 @@ namespace VALBERA.Module.BaseChannels
         public virtual TRange InnerRange { get; protected set; }
 
         public virtual Unit Unit { get { return PV != null ? PV.Unit : (Range != null ? Range.Unit : null); } }
-        public virtual int Digits { get { return Range != null ? Range.Digits : 0; } }
-        public virtual int Decimals { get { return Range != null ? Range.Decimals : 0; } }
+        /// <summary>
+        /// Significant digits the channel's values are shown with: the range's until set.
+        /// </summary>
+        public virtual int Digits
+        {
+            get { return digits ?? (Range != null ? Range.Digits : 0); }
+            set { digits = value; ApplyResolution(); }
+        }
+
+        /// <summary>
+        /// Decimals the channel's values are shown with: the range's until set.
+        /// </summary>
+        public virtual int Decimals
+        {
+            get { return decimals ?? (Range != null ? Range.Decimals : 0); }
+            set { decimals = value; ApplyResolution(); }
+        }
+
+        private int? digits;
+        private int? decimals;
+
+        /// <summary>
+        /// Shows the measured values with the channel's resolution and reports it.
+        /// </summary>
+        private void ApplyResolution()
+        {
+            int dg = Digits, dc = Decimals;
+            foreach (TVar var in new TVar[] { SensorTrimmedVar, FilterVar, TaredVar, ScaledVar })
+            {
+                // a scaled value keeps the resolution of its scale settings
+                if (var != null && !(var == ScaledVar && TxferFunc != null))
+                    TVar.SetDigits(var, dg, dc);
+            }
+            TriggerOnResolutionChanged(dg, dc);
+        }
         public virtual string UnitName { get { return PV != null ? PV.UnitName : (Range != null ? Range.UnitName : string.Empty); } }
         public virtual string RangeText { get { return Range != null ? Range.RangeText : string.Empty; } }
+        public virtual string RangeTextWithoutUnit { get { return Range != null ? Range.RangeTextWithoutUnit : string.Empty; } }
 
         public TVar PV { get; protected set; }
         public TVar SV { get; protected set; }

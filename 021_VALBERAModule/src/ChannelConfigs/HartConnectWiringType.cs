@@ -10,6 +10,10 @@ namespace VALBERA.Module.ChannelConfigs
         IPIR,
         Valve,
         CommunicatorModel,
-        ExtPIntR
+        ExtPIntR,
+        // Added after ExtPIntR so the stored values stay.
+        CommonLine,
+        mA42,
+        Ext = ExtPIntR
     }
 }

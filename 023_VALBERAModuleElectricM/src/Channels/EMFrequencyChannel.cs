@@ -133,6 +133,24 @@ namespace VALBERA.Module.ElectricM.Channels
 
         #endregion
 
+        #region Construct
+
+        public EMFrequencyChannel()
+            : base(new Guid(0, 100, 1, 0, 0, 0, 0, 0, 0, 0, 3), "(0.01~50K)Hz", FunctionType.Frequency, (int)ElectricityM.ItemCodes.Frequency,
+            new TRange("Hz", 6, 0d, 50000d, ElectricUnit.Hz, "", 0d, 50000d, 6),
+            new TRange("Hz", 6, 0d, 50000d, ElectricUnit.Hz, "", 0d, 50000d, 6),
+            ImagesManager.Channel.Ch_HzIn, ImagesManager.Channel.Ch_HzIn_Active)
+        {
+            InnerRange = new TRange("Hz", 6, 0d, 50000d, ElectricUnit.Hz, "", VALBERA.Core.Settings.ChannelOverRangeLimitConfig.EM_Hz_LRV, VALBERA.Core.Settings.ChannelOverRangeLimitConfig.EM_Hz_URV, 6);
+            TaskName = StringsManager.GetString("Measure_Frequency");
+            // The unit last chosen is shown again.
+            ElectricUnit unit = Units.GetUnitById(EMChannelProfile.FrequencyUnitID) as ElectricUnit;
+            if (unit != null && unit != ElectricUnit.Hz)
+                TRange.SetUnit(Range, unit);
+        }
+
+        #endregion
+
         #region Property
 
         public override string ItemText

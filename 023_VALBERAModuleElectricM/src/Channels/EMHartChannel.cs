@@ -35,8 +35,8 @@ namespace VALBERA.Module.ElectricM.Channels {
             // Loop-power state and wiring type start from the saved profile; setting
             // ConnectWiringType here raises the change event only if the profile value differs
             // from the default.
-            this.IsIPIR = this.EMChannelProfile.HARTLoopPower;
-            this.ConnectWiringType = this.EMChannelProfile.HARTLoopPowerType;
+            this.IsIPIR = EMChannelProfile.HARTLoopPower;
+            this.ConnectWiringType = EMChannelProfile.HARTLoopPowerType;
             // Built from base.Range as it stands here, before SetChannelRange replaces it with the
             // per-item range.
             this._LoopCurrentVar = new TVar(base.Range);
@@ -56,16 +56,16 @@ namespace VALBERA.Module.ElectricM.Channels {
             }
             // The device is switched first; nothing local, including IsIPIR and the profile,
             // changes unless SetMeasureItem succeeds.
-            if (base.ElectricityM.Commands.SetMeasureItem(base.ItemCode, false, flag2)) {
+            if (ElectricityM.Commands.SetMeasureItem(base.ItemCode, false, flag2)) {
                 this.IsIPIR = flag2;
                 if (!HartService.Entity.HART.HARTFunctionOpened) HartService.Entity.HART.EnableHARTFunction(true);
-                base.ElectricityM.Entity.LoopPowerEnabled = flag2;
+                ElectricityM.Entity.LoopPowerEnabled = flag2;
                 // Loop current uses the mA channel's resolution, so the two channels show the same
                 // number of places.
-                this.LoopCurrentDecimals = base.ElectricityM.ChannelDic[FunctionType.mA].Decimals;
+                this.LoopCurrentDecimals = ElectricityM.ChannelDic[FunctionType.mA].Decimals;
                 if (!noSave) {
-                    this.EMChannelProfile.ChannelType = FunctionType.HART;
-                    this.EMChannelProfile.HARTLoopPower = this.IsIPIR;                    
+                    EMChannelProfile.ChannelType = FunctionType.HART;
+                    EMChannelProfile.HARTLoopPower = this.IsIPIR;                    
                 }
                 // Only a real config raises the change event; a plain reload with null stays
                 // silent.
@@ -222,7 +222,7 @@ namespace VALBERA.Module.ElectricM.Channels {
         /// </summary>
         public override ChannelConfig ProfileConfig {
             get {
-                return new EMmAConfig(this.EMChannelProfile.HARTLoopPower);
+                return new EMmAConfig(EMChannelProfile.HARTLoopPower);
             }
         }
 
@@ -352,8 +352,8 @@ namespace VALBERA.Module.ElectricM.Channels {
                 HartService entity = HartService.Entity;
                 if (entity.ProccessItem == HartProcessItem.LoopCurrent) {
                     this._LoopCurrentDecimals = value;
-                    if ((this._LoopCurrentDecimals <= 4) && this.ElectricityM.ChannelDic.ContainsKey(FunctionType.mA)) {
-                        this.ElectricityM.ChannelDic[FunctionType.mA].Decimals = this._LoopCurrentDecimals;
+                    if ((this._LoopCurrentDecimals <= 4) && ElectricityM.ChannelDic.ContainsKey(FunctionType.mA)) {
+                        ElectricityM.ChannelDic[FunctionType.mA].Decimals = this._LoopCurrentDecimals;
                     }
                 }
                 else {

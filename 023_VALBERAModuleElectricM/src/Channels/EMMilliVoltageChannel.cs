@@ -48,9 +48,9 @@ namespace VALBERA.Module.ElectricM.Channels {
             if (ElectricMChannel.OnGetLoopPowerEnabled != null) {
                 loopPowerEnabled = ElectricMChannel.OnGetLoopPowerEnabled();
             }
-            if (base.ElectricityM.Commands.SetMeasureItem(base.ItemCode, false, loopPowerEnabled)) {
+            if (ElectricityM.Commands.SetMeasureItem(base.ItemCode, false, loopPowerEnabled)) {
                 if (!noSave) {
-                    this.EMChannelProfile.ChannelType = FunctionType.mV;
+                    EMChannelProfile.ChannelType = FunctionType.mV;
                 }
                 return true;
             }
@@ -60,12 +60,12 @@ namespace VALBERA.Module.ElectricM.Channels {
         public override bool Zero() {
             // Zeroing is refused, without any device command, when the present reading is more
             // than 6 mV from zero.
-            return (!(Math.Abs(base.SensorTrimmedVar.Value) > 6.0) && base.ElectricityM.Commands.Zero(false));
+            return (!(Math.Abs(base.SensorTrimmedVar.Value) > 6.0) && ElectricityM.Commands.Zero(false));
         }
 
         public override bool CancelZero() {
             // The same command with true undoes the zero.
-            return base.ElectricityM.Commands.Zero(true);
+            return ElectricityM.Commands.Zero(true);
         }
     }
 }

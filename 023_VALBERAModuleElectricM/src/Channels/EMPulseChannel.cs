@@ -32,7 +32,7 @@ namespace VALBERA.Module.ElectricM.Channels
         {
             get
             {
-                return new EMPulseConfig(this.EMChannelProfile.IsRisingEdge);
+                return new EMPulseConfig(EMChannelProfile.IsRisingEdge);
             }
         }
         public override string ItemText
@@ -67,7 +67,7 @@ namespace VALBERA.Module.ElectricM.Channels
             InnerRange = new Common.TRange("", 7, 0, 9999999, Unit.Empty, "", Core.Settings.ChannelOverRangeLimitConfig.EM_Pulse_LRV, Core.Settings.ChannelOverRangeLimitConfig.EM_Pulse_URV, 7);
             // Starts from the saved profile. The device is only told about the edge when Load
             // runs.
-            IsRisingEdge = this.EMChannelProfile.IsRisingEdge;
+            IsRisingEdge = EMChannelProfile.IsRisingEdge;
             this.TaskName = StringsManager.GetString("Pulse");
         }
         #endregion
@@ -109,8 +109,8 @@ namespace VALBERA.Module.ElectricM.Channels
                 this.IsRisingEdge = isRisingEdge;
                 if (!noSave)
                 {
-                    this.EMChannelProfile.ChannelType = FunctionType.Pulse;
-                    this.EMChannelProfile.IsRisingEdge = this.IsRisingEdge;
+                    EMChannelProfile.ChannelType = FunctionType.Pulse;
+                    EMChannelProfile.IsRisingEdge = this.IsRisingEdge;
                 }
                 // The change event fires only for an explicit pulse config, not for a plain
                 // reload.
