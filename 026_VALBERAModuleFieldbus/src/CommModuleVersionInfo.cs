@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using VALBERA.Core.Functions;
-using SelreFen.Protocols.Fieldbus;
 using SelreFen.IO.Log;
 
 namespace VALBERA.Module.Fieldbus

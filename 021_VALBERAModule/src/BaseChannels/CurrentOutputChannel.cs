@@ -7,7 +7,6 @@ using VALBERA.Module.Xmpp;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using SelreFen.Formulae;
-using SelreFen.Protocols.Xmpp;
 using TRange = VALBERA.Module.Common.TRange;
 
 namespace VALBERA.Module.BaseChannels

@@ -4,7 +4,6 @@ using VALBERA.Module.Common;
 using VALBERA.Module.Xmpp;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
-using SelreFen.Protocols.Xmpp;
 using TRange = VALBERA.Module.Common.TRange;
 
 namespace VALBERA.Module.Functions

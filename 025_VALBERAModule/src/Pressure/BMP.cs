@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 
 using SelreFen.Application.Core;
-using SelreFen.Protocols.Modbus;
 
 using VALBERA.Module.Pressure.Base;
 using VALBERA.Module.Common;

@@ -1,6 +1,5 @@
 using System;
 using SelreFen.Comm.Dispatcher;
-using SelreFen.Protocols.FbusValbera;
 using SelreFen.Protocols.Universal;
 using SelreFen.Comm.Core;
 

@@ -1,4 +1,3 @@
-using SelreFen.Protocols.EmsonOilCore;
 using SelreFen.Application.Core;
 
 

@@ -8,7 +8,6 @@ using VALBERA.Module;
 using VALBERA.Module.Common;
 using SelreFen.Application.Core;
 using VALBERA.Module.Device;
-using SelreFen.Comm.ECEComm;
 using VALBERA.Diagnosis;
 
 namespace VALBERA.Module.Temperature.Channels

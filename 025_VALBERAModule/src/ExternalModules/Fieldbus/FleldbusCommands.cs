@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.IO.Ports;
 using VALBERA.Module.Base;
 using SelreFen.Protocols.Universal;
-using SelreFen.Protocols.FbusValbera;
 using SelreFen.Protocols.Misc;
 
 namespace VALBERA.Module.ExternalModules.Fieldbus

@@ -12,7 +12,6 @@ using System.Threading;
 using System.Windows.Forms;
 using SelreFen.Protocols;
 using SelreFen.Protocols.SCPI;
-using SelreFen.Comm.Serial;
 using SelreFen.IO.Log;
 using SelreFen.Application.Core;
 using VALBERA.Core;

@@ -12,7 +12,6 @@ namespace VALBERA.SCPI
     using System.Text;
     using System.Runtime.InteropServices;
     using SelreFen.Protocols.SCPI;
-    using SelreFen.Protocols.UWP;
     using VALBERA.Module.CompoundChannels;
     using VALBERA.Module.InverseModule;
     using SelreFen.OS;

@@ -1,0 +1,18 @@
+using SelreFen.Comm.Core;
+using SelreFen.Comm.Dispatcher;
+
+namespace SelreFen.Comm.Device
+{
+    /// <summary>
+    /// Base of a device reached over a link: the link and the dispatcher that speaks the
+    /// device's protocol on it. A device may change both, e.g. to another baud rate or protocol.
+    /// </summary>
+    public class iDevice
+    {
+        /// <summary>The link to the device.</summary>
+        public IComm Client { get; set; }
+
+        /// <summary>The dispatcher commands go through.</summary>
+        public IDispatcher Dispatcher { get; set; }
+    }
+}
