@@ -1,5 +1,4 @@
 using System;
-using Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -16,6 +15,7 @@ using System.IO;
 
 using VALBERA.Core.Platform;
 using VALBERA.Helper;
+using Diagnostics;
 
 
 namespace App.Updater {

@@ -1,5 +1,4 @@
 using System;
-using Diagnostics;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.IO.Ports;
@@ -13,6 +12,7 @@ using SelreFen.Protocols.Cppi;
 using System.IO;
 using System.Text;
 using VALBERA.Core.Platform;
+using Diagnostics;
 
 namespace App.Updater
 {

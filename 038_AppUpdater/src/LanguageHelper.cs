@@ -1,5 +1,4 @@
 using System;
-using Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -10,6 +9,7 @@ using Microsoft.Win32;
 using SelreFen;
 using SelreFen.OS;
 using SelreFen.IO.Profile;
+using Diagnostics;
 
 namespace App.Updater
 {

@@ -1,8 +1,8 @@
 using System;
-using Diagnostics;
 using System.IO;
 using SelreFen.OS;
 using App.Updater.Ware.ExtCO;
+using Diagnostics;
 
 namespace App.Updater
 {
