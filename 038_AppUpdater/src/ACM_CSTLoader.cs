@@ -1,4 +1,5 @@
 using System;
+using SelreFen.Application.Core;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;

@@ -1,4 +1,5 @@
 using System;
+using SelreFen.Application.Core;
 using System.IO;
 using SelreFen.OS;
 

@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using SelreFen.Conversion;
 
-namespace App.Updater
+namespace SelreFen.Application.Core
 {
     /// <summary>
     /// Parses text such as "ABC V1.2.3" into a category and four numbers; ordering is only defined
@@ -38,7 +38,7 @@ namespace App.Updater
                     return;
                 }
 
-                Match regItem = Regex.Match(_Text, @"(?<1>^\S*)\s*V(?<2>\d+)\.(?<3>\d+)(\.(?<4>\d+))?(\.(?<5>\d+))?",
+                Match regItem = Regex.Match(_Text, @"(?<1>^\S*)\s*V(?<2>\d+)\.(?<3>\d+)(?:\.(?<4>\d+))?(?:\.(?<5>\d+))?",
                 RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (regItem.Success)
                 {
