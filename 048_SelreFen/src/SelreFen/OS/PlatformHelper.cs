@@ -31,13 +31,15 @@ namespace SelreFen.OS
         /// <remarks>
         /// path format : "\Documents and Settings\{user}\My Documents\system.nb1"
         /// </remarks>
-        public static void UpdateSystem(string systemFilePath)
+        /// <returns>True when update.exe ends with exit code 0.</returns>
+        public static bool UpdateSystem(string systemFilePath)
         {
             // 啟動程序更新機台
             string param = string.Format("/u os,bin,{0}", systemFilePath);
             // Unlike BackUpSystem, this blocks until update.exe exits.
             Process proc = Process.Start("update.exe", param);
             proc.WaitForExit();
+            return proc.ExitCode == 0;
         }
 
         /// <summary>
@@ -109,6 +111,34 @@ namespace SelreFen.OS
             // is not awaited.
             string param = string.Format("/rc{0}", delayMilliseconds);
             Process.Start("update.exe", param);
+        }
+
+        /// <summary>
+        /// Reboots at once.
+        /// </summary>
+        public static void ReBoot()
+        {
+            Reboot(0);
+        }
+
+        const string ShellKey = @"Software\SelreFen\Shell";
+
+        /// <summary>
+        /// Whether the system's desktop (explorer) is shown at start; kept in the registry and
+        /// true until set otherwise.
+        /// </summary>
+        public static bool ExplorerShowable
+        {
+            get
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(ShellKey, false))
+                    return key == null || Convert.ToInt32(key.GetValue("ExplorerShowable", 1)) != 0;
+            }
+            set
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ShellKey))
+                    key.SetValue("ExplorerShowable", value ? 1 : 0, RegistryValueKind.DWord);
+            }
         }
     }
 }
