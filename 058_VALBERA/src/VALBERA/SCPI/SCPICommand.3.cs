@@ -18,15 +18,10 @@ using VALBERA.Core;
 using VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.Module.Base;
 using VALBERA.Module;
-using SelreFen.Protocols.HART.Device;
 using SelreFen.Conversion;
-using SelreFen.Protocols.DevicePCCommand;
-using SelreFen.Protocols.HART;
 using VALBERA.Fieldbus.HART;
 using VALBERA.Resources;
 using VALBERA.Module.Fieldbus;
-using SelreFen.Protocols.FFCommand.FFDevice;
-using SelreFen.Protocols.FFCommand;
 using VALBERA.Module.Fieldbus.FFDevices;
 using VALBERA.BGM111;
 

@@ -1,6 +1,5 @@
 using System;
 using SelreFen.Protocols.SCPI;
-using SelreFen.Communication.Port;
 using VALBERA.UI.Base;
 using VALBERA.Communication;
 
