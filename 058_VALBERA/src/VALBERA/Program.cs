@@ -12,7 +12,6 @@ using VALBERA.Core;
 using VALBERA.Core.Platform;
 using VALBERA.Resources;
 using VALBERA.Resources.Themes;
-using VALBERA.Resources.Strings;
 using VALBERA.Windows.Forms;
 using VALBERA.UI;
 using VALBERA.UI.Components.PopupForms;
