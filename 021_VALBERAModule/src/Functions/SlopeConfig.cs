@@ -3,7 +3,6 @@ using VALBERA.Core;
 using VALBERA.Module.Common;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
-using SelreFen.Protocols.Xmpp;
 using TRange = VALBERA.Module.Common.TRange;
 
 namespace VALBERA.Module.Functions
