@@ -54,7 +54,8 @@ namespace VALBERA.Module.Base
         EMHB = 14,
         Fieldbus = 15,
         SerailClient = 16,
-        ADCurrent = ACDC
+        ADCurrent = ACDC,
+        ElectricS = ElectricityS
     }
 
     /// <summary>

@@ -15,6 +15,8 @@ namespace VALBERA.Module.Base
         Humidity,
         CurrentClamp,
         CurrentOutput,
+        // A channel that both sources and measures (the electrical source's channels).
+        InputOutput,
     }
 
     public enum FeatureType
@@ -138,6 +140,7 @@ namespace VALBERA.Module.Base
         ESV = ES_V,
         ESFrequency = ES_Hz,
         Source__Pulse = ES_Pulse,
+        ESPulse = ES_Pulse,
         Input_mV = ES_mV,
         Input_V = ES_V_L,
         Clock = ES_Clock,

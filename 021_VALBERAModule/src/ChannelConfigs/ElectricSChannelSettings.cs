@@ -8,7 +8,6 @@ using SelreFen.Application.Core;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Functions;
 using VALBERA.Module.Common;
-using VALBERA.Resources.Themes.Controls;
 using VALBERA.Resources.Themes;
 using SelreFen.Formulae;
 using SelreFen.IO.Log;

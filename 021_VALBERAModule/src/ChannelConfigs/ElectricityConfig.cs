@@ -10,12 +10,14 @@ namespace VALBERA.Module.ChannelConfigs
         Square = 0,
         Sine,
         Triangle,
+        Triangular = Triangle
     }
 
     public enum ESWaveShapeAmplitudeType
     {
         Vpp = 0,
-        RMS
+        RMS,
+        Vrms = RMS
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using VALBERA.Module;
 using VALBERA.Resources;
-using ElectricityS;
+using static VALBERA.Module.ElectricS.ElectricityS;
 using SelreFen.Application.Core;
 using SelreFen.IO.Profile;
 

@@ -164,6 +164,21 @@ namespace VALBERA.Module.ElectricS.Channels
             }
         }
 
+        public ESFrequencyChannel()
+            : base(new Guid(0, 100, 1, 0, 0, 0, 0, 0, 0, 0, 22), "(0.01~50K)Hz", FunctionType.ESFrequency, 3,
+                new TRange(_RangeDics[ElectricUnit.Hz]), ImagesManager.Channel.Ch_HzOut, ImagesManager.Channel.Ch_HzOut_Active)
+        {
+            InnerRange = new TRange(_RangeDics[ElectricUnit.Hz]);
+            TaskName = StringsManager.GetString("Source_Frequency");
+            // The output starts with the settings last saved.
+            AmplitudeVar = new TVar(new TRange("V", 5, 0, 20, ElectricUnit.V, "", 0, 20, 5));
+            TVar.SetValue(AmplitudeVar, ESChannelProfile.FrequencyAmplitude, ElectricUnit.V);
+            Wave = ESChannelProfile.FrequencyWaveShape;
+            AmpType = ESChannelProfile.AmpType;
+            DutyCycle = ESChannelProfile.DutyCycle;
+            SetFrequencyUnit(true, Units.GetUnitById(ESChannelProfile.FrequencyUnitID));
+        }
+
         // 15V or 5V
         private TVar av;
 
@@ -237,7 +252,7 @@ namespace VALBERA.Module.ElectricS.Channels
         {
             get
             {
-                return new ESFrequencyConfig((ElectricUnit)Units.GetUnitById(this.ESChannelProfile.FrequencyUnitID), ESChannelProfile.FrequencyAmplitude, ESChannelProfile.FrequencyWaveShape,
+                return new ESFrequencyConfig((ElectricUnit)Units.GetUnitById(ESChannelProfile.FrequencyUnitID), ESChannelProfile.FrequencyAmplitude, ESChannelProfile.FrequencyWaveShape,
                     ESChannelProfile.AmpType, ESChannelProfile.DutyCycle);
             }
         }

@@ -6,7 +6,6 @@ using System.Drawing;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using VALBERA.Module.ChannelConfigs;
-using SelreFen.Communication;
 using System.Diagnostics;
 
 using VALBERA.Module.Common;

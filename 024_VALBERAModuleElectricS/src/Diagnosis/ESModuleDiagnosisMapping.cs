@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using VALBERA.Diagnosis;
 using VALBERA.Diagnosis.Type;
 using VALBERA.Resources;
-using ElectricityS;
+using static VALBERA.Module.ElectricS.ElectricityS;
 using SelreFen.Application.ExceptionV2;
 
 namespace VALBERA.Module.ElectricS.Diagnosis

@@ -39,6 +39,17 @@ namespace SelreFen.Application.Core
             return Value;
         }
 
+        /// <summary>True when the value is not a number or infinite.</summary>
+        public bool IsIllegalValue
+        {
+            get { return double.IsNaN(Value) || double.IsInfinity(Value); }
+        }
+
+        public static explicit operator double(TValue value)
+        {
+            return value.Value;
+        }
+
         /// <summary>The value formatted with its decimals.</summary>
         public override string ToString()
         {
