@@ -6,7 +6,6 @@ namespace VALBERA.BGM111
     using VALBERA.BGM111V2.Common;
     using VALBERA.BGM111V2.Connection;
     using VALBERA.BGM111V2.Gatt;
-    using VALBERA.BGM111V2.Security;
     using SelreFen.IO.Log;
 
     public class BGM111DllV2
