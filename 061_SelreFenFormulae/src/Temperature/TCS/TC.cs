@@ -157,7 +157,7 @@ namespace SelreFen.Formulae.Temperature.TCS
                     double e = 0;
                     for (int i = c.Length - 1; i >= 0; i--)
                         e = e * celsius + c[i];
-                    if (kExponential && celsius >= 0)
+                    if (kExponential && seg.RangeLow >= 0)
                         e += 0.118597600000E+00 * Math.Exp(-0.118343200000E-03 * Math.Pow(celsius - 0.126968600000E+03, 2));
                     return e;
                 }
