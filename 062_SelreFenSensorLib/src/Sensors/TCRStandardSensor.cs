@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SelreFen.SensorLib.Enums;
-using SelreFen.Data;
 using System.Data.Common;
 using ProtoBuf;
 using SelreFen.Formulae.Temperature.TCS;

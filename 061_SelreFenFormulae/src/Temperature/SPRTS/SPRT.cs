@@ -3,9 +3,10 @@ using System;
 namespace SelreFen.Formulae.Temperature.SPRTS
 {
     /// <summary>
-    /// ITS-90 standard platinum resistance thermometers above 0 °C: the reference function
-    /// Wr(T90) and its inverse, and the deviation function
-    /// W - Wr = a (W - 1) + b (W - 1)² + c (W - 1)³ + d (W - W660)², where W = R / Rtp.
+    /// ITS-90 standard platinum resistance thermometers: the reference functions Wr(T90) above
+    /// and below the triple point of water and their inverses, and the deviation functions
+    /// W - Wr = a (W - 1) + b (W - 1)² + c (W - 1)³ + d (W - W660)² above it and
+    /// W - Wr = a4 (W - 1) + b4 (W - 1) ln W below it, where W = R / Rtp.
     /// </summary>
     public static class SPRT
     {
@@ -80,6 +81,79 @@ namespace SelreFen.Formulae.Temperature.SPRTS
             for (int i = 0; i < 50; i++)
             {
                 double next = wr + Deviation(w, c, a, b, d, w660);
+                if (Math.Abs(next - w) < 1e-13)
+                {
+                    w = next;
+                    break;
+                }
+                w = next;
+            }
+            return w * rtp;
+        }
+
+        private static readonly double[] Ai = { -2.13534729, 3.18324720, -1.80143597, 0.71727204, 0.50344027, -0.61899395,
+            -0.05332322, 0.28021362, 0.10715224, -0.29302865, 0.04459872, 0.11868632, -0.05248134 };
+
+        private static readonly double[] Bi = { 0.183324722, 0.240975303, 0.209108771, 0.190439972, 0.142648498, 0.077993465,
+            0.012475611, -0.032267127, -0.075291522, -0.056470670, 0.076201285, 0.123893204, -0.029201193, -0.091173542,
+            0.001317696, 0.026025526 };
+
+        /// <summary>
+        /// Reference ratio Wr at a temperature in °C below 0.01 °C (down to -259.3467 °C).
+        /// </summary>
+        public static double ReferenceWBelowZero(double celsius)
+        {
+            double x = (Math.Log((celsius + 273.15) / 273.16) + 1.5) / 1.5;
+            double lnw = 0;
+            for (int i = Ai.Length - 1; i >= 0; i--)
+                lnw = lnw * x + Ai[i];
+            return Math.Exp(lnw);
+        }
+
+        /// <summary>
+        /// Temperature in °C of a reference ratio Wr below 1, refined on ReferenceWBelowZero.
+        /// </summary>
+        public static double ReferenceTBelowZero(double wr)
+        {
+            double x = (Math.Pow(wr, 1.0 / 6) - 0.65) / 0.35;
+            double t = 0;
+            for (int i = Bi.Length - 1; i >= 0; i--)
+                t = t * x + Bi[i];
+            t = 273.16 * t - 273.15;
+            for (int i = 0; i < 10; i++)
+            {
+                double h = 1e-4;
+                double dw = (ReferenceWBelowZero(t + h) - ReferenceWBelowZero(t - h)) / (2 * h);
+                double step = (ReferenceWBelowZero(t) - wr) / dw;
+                t -= step;
+                if (Math.Abs(step) < 1e-9)
+                    break;
+            }
+            return t;
+        }
+
+        /// <summary>
+        /// Temperature in °C of a resistance below 0.01 °C, with the deviation
+        /// W - Wr = a4 (W - 1) + b4 (W - 1) ln W.
+        /// </summary>
+        public static double RToTemperatureBelowZero(double r, double rtp, double a4, double b4)
+        {
+            if (rtp <= 0 || r <= 0)
+                return double.NaN;
+            double w = r / rtp;
+            return ReferenceTBelowZero(w - (a4 * (w - 1) + b4 * (w - 1) * Math.Log(w)));
+        }
+
+        /// <summary>
+        /// Resistance at a temperature in °C below 0.01 °C.
+        /// </summary>
+        public static double TemperatureBelowZeroToR(double celsius, double rtp, double a4, double b4)
+        {
+            double wr = ReferenceWBelowZero(celsius);
+            double w = wr;
+            for (int i = 0; i < 50; i++)
+            {
+                double next = wr + a4 * (w - 1) + b4 * (w - 1) * Math.Log(w);
                 if (Math.Abs(next - w) < 1e-13)
                 {
                     w = next;
