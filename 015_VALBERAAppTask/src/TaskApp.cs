@@ -11,6 +11,7 @@ using VALBERA.Core;
 using VALBERA.Core.Module;
 using VALBERA.Windows;
 using VALBERA.Windows.Forms;
+using SelreFen.Application.Core;
 
 namespace VALBERA.App.Task
 {

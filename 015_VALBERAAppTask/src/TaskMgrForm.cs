@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
-using SelreFen.IO.Converter;
 using SelreFen.IO.Log;
 using SelreFen.OS;
 

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Reflection;
 using SelreFen.Comm.Core;
 using SelreFen.Application.Core;
-using SelreFen.Application.Core.Exceptions;
 using SelreFen.Comm;
 using SelreFen.Comm.Dispatcher;
 using SelreFen.Protocols;

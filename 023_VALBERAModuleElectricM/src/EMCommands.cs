@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SelreFen.Protocols;
 using SelreFen.Protocols.Cppi;
 using SelreFen.Application.Core;
-using SelreFen.Application.Core.Json;
 using SelreFen.Comm;
 using SelreFen.Comm.Core;
 using SelreFen.Comm.Dispatcher;

@@ -11,7 +11,6 @@ using VALBERA.Module.Temperature;
 using VALBERA.Resources;
 using VALBERA.Windows.Forms;
 using SelreFen.Application.Core;
-using SelreFen.Application.Core.Loggers;
 using VALBERA.UI.Setup.Calibration;
 using VALBERA.UI.Setup.Calibration.Calibration;
 using VALBERA.UI.Setup.Calibration.Calibration.ExtClamp;

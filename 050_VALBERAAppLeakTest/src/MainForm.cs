@@ -22,10 +22,6 @@ using VALBERA.UI.Method;
 using Timer = System.Windows.Forms.Timer;
 using VALBERA.Core;
 using VALBERA.Module.BaseChannels;
-using SelreFen.Application.Core.Types;
-using SelreFen.Application.Core.Entities;
-using SelreFen.Application.Core.Services;
-using SelreFen.Application.Core.Converters;
 using VALBERA.App.LeakTest.IO;
 using VALBERA.App.LeakTest.UI;
 

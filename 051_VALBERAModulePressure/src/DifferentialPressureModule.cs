@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading;
 
 using SelreFen.Application.Core;
+using SelreFen.Conversion;
 using SelreFen.Comm.Dispatcher;
 
 using VALBERA.Core;

@@ -17,7 +17,6 @@ using Newtonsoft.Json;
 using SelreFen.Application.Core;
 using VALBERA.App.AirtightnessTest.Form;
 using VALBERA.UI.Components;
-using SelreFen.Conversion.Edits;
 using VALBERA.App.AirtightnessTest.Result;
 using VALBERA.App.Airtightness;
 using VALBERA.Core.Power;

@@ -18,7 +18,6 @@ using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.Windows.Forms;
-using SelreFen.IO.Ini;
 using SelreFen.IO.Log;
 using SelreFen.OS;
 using Newtonsoft.Json;

@@ -6,15 +6,10 @@ using System.Data;
 using System.Text;
 
 using SelreFen.Application.Core;
-using SelreFen.OS.LogManagment;
-using SelreFen.OS.DataStorage;
-using SelreFen.OS.DataStorage.Interfaces;
 using SelreFen.Formulae;
 using SelreFen.SensorLib;
 using SelreFen.IO.Profile;
 using SelreFen.IO.Log;
-using SelreFen.IO.Log.Summary;
-using SelreFen.IO.Log.Summary.Test;
 
 using VALBERA.App.Base.LogInfo;
 using VALBERA.App.Base.LogInfo.Windows;
@@ -75,7 +70,6 @@ using VALBERA.OS.DB;
 using SelreFen.Formulae.Modbus;
 using VALBERA.DataInterface;
 using VALBERA.OS.Licensing;
-using SelreFen.Application.Core.Extension;
 using VALBERA.Module.Fieldbus.Foundation.DataForm;
 using VALBERA.UI.Fieldbus.Common.Managers;
 using VALBERA.App.Base;

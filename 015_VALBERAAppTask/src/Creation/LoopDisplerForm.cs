@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using SelreFen.Application.Core;
-using SelreFen.Application.Core.Controls;
 using SelreFen.Conversion;
 using SelreFen.IO.Log;
 

@@ -26,7 +26,6 @@ using VALBERA.Documenting.DataInterface.Instruments;
 using SelreFen.OS;
 using Newtonsoft.Json;
 using SelreFen.IO.Profile;
-using SelreFen.IO.File;
 using SelreFen.Conversion;
 
 using SelreFen.Application.Core;

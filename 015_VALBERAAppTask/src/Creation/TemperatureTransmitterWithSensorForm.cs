@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using SelreFen.Conversion;
-using SelreFen.Application.Core.Maths;
 using SelreFen.Application.Core;
 using SelreFen.Formulae.Temperature;
 using SelreFen.Formulae.Temperature.TCS;

@@ -454,7 +454,7 @@ namespace VALBERA.App.Task.Creation
                         if (hartProcessType == HARTProcessType.LOOPTEMCALTYPE||hartProcessType==HARTProcessType.LOOPTEMTRIMTYPE)
                         {
                             lbOutPutRange.TailText = "(0~100) %";
-                            outPutRange = new TRange(inPutRange.Decimals, 0.0d, 100.0d, UndefinedUnit.percent, null);
+                            outPutRange = new TRange(inPutRange.Decimals, 0.0d, 100.0d, new TextualUnit("%"), null);
                         }
                     }
                     else if (_transmitteroutputForm.TransmitterType == TransmitterType.Profibus)

@@ -20,7 +20,6 @@ using SelreFen.SensorLib;
 using SelreFen.SensorLib.Enums;
 using SelreFen.SensorLib.DataAccess;
 using SelreFen.Formulae.Temperature.TCS;
-using SelreFen.IO.Common;
 
 namespace VALBERA.App.Task.CreationProfile
 {

@@ -11,11 +11,7 @@ using SelreFen.Formulae.Temperature.RTDS.PT385;
 using SelreFen.Formulae.Temperature.TCS;
 
 using SelreFen.Application.Core;
-using SelreFen.Application.Core.Forms;
-using SelreFen.Application.Core.Instrument;
 
-using SelreFen.OS.Forms;
-using SelreFen.OS.TVC.Switch;
 
 using SelreFen.SensorLib;
 using SelreFen.SensorLib.DataAccess;

@@ -28,6 +28,7 @@ using VALBERA.UI.Components.Donut;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.App.Task.TestForm;
 using VALBERA.Module.ExternalModules.Channels;
+using SelreFen.Application.Core;
 
 namespace VALBERA.App.Task.RunningInfoForm
 {

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using SelreFen.Application.ExceptionV2;
-using SelreFen.Application.ExceptionV2.ExceptionOptions;
 
 namespace VALBERA.Module.ElectricM.Diagnosis
 {

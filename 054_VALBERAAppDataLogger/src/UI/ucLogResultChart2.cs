@@ -14,7 +14,6 @@ using VALBERA.Module.BaseChannels;
 
 using Core=VALBERA.Core;
 using SelreFen.Application.Core;
-using SelreFen.OS.Media;
 namespace VALBERA.App.DataLogger.UI
 {
     /// <summary>

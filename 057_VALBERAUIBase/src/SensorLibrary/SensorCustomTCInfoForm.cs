@@ -21,9 +21,7 @@ using SelreFen.SensorLib.DataAccess;
 using SelreFen.Application.Core;
 using VALBERA.UI.Components.Components;
 using SelreFen.Application.ExceptionV2;
-using SelreFen.Application.ExceptionV2.UI;
 using SelreFen.IO.Log;
-using SelreFen.Application.ExceptionV2.Logger;
 
 namespace VALBERA.UI.Base.SensorLibrary
 {

@@ -3,12 +3,10 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SelreFen.SensorLib;
-using ExceptionV2;
 using VALBERA.Resources;
 using VALBERA.Windows.Forms;
 using VALBERA.Module;
 using Module;
-using ExceptionV2.Exceptions;
 
 
 namespace VALBERA.UI.Base.SensorLibrary

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using SDCModule.SDCDataExchange;
-using SelreFen.OS.Diagnostics;
 
 namespace SDCModule.SDCDrawClass
 {

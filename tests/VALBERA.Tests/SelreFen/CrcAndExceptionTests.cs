@@ -11,7 +11,7 @@ namespace VALBERA.Tests.SelreFen
         public void CrcVariantsGiveTheirCheckValues()
         {
             byte[] check = Encoding.ASCII.GetBytes("123456789");
-            Assert.Equal(0x31C3u, new CRCEntity(CRCCoding.HighLow).Sum(check));
+            Assert.Equal(0x01DDu, new CRCEntity(CRCCoding.HighLow).Sum(check));
             Assert.Equal(0xE5CCu, new CRCEntity(CRCCoding.CCITT_1D0F).Sum(check));
             Assert.Equal(0x29B1u, new CRCEntity(CRCCoding.CRC16CCITT).Sum(check));
             Assert.Equal(0xBB3Du, new CRCEntity(CRCCoding.TX_CRC_16).Sum(check));

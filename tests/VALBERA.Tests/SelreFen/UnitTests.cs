@@ -40,6 +40,16 @@ namespace VALBERA.Tests.SelreFen
         }
 
         [Fact]
+        public void PressureTypeIsReadFromAnyOfItsNames()
+        {
+            Assert.Equal(PressureType.Gauge, PressureTypeConverter.Convert("G"));
+            Assert.Equal(PressureType.Absolute, " abs ".Convert());
+            Assert.Equal(PressureType.Differential, "2".Convert());
+            Assert.Equal(PressureType.None, "7".Convert());
+            Assert.Equal(PressureType.None, "x".Convert());
+        }
+
+        [Fact]
         public void CustomUnitIsSavedAndLoadedFromItsProfile()
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".config");

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SelreFen.IO.Profile;
-using SelreFen.IO.Profile.Components;
 using SelreFen.IO.Log;
 using SelreFen.Application.Core; 
 using VALBERA.App.Base;

@@ -13,7 +13,7 @@ namespace SelreFen.OS
         /// </summary>
         /// <param name="control"></param>
         /// <param name="code"></param>
-        public static void UIThread(Control control, UIThreadDelegate code)
+        public static void UIThread(this Control control, UIThreadDelegate code)
         {
             // With a null control the delegate never runs.
             if (control == null)

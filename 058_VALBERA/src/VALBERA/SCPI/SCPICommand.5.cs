@@ -21,6 +21,7 @@ namespace VALBERA.SCPI
     using System.Security.Cryptography;
     using SelreFen.IO.Zip;
     using SelreFen.IO.Profile;
+    using SelreFen.CRC;
     using VALBERA.UI.Base;
     using VALBERA.UI.HART;
 

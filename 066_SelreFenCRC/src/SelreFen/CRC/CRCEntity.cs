@@ -6,7 +6,10 @@ namespace SelreFen.CRC
     /// <summary>The CRC-16 variants the protocols and loaders check their data with.</summary>
     public enum CRCCoding
     {
-        /// <summary>Polynomial 0x1021, MSB first, start 0 (CRC-16/XMODEM).</summary>
+        /// <summary>
+        /// The 16-bit sum of the bytes, sent high byte first: the CSTLoaderV2 header and
+        /// firmware check, the same sum the loader's frames carry.
+        /// </summary>
         HighLow,
         /// <summary>Polynomial 0x1021, MSB first, start 0x1D0F (CRC-16/AUG-CCITT).</summary>
         CCITT_1D0F,
@@ -49,7 +52,7 @@ namespace SelreFen.CRC
                 case CRCCoding.TX_CRC_16:
                     return Lsb(data, offset, count, 0xA001, 0);
                 default:
-                    return Msb(data, offset, count, 0);
+                    return ByteSum(data, offset, count);
             }
         }
 
@@ -57,6 +60,14 @@ namespace SelreFen.CRC
         public uint SumCcitt(byte[] data)
         {
             return Msb(data, 0, data == null ? 0 : data.Length, 0xFFFF);
+        }
+
+        static uint ByteSum(byte[] data, int offset, int count)
+        {
+            ushort sum = 0;
+            for (int i = offset; i < offset + count; i++)
+                sum += data[i];
+            return sum;
         }
 
         static uint Msb(byte[] data, int offset, int count, ushort crc)

@@ -10,6 +10,9 @@ namespace SelreFen.Application.Core
         Temperature,
         Electric,
         Textual,
+        /// <summary>Units of no physical quantity, such as percent.</summary>
+        General,
+        Time,
         /// <summary>Name used by older callers for <see cref="Temperature"/>.</summary>
         TemperatureUnit = Temperature,
     }

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace SelreFen.Application.Core
 {
     /// <summary>
-    /// The table of every unit the system knows: pressure, temperature and electric units,
-    /// found by system unit id or by name.
+    /// The table of every unit the system knows: pressure, temperature, electric, time and
+    /// general units, found by system unit id or by name.
     /// </summary>
     public static class Units
     {
@@ -21,6 +21,8 @@ namespace SelreFen.Application.Core
                     all.AddRange(PressureUnit.Collection);
                     all.AddRange(TemperatureUnit.Collection);
                     all.AddRange(ElectricUnit.Collection);
+                    all.AddRange(TimeUnit.Collection);
+                    all.AddRange(GeneralUnit.Collection);
                     _All = all.ToArray();
                 }
                 return _All;
