@@ -35,6 +35,11 @@ namespace SelreFen.Application.Core
             return new DateTimeEx(dateTime);
         }
 
+        public static explicit operator DateTime(DateTimeEx dateTime)
+        {
+            return dateTime._DateTime;
+        }
+
         /// <summary>The profile the formats are read from and written to.</summary>
         public static iProfile Profile
         {
@@ -109,6 +114,7 @@ namespace SelreFen.Application.Core
         }
 
         public DateTime DateTime { get { return _DateTime; } }
+        public DateTime Date { get { return _DateTime.Date; } }
         public int Year { get { return _DateTime.Year; } }
         public int Month { get { return _DateTime.Month; } }
         public int Day { get { return _DateTime.Day; } }

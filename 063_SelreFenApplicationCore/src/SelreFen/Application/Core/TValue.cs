@@ -39,6 +39,31 @@ namespace SelreFen.Application.Core
             return Value;
         }
 
+        public static implicit operator double(TValue value)
+        {
+            return value.Value;
+        }
+
+        public static implicit operator TValue(double value)
+        {
+            return new TValue(value);
+        }
+
+        /// <summary>
+        /// Reads a value from text; its decimals are the digits after the point. Null stays null;
+        /// other text that is no number is <see cref="Undefined"/>.
+        /// </summary>
+        public static implicit operator TValue(string text)
+        {
+            if (text == null)
+                return null;
+            double value;
+            if (!TextConverter.TryParse(text, out value))
+                return Undefined;
+            int point = text.Trim().IndexOf('.');
+            return new TValue(value, point < 0 ? 0 : text.Trim().Length - point - 1);
+        }
+
         /// <summary>The value formatted with its decimals.</summary>
         public override string ToString()
         {
