@@ -1,7 +1,6 @@
 using VALBERA.Core;
 using VALBERA.Module.BaseChannels;
 using SelreFen.Application.Core;
-using SelreFen.Core.Profiles;
 using Newtonsoft.Json;
 
 namespace VALBERA.App.LeakTest

@@ -7,7 +7,6 @@ using SelreFen.IO.Log;
 using SelreFen.Application.Core;
 using VALBERA.Core;
 using VALBERA.Resources;
-using SelreFen.Core.Profiles;
 using Newtonsoft.Json;
 using System.Drawing;
 using VALBERA.Application.LeakTest;

@@ -59,8 +59,6 @@ using VALBERA.UI.Fieldbus.TrendRecord.FFAndSIS;
 using VALBERA.Module.Fieldbus.DataModel;
 using VALBERA.UI.Fieldbus.Common;
 
-using AppConfig = SelreFen.OS.XmasApplication;
-using AppContext = SelreFen.OS.XmasContext;
 using VALBERA.Communication.CommandHandle;
 using VALBERA.UI.Components.WaitUtility;
 using VALBERA.Documenting.DataInterface.InstrumentDefaults;

@@ -2,7 +2,6 @@ using System;
 using SelreFen.IO.Profile;
 using VALBERA.Module.Common;
 using SelreFen.Application.Core;
-using SelreFen.Application.Controls;
 using SelreFen.Formulae.Temperature;
 using SelreFen.SensorLib;
 using VALBERA.Module.Temperature.BaseChannels;

@@ -9,7 +9,6 @@ using VALBERA.Windows.Resources;
 using VALBERA.Resources;
 using VALBERA.Resources.StringMaps;
 using SelreFen.Application.Core;
-using SelreFen.ResourceManager;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.DataInterface.Base;
 using VALBERA.UI.Components;

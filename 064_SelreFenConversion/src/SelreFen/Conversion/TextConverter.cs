@@ -119,6 +119,19 @@ namespace SelreFen.Conversion
             return ok;
         }
 
+        public static bool TryParse(string text, out int value)
+        {
+            value = 0;
+            return !string.IsNullOrEmpty(text) && int.TryParse(text.Trim(), NumberStyles.Integer, Culture, out value);
+        }
+
+        /// <summary>Reads "True" or "False" in any case, as profiles store a bool.</summary>
+        public static bool TryParse(string text, out bool value)
+        {
+            value = false;
+            return !string.IsNullOrEmpty(text) && bool.TryParse(text.Trim(), out value);
+        }
+
         /// <summary>True when the text is a decimal number.</summary>
         public static bool IsNumber(this string text)
         {
