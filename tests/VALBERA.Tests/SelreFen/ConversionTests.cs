@@ -64,6 +64,14 @@ namespace VALBERA.Tests.SelreFen
                 string[] lines = File.ReadAllLines(LogHelper.LogFile);
                 Assert.Single(lines);
                 Assert.Contains("[INFO] VALBERA.Tests.SelreFen.ConversionTests - hello", lines[0]);
+
+                // A full file moves to log1.txt, the first backup the Trace_Data query reads.
+                File.WriteAllBytes(LogHelper.LogFile, new byte[LogHelper.MaxFileSize + 1]);
+                LogHelper.Start();
+                LogHelper.WriteInfo(typeof(ConversionTests), "next");
+                LogHelper.Stop();
+                Assert.Equal(LogHelper.MaxFileSize + 1, new FileInfo(Path.Combine(folder, "log1.txt")).Length);
+                Assert.Single(File.ReadAllLines(LogHelper.LogFile));
             }
             finally
             {

@@ -7,8 +7,9 @@ namespace SelreFen.IO.Log
     /// <summary>
     /// The program's run log. While it runs (between <see cref="Start"/> and <see cref="Stop"/>)
     /// each Write call appends one line "time [LEVEL] type - message" to log.txt in
-    /// <see cref="LogFolder"/>. A file over <see cref="MaxFileSize"/> is moved to log0.txt,
-    /// log0.txt to log1.txt and so on, keeping <see cref="BackupCount"/> old files.
+    /// <see cref="LogFolder"/>. A file over <see cref="MaxFileSize"/> is moved to log1.txt,
+    /// log1.txt to log2.txt and so on, keeping <see cref="BackupCount"/> old files (the SCPI
+    /// Trace_Data query reads log.txt as file 1 and log{n-1}.txt as file n).
     /// </summary>
     public static class LogHelper
     {
@@ -96,16 +97,16 @@ namespace SelreFen.IO.Log
         static void Roll(string file)
         {
             string folder = Path.GetDirectoryName(file);
-            string oldest = Path.Combine(folder, string.Format("log{0}.txt", BackupCount - 1));
+            string oldest = Path.Combine(folder, string.Format("log{0}.txt", BackupCount));
             if (File.Exists(oldest))
                 File.Delete(oldest);
-            for (int i = BackupCount - 2; i >= 0; i--)
+            for (int i = BackupCount - 1; i >= 1; i--)
             {
                 string from = Path.Combine(folder, string.Format("log{0}.txt", i));
                 if (File.Exists(from))
                     File.Move(from, Path.Combine(folder, string.Format("log{0}.txt", i + 1)));
             }
-            File.Move(file, Path.Combine(folder, "log0.txt"));
+            File.Move(file, Path.Combine(folder, "log1.txt"));
         }
     }
 }
