@@ -146,6 +146,21 @@ namespace VALBERA.Windows.Forms
         }
 
         /// <summary>
+        /// Draws the part srcRect of the image stretched over destRect, leaving its key-coloured
+        /// pixels out.
+        /// </summary>
+        public static void DrawImageWithDefaultColorKey(Graphics g, Image image, Rectangle destRect, Rectangle srcRect)
+        {
+            if (image == null)
+                return;
+            using (ImageAttributes attributes = new ImageAttributes())
+            {
+                attributes.SetColorKey(DefaultColorKey, DefaultColorKey);
+                g.DrawImage(image, destRect, srcRect.X, srcRect.Y, srcRect.Width, srcRect.Height, GraphicsUnit.Pixel, attributes);
+            }
+        }
+
+        /// <summary>
         /// Paints what the parent shows behind the control: its background colour and image.
         /// </summary>
         public static void DrawBackground(Graphics g, Control control)
@@ -311,6 +326,53 @@ namespace VALBERA.Windows.Forms
             }
             lines.Add(line);
             return lines;
+        }
+
+        /// <summary>
+        /// Fits a unit text into the rectangle: false when it fits as it is. Else true, with the
+        /// text on one line in a font made smaller down to two thirds of its size; when that is
+        /// not enough, split over two lines (upDown) at a separator near its middle, the upper
+        /// line in adjustedFont (its size in size), the lower in secondFont (its size in
+        /// secondSize). The fonts returned are new ones the caller owns.
+        /// </summary>
+        public static bool AutoAdjustUnit(Graphics g, string text, Rectangle rect, Font font, out Size size, out Font adjustedFont, out List<string> lines, out bool upDown, out Font secondFont, out Size secondSize)
+        {
+            lines = new List<string>();
+            adjustedFont = font;
+            upDown = false;
+            secondFont = null;
+            secondSize = Size.Empty;
+            size = g.MeasureString(text ?? string.Empty, font).ToSize();
+            if (string.IsNullOrEmpty(text) || size.Width <= rect.Width)
+                return false;
+            float minSize = Math.Max(6, font.Size * 2 / 3);
+            for (float fontSize = font.Size - 1; fontSize >= minSize; fontSize -= 1)
+            {
+                Font f = new Font(font.FontFamily, fontSize, font.Style);
+                Size s = g.MeasureString(text, f).ToSize();
+                if (s.Width <= rect.Width)
+                {
+                    adjustedFont = f;
+                    size = s;
+                    lines.Add(text);
+                    return true;
+                }
+                f.Dispose();
+            }
+            int cut = text.Length / 2;
+            for (int d = 0; d <= text.Length / 2; d++)
+            {
+                if (cut + d < text.Length && "/@( ".IndexOf(text[cut + d]) >= 0) { cut += d; break; }
+                if (cut - d > 0 && "/@( ".IndexOf(text[cut - d]) >= 0) { cut -= d; break; }
+            }
+            lines.Add(text.Substring(0, cut).TrimEnd());
+            lines.Add(text.Substring(cut).TrimStart());
+            adjustedFont = new Font(font.FontFamily, minSize, font.Style);
+            secondFont = new Font(font.FontFamily, minSize, font.Style);
+            size = g.MeasureString(lines[0], adjustedFont).ToSize();
+            secondSize = g.MeasureString(lines[1], secondFont).ToSize();
+            upDown = true;
+            return true;
         }
 
         /// <summary>

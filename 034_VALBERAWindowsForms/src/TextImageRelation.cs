@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 namespace VALBERA.Windows.Forms
@@ -7,6 +8,15 @@ namespace VALBERA.Windows.Forms
     /// </summary>
     public static class TextImageRelation
     {
+        /// <summary>
+        /// As below, the text getting what the image's height leaves of the client's.
+        /// </summary>
+        public static Rectangle CalculateTextImageRelationRectangle(TextImageRelationStyle style, Rectangle client, Image image, out Rectangle textRect)
+        {
+            int textHeight = image != null ? Math.Max(0, client.Height - image.Height) : client.Height;
+            return CalculateTextImageRelationRectangle(style, client, image, out textRect, textHeight);
+        }
+
         /// <summary>
         /// Returns the image's rectangle and gives the text's in textRect. Image above text leaves
         /// textHeight at the bottom for the text (text above image, at the top); image before text

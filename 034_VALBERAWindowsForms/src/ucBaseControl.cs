@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
+using SelreFen.OS;
 using VALBERA.Resources;
 
 namespace VALBERA.Windows.Forms
@@ -156,6 +157,23 @@ namespace VALBERA.Windows.Forms
         }
 
         #endregion
+
+        /// <summary>
+        /// The control's text, for a subclass to set from inside its own Text property.
+        /// </summary>
+        protected string text
+        {
+            get { return base.Text; }
+            set { base.Text = value; }
+        }
+
+        /// <summary>
+        /// Runs the code on the control's UI thread (at once when called there).
+        /// </summary>
+        public void UIThread(UIThreadDelegate code)
+        {
+            UIHelper.UIThread(this, code);
+        }
 
         public Form FindFormInternal()
         {

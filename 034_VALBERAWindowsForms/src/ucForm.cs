@@ -57,6 +57,14 @@ namespace VALBERA.Windows.Forms
         #region Properties
 
         /// <summary>
+        /// Runs the code on the UI thread (at once when called there).
+        /// </summary>
+        public void UIThread(SelreFen.OS.UIThreadDelegate code)
+        {
+            SelreFen.OS.UIHelper.UIThread(this, code);
+        }
+
+        /// <summary>
         /// While true, the home key does not leave this screen.
         /// </summary>
         public bool InterceptHomeKey { get; set; }

@@ -1,5 +1,4 @@
 using ThemeImages = VALBERA.Resources.ImagesManager.Control;
-using ThemeColor = VALBERA.Resources.ThemesManager.Theme;
 using OS = SelreFen.OS;
 using System;
 using System.Windows.Forms;

@@ -5,7 +5,6 @@ using VALBERA.Resources;
 using System.Windows.Forms;
 using SelreFen.OS;
 using System.Text.RegularExpressions;
-using SelreFen.OS.Api;
 
 namespace VALBERA.Windows.Forms
 {

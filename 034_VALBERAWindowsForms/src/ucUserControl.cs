@@ -12,6 +12,14 @@ namespace VALBERA.Windows.Forms
     /// </summary>
     public partial class ucUserControl : UserControl
     {
+        /// <summary>
+        /// Runs the code on the UI thread (at once when called there).
+        /// </summary>
+        public void UIThread(SelreFen.OS.UIThreadDelegate code)
+        {
+            SelreFen.OS.UIHelper.UIThread(this, code);
+        }
+
         public static bool IsDesignMode
         {
             get { return ucBaseControl.IsDesignMode; }

@@ -37,6 +37,8 @@ namespace VALBERA.Resources.Themes
         public Color ButtonBackClr { get; set; } = Color.FromArgb(245, 246, 248);
         public Color ButtonBackColor { get; set; } = Color.FromArgb(245, 246, 248);
         public Color ButtonBorderClr { get; set; } = Color.FromArgb(120, 120, 120);
+        public Color ButtonFocusColor { get; set; } = Color.FromArgb(0, 112, 192);
+        public Color ButtonUnTransTextClr { get; set; } = Color.FromArgb(30, 30, 30);
         public Color DarkLineClr { get; set; } = Color.FromArgb(120, 120, 120);
         public Color DataLoggerLableItemTextClr { get; set; } = Color.FromArgb(30, 30, 30);
         public Color DiaglogBackClr { get; set; } = Color.FromArgb(245, 246, 248);
@@ -86,6 +88,7 @@ namespace VALBERA.Resources.Themes
         public Color PageGridItemSecondColor { get; set; } = Color.FromArgb(200, 200, 200);
         public Color PageGridItemThirdColor { get; set; } = Color.FromArgb(200, 200, 200);
         public Color PanelBackClr { get; set; } = Color.FromArgb(245, 246, 248);
+        public Color ProgressBarForeClr { get; set; } = Color.FromArgb(0, 112, 192);
         public Color ProgressBarTextClr { get; set; } = Color.FromArgb(30, 30, 30);
         public Color RadioItemActivedBackColor { get; set; } = Color.FromArgb(0, 112, 192);
         public Color SplashingBoxBackClr { get; set; } = Color.FromArgb(245, 246, 248);
