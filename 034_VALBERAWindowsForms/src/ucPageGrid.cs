@@ -1,0 +1,9 @@
+namespace VALBERA.Windows.Forms
+{
+    /// <summary>
+    /// A paged grid of items whose checked values are the items themselves.
+    /// </summary>
+    public class ucPageGrid<TValue> : ucGenericPageGrid<TValue, TValue>
+    {
+    }
+}
