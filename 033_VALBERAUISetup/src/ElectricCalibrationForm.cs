@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using VALBERA.Resources;
 using VALBERA.UI.Components;
+using PopupForms = VALBERA.UI.Components.PopupForms;
 using VALBERA.Windows.Forms;
 using VALBERA.Windows.Forms.Extensions;
 using SelreFen.Conversion;

@@ -85,5 +85,36 @@ namespace VALBERA.Resources
 
 		#endregion
 
+		/// <summary>
+		/// String keys, each the name of its text in the language files.
+		/// </summary>
+		public static class Keys
+		{
+			public const string Accuracy = "Accuracy";
+			public const string HART_Output_Range = "HART_Output_Range";
+			public const string Location = "Location";
+			public const string Measure_Profibus = "Measure_Profibus";
+			public const string Model = "Model";
+			public const string Msg_NameSNCannotBeEmpty = "Msg_NameSNCannotBeEmpty";
+			public const string Name = "Name";
+			public const string Note = "Note";
+			public const string Owner = "Owner";
+			public const string SN = "SN";
+			public const string Sensor_CJCType = "Sensor_CJCType";
+			public const string Sensor_CJC_Fixed_Value = "Sensor_CJC_Fixed_Value";
+			public const string Sensor_TCAdapter = "Sensor_TCAdapter";
+			public const string Sensor_TCAuto = "Sensor_TCAuto";
+			public const string Sensor_TCExt = "Sensor_TCExt";
+			public const string Sensor_TCFixed = "Sensor_TCFixed";
+			public const string Sensor_Type = "Sensor_Type";
+			public const string Sensor_Wires = "Sensor_Wires";
+			public const string Setpoint = "Setpoint";
+			public const string TASK_Manufacturer = "TASK_Manufacturer";
+			public const string Task_Input = "Task_Input";
+			public const string Task_Output = "Task_Output";
+			public const string Task_Title = "Task_Title";
+			public const string Task_TransferFunction = "Task_TransferFunction";
+		}
+
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using SelreFen.Application.Core;
-using VALBERA.UI.Inputs;
 using VALBERA.Windows.Forms;
 
 namespace VALBERA.UI.Components.Components
