@@ -5796,6 +5796,37 @@ namespace VALBERA.Resources
         }
         #endregion
 
+        /// <summary>
+        /// 语言说明图片
+        /// </summary>
+        public static class Notes
+        {
+            public static Image China
+            {
+                get { return GetImage("Notes.China"); }
+            }
+
+            public static Image English
+            {
+                get { return GetImage("Notes.English"); }
+            }
+
+            public static Image French
+            {
+                get { return GetImage("Notes.French"); }
+            }
+
+            public static Image German
+            {
+                get { return GetImage("Notes.German"); }
+            }
+
+            public static Image Portugal
+            {
+                get { return GetImage("Notes.Portugal"); }
+            }
+        }
+
         public static class SDC
         {
             public static Image CommStatus

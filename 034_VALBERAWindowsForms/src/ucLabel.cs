@@ -244,7 +244,10 @@ namespace VALBERA.Windows.Forms
             }
         }
 
-        private void DrawText(Graphics g, Rectangle textRect, Color foreColor)
+        /// <summary>
+        /// Draws Text in the rectangle the image leaves; a subclass may draw more text.
+        /// </summary>
+        protected virtual void DrawText(Graphics g, Rectangle textRect, Color foreColor)
         {
             if (string.IsNullOrEmpty(Text))
                 return;
