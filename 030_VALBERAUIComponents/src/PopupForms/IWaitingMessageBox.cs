@@ -1,0 +1,55 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace VALBERA.UI.Components.PopupForms
+{
+    /// <summary>
+    /// A message shown while a piece of work runs: Show puts up a splashing popup with the text,
+    /// runs the work on a worker thread, keeps the screen alive meanwhile, closes the popup and
+    /// returns what the work returned (Abort when it threw).
+    /// </summary>
+    public class IWaitingMessageBox
+    {
+        private readonly Guid id;
+        private string caption;
+
+        private IWaitingMessageBox(Guid id, string caption)
+        {
+            this.id = id;
+            this.caption = caption;
+        }
+
+        /// <summary>
+        /// Changes the text shown while the work runs.
+        /// </summary>
+        public void SetText(string text)
+        {
+            GlobalPopupManager.ShowSplashingPopup(id, text, caption);
+        }
+
+        public static DialogResult Show(string text, string caption, Func<IWaitingMessageBox, DialogResult> work)
+        {
+            Guid id = GlobalPopupManager.ShowSplashingPopup(text, caption);
+            IWaitingMessageBox box = new IWaitingMessageBox(id, caption);
+            DialogResult result = DialogResult.Abort;
+            Thread worker = new Thread(delegate ()
+            {
+                try
+                {
+                    result = work(box);
+                }
+                catch (Exception)
+                {
+                    result = DialogResult.Abort;
+                }
+            });
+            worker.IsBackground = true;
+            worker.Start();
+            while (!worker.Join(50))
+                Application.DoEvents();
+            GlobalPopupManager.CloseSplashingPopup(id);
+            return result;
+        }
+    }
+}
