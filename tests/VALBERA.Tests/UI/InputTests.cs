@@ -1,0 +1,69 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using VALBERA.Windows.Forms;
+using Xunit;
+
+namespace VALBERA.Tests.UI
+{
+    class TappableTable : ucTable
+    {
+        public void TapAt(int x, int y) { OnTap(new GestureEventArgs(x, y)); }
+    }
+
+    class TappableProgressBar : ucProgressBar
+    {
+        public void TapAt(int x) { OnTap(new GestureEventArgs(x, 1)); }
+    }
+
+    [Collection("UI")]
+    public class InputTests
+    {
+        [Fact]
+        public void ATapOnATableCellRaisesThatCellsClickAndMergedCellsShareOneText()
+        {
+            using (var table = new TappableTable { Size = new Size(300, 200) })
+            {
+                table.ColumnHeadHeight = 40;
+                table.AddColumn("A", 100);
+                table.AddColumn("B", 100);
+                table.AddColumn("C", 100);
+                table.AddRow(50, "a0", "b0", "c0");
+                TableRow row = table.AddRow(50, "a1");
+                Assert.Equal(string.Empty, row[2].Text);
+
+                TableCell clicked = null;
+                row[1].OnTableCellClick += (s, e) => clicked = (TableCell)s;
+                table.TapAt(150, 40 + 50 + 10);
+                Assert.Same(row[1], clicked);
+                clicked = null;
+                table.TapAt(150, 10);
+                Assert.Null(clicked);
+
+                MergedTableCell merged = table.MergeCells(row[1], 1, 2);
+                Assert.Same(merged, table[1, 2].MergedCell);
+                table.SetCellText(table[1, 2], "merged", Color.Red);
+                Assert.Equal("merged", merged.Text);
+                Assert.Equal(200, merged.Width);
+            }
+        }
+
+        [Fact]
+        public void AProgressBarKeepsItsValueInRangeAndReportsEachChange()
+        {
+            using (var bar = new TappableProgressBar { Size = new Size(200, 30) })
+            {
+                var reported = new System.Collections.Generic.List<float>();
+                bar.ProgressBarValueChanged += v => reported.Add(v);
+                bar.Value = 150;
+                bar.Value = 100;
+                bar.TapAt(50);
+                Assert.Equal(100, bar.Value);
+                bar.CanProgressBarClick = true;
+                bar.TapAt(50);
+                Assert.Equal(25, bar.Value);
+                Assert.Equal(new float[] { 100, 25 }, reported.ToArray());
+            }
+        }
+    }
+}
