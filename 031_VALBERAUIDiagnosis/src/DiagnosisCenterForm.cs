@@ -1,7 +1,6 @@
 using VALBERA.Resources;
 using VALBERA.UI.Components;
 using VALBERA.Windows;
-using VALBERA.Windows.Components;
 using VALBERA.Windows.Forms;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ namespace VALBERA.SDCControls.Forms
 {
     using VALBERA.SDCControls.Properties;
     using VALBERA.UICore.Util;
-    using VALBERA.Windows.Forms.UIComponents;
     using System.Windows.Forms;
 
     /// <summary>

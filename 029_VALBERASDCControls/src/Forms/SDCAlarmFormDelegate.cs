@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using VALBERA.UICore.Components;
 using VALBERA.UICore;
 using VALBERA.Windows.Forms;
-using VALBERA.Windows.Forms.UIComponents;
 using SDCModule;
 
 namespace VALBERA.SDCControls.Forms

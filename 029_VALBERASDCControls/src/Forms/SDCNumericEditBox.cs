@@ -1,6 +1,5 @@
 using System;
 using VALBERA.Windows.Forms;
-using VALBERA.Windows.Forms.UIComponents;
 using System.Windows.Forms;
 using VALBERA.Input.PC.Keyboard;
 using SDCModule;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VALBERA.Windows.UIComponents;
 
 using SDCModule;
 using VALBERA.UICore.Components;

@@ -28,7 +28,6 @@ using SelreFen.Formulae;
 using SelreFen.Formulae.Temperature;
 using VALBERA.Module.Pressure;
 using VALBERA.Module.Pressure.DesignModel;
-using VALBERA.Windows.UI;
 
 using Convert = System.Convert;
 using Color = System.Drawing.Color;

@@ -4,7 +4,6 @@ using System.Threading;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Windows.Forms;
-using VALBERA.Windows.Forms.Calibration;
 using SelreFen.SensorLib;
 using VALBERA.Module.ElectricS.Channels;
 using System.Windows.Forms;

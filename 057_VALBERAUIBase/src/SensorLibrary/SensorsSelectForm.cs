@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
-using VALBERA.Windows.Forms.SensorSelector;
 using VALBERA.Module.Base;
 using SelreFen.SensorLib;
 using System.Drawing;

@@ -17,7 +17,6 @@ using VALBERA.UI.Components;
 using VALBERA.UI.WireHelp;
 using VALBERA.Windows.Forms;
 using SelreFen.IO.Log;
-using VALBERA.Resources.Strings;
 using VALBERA.Core;
 
 namespace VALBERA.UI.Fieldbus.FieldbusUI.MethodUI

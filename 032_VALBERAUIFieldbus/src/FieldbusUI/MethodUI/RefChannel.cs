@@ -12,7 +12,6 @@ using VALBERA.Module.Temperature;
 using VALBERA.Formulae.MyAlgorithmFormula;
 using SelreFen.IO.Log;
 using VALBERA.Windows.Forms;
-using VALBERA.Resources.Strings;
 using VALBERA.Core;
 
 namespace VALBERA.UI.Fieldbus.FieldbusUI.MethodUI
