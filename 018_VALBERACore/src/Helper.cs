@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
+using SelreFen.Application.Core;
+using SelreFen.Conversion;
+using VALBERA.Core.Platform.BMP;
+using VALBERA.Resources;
 
 namespace VALBERA.Core
 {
     /// <summary>
-    /// Small shared routines: the user-interface culture, decimal rounding of range ends, time
-    /// texts and retries.
+    /// Small shared routines: the user-interface culture, decimal rounding of range ends, pressure
+    /// type and unit checks, time texts and retries.
     /// </summary>
     public static partial class Helper
     {
@@ -63,6 +68,74 @@ namespace VALBERA.Core
             {
                 return value;
             }
+        }
+
+        /// <summary>
+        /// The standard atmosphere in kPa, taken when the barometer gives no reading.
+        /// </summary>
+        public const double StandardAtmospherekPa = 101.325;
+
+        /// <summary>
+        /// Converts a pressure between gauge and absolute by the atmosphere the main board's
+        /// barometer reads; gauge and differential are both relative to it. value is in unit.
+        /// </summary>
+        public static double PTypeConvert(double value, PressureUnit unit, PressureType sourceType, PressureType targetType)
+        {
+            bool sourceAbsolute = sourceType == PressureType.Absolute;
+            bool targetAbsolute = targetType == PressureType.Absolute;
+            if (sourceAbsolute == targetAbsolute || unit == null)
+                return value;
+            double atmosphere = PressureUnit.ConvertFromKPa(GetAtmospherekPa(), unit);
+            return sourceAbsolute ? value - atmosphere : value + atmosphere;
+        }
+
+        /// <summary>
+        /// The atmosphere the barometer reads, in kPa; the standard atmosphere when it gives none.
+        /// </summary>
+        public static double GetAtmospherekPa()
+        {
+            float raw, produce, multi, offset, atm, temperature;
+            try
+            {
+                if (BMP388.ReadValue(out raw, out produce, out multi, out offset, out atm, out temperature) && atm > 0)
+                    return atm;
+            }
+            catch (Exception)
+            {
+            }
+            return StandardAtmospherekPa;
+        }
+
+        /// <summary>
+        /// Whether a range given in pUnit can be shown in unit with digits significant digits:
+        /// the integer part of its larger end must fit in the digits, and one step of the last
+        /// digit shown must not exceed the span.
+        /// </summary>
+        public static bool IsAValidUnit(PressureUnit unit, PressureUnit pUnit, double minimum, double maximum, int digits)
+        {
+            if (unit == null || pUnit == null)
+                return false;
+            double lower = Unit.Convert(minimum, pUnit, unit);
+            double upper = Unit.Convert(maximum, pUnit, unit);
+            int integerbits = TextConverter.Integerbits(Math.Max(Math.Abs(lower), Math.Abs(upper)));
+            if (integerbits > digits)
+                return false;
+            double step = Math.Pow(10, -(digits - integerbits));
+            return Math.Abs(upper - lower) >= step;
+        }
+
+        /// <summary>
+        /// The texts of the flags set in details, one a line.
+        /// </summary>
+        public static string GetChannelConfigDetailsText(ChannelConfigDetails details)
+        {
+            List<string> texts = new List<string>();
+            foreach (ChannelConfigDetails flag in Enum.GetValues(typeof(ChannelConfigDetails)))
+            {
+                if ((details & flag) == flag)
+                    texts.Add(StringsManager.GetString(EnumDescription.GetEnumDescription(flag)));
+            }
+            return string.Join("\r\n", texts.ToArray());
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace VALBERA.Core
             return pressureUnits;
         }
 
-        public static Dictionary<Unit, bool> GetAValidWithoutCustomPressureUnits(PressureUnit pUnit, double refMinimum, double refMaximum, int refDigits)
+        public static Dictionary<Unit, bool> GetAValidWithoutCustomPressureUnits(this PressureUnit pUnit, double refMinimum, double refMaximum, int refDigits)
         {   
             // A fresh dictionary is built here, so unlike GetAValidPressureUnits the returned
             // flags are not overwritten by later calls.

@@ -401,7 +401,7 @@ namespace VALBERA.Diagnosis
             }
             set
             {
-                _digitalmASourceEnabled = true;
+                _digitalmASourceEnabled = value;
             }
         }
 

@@ -1,7 +1,5 @@
 using VALBERA.Resources;
 using VALBERA.Core;
-using VALBERA.Core.Common;
-using VALBERA.Module.ExternalModules;
 using VALBERA.BGM111;
 
 
