@@ -89,6 +89,7 @@ namespace VALBERA.Documenting.Common
         InstantaneousFlowmeter = 31, // 瞬时流量计
         FlowIntegrator = 32, // 流量累积器
         VortexFlowmeter = 33, // 旋涡流量计
+        TurbineFlowmeter = 34,
 
         /// <summary>
         /// 阀门定位器

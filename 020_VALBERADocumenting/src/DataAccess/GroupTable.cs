@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.Helper;
+using VALBERA.Documenting.Search;
 
 namespace VALBERA.Documenting.DataAccess
 {
@@ -87,6 +88,25 @@ namespace VALBERA.Documenting.DataAccess
         public static void ResetTaskCount()
         {
             Execute("UPDATE GroupTable SET ChildTaskCount = 0");
+        }
+
+        /// <summary>
+        /// The groups whose names hold every search text and whose times lie in the searched
+        /// intervals.
+        /// </summary>
+        public static List<TGroup> Search(SearchCondition condition, int offset, int count)
+        {
+            SearchSql sql = new SearchSql(condition, "Name");
+            sql.Parameters.Add(new SQLiteParameter("@count", count));
+            sql.Parameters.Add(new SQLiteParameter("@start", offset));
+            return Load("SELECT " + Columns + " FROM GroupTable" + sql.Where + " ORDER BY CreationTime LIMIT @count OFFSET @start",
+                sql.Parameters.ToArray());
+        }
+
+        public static int GetSearchCount(SearchCondition condition)
+        {
+            SearchSql sql = new SearchSql(condition, "Name");
+            return Count("SELECT COUNT(*) FROM GroupTable" + sql.Where, sql.Parameters.ToArray());
         }
 
         private static SQLiteParameter Parameter(string name, Guid id)

@@ -2,23 +2,13 @@ using System;
 
 using VALBERA.Module.Functions;
 using VALBERA.Module.Common;
-using VALBERA.Module.Channel;
-using VALBERA.Module.Output;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.DataInterface.Instruments;
-using VALBERA.Documenting.Work.Task;
 using VALBERA.Documenting.Search;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.Common;
-using VALBERA.Documenting.Work;
-using VALBERA.Documenting.Base.CustomTest;
 using SelreFen.Application.Core;
 using SelreFen.IO.Log;
-using SelreFen.SensorLib.Sensor;
-using SelreFen.SensorLib.Sensor.Modbus;
-using SelreFen.SensorLib.Sensor.HART;
-using SelreFen.SensorLib.Sensor.Foundation;
-using SelreFen.SensorLib.Manager;
 
 namespace VALBERA.Documenting.Instruments
 {

@@ -3,25 +3,15 @@ using System;
 using SelreFen.Application.Core;
 using VALBERA.Module.Common;
 using VALBERA.Module.Functions;
-using VALBERA.Module.Channel;
-using VALBERA.Module.Output;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.Search;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.Common;
 using SelreFen.IO.Log;
-using SelreFen.SensorLib.Sensor;
-using SelreFen.SensorLib.Sensor.Modbus;
-using SelreFen.SensorLib.Sensor.HART;
-using SelreFen.SensorLib.Sensor.Foundation;
-using SelreFen.SensorLib.Manager;
 
-using VALBERA.Documenting.Work;
 
 using VALBERA.Documenting.DataInterface.Instruments;
-using VALBERA.Documenting.Work.Task;
 using ProtoBuf;
-using VALBERA.Documenting.Base.CustomTest;
 
 
 namespace VALBERA.Documenting.Instruments

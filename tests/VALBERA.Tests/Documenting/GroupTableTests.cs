@@ -7,6 +7,7 @@ using Xunit;
 
 namespace VALBERA.Tests.Documenting
 {
+    [Collection("TaskData.db")]
     public class GroupTableTests
     {
         [Fact]
