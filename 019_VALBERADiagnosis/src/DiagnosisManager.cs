@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using SelreFen.Application.ExceptionV2;
+using VALBERA.Diagnosis.Log;
 using VALBERA.Diagnosis.Type;
 
 namespace VALBERA.Diagnosis
 {
     /// <summary>
     /// Runs the registered diagnosis items in the background, each at its own interval, and
-    /// raises or clears their codes in ExceptionManager. A registered list is kept as it is, so
-    /// items added to it later are run too.
+    /// raises or clears their codes in ExceptionManager. A fault with the Log option is written
+    /// to the fault log (Logger) when it is raised, not again while it stays active.
+    /// A registered list is kept as it is, so items added to it later are run too.
     /// </summary>
     public static class DiagnosisManager
     {
@@ -20,6 +22,7 @@ namespace VALBERA.Diagnosis
         private static readonly object _locker = new object();
         private static readonly List<List<IDiagnosisable>> _lists = new List<List<IDiagnosisable>>();
         private static readonly Dictionary<IDiagnosisable, int> _lastRuns = new Dictionary<IDiagnosisable, int>();
+        private static readonly List<int> _loggedCodes = new List<int>();
         private static Thread _thread;
         private static volatile bool _running;
 
@@ -36,6 +39,11 @@ namespace VALBERA.Diagnosis
                     _lists.Add(items);
             }
         }
+
+        /// <summary>
+        /// The fault log raised faults are written to; none while it is null.
+        /// </summary>
+        public static DiagnosisLogger Logger { get; set; }
 
         public static bool IsRunning
         {
@@ -131,10 +139,26 @@ namespace VALBERA.Diagnosis
         {
             if (exception == null)
                 return;
+            bool logged;
+            lock (_loggedCodes)
+            {
+                logged = _loggedCodes.Contains(exception.ErrorCode);
+                if (!exception.Active)
+                    _loggedCodes.Remove(exception.ErrorCode);
+                else if (!logged && (exception.Option & TExceptionOption.Log) != 0)
+                    _loggedCodes.Add(exception.ErrorCode);
+            }
             if (exception.Active)
+            {
                 ExceptionManager.Add(exception);
+                DiagnosisLogger logger = Logger;
+                if (!logged && logger != null && (exception.Option & TExceptionOption.Log) != 0)
+                    logger.Write(exception.ErrorCode, exception.Message);
+            }
             else
+            {
                 ExceptionManager.Remove(exception.ErrorCode);
+            }
         }
 
         private static void Run()

@@ -37,17 +37,17 @@ namespace VALBERA.Diagnosis
         /// <summary>
         /// A fault that is written to the fault log.
         /// </summary>
-        public static readonly TExceptionOption LogOption = CreateOption(false, true, false);
+        public static readonly TExceptionOption LogOption = TExceptionOption.Log;
 
         /// <summary>
-        /// A fault that is shown in the diagnosis center and written to the fault log.
+        /// A fault that is listed in the diagnosis center and written to the fault log.
         /// </summary>
-        public static readonly TExceptionOption DiagnosisOption = CreateOption(false, true, true);
+        public static readonly TExceptionOption DiagnosisOption = TExceptionOption.Diagnosis | TExceptionOption.Log;
 
         /// <summary>
         /// A fault that is shown to the user at once and written to the fault log.
         /// </summary>
-        public static readonly TExceptionOption ProptAndLogOption = CreateOption(true, true, false);
+        public static readonly TExceptionOption ProptAndLogOption = TExceptionOption.Prompt | TExceptionOption.Log;
 
         /// <summary>
         /// The fault log; created on first use.
@@ -70,6 +70,7 @@ namespace VALBERA.Diagnosis
         {
             // MainBoardMapping's static constructor builds and registers the main board's items.
             RuntimeHelpers.RunClassConstructor(typeof(MainBoardMapping).TypeHandle);
+            DiagnosisManager.Logger = Logger;
             DiagnosisManager.Start();
         }
 
@@ -114,11 +115,6 @@ namespace VALBERA.Diagnosis
                     File.Delete(settings);
                 _fakeCodes = null;
             }
-        }
-
-        private static TExceptionOption CreateOption(bool prompt, bool log, bool diagnosis)
-        {
-            return new TExceptionOption(prompt, log, diagnosis);
         }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using Diagnostics;
+using SelreFen.Application.Core;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -16,6 +16,7 @@ using System.IO;
 
 using VALBERA.Core.Platform;
 using VALBERA.Helper;
+using Diagnostics;
 
 
 namespace App.Updater {

@@ -7,7 +7,6 @@ using Xunit;
 
 namespace VALBERA.Tests.Documenting
 {
-    [Collection("TaskData.db")]
     public class GroupTableTests
     {
         [Fact]
