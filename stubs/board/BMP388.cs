@@ -22,6 +22,27 @@ namespace VALBERA.Core.Platform.BMP
 
         public static string GetSerialnumber() { return string.Empty; }
 
+        /// <summary>No calibration is stored for any role, so there is none to read.</summary>
+        public static bool ReadSinglePointCalibrationData(SelreFen.Application.Core.CalibrationRole role, out BMPCalibrationPointData data)
+        {
+            data = null;
+            return false;
+        }
+
+        public static bool ReadMultiPointCalibrationData(SelreFen.Application.Core.CalibrationRole role, out BMPCalibrationPointData data)
+        {
+            data = null;
+            return false;
+        }
+
+        /// <summary>The day a calibration was made; all 0 without one.</summary>
+        public static void ReadCalibrationDate(BMPCalibrationPointData data, out int year, out int month, out int day)
+        {
+            year = data == null ? 0 : data.Year;
+            month = data == null ? 0 : data.Month;
+            day = data == null ? 0 : data.Day;
+        }
+
         /// <summary>
         /// The raw pressure, the pressure after the calibration correction, the correction's
         /// multiplier and offset, the resulting atmosphere (all kPa) and the temperature (C).
