@@ -11,12 +11,13 @@ namespace VALBERA.Documenting.DataInterface.Instruments
 {
     /// <summary>
     /// An instrument as stored in TaskData.db. The ProtoInclude tags name the kind of record, so
-    /// a tag is never changed or reused; the temperature and valve kinds take 102 and 103 once
-    /// their instruments are built.
+    /// a tag is never changed or reused.
     /// </summary>
     [ProtoContract]
     [ProtoInclude(100, typeof(DILoopInstrument))]
     [ProtoInclude(101, typeof(DIFlowInstrument))]
+    [ProtoInclude(102, typeof(DITemperatureInstrument))]
+    [ProtoInclude(103, typeof(DIValveInstrument))]
     public abstract class DIInstrument
     {
         [ProtoMember(1)]

@@ -1,0 +1,35 @@
+using System;
+using VALBERA.Documenting.Common;
+using VALBERA.Documenting.Instruments;
+using VALBERA.Documenting.Instruments.Valve;
+using VALBERA.Module.Common;
+using ProtoBuf;
+
+namespace VALBERA.Documenting.DataInterface.Instruments
+{
+    [ProtoContract]
+    public class DIValveOpening : DIValveInstrument
+    {
+        [ProtoMember(1)]
+        public TransmitterType TransmitterType { get; set; }
+        [ProtoMember(2)]
+        public HARTProcessType HartProcessType { get; set; }
+
+        public DIValveOpening()
+            : base()
+        {
+        }
+
+        public DIValveOpening(ValveOpening instrument)
+            : base(instrument)
+        {
+            TransmitterType = instrument.TransmitterType;
+            HartProcessType = instrument.HartProcessType;
+        }
+
+        public override Instrument ConvertToInstrument()
+        {
+            return new ValveOpening(this);
+        }
+    }
+}
