@@ -1,16 +1,23 @@
 namespace SelreFen.Application.Core
 {
     /// <summary>
-    /// Units of time, such as the seconds the electrical source's clock counts. The second is
-    /// the base unit.
+    /// Time units. The second has the id 1054 that the HART unit map gives the HART seconds code
+    /// 51.
     /// </summary>
     public class TimeUnit : FactorialUnit
     {
-        TimeUnit(short id, string name, TimeUnit refUnit, double factor)
-            : base(id, name, name, name, UnitType.None, refUnit, factor, true, false)
+        TimeUnit(short id, string name, string alias, TimeUnit refUnit, double factor)
+            : base(id, name, alias, name, UnitType.Time, refUnit, factor, true, false)
         {
         }
 
-        public static readonly TimeUnit s = new TimeUnit(1051, "s", null, 1);
+        public static readonly TimeUnit s = new TimeUnit(1054, "s", "S", null, 1);
+
+        static readonly TimeUnit[] _Collection = new TimeUnit[] { s };
+
+        public static TimeUnit[] Collection
+        {
+            get { return _Collection; }
+        }
     }
 }
