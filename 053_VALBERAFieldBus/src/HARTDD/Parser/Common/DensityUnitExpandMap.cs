@@ -1,6 +1,5 @@
 namespace VALBERA.FieldBus.HARTDD.Parser.Common
 {
-    using Formulae;
     /// <summary>
     /// HART 密度扩展单位映射表
     /// </summary>

@@ -1,6 +1,5 @@
 namespace VALBERA.FieldBus.HARTDD.Parser.Common
 {
-    using Formulae;
     /// <summary>
     /// HART密度单位映射类
     /// </summary>

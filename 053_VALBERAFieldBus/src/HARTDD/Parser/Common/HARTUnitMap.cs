@@ -2,7 +2,6 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
 {
     /////////////////////////////////////////////
     ///////////单位映射表
-    using Formulae;
 
     public class HARTUnitMap : HUnitMap
     {

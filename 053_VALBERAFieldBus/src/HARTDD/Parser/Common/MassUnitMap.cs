@@ -1,6 +1,5 @@
 namespace VALBERA.FieldBus.HARTDD.Parser.Common
 {
-    using Formulae;
 
     public class MassUnitMap : HUnitMap
     {

@@ -1,6 +1,5 @@
 namespace VALBERA.FieldBus.HARTDD.Parser.Common
 {
-    using Formulae;
 
     /// <summary>
     /// HART单位与系统单位映射类

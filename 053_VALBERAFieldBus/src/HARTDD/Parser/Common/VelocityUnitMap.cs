@@ -1,6 +1,5 @@
 namespace VALBERA.FieldBus.HARTDD.Parser.Common
 {
-    using Formulae;
     /// <summary>
     /// 速度单位映射类
     /// </summary>

@@ -1,6 +1,5 @@
 namespace VALBERA.FieldBus.HARTDD.Parser.Common
 {
-    using Formulae;
     /// <summary>
     /// 体积流量扩展测量单位映射类
     /// </summary>
