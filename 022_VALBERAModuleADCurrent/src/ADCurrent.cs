@@ -8,9 +8,7 @@ using SelreFen.Comm;
 using SelreFen.Comm.Dispatcher;
 using SelreFen.Protocols;
 using SelreFen.IO.Log;
-using VALBERA.Resources.Strings.Modules;
 using VALBERA.Core;
-using VALBERA.Core.IO;
 using VALBERA.Core.Platform;
 using VALBERA.Module.ADCurrent.Channels;
 
@@ -284,7 +282,7 @@ namespace VALBERA.Module.ADCurrent
             {
                 try
                 {
-                    LiveData data = null;
+                    LiveData data = default(LiveData);
                     if (this.GetLiveData(this.GetRawValue, out data))
                     {
                         this.LiveData = data;

@@ -8,7 +8,6 @@ using SelreFen.Comm.Dispatcher;
 using SelreFen.Application.Core;
 using VALBERA.Module.Base;
 using SelreFen.IO.Log;
-using VALBERA.Module.Settings.Channels;
 using VALBERA.Module.Common;
 using SelreFen.Conversion;
 using VALBERA.Module.ChannelConfigs;

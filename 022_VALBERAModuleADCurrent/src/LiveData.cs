@@ -1,5 +1,6 @@
 using VALBERA.Module.ChannelConfigs;
 using SelreFen.Conversion;
+using static VALBERA.Module.ADCurrent.ADCurrent;
 
 namespace VALBERA.Module.ADCurrent
 {

@@ -17,6 +17,7 @@ namespace VALBERA.Module.Base
         CurrentOutput,
         // A channel that both sources and measures (the electrical source's channels).
         InputOutput,
+        ADCurrent = ACM,
     }
 
     public enum FeatureType

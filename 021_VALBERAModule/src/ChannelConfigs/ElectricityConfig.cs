@@ -63,4 +63,25 @@ namespace VALBERA.Module.ChannelConfigs
         AC = 0,
         DC = 1
     }
+
+    /// <summary>
+    /// Config of the AC/DC current module's channel: the value shown as PV and the measure type.
+    /// </summary>
+    public class ACMConfig : ChannelConfig
+    {
+        public ACMPV PVSetting { get; set; }
+
+        public ACMType ACMtype { get; set; }
+
+        public ACMConfig()
+            : this(ACMPV.AC300, ACMType.AC)
+        {
+        }
+
+        public ACMConfig(ACMPV pvSetting, ACMType acmType)
+        {
+            PVSetting = pvSetting;
+            ACMtype = acmType;
+        }
+    }
 }
