@@ -6,16 +6,6 @@ namespace VALBERA.Module.Common
     #region CommonEnum
 
     /// <summary>
-    /// The data type byte of a calibration telegram: the letter of the calibration role the data
-    /// belongs to (C for the high, factory calibration, U for the user's).
-    /// </summary>
-    public enum CalibrationTelegramType : byte
-    {
-        C = (byte)'C',
-        U = (byte)'U',
-    }
-
-    /// <summary>
     /// Curve shapes take values from zero upward; Switch and Formula sit at 16 and 32, apart from
     /// them.
     /// </summary>
