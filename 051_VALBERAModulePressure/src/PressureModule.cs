@@ -1510,7 +1510,7 @@ namespace VALBERA.Module.Pressure
                 // AutoRangeManager exists only when GetMultiRanges succeeded.
                 // UninitializeMultiRanges unhooks the handler before dropping it.
                 this.RawAutoRanges = ranges;
-                this.AutoRangeManager = PressureMultiRangeManager.CreateManager(ranges, PressureUnit.kPa);
+                this.AutoRangeManager = PressureMultiRangeManager.CreateManager(IsQuartzSensor, ranges, PressureUnit.kPa);
                 if (AutoRangeManager != null)
                     AutoRangeManager.OnMultiRangeModuleRangeChanged += AutoRangeManager_OnMultiRangeModuleRangeChanged;
             }

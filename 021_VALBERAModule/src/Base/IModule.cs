@@ -28,7 +28,22 @@ namespace VALBERA.Module.Base
         IOError = 130,
         Disposed = 140,
         Ready = 150,
-        Unknown = 160
+        Unknown = 160,
+
+        // Names the module parts use for the states above.
+        NONE = None,
+        OnLine = Online,
+        ONLINE = Online,
+        OffLine = Offline,
+        OFFLINE = Offline,
+        Initializeing = Initialized,
+        INITIALIZED = Initialized,
+        INITIALIZING = WaitingToInitialize,
+        UNINITIALIZED = WaitingToInitialize,
+        NotInitlized = WaitingToInitialize,
+        RUNNING = Running,
+        BUSY = Busy,
+        DISCONNECT = Disconnected
     }
 
     /// <summary>
@@ -55,7 +70,12 @@ namespace VALBERA.Module.Base
         Fieldbus = 15,
         SerailClient = 16,
         ADCurrent = ACDC,
-        ElectricS = ElectricityS
+        ElectricS = ElectricityS,
+        // Pressure module kinds, after the values above so stored codes stay.
+        PPCPM = 17,
+        CPCPM = 18,
+        Documentary = 19,
+        Undefined = Unknown
     }
 
     /// <summary>

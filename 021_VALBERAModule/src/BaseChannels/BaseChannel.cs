@@ -52,10 +52,13 @@ namespace VALBERA.Module.BaseChannels
         public Image Image { get; protected set; }
         public Image ActiveImage { get; protected set; }
 
-        public virtual bool IsOnline { get { return false; } }
+        private bool isOnline;
+        private string accuracy = string.Empty;
+
+        public virtual bool IsOnline { get { return isOnline; } protected set { isOnline = value; } }
         public virtual ChannelType ChannelType { get { return ChannelType.None; } }
         public virtual ModuleType ModuleType { get { return ModuleType.Unknown; } }
-        public virtual string Accuracy { get { return string.Empty; } }
+        public virtual string Accuracy { get { return accuracy; } protected set { accuracy = value ?? string.Empty; } }
         public virtual DateTime? CalDate { get { return null; } }
 
         #endregion

@@ -78,20 +78,16 @@ namespace VALBERA.Module.BaseChannels
 
         public bool IsQuartzSensor { get; set; }
 
+        /// <summary>
+        /// Whether the module's firmware takes a factory calibration.
+        /// </summary>
+        public bool IsFactoryCalibrationEnable { get; set; }
+
         public string MFRDate { get; protected set; }
 
         public bool IsSupportPressureTypeChange { get; protected set; }
 
         public bool OverRangeAlarmEnabled { get; set; }
-
-        private string accuracy = string.Empty;
-
-        public override string Accuracy { get { return accuracy; } }
-
-        protected void SetAccuracy(string value)
-        {
-            accuracy = value ?? string.Empty;
-        }
 
         /// <summary>
         /// Every pressure unit is offered.

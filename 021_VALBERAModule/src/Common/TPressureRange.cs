@@ -49,12 +49,42 @@ namespace VALBERA.Module.Common
             this.pType = pType;
         }
 
-        public TPressureRange(string name, int digits, double lrv, double urv, PressureUnit unit, double accuracy,
+        /// <summary>
+        /// A range with its accuracy text (for example "0.05" or "0.05%", a fraction of span).
+        /// </summary>
+        public TPressureRange(string name, int digits, double lrv, double urv, PressureUnit unit, string accuracy,
             double lrvLimit, double urvLimit, int digitsLimit, PressureType pType)
-            : base(name, digits, lrv, urv, unit, string.Empty, lrvLimit, urvLimit, digitsLimit)
+            : base(name, digits, lrv, urv, unit, accuracy, lrvLimit, urvLimit, digitsLimit)
         {
             this.pType = pType;
-            this.accuracyValue = accuracy;
+            this.accuracyValue = ParseAccuracy(accuracy);
+        }
+
+        public TPressureRange(int digits, double lrv, double urv, PressureUnit unit, string accuracy, PressureType pType)
+            : this(string.Empty, digits, lrv, urv, unit, accuracy, lrv, urv, digits, pType)
+        {
+        }
+
+        /// <summary>
+        /// The accuracy as a fraction of span: the leading number of the text, a percentage when
+        /// the text has a % sign; 0 without a number.
+        /// </summary>
+        private static double ParseAccuracy(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return 0;
+            int end = 0;
+            while (end < text.Length && (char.IsDigit(text[end]) || text[end] == '.' || text[end] == '-' || text[end] == '+' || text[end] == 'E' || text[end] == 'e'))
+                end++;
+            double value;
+            if (!double.TryParse(text.Substring(0, end), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+                return 0;
+            return text.IndexOf('%') >= 0 ? value / 100 : value;
+        }
+
+        public void SetPUnitAndPType(PressureUnit unit, PressureType pType, TPressureRange source)
+        {
+            SetPUnitAndPType(this, unit, pType, source);
         }
 
         public static void SetDigits(TPressureRange range, int digits)

@@ -77,6 +77,11 @@ namespace VALBERA.Module.Common
 			}
 		}
 
+		public void SetPType(PressureType targetPType, double atmospherekPa)
+		{
+			SetPType(this, targetPType, atmospherekPa);
+		}
+
 	    public static void SetPType(TPressureVar var, PressureType targetPType, double atmospherekPa)
 		{
 			if (var != null && var.Unit is PressureUnit)

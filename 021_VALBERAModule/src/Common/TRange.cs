@@ -30,6 +30,10 @@ namespace VALBERA.Module.Common
         public double URV { get { return urv; } }
         public Unit Unit { get { return unit; } }
         public string Text { get { return text; } }
+        /// <summary>
+        /// The accuracy text the range was made with.
+        /// </summary>
+        public string Accuracy { get { return text; } }
         public double LrvLimit { get { return lrvLimit; } }
         public double UrvLimit { get { return urvLimit; } }
         public int DigitsLimit { get { return digitsLimit; } }
@@ -206,6 +210,16 @@ namespace VALBERA.Module.Common
                 return false;
             SetDigits(range, digits);
             return true;
+        }
+
+        public bool SetUnit(Unit unit)
+        {
+            return SetUnit(this, unit);
+        }
+
+        public void SetDigits(int digits)
+        {
+            SetDigits(this, digits);
         }
 
         public bool IsInRange(double value)

@@ -104,6 +104,11 @@ namespace VALBERA.Module.Common
             SetDigits(var, digits, decimals);
         }
 
+        public void SetUnit(Unit unit, int digits, int decimals)
+        {
+            SetUnit(this, unit, digits, decimals);
+        }
+
         public static void SetDigits(TVar var, int digits, int decimals)
         {
             if (var == null)

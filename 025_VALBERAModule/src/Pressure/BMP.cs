@@ -5,9 +5,7 @@ using System.Threading;
 
 using SelreFen.Application.Core;
 
-using VALBERA.Module.Pressure.Base;
 using VALBERA.Module.Common;
-using VALBERA.Module.ResStrings;
 using VALBERA.Module.ChannelConfigs;
 using VALBERA.Module.Fieldbus;
 using VALBERA.Module.Base;
