@@ -75,7 +75,10 @@ namespace VALBERA.Module.Base
         PPCPM = 17,
         CPCPM = 18,
         Documentary = 19,
-        Undefined = Unknown
+        Undefined = Unknown,
+        EXTERNAL_COMM = SerailClient,
+        CurrentClamp250 = 20,
+        CurrentClamp1k = 21
     }
 
     /// <summary>

@@ -47,6 +47,11 @@ namespace VALBERA.Module.BaseChannels
 
         public MeasureSample MeasureFuncSample { get; private set; }
 
+        /// <summary>
+        /// Takes a reading from the clamp: raw then trimmed value.
+        /// </summary>
+        public abstract bool SetProcessValues(params double[] processValues);
+
         public bool IsStableRunning
         {
             get

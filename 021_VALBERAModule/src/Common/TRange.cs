@@ -110,6 +110,11 @@ namespace VALBERA.Module.Common
         {
         }
 
+        public TRange(string name, int digits, int decimals, double lrv, double urv, Unit unit, string text)
+            : this(name, digits, decimals, lrv, urv, unit, text, lrv, urv, digits)
+        {
+        }
+
         public TRange(string name, int digits, int decimals, double lrv, double urv, Unit unit, string text, double? lrvLimit, double? urvLimit, int digitsLimit)
             : this(name, digits, lrv, urv, unit, text, lrvLimit, urvLimit, digitsLimit)
         {

@@ -80,6 +80,11 @@ namespace VALBERA.Module.Common
                 var.value = Unit.Convert(srcValue, srcUnit, var.unit);
         }
 
+        public void SetValue(double srcValue, Unit srcUnit)
+        {
+            SetValue(this, srcValue, srcUnit);
+        }
+
         public static void SetValue(TVar var, double value)
         {
             if (var != null)

@@ -4,6 +4,7 @@ using VALBERA.Module.ExternalModules;
 
 using SelreFen.IO.Log;
 using SelreFen.Conversion;
+using LivedataDiagnosis = VALBERA.Module.Temperature.LivedataDiagnosis;
 using System.Diagnostics.CodeAnalysis;
 
 namespace VALBERA.Module.CurrentClamp

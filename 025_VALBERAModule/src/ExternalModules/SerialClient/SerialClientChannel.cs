@@ -3,11 +3,9 @@ using VALBERA.Module.Base;
 using VALBERA.Resources;
 using System;
 using System.Runtime.CompilerServices;
-using VALBERA.Module.Protocols;
 using SelreFen.Comm.Dispatcher;
 using SelreFen.IO.Log;
 using System.Drawing;
-using VALBERA.Core.DataDictionary;
 
 namespace VALBERA.Module.ExternalModules.SerialClient
 {
@@ -75,5 +73,15 @@ namespace VALBERA.Module.ExternalModules.SerialClient
         public Boolean IsOnline { get { return SerialClientConfig.Enable; } }
 
         public Boolean Initialize() { return true; }
+
+        /// <summary>
+        /// The link is a port for remote commands: it has no module commands of its own and no
+        /// channels.
+        /// </summary>
+        public IDispatcher Dispatcher { get { return null; } }
+
+        public string Name { get { return "SerialClient"; } }
+
+        public IChannel[] Channels { get { return new IChannel[0]; } }
     }
 }
