@@ -9,7 +9,7 @@ using SelreFen.Conversion;
 using SelreFen.Comm.Dispatcher;
 
 using VALBERA.Core;
-using VALBERA.Communications;
+using Settings = VALBERA.Core.Settings;
 
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;

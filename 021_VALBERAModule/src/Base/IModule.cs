@@ -43,7 +43,16 @@ namespace VALBERA.Module.Base
         NotInitlized = WaitingToInitialize,
         RUNNING = Running,
         BUSY = Busy,
-        DISCONNECT = Disconnected
+        DISCONNECT = Disconnected,
+
+        // States of the differential pressure module, after the values above.
+        Empty = 170,
+        Channel = 180,
+        Waited4Action = 190,
+        Waited4Confirm = 200,
+        NotExist = 210,
+        Removed = 220,
+        Error = 230
     }
 
     /// <summary>
@@ -78,7 +87,11 @@ namespace VALBERA.Module.Base
         Undefined = Unknown,
         EXTERNAL_COMM = SerailClient,
         CurrentClamp250 = 20,
-        CurrentClamp1k = 21
+        CurrentClamp1k = 21,
+        System = 22,
+        EmbeddedOut4mA = 23,
+        EmbeddedOut420mA = 24,
+        DifferentialPressure = EPDIFF
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ namespace VALBERA.Module.Base
         // A channel that both sources and measures (the electrical source's channels).
         InputOutput,
         ADCurrent = ACM,
+        Electric = Electrical,
     }
 
     public enum FeatureType

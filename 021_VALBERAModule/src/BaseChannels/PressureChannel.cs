@@ -79,6 +79,21 @@ namespace VALBERA.Module.BaseChannels
         public bool IsQuartzSensor { get; set; }
 
         /// <summary>
+        /// A pressure channel's filtered and tared values are pressures with their type.
+        /// </summary>
+        public new TPressureVar FilterVar
+        {
+            get { return base.FilterVar as TPressureVar; }
+            protected set { base.FilterVar = value; }
+        }
+
+        public new TPressureVar TaredVar
+        {
+            get { return base.TaredVar as TPressureVar; }
+            protected set { base.TaredVar = value; }
+        }
+
+        /// <summary>
         /// Whether the module's firmware takes a factory calibration.
         /// </summary>
         public bool IsFactoryCalibrationEnable { get; set; }

@@ -53,6 +53,7 @@ namespace VALBERA.Module.Common
         Null = Normal,
         Simple = Normal,
         DC = Normal,
+        ProcessValue = Normal,
     }
 
     /// <summary>

@@ -1,8 +1,8 @@
 using VALBERA.Module.ExternalModules;
 using SelreFen.IO.Log;
-using VALBERA.Resources.Base;
 using VALBERA.Module.Common;
 using SelreFen.Conversion;
+using LivedataDiagnosis = VALBERA.Module.Temperature.LivedataDiagnosis;
 using System.Diagnostics.CodeAnalysis;
 
 namespace VALBERA.Module.CurrentOutput
