@@ -19,6 +19,9 @@ namespace VALBERA.Module.Base
         InputOutput,
         ADCurrent = ACM,
         Electric = Electrical,
+        // The temperature module's measure and source channels.
+        MChannel = Temperature,
+        SourceMeasure = InputOutput,
     }
 
     public enum FeatureType

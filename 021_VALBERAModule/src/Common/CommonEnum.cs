@@ -64,7 +64,10 @@ namespace VALBERA.Module.Common
         Two = 2,
         Three = 3,
         Four = 4,
-        W2 = Two
+        W2 = Two,
+        TwoWire = Two,
+        ThreeWires = Three,
+        FourWire = Four
     }
 
     /// <summary>

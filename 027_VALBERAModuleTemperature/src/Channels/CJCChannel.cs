@@ -7,7 +7,6 @@ using SelreFen.Formulae;
 using VALBERA.Module;
 using VALBERA.Module.Common;
 using SelreFen.Application.Core;
-using VALBERA.Module.Device;
 using VALBERA.Diagnosis;
 
 namespace VALBERA.Module.Temperature.Channels

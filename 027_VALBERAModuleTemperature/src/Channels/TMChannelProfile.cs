@@ -1,6 +1,5 @@
 using System;
 using VALBERA.Module.Common;
-using VALBERA.Resources.Strings;
 using SelreFen.Formulae.Temperature.TCS;
 using SelreFen.Formulae.Temperature.RTDS;
 using SelreFen.Application.Core;

@@ -7,9 +7,6 @@ namespace VALBERA.Module.Temperature.Channels
 	using VALBERA.Module.ChannelConfigs;
 	using VALBERA.Module.Common;
 	using VALBERA.Module.Functions;
-	using VALBERA.Module.IO;
-	using VALBERA.Module.Resource.Properties;
-	using VALBERA.Module.Temperature.Devices.BaseDevice;
 	using SelreFen.Application.Core;
 	using SelreFen.Conversion;
 	using SelreFen.Formulae.Temperature;

@@ -15,7 +15,6 @@ using VALBERA.Module.Common;
 using VALBERA.Module.Functions;
 using VALBERA.Module.Output;
 using VALBERA.Module.Testing;
-using VALBERA.Module.UserHelper;
 
 namespace VALBERA.Module.Temperature.Channels
 {

@@ -6,8 +6,6 @@ using VALBERA.Diagnosis;
 using VALBERA.Diagnosis.Type;
 using VALBERA.Module.Temperature;
 using VALBERA.Resources;
-using VALBERA.Diagnosis.SensorDiagnosisItem;
-using SelreFen.Formulae.Analysis.FuncNodes.Unit.LogicBlock;
 
 namespace VALBERA.Module.Temperature.Diagnosis
 {
