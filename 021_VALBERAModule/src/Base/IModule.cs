@@ -91,7 +91,8 @@ namespace VALBERA.Module.Base
         System = 22,
         EmbeddedOut4mA = 23,
         EmbeddedOut420mA = 24,
-        DifferentialPressure = EPDIFF
+        DifferentialPressure = EPDIFF,
+        TM_A100s = Temperature
     }
 
     /// <summary>
