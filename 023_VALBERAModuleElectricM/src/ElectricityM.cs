@@ -332,7 +332,9 @@ namespace VALBERA.Module.ElectricM
             if (!Commands.SetAutoUpload(false, true, true, PollingInterval))
                 return false;
             iVersion sw, hw;
-            if (!Commands.GetFirmwareVersion(out sw) || !Commands.GetHardwareVersion(out hw))
+            if (!Commands.GetFirmwareVersion(out sw))
+                return false;
+            if (!Commands.GetHardwareVersion(out hw))
                 return false;
             string serial;
             if (!Commands.GetSerialNumber(out serial))

@@ -334,7 +334,9 @@ namespace VALBERA.Module.ElectricS
             if (!Commands.SetAutoUpload(false, true, PollingInterval))
                 return false;
             iVersion sw, hw;
-            if (!Commands.GetFirmwareVersion(out sw) || !Commands.GetHardwareVersion(out hw))
+            if (!Commands.GetFirmwareVersion(out sw))
+                return false;
+            if (!Commands.GetHardwareVersion(out hw))
                 return false;
             string serial;
             if (!Commands.GetSerialNumber(out serial))
