@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using SelreFen.Application.Core;
 using SelreFen.Protocols.Ascii;
 using SelreFen.Protocols.Cppi;
 using SelreFen.Protocols.CSTLoaderV2;
@@ -63,6 +64,25 @@ namespace VALBERA.Tests.Comm
             iCppiV2Telegram reply = new iCppiV2Dispatcher(link).Execute(new iCppiV2Telegram(1, 6), new iCppiV2Policy(50, 100)) as iCppiV2Telegram;
             Assert.Equal(iCppiV2TelegramStatus.Timeout, reply.Status);
             Assert.InRange(System.Environment.TickCount - start, 100, 2000);
+        }
+
+        [Fact]
+        public void ModuleVersionIsReadAsTextAndAFailedQueryKeepsTheDefault()
+        {
+            MemoryLink link = new MemoryLink(frame =>
+            {
+                iCppiV2Telegram command = iCppiV2Telegram.Parse(new List<byte>(frame));
+                return command.Code == CppiCommands_V2.GET_FIRMWARE_VERSION
+                    ? new iCppiV2Telegram(command.Address, command.Code, Encoding.ASCII.GetBytes("TMS V1.2.3.4\0\r\n")).Telegram
+                    : new iCppiV2Telegram(command.Address, command.Code, null, iCppiV2TelegramStatus.UnknownCommand).Telegram;
+            });
+            CppiCommands_V2 commands = new CppiCommands_V2(link, 3);
+            iVersion version;
+            Assert.True(commands.GetFirmwareVersion(out version));
+            Assert.Equal("TMS", version.Category);
+            Assert.Equal(2, version.Minor);
+            Assert.False(commands.GetHardwareVersion(out version));
+            Assert.Same(iVersion.Default, version);
         }
 
         [Fact]
