@@ -1,0 +1,361 @@
+/* Stand-in for the calibrator's measurement modules at the far end of their ports. Each port
+ * the program opens by name (COM2 the electric measure module, COM3 the electric source module,
+ * COM4 the temperature module, I2C3 the AC/DC current module, COM5 and COM6 the external
+ * pressure modules) becomes a pseudo-terminal, linked under that name in the folder given as the
+ * first argument (the program's folder, where the port names land), so the program's own serial
+ * code reaches it; further arguments choose ports (default: all). The program needs
+ * libptyline.so preloaded for a pseudo-terminal to open as a serial port.
+ *
+ * The modules speak the frames the program's protocol classes write (071_SelreFenProtocols):
+ * CPPI V2 modules answer the service queries (serial number, device type, firmware and hardware
+ * version) with their name, every other command with status Ok and a block of zeros (a module
+ * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
+ * auto-upload asks for. The ASCII pressure modules answer version, serial number, range and
+ * reading queries for a -100..200 kPa gauge module at zero pressure, take every write ("OK"),
+ * refuse other reads, and send "*P" burst lines while continuous output is on.
+ * Stops on SIGINT/SIGTERM and removes its links. */
+#define _XOPEN_SOURCE 700
+#define _DEFAULT_SOURCE
+#include <errno.h>
+#include <fcntl.h>
+#include <poll.h>
+#include <signal.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <termios.h>
+#include <time.h>
+#include <unistd.h>
+
+#define CPPI 0
+#define ASCII 1
+#define ZERO_BLOCK 64
+#define LIVE_DATA 42
+
+struct port
+{
+    const char *name;
+    int kind;
+    const char *model;
+    int master, slave;
+    char link[4096];
+    unsigned char in[4096];
+    int count;
+    int address;
+    long interval_ms;
+    long next_ms;
+};
+
+static struct port ports[] = {
+    { "COM2", CPPI, "EM" },
+    { "COM3", CPPI, "ES" },
+    { "COM4", CPPI, "TMS" },
+    { "I2C3", CPPI, "ACM" },
+    { "COM5", ASCII, "DPS" },
+    { "COM6", ASCII, "DPS" },
+};
+#define PORT_COUNT (int)(sizeof(ports) / sizeof(ports[0]))
+
+static volatile sig_atomic_t stopping;
+
+static void on_signal(int sig)
+{
+    (void)sig;
+    stopping = 1;
+}
+
+static long now_ms(void)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    return ts.tv_sec * 1000L + ts.tv_nsec / 1000000L;
+}
+
+static void send_all(struct port *p, const void *data, size_t n)
+{
+    const unsigned char *b = data;
+    while (n > 0)
+    {
+        ssize_t w = write(p->master, b, n);
+        if (w < 0)
+        {
+            /* A full line (nobody reading the port) drops what does not fit. */
+            if (errno == EINTR)
+                continue;
+            return;
+        }
+        b += w;
+        n -= (size_t)w;
+    }
+}
+
+/* CRC-16/MODBUS, as iCppiV2Telegram.Crc16. */
+static unsigned short crc16(const unsigned char *d, int n)
+{
+    unsigned short crc = 0xFFFF;
+    for (int i = 0; i < n; i++)
+    {
+        crc ^= d[i];
+        for (int bit = 0; bit < 8; bit++)
+            crc = (crc & 1) ? (unsigned short)((crc >> 1) ^ 0xA001) : (unsigned short)(crc >> 1);
+    }
+    return crc;
+}
+
+/* 0xA5 | address | code (2) | status | length (2) | block | CRC (2), big-endian. */
+static void cppi_send(struct port *p, int code, const unsigned char *block, int n)
+{
+    unsigned char frame[9 + 256];
+    frame[0] = 0xA5;
+    frame[1] = (unsigned char)p->address;
+    frame[2] = (unsigned char)(code >> 8);
+    frame[3] = (unsigned char)code;
+    frame[4] = 0;
+    frame[5] = (unsigned char)(n >> 8);
+    frame[6] = (unsigned char)n;
+    memcpy(frame + 7, block, (size_t)n);
+    unsigned short crc = crc16(frame, 7 + n);
+    frame[7 + n] = (unsigned char)(crc >> 8);
+    frame[8 + n] = (unsigned char)crc;
+    send_all(p, frame, (size_t)(9 + n));
+}
+
+static void cppi_text(struct port *p, int code, const char *text)
+{
+    cppi_send(p, code, (const unsigned char *)text, (int)strlen(text));
+}
+
+static void cppi_command(struct port *p, int code, const unsigned char *block, int n)
+{
+    static const unsigned char zeros[ZERO_BLOCK];
+    char text[64];
+    switch (code)
+    {
+    case 0x0002:
+        snprintf(text, sizeof text, "%s%s0001", p->model, p->name);
+        cppi_text(p, code, text);
+        break;
+    case 0x0004:
+        cppi_text(p, code, p->model);
+        break;
+    case 0x0006:
+        snprintf(text, sizeof text, "%s V1.0.0.0", p->model);
+        cppi_text(p, code, text);
+        break;
+    case 0x0008:
+        snprintf(text, sizeof text, "%s V1.0", p->model);
+        cppi_text(p, code, text);
+        break;
+    case 240:
+        snprintf(text, sizeof text, "%s-LOADER V1.0", p->model);
+        cppi_text(p, code, text);
+        break;
+    case 30: /* auto-upload: enable flag first, the interval in ms in the last four bytes */
+        p->interval_ms = 0;
+        if (n >= 5 && block[0])
+        {
+            long ms = ((long)block[n - 4] << 24) | ((long)block[n - 3] << 16) | ((long)block[n - 2] << 8) | block[n - 1];
+            p->interval_ms = ms > 0 ? ms : 1000;
+            p->next_ms = now_ms() + p->interval_ms;
+        }
+        cppi_send(p, code, zeros, ZERO_BLOCK);
+        break;
+    default:
+        cppi_send(p, code, zeros, ZERO_BLOCK);
+        break;
+    }
+}
+
+/* Takes whole frames out of the input; a frame whose CRC is wrong gets no answer. */
+static void cppi_receive(struct port *p)
+{
+    for (;;)
+    {
+        int start = 0;
+        while (start < p->count && p->in[start] != 0xA5)
+            start++;
+        memmove(p->in, p->in + start, (size_t)(p->count - start));
+        p->count -= start;
+        if (p->count < 9)
+            return;
+        int n = (p->in[5] << 8) | p->in[6];
+        if (n > (int)sizeof(p->in) - 9)
+        {
+            memmove(p->in, p->in + 1, (size_t)(--p->count));
+            continue;
+        }
+        if (p->count < 9 + n)
+            return;
+        unsigned short crc = (unsigned short)((p->in[7 + n] << 8) | p->in[8 + n]);
+        if (crc == crc16(p->in, 7 + n))
+        {
+            p->address = p->in[1];
+            cppi_command(p, (p->in[2] << 8) | p->in[3], p->in + 7, n);
+        }
+        memmove(p->in, p->in + 9 + n, (size_t)(p->count - 9 - n));
+        p->count -= 9 + n;
+    }
+}
+
+/* "[>]AA<text>" in; "AA!<data>" or "AA?<data>" out, CR LF ended. */
+static void ascii_command(struct port *p, const char *line)
+{
+    char reply[256];
+    const char *data = NULL;
+    char text[64];
+    unsigned int address;
+
+    if (*line == '>')
+        line++;
+    if (strlen(line) < 3 || sscanf(line, "%2x", &address) != 1)
+        return;
+    line += 2;
+    if (strcmp(line, "R:OVER::") == 0)
+    {
+        snprintf(text, sizeof text, "%s V1:0:0:0", p->model);
+        data = text;
+    }
+    else if (strcmp(line, "R:OTYPE::") == 0 || strcmp(line, "R:OCODE::") == 0)
+    {
+        snprintf(text, sizeof text, "%s%s0001", p->model, p->name);
+        data = text;
+    }
+    else if (strcmp(line, "R:ORAN::") == 0)
+        data = "-100kPa:200kPa:G:0.05";
+    else if (strcmp(line, "R:MRMD::") == 0)
+        data = "0.0000:kPa";
+    else if (strncmp(line, "R:OTEMP", 7) == 0)
+        data = "25.00";
+    else if (strcmp(line, "W:OCONT:1") == 0)
+    {
+        p->interval_ms = 500;
+        p->next_ms = now_ms() + p->interval_ms;
+        data = "OK";
+    }
+    else if (strcmp(line, "W:OCONT:0") == 0)
+    {
+        p->interval_ms = 0;
+        data = "OK";
+    }
+    else if (strncmp(line, "W:", 2) == 0)
+        data = "OK";
+    if (data)
+        snprintf(reply, sizeof reply, "%02X!%s\r\n", address & 0xFF, data);
+    else
+        snprintf(reply, sizeof reply, "%02X?BAD CMD\r\n", address & 0xFF);
+    send_all(p, reply, strlen(reply));
+}
+
+static void ascii_receive(struct port *p)
+{
+    int start = 0;
+    for (int i = 0; i < p->count; i++)
+    {
+        if (p->in[i] == '\r' || p->in[i] == '\n')
+        {
+            p->in[i] = 0;
+            if (i > start)
+                ascii_command(p, (const char *)p->in + start);
+            start = i + 1;
+        }
+    }
+    memmove(p->in, p->in + start, (size_t)(p->count - start));
+    p->count -= start;
+    if (p->count == (int)sizeof(p->in))
+        p->count = 0;
+}
+
+static void send_burst(struct port *p)
+{
+    static const unsigned char zeros[ZERO_BLOCK];
+    if (p->kind == CPPI)
+        cppi_send(p, LIVE_DATA, zeros, ZERO_BLOCK);
+    else
+        send_all(p, "*P 0.0000 kPa\r\n", 15);
+}
+
+static int open_port(struct port *p, const char *dir)
+{
+    struct termios raw;
+    p->master = posix_openpt(O_RDWR | O_NOCTTY);
+    if (p->master < 0 || grantpt(p->master) != 0 || unlockpt(p->master) != 0)
+        return -1;
+    const char *slave = ptsname(p->master);
+    /* The simulator keeps the far end open too, so the line stays up between the program's
+       opens and closes. */
+    p->slave = open(slave, O_RDWR | O_NOCTTY);
+    if (p->slave < 0 || tcgetattr(p->slave, &raw) != 0)
+        return -1;
+    cfmakeraw(&raw);
+    tcsetattr(p->slave, TCSANOW, &raw);
+    fcntl(p->master, F_SETFL, fcntl(p->master, F_GETFL) | O_NONBLOCK);
+    snprintf(p->link, sizeof p->link, "%s/%s", dir, p->name);
+    unlink(p->link);
+    if (symlink(slave, p->link) != 0)
+        return -1;
+    p->address = 1;
+    return 0;
+}
+
+int main(int argc, char **argv)
+{
+    const char *dir = argc > 1 ? argv[1] : ".";
+    struct pollfd fds[PORT_COUNT];
+    struct port *open_ports[PORT_COUNT];
+    int n = 0;
+
+    signal(SIGINT, on_signal);
+    signal(SIGTERM, on_signal);
+    signal(SIGPIPE, SIG_IGN);
+    for (int i = 0; i < PORT_COUNT; i++)
+    {
+        int chosen = argc <= 2;
+        for (int a = 2; a < argc; a++)
+            chosen |= strcmp(argv[a], ports[i].name) == 0;
+        if (!chosen)
+            continue;
+        if (open_port(&ports[i], dir) != 0)
+        {
+            fprintf(stderr, "modsim: %s: %s\n", ports[i].name, strerror(errno));
+            continue;
+        }
+        printf("modsim: %s (%s) at %s\n", ports[i].name, ports[i].model, ports[i].link);
+        fds[n].fd = ports[i].master;
+        fds[n].events = POLLIN;
+        open_ports[n++] = &ports[i];
+    }
+    fflush(stdout);
+    if (n == 0)
+        return 1;
+
+    while (!stopping)
+    {
+        if (poll(fds, (nfds_t)n, 10) < 0 && errno != EINTR)
+            break;
+        long now = now_ms();
+        for (int i = 0; i < n; i++)
+        {
+            struct port *p = open_ports[i];
+            if (fds[i].revents & POLLIN)
+            {
+                ssize_t r = read(p->master, p->in + p->count, sizeof(p->in) - (size_t)p->count);
+                if (r > 0)
+                {
+                    p->count += (int)r;
+                    if (p->kind == CPPI)
+                        cppi_receive(p);
+                    else
+                        ascii_receive(p);
+                }
+            }
+            if (p->interval_ms > 0 && now >= p->next_ms)
+            {
+                send_burst(p);
+                p->next_ms = now + p->interval_ms;
+            }
+        }
+    }
+    for (int i = 0; i < n; i++)
+        unlink(open_ports[i]->link);
+    return 0;
+}
