@@ -2,7 +2,6 @@ using SelreFen.IO.Log;
 using VALBERA.Resources.Base;
 using VALBERA.Module.Base;
 using VALBERA.Module.Fieldbus;
-using VALBERA.Module.Fieldbus.Protocol;
 using VALBERA.Module.Common;
 using System.Diagnostics.CodeAnalysis;
 using SelreFen.Comm.Dispatcher;

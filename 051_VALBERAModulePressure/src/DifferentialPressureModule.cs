@@ -8,7 +8,6 @@ using SelreFen.Application.Core;
 using SelreFen.Comm.Dispatcher;
 
 using VALBERA.Core;
-using VALBERA.Communications;
 
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;

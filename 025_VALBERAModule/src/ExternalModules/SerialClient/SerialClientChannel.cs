@@ -3,7 +3,6 @@ using VALBERA.Module.Base;
 using VALBERA.Resources;
 using System;
 using System.Runtime.CompilerServices;
-using VALBERA.Module.Protocols;
 using SelreFen.Comm.Dispatcher;
 using SelreFen.IO.Log;
 using System.Drawing;

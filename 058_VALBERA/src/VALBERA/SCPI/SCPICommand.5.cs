@@ -12,6 +12,7 @@ namespace VALBERA.SCPI
     using System.Text;
     using System.Runtime.InteropServices;
     using SelreFen.Protocols.SCPI;
+    using SelreFen.CRC;
     using VALBERA.Module.CompoundChannels;
     using VALBERA.Module.InverseModule;
     using SelreFen.OS;
