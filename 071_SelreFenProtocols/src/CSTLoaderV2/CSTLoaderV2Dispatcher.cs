@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using System.Threading;
 using SelreFen.Comm.Core;
 using SelreFen.Comm.Dispatcher;
+using SelreFen.Protocols.Cppi;
 
 namespace SelreFen.Protocols.CSTLoaderV2
 {
     /// <summary>
     /// Sends a loader command and reads its response frame. Bytes before the frame header are
     /// passed over. With no whole frame in the policy's time the response is an empty one,
-    /// whose IsOK() is false; it is never null.
+    /// whose IsOK() is false; it is never null. A CPPI V2 telegram given to it (a module's
+    /// running application is asked on the loader's link) goes out and comes back in CPPI V2
+    /// framing, as an iCppiV2Dispatcher on the same link would send it.
     /// </summary>
     public class CSTLoaderV2Dispatcher : IDispatcher
     {
@@ -44,6 +47,8 @@ namespace SelreFen.Protocols.CSTLoaderV2
 
         public IResponse Execute(IComm client, ICommand command, IPolicy policy)
         {
+            if (command is iCppiV2Telegram)
+                return new iCppiV2Dispatcher(client).Execute(client, command, policy);
             CSTLoaderV2Command loaderCommand = command as CSTLoaderV2Command;
             CSTLoaderV2Policy loaderPolicy = (policy as CSTLoaderV2Policy) ?? (this.defaultPolicy as CSTLoaderV2Policy);
             if (loaderCommand == null || client == null)

@@ -129,6 +129,22 @@ namespace VALBERA.Tests.Comm
         }
 
         [Fact]
+        public void AcModuleFirmwareVersionIsAskedInCppiOnTheLoadersLink()
+        {
+            MemoryLink link = new MemoryLink(frame =>
+            {
+                iCppiV2Telegram command = iCppiV2Telegram.Parse(new List<byte>(frame));
+                return command == null ? null : new iCppiV2Telegram(command.Address, command.Code, Encoding.ASCII.GetBytes("ACM V2.1.0.0\0")).Telegram;
+            });
+            global::App.Updater.ACM_CSTLoader loader = new global::App.Updater.ACM_CSTLoader("I2C9", 7, 61, 100000, 100);
+            loader.Client = link;
+            loader.Dispatcher = new CSTLoaderV2Dispatcher(link);
+            iVersion version;
+            Assert.True(loader.GetFirmwareVersion(out version));
+            Assert.Equal(2, version.Major);
+        }
+
+        [Fact]
         public void ScpiParserMatchesHeaderFormsAndSplitsParameters()
         {
             ScpiParser parser = new ScpiParser();
