@@ -11,8 +11,8 @@
  * version) with their name, every other command with status Ok and a block of zeros (a module
  * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
  * auto-upload asks for. The ASCII pressure modules answer version, serial number, range and
- * reading queries for a -100..200 kPa gauge module at zero pressure, take every write ("OK"),
- * refuse other reads, and send "*P" burst lines while continuous output is on.
+ * reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
+ * write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
  * Stops on SIGINT/SIGTERM and removes its links. */
 #define _XOPEN_SOURCE 700
 #define _DEFAULT_SOURCE
@@ -221,7 +221,7 @@ static void ascii_command(struct port *p, const char *line)
         data = text;
     }
     else if (strcmp(line, "R:ORAN::") == 0)
-        data = "-100kPa:200kPa:G:0.05";
+        data = "-100kPa:200kPa:G:3";
     else if (strcmp(line, "R:MRMD::") == 0)
         data = "0.0000:kPa";
     else if (strncmp(line, "R:OTEMP", 7) == 0)
