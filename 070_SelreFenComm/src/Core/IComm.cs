@@ -48,10 +48,21 @@ namespace SelreFen.Comm.Core
         void Write(byte[] buffer);
 
         /// <summary>
+        /// Writes count bytes of the buffer from offset.
+        /// </summary>
+        void Write(byte[] buffer, int offset, int count);
+
+        /// <summary>
         /// Reads up to buffer.Length bytes into the buffer.
         /// </summary>
         /// <returns>The count of bytes read.</returns>
         int Read(byte[] buffer);
+
+        /// <summary>
+        /// Reads up to count bytes into the start of the buffer.
+        /// </summary>
+        /// <returns>The count of bytes read.</returns>
+        int Read(byte[] buffer, int count);
 
         /// <summary>
         /// Reads up to count bytes into the buffer at offset.

@@ -88,9 +88,19 @@ namespace SelreFen.Comm.Core
             this.client.Write(buffer, 0, buffer.Length);
         }
 
+        public void Write(byte[] buffer, int offset, int count)
+        {
+            this.client.Write(buffer, offset, count);
+        }
+
         public int Read(byte[] buffer)
         {
             return this.Read(buffer, 0, buffer.Length);
+        }
+
+        public int Read(byte[] buffer, int count)
+        {
+            return this.Read(buffer, 0, count);
         }
 
         public int Read(byte[] buffer, int offset, int count)

@@ -1,3 +1,4 @@
+using System.IO.Ports;
 using SelreFen.Comm.Core;
 using SelreFen.Comm.Dispatcher;
 
@@ -9,6 +10,15 @@ namespace SelreFen.Comm.Device
     /// </summary>
     public class iDevice
     {
+        /// <summary>
+        /// A device on a serial port: the link is a SerialClient with these settings, not opened
+        /// yet; the device sets the dispatcher of its protocol.
+        /// </summary>
+        public iDevice(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
+        {
+            this.Client = new SerialClient(portName, baudRate, parity, dataBits, stopBits);
+        }
+
         /// <summary>The link to the device.</summary>
         public IComm Client { get; set; }
 

@@ -40,7 +40,15 @@ namespace VALBERA.Tests.Comm
                 this.Push(answer);
         }
 
+        public void Write(byte[] buffer, int offset, int count)
+        {
+            byte[] part = new byte[count];
+            Array.Copy(buffer, offset, part, 0, count);
+            this.Write(part);
+        }
+
         public int Read(byte[] buffer) { return this.Read(buffer, 0, buffer.Length); }
+        public int Read(byte[] buffer, int count) { return this.Read(buffer, 0, count); }
 
         public int Read(byte[] buffer, int offset, int count)
         {
