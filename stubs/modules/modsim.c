@@ -13,6 +13,9 @@
  * auto-upload asks for. The ASCII pressure modules answer version, serial number, range and
  * reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
  * write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
+ * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
+ * does after a reset: download parameters, erase, download into a 64 KB flash image, the sum of
+ * a flash range, versions, baud rate, complete and exit.
  * Stops on SIGINT/SIGTERM and removes its links. */
 #define _XOPEN_SOURCE 700
 #define _DEFAULT_SOURCE
@@ -44,6 +47,8 @@ struct port
     int address;
     long interval_ms;
     long next_ms;
+    char hardware[16];
+    unsigned char flash[0x10000];
 };
 
 static struct port ports[] = {
@@ -143,8 +148,18 @@ static void cppi_command(struct port *p, int code, const unsigned char *block, i
         cppi_text(p, code, text);
         break;
     case 0x0008:
-        snprintf(text, sizeof text, "%s V1.0", p->model);
-        cppi_text(p, code, text);
+        if (p->hardware[0])
+            cppi_text(p, code, p->hardware);
+        else
+        {
+            snprintf(text, sizeof text, "%s V1.0", p->model);
+            cppi_text(p, code, text);
+        }
+        break;
+    case 0x0009: /* the hardware version, NUL padded */
+        memset(p->hardware, 0, sizeof p->hardware);
+        memcpy(p->hardware, block, (size_t)(n < (int)sizeof p->hardware - 1 ? n : (int)sizeof p->hardware - 1));
+        cppi_send(p, code, zeros, 0);
         break;
     case 240:
         snprintf(text, sizeof text, "%s-LOADER V1.0", p->model);
@@ -166,35 +181,150 @@ static void cppi_command(struct port *p, int code, const unsigned char *block, i
     }
 }
 
-/* Takes whole frames out of the input; a frame whose CRC is wrong gets no answer. */
-static void cppi_receive(struct port *p)
+/* Takes one frame from the start of the input (a frame whose CRC is wrong gets no answer).
+ * Returns the bytes used, 0 while the frame is not whole. */
+static int cppi_frame(struct port *p)
 {
-    for (;;)
+    int n = (p->in[5] << 8) | p->in[6];
+    if (n > (int)sizeof(p->in) - 9)
+        return 1;
+    if (p->count < 9 + n)
+        return 0;
+    unsigned short crc = (unsigned short)((p->in[7 + n] << 8) | p->in[8 + n]);
+    if (crc == crc16(p->in, 7 + n))
     {
-        int start = 0;
-        while (start < p->count && p->in[start] != 0xA5)
-            start++;
-        memmove(p->in, p->in + start, (size_t)(p->count - start));
-        p->count -= start;
-        if (p->count < 9)
-            return;
-        int n = (p->in[5] << 8) | p->in[6];
-        if (n > (int)sizeof(p->in) - 9)
-        {
-            memmove(p->in, p->in + 1, (size_t)(--p->count));
-            continue;
-        }
-        if (p->count < 9 + n)
-            return;
-        unsigned short crc = (unsigned short)((p->in[7 + n] << 8) | p->in[8 + n]);
-        if (crc == crc16(p->in, 7 + n))
-        {
-            p->address = p->in[1];
-            cppi_command(p, (p->in[2] << 8) | p->in[3], p->in + 7, n);
-        }
-        memmove(p->in, p->in + 9 + n, (size_t)(p->count - 9 - n));
-        p->count -= 9 + n;
+        p->address = p->in[1];
+        cppi_command(p, (p->in[2] << 8) | p->in[3], p->in + 7, n);
     }
+    return 9 + n;
+}
+
+static unsigned short byte_sum(const unsigned char *d, int n)
+{
+    unsigned short sum = 0;
+    for (int i = 0; i < n; i++)
+        sum = (unsigned short)(sum + d[i]);
+    return sum;
+}
+
+static unsigned long be32(const unsigned char *d)
+{
+    return ((unsigned long)d[0] << 24) | ((unsigned long)d[1] << 16) | ((unsigned long)d[2] << 8) | d[3];
+}
+
+static void put16(unsigned char *d, unsigned v)
+{
+    d[0] = (unsigned char)(v >> 8);
+    d[1] = (unsigned char)v;
+}
+
+static void put32(unsigned char *d, unsigned long v)
+{
+    put16(d, (unsigned)(v >> 16));
+    put16(d + 2, (unsigned)v);
+}
+
+/* 0x5A 0x5A | source | destination | code | length (2) | status | header sum (2) | data | data sum (2),
+ * as CSTLoaderV2Telegram builds it; the reply goes back from the destination to the source. */
+static void loader_send(struct port *p, const unsigned char *command, int status, const unsigned char *data, int n)
+{
+    unsigned char frame[12 + 64];
+    frame[0] = frame[1] = 0x5A;
+    frame[2] = command[3];
+    frame[3] = command[2];
+    frame[4] = command[4];
+    put16(frame + 5, (unsigned)n);
+    frame[7] = (unsigned char)status;
+    put16(frame + 8, byte_sum(frame, 8));
+    if (n > 0)
+    {
+        memcpy(frame + 10, data, (size_t)n);
+        put16(frame + 10 + n, byte_sum(data, n));
+    }
+    send_all(p, frame, (size_t)(n > 0 ? 12 + n : 10));
+}
+
+static void loader_command(struct port *p, const unsigned char *frame, const unsigned char *data, int n)
+{
+    unsigned char reply[32];
+    char text[64];
+    switch (frame[4])
+    {
+    case 0x00: /* handshake */
+    case 0x05: /* baud rate */
+    case 0x0C: /* complete */
+    case 0x0F: /* exit loader */
+        loader_send(p, frame, 0, NULL, 0);
+        break;
+    case 0x01: /* download parameters: 128-byte packages, 200 ms each, erase 1000 ms */
+        put16(reply, 128);
+        put16(reply + 2, 200);
+        put16(reply + 4, 1000);
+        if (n >= 1 && data[0] == 0)
+        {
+            put32(reply + 6, 0x0000);  /* vector table at 0, 256 bytes, file offset 0 */
+            put32(reply + 10, 0x100);
+            put32(reply + 14, 0);
+            put32(reply + 18, 0x1000); /* inner flash at 0x1000, up to 0xF000 bytes, file offset 0x100 */
+            put32(reply + 22, 0xF000);
+            put32(reply + 26, 0x100);
+            loader_send(p, frame, 0, reply, 30);
+        }
+        else
+            loader_send(p, frame, 1, NULL, 0);
+        break;
+    case 0x02:
+        snprintf(text, sizeof text, "%s-LOADER V2.0", p->model);
+        loader_send(p, frame, 0, (const unsigned char *)text, (int)strlen(text));
+        break;
+    case 0x03:
+        snprintf(text, sizeof text, "%s V1.0.0.0", p->model);
+        loader_send(p, frame, 0, (const unsigned char *)text, (int)strlen(text));
+        break;
+    case 0x04: /* 16-bit sum of a flash range: start (4), length (4) */
+        if (n >= 8 && be32(data) + be32(data + 4) <= sizeof p->flash)
+        {
+            put16(reply, byte_sum(p->flash + be32(data), (int)be32(data + 4)));
+            loader_send(p, frame, 0, reply, 2);
+        }
+        else
+            loader_send(p, frame, 2, NULL, 0);
+        break;
+    case 0x0A: /* erase */
+        memset(p->flash, 0xFF, sizeof p->flash);
+        loader_send(p, frame, 0, NULL, 0);
+        break;
+    case 0x0B: /* download: address (4), data */
+        if (n >= 4 && be32(data) + (unsigned long)(n - 4) <= sizeof p->flash)
+        {
+            memcpy(p->flash + be32(data), data + 4, (size_t)(n - 4));
+            loader_send(p, frame, 0, NULL, 0);
+        }
+        else
+            loader_send(p, frame, 2, NULL, 0);
+        break;
+    default:
+        loader_send(p, frame, 1, NULL, 0);
+        break;
+    }
+}
+
+/* Takes one loader frame from the start of the input (wrong sums get no answer). Returns the
+ * bytes used, 0 while the frame is not whole. */
+static int loader_frame(struct port *p)
+{
+    if (p->count < 10)
+        return 0;
+    int n = (p->in[5] << 8) | p->in[6];
+    int length = n > 0 ? 12 + n : 10;
+    if (length > (int)sizeof(p->in))
+        return 2;
+    if (p->count < length)
+        return 0;
+    if (((p->in[8] << 8) | p->in[9]) == byte_sum(p->in, 8)
+        && (n == 0 || ((p->in[10 + n] << 8) | p->in[11 + n]) == byte_sum(p->in + 10, n)))
+        loader_command(p, p->in, p->in + 10, n);
+    return length;
 }
 
 /* "[>]AA<text>" in; "AA!<data>" or "AA?<data>" out, CR LF ended. */
@@ -246,23 +376,44 @@ static void ascii_command(struct port *p, const char *line)
     send_all(p, reply, strlen(reply));
 }
 
-static void ascii_receive(struct port *p)
+/* Takes one line from the start of the input. Returns the bytes used, 0 while no line end came. */
+static int ascii_line(struct port *p)
 {
-    int start = 0;
     for (int i = 0; i < p->count; i++)
     {
         if (p->in[i] == '\r' || p->in[i] == '\n')
         {
             p->in[i] = 0;
-            if (i > start)
-                ascii_command(p, (const char *)p->in + start);
-            start = i + 1;
+            if (i > 0)
+                ascii_command(p, (const char *)p->in);
+            return i + 1;
         }
     }
-    memmove(p->in, p->in + start, (size_t)(p->count - start));
-    p->count -= start;
-    if (p->count == (int)sizeof(p->in))
-        p->count = 0;
+    return p->count == (int)sizeof(p->in) ? p->count : 0;
+}
+
+/* Answers the whole frames and lines received so far: loader frames on every port, CPPI V2
+ * frames or ASCII lines by the port's kind; bytes that start neither are dropped. */
+static void receive(struct port *p)
+{
+    for (;;)
+    {
+        int used;
+        if (p->count == 0)
+            return;
+        if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
+            used = p->count == 1 ? 0 : loader_frame(p);
+        else if (p->kind == ASCII)
+            used = ascii_line(p);
+        else if (p->in[0] == 0xA5)
+            used = p->count < 9 ? 0 : cppi_frame(p);
+        else
+            used = 1;
+        if (used == 0)
+            return;
+        memmove(p->in, p->in + used, (size_t)(p->count - used));
+        p->count -= used;
+    }
 }
 
 static void send_burst(struct port *p)
@@ -342,10 +493,7 @@ int main(int argc, char **argv)
                 if (r > 0)
                 {
                     p->count += (int)r;
-                    if (p->kind == CPPI)
-                        cppi_receive(p);
-                    else
-                        ascii_receive(p);
+                    receive(p);
                 }
             }
             if (p->interval_ms > 0 && now >= p->next_ms)
