@@ -226,11 +226,10 @@ internal partial class Client: IClient, System.IDisposable {
         // returned whenever no error is raised.
         return CallWithPointer(thisPtr =>
             FfiConverterTypeFfiVideoCodec.INSTANCE.Lift(
-                _UniffiHelpers.RustCall((ptr, status) =>
+                _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_active_call_video_codec(
                     thisPtr,
-                    ptr,
-                    status
+                    ref status
                     )
                 )
             )
@@ -244,12 +243,11 @@ internal partial class Client: IClient, System.IDisposable {
         // The sink is lowered through FfiConverterTypeCallAudioSink so native code can deliver
         // playback to it. No error handler is passed.
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_attach_call_audio_sink(
                 thisPtr,
                 FfiConverterTypeCallAudioSink.INSTANCE.Lower(sink),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -262,12 +260,11 @@ internal partial class Client: IClient, System.IDisposable {
         // The sink is lowered through FfiConverterTypeCallVideoSink. No error handler is passed,
         // so this call declares no FfiException.
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_attach_call_video_sink(
                 thisPtr,
                 FfiConverterTypeCallVideoSink.INSTANCE.Lower(sink),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -276,11 +273,10 @@ internal partial class Client: IClient, System.IDisposable {
     public FfiCallMediaState CallMediaState() {
         return CallWithPointer(thisPtr =>
             FfiConverterOptionalTypeFfiCallMediaState.INSTANCE.Lift(
-                _UniffiHelpers.RustCall((ptr, status) =>
+                _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_call_media_state(
                     thisPtr,
-                    ptr,
-                    status
+                    ref status
                     )
                 )
             )
@@ -292,11 +288,10 @@ internal partial class Client: IClient, System.IDisposable {
     /// </summary>
     public void DetachCallAudioSink() {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_detach_call_audio_sink(
                 thisPtr,
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -304,11 +299,10 @@ internal partial class Client: IClient, System.IDisposable {
     
     public void DetachCallVideoSink() {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_detach_call_video_sink(
                 thisPtr,
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -326,12 +320,11 @@ internal partial class Client: IClient, System.IDisposable {
         // FfiException.
         return CallWithPointer(thisPtr =>
             FfiConverterBoolean.INSTANCE.Lift(
-                _UniffiHelpers.RustCall((ptr, status) =>
+                _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_push_call_audio_frame(
                     thisPtr,
                     FfiConverterUInt64.INSTANCE.Lower(timestampMs),FfiConverterByteArray.INSTANCE.Lower(frame),
-                    ptr,
-                    status
+                    ref status
                     )
                 )
             )
@@ -348,12 +341,11 @@ internal partial class Client: IClient, System.IDisposable {
         // 255. This call declares no FfiException.
         return CallWithPointer(thisPtr =>
             FfiConverterBoolean.INSTANCE.Lift(
-                _UniffiHelpers.RustCall((ptr, status) =>
+                _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_push_call_video_frame(
                     thisPtr,
                     FfiConverterUInt32.INSTANCE.Lower(frameId),FfiConverterUInt64.INSTANCE.Lower(timestampMs),FfiConverterByte.INSTANCE.Lower(layerId),FfiConverterBoolean.INSTANCE.Lower(isKeyframe),FfiConverterByteArray.INSTANCE.Lower(data),
-                    ptr,
-                    status
+                    ref status
                     )
                 )
             )
@@ -367,12 +359,11 @@ internal partial class Client: IClient, System.IDisposable {
     public FfiVideoCodec? RemoteCallVideoCodec(string userId) {
         return CallWithPointer(thisPtr =>
             FfiConverterOptionalTypeFfiVideoCodec.INSTANCE.Lift(
-                _UniffiHelpers.RustCall((ptr, status) =>
+                _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_remote_call_video_codec(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(userId),
-                    ptr,
-                    status
+                    ref status
                     )
                 )
             )
@@ -385,12 +376,11 @@ internal partial class Client: IClient, System.IDisposable {
     /// </summary>
     public void RequestCallKeyframe(string userId) {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ptr, status) =>
+            _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_request_call_keyframe(
                 thisPtr,
                 FfiConverterString.INSTANCE.Lower(userId),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -404,12 +394,11 @@ internal partial class Client: IClient, System.IDisposable {
     public bool SendCallVideoFrameWithCodec(uint frameId, ulong timestampMs, byte layerId, bool isKeyframe, FfiVideoCodec codec, byte[] data) {
         return CallWithPointer(thisPtr =>
             FfiConverterBoolean.INSTANCE.Lift(
-                _UniffiHelpers.RustCall((ptr, status) =>
+                _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_send_call_video_frame_with_codec(
                     thisPtr,
                     FfiConverterUInt32.INSTANCE.Lower(frameId),FfiConverterUInt64.INSTANCE.Lower(timestampMs),FfiConverterByte.INSTANCE.Lower(layerId),FfiConverterBoolean.INSTANCE.Lower(isKeyframe),FfiConverterTypeFfiVideoCodec.INSTANCE.Lower(codec),FfiConverterByteArray.INSTANCE.Lower(data),
-                    ptr,
-                    status
+                    ref status
                     )
                 )
             )
@@ -421,12 +410,11 @@ internal partial class Client: IClient, System.IDisposable {
     /// </summary>
     public void SetCallMuted(bool muted) {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_set_call_muted(
                 thisPtr,
                 FfiConverterBoolean.INSTANCE.Lower(muted),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -438,12 +426,11 @@ internal partial class Client: IClient, System.IDisposable {
     /// </summary>
     public void SetCallVideoCodecCapabilities(FfiVideoCodecCapabilities capabilities) {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ptr, status) =>
+            _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_set_call_video_codec_capabilities(
                 thisPtr,
                 FfiConverterTypeFfiVideoCodecCapabilities.INSTANCE.Lower(capabilities),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -455,12 +442,11 @@ internal partial class Client: IClient, System.IDisposable {
     /// </summary>
     public void SetCallVideoCodecObserver(CallVideoCodecObserver observer) {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_set_call_video_codec_observer(
                 thisPtr,
                 FfiConverterTypeCallVideoCodecObserver.INSTANCE.Lower(observer),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -471,12 +457,11 @@ internal partial class Client: IClient, System.IDisposable {
     /// </summary>
     public void SetCallVideoEnabled(bool enabled) {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_set_call_video_enabled(
                 thisPtr,
                 FfiConverterBoolean.INSTANCE.Lower(enabled),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -489,12 +474,11 @@ internal partial class Client: IClient, System.IDisposable {
     /// </summary>
     public void SetCallVideoLayerPreference(string userId, byte maxLayer, ushort maxBitrateKbps) {
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCall((ptr, status) =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_set_call_video_layer_preference(
                 thisPtr,
                 FfiConverterString.INSTANCE.Lower(userId),FfiConverterByte.INSTANCE.Lower(maxLayer),FfiConverterUInt16.INSTANCE.Lower(maxBitrateKbps),
-                ptr,
-                status
+                ref status
                 )
             )
         );
@@ -510,11 +494,10 @@ internal partial class Client: IClient, System.IDisposable {
         // FfiException.
         return CallWithPointer(thisPtr =>
             FfiConverterBoolean.INSTANCE.Lift(
-                _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ptr, status) =>
+                _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_markdown_rendering_enabled(
                     thisPtr,
-                    ptr,
-                    status
+                    ref status
                     )
                 )
             )
@@ -528,12 +511,11 @@ internal partial class Client: IClient, System.IDisposable {
         // Changing the flag through one client affects every other client in the same process.
         // Failures throw FfiException synchronously.
         CallWithPointer(thisPtr =>
-            _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ptr, status) =>
+            _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<FfiException>) FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_set_markdown_rendering_enabled(
                 thisPtr,
                 FfiConverterBoolean.INSTANCE.Lower(enabled),
-                ptr,
-                status
+                ref status
                 )
             )
         );

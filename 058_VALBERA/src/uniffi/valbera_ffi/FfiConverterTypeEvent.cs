@@ -243,7 +243,7 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
             case Event.PortMappingChanged(var state):
                 return 4
                     + FfiConverterTypePortMappingState.INSTANCE.AllocationSize(state);
-            case Event.ServersChanged():
+            case Event.ServersChanged:
                 // Matches Read: a field-less variant is only its 4-byte tag.
                 return 4;
             case Event.DiscoveryCodeRefreshed(var contactId):
@@ -290,7 +290,7 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
                 return 4
                     + FfiConverterString.INSTANCE.AllocationSize(conversationId)
                     + FfiConverterString.INSTANCE.AllocationSize(userId);
-            case Event.MoveSettled():
+            case Event.MoveSettled:
                 return 4;
             case Event.UnknownDeviceCertificate(var deviceId):
                 return 4
@@ -298,9 +298,9 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
             case Event.GoneDeviceConnected(var deviceId):
                 return 4
                     + FfiConverterString.INSTANCE.AllocationSize(deviceId);
-            case Event.UpdateNeeded():
+            case Event.UpdateNeeded:
                 return 4;
-            case Event.DeviceRemoved():
+            case Event.DeviceRemoved:
                 return 4;
             case Event.DeviceDeclaredGone(var deviceId):
                 return 4
@@ -315,7 +315,7 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
             case Event.StartFailed(var retryInSeconds):
                 return 4
                     + FfiConverterOptionalUInt32.INSTANCE.AllocationSize(retryInSeconds);
-            case Event.Started():
+            case Event.Started:
                 return 4;
             case Event.RelayChanged(var status):
                 return 4
@@ -327,9 +327,9 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
             case Event.RelayShareGranted(var contactId):
                 return 4
                     + FfiConverterString.INSTANCE.AllocationSize(contactId);
-            case Event.AnnouncedRelaysChanged():
+            case Event.AnnouncedRelaysChanged:
                 return 4;
-            case Event.SharedRelaysChanged():
+            case Event.SharedRelaysChanged:
                 return 4;
             case Event.LiveSessionStateChanged(var session):
                 return 4
@@ -432,7 +432,7 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
                 stream.WriteInt(13);
                 FfiConverterTypePortMappingState.INSTANCE.Write(state, stream);
                 break;
-            case Event.ServersChanged():
+            case Event.ServersChanged:
                 stream.WriteInt(14);
                 break;
             case Event.DiscoveryCodeRefreshed(var contactId):
@@ -495,7 +495,7 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
                 FfiConverterString.INSTANCE.Write(conversationId, stream);
                 FfiConverterString.INSTANCE.Write(userId, stream);
                 break;
-            case Event.MoveSettled():
+            case Event.MoveSettled:
                 stream.WriteInt(26);
                 break;
             case Event.UnknownDeviceCertificate(var deviceId):
@@ -506,10 +506,10 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
                 stream.WriteInt(28);
                 FfiConverterString.INSTANCE.Write(deviceId, stream);
                 break;
-            case Event.UpdateNeeded():
+            case Event.UpdateNeeded:
                 stream.WriteInt(29);
                 break;
-            case Event.DeviceRemoved():
+            case Event.DeviceRemoved:
                 stream.WriteInt(30);
                 break;
             case Event.DeviceDeclaredGone(var deviceId):
@@ -531,7 +531,7 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
                 stream.WriteInt(34);
                 FfiConverterOptionalUInt32.INSTANCE.Write(retryInSeconds, stream);
                 break;
-            case Event.Started():
+            case Event.Started:
                 stream.WriteInt(35);
                 break;
             case Event.RelayChanged(var status):
@@ -547,10 +547,10 @@ class FfiConverterTypeEvent: FfiConverterRustBuffer<Event> {
                 stream.WriteInt(38);
                 FfiConverterString.INSTANCE.Write(contactId, stream);
                 break;
-            case Event.AnnouncedRelaysChanged():
+            case Event.AnnouncedRelaysChanged:
                 stream.WriteInt(39);
                 break;
-            case Event.SharedRelaysChanged():
+            case Event.SharedRelaysChanged:
                 stream.WriteInt(40);
                 break;
             case Event.LiveSessionStateChanged(var session):

@@ -4,39 +4,10 @@ namespace uniffi.valbera_ffi;
 /// The values of these enums pass between the app and the native client through IClient. Members
 /// are numbered from 0 in declaration order. Inserting or reordering a member changes what a given
 /// value means on either side.
+/// AddRequestOutcome, AddToGroupOutcome, AdminVoteKind and ConnectionPath stand in Iface.cs; RefusalKind,
+/// RefusalReason, RelayReach, RelayState, RootKeyMove, RootKeyNotice, ServerChoice, ServerReach and
+/// Standing in valbera_core_ffi.cs, each beside its converter.
 /// </summary>
-internal enum AddRequestOutcome
-{
-    Added,
-    AlreadyAMember,
-    ChangedMeanwhile,
-    NotYetListed,
-    NotAnAdmin,
-    NotAMember,
-    Declined,
-    PeerOlder,
-    PeerNewer,
-}
-
-internal enum AddToGroupOutcome
-{
-    Added,
-    Requested,
-}
-
-internal enum AdminVoteKind
-{
-    Removal,
-    Demotion,
-}
-
-internal enum ConnectionPath
-{
-    SameNetwork,
-    Direct,
-    Relayed,
-}
-
 internal enum DeviceCopy
 {
     Asked,
@@ -209,79 +180,9 @@ internal enum ReaddOutcome
     Busy,
 }
 
-internal enum RefusalKind
-{
-    Message,
-    Membership,
-}
-
-internal enum RefusalReason
-{
-    BrokeTheRules,
-    ReusedAPlace,
-}
-
-internal enum RelayReach
-{
-    Unknown,
-    NotForwarded,
-    Forwarded,
-    Reachable,
-    Unreachable,
-}
-
-internal enum RelayState
-{
-    Off,
-    NotRunning,
-    Serving,
-    PausedOnBattery,
-    PausedOnMeteredNetwork,
-    PausedOnDailyTotal,
-}
-
-internal enum RootKeyMove
-{
-    NotAsked,
-    Moved,
-    Unsettled,
-}
-
-internal enum RootKeyNotice
-{
-    None,
-    MoveNeverSettled,
-    MainDeviceWithWords,
-}
-
-internal enum ServerChoice
-{
-    NotChosen,
-    Skipped,
-    Project,
-    Own,
-}
-
-internal enum ServerReach
-{
-    NotUsed,
-    Waiting,
-    Reached,
-    Unreachable,
-}
-
 /// <summary>
 /// Member is 0, so a Standing that was never set reads as still a member.
 /// </summary>
-internal enum Standing
-{
-    Member,
-    Leaving,
-    Left,
-    Removed,
-    Refused,
-}
-
 internal enum UnreadableReason
 {
     BeforeJoined,

@@ -12,7 +12,6 @@ using System.Threading.Tasks.Sources;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Runtime.CompilerServices;
-using UniffiHelpers;
 #pragma warning restore 105
 namespace uniffi.valbera_ffi {
     static partial class _UniFFILib {

@@ -376,4 +376,565 @@ internal static partial class _UniFFILib {
             throw new UniffiContractChecksumException($"uniffi.valbera_ffi: uniffi bindings expected function `{function}` checksum `{expected}`, library returned `{actual}`");
         }
     }
+
+    // The library's checksum accessors, one an exported function; each answers the fingerprint of
+    // the function it names.
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_constructor_client_new();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_constructor_client_new_with_platform_keystore();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_constructor_client_new_with_secret_wrapper();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_canonicalize_outgoing_mentions();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_check_directory_entry();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_check_relay();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_erase_profile();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_expand_mentions_for_edit();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_extract_mention_query();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_fetch_wake_notice_with_platform_keystore();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_fetch_wake_notice_with_secret_wrapper();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_fetch_wake_with_platform_keystore();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_fetch_wake_with_secret_wrapper();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_max_board_body_bytes();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_max_board_title_bytes();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_max_emoji_bytes();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_max_message_bytes();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_parse_message_markdown();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_preview_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_profile_scope();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_render_mentions_plain();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_reset_profile();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_reset_wrapped_profile();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_func_wipe_profile();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_callaudiosink_on_audio_frame();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_callvideocodecobserver_on_active_video_codec_changed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_callvideocodecobserver_on_remote_video_codec_changed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_callvideosink_on_keyframe_requested();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_callvideosink_on_video_frame();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_accept_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_act_as_main_device();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_active_call_video_codec();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_active_live_invites();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_active_live_session();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_active_live_session_media();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_active_live_transport();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_add_to_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_add_to_group_with_files();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_admin_votes();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_answer_relay_share();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_answer_restored_phone();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_approve_demotion();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_approve_group_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_approve_group_invite_with_files();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_approve_removal();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_ask_to_be_added_again();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_attach_call_audio_sink();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_attach_call_video_sink();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_comment_with_files();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_file_refs();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_has_always_on_relay();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_notifiable();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_post_with_files();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_posts();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_shown();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_thread();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_board_unread();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_call_media_state();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_can_act_as_main_device();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_cancel_add_request();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_cancel_group_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_cancel_invites();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_cancel_link();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_cancel_use_readd_code();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_check_group_file_download_cap();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_check_readd_code();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_choose_profile();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_choose_servers();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_close_readd_code();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_comment();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_confirm_link();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_confirm_scopes_deleted();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_confirm_successor();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_connect_to_successor();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_contacts();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_conversation_presence();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_conversation_push_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_conversations();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_corrected_unix_seconds();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_create_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_create_group_folder();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_create_identity();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_create_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_declare_device_gone();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_declare_device_gone_with_words();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_decline_group_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_decline_link();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_decline_live_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_delete_board_entry();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_delete_contact();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_delete_conversation();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_delete_group_file_item();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_delete_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_deleted_scopes();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_demote_in_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_detach_call_audio_sink();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_detach_call_video_sink();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_device_copy();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_device_removed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_diagnostics_report();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_direct_push_doorbells_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_directory_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_directory_entries();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_directory_proxy();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_dismiss_not_sent_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_display_name();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_download_group_file();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_edit_board_comment_with_files();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_edit_board_post_with_files();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_edit_comment();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_edit_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_edit_post();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_end_live_chat();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_ephemeral_dropbox_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_finish_old_identity();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_finish_recovery();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_forward_check();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_give_fcm_push_registration();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_give_push_registration();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_give_up_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_give_up_link();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_give_up_move();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_group_invite_proposals();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_group_relays();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_history();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_history_since();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_holds_recovery_words();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_identity();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_ignore_user();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_ignored_users();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_is_ignored();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_join_link();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_join_live_chat();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_keep_device_key();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_keep_group_copy();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_keep_join_failed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_leave_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_leave_group_after_asking();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_leave_live_chat();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_link_progress();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_linked_devices();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_list_group_files();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_live_hub_preview();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_live_invite_media();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_make_readd_code();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_mark_board_notified();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_mark_introducer_told();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_mark_notified();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_mark_read();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_mark_retirement_told();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_markdown_rendering_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_move_group_file_item();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_move_unsettled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_network_changed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_network_changed_with_reasons();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_next_event();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_notifiable();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_notify_new_board_posts();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_offer_group_relay();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_offerable_group_relays();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_open_conversation();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_own_computer_relays();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_own_linked_devices();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_people_to_tell();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_port_mapping();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_port_mapping_state();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_post();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_profile_candidates();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_project_service();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_promote_in_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_propose_group_invite();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_publish_cursor();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_publish_presence();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_publish_typing();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_push_call_audio_frame();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_push_call_video_frame();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_react();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_readd_code_offered();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_readd_code_open();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_recover_identity();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_recovery_state();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_recovery_words();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_refusals();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_relay_settings();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_relay_share_asks();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_relay_status();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_relays();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_relink_device_key();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_remote_call_video_codec();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_remove_from_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_remove_own_computer_relay();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_remove_reaction();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_remove_shared_relay();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_rename_contact();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_rename_group();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_rename_group_file_item();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_request_call_keyframe();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_resend_not_sent_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_restart_if_running();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_restore_from_backup();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_restore_offer();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_restore_status();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_resume();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_retire_identity();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_retired_contacts();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_retirement();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_reveal_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_root_key_escrow_on();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_safety_number();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_scan_restored_phone();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_send_again_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_send_board_again();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_send_call_video_frame_with_codec();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_send_live_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_send_message();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_server_choice();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_server_status();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_apns_doorbell_token();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_apns_voip_doorbell_token();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_call_muted();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_call_video_codec_capabilities();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_call_video_codec_observer();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_call_video_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_call_video_layer_preference();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_contact_verified();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_conversation_push_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_direct_push_doorbells_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_directory_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_directory_entries();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_directory_proxy();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_display_name();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_ephemeral_dropbox_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_fcm_doorbell_token();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_gateway();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_group_admin_threshold();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_group_file_cache_cap();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_group_local_name();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_group_retention();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_markdown_rendering_enabled();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_network_present();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_notify_new_board_posts();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_port_mapping();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_project_service();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_relay_conditions();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_relay_settings();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_relays();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_restore_storage();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_root_key_escrow();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_share_addresses();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_stay_relayed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_set_tell_marks();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_share_addresses();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_shared_relays();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_show_restore_offer();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_sibling_live_session();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_start();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_start_link_offer();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_start_live_call();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_start_live_chat();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_stay_relayed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_stop();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_successor_offer();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_suspend();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_transfer_live_session_here();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_unignore_user();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_unreadable();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_update_needed();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_upload_group_file();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_use_readd_code();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_waits_to_relink();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_wake_events();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_client_withdraw_group_relay();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_restorestorage_delete_root_key();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_restorestorage_read_marker();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_restorestorage_read_root_key();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_restorestorage_write_marker();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_restorestorage_write_root_key();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_secretwrapper_unwrap();
+    [System.Runtime.InteropServices.DllImport("valbera_ffi", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling = true)]
+    public static extern ushort uniffi_valbera_ffi_checksum_method_secretwrapper_wrap();
 }

@@ -399,11 +399,11 @@ namespace uniffi.valbera_ffi {
             }
         }
         /// <summary>
-        /// No constructor is declared, so the parameterless base is used and Message says nothing
-        /// of the failure. Read the failure field for the detail.
+        /// Message says nothing of the failure. Read the failure field for the detail.
         /// </summary>
         public class LinkFailed: FfiException {
             public LinkFailure failure;
+            public LinkFailed(LinkFailure failure) { this.failure = failure; }
         }
         /// <summary>
         /// As with LinkFailed, the list of conversations is in the conversations field only, never
@@ -411,6 +411,7 @@ namespace uniffi.valbera_ffi {
         /// </summary>
         public class OldConversationsUnpaid: FfiException {
             public string[] conversations;
+            public OldConversationsUnpaid(string[] conversations) { this.conversations = conversations; }
         }
         // Impossible to construct, see https://github.com/dotnet/runtime/issues/103576
         private FfiException() : base() {}
