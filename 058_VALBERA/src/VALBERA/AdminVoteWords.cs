@@ -10,7 +10,7 @@ namespace Valbera
         /// <summary>The action, as a phrase that fits into "You approved ... ." and as a page title.</summary>
         public static string Subject(this AdminVote vote, string targetName) => vote.Kind switch
         {
-            VoteKind.Demotion => "making " + targetName + " a member again",
+            AdminVoteKind.Demotion => "making " + targetName + " a member again",
             _ => "removing " + targetName,
         };
         /// <summary>
@@ -19,12 +19,12 @@ namespace Valbera
         /// </summary>
         public static string Title(this AdminVote vote, string targetName) => vote.Kind switch
         {
-            VoteKind.Demotion => "Make " + targetName + " a member again",
+            AdminVoteKind.Demotion => "Make " + targetName + " a member again",
             _ => "Remove " + targetName,
         };
         /// <summary>A key naming the change a vote is about.</summary>
         public static string Key(this AdminVote vote)
-        => (vote.Kind == VoteKind.Demotion ? "demotion-" : "removal-") + vote.TargetId;
+        => (vote.Kind == AdminVoteKind.Demotion ? "demotion-" : "removal-") + vote.TargetId;
         /// <summary>How far along it is, and what finishing it will do.</summary>
         public static string Progress(this AdminVote vote)
         {
@@ -53,7 +53,7 @@ namespace Valbera
             // Once there are enough approvals, the action is to carry the change out, even if this
             // device never approved.
             if (vote.Approvals >= vote.Needed)
-                return vote.Kind == VoteKind.Demotion ? VoteAction.Demote : VoteAction.Remove;
+                return vote.Kind == AdminVoteKind.Demotion ? VoteAction.Demote : VoteAction.Remove;
             // An admin who has already approved has nothing more to do until the vote has enough
             // approvals.
             return vote.ApprovedByMe ? VoteAction.None : VoteAction.Approve;

@@ -15,7 +15,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_delete_group_file_item(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(targetId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -32,7 +32,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_download_group_file(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(fileId), FfiConverterString.INSTANCE.Lower(destPath));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -50,7 +50,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_edit_board_comment_with_files(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(commentId), FfiConverterString.INSTANCE.Lower(body), FfiConverterOptionalSequenceString.INSTANCE.Lower(fileRefs));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 // This runs only after the complete delegate has produced a buffer for a
@@ -70,7 +70,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_edit_board_post_with_files(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(postId), FfiConverterOptionalString.INSTANCE.Lower(title), FfiConverterString.INSTANCE.Lower(body), FfiConverterOptionalSequenceString.INSTANCE.Lower(fileRefs));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 // This lifts the edited post from the buffer returned by the native call.
@@ -104,7 +104,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_move_group_file_item(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(targetId), FfiConverterOptionalString.INSTANCE.Lower(parentId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -116,7 +116,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_rename_group_file_item(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(targetId), FfiConverterString.INSTANCE.Lower(name));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -147,7 +147,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_upload_group_file(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterOptionalString.INSTANCE.Lower(parentId), FfiConverterString.INSTANCE.Lower(name), FfiConverterString.INSTANCE.Lower(mimeType), FfiConverterString.INSTANCE.Lower(sourcePath));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 // This lifts the description of the uploaded item from the buffer returned by the
@@ -168,7 +168,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_add_to_group(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(contactId), FfiConverterBoolean.INSTANCE.Lower(shareHistory), FfiConverterBoolean.INSTANCE.Lower(shareBoardHistory));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterTypeAddToGroupOutcome.INSTANCE.Lift(result);
@@ -203,7 +203,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_approve_demotion(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterTypeAdminVote.INSTANCE.Lift(result);
@@ -222,7 +222,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_approve_group_invite(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(contactId), FfiConverterBoolean.INSTANCE.Lower(shareHistory), FfiConverterBoolean.INSTANCE.Lower(shareBoardHistory));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterTypeAddToGroupOutcome.INSTANCE.Lift(result);
@@ -240,7 +240,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_approve_removal(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterTypeAdminVote.INSTANCE.Lift(result);
@@ -281,7 +281,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_cancel_group_invite(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -306,7 +306,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_decline_group_invite(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -322,7 +322,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_demote_in_group(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterTypeDemotionOutcome.INSTANCE.Lift(result);
@@ -340,7 +340,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_give_up_group(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -383,7 +383,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_keep_group_copy(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -408,7 +408,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_leave_group(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -424,7 +424,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_leave_group_after_asking(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -440,7 +440,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_offer_group_relay(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(relay));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -456,7 +456,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_offerable_group_relays(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterSequenceTypeGroupRelayCandidate.INSTANCE.Lift(result);
@@ -475,7 +475,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_promote_in_group(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_void,
             FfiConverterTypeFfiError.INSTANCE
             );
@@ -491,7 +491,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_propose_group_invite(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterTypeGroupInviteProposal.INSTANCE.Lift(result);
@@ -510,7 +510,7 @@ namespace uniffi.valbera_ffi {
                 return _UniFFILib.uniffi_valbera_ffi_fn_method_client_remove_from_group(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(userId));
             }),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer,
             (result) => {
                 return FfiConverterTypeRemovalOutcome.INSTANCE.Lift(result);

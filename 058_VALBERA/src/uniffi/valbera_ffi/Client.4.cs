@@ -437,15 +437,15 @@ internal partial class Client: IClient, System.IDisposable {
     }
     
     /// <summary>
-    /// The observer is lowered through FfiConverterTypeCallVideoCodecObserver and handed to native
-    /// code. No error handler is passed.
+    /// The observer is lowered through FfiConverterOptionalTypeCallVideoCodecObserver, so null
+    /// detaches it, and handed to native code. No error handler is passed.
     /// </summary>
-    public void SetCallVideoCodecObserver(CallVideoCodecObserver observer) {
+    public void SetCallVideoCodecObserver(CallVideoCodecObserver? observer) {
         CallWithPointer(thisPtr =>
             _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_set_call_video_codec_observer(
                 thisPtr,
-                FfiConverterTypeCallVideoCodecObserver.INSTANCE.Lower(observer),
+                FfiConverterOptionalTypeCallVideoCodecObserver.INSTANCE.Lower(observer),
                 ref status
                 )
             )

@@ -36,6 +36,15 @@ namespace uniffi.valbera_ffi {
         }
 
         /// <summary>
+        /// The native constructor runs first and its handle goes to the handle-taking constructor,
+        /// so if the native side reports an error, no Client instance is created.
+        /// </summary>
+        public Client(string dataDir) :
+            this(_UniffiHelpers.RustCallWithError(FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus _status) =>
+        _UniFFILib.uniffi_valbera_ffi_fn_constructor_client_new(FfiConverterString.INSTANCE.Lower(dataDir), ref _status))
+        ) {}
+
+        /// <summary>
         /// Runs only if Dispose was never called, since Dispose suppresses finalization. After an
         /// explicit Destroy this is a no-op because the flag is already set.
         /// </summary>
@@ -181,7 +190,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeEvent.INSTANCE.Lift(result),
@@ -281,7 +290,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeBoardComment.INSTANCE.Lift(result),
@@ -306,7 +315,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_void(future),
             // Error FFI converter
             FfiConverterTypeFfiError.INSTANCE
@@ -328,7 +337,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeBoardComment.INSTANCE.Lift(result),
@@ -355,7 +364,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeBoardPost.INSTANCE.Lift(result),
@@ -410,7 +419,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeBoardPost.INSTANCE.Lift(result),
@@ -434,7 +443,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeBoardPost.INSTANCE.Lift(result),
@@ -485,7 +494,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_void(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_void(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_void(future),
             // Error FFI converter
             FfiConverterTypeFfiError.INSTANCE
@@ -669,7 +678,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeConversation.INSTANCE.Lift(result),
@@ -740,7 +749,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeAddToGroupOutcome.INSTANCE.Lift(result),
@@ -767,7 +776,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeAddToGroupOutcome.INSTANCE.Lift(result),
@@ -794,7 +803,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeBoardComment.INSTANCE.Lift(result),
@@ -830,7 +839,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeBoardPost.INSTANCE.Lift(result),
@@ -865,7 +874,7 @@ namespace uniffi.valbera_ffi {
             )
             ),
             (future, callback, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_poll_rust_buffer(future, callback, continuation),
-            (future, continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, continuation),
+            (ulong future, ref UniffiRustCallStatus continuation) => _UniFFILib.ffi_valbera_ffi_rust_future_complete_rust_buffer(future, ref continuation),
             (future) => _UniFFILib.ffi_valbera_ffi_rust_future_free_rust_buffer(future),
             // lift function
             (result) => FfiConverterTypeFfiFolderItem.INSTANCE.Lift(result),
@@ -876,5 +885,46 @@ namespace uniffi.valbera_ffi {
         }
             
 
+    }
+
+    /// <summary>
+    /// Client objects are passed to and from native code as a single unsigned 64-bit handle.
+    /// </summary>
+    internal class FfiConverterTypeClient: FfiConverter<Client, ulong> {
+        public static FfiConverterTypeClient INSTANCE = new FfiConverterTypeClient();
+
+        /// <summary>
+        /// Client crosses the boundary as its raw handle; the value is taken inside
+        /// CallWithPointer, so it is read under the same guard the instance methods use.
+        /// </summary>
+        public override ulong Lower(Client value) {
+            return value.CallWithPointer(thisPtr => thisPtr);
+        }
+
+        public override Client Lift(ulong value) {
+            // Builds a fresh managed wrapper around the raw handle on every call, so two lifts of
+            // the same handle give two distinct Client objects.
+            return new Client(value);
+        }
+
+        /// <summary>
+        /// Reads the handle as an 8-byte big-endian ulong, matching Write, and wraps it through
+        /// Lift, so each read creates a new Client wrapper.
+        /// </summary>
+        public override Client Read(BigEndianStream stream) {
+            return Lift(stream.ReadULong());
+        }
+
+        /// <summary>
+        /// Must stay 8 because Write emits exactly one ulong; a different size would throw off the
+        /// offsets of anything serialized after a Client.
+        /// </summary>
+        public override int AllocationSize(Client value) {
+            return 8;
+        }
+
+        public override void Write(Client value, BigEndianStream stream) {
+            stream.WriteULong(Lower(value));
+        }
     }
 }

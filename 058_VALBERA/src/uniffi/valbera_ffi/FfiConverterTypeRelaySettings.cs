@@ -48,4 +48,18 @@ internal class FfiConverterTypeRelaySettings: FfiConverterRustBuffer<RelaySettin
 
     public static FfiConverterTypeRelaySettings INSTANCE = new FfiConverterTypeRelaySettings();
 }
+
+/// <summary>How this computer serves as a relay: whether it serves, whether contacts may use it, the
+/// conditions it serves under (mains power, unmetered network, kept awake, started at login) and an
+/// optional daily cap in GiB.</summary>
+internal record RelaySettings(
+    bool Serve,
+    bool ShareWithContacts,
+    bool OnlyOnMains,
+    bool OnlyOnUnmetered,
+    bool KeepAwake,
+    bool StartAtLogin,
+    uint? DailyTotalGib
+) {
+}
 }

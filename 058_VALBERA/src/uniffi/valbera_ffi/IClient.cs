@@ -196,7 +196,7 @@ internal interface IClient
     bool SendCallVideoFrameWithCodec(uint frameId, ulong timestampMs, byte layerId, bool isKeyframe, FfiVideoCodec codec, byte[] data);
     void SetCallMuted(bool muted);
     void SetCallVideoCodecCapabilities(FfiVideoCodecCapabilities capabilities);
-    void SetCallVideoCodecObserver(CallVideoCodecObserver observer);
+    void SetCallVideoCodecObserver(CallVideoCodecObserver? observer);
     void SetCallVideoEnabled(bool enabled);
     /// <summary>
     /// maxLayer is a byte, so 0 to 255. maxBitrateKbps is a ushort, so the highest bitrate that can

@@ -190,8 +190,8 @@ namespace uniffi.valbera_ffi {
         public override RustBuffer Lower(CsType value) => LowerIntoRustBuffer(value);
     }
 
-    internal class FfiConverterUInt8 : FfiConverter<byte, byte> {
-        public static FfiConverterUInt8 INSTANCE = new FfiConverterUInt8();
+    internal class FfiConverterByte : FfiConverter<byte, byte> {
+        public static FfiConverterByte INSTANCE = new FfiConverterByte();
         public override byte Lift(byte value) => value;
         public override byte Lower(byte value) => value;
         public override byte Read(BigEndianStream stream) => stream.ReadByte();

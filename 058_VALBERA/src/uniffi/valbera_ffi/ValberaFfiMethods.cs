@@ -1,10 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using UniffiCore;
-using static UniffiCore.FfiConverters;
 using System.Runtime.CompilerServices;
-using static UniffiCore.NativeMethods;
-using static UniffiInternal;
 
 namespace uniffi.valbera_ffi;
 

@@ -180,6 +180,9 @@ internal static partial class _UniFFILib {
     [LibraryImport("valbera_ffi", EntryPoint="ffi_valbera_ffi_rust_future_free_rust_buffer")]
     public unsafe static partial void ffi_valbera_ffi_rust_future_free_rust_buffer(ulong handle);
     [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
+    [LibraryImport("valbera_ffi", EntryPoint="ffi_valbera_ffi_rust_future_free_i8")]
+    public unsafe static partial void ffi_valbera_ffi_rust_future_free_i8(ulong handle);
+    [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
     [LibraryImport("valbera_ffi", EntryPoint="ffi_valbera_ffi_rust_future_free_void")]
     public unsafe static partial void ffi_valbera_ffi_rust_future_free_void(ulong handle);
     [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
@@ -605,5 +608,20 @@ internal static partial class _UniFFILib {
     [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
     [LibraryImport("valbera_ffi", EntryPoint="uniffi_valbera_ffi_fn_method_client_withdraw_group_relay")]
     public unsafe static partial ulong uniffi_valbera_ffi_fn_method_client_withdraw_group_relay(ulong ptr, RustBuffer conversationId, RustBuffer relay);
-
+    // Each callback interface hands the library its table of function pointers once.
+    [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
+    [LibraryImport("valbera_ffi", EntryPoint="uniffi_valbera_ffi_fn_init_callback_vtable_callaudiosink")]
+    public unsafe static partial void uniffi_valbera_ffi_fn_init_callback_vtable_callaudiosink(System.IntPtr vtable);
+    [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
+    [LibraryImport("valbera_ffi", EntryPoint="uniffi_valbera_ffi_fn_init_callback_vtable_callvideocodecobserver")]
+    public unsafe static partial void uniffi_valbera_ffi_fn_init_callback_vtable_callvideocodecobserver(System.IntPtr vtable);
+    [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
+    [LibraryImport("valbera_ffi", EntryPoint="uniffi_valbera_ffi_fn_init_callback_vtable_callvideosink")]
+    public unsafe static partial void uniffi_valbera_ffi_fn_init_callback_vtable_callvideosink(System.IntPtr vtable);
+    [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
+    [LibraryImport("valbera_ffi", EntryPoint="uniffi_valbera_ffi_fn_init_callback_vtable_restorestorage")]
+    public unsafe static partial void uniffi_valbera_ffi_fn_init_callback_vtable_restorestorage(System.IntPtr vtable);
+    [UnmanagedCallConv(CallConvs = [typeof(CallConvCdecl)])]
+    [LibraryImport("valbera_ffi", EntryPoint="uniffi_valbera_ffi_fn_init_callback_vtable_secretwrapper")]
+    public unsafe static partial void uniffi_valbera_ffi_fn_init_callback_vtable_secretwrapper(System.IntPtr vtable);
 }
