@@ -11,10 +11,7 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Threading;
 using Bots.Terminal.App.Helper;
-using Bots.Terminal.App.ViewModel;
-using Bots.Terminal.Model;
 using Bots.TestBench.Metro;
-using Bots.TestBench.Resources;
 using Bots.TestBench.Util;
 using Xmas11.Tool;
 

@@ -21,7 +21,6 @@ namespace Bots.Terminal.App {
         
         #line 129 "..\..\MainWindow.xaml"
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
         internal Bots.Terminal.App.MainWindow wndTerminal;
         
@@ -31,7 +30,6 @@ namespace Bots.Terminal.App {
         
         #line 209 "..\..\MainWindow.xaml"
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
         internal System.Windows.Controls.ItemsControl moduleListBox;
         

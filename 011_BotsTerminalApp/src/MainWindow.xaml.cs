@@ -2,18 +2,10 @@ using System;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using Bots.Terminal.App.Windows;
-using Bots.Terminal.Model;
 using Bots.TestBench.Device.Base;
 using Bots.TestBench.Util;
-using Bots.TestBench.Util.Helper;
-using Xmas11.Resources.StaticResource.ViewModel;
 using Xmas11.Tool;
-using Xmas11.Comm.Devices.DPCEX.Const;
-using Bots.TestBench.Device.ConST320EX;
 using Bots.Terminal.App.Helper;
-using Bots.Terminal.App.ViewModel;
-using Xmas11.Resources.ModuleView.ViewModel;
 
 namespace Bots.Terminal.App
 {

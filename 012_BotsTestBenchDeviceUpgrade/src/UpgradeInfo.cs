@@ -48,7 +48,7 @@ namespace Bots.TestBench.Device.Upgrade
     public class VersionInfo : SimpleViewModel
     {
         private string _CurrentVersion;
-        private UpgradeVersion _UpgradeVersion;
+        private string _UpgradeVersion;
         private bool _IsManualSelected;
         private ObservableCollection<UpgradeVersion> _UpgradeVersionList = new ObservableCollection<UpgradeVersion>();
 
@@ -58,7 +58,10 @@ namespace Bots.TestBench.Device.Upgrade
             set { SetPropertyValue(ref _CurrentVersion, value, () => CurrentVersion); }
         }
 
-        public UpgradeVersion UpgradeVersion
+        /// <summary>
+        /// The name of the version the module is to be upgraded to.
+        /// </summary>
+        public string UpgradeVersion
         {
             get { return _UpgradeVersion; }
             set { SetPropertyValue(ref _UpgradeVersion, value, () => UpgradeVersion); }

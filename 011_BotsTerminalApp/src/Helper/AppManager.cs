@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Bots.Terminal.App.Models;
+using Bots.Terminal.App.ViweModel;
 using Bots.TestBench.Device.Base.Comm;
+using Bots.TestBench.Device.Upgrade;
+using Bots.TestBench.MVVM.Windows.Interfaces;
 using Xmas11.Tool;
 
 namespace Bots.Terminal.App
@@ -91,6 +96,77 @@ namespace Bots.Terminal.App
                     setting.FileSettingPath = Path.Combine(ModuleUpgradeSettingsDirectory, setting.Name + ".xml");
                 }
                 setting.Save();
+            }
+        }
+
+        /// <summary>
+        /// The upgrades started and not yet seen to their end, by module.
+        /// </summary>
+        private readonly Dictionary<UpgradeModule, Task<UpgradeInfo>> upgrades = new Dictionary<UpgradeModule, Task<UpgradeInfo>>();
+
+        /// <summary>
+        /// Starts the module's upgrade in the background, unless one is running already, and
+        /// answers the information the upgrade shows its progress and result in.
+        /// </summary>
+        public UpgradeInfo StartUpgrade(IUIVisualizer uiVisualizer, UpgradeModule module)
+        {
+            UpgradeDevice device = module.UpgradeDevice;
+            lock (upgrades)
+            {
+                Task<UpgradeInfo> running;
+                if (!upgrades.TryGetValue(module, out running) || running.IsCompleted)
+                {
+                    upgrades[module] = Task.Run(() => device.Upgrade());
+                }
+            }
+            return device.UpgradeInfo;
+        }
+
+        public void StopUpgrade(UpgradeModule module)
+        {
+            module.UpgradeDevice.StopUpgrade();
+        }
+
+        /// <summary>
+        /// Asks every running upgrade to stop and waits until each has ended.
+        /// </summary>
+        public void StopUpgrading()
+        {
+            Task<UpgradeInfo>[] running;
+            lock (upgrades)
+            {
+                foreach (UpgradeModule module in upgrades.Keys)
+                {
+                    module.UpgradeDevice.StopUpgrade();
+                }
+                running = upgrades.Values.ToArray();
+            }
+            Task.WaitAll(running);
+        }
+
+        /// <summary>
+        /// Forgets the upgrades that have ended.
+        /// </summary>
+        public void Close()
+        {
+            lock (upgrades)
+            {
+                foreach (UpgradeModule module in upgrades.Where(u => u.Value.IsCompleted).Select(u => u.Key).ToList())
+                {
+                    upgrades.Remove(module);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A closed detail window gives up its module's link, unless the module is still upgrading.
+        /// </summary>
+        public void CancellationUpgradeDetailsViewModel(ModuleUpgradeDetailsViewModel viewModel)
+        {
+            UpgradeDevice device = viewModel.UpgradeModule == null ? null : viewModel.UpgradeModule.UpgradeDevice;
+            if (device != null && device.IsConnected && !device.IsUpgrading)
+            {
+                device.Close();
             }
         }
     }

@@ -47,12 +47,12 @@ namespace Bots.Terminal.App.UserControls
                 resourceKey = "Storyboard_UpgradeResultToFailed";
                 this.textblock.Text = Bots.TestBench.Device.Base.Properties.Resources.UpgradeUpdateFail;
             }
-            else if (result == UpgradeResult.Sucess)
+            else if (result == UpgradeResult.Succeed)
             {
                 resourceKey = "Storyboard_UpgradeResultToSucceed";
                 this.textblock.Text = Bots.TestBench.Device.Base.Properties.Resources.UpgradeUpdateOk;
             }
-            else if (result == UpgradeResult.Unknow)
+            else if (result == UpgradeResult.UnKonw)
             {
                 resourceKey = "Storyboard_UpgradeResultToUnKonw";
                 this.textblock.Text = string.Empty;
