@@ -32,6 +32,14 @@ namespace Bots.Terminal.App.Models
         public string FileSettingPath { get; set; }
 
         /// <summary>
+        /// The name the setting's file is kept under, as a module tile lists it.
+        /// </summary>
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        /// <summary>
         /// Reads the setting kept in the file.
         /// </summary>
         public static ModuleUpgradeSetting Load(string path)

@@ -1,4 +1,5 @@
 using Bots.Terminal.App.Models;
+using Bots.TestBench.Device.Base.Comm;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using Bots.Terminal.App.Models;
-using Bots.Terminal.App.Views;
 using Bots.TestBench.Device.Upgrade;
 using Bots.TestBench.MVVM.Windows.Interfaces;
 using System;

@@ -3,7 +3,6 @@ using Bots.TestBench.MVVM.Windows.UI;
 using System.Windows;
 using System.Windows.Controls;
 using Xmas11;
-using Xmas11.Resources.Utilitys;
 
 
 namespace Bots.Terminal.App.View

@@ -3,9 +3,6 @@ using Bots.TestBench.MVVM.Windows.UI;
 using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
-using Xmas11.Comm.Communication;
-using Xmas11.Resources.Utilitys;
-using Xmas11.Comm.Devices.DPCEX.Device;
 
 namespace Bots.Terminal.App.View
 {

@@ -1,9 +1,3 @@
-using Bots.TestBench.Device.ConST320EX.Configuration;
-using Bots.TestBench.Device.ConST320EX.Device;
-using Bots.TestBench.Device.ConST320EX.ViewModel;
-using Bots.TestBench.Device.Upgrade.Configuration;
-using Bots.TestBench.Device.Upgrade.Device;
-using Bots.TestBench.Device.Upgrade.ViewModel;
 using Bots.TestBench.Metro.Controls;
 using Bots.TestBench.MVVM.Windows.Mvvm;
 using Bots.TestBench.MVVM.Windows.UI;
@@ -12,19 +6,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Xmas11.Comm.Communication;
-using Xmas11.Comm.Devices.DPCEX.Device;
-using Xmas11.JsonPropertyGrid;
-using Xmas11.JsonPropertyGrid.Dictionarys;
-using Xmas11.JsonPropertyGrid.EditorAttribute;
-using Xmas11.JsonPropertyGrid.Helpers;
-using Xmas11.JsonPropertyGrid.TypeConvert;
-using Xmas11.Resources.Enums;
-using Xmas11.Resources.Extensions;
-using Xmas11.Resources.Helpers;
-using Xmas11.Resources.Log;
-using Xmas11.Resources.Utilitys;
-using Xmas11.Tool.StringHandle;
 
 namespace Bots.Terminal.App.View
 {

@@ -1,4 +1,3 @@
-using Bots.TestBench.MVVM.Interfaces;
 using Bots.TestBench.MVVM.Windows.Interfaces;
 using Bots.TestBench.MVVM.Windows.Mvvm;
 using System;
