@@ -216,8 +216,8 @@ internal static class LiveCallMedia
 	public static string? FormatCallAudioHint(CallAudioStartResult? audioStatus) =>
 		audioStatus?.Status switch
 		{
-			CallAudioStartStatus.PlaybackOnlyPermissionDenied => MicPermissionDeniedHint,
-			CallAudioStartStatus.PlaybackOnlyCaptureUnavailable => MicUnavailableHint,
+			CallAudioStartStatus.ReceiveOnlyMicrophoneDenied => MicPermissionDeniedHint,
+			CallAudioStartStatus.ReceiveOnlyNoMicrophone => MicUnavailableHint,
 			_ => null,
 		};
 

@@ -90,7 +90,7 @@ namespace Valbera
 
             ConfirmNote = outcome switch
             {
-                ConsentOutcome.Unavailable => "To link a device, set up Windows Hello on this PC (a PIN is enough) in Settings > Accounts > Sign-in options.",
+                ConsentOutcome.NotAvailable => "To link a device, set up Windows Hello on this PC (a PIN is enough) in Settings > Accounts > Sign-in options.",
                 ConsentOutcome.Cancelled => MeetWording.NotConfirmed,
                 _ => "Windows Hello could not check that it is you. Nothing was linked. Try again when you are ready.",
             };

@@ -21,9 +21,9 @@ internal static class WindowsHello
             // distinct from Unknown.
             availability = await UserConsentVerifier.CheckAvailabilityAsync() switch
             {
-                UserConsentVerifierAvailability.Available => HelloAvailability.Available,
-                UserConsentVerifierAvailability.DeviceNotPresent => HelloAvailability.DeviceNotPresent,
-                UserConsentVerifierAvailability.NotConfiguredForUser => HelloAvailability.NotConfiguredForUser,
+                UserConsentVerifierAvailability.Available => HelloAvailability.Ready,
+                UserConsentVerifierAvailability.DeviceNotPresent => HelloAvailability.NoDevice,
+                UserConsentVerifierAvailability.NotConfiguredForUser => HelloAvailability.NoCredential,
                 UserConsentVerifierAvailability.DisabledByPolicy => HelloAvailability.DisabledByPolicy,
                 UserConsentVerifierAvailability.DeviceBusy => HelloAvailability.DeviceBusy,
                 _ => HelloAvailability.Unknown,
