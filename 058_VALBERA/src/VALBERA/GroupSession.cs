@@ -151,7 +151,7 @@ internal sealed class GroupSession
                 // Only an own or served relay is offered, and only the first such candidate. With
                 // none, nothing is offered and nothing is reported.
                 var candidate = (await client.OfferableGroupRelays(group.Id))
-                    .FirstOrDefault(c => c.Source is GroupRelaySource.Own or GroupRelaySource.Served);
+                    .FirstOrDefault(c => c.Source is GroupRelaySource.OwnComputer or GroupRelaySource.ThisDevice);
                 if (candidate is not null)
                 {
                     await client.OfferGroupRelay(group.Id, candidate.RelayAddress);

@@ -184,7 +184,7 @@ internal sealed record PendingLiveStart(
                 // GroupBlind gets the group wording. Every other relay source is described as the
                 // user's own relay.
                 case LiveHubPreview.BlindRelay blind:
-                    notes.Add(blind.Source == RelaySource.GroupBlind
+                    notes.Add(blind.Source == LiveHubSource.GroupRelay
                         ? "Using the group's blind relay (encrypted end to end, nothing saved)."
                         : "Using your blind relay (encrypted end to end, nothing saved).");
                     break;

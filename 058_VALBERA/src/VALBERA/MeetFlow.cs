@@ -25,12 +25,12 @@ namespace Valbera
         public bool Waiting => Stage is MeetStage.Asking or MeetStage.Confirming;
 
         /// <summary>
-        /// Starts a read only from Idle or Failed. It returns false while another flow is in
+        /// Starts a read only from Entering or Failed. It returns false while another flow is in
         /// progress, and it clears any earlier problem text.
         /// </summary>
         public bool BeginReading()
         {
-            if (Stage != MeetStage.Idle && Stage != MeetStage.Failed)
+            if (Stage != MeetStage.Entering && Stage != MeetStage.Failed)
             {
                 return false;
             }

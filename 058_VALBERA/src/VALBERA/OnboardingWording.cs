@@ -71,10 +71,10 @@ internal static class OnboardingWording
     /// option. Any explicit choice, Skipped included, passes through unchanged.
     /// </summary>
     internal static ServerChoice EffectiveWelcomeChoice(ServerChoice selected) =>
-        selected == ServerChoice.Unset ? ServerChoice.Project : selected;
+        selected == ServerChoice.NotChosen ? ServerChoice.Project : selected;
 
     /// <summary>
-    /// Unset also falls into the default arm, so the note is the same whether or not
+    /// NotChosen also falls into the default arm, so the note is the same whether or not
     /// EffectiveWelcomeChoice was applied first.
     /// </summary>
     internal static string WelcomeServerNote(ServerChoice choice) =>

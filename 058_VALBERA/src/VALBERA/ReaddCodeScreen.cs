@@ -31,7 +31,7 @@ internal sealed class ReaddCodeScreen
             return;
         }
 
-        View = offered ? ReaddCodeView.Lifetimes : ReaddCodeView.Hidden;
+        View = offered ? ReaddCodeView.Offer : ReaddCodeView.None;
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ internal sealed class ReaddCodeScreen
     }
 
     public void Closed() =>
-        View = offered ? ReaddCodeView.Lifetimes : ReaddCodeView.Hidden;
+        View = offered ? ReaddCodeView.Offer : ReaddCodeView.None;
 
     public bool Tick(ulong now)
     {

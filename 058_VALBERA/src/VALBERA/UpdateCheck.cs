@@ -43,8 +43,8 @@ internal static class UpdateCheck
         // An installed version that cannot be parsed is reported as bad data too.
         if (own is null || Read(latestJson) is not { } latest) { return new(UpdateState.BadData, installed); }
         var order = latest.Latest.CompareTo(own);
-        // NewerThanLatest means the installed build is ahead of the published one.
-        return new(order > 0 ? UpdateState.Newer : order < 0 ? UpdateState.NewerThanLatest : UpdateState.Current, installed, latest.Latest, latest.Url);
+        // Ahead means the installed build is ahead of the published one.
+        return new(order > 0 ? UpdateState.Available : order < 0 ? UpdateState.Ahead : UpdateState.UpToDate, installed, latest.Latest, latest.Url);
     }
     private static (AppBuild Latest, Uri Url)? Read(string json)
     {
