@@ -71,7 +71,7 @@ public sealed partial class CameraScanPanel
         {
             // An open failure becomes a status line instead of an exception escaping this async
             // void handler.
-            opened = new CameraOpened<CameraScanner>(null, CameraProblem.Failed);
+            opened = new CameraOpened<CameraScanner>(null, CameraProblem.Other);
         }
         ScanButton.IsEnabled = true;
 

@@ -64,7 +64,7 @@ sealed class CameraScanner : IScanCamera, IDisposable
             // before returning.
             if (stopped) { Dispose(); return null; }
 
-            capture.Failed += (_, _) => Lost?.Invoke(CameraProblem.Failed);
+            capture.Failed += (_, _) => Lost?.Invoke(CameraProblem.Other);
 
             reader = await capture.CreateFrameReaderAsync(capture.FrameSources[source.Value.Item2.Id], MediaEncodingSubtypes.Bgra8);
             // Realtime mode lets the reader drop frames that pile up while a handler runs, instead
@@ -81,7 +81,7 @@ sealed class CameraScanner : IScanCamera, IDisposable
                 return status is MediaFrameReaderStartStatus.DeviceNotAvailable or
                         MediaFrameReaderStartStatus.ExclusiveControlNotAvailable
                     ? CameraProblem.Busy
-                    : CameraProblem.Failed;
+                    : CameraProblem.Other;
             }
             return null;
         }
@@ -97,7 +97,7 @@ sealed class CameraScanner : IScanCamera, IDisposable
         error is UnauthorizedAccessException ? CameraProblem.Denied :
         error is System.Runtime.InteropServices.COMException se &&
             (se.HResult == SharingViolation || se.HResult == StartStreamingFailed) ? CameraProblem.Busy :
-        CameraProblem.Failed;
+        CameraProblem.Other;
 
     /// <summary>The first source group with a color source that streams preview or record video.</summary>
     private static async Task<(MediaFrameSourceGroup, MediaFrameSourceInfo)?> FindColorSource()
