@@ -258,8 +258,8 @@ namespace uniffi.valbera_ffi {
             return Encoding.UTF8.GetString(stream.ReadBytes(length));
         }
 
-        // The byte count is not known before encoding; three bytes a UTF-16 unit is the most it takes.
-        public override int AllocationSize(string value) => 4 + 3 * value.Length;
+        // The length prefix and the UTF-8 bytes exactly: "ab" takes 6.
+        public override int AllocationSize(string value) => 4 + Encoding.UTF8.GetByteCount(value);
 
         public override void Write(string value, BigEndianStream stream) {
             var bytes = Encoding.UTF8.GetBytes(value);
