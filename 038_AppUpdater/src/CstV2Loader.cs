@@ -1,5 +1,5 @@
 using System;
-using Diagnostics;
+using SelreFen.Application.Core;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.IO.Ports;
@@ -13,6 +13,7 @@ using SelreFen.Protocols.Cppi;
 using System.IO;
 using System.Text;
 using VALBERA.Core.Platform;
+using Diagnostics;
 
 namespace App.Updater
 {

@@ -1,8 +1,9 @@
 using System;
-using Diagnostics;
+using SelreFen.Application.Core;
 using System.IO;
 using SelreFen.OS;
 using App.Updater.Ware.ExtCO;
+using Diagnostics;
 
 namespace App.Updater
 {

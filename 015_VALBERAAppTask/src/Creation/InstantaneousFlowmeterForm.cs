@@ -6,15 +6,10 @@ using System.Data;
 using System.Text;
 
 using SelreFen.Application.Core;
-using SelreFen.OS.LogManagment;
-using SelreFen.OS.DataStorage;
-using SelreFen.OS.DataStorage.Interfaces;
 using SelreFen.Formulae;
 using SelreFen.SensorLib;
 using SelreFen.IO.Profile;
 using SelreFen.IO.Log;
-using SelreFen.IO.Log.Summary;
-using SelreFen.IO.Log.Summary.Test;
 
 using VALBERA.App.Base.LogInfo;
 using VALBERA.App.Base.LogInfo.Windows;
@@ -64,8 +59,6 @@ using VALBERA.UI.Fieldbus.TrendRecord.FFAndSIS;
 using VALBERA.Module.Fieldbus.DataModel;
 using VALBERA.UI.Fieldbus.Common;
 
-using AppConfig = SelreFen.OS.XmasApplication;
-using AppContext = SelreFen.OS.XmasContext;
 using VALBERA.Communication.CommandHandle;
 using VALBERA.UI.Components.WaitUtility;
 using VALBERA.Documenting.DataInterface.InstrumentDefaults;
@@ -75,7 +68,6 @@ using VALBERA.OS.DB;
 using SelreFen.Formulae.Modbus;
 using VALBERA.DataInterface;
 using VALBERA.OS.Licensing;
-using SelreFen.Application.Core.Extension;
 using VALBERA.Module.Fieldbus.Foundation.DataForm;
 using VALBERA.UI.Fieldbus.Common.Managers;
 using VALBERA.App.Base;

@@ -12,7 +12,6 @@ namespace VALBERA.SCPI
     using System.Text;
     using System.Runtime.InteropServices;
     using SelreFen.Protocols.SCPI;
-    using SelreFen.Protocols.UWP;
     using VALBERA.Module.CompoundChannels;
     using VALBERA.Module.InverseModule;
     using SelreFen.OS;
@@ -22,6 +21,7 @@ namespace VALBERA.SCPI
     using System.Security.Cryptography;
     using SelreFen.IO.Zip;
     using SelreFen.IO.Profile;
+    using SelreFen.CRC;
     using VALBERA.UI.Base;
     using VALBERA.UI.HART;
 

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.IO;
+using SelreFen.Application.ExceptionV2;
+using VALBERA.Diagnosis;
+using VALBERA.Diagnosis.Log;
+using VALBERA.Diagnosis.Type;
+using Xunit;
+
+namespace VALBERA.Tests.Diagnosis
+{
+    public class DiagnosisManagerTests
+    {
+        [Fact]
+        public void APeriodicItemRaisesItsFaultOnceAtItsIntervalAndClearsIt()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            bool faulty = true;
+            int runs = 0;
+            DiagnosisItem item = new DiagnosisItem(BoardType.MainBoard, 9001, 10000, delegate (DiagnosisItem i)
+            {
+                runs++;
+                i.DiagResult = new SingleDiagnosisResult(faulty
+                    ? new TException(9001, TExceptionOption.Diagnosis | TExceptionOption.Log, true, "3V3 out of range")
+                    : new TException(9001));
+                return !faulty;
+            });
+            List<IDiagnosisable> items = new List<IDiagnosisable>();
+            DiagnosisManager.Register(items);
+            items.Add(item);
+            using (DiagnosisLogger logger = new DiagnosisLogger(dir, 2, 1 << 20, false))
+            {
+                DiagnosisManager.Logger = logger;
+                try
+                {
+                    DiagnosisManager.RunDueItems(1000);
+                    DiagnosisManager.RunDueItems(2000);
+                    DiagnosisManager.RunDueItems(11000);
+                    Assert.Equal(2, runs);
+                    Assert.Contains(ExceptionManager.DiagnosableExceptions, e => e.ErrorCode == 9001);
+
+                    faulty = false;
+                    DiagnosisManager.RunDueItems(21000);
+                    Assert.DoesNotContain(ExceptionManager.DiagnosableExceptions, e => e.ErrorCode == 9001);
+                }
+                finally
+                {
+                    DiagnosisManager.Logger = null;
+                    items.Clear();
+                }
+            }
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "log.txt"));
+            Assert.Single(lines);
+            string[] fields = lines[0].Split('\u00A0');
+            Assert.Equal("9001", fields[1]);
+            Assert.Equal("3V3 out of range", fields[2]);
+            Directory.Delete(dir, true);
+        }
+    }
+}
