@@ -87,4 +87,22 @@ public class BindingsAndCallTests
     }
 
     public enum UpdateStateName { UpToDate, Available, Ahead, BadData }
+
+    static Message Msg(string id, string author, bool hidden) =>
+        new(id, author, false, 1, "text " + id, false, false, false, false, [], [], [], [], null, hidden);
+
+    // An ignored user's consecutive messages collapse into one row per author; a revealed one stands alone.
+    [Fact]
+    public void TimelineCollapsesEachIgnoredAuthorsRunAndShowsRevealedMessages()
+    {
+        var messages = new[] { Msg("a", "ann", false), Msg("h1", "x", true), Msg("h2", "x", true), Msg("h3", "y", true), Msg("h4", "y", true), Msg("b", "ann", false) };
+        var revealed = new Dictionary<string, Message> { ["h4"] = Msg("h4", "y", false) };
+
+        var entries = TimelineEntry.Build(messages, revealed);
+
+        Assert.Equal(new[] { "a", "h1", "h3", "h4", "b" }, entries.Select(e => e.First.Id));
+        Assert.Equal(new[] { 1, 2, 1, 1, 1 }, entries.Select(e => e.Count));
+        Assert.True(entries[1].Collapsed && entries[2].Collapsed);
+        Assert.True(entries[3].Revealed && !entries[3].First.Hidden);
+    }
 }

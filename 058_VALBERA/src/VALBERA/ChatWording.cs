@@ -270,7 +270,7 @@ internal static class ChatWording
     /// worded in ReadOnlyExplanation.
     /// </summary>
     public static bool CanWrite(Conversation conversation) =>
-        conversation.Standing == CertainConversationStanding.Active &&
+        conversation.Standing == Standing.Member &&
         !conversation.ContactRemoved &&
         !conversation.ContactIgnored &&
         conversation.DeviceCopy is null &&
