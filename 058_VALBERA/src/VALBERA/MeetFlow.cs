@@ -25,12 +25,12 @@ namespace Valbera
         public bool Waiting => Stage is MeetStage.Asking or MeetStage.Confirming;
 
         /// <summary>
-        /// Starts a read only from Idle or Failed. It returns false while another flow is in
+        /// Starts a read only from Entering or Failed. It returns false while another flow is in
         /// progress, and it clears any earlier problem text.
         /// </summary>
         public bool BeginReading()
         {
-            if (Stage != MeetStage.Idle && Stage != MeetStage.Failed)
+            if (Stage != MeetStage.Entering && Stage != MeetStage.Failed)
             {
                 return false;
             }
@@ -90,7 +90,7 @@ namespace Valbera
 
             ConfirmNote = outcome switch
             {
-                ConsentOutcome.Unavailable => "To link a device, set up Windows Hello on this PC (a PIN is enough) in Settings > Accounts > Sign-in options.",
+                ConsentOutcome.NotAvailable => "To link a device, set up Windows Hello on this PC (a PIN is enough) in Settings > Accounts > Sign-in options.",
                 ConsentOutcome.Cancelled => MeetWording.NotConfirmed,
                 _ => "Windows Hello could not check that it is you. Nothing was linked. Try again when you are ready.",
             };

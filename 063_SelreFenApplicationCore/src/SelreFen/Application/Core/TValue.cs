@@ -34,6 +34,12 @@ namespace SelreFen.Application.Core
 
         public int Decimals { get; set; }
 
+        /// <summary>True when the value is not a number or infinite.</summary>
+        public bool IsIllegalValue
+        {
+            get { return double.IsNaN(Value) || double.IsInfinity(Value); }
+        }
+
         public double ToDouble()
         {
             return Value;
