@@ -7,6 +7,7 @@ namespace VALBERA.Core.Settings
 		[EnumDescription("Sensor_Name")]
 		Name,
 		[EnumDescription("SN")]
-		SN
+		SN,
+		SensorName = Name
 	}
 }
