@@ -122,11 +122,6 @@ namespace VALBERA.Documenting.Error
             _unit = unit;
         }
 
-        public SegmentInfo(TValue lower, TValue upper, Unit unit)
-            : this(lower == null ? 0 : lower.Value, upper == null ? 0 : upper.Value, unit)
-        {
-        }
-
         public double Lower
         {
             get { return _lower; }
