@@ -1,16 +1,9 @@
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.Instruments;
-using SelreFen.SensorLib.AMS;
-using VALBERA.Module.DataAccess;
 using VALBERA.Documenting.Helper;
-using VALBERA.Module.ExternalDevice;
-using VALBERA.Module.ExternalDevice.AMS;
-using VALBERA.Documenting.Events;
 using VALBERA.Module.ExternalModules;
 using VALBERA.Resources;
-using VALBERA.Documenting.ExternalModules;
 using SelreFen.SensorLib;
-using SelreFen.SensorLib.CA;
 using SelreFen.Conversion;
 using VALBERA.Module;
 using VALBERA.Documenting.Search;
