@@ -18,6 +18,7 @@ namespace VALBERA.Documenting.DataInterface.Instruments
     [ProtoInclude(101, typeof(DIFlowInstrument))]
     [ProtoInclude(102, typeof(DITemperatureInstrument))]
     [ProtoInclude(103, typeof(DIValveInstrument))]
+    [ProtoInclude(104, typeof(DIPressureInstrument))]
     public abstract class DIInstrument
     {
         [ProtoMember(1)]
