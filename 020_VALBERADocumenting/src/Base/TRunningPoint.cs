@@ -7,21 +7,24 @@ using VALBERA.Module.Common;
 namespace VALBERA.Documenting.Base
 {
     /// <summary>
-    /// A point a test stops at, in its repeat. A point outside what the calibrator can control
-    /// is passed over (IsAutoSkip). Its readings are counted by CurrentReadingIndex, and each
+    /// A point a test stops at (SetValue), in its repeat. A point outside what the calibrator
+    /// can control is passed over (IsAutoSkip). Its readings are counted by CurrentReadingIndex, and each
     /// change of that count is told through OnReadingIndexChanged.
     /// </summary>
     public abstract class TRunningPoint
     {
         private int _currentReadingIndex;
 
-        protected TRunningPoint(int repeatIndex, int readingCount)
+        protected TRunningPoint(TValue setValue, int repeatIndex, int readingCount)
         {
+            SetValue = setValue;
             RepeatIndex = repeatIndex;
             ReadingCount = Math.Max(1, readingCount);
         }
 
         public event RunningPointReadingIndexChangedHandler OnReadingIndexChanged;
+
+        public TValue SetValue { get; private set; }
 
         public int RepeatIndex { get; private set; }
 
@@ -80,15 +83,13 @@ namespace VALBERA.Documenting.Base
     {
         public TProcessRunningPoint(TPoint setValue, int repeatIndex, ProcessDirection processDirection, int dwellTimeSeconds,
             int readingCount, int readingIntervalSeconds)
-            : base(repeatIndex, readingCount)
+            : base(setValue, repeatIndex, readingCount)
         {
-            SetValue = setValue;
             ProcessDirection = processDirection;
             DwellTimeSeconds = dwellTimeSeconds;
             ReadingIntervalSeconds = readingIntervalSeconds;
         }
 
-        public TPoint SetValue { get; private set; }
         public ProcessDirection ProcessDirection { get; private set; }
         public int DwellTimeSeconds { get; private set; }
         public int ReadingIntervalSeconds { get; private set; }
