@@ -8,8 +8,8 @@ namespace VALBERA.Documenting.Base
 {
     /// <summary>
     /// A point a test stops at (SetValue), in its repeat. A point outside what the calibrator
-    /// can control is passed over (IsAutoSkip). Its readings are counted by CurrentReadingIndex, and each
-    /// change of that count is told through OnReadingIndexChanged.
+    /// can control is passed over (IsAutoSkip). Its readings are counted by CurrentReadingIndex,
+    /// and each change of that count is told through OnReadingIndexChanged.
     /// </summary>
     public abstract class TRunningPoint
     {
