@@ -1,6 +1,7 @@
 using System;
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.Instruments;
+using VALBERA.Documenting.Instruments.Pressure;
 using VALBERA.Module.Common;
 using ProtoBuf;
 

@@ -8,7 +8,7 @@ using VALBERA.Documenting.Search;
 using VALBERA.Module.Common;
 using VALBERA.Module.Functions;
 
-namespace VALBERA.Documenting.Instruments
+namespace VALBERA.Documenting.Instruments.Pressure
 {
     /// <summary>
     /// A pressure sensor: pressure in, its signal out through its transfer function.
