@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using SelreFen.Application.Core;
 using SelreFen.Protocols.Ascii;
 using SelreFen.Protocols.Cppi;
 using SelreFen.Protocols.CSTLoaderV2;
@@ -66,6 +67,25 @@ namespace VALBERA.Tests.Comm
         }
 
         [Fact]
+        public void ModuleVersionIsReadAsTextAndAFailedQueryKeepsTheDefault()
+        {
+            MemoryLink link = new MemoryLink(frame =>
+            {
+                iCppiV2Telegram command = iCppiV2Telegram.Parse(new List<byte>(frame));
+                return command.Code == CppiCommands_V2.GET_FIRMWARE_VERSION
+                    ? new iCppiV2Telegram(command.Address, command.Code, Encoding.ASCII.GetBytes("TMS V1.2.3.4\0\r\n")).Telegram
+                    : new iCppiV2Telegram(command.Address, command.Code, null, iCppiV2TelegramStatus.UnknownCommand).Telegram;
+            });
+            CppiCommands_V2 commands = new CppiCommands_V2(link, 3);
+            iVersion version;
+            Assert.True(commands.GetFirmwareVersion(out version));
+            Assert.Equal("TMS", version.Category);
+            Assert.Equal(2, version.Minor);
+            Assert.False(commands.GetHardwareVersion(out version));
+            Assert.Same(iVersion.Default, version);
+        }
+
+        [Fact]
         public void AsyncCppiKeepsBurstsApartFromReplies()
         {
             MemoryLink link = new MemoryLink(CppiModule);
@@ -106,6 +126,22 @@ namespace VALBERA.Tests.Comm
             Assert.Equal("V1.0", Encoding.ASCII.GetString(response.Block));
             answer[answer.Length - 1] ^= 1;
             Assert.False((dispatcher.Execute(new CSTLoaderV2Command(0x81, 0x01, 0x02)) as CSTLoaderV2Response).IsOK());
+        }
+
+        [Fact]
+        public void AcModuleFirmwareVersionIsAskedInCppiOnTheLoadersLink()
+        {
+            MemoryLink link = new MemoryLink(frame =>
+            {
+                iCppiV2Telegram command = iCppiV2Telegram.Parse(new List<byte>(frame));
+                return command == null ? null : new iCppiV2Telegram(command.Address, command.Code, Encoding.ASCII.GetBytes("ACM V2.1.0.0\0")).Telegram;
+            });
+            global::App.Updater.ACM_CSTLoader loader = new global::App.Updater.ACM_CSTLoader("I2C9", 7, 61, 100000, 100);
+            loader.Client = link;
+            loader.Dispatcher = new CSTLoaderV2Dispatcher(link);
+            iVersion version;
+            Assert.True(loader.GetFirmwareVersion(out version));
+            Assert.Equal(2, version.Major);
         }
 
         [Fact]
