@@ -9,7 +9,10 @@ namespace VALBERA.Module.Fieldbus
     public enum FieldbusType
     {
         FOUNDATION_FIELDBUS = 0,
-        PROFIBUS_PA
+        PROFIBUS_PA,
+        // Names the fieldbus module uses for the two above.
+        FF_H1 = FOUNDATION_FIELDBUS,
+        PA = PROFIBUS_PA
     };
 
     /// <summary>

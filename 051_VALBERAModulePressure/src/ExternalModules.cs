@@ -9,7 +9,6 @@ using SelreFen.IO.Log;
 using VALBERA.Module.Base;
 using VALBERA.Core.Settings;
 using System.IO.Ports;
-using VALBERA.Module.Base.Helper;
 using VALBERA.Communication.Comm.Clients;
 using SelreFen.Protocols.SCPI;
 using VALBERA.Module.Functions;

@@ -1,6 +1,5 @@
 using VALBERA.Module.Common;
 using VALBERA.Module.Base;
-using VALBERA.Resources.Base;
 using SelreFen.Comm.Dispatcher;
 using SelreFen.Protocols.Universal;
 using SelreFen.IO.Log;

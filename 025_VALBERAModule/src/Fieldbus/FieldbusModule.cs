@@ -1,4 +1,3 @@
-using VALBERA.Core.Resource;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ExternalModules.Fieldbus;
