@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SelreFen.OS;
 using VALBERA.Resources;
 
 namespace VALBERA.Windows.Forms
@@ -165,14 +164,6 @@ namespace VALBERA.Windows.Forms
         {
             get { return base.Text; }
             set { base.Text = value; }
-        }
-
-        /// <summary>
-        /// Runs the code on the control's UI thread (at once when called there).
-        /// </summary>
-        public void UIThread(UIThreadDelegate code)
-        {
-            UIHelper.UIThread(this, code);
         }
 
         public Form FindFormInternal()

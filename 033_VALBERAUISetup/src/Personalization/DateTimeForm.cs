@@ -1,10 +1,11 @@
 using System;
 using System.Windows.Forms;
 using VALBERA.Resources;
+using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
 using SelreFen.Application.Core;
 
-namespace VALBERA.UI.Components
+namespace VALBERA.UI.Setup.Personalization
 {
     /// <summary>
     /// 日期时间设置窗口: the system date and time as two rows; a tap on one opens its edit form,
