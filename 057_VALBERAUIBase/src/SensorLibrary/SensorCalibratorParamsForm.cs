@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
-using ucTextBox = VALBERA.UI.Components.ucTextBox;
 
 namespace VALBERA.UI.Base.SensorLibrary
 {
