@@ -94,7 +94,7 @@ namespace VALBERA.Windows.Forms
         /// <summary>
         /// 启动动画。
         /// </summary>
-        public void Start(SBCommand cmd, int velocity)
+        public void Start(OS.SBCommand cmd, int velocity)
         {
             this.Scroller.Start(cmd, velocity);
         }

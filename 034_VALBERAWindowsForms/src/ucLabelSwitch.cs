@@ -27,6 +27,11 @@ namespace VALBERA.Windows.Forms
 
         public bool TopBorder { get; set; }
 
+        /// <summary>
+        /// Where the switch sits in the part of the row right of OptionsPaddingLeft.
+        /// </summary>
+        public Alignment Alignment { get; set; } = Alignment.MiddleLeft;
+
         public bool BottomBorder
         {
             get { return Border; }
@@ -69,7 +74,7 @@ namespace VALBERA.Windows.Forms
             Image image = Locked ? (switchOn ? ImagesManager.Control.On_Readonly : ImagesManager.Control.Off_Readonly)
                                  : (switchOn ? ImagesManager.Control.On : ImagesManager.Control.Off);
             int left = OptionsPaddingLeft > 0 ? OptionsPaddingLeft : Width - image.Width - 10;
-            GraphicsHelper.DrawImageWithDefaultColorKey(e.Graphics, image, new Rectangle(left, 0, Width - left, Height), Alignment.MiddleLeft);
+            GraphicsHelper.DrawImageWithDefaultColorKey(e.Graphics, image, new Rectangle(left, 0, Width - left, Height), Alignment);
             if (TopBorder)
             {
                 using (Pen pen = new Pen(BorderColor, BorderWidth))
