@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Drawing;
-using VALBERA.UI.Componets.Components;
 using VALBERA.Core.Settings;
 using VALBERA.Core.Power;
 using VALBERA.Resources;
