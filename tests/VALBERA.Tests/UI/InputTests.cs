@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
 using Xunit;
 
@@ -63,6 +64,27 @@ namespace VALBERA.Tests.UI
                 bar.TapAt(50);
                 Assert.Equal(25, bar.Value);
                 Assert.Equal(new float[] { 100, 25 }, reported.ToArray());
+            }
+        }
+
+        [Fact]
+        public void ANumericBoxClosesWithOKOnlyOnANumberInItsRange()
+        {
+            using (var box = new NewNumericBox(0, 100, 1, "kPa"))
+            {
+                Assert.Equal("(0.0~100.0)kPa", box.RangeText);
+                box.Show();
+                box.ValueText = "150";
+                box.DialogResult = DialogResult.OK;
+                box.Close();
+                Assert.True(box.Visible);
+                Assert.Equal(DialogResult.None, box.DialogResult);
+
+                box.ValueText = "42.26";
+                box.DialogResult = DialogResult.OK;
+                box.Close();
+                Assert.False(box.Visible);
+                Assert.Equal(42.3, box.Value);
             }
         }
     }
