@@ -200,6 +200,12 @@ namespace VALBERA.UI.Components
         TitleRightImageButton,
         TitleWithoutLogo,
         WithBackButton,
+        ThemeTitleBar,
+        ThemeSubTitleBar,
+        TextAndImageButton,
+        TITLEBAR_LEFT_BUTTON_AND_TITLE,
+        EmptyRight,
+        CommonStyle,
     }
 
     /// <summary>

@@ -58,6 +58,8 @@ namespace VALBERA.Windows.Forms
         middlecenter,
         middleleft,
         middleright,
+        左,
+        右,
     }
 
     /// <summary>

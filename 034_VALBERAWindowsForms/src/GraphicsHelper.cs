@@ -35,9 +35,9 @@ namespace VALBERA.Windows.Forms
         public static HorizontalAlignment HorizonAlign(Alignment alignment)
         {
             string name = alignment.ToString();
-            if (Has(name, "Left", "West", "Near"))
+            if (Has(name, "Left", "West", "Near", "左"))
                 return HorizontalAlignment.Left;
-            if (Has(name, "Right", "Far"))
+            if (Has(name, "Right", "Far", "右"))
                 return HorizontalAlignment.Right;
             return HorizontalAlignment.Center;
         }

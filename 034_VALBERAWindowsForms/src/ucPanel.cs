@@ -50,6 +50,17 @@ namespace VALBERA.Windows.Forms
             set { borderColor = value; Invalidate(); }
         }
 
+        /// <summary>
+        /// Sets the vertical scroll range (nMin to nMax) and position (nPos) of the panel's
+        /// content.
+        /// </summary>
+        public void SetScrollInfo(SelreFen.OS.SCROLLINFO info)
+        {
+            AutoScroll = true;
+            AutoScrollMinSize = new Size(0, info.nMax - info.nMin);
+            AutoScrollPosition = new Point(0, info.nPos - info.nMin);
+        }
+
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
