@@ -12,7 +12,7 @@ namespace VALBERA.Windows.Forms
     /// over the control is a tap (OnTap, the Tapped event), a second press at once is a double
     /// tap, and a press kept for a second is a hold, after which the release taps nothing.
     /// </summary>
-    public partial class ucBaseControl : Control
+    public partial class ucBaseControl : Control, ISelectable
     {
         /// <summary>
         /// Width and height of the instrument's screen.
@@ -146,13 +146,26 @@ namespace VALBERA.Windows.Forms
         /// <summary>
         /// Row and column of the control in its form's keyboard navigation.
         /// </summary>
-        public int SelectedRow { get; private set; }
-        public int SelectedColumn { get; private set; }
+        public int SelectedRow { get; private set; } = -1;
+        public int SelectedColumn { get; private set; } = -1;
 
         public void SetSelectedFeatures(int row, int column)
         {
             SelectedRow = row;
             SelectedColumn = column;
+        }
+
+        /// <summary>
+        /// Takes a key while the control is selected; true when it used it.
+        /// </summary>
+        public virtual bool ProcessKeyUp(XKeyEventArgs e)
+        {
+            return false;
+        }
+
+        public IntPtr ControlHandle
+        {
+            get { return Handle; }
         }
 
         #endregion

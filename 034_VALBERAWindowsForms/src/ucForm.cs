@@ -158,6 +158,107 @@ namespace VALBERA.Windows.Forms
         {
         }
 
+        private ISelectable selection;
+        /// <summary>
+        /// The control the keypad has selected, drawn as selected; null when none is.
+        /// </summary>
+        protected ISelectable Selection
+        {
+            get { return selection; }
+            set
+            {
+                if (selection == value)
+                    return;
+                if (selection != null)
+                    selection.Selected = false;
+                selection = value;
+                if (selection != null)
+                    selection.Selected = true;
+            }
+        }
+
+        /// <summary>
+        /// Row and column of the selected control; 0 while none is selected.
+        /// </summary>
+        protected int SelectionRow
+        {
+            get { return selection != null ? selection.SelectedRow : 0; }
+        }
+
+        protected int SelectionColumn
+        {
+            get { return selection != null ? selection.SelectedColumn : 0; }
+        }
+
+        /// <summary>
+        /// The last column of the keyboard navigation; -1 when no control has a place.
+        /// </summary>
+        protected int ColumnMax
+        {
+            get
+            {
+                int max = -1;
+                foreach (ISelectable s in Selectables(this))
+                    max = Math.Max(max, s.SelectedColumn);
+                return max;
+            }
+        }
+
+        /// <summary>
+        /// The shown, enabled controls that have a place in the keyboard navigation.
+        /// </summary>
+        private static IEnumerable<ISelectable> Selectables(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (!c.Visible || !c.Enabled)
+                    continue;
+                ISelectable s = c as ISelectable;
+                if (s != null && s.SelectedRow >= 0 && s.SelectedColumn >= 0)
+                    yield return s;
+                foreach (ISelectable inner in Selectables(c))
+                    yield return inner;
+            }
+        }
+
+        /// <summary>
+        /// The control of the column after (forward) or before row; past the last row it starts
+        /// again from the other end once (wraps counts the times it did).
+        /// </summary>
+        protected ISelectable GetNextSelectionInColumn(int row, int column, bool forward, int wraps)
+        {
+            ISelectable best = null;
+            foreach (ISelectable s in Selectables(this))
+            {
+                if (s.SelectedColumn != column || (forward ? s.SelectedRow <= row : s.SelectedRow >= row))
+                    continue;
+                if (best == null || (forward ? s.SelectedRow < best.SelectedRow : s.SelectedRow > best.SelectedRow))
+                    best = s;
+            }
+            if (best == null && wraps < 1)
+                return GetNextSelectionInColumn(forward ? -1 : int.MaxValue, column, forward, wraps + 1);
+            return best ?? selection;
+        }
+
+        /// <summary>
+        /// The control of the row after (forward) or before column, wrapping as
+        /// GetNextSelectionInColumn does.
+        /// </summary>
+        protected ISelectable GetNextSelectionInRow(int row, int column, bool forward, int wraps)
+        {
+            ISelectable best = null;
+            foreach (ISelectable s in Selectables(this))
+            {
+                if (s.SelectedRow != row || (forward ? s.SelectedColumn <= column : s.SelectedColumn >= column))
+                    continue;
+                if (best == null || (forward ? s.SelectedColumn < best.SelectedColumn : s.SelectedColumn > best.SelectedColumn))
+                    best = s;
+            }
+            if (best == null && wraps < 1)
+                return GetNextSelectionInRow(row, forward ? -1 : int.MaxValue, forward, wraps + 1);
+            return best ?? selection;
+        }
+
         /// <summary>
         /// The Enter key of the instrument's keypad.
         /// </summary>

@@ -10,7 +10,7 @@ namespace VALBERA.Windows.Forms
     /// Tapped event, not while Locked. It draws the border it is given over what the control
     /// painted.
     /// </summary>
-    public partial class ucUserControl : UserControl
+    public partial class ucUserControl : UserControl, ISelectable
     {
         public static bool IsDesignMode
         {
@@ -95,6 +95,23 @@ namespace VALBERA.Windows.Forms
         public virtual bool ProcessKeyUp(XKeyEventArgs e)
         {
             return false;
+        }
+
+        /// <summary>
+        /// Row and column of the control in its form's keyboard navigation.
+        /// </summary>
+        public int SelectedRow { get; private set; } = -1;
+        public int SelectedColumn { get; private set; } = -1;
+
+        public void SetSelectedFeatures(int row, int column)
+        {
+            SelectedRow = row;
+            SelectedColumn = column;
+        }
+
+        public IntPtr ControlHandle
+        {
+            get { return Handle; }
         }
 
         protected override void OnMouseUp(MouseEventArgs e)

@@ -17,6 +17,14 @@ namespace VALBERA.Tests.UI
         public void TapAt(int x) { OnTap(new GestureEventArgs(x, 1)); }
     }
 
+    class NavigableScreen : ucForm
+    {
+        public ISelectable Current { get { return Selection; } set { Selection = value; } }
+        public ISelectable Down() { return GetNextSelectionInColumn(Current == null ? -1 : SelectionRow, SelectionColumn, true, 0); }
+        public ISelectable Right() { return GetNextSelectionInRow(SelectionRow, Current == null ? -1 : SelectionColumn, true, 0); }
+        public int LastColumn { get { return ColumnMax; } }
+    }
+
     [Collection("UI")]
     public class InputTests
     {
@@ -85,6 +93,32 @@ namespace VALBERA.Tests.UI
                 box.Close();
                 Assert.False(box.Visible);
                 Assert.Equal(42.3, box.Value);
+            }
+        }
+
+        [Fact]
+        public void TheKeypadMovesTheSelectionAlongRowsAndColumnsAndWrapsAround()
+        {
+            using (var screen = new NavigableScreen())
+            {
+                var a = new ucLabel(); a.SetSelectedFeatures(0, 0);
+                var b = new ucLabel(); b.SetSelectedFeatures(1, 0);
+                var c = new ucLabel(); c.SetSelectedFeatures(0, 1);
+                var hidden = new ucLabel { Visible = false }; hidden.SetSelectedFeatures(2, 0);
+                screen.Controls.AddRange(new Control[] { c, b, a, hidden, new ucLabel() });
+                screen.Show();
+                Assert.Equal(1, screen.LastColumn);
+                screen.Current = screen.Down();
+                Assert.Same(a, screen.Current);
+                Assert.True(a.Selected);
+                screen.Current = screen.Down();
+                Assert.Same(b, screen.Current);
+                Assert.False(a.Selected);
+                screen.Current = screen.Down();
+                Assert.Same(a, screen.Current);
+                screen.Current = screen.Right();
+                Assert.Same(c, screen.Current);
+                screen.Close();
             }
         }
     }
