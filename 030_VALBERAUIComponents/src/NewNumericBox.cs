@@ -144,12 +144,6 @@ namespace VALBERA.UI.Components
             set { decimals = value; UpdateRangeText(); }
         }
 
-        public string Unit
-        {
-            get { return unit; }
-            set { unit = value; UpdateRangeText(); }
-        }
-
         /// <summary>
         /// The range shown under the text; by default "(low~high)unit" from the limits.
         /// </summary>

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace VALBERA.Windows.Forms
 {
     /// <summary>
-    /// Plays Images one after another, a frame every Interval milliseconds, while it is visible.
+    /// Plays Images one after another, a frame every 200 milliseconds, while it is visible.
     /// </summary>
     public class ucAnimation : ucBaseControl
     {
@@ -29,12 +29,6 @@ namespace VALBERA.Windows.Forms
                 UpdateTimer();
                 Invalidate();
             }
-        }
-
-        public int Interval
-        {
-            get { return timer.Interval; }
-            set { timer.Interval = value; }
         }
 
         private void UpdateTimer()

@@ -133,7 +133,7 @@ namespace VALBERA.Windows.Forms
         /// <summary>
         /// The value as DisplayFormat shows it.
         /// </summary>
-        public string ValueText
+        private string ValueText
         {
             get
             {

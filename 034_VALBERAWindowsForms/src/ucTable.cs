@@ -48,11 +48,6 @@ namespace VALBERA.Windows.Forms
             get { return rows.Count; }
         }
 
-        public int ColumnCount
-        {
-            get { return columnHead.Count; }
-        }
-
         public TableRow this[int row]
         {
             get { return rows[row]; }
@@ -358,11 +353,6 @@ namespace VALBERA.Windows.Forms
             SetCellText(rows[row][column], text, null, foreColor, Color.Empty, true);
         }
 
-        public void SetCellText(int row, int column, string text, Font font, Color foreColor, Color backColor, bool isInvalidate)
-        {
-            SetCellText(rows[row][column], text, font, foreColor, backColor, isInvalidate);
-        }
-
         public void SetCellText(TableCell cell, string text, Color foreColor)
         {
             SetCellText(cell, text, null, foreColor, Color.Empty, true);
@@ -395,11 +385,6 @@ namespace VALBERA.Windows.Forms
         public void SetRowText(int row, string[] texts, Font font, Color foreColor, Color backColor)
         {
             SetRowText(rows[row], texts, font, foreColor, backColor, true);
-        }
-
-        public void SetRowText(int row, string[] texts, Font font, Color foreColor, Color backColor, bool isInvalidate)
-        {
-            SetRowText(rows[row], texts, font, foreColor, backColor, isInvalidate);
         }
 
         /// <summary>

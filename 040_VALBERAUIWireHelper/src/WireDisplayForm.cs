@@ -32,14 +32,6 @@ namespace VALBERA.UI.WireHelper
             ShowWire(startIndex);
         }
 
-        /// <summary>
-        /// The position of the diagram shown.
-        /// </summary>
-        public int CurrentIndex
-        {
-            get { return index; }
-        }
-
         private void ShowWire(int i)
         {
             if (wires.Count == 0)

@@ -11,27 +11,14 @@ namespace VALBERA.UI.Components.PopupForms
     /// </summary>
     public class IWaitingMessageBox
     {
-        private readonly Guid id;
-        private string caption;
-
-        private IWaitingMessageBox(Guid id, string caption)
+        private IWaitingMessageBox()
         {
-            this.id = id;
-            this.caption = caption;
-        }
-
-        /// <summary>
-        /// Changes the text shown while the work runs.
-        /// </summary>
-        public void SetText(string text)
-        {
-            GlobalPopupManager.ShowSplashingPopup(id, text, caption);
         }
 
         public static DialogResult Show(string text, string caption, Func<IWaitingMessageBox, DialogResult> work)
         {
             Guid id = GlobalPopupManager.ShowSplashingPopup(text, caption);
-            IWaitingMessageBox box = new IWaitingMessageBox(id, caption);
+            IWaitingMessageBox box = new IWaitingMessageBox();
             DialogResult result = DialogResult.Abort;
             Thread worker = new Thread(delegate ()
             {
