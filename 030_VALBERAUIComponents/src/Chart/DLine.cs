@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VALBERA.UI.Chart;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
