@@ -9,7 +9,6 @@ using VALBERA.Core;
 using VALBERA.Core.Module;
 using VALBERA.Core.Platform.BMP;
 using VALBERA.Core.Platform;
-using VALBERA.Core.Sensors;
 using VALBERA.Core.Power;
 using VALBERA.SCPI;
 using VALBERA.UI;
