@@ -188,13 +188,13 @@ namespace VALBERA
             // read.
             System.Threading.Thread.Sleep(2000);
             ushort vid, pid;
-            USBFn.GetVIDPID(out vid, out pid);
+            PlatformHelper.GetVIDPID(out vid, out pid);
             // The controller is rewritten only when the VID/PID differs, so a correct identity is
             // left untouched.
             if (vid != 0x2E19 || pid != 0xE2)//不是"VID_2E19&PID_00E2"
             {
-                USBFn.SetVIDPID(0x2E19, 0xE2);
-                USBFn.UpdateUFNController();
+                PlatformHelper.SetVIDPID(0x2E19, 0xE2);
+                boot_serialport_recovery.UFNControlUpdater.USBFn.UpdateUFNController();
             }
             Diagnosis.MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
             Helper.Initial();
