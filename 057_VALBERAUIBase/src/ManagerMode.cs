@@ -13,6 +13,9 @@ namespace VALBERA.UI.Base
         ChannelCalibration,
         HARTCommunicator,
         AnologTransmitter,
+        // the names the home screen uses for the calibrator and home modes
+        CalibratorMode = Calibrator,
+        NormalMode = Home,
 
     }
 }
