@@ -41,7 +41,7 @@ namespace VALBERA.FieldBus.HART
         private byte[] _Data = null;
         private byte _Check = 0;
 
-        private VALBERA.FieldBus.HART.Command.ICommand _HartCommand = null;
+        private ICommand _HartCommand = null;
 
         public byte Preambles
         {
@@ -147,7 +147,7 @@ namespace VALBERA.FieldBus.HART
             }
         }
 
-        public VALBERA.FieldBus.HART.Command.ICommand HartCommand
+        public ICommand HartCommand
         {
             get { return _HartCommand; }
             set { _HartCommand = value; }
