@@ -1,17 +1,37 @@
+using System;
+using System.Collections.Generic;
+using VALBERA.FieldBus.HART.DataLink;
+using VALBERA.FieldBus.HART.Device;
+
 namespace VALBERA.FieldBus.HART
 {
     /// <summary>
     /// The HART master of the electrical measure module: whether its HART function (the
-    /// modem on the loop the module measures) is on.
+    /// modem on the loop the module measures) is on, its data link and the devices found on the
+    /// loop.
     /// </summary>
     public class Hart
     {
         private readonly object locker = new object();
 
+        public Hart()
+        {
+            DataLink = new HartDataLink(this);
+            Devices = new List<HartUniversalDevice>();
+        }
+
         /// <summary>
         /// True while the HART function is on.
         /// </summary>
         public bool HARTFunctionOpened { get; private set; }
+
+        public HartDataLink DataLink { get; private set; }
+
+        /// <summary>The devices found on the loop; replies go to the one they come from.</summary>
+        public List<HartUniversalDevice> Devices { get; private set; }
+
+        /// <summary>Raised for each failed request.</summary>
+        public event EventHandler<HartErrorReceivedEventArgs> ErrorReceived;
 
         /// <summary>
         /// Turns the HART function on or off; true when it is in the state asked for.
@@ -23,6 +43,33 @@ namespace VALBERA.FieldBus.HART
                 HARTFunctionOpened = enable;
                 return true;
             }
+        }
+
+        /// <summary>Tells the listeners of ErrorReceived about a failed request.</summary>
+        public void ErrorPublished(HartErrorReceivedEventArgs e)
+        {
+            var handler = ErrorReceived;
+            if (handler != null)
+                handler(this, e);
+        }
+
+        /// <summary>A HART float: four bytes of an IEEE 754 single, most significant first.</summary>
+        public static float BytesToFloat(byte[] data, int startIndex)
+        {
+            byte[] bytes = new byte[4];
+            Array.Copy(data, startIndex, bytes, 0, 4);
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(bytes);
+            return BitConverter.ToSingle(bytes, 0);
+        }
+
+        /// <summary>The four bytes of a HART float, most significant first.</summary>
+        public static byte[] FloatToBytes(float value)
+        {
+            byte[] bytes = BitConverter.GetBytes(value);
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(bytes);
+            return bytes;
         }
     }
 }
