@@ -1,4 +1,4 @@
-namespace VALBERA.FieldBus.HART
+namespace VALBERA.FieldBus.HART.Device
 {
     /// <summary>
     /// Who a HART slave is, as its reply to command 0 tells: manufacturer, device type and
