@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using VALBERA.Core.Functions;
 using SelreFen.IO.Log;
 
 namespace VALBERA.Module.Fieldbus

@@ -1,7 +1,3 @@
-using VALBERA.Application.Core;
-using VALBERA.Service;
-using VALBERA.Service.Device;
-using VALBERA.Service.Fieldbus;
 using System.Runtime.InteropServices;
 
 

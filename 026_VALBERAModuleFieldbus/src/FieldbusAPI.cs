@@ -89,7 +89,20 @@ namespace VALBERA.Module.Fieldbus
 
         GET_PARAM_UNIT_ID,
 
-        CLEAR_FF_DEVICE_ADDR
+        CLEAR_FF_DEVICE_ADDR,
+
+        // The FF stack services that take longer than the rest; FieldbusIpcComm waits longer
+        // for their replies. They follow on from CLEAR_FF_DEVICE_ADDR (61): 62 to 71.
+        EASY_DEVICE_ADD,
+        EASY_CLEAR_VCR_ENTRY,
+        EASY_DEVICE_REPLACEMENT,
+        EASY_READ_OBJECT_DIC,
+        EASY_CLEAR_DEVICE,
+        EASY_READ_VIEW,
+        EASY_WRITE_VIEW,
+        EASY_READ_STATISTICS,
+        EASY_FORMAT_DEVICE,
+        EASY_STATE_BASED_COMMUNICATION
     }
 
     /// <summary>

@@ -1,5 +1,3 @@
-using VALBERA.Application.Core;
-using VALBERA.Service.Fieldbus;
 using System;
 
 namespace VALBERA.Module.Fieldbus

@@ -1,4 +1,3 @@
-using VALBERA.Resources.Strings;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

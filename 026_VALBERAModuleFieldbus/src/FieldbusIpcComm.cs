@@ -67,7 +67,7 @@ namespace VALBERA.Module.Fieldbus
     /// <summary>
     /// 与FieldbusService服务的IPC通讯
     /// </summary>
-    public class FieldbusIpcComm
+    public partial class FieldbusIpcComm
     {
         const string pathIpcCommAPIDll = "IpcCommDll.dll";
         /// <summary>

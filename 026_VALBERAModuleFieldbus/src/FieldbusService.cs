@@ -17,7 +17,7 @@ using System.Diagnostics;
 
 namespace VALBERA.Module.Fieldbus
 {
-    public sealed class FieldbusService
+    public sealed partial class FieldbusService
     {
         #region events
         public delegate void DeviceOnlineHander(bool connnected, string errorInfo);
@@ -1191,8 +1191,8 @@ namespace VALBERA.Module.Fieldbus
 
             if (fieldbusType == FieldbusType.PROFIBUS_PA && !PAProtocolStackConfigFlag)
             {
-                if (FieldbusIpcApi.CommModulePAConfig((ushort)paStackConfig.loc_add,
-                                                      (ushort)paStackConfig.hsa,
+                if (FieldbusIpcApi.CommModulePAConfig(paStackConfig.loc_add,
+                                                      paStackConfig.hsa,
                                                       (ushort)paStackConfig.tsl,
                                                       paStackConfig.ttr) == 0)
                 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using SelreFen.IPCCore.Ipc;
 using SelreFen.Application;
 using System.Runtime.InteropServices;
 
