@@ -67,7 +67,11 @@ namespace VALBERA.Module.Common
         W2 = Two,
         TwoWire = Two,
         ThreeWires = Three,
-        FourWire = Four
+        FourWire = Four,
+        TWO = Two,
+        W4 = Four,
+        _2Wire = Two,
+        _4Wire = Four
     }
 
     /// <summary>
