@@ -51,7 +51,8 @@ namespace VALBERA.Module.Fieldbus
         Uncertain = 0,
         Initial = 1,
         Good = 2,
-        Bad = 3
+        Bad = 3,
+        STATUS_OK = Good
     }
 
     /// <summary>

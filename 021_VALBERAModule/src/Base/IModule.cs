@@ -79,6 +79,7 @@ namespace VALBERA.Module.Base
         Fieldbus = 15,
         SerailClient = 16,
         ADCurrent = ACDC,
+        AD_CURRENT = ACDC,
         ElectricS = ElectricityS,
         // Pressure module kinds, after the values above so stored codes stay.
         PPCPM = 17,

@@ -10,7 +10,8 @@ namespace VALBERA.Module.ChannelConfigs
         Square = 0,
         Sine,
         Triangle,
-        Triangular = Triangle
+        Triangular = Triangle,
+        SquareWave = Square
     }
 
     public enum ESWaveShapeAmplitudeType

@@ -20,7 +20,12 @@ namespace VALBERA.Module.Common
         [EnumDescription("Scale_Pow3SquareRoot")] Pow3SquareRoot,
         [EnumDescription("Scale_Pow5SquareRoot")] Pow5SquareRoot,
         [EnumDescription("Scale_Switch")] Switch = 16,
-        [EnumDescription("Scale_Formula")] Formula = 32
+        [EnumDescription("Scale_Formula")] Formula = 32,
+
+        // Names the scale setting form uses: same codes.
+        XFER_FUN_LINEAR = Linear,
+        XFER_FUN_SQUARED = Square,
+        XFER_FUN_EXTRACT_SQUARED = SquareRoot
     }
 
     /// <summary>
@@ -34,7 +39,8 @@ namespace VALBERA.Module.Common
         [EnumDescription("StepMode_Point")] Point = 0,
         [EnumDescription("StepMode_Percent")] Percent = 1,
         [EnumDescription("StepMode_Value")] Value = 2,
-        [EnumDescription("StepMode_Custom")] Custom = 3
+        [EnumDescription("StepMode_Custom")] Custom = 3,
+        CustomPoint = Custom
     }
 
     /// <summary>

@@ -19,6 +19,8 @@ namespace VALBERA.Module.Fieldbus
         /// <summary>
         /// Ext编号B
         /// </summary>
-        ExtB = 1
+        ExtB = 1,
+
+        EXT_A = ExtA
     }
 }
