@@ -40,7 +40,14 @@ namespace VALBERA.Module.Common
         [EnumDescription("StepMode_Percent")] Percent = 1,
         [EnumDescription("StepMode_Value")] Value = 2,
         [EnumDescription("StepMode_Custom")] Custom = 3,
-        CustomPoint = Custom
+        CustomPoint = Custom,
+
+        // Names the step setting forms use: same codes.
+        FixedPointCount = Point,
+        PointsCount = Point,
+        PercentSize = Percent,
+        StepPercent = Percent,
+        StepValue = Value
     }
 
     /// <summary>
