@@ -27,6 +27,9 @@ namespace VALBERA.Tests.FieldBus
 
             public List<byte[]> Requests = new List<byte[]>();
 
+            /// <summary>Bytes the slave sends ahead of its reply (a burst frame).</summary>
+            public byte[] Before = new byte[0];
+
             public override void Write(byte[] buffer, int offset, int count)
             {
                 byte[] request = buffer.Skip(offset).Take(count).ToArray();
@@ -35,7 +38,7 @@ namespace VALBERA.Tests.FieldBus
                 byte command = request[start + 6];
                 byte[] data = request.Skip(start + 8).Take(request[start + 7]).ToArray();
                 KeyValuePair<byte, byte[]> reply = answer(command, data);
-                var frame = new List<byte> { 0xFF, 0xFF, 0xFF, 0x86 };
+                var frame = new List<byte>(Before) { 0xFF, 0xFF, 0xFF, 0x86 };
                 frame.AddRange(request.Skip(start + 1).Take(5));
                 frame.Add(command);
                 frame.Add((byte)(reply.Value.Length + 2));
@@ -43,7 +46,7 @@ namespace VALBERA.Tests.FieldBus
                 frame.Add(0x00);
                 frame.AddRange(reply.Value);
                 byte check = 0;
-                for (int i = 3; i < frame.Count; i++)
+                for (int i = Before.Length + 3; i < frame.Count; i++)
                     check ^= frame[i];
                 frame.Add(check);
                 frame.ForEach(pending.Enqueue);
@@ -95,6 +98,29 @@ namespace VALBERA.Tests.FieldBus
             Assert.Equal(0f, device.LRV);
             Assert.Equal(HValueStatus.Good, device.iURV.Status);
             Assert.Equal(12, device.iRange_Unit_Code.Value);
+        }
+
+        [Fact]
+        public void BurstFrameAheadOfTheReplyIsKeptAndTheReplyStillRead()
+        {
+            var hart = new Hart();
+            HartCommonDevice device = Connect(hart);
+            // Burst frame (delimiter 0x81) of command 1 from the same slave: PV unit 12, 5.0.
+            var burst = new List<byte> { 0xFF, 0xFF, 0x81, 0xA6, 0x12, 0x34, 0x56, 0x78, 0x01, 0x07, 0x00, 0x00, 12, 0x40, 0xA0, 0x00, 0x00 };
+            byte check = 0;
+            for (int i = 2; i < burst.Count; i++)
+                check ^= burst[i];
+            burst.Add(check);
+            hart.DataLink.Port = new SlaveStream((command, data) => new KeyValuePair<byte, byte[]>(0, data)) { Before = burst.ToArray() };
+
+            HartError error = device.WriteRange(12, 0f, 250f);
+
+            Assert.True(error.IsNoError);
+            Assert.Equal(250f, device.URV);
+            Assert.NotNull(hart.DataLink.BurstFrame);
+            Assert.Equal(5f, Hart.BytesToFloat(hart.DataLink.BurstFrame.Data, 1));
+            hart.DataLink.ClearBurstFrame();
+            Assert.Null(hart.DataLink.BurstFrame);
         }
 
         [Fact]

@@ -150,19 +150,45 @@ namespace VALBERA.FieldBus.HART.DataLink
                 }
                 for (int i = 0; i < n; i++)
                     received.Add(chunk[i]);
-                byte[] buffer = received.ToArray();
-                HartFrame frame = HartFrame.Parse(buffer, 0, buffer.Length, sendFrame);
-                if (frame == null)
-                    continue;
-                if (frame.IsBurst)
+                // Noise without a frame is not kept beyond two frames' length.
+                if (received.Count > 2 * HartFrame.MAX_FRAME_LEN)
+                    received.RemoveRange(0, received.Count - 2 * HartFrame.MAX_FRAME_LEN);
+                while (received.Count > 0)
                 {
+                    byte[] buffer = received.ToArray();
+                    HartFrame frame = HartFrame.Parse(buffer, 0, buffer.Length, sendFrame);
+                    if (frame == null)
+                        break;
+                    if (!frame.IsBurst)
+                        return frame;
+                    // A slave in burst mode may send between request and reply: its frame is
+                    // kept and the reply is looked for in the bytes after it.
                     BurstFrame = frame;
-                    received.Clear();
-                    continue;
+                    int end = IndexAfter(buffer, frame);
+                    if (end <= 0)
+                    {
+                        received.Clear();
+                        break;
+                    }
+                    received.RemoveRange(0, end);
                 }
-                return frame;
             }
             return null;
+        }
+
+        /// <summary>
+        /// The index just past a parsed frame in the buffer it came from: after its delimiter,
+        /// address, expansion bytes, command, byte count, the counted bytes and the checksum.
+        /// </summary>
+        private static int IndexAfter(byte[] buffer, HartFrame frame)
+        {
+            int length = 1 + frame.Address.Length + (frame.ExpBytes == null ? 0 : frame.ExpBytes.Length) + 2 + frame.ByteCount + 1;
+            for (int i = 1; i + length <= buffer.Length; i++)
+            {
+                if (buffer[i - 1] == 0xFF && buffer[i] == frame.Delimiter && buffer[i + length - 1] == frame.Check)
+                    return i + length;
+            }
+            return -1;
         }
 
         private class LinkVariables : IRuntimeVariables
