@@ -103,12 +103,12 @@ namespace VALBERA.App.ThermalCalculator
                     {
                         // drawClentRectangle is passed by ref and is reduced by the image area. It
                         // is later used to measure the text.
-                        Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.ActiveImage, ref drawClentRectangle, this.TextHeight);
+                        Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.ActiveImage, out drawClentRectangle, this.TextHeight);
                         VALBERA.Windows.Forms.GraphicsHelper.DrawImageWithDefaultColorKey(sur, this.ActiveImage, r1, this.ImageAlignment);
                     }
                     else if (this.Image != null)
                     {
-                        Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.Image, ref drawClentRectangle, this.TextHeight);
+                        Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.Image, out drawClentRectangle, this.TextHeight);
                         VALBERA.Windows.Forms.GraphicsHelper.DrawImageWithDefaultColorKey(sur, this.Image, r1, this.ImageAlignment);
                     }
                 }
@@ -116,7 +116,7 @@ namespace VALBERA.App.ThermalCalculator
                 {
                     if (this.Image != null)
                     {
-                        Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.Image, ref drawClentRectangle, this.TextHeight);
+                        Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.Image, out drawClentRectangle, this.TextHeight);
                         VALBERA.Windows.Forms.GraphicsHelper.DrawImageWithDefaultColorKey(sur, this.Image, r1, this.ImageAlignment);
                     }
                 }
@@ -151,7 +151,7 @@ namespace VALBERA.App.ThermalCalculator
                 {
                     // A gray copy is made on every paint and disposed right after drawing.
                     Bitmap bmpGray = VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(Image);
-                    Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.Image, ref drawClentRectangle, this.TextHeight);
+                    Rectangle r1 = VALBERA.Windows.Forms.TextImageRelation.CalculateTextImageRelationRectangle(this.TextImageRelationStyle, ClientRectangle, this.Image, out drawClentRectangle, this.TextHeight);
                     VALBERA.Windows.Forms.GraphicsHelper.DrawImageWithDefaultColorKey(sur, bmpGray, r1, this.ImageAlignment);
                     bmpGray.Dispose();
                 }

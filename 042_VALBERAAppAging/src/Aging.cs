@@ -4,6 +4,7 @@ using VALBERA.Core;
 using VALBERA.Core.Platform;
 using VALBERA.Core.Power;
 using VALBERA.Core.Settings;
+using Configs = VALBERA.Core.Settings.Configs;
 using VALBERA.Module.ElectricM;
 using VALBERA.Resources;
 using System.Drawing;
