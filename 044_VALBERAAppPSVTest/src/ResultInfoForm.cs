@@ -9,6 +9,7 @@ namespace VALBERA.App.PSVTest
     using Newtonsoft.Json;
     using VALBERA.Core;
     using VALBERA.Core.Settings;
+    using Settings = VALBERA.Core.Settings;
     using VALBERA.Resources;
     using VALBERA.UI.Components;
     using VALBERA.UI.Components.PopupForms;

@@ -15,6 +15,35 @@ namespace VALBERA.App.LeakTest
     using SelreFen.IO.Log;
     using SelreFen.OS;
 
+    public enum LeakRateUnitType
+    {
+        PerSecond,
+        PerMinit,
+        Pa_s = PerSecond
+    }
+
+    //泄露测试状态机
+    public enum LeakTestState
+    {
+        // 准备
+        Ready,
+        // 测试中自动阶段-准备阶段 -初始化状态，
+        Run_Prepare,
+        // 测试中自动阶段-等待阶段-正压是等待压力达到设定压力，负压是等待真空度达到设定值
+        Run_Waiting,
+        // 测试中自动阶段-测试阶段
+        Run_Testing,
+        // 完成
+        Complete,
+        // no pressure module: the test must be set up again
+        Reinitial
+    }
+
+    public delegate void OnLeakTestConfigChangedEventHandler(LeakTestConfig config, LeakTestState status);
+    public delegate void OnLeakTestRemainTimeChangedEventHandler(int count, int waitTimeTotalSeconds, int testTimeTotalSeconds);
+    public delegate void OnLeakTestRunningPrepareValueChangedHandler(double xIndex);
+    public delegate void OnLeakTestStateChangedEventHandler(LeakTestState state);
+
     public class LeakTest
     {
         #region Singleton LeakTest：为LeakTest访问提供单体实例

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using VALBERA.App.LeakTest.Result;
 using VALBERA.App.Base;
 using VALBERA.Core;
+using Settings = VALBERA.Core.Settings;
 using VALBERA.Resources;
 
 using SelreFen.IO;

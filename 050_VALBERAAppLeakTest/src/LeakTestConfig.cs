@@ -3,7 +3,6 @@ using SelreFen.IO.Profile;
 using VALBERA.Module;
 using VALBERA.Module.Pressure;
 using VALBERA.Module.BaseChannels;
-using VALBERA.Module.AccessoryModules;
 using VALBERA.Resources;
 
 namespace VALBERA.App.LeakTest

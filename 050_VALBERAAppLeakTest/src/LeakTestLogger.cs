@@ -9,7 +9,6 @@ using VALBERA.Core;
 using VALBERA.Resources;
 using Newtonsoft.Json;
 using System.Drawing;
-using VALBERA.Application.LeakTest;
 
 namespace VALBERA.App.LeakTest
 {

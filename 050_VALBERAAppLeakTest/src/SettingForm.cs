@@ -1,4 +1,5 @@
 using VALBERA.Core;
+using Settings = VALBERA.Core.Settings;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Pressure;

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 
-using VALBERA.App.Core;
 using VALBERA.Core;
-using VALBERA.Core.DeviceData;
 using VALBERA.Core.Settings;
 using VALBERA.Resources;
 using VALBERA.Windows.Forms;
 using SelreFen.Application.Core;
-using VALBERA.Resources.Strings;
 using VALBERA.UI.Components.PopupForms;
 using System.IO;
 using System.Drawing;
