@@ -1,6 +1,5 @@
 using VALBERA.Resources;
 using VALBERA.UI.Components;
-using VALBERA.UI.Fieldbus.FailpcFrom;
 using VALBERA.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
