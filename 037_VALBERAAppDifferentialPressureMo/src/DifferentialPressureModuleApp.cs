@@ -4,7 +4,7 @@ using System.Drawing;
 using VALBERA.Resources;
 using SelreFen.Application.Core;
 using VALBERA.Module.BaseChannels;
-using VALBERA.Module.Pressure.ExternalModules;
+using static VALBERA.Module.Pressure.ExternalModules;
 
 namespace VALBERA.App.DifferentialPressureModule
 {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Text;
-using VALBERA.Module.Pressure.ExternalModules;
+using static VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.Module.Pressure;
 using VALBERA.Windows.Forms;
 using SelreFen.OS;
