@@ -8,6 +8,7 @@ using VALBERA.Resources;
 using VALBERA.Module.BaseChannels;
 using System;
 using VALBERA.Module.ElectricM;
+using SelreFen.Conversion;
 using System.Collections.Concurrent;
 using VALBERA.App.DataLogger.UI;
 

@@ -15,5 +15,9 @@ namespace VALBERA.Apps.Chart
         NaN = 3,
         PlusMaxValue = 4,
         MinusMaxVlue = 5,
+        /// <summary>
+        /// 没有数据: the statistics skip this type and every type after it.
+        /// </summary>
+        NoData = 6,
     }
 }
