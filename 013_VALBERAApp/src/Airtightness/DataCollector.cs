@@ -1,5 +1,4 @@
 using VALBERA.Apps.Chart;
-using VALBERA.Apps.FormattedValues;
 using System;
 using System.Collections.Generic;
 
