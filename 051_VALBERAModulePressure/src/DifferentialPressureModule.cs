@@ -9,7 +9,6 @@ using SelreFen.Conversion;
 using SelreFen.Comm.Dispatcher;
 
 using VALBERA.Core;
-using VALBERA.Communications;
 
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;
