@@ -76,6 +76,9 @@ namespace VALBERA.UI.Base
         /// 多单元
         /// </summary>
         MutilChannelController = 11,
+        // the names the home screen uses for the calibrator and home modes
+        CalibratorMode = Calibrator,
+        NormalMode = Home,
     }
 
     /// <summary>

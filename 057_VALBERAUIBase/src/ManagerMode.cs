@@ -13,9 +13,6 @@ namespace VALBERA.UI.Base
         ChannelCalibration,
         HARTCommunicator,
         AnologTransmitter,
-        // the names the home screen uses for the calibrator and home modes
-        CalibratorMode = Calibrator,
-        NormalMode = Home,
 
     }
 }
