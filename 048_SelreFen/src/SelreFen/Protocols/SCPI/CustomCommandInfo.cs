@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 namespace SelreFen.Protocols.SCPI
 {
     /// <summary>
-    /// A registered command header, e.g. "[SOURce]:VOLTage?" or "SYSTem:LOG#?". Keys are
-    /// separated by ':'; a key in [] may be left out; the upper-case start of a key is its short
+    /// A registered command header, e.g. "[SOURce]:VOLTage?", "SYSTem:ERRor[:NEXT]?" or
+    /// "SYSTem:LOG#?". Keys are separated by ':'; a key in [] may be left out; the upper-case start of a key is its short
     /// form; '#' after a key takes a number (its numeric suffix); a trailing '?' makes it a query.
     /// </summary>
     public class CustomCommandInfo
@@ -13,7 +13,7 @@ namespace SelreFen.Protocols.SCPI
         public CustomCommandInfo(string head)
         {
             this.Head = head.StartsWith(":") ? head.Substring(1) : head;
-            string[] keys = ScpiParser.SplitString(this.Head.Replace("?", string.Empty), ':');
+            string[] keys = ScpiParser.SplitString(this.Head.Replace("?", string.Empty).Replace("[:", ":["), ':');
             this.MaxHeadKeyCount = keys.Length;
             StringBuilder pattern = new StringBuilder("^");
             bool mandatorySeen = false;
