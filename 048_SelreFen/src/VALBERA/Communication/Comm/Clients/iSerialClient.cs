@@ -83,6 +83,26 @@ namespace VALBERA.Communication.Comm.Clients
                 this.port.Close();
         }
 
+        /// <summary>
+        /// Drops what was received and not yet read, with a partly received line.
+        /// </summary>
+        public void DiscardInBuffer()
+        {
+            lock (this.received)
+            {
+                this.port.DiscardInBuffer();
+                this.received.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Drops what was written and not yet sent.
+        /// </summary>
+        public void DiscardOutBuffer()
+        {
+            this.port.DiscardOutBuffer();
+        }
+
         public void Send(string message)
         {
             this.Send(Encoding.UTF8.GetBytes((message ?? string.Empty) + "\r\n"));

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using SelreFen.Formulae.Temperature.RTDS;
+using SelreFen.Formulae.Temperature.TCS;
+using VALBERA.Module.Base;
+
+namespace VALBERA.SCPI
+{
+    public partial class SCPICommand
+    {
+        /// <summary>
+        /// The files of dir matching pattern; null when dir does not exist.
+        /// </summary>
+        private static FileInfo[] SearchFiles(string pattern, string dir)
+        {
+            return Directory.Exists(dir) ? new DirectoryInfo(dir).GetFiles(pattern) : null;
+        }
+
+        /// <summary>
+        /// The function of that name, as Calibrator_Output_Function? writes it; throws for an
+        /// unknown name.
+        /// </summary>
+        private static FunctionType GetFunctionType(string name)
+        {
+            return (FunctionType)Enum.Parse(typeof(FunctionType), name);
+        }
+
+        /// <summary>
+        /// The RTD of that name (case ignored), null when none has it.
+        /// </summary>
+        private static RTD GetRTDSensorBySensorName(string name)
+        {
+            return RTD.GetRTDByName(name);
+        }
+
+        /// <summary>
+        /// The thermocouple of that name (case ignored), null when none has it.
+        /// </summary>
+        private static TC GetTCSensorBySensorName(string name)
+        {
+            return TC.GetTCByName(name);
+        }
+    }
+}
