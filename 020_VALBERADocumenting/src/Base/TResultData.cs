@@ -204,6 +204,62 @@ namespace VALBERA.Documenting.Base
     {
         private readonly List<TResultContactPoint> _points = new List<TResultContactPoint>();
 
+        public TResultContactPointList()
+        {
+        }
+
+        public TResultContactPointList(TValue setPoint)
+        {
+            SetPoint = setPoint;
+        }
+
+        /// <summary>
+        /// The set point the contact was tested at.
+        /// </summary>
+        public TValue SetPoint { get; set; }
+
+        public TValue GetSetpointValue()
+        {
+            return SetPoint;
+        }
+
+        /// <summary>
+        /// Of the points where the contact reached status, the one farthest from setPoint; null
+        /// when there is none.
+        /// </summary>
+        public TResultContactPoint GetMaxSetPointDiviation(TValue setPoint, SwitchStatus status)
+        {
+            TResultContactPoint farthest = null;
+            foreach (TResultContactPoint point in _points)
+            {
+                if (point.Status != status || point.ActionValue == null)
+                    continue;
+                if (farthest == null || Math.Abs(point.ActionValue.Value - setPoint.Value) > Math.Abs(farthest.ActionValue.Value - setPoint.Value))
+                    farthest = point;
+            }
+            return farthest;
+        }
+
+        /// <summary>
+        /// The largest distance between where the contact closed and where it opened in one
+        /// repeat; undefined when no repeat has both.
+        /// </summary>
+        public TValue GetMaxDifferentialGap()
+        {
+            TValue gap = TValue.Undefined;
+            for (int repeat = 0; repeat < Count; repeat++)
+            {
+                TResultContactPoint closed = this[repeat, SwitchStatus.Closed];
+                TResultContactPoint open = this[repeat, SwitchStatus.Open];
+                if (closed == null || open == null || closed.ActionValue == null || open.ActionValue == null)
+                    continue;
+                double value = Math.Abs(open.ActionValue.Value - closed.ActionValue.Value);
+                if (double.IsNaN(gap.Value) || value > gap.Value)
+                    gap = new TValue(value, Math.Max(open.ActionValue.Decimals, closed.ActionValue.Decimals));
+            }
+            return gap;
+        }
+
         public List<TResultContactPoint> Points
         {
             get { return _points; }

@@ -47,5 +47,29 @@ namespace VALBERA.Tests.Documenting
             Assert.Equal(0.04, onInput.AbsoluteError.Value, 6);
             Assert.Equal(1, onInput.ErrorDeviation, 6);
         }
+
+        [Fact]
+        public void AResultIsJudgedByItsLargestErrorHysteresisAndZeroAndSpanErrors()
+        {
+            SignalIsolator uut = Isolator(ErrorCalType.Output);
+            TResultProcessPointList list = new TResultProcessPointList();
+            double[,] readings = { { 4, 0.1 }, { 12, 50.2 }, { 20, 100.0 } };
+            double[,] down = { { 20, 100.1 }, { 12, 50.0 }, { 4, 0.0 } };
+            for (int i = 0; i < 3; i++)
+                list.AddPoint(Point(readings[i, 0], readings[i, 1]));
+            for (int i = 0; i < 3; i++)
+            {
+                list.AddPoint(new TResultProcessPoint(0, new TValue(down[i, 0], 3), ProcessDirection.DOWN,
+                    new List<TValue> { new TValue(down[i, 0], 3) }, new List<TValue> { new TValue(down[i, 1], 2) }, null));
+            }
+
+            Assert.Equal(0.2, TErrorCalculation.CalculateMaxError(uut, list).RealError.Value, 6);
+            ErrorResult hysteresis = TErrorCalculation.CalcMaxHysteresis(uut, list);
+            Assert.Equal(0.2, hysteresis.AbsoluteError.Value, 6);
+            Assert.False(hysteresis.IsOver);
+            ErrorResult[] zeroSpan = TErrorCalculation.CalcZeroSpanError(uut, list);
+            Assert.Equal(0.1, zeroSpan[0].AbsoluteError.Value, 6);
+            Assert.Equal(-0.1, zeroSpan[1].AbsoluteError.Value, 6);
+        }
     }
 }

@@ -132,6 +132,12 @@ namespace VALBERA.Documenting.DataInterface.Base
     {
         [ProtoMember(1)]
         public List<DITResultContactPoint> Points { get; set; }
+        [ProtoMember(2)]
+        public double SetPoint { get; set; }
+        [ProtoMember(3)]
+        public int SetPointDecimals { get; set; }
+        [ProtoMember(4)]
+        public bool HasSetPoint { get; set; }
 
         public DITResultContactPointList()
         {
@@ -143,6 +149,12 @@ namespace VALBERA.Documenting.DataInterface.Base
             if (list == null)
                 return null;
             DITResultContactPointList result = new DITResultContactPointList();
+            if (list.SetPoint != null)
+            {
+                result.HasSetPoint = true;
+                result.SetPoint = list.SetPoint.Value;
+                result.SetPointDecimals = list.SetPoint.Decimals;
+            }
             foreach (TResultContactPoint point in list.Points)
             {
                 result.Points.Add(new DITResultContactPoint
@@ -160,7 +172,7 @@ namespace VALBERA.Documenting.DataInterface.Base
         {
             if (list == null)
                 return null;
-            TResultContactPointList result = new TResultContactPointList();
+            TResultContactPointList result = new TResultContactPointList(list.HasSetPoint ? new TValue(list.SetPoint, list.SetPointDecimals) : null);
             if (list.Points != null)
             {
                 foreach (DITResultContactPoint point in list.Points)
