@@ -70,6 +70,18 @@ namespace VALBERA.Documenting.Base
             OutputSecondProcessValue = outputSecondProcessValue ?? new List<TValue>();
         }
 
+        /// <summary>
+        /// One reading at a running point: the input and the outputs (the second output is the
+        /// reading after tapping, or of a second standard).
+        /// </summary>
+        public TResultProcessPoint(TRunningPoint runningPoint, TValue input, params TValue[] outputs)
+            : this(runningPoint.RepeatIndex, runningPoint.SetValue,
+                runningPoint is TProcessRunningPoint ? ((TProcessRunningPoint)runningPoint).ProcessDirection : ProcessDirection.Unkown,
+                new List<TValue> { input }, outputs != null && outputs.Length > 0 ? new List<TValue> { outputs[0] } : null,
+                outputs != null && outputs.Length > 1 ? new List<TValue> { outputs[1] } : null)
+        {
+        }
+
         public int RepeatIndex { get; private set; }
         public TValue SetValue { get; private set; }
         public ProcessDirection ProcessDirection { get; private set; }
