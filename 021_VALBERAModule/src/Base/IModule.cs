@@ -28,7 +28,31 @@ namespace VALBERA.Module.Base
         IOError = 130,
         Disposed = 140,
         Ready = 150,
-        Unknown = 160
+        Unknown = 160,
+
+        // Names the module parts use for the states above.
+        NONE = None,
+        OnLine = Online,
+        ONLINE = Online,
+        OffLine = Offline,
+        OFFLINE = Offline,
+        Initializeing = Initialized,
+        INITIALIZED = Initialized,
+        INITIALIZING = WaitingToInitialize,
+        UNINITIALIZED = WaitingToInitialize,
+        NotInitlized = WaitingToInitialize,
+        RUNNING = Running,
+        BUSY = Busy,
+        DISCONNECT = Disconnected,
+
+        // States of the differential pressure module, after the values above.
+        Empty = 170,
+        Channel = 180,
+        Waited4Action = 190,
+        Waited4Confirm = 200,
+        NotExist = 210,
+        Removed = 220,
+        Error = 230
     }
 
     /// <summary>
@@ -55,7 +79,20 @@ namespace VALBERA.Module.Base
         Fieldbus = 15,
         SerailClient = 16,
         ADCurrent = ACDC,
-        ElectricS = ElectricityS
+        ElectricS = ElectricityS,
+        // Pressure module kinds, after the values above so stored codes stay.
+        PPCPM = 17,
+        CPCPM = 18,
+        Documentary = 19,
+        Undefined = Unknown,
+        EXTERNAL_COMM = SerailClient,
+        CurrentClamp250 = 20,
+        CurrentClamp1k = 21,
+        System = 22,
+        EmbeddedOut4mA = 23,
+        EmbeddedOut420mA = 24,
+        DifferentialPressure = EPDIFF,
+        TM_A100s = Temperature
     }
 
     /// <summary>

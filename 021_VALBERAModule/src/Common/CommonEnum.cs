@@ -53,6 +53,7 @@ namespace VALBERA.Module.Common
         Null = Normal,
         Simple = Normal,
         DC = Normal,
+        ProcessValue = Normal,
     }
 
     /// <summary>
@@ -63,7 +64,10 @@ namespace VALBERA.Module.Common
         Two = 2,
         Three = 3,
         Four = 4,
-        W2 = Two
+        W2 = Two,
+        TwoWire = Two,
+        ThreeWires = Three,
+        FourWire = Four
     }
 
     /// <summary>
