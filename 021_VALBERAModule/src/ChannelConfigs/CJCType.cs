@@ -21,6 +21,7 @@ namespace VALBERA.Module.ChannelConfigs
         // Names the temperature part uses for the methods above: same codes.
         InnerRTD = Inner,
         FIXED = Fixed,
+        FIX = Fixed,
         EXTRTD = Ext,
         ExtRTD = Ext,
         ADAPTER = TCAdapter

@@ -67,7 +67,8 @@ namespace VALBERA.Module.Common
         W2 = Two,
         TwoWire = Two,
         ThreeWires = Three,
-        FourWire = Four
+        FourWire = Four,
+        TWO = Two
     }
 
     /// <summary>
