@@ -3,7 +3,6 @@ using System;
 
 using SelreFen.IO;
 using SelreFen.IO.Zip;
-using SelreFen.JSon;
 using SelreFen.OS;
 using SelreFen.IO.Profile;
 

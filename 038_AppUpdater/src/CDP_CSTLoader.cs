@@ -15,7 +15,6 @@ using SelreFen.Conversion;
 using System.IO;
 
 using VALBERA.Core.Platform;
-using VALBERA.Helper;
 using Diagnostics;
 
 

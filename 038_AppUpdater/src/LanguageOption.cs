@@ -1,5 +1,4 @@
 using SelreFen.Comm;
-using SelreFen.JSon;
 using Diagnostics;
 
 namespace App.Updater

@@ -11,6 +11,7 @@ namespace RecoveryMonitor
 
     using Microsoft.Win32;
     using SelreFen.OS;
+    using SelreFen.Diagnostics;
 
     class Program
     {
