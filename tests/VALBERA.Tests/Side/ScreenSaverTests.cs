@@ -7,11 +7,12 @@ using Xunit;
 
 namespace VALBERA.Tests.Side
 {
+    [Collection("UI")]
     public class ScreenSaverTests
     {
         // The screen saver's form shows the reading the shell leaves in the shared memory. (Its
-        // Main only adds the settings profile, whose backslash path needs MONO_IOMAP, which the
-        // test host lacks.)
+        // Main only adds the settings profile, which would be made in the user data folder
+        // beside the program's, here in the source tree.)
         [Fact]
         public void TheScreenSaverShowsTheSharedReading()
         {

@@ -1,10 +1,13 @@
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using App.Updater;
 using SelreFen.IO.Profile;
 using Xunit;
 
 namespace VALBERA.Tests.Side
 {
+    [Collection("UI")]
     public class UpdaterTests
     {
         // The application update copies the package's Application folder into the backup slot.
@@ -41,6 +44,14 @@ namespace VALBERA.Tests.Side
             try
             {
                 Diagnostics.Log.Initial(root);
+                // The user data's profile folder, as on the device.
+                Directory.CreateDirectory(Path.Combine(root, "Profiles"));
+                // The splash the update shows, then the string resources' language as the host
+                // profile gives it: their profile's path (FlashDisk\...) is relative to the root
+                // on the device, and Mono makes a folder of that name in the current folder.
+                Assert.NotNull(Splash.Entity);
+                typeof(StrResources).GetField("_Culture", BindingFlags.NonPublic | BindingFlags.Static)
+                    .SetValue(null, new CultureInfo("en-US"));
                 LanguageOption option = new LanguageOption();
                 option.LanguageAppend = " de-DE, en-US,EN-us,, x ,fr-FR";
                 option.LanguageOrder = "fr-FR, en-US";
@@ -51,17 +62,8 @@ namespace VALBERA.Tests.Side
             }
             finally
             {
-                // Without MONO_IOMAP the backslash paths are names beside root, and the string
-                // resources' profile (FlashDisk\...) is one in the current folder.
-                RemoveEntries(Path.GetTempPath(), Path.GetFileName(root) + "*");
-                RemoveEntries(Directory.GetCurrentDirectory(), "FlashDisk*");
+                Directory.Delete(root, true);
             }
-        }
-
-        static void RemoveEntries(string folder, string pattern)
-        {
-            foreach (string left in Directory.GetFileSystemEntries(folder, pattern))
-                if (Directory.Exists(left)) Directory.Delete(left, true); else File.Delete(left);
         }
     }
 }
