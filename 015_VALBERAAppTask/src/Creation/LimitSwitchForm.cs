@@ -1,6 +1,5 @@
 using VALBERA.App.Task.CreationProfile;
 using VALBERA.App.Task.RunningInfoForm;
-using VALBERA.App.Task.Sheet;
 using VALBERA.App.Task.TestForm;
 using VALBERA.App.Task.TestForm.Components;
 using VALBERA.Documenting;

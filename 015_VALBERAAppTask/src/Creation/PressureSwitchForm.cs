@@ -21,7 +21,6 @@ using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using DIInstrument = VALBERA.Documenting.DataInterface.Instruments.DIInstrument;
 using PressureType = SelreFen.Application.Core.PressureType;
-using SensorLib;
 using InstrumentTableManager = VALBERA.Documenting.DataAccess.InstrumentTableManager;
 
 using SwitchCategory = VALBERA.Module.Common.SwitchCategory;

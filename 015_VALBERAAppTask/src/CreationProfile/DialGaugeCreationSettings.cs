@@ -2,7 +2,6 @@ using SelreFen.IO.Profile;
 using SelreFen.Application.Core;
 
 using VALBERA.Documenting.Common;
-using VALBERA.Windows.Common;
 using VALBERA.Module.Common;
 
 namespace VALBERA.App.Task.CreationProfile

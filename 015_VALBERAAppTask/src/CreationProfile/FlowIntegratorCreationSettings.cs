@@ -1,11 +1,8 @@
 using System;
 using VALBERA.App.Base;
 using VALBERA.Documenting.Common;
-using VALBERA.Fieldbus.HART.Common;
 using SelreFen.IO.Profile;
 using SelreFen.Application.Core;
-using VALBERA.App.Base.CreationProfile;
-using VALBERA.Resources.Strings;
 
 namespace VALBERA.App.Task.CreationProfile
 {

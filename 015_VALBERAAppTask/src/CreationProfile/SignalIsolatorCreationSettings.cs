@@ -1,12 +1,9 @@
 using System;
 using VALBERA.Documenting.Common;
-using VALBERA.Fieldbus.HART.Common;
 using VALBERA.Module.Common;
 using SelreFen.Application.Core;
 using SelreFen.IO.Profile;
 using VALBERA.App.Base;
-using VALBERA.App.Base.CreationProfile;
-using VALBERA.Resources.Strings;
 
 namespace VALBERA.App.Task.CreationProfile
 {

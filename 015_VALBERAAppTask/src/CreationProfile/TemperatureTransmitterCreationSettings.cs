@@ -7,7 +7,6 @@ using SelreFen.IO.Log;
 using SelreFen.Formulae;
 using SelreFen.Formulae.Temperature;
 using SelreFen.Formulae.Temperature.RTDS;
-using SelreFen.Formulae.Temperature.RTDS.PT385;
 using SelreFen.Formulae.Temperature.TCS;
 
 using SelreFen.Application.Core;

@@ -1,8 +1,6 @@
 using System;
-using VALBERA.App.Base.RunInfoSettings;
 using VALBERA.App.Base;
 using VALBERA.Documenting.Common;
-using VALBERA.Fieldbus.HART.Common;
 using SelreFen.IO.Profile;
 using VALBERA.Module.Common;
 using VALBERA.Core;

@@ -7,8 +7,6 @@ using VALBERA.Core;
 using VALBERA.Documenting.Common;
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;
-using VALBERA.Module.Temperature.BaseChannels;
-using VALBERA.Module.Temperature.BaseChannels.ChANNEL_A;
 using SelreFen.IO.Log;
 using SelreFen.IO.Profile;
 

@@ -2,7 +2,6 @@ using System;
 using VALBERA.Core;
 using VALBERA.Module.Common;
 using SelreFen.IO.Profile;
-using VALBERA.Documenting.ElementReadouts;
 using VALBERA.Module.ExternalModules;
 using VALBERA.Documenting.Common;
 using System.IO;

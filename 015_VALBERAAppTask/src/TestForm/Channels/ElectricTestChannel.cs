@@ -6,15 +6,11 @@ using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM.Channels;
 using VALBERA.Module.ElectricS.Channels;
 
-using VALBERA.App.Base.Common;
 using SelreFen.Application.Core;
 using VALBERA.Module.ExternalModules;
 using VALBERA.Core;
 using VALBERA.Module.Common;
 using VALBERA.Module.Functions;
-using VALBERA.UI.Fieldbus.Channels;
-using VALBERA.Fieldbus.HART.Base;
-using VALBERA.UI.HART.Connectivity;
 using SelreFen.Formulae;
 using VALBERA.Module.Output;
 

@@ -9,8 +9,6 @@ using VALBERA.Module.ExternalModules;
 using VALBERA.Core;
 using VALBERA.Module.Common;
 using VALBERA.Module.Functions;
-using VALBERA.Fieldbus.HART.Base;
-using VALBERA.UI.HART.Connectivity;
 using VALBERA.Module.Output;
 
 namespace VALBERA.App.Task.TestForm.Channels

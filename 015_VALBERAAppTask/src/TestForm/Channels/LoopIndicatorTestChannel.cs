@@ -1,8 +1,6 @@
 using System;
 using SelreFen.Application.Core;
-using VALBERA.Module.BaseChannels.Values;
 using VALBERA.Module.Base;
-using VALBERA.Module.ElectricS.Channels.Contracts;
 using VALBERA.Module.ElectricS.Channels;
 using System.Drawing;
 using VALBERA.Module.BaseChannels;
