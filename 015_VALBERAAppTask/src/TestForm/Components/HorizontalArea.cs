@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using VALBERA.Core.Drawing;
 using SelreFen.Application.Core;
 
 namespace VALBERA.App.Task.TestForm.Components
