@@ -240,7 +240,7 @@ namespace VALBERA.App.DifferentialPressureModule
             SetDifferentialPressureStatus();
             isStatusChange = true;
             string resolutionKey = ResolutionItem.OptionsTexts[ResolutionItem.SelectedIndex];
-            Settings.DifferentialPressureModuleConfig.Resolution = int.Parse(resolutionKey);
+            Core.Settings.DifferentialPressureModuleConfig.Resolution = int.Parse(resolutionKey);
             var pConfig = (VALBERA.Module.Pressure.ExternalModules.Entity.ExtDiff.CurrentConfig as VALBERA.Module.ChannelConfigs.PressureConfig);
             // This relies on OptionsTexts being "4" to "7" in order, so index + 4 equals the
             // parsed resolution.
