@@ -1,6 +1,5 @@
 using SelreFen.OS;
 using VALBERA.Windows.Forms;
-using VALBERA.Windows.Forms.Win32;
 using VALBERA.UI.Components;
 namespace VALBERA.App.LeakTest
 {

@@ -13,12 +13,13 @@ using System.Windows.Forms;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using SelreFen.OS;
-using ExternalEntity = VALBERA.Module.Pressure.ExternalModules.Entity;
 
 namespace VALBERA.App.LeakTest
 {
     public partial class SettingForm : ucForm
     {
+        private static ExternalModules ExternalEntity { get { return ExternalModules.Entity; } }
+
         private LeakTestConfig _config = null;
 
         public LeakTestConfig Config
