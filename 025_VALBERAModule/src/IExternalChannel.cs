@@ -1,5 +1,4 @@
 using SelreFen.IO.Log;
-using VALBERA.Resources.Base;
 using VALBERA.Module.Base;
 using VALBERA.Module.Fieldbus;
 using VALBERA.Module.Common;

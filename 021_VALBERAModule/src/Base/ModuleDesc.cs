@@ -17,6 +17,11 @@ namespace VALBERA.Module.Base
         CurrentOutput,
         // A channel that both sources and measures (the electrical source's channels).
         InputOutput,
+        ADCurrent = ACM,
+        Electric = Electrical,
+        // The temperature module's measure and source channels.
+        MChannel = Temperature,
+        SourceMeasure = InputOutput,
     }
 
     public enum FeatureType
