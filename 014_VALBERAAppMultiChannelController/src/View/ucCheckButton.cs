@@ -4,9 +4,9 @@ using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.Windows.Forms;
 using VALBERA.Resources;
-using VALBERA.Resources.ThemesManager;
 using VALBERA.Windows;
 using VALBERA.Windows.Forms;
+using TextImageRelation = VALBERA.Windows.Forms.TextImageRelation;
 using SelreFen.Conversion;
 using VALBERA.Windows.Drawing;
 using System.Resources;
@@ -816,7 +816,7 @@ namespace VALBERA.App.MultiChannelController.View
             if (!Locked)
             {
                 Utils.TouchingSound();
-                Form form = FindFormInternal();
+                System.Windows.Forms.Form form = FindFormInternal();
                 if (form != null)
                 {
                     // The form's DialogResult is written before Checked is toggled and before the
