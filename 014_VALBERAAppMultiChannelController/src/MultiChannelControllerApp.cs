@@ -4,10 +4,8 @@ using System.Drawing;
 using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Base.MutilChannel;
-using VALBERA.Windows.Base;
 using VALBERA.Windows;
 using VALBERA.App.MultiChannelController.Form;
-using VALBERA.DataModel;
 using SelreFen.IO.Log;
 
 namespace VALBERA.App.MultiChannelController

@@ -192,7 +192,7 @@ namespace VALBERA.App.DataLogger
             base.Dispose(disposing);
         }
 
-        private UI.Components.ucTitleBar titleBar;
+        private VALBERA.UI.Components.ucTitleBar titleBar;
         private Windows.Forms.ucLabel lbl_prompt;
         private Windows.Forms.ucAutoPageIndicator pageIndicator;
 

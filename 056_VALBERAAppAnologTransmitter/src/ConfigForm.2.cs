@@ -26,7 +26,7 @@ using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricS;
 using VALBERA.Module.Functions;
 using VALBERA.Module.Pressure;
-using VALBERA.Module.Pressure.ExternalModules;
+using static VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.Module.Temperature;
 using VALBERA.Module.Temperature.Channels;
 using VALBERA.Resources;

@@ -1,5 +1,4 @@
 using VALBERA.App.AirTightness;
-using VALBERA.Apps.Models.Configuration;
 using Newtonsoft.Json;
 using System;
 using System.IO;

@@ -6,7 +6,6 @@ using SelreFen.Application.Core;
 using SelreFen.IO.Log;
 
 using VALBERA.UI.Base;
-using VALBERA.UI.WireHelp;
 using VALBERA.App.Base;
 using VALBERA.Core;
 using VALBERA.Core.DataManager;

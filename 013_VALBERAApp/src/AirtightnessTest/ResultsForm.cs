@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using VALBERA.Windows.Forms;
 using VALBERA.Resources;
 using VALBERA.Resources.Themes;
-using VALBERA.UI.WireHelp;
 using VALBERA.App.AirtightnessTest;
 using VALBERA.Core;
 using SelreFen.OS;
@@ -20,7 +19,7 @@ using VALBERA.UI.Components;
 using VALBERA.App.AirtightnessTest.Result;
 using VALBERA.App.Airtightness;
 using VALBERA.Core.Power;
-using VALBERA.App.Airtightness.Logger;
+using static VALBERA.App.Airtightness.Logger;
 
 namespace VALBERA.App.AirtightnessTest
 {

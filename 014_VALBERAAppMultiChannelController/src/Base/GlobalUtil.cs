@@ -2,7 +2,7 @@ using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricS;
-using VALBERA.Module.Pressure.ExternalModules;
+using static VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.Module.Temperature;
 using System;
 using VALBERA.Module.ADCurrent;

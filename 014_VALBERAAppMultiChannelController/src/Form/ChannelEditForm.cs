@@ -3,7 +3,6 @@ using VALBERA.Module.BaseChannels;
 using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components;
-using VALBERA.UI.WireHelp;
 using VALBERA.Windows.Forms;
 using System.Collections.Generic;
 using System;

@@ -18,7 +18,6 @@ using VALBERA.Module.Base;
 using VALBERA.Module.Temperature;
 using VALBERA.UI.Components.PopupForms;
 using SelreFen.OS;
-using VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.Module.ADCurrent;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricS;

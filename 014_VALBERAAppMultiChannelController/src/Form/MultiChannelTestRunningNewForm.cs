@@ -21,7 +21,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using SelreFen.IO.Log;
 using SelreFen.Application.Core;
-using VALBERA.UI.Components.Data;
 using VALBERA.Module.Base;
 using VALBERA.App.MultiChannelController.Result;
 using VALBERA.Windows;

@@ -15,7 +15,6 @@ using ChannelManager = VALBERA.UI.Base.ChannelManager;
 using VALBERA.UI.Base.MutilChannel;
 using BaseChannels = VALBERA.Module.BaseChannels;
 using SelreFen.Conversion;
-using SelreFen.Formulae;
 using VALBERA.Core;
 using VALBERA.Core.Power;
 using System.Linq;

@@ -21,7 +21,6 @@ using SelreFen.OS;
 using VALBERA.UI.Base;
 
 using VALBERA.App.MultiChannelController.Base;
-using VALBERA.App.MultiChannelController.Controls;
 using VALBERA.App.MultiChannelController.Form;
 using SystemIO = System.IO;
 

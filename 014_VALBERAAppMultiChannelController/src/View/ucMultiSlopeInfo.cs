@@ -11,7 +11,6 @@ using SelreFen.OS;
 using VALBERA.Module.ElectricS;
 using VALBERA.Module.Temperature;
 using VALBERA.Module.CurrentOutput;
-using VALBERA.Resources.Strings;
 namespace VALBERA.App.MultiChannelController.View
 {
     public class ucMultiSlopeInfo : ucBaseControl

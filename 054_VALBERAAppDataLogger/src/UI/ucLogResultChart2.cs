@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using VALBERA.Windows.Forms;
-using VALBERA.Windows.DataLogger;
 using VALBERA.Resources;
 using VALBERA.App.DataLogger.Tool;
 using VALBERA.Module.BaseChannels;

@@ -15,7 +15,6 @@ using SelreFen.IO.Log;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Resources;
 using VALBERA.App.Base;
-using VALBERA.App.DataLogger.FileEntity;
 using ucPageIndicator=VALBERA.Windows.Forms.ucPageIndicator;
 using System.Globalization;
 using SelreFen.Application.Core;

@@ -6,7 +6,6 @@ using VALBERA.Apps.Chart;
 using VALBERA.Module.BaseChannels;
 using System.Linq;
 using SelreFen.Application.Core;
-using VALBERA.Module.Computing;
 using SelreFen.IO.Log;
 using VALBERA.Module.Common;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using VALBERA.Module;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;
-using VALBERA.UI.Common;
 using VALBERA.UI.Base;
 using VALBERA.App.Base;
 using VALBERA.Apps.Chart;

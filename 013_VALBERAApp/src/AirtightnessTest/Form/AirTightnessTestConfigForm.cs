@@ -5,7 +5,6 @@ using System.IO;
 using VALBERA.App.AirtightnessTest.UI;
 using VALBERA.Module.Temperature;
 using VALBERA.Module.Pressure;
-using VALBERA.Language;
 using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
 using SelreFen.Application.Core;

@@ -1,6 +1,6 @@
 using VALBERA.UI.Components.Chart;
 using VALBERA.Resources;
-using VALBERA.App.Airtightness.Logger;
+using static VALBERA.App.Airtightness.Logger;
 using VALBERA.UI.Components;
 using System;
 using System.Drawing;
@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SelreFen.OS;
 using VALBERA.Windows.Forms;
 using VALBERA.Core;
-using VALBERA.App.AirtightnessTest.Channels;
 using VALBERA.Module.Base;
 namespace VALBERA.App.AirtightnessTest.UI
 {

@@ -5,7 +5,7 @@ using VALBERA.App.AirtightnessTest.Channels;
 using VALBERA.Core;
 using VALBERA.Module.Base;
 using VALBERA.Module.Pressure;
-using VALBERA.Module.Pressure.ExternalModules;
+using static VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.UI.Components;
 using VALBERA.UI.Base.Channels;
 using VALBERA.UI.Base.ModuleInformation;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using VALBERA.Module.BaseChannels;
-using VALBERA.Module.Computing;
-using VALBERA.Module.Formatters;
 
 using SelreFen.OS;
 using VALBERA.Windows;

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using VALBERA.App.AirtightnessTest.LoggerEntity;
 using VALBERA.App.AirTightness;
 using VALBERA.Apps.Chart;
-using VALBERA.GraphicLib;
-using VALBERA.Language;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;
 using VALBERA.Module.Pressure;
