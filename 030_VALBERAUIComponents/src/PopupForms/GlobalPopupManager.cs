@@ -77,6 +77,11 @@ namespace VALBERA.UI.Components.PopupForms
 
         #region Message popups
 
+        public static DialogResult ShowMessagePopup(string text, string caption, MessageBoxButtons buttons)
+        {
+            return ShowMessagePopup(text, caption, buttons, MessageBoxIcon.None, 0);
+        }
+
         public static DialogResult ShowMessagePopup(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             return ShowMessagePopup(text, caption, buttons, icon, 0);
