@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using System.Linq;
 using VALBERA.UI.Components;
+using VALBERA.UI.WireHelper;
 using VALBERA.Windows.Forms;
 using Xunit;
 
@@ -119,6 +121,23 @@ namespace VALBERA.Tests.UI
                 screen.Current = screen.Right();
                 Assert.Same(c, screen.Current);
                 screen.Close();
+            }
+        }
+
+        [Fact]
+        public void TheWiringViewerOpensAtTheDiagramAskedForAndPagesThroughTheOthers()
+        {
+            var wires = new System.Collections.Generic.List<Pair> { new Pair("V", "Wiring.a"), new Pair("mA", "Wiring.b"), new Pair("RTD", "Wiring.c") };
+            using (var form = new WireDisplayForm(wires, 1))
+            {
+                var title = form.Controls.OfType<ucTitleBar>().Single();
+                var pages = form.Controls.OfType<ucAutoPageIndicator>().Single();
+                var picture = form.Controls.OfType<ucPictureBox>().Single();
+                Assert.Equal("mA", title.Title);
+                Assert.Equal(1, pages.SelectedPageIndex);
+                Assert.NotNull(picture.Image);
+                pages.IndicatorPageChangeHander(2, 3);
+                Assert.Equal("RTD", title.Title);
             }
         }
     }
