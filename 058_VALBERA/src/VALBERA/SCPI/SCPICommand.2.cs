@@ -6,7 +6,6 @@ using System.Threading;
 
 using SelreFen.Protocols.SCPI;
 using SelreFen.IO.Log;
-using VALBERA.IO.File.ComponentPackage;
 using VALBERA.Module;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricM.Hart;
