@@ -17,7 +17,7 @@ namespace VALBERA.SCPI
         }
 
         /// <summary>
-        /// The function of that name, as Calibrator_Output_Function? writes it; throws for an
+        /// The function of that name, as CALibrator:OUTPut:FUNCtion? writes it; throws for an
         /// unknown name.
         /// </summary>
         private static FunctionType GetFunctionType(string name)

@@ -9,12 +9,14 @@ namespace VALBERA.SCPI
     /// <summary>
     /// The application's command table: each handler of this class under its command header.
     /// <para>
-    /// Headers: where a handler's comment names its command ("SCPI命令:Date? ("Q")"), that header
-    /// as written; the Trace and ...Beep handlers without one take their family's form
-    /// (Trace_Start, OverRange_Beep), and Trace_Data takes a numeric suffix, as the handler reads
-    /// one. Any other header comes from the handler's name: Get or Query makes a query ('?'),
-    /// Set a setting, and Read (a reply) a query; other verbs (Write, Delete, Unpack) stay the
-    /// first key; each further word is a key, in long form with its short form in capitals (the
+    /// Headers: where a handler's comment names its command ("SCPI命令:Date? ("Q")"), that header;
+    /// the Trace and ...Beep handlers without one take their family's form (Trace_Start,
+    /// OverRange_Beep), and Trace_Data takes a numeric suffix, as the handler reads one. These
+    /// are written in capitals: they have no short form (their mixed case would give one-letter
+    /// short forms that clash), and case is ignored, so "Touch_Beep?" is taken as written.
+    /// Any other header comes from the handler's name: Get or Query makes a query ('?'), Set a
+    /// setting, and Read (a reply) a query; other verbs (Write, Delete, Unpack) stay the first
+    /// key; each further word is a key, in long form with its short form in capitals (the
     /// first four letters, three when the fourth is a vowel; words of up to four letters and
     /// abbreviations in capitals whole), as the Version? parameters show ("APPLication",
     /// "BT:FIRMware"); the words To, From, Is, Wi and Or and a last State are left out.
@@ -51,32 +53,32 @@ namespace VALBERA.SCPI
                 new CommandEntry("HART:DEVice:INFO?", "QueryHartDeviceInfo"),
                 new CommandEntry("HART:DEVice:SENSor:INFO?", "QueryHartDeviceSensorInfo"),
                 // SCPICommand.3.cs
-                new CommandEntry("Ext_CON?", "GetExtOnlingStatus"),
-                new CommandEntry("Device_Type?", "GetModule"),
-                new CommandEntry("Device_Type", "SetModule"),
-                new CommandEntry("SW_Version?", "GetSWVersion"),
-                new CommandEntry("Check_Code?", "GetCheckCode"),
-                new CommandEntry("Diagnosis_Code?", "GetErrorCode"),
-                new CommandEntry("HW_Version?", "GetHWVersion"),
-                new CommandEntry("Trace_Cat?", "QueryTraceCatalog"),
-                new CommandEntry("Trace_Data#?", "QueryTraceData"),
-                new CommandEntry("Trace_Start", "StartTrace"),
-                new CommandEntry("Trace_Stop", "StopTrace"),
-                new CommandEntry("Trace_State?", "QueryTraceState"),
-                new CommandEntry("Error_Message?", "QueryErrorMessage"),
-                new CommandEntry("Screen_Lock?", "QueryScreenLockState"),
-                new CommandEntry("Screen_Lock", "SetScreenLockState"),
-                new CommandEntry("Version?", "GetVersion"),
-                new CommandEntry("Date?", "GetSystemDate"),
-                new CommandEntry("Date", "SetSystemDate"),
-                new CommandEntry("Time?", "GetSystemTime"),
-                new CommandEntry("Time", "SetSystemTime"),
-                new CommandEntry("Time_Format?", "GetSystemTimeFormat"),
-                new CommandEntry("Time_Format", "SetSystemTimeFormat"),
-                new CommandEntry("Touch_Beep?", "QueryTouchBeepState"),
-                new CommandEntry("Touch_Beep", "SetTouchBeepState"),
-                new CommandEntry("Prompt_Beep?", "QueryPromptBeepState"),
-                new CommandEntry("Prompt_Beep", "SetPromptBeepState"),
+                new CommandEntry("EXT_CON?", "GetExtOnlingStatus"),
+                new CommandEntry("DEVICE_TYPE?", "GetModule"),
+                new CommandEntry("DEVICE_TYPE", "SetModule"),
+                new CommandEntry("SW_VERSION?", "GetSWVersion"),
+                new CommandEntry("CHECK_CODE?", "GetCheckCode"),
+                new CommandEntry("DIAGNOSIS_CODE?", "GetErrorCode"),
+                new CommandEntry("HW_VERSION?", "GetHWVersion"),
+                new CommandEntry("TRACE_CAT?", "QueryTraceCatalog"),
+                new CommandEntry("TRACE_DATA#?", "QueryTraceData"),
+                new CommandEntry("TRACE_START", "StartTrace"),
+                new CommandEntry("TRACE_STOP", "StopTrace"),
+                new CommandEntry("TRACE_STATE?", "QueryTraceState"),
+                new CommandEntry("ERROR_MESSAGE?", "QueryErrorMessage"),
+                new CommandEntry("SCREEN_LOCK?", "QueryScreenLockState"),
+                new CommandEntry("SCREEN_LOCK", "SetScreenLockState"),
+                new CommandEntry("VERSION?", "GetVersion"),
+                new CommandEntry("DATE?", "GetSystemDate"),
+                new CommandEntry("DATE", "SetSystemDate"),
+                new CommandEntry("TIME?", "GetSystemTime"),
+                new CommandEntry("TIME", "SetSystemTime"),
+                new CommandEntry("TIME_FORMAT?", "GetSystemTimeFormat"),
+                new CommandEntry("TIME_FORMAT", "SetSystemTimeFormat"),
+                new CommandEntry("TOUCH_BEEP?", "QueryTouchBeepState"),
+                new CommandEntry("TOUCH_BEEP", "SetTouchBeepState"),
+                new CommandEntry("PROMPT_BEEP?", "QueryPromptBeepState"),
+                new CommandEntry("PROMPT_BEEP", "SetPromptBeepState"),
                 // SCPICommand.4.cs
                 new CommandEntry("CALibrator:LOWer:OUTPut:VALue?", "GetCalibratorLowerOutputValue"),
                 new CommandEntry("CALibrator:OUTPut:VALue", "SetCalibratorOutputValue"),
@@ -134,12 +136,12 @@ namespace VALBERA.SCPI
                 new CommandEntry("SOURce:PRESsure:TARE:CONFig?", "QuerySourcePressureTareConfig"),
                 new CommandEntry("SOURce:PRESsure:TARE:CONFig", "SetSourcePressureTareConfig"),
                 // SCPICommands.cs
-                new CommandEntry("OverRange_Beep?", "QueryOverRangeBeepState"),
-                new CommandEntry("OverRange_Beep", "SetOverRangeBeepState"),
-                new CommandEntry("Stable_Beep?", "QueryStableBeepState"),
-                new CommandEntry("Stable_Beep", "SetStableBeepState"),
-                new CommandEntry("Snapshot_Beep?", "QuerySnapshotBeepState"),
-                new CommandEntry("Snapshot_Beep", "SetSnapshotBeepState"),
+                new CommandEntry("OVERRANGE_BEEP?", "QueryOverRangeBeepState"),
+                new CommandEntry("OVERRANGE_BEEP", "SetOverRangeBeepState"),
+                new CommandEntry("STABLE_BEEP?", "QueryStableBeepState"),
+                new CommandEntry("STABLE_BEEP", "SetStableBeepState"),
+                new CommandEntry("SNAPSHOT_BEEP?", "QuerySnapshotBeepState"),
+                new CommandEntry("SNAPSHOT_BEEP", "SetSnapshotBeepState"),
                 new CommandEntry("SOUNd:VOLume?", "GetSoundVolume"),
                 new CommandEntry("SOUNd:VOLume", "SetSoundVolume"),
                 new CommandEntry("LANGuage?", "QueryLanguage"),
