@@ -19,10 +19,8 @@ using VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.Module.Base;
 using VALBERA.Module;
 using SelreFen.Conversion;
-using VALBERA.Fieldbus.HART;
 using VALBERA.Resources;
 using VALBERA.Module.Fieldbus;
-using VALBERA.Module.Fieldbus.FFDevices;
 using VALBERA.BGM111;
 
 namespace VALBERA.SCPI

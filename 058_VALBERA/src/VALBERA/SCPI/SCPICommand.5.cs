@@ -13,10 +13,7 @@ namespace VALBERA.SCPI
     using System.Runtime.InteropServices;
     using SelreFen.Protocols.SCPI;
     using SelreFen.CRC;
-    using VALBERA.Module.CompoundChannels;
-    using VALBERA.Module.InverseModule;
     using SelreFen.OS;
-    using VALBERA.Fieldbus.HART;
     using System.IO;
     using SelreFen.IO.Log;
     using System.Security.Cryptography;
