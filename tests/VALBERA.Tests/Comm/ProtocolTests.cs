@@ -150,14 +150,16 @@ namespace VALBERA.Tests.Comm
             ScpiParser parser = new ScpiParser();
             parser.AddCustomCommand("[SOURce]:VOLTage");
             parser.AddCustomCommand("SYSTem:LOG#?");
-            CommandInfo[] infos = parser.GetCommandsInfo("volt 1.5,\"a,b\";:SOUR:VOLTAGE 2;SYST:LOG3?;SYST:LOG?;FOO:BAR");
-            Assert.Equal(5, infos.Length);
+            parser.AddCustomCommand(":MY:CMD#1:CMD#2");
+            CommandInfo[] infos = parser.GetCommandsInfo("volt 1.5,\"a,b\";:SOUR:VOLTAGE 2;SYST:LOG3?;SYST:LOG?;FOO:BAR;MY:CMD3:CMD");
+            Assert.Equal(6, infos.Length);
             Assert.Equal(0, infos[0].IndexInCustomCommands);
             Assert.Equal(new[] { "1.5", "\"a,b\"" }, infos[0].ParamInfo.Select(p => p.Value).ToArray());
             Assert.Equal(0, infos[1].IndexInCustomCommands);
             Assert.Equal(new[] { 3 }, infos[2].NumericSuffix);
             Assert.Equal(new[] { 1 }, infos[3].NumericSuffix);
             Assert.Equal(CommandError.Undefined_header, infos[4].ErrorMessage);
+            Assert.Equal(new[] { 3, 1 }, infos[5].NumericSuffix);
         }
     }
 }

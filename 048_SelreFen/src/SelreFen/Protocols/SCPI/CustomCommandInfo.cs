@@ -5,8 +5,9 @@ namespace SelreFen.Protocols.SCPI
 {
     /// <summary>
     /// A registered command header, e.g. "[SOURce]:VOLTage?", "SYSTem:ERRor[:NEXT]?" or
-    /// "SYSTem:LOG#?". Keys are separated by ':'; a key in [] may be left out; the upper-case start of a key is its short
-    /// form; '#' after a key takes a number (its numeric suffix); a trailing '?' makes it a query.
+    /// "SYSTem:LOG#?". Keys are separated by ':'; a key in [] may be left out; the upper-case
+    /// start of a key is its short form; '#' after a key takes a number (its numeric suffix),
+    /// also written "#1", "#2" (":MY:CMD#1:CMD#2"); a trailing '?' makes it a query.
     /// </summary>
     public class CustomCommandInfo
     {
@@ -21,8 +22,9 @@ namespace SelreFen.Protocols.SCPI
             {
                 bool optional = key.StartsWith("[") && key.EndsWith("]");
                 string name = key.Trim('[', ']');
-                bool hasSuffix = name.EndsWith("#");
-                name = name.TrimEnd('#');
+                bool hasSuffix = name.Contains("#");
+                if (hasSuffix)
+                    name = name.Substring(0, name.IndexOf('#'));
                 int shortLength = 0;
                 while (shortLength < name.Length && !char.IsLower(name, shortLength))
                     shortLength++;
