@@ -13,6 +13,9 @@ namespace VALBERA.Diagnosis.Type
         EMModule = 5,
         ESModule = 6,
         TMSModule = 7,
-        ACM = 8
+        ACM = 8,
+
+        // The electrical source module's diagnosis names its board BC3: the BC board.
+        BC3 = BC
     }
 }
