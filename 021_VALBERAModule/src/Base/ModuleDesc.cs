@@ -129,6 +129,11 @@ namespace VALBERA.Module.Base
 
         // Names the module parts use: the codes above.
         None = Unknown,
+        NONE = Unknown,
+        Null = Unknown,
+        Invalid = Unknown,
+        GaugePressure = PM_Gauge,
+        SCurrent = ES_mA,
         mA = EM_mA,
         ElectircM_ElectircIn_mA = EM_mA,
         ElectircM_ElectircIn_V = EM_V,
