@@ -141,6 +141,7 @@ namespace VALBERA.Module.Base
         Frequency = EM_Hz,
         Pulse = EM_Pulse,
         HART = EM_HART,
+        EMHART = EM_HART,
         Measurement__Ohm = EM_Ohm,
         Measurement__Pulse = EM_PulseMeasure,
         Measurement__mA = ES_mAMeasure,
