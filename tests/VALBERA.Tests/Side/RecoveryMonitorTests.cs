@@ -22,7 +22,7 @@ namespace VALBERA.Tests.Side
                 Directory.CreateDirectory(root);
                 Directory.CreateDirectory(Path.GetDirectoryName(ConfigPath));
                 File.WriteAllText(tool, "#!/bin/sh\necho started > '" + marker + "'\n");
-                Process.Start("chmod", "+x '" + tool + "'").WaitForExit();
+                Process.Start("chmod", "+x \"" + tool + "\"").WaitForExit();
                 string name = Path.GetFileName(root);
                 File.WriteAllText(ConfigPath, "[General]\nCheckWaitTime=200\nAppName=" + name + "app\nBootName="
                     + name + "boot\nRecoveryPath=" + tool + "\n");

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -63,6 +64,54 @@ namespace VALBERA.Tests.Side
             finally
             {
                 Directory.Delete(root, true);
+            }
+        }
+        // Started as the shell starts it, from the unpacked package, the updater copies the
+        // package's application into the backup slot, makes that slot the active one and starts
+        // the application from it.
+        [Fact]
+        public void TheUpdaterInstallsThePackagesApplicationAndStartsIt()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string service = Path.Combine(root, "Service");
+            string bin = Path.GetDirectoryName(typeof(UpdaterTests).Assembly.Location);
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(service, "Application"));
+                foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.dll", "VALBERA.dll.config",
+                    "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so" })
+                    File.Copy(Path.Combine(bin, file), Path.Combine(service, file));
+                string app = Path.Combine(service, "Application", "VALBERA.exe");
+                File.WriteAllText(app, "#!/bin/sh\necho \"$0\" > '" + Path.Combine(root, "started") + "'\n");
+                Process.Start("chmod", "+x \"" + app + "\"").WaitForExit();
+                Directory.CreateDirectory(Path.Combine(root, "boot_a"));
+                File.WriteAllText(Path.Combine(root, "boot_a", "VALBERA.exe"), "old");
+                // The device's folders the updater names from the root: boot.data and the host
+                // profile (the child runs from root, which stands in for the device's root).
+                Directory.CreateDirectory(Path.Combine(root, "FlashDisk/VALBERA/userdata/Profiles"));
+
+                // This process keeps a display connection open while the updater runs: Xvfb resets,
+                // dropping new connections for a moment, when its last client goes.
+                new System.Windows.Forms.Form().Dispose();
+                ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
+                    "\"" + Path.Combine(service, "App.Updater.exe") + "\" \"LocalAppFilePath=" + Path.Combine(root, "boot_a", "VALBERA.exe")
+                    + ";ApplicationVersion=V1.0.0;IndependentUpdate=True;ShowResult=False;NeedComfirm=False\"");
+                start.UseShellExecute = false;
+                start.WorkingDirectory = root;
+                using (Process updater = Process.Start(start))
+                    Assert.True(updater.WaitForExit(60000));
+
+                string started = Path.Combine(root, "started");
+                for (int i = 0; i < 50 && !File.Exists(started); i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal("1", File.ReadAllText(Path.Combine(root, "FlashDisk/VALBERA/boot.data")).Trim());
+                Assert.Equal(Path.Combine(root, "boot_b", "VALBERA.exe"), File.ReadAllText(started).Trim());
+                Assert.Equal("old", File.ReadAllText(Path.Combine(root, "boot_a", "VALBERA.exe")));
+            }
+            finally
+            {
+                // rm, as Mono (MONO_IOMAP) can't remove the folder the updater's string resources
+                // make with backslashes in its name.
+                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
             }
         }
     }
