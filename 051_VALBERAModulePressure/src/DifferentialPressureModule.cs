@@ -9,6 +9,7 @@ using SelreFen.Conversion;
 using SelreFen.Comm.Dispatcher;
 
 using VALBERA.Core;
+using Settings = VALBERA.Core.Settings;
 
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;
