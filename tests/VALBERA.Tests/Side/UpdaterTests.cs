@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -111,6 +112,46 @@ namespace VALBERA.Tests.Side
             {
                 // rm, as Mono (MONO_IOMAP) can't remove the folder the updater's string resources
                 // make with backslashes in its name.
+                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
+            }
+        }
+        // With the modules simulated at the far end of their ports (stubs/modules/run.sh), the
+        // updater loads the temperature module's firmware from the package through its loader.
+        [Fact]
+        public void TheUpdaterLoadsAModulesFirmwareFromThePackage()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string output = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(UpdaterTests).Assembly.Location), "../../../out"));
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(root, "TMS"));
+                foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.dll", "VALBERA.dll.config",
+                    "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so",
+                    "libTdxAllLibrariesDll.so", "libptyline.so", "modsim" })
+                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
+                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
+                // A firmware image naming its hardware and firmware versions, as the loader reads them.
+                byte[] image = new byte[4096];
+                byte[] versions = System.Text.Encoding.ASCII.GetBytes("TMS-EX V2.5;TMS-EX V1.2.3.4;");
+                Array.Copy(versions, 0, image, 0x200, versions.Length);
+                File.WriteAllBytes(Path.Combine(root, "TMS", "TMS.bin"), image);
+                Directory.CreateDirectory(Path.Combine(root, "boot_a"));
+                Directory.CreateDirectory(Path.Combine(root, "FlashDisk/VALBERA/userdata/Profiles"));
+
+                new System.Windows.Forms.Form().Dispose();
+                ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" \""
+                    + Process.GetCurrentProcess().MainModule.FileName + "\" App.Updater.exe \"LocalAppFilePath=" + Path.Combine(root, "boot_a", "VALBERA.exe")
+                    + ";IndependentUpdate=True;ShowResult=False;NeedComfirm=False;TMSModuleFWVersion=TMS-EX V1.0.0.0;TMSModuleHWVersion=TMS-EX V2.1;TMSModuleResetType=0\"");
+                start.UseShellExecute = false;
+                start.WorkingDirectory = root;
+                using (Process updater = Process.Start(start))
+                    Assert.True(updater.WaitForExit(60000));
+
+                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(root, "boot_a", "UpdateLog", "Log"))[0]);
+                Assert.Contains("AppUpdate_TMSModule: Success", log);
+            }
+            finally
+            {
                 Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
             }
         }
