@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using SelreFen.IO.Profile;
 using Xunit;
 
 namespace VALBERA.Tests.Side
@@ -39,10 +40,43 @@ namespace VALBERA.Tests.Side
             }
         }
 
-        static void RunMonitor()
+        // Started for an OS update ("...OS", image pattern, program to start after it), the
+        // watchdog records the update for the next starts: the image found on the card, the USB
+        // identity and the program, with two attempts.
+        [Fact]
+        public void AnOSUpdateIsRecordedForTheNextStart()
+        {
+            const string ZipPath = "/SD Card/ZipPath";
+            string image = Path.Combine(ZipPath, Path.GetRandomFileName() + ".nb0");
+            string saved = File.Exists(ConfigPath) ? File.ReadAllText(ConfigPath) : null;
+            bool zipPathMade = !Directory.Exists(ZipPath);
+            try
+            {
+                Directory.CreateDirectory(ZipPath);
+                File.WriteAllText(image, "os");
+                Directory.CreateDirectory(Path.GetDirectoryName(ConfigPath));
+                File.WriteAllText(ConfigPath, "[General]\n");
+
+                RunMonitor("WinCEOS", Path.GetFileName(image), "/app/VALBERA.exe");
+
+                iProfile config = new iProfile(ConfigPath);
+                Assert.Equal("True", config.GetValue("General", "IsSystemUpdate", ""));
+                Assert.Equal("\\SD Card\\ZipPath\\" + Path.GetFileName(image), config.GetValue("General", "BinPath", "").Replace('/', '\\'));
+                Assert.Equal("/app/VALBERA.exe", config.GetValue("General", "AutoRunPath", ""));
+                Assert.Equal("2", config.GetValue("General", "RebootCount", ""));
+            }
+            finally
+            {
+                if (saved != null) File.WriteAllText(ConfigPath, saved); else File.Delete(ConfigPath);
+                File.Delete(image);
+                if (zipPathMade) Directory.Delete(ZipPath);
+            }
+        }
+
+        static void RunMonitor(params string[] args)
         {
             string exe = Path.Combine(Path.GetDirectoryName(typeof(RecoveryMonitorTests).Assembly.Location), "RecoveryMonitor.exe");
-            ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\"");
+            ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\" " + string.Join(" ", args));
             start.UseShellExecute = false;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process monitor = Process.Start(start))
