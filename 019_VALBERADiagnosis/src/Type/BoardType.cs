@@ -8,7 +8,7 @@ namespace VALBERA.Diagnosis.Type
         Default = 0,
         MainBoard = 1,
         EM = 2,
-        BC = 3,
+        BC3 = 3,
         Temperature = 4,
         EMModule = 5,
         ESModule = 6,

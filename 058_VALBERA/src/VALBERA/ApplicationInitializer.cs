@@ -197,7 +197,7 @@ namespace VALBERA
                 boot_serialport_recovery.UFNControlUpdater.USBFn.UpdateUFNController();
             }
             Diagnosis.MainBoardPowerOnDiagnosis.PowerOnDiagnosis();
-            Helper.Initial();
+            UI.WireHelper.Helper.Initial();
         }
         /// <summary>
         /// Disposes the hardware services, can restore the shell, then kills its own process; the
