@@ -83,6 +83,26 @@ namespace VALBERA.Communication.Comm.Clients
                 this.port.Close();
         }
 
+        /// <summary>
+        /// Drops the bytes the port has received and not yet read.
+        /// </summary>
+        public void DiscardInBuffer()
+        {
+            if (this.port.IsOpen)
+                this.port.DiscardInBuffer();
+            lock (this.received)
+                this.received.Clear();
+        }
+
+        /// <summary>
+        /// Drops the bytes still waiting to be sent.
+        /// </summary>
+        public void DiscardOutBuffer()
+        {
+            if (this.port.IsOpen)
+                this.port.DiscardOutBuffer();
+        }
+
         public void Send(string message)
         {
             this.Send(Encoding.UTF8.GetBytes((message ?? string.Empty) + "\r\n"));
