@@ -47,14 +47,17 @@ namespace VALBERA.UI.Base
                 Rectangle area = form != null && !form.IsDisposed ? form.Bounds : Screen.PrimaryScreen.Bounds;
 
                 Directory.CreateDirectory(FilePath.Snapshots);
-                string file = Path.Combine(FilePath.Snapshots, DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".png");
+                string file = string.Format(@"{0}\{1:yyyyMMdd_HHmmss_fff}.png", FilePath.Snapshots, DateTime.Now);
                 using (Bitmap bitmap = new Bitmap(area.Width, area.Height))
                 {
                     using (Graphics g = Graphics.FromImage(bitmap))
                     {
                         g.CopyFromScreen(area.Location, Point.Empty, area.Size);
                     }
-                    bitmap.Save(file, ImageFormat.Png);
+                    using (FileStream stream = new FileStream(file, FileMode.Create))
+                    {
+                        bitmap.Save(stream, ImageFormat.Png);
+                    }
                 }
                 return file;
             }
