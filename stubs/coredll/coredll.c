@@ -10,11 +10,14 @@
  *    window here (Mono draws the forms itself), so a window is never found and the window, caret
  *    and gesture calls change nothing;
  *  - no CE device drivers: a device name ("BKL1:", "UFN1:") is not found, and FindFirstDevice
- *    finds nothing.
+ *    finds nothing;
+ *  - a font file is installed for the program's run through fontconfig, which Mono's drawing
+ *    library finds fonts with.
  * Strings come in as UTF-16 (CharSet.Unicode) or UTF-8 (ANSI imports).
  */
 #include <ctype.h>
 #include <dirent.h>
+#include <dlfcn.h>
 #include <errno.h>
 #include <fcntl.h>
 #include <limits.h>
@@ -698,6 +701,28 @@ int32_t Process32Next(void *hSnapshot, process_entry *lppe)
     handle *h = find_handle(hSnapshot, K_SNAPSHOT);
     if (h == NULL || lppe == NULL) return 0;
     return next_process(h, lppe);
+}
+
+/* ---- fonts ---- */
+
+/* Installs a font file for this run (no other program sees it); returns the fonts added, 0 when
+   the file is not a font or fontconfig is absent. */
+int32_t AddFontResourceW(const wchar16 *lpszFilename)
+{
+    typedef int (*app_font_add_file)(void *config, const unsigned char *file);
+    static app_font_add_file add = NULL;
+    static int looked = 0;
+    char *path;
+    int ok;
+    if (!looked) {
+        void *lib = dlopen("libfontconfig.so.1", RTLD_NOW);
+        if (lib != NULL) add = (app_font_add_file)dlsym(lib, "FcConfigAppFontAddFile");
+        looked = 1;
+    }
+    path = local_path(lpszFilename);
+    ok = add != NULL && path != NULL && add(NULL, (const unsigned char *)path);
+    free(path);
+    return ok ? 1 : 0;
 }
 
 /* ---- shell, windows, caret and gestures: nothing of the CE shell exists here ---- */
