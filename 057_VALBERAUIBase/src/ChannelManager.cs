@@ -2767,7 +2767,7 @@ namespace VALBERA.UI.Base
         }
 
         /// <summary>
-        /// Channel numbers come from the enums in CalibratorController. Other numbers return null.
+        /// Channel numbers are those of CalibraterChannelNo. Other numbers return null.
         /// </summary>
         protected List<BaseChannel> CalibratorGetChannelList(int channelNo)
         {
@@ -2775,7 +2775,7 @@ namespace VALBERA.UI.Base
 
             switch (channelNo)
             {
-                case (int)CalibratorController.MeasureChannelNo.Measure:
+                case (int)CalibraterChannelNo.Measure:
                     channelList = new List<BaseChannel>();
                     if (ElectricityM.Entity.IsOnline)
                     {
@@ -2855,7 +2855,7 @@ namespace VALBERA.UI.Base
                         channelList.Add(ExternalModules.Entity.ExtCCB);
                     }
                     break;
-                case (int)CalibratorController.SourceChannelNo.Source:
+                case (int)CalibraterChannelNo.Source:
                     channelList = new List<BaseChannel>();
 
                     if (ElectricityS.Entity.IsOnline)
