@@ -84,23 +84,23 @@ namespace VALBERA.Communication.Comm.Clients
         }
 
         /// <summary>
-        /// Drops the bytes the port has received and not yet read.
+        /// Drops what was received and not yet read, with a partly received line.
         /// </summary>
         public void DiscardInBuffer()
         {
-            if (this.port.IsOpen)
-                this.port.DiscardInBuffer();
             lock (this.received)
+            {
+                this.port.DiscardInBuffer();
                 this.received.Clear();
+            }
         }
 
         /// <summary>
-        /// Drops the bytes still waiting to be sent.
+        /// Drops what was written and not yet sent.
         /// </summary>
         public void DiscardOutBuffer()
         {
-            if (this.port.IsOpen)
-                this.port.DiscardOutBuffer();
+            this.port.DiscardOutBuffer();
         }
 
         public void Send(string message)
