@@ -2,13 +2,10 @@ using System.Windows.Forms;
 
 
 
-using Export;
 using VALBERA.UI.Components;
 
 using Loggers = SelreFen.IO.Log;
-using SDCModule.SDCOptions;
 using SDCModule.SDCSupportModule;
-using ReferenceSolution.Modules;
 using VALBERA.Core;
 using System.Runtime.Remoting.Contexts;
 using VALBERA.Windows;

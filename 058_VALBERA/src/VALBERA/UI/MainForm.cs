@@ -462,7 +462,7 @@ namespace VALBERA.UI
         {
             if (isRegister)
             {
-                SDCManager.OnRegisterSDCMainformShowDialog = this.OnSDCMainformShowDialog;
+                SDCManager.OnRegisterSDCMainformShowDialog = OnSDCMainformShowDialog;
                 // Removing before adding keeps a single subscription if registration runs more
                 // than once.
                 SDCManager.OnZOrderChangedEvent -= new OnZOrderChangedEventHandler(OnZOrderChanged);
