@@ -4,6 +4,11 @@ using System.Runtime.InteropServices;
 namespace SDCModule
 {
     /// <summary>
+    /// A native thread's start routine.
+    /// </summary>
+    public delegate uint ThreadProc(IntPtr lpParameter);
+
+    /// <summary>
     /// Picks between the Windows CE and desktop CreateThread at run time, so one assembly can start
     /// native threads on either platform.
     /// </summary>

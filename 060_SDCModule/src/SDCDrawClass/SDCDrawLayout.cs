@@ -6,6 +6,11 @@ using SDCModule.SDCDataExchange;
 
 namespace SDCModule.SDCDrawClass
 {
+    /// <summary>
+    /// A container (layout, tab) asks its screen to rebuild it.
+    /// </summary>
+    public delegate void SDCContainerRebuildEventHandler(int symbolID);
+
     public class SDCDrawLayout : SDCDrawBase
     {
         public bool IsRebuilding;

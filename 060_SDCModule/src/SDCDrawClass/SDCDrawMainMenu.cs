@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SelreFen.IO.Log;
 using SDCModule.SDCDataExchange;
-using SelreFen.SDCLogger;
 
 namespace SDCModule.SDCDrawClass
 {

@@ -1,5 +1,4 @@
 using SelreFen.IO.Log;
-using SelreFen.SDCLogger;
 
 namespace SDCModule.SDCDrawClass
 {

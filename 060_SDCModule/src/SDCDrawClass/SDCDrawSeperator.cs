@@ -1,6 +1,4 @@
 using System;
-using SDCModule.SDCService;
-using SDCModule.SDCDraw.Utilities;
 namespace SDCModule.SDCDrawClass
 {
     /// <summary>
@@ -19,7 +17,7 @@ namespace SDCModule.SDCDrawClass
 
         #region Public Member Functions
 
-        public override int FillSelf(uint selfSymbolID, SDCService.menuHist parentHistory, IntPtr updateMenuTreePtr)
+        public override int FillSelf(uint selfSymbolID, menuHist parentHistory, IntPtr updateMenuTreePtr)
         {           
             // Nothing needs filling, so this always reports 0.
             return 0;
@@ -27,9 +25,10 @@ namespace SDCModule.SDCDrawClass
 
         public override void FillSize()
         {
-            // Clears the shared size object in place, so a separator always measures as empty.
-            ControlPoint size = ObjectLocation.DrawSize;
-                size.Clear();
+            // Clears the size and stores it back, so a separator always measures as empty.
+            LeafData objectLocation = ObjectLocation;
+            objectLocation.DrawSize.Clear();
+            ObjectLocation = objectLocation;
         }
        
         #endregion

@@ -7,6 +7,15 @@ using SDCModule.SDCDataExchange;
 namespace SDCModule.SDCDrawClass
 {
     /// <summary>
+    /// The engine hands a published data array (doubles) to the host.
+    /// </summary>
+    public delegate RETURNCODE PublishTransferSyncEventHandler(IntPtr dataArrayPtr, int dataArraySize);
+    /// <summary>
+    /// A listener of the published data.
+    /// </summary>
+    public delegate RETURNCODE PublishSyncEventHandler(List<double> dataArrayList);
+
+    /// <summary>
     /// Owns one native publish/subscribe object and passes each array the engine publishes on to
     /// PublishSyncEvent.
     /// </summary>
