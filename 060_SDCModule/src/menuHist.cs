@@ -18,5 +18,14 @@ namespace SDCModule
         [MarshalAs(UnmanagedType.I1)] public bool tblInPath;
         [MarshalAs(UnmanagedType.I1)] public bool grpDepthHit;
         [MarshalAs(UnmanagedType.I1)] public bool expTblDlg;
+
+        /// <summary>
+        /// A history under a parent of the given style, with no container on the path.
+        /// </summary>
+        public menuHist(menuItemDrawingStyles parentStyle)
+            : this()
+        {
+            this.parentStyle = parentStyle;
+        }
     }
 }

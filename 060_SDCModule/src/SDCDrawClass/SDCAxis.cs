@@ -1,6 +1,6 @@
 namespace SDCModule.SDCDrawClass
 {
-    using SDCModule.SDCDataExchange;
+    using global::SDCModule.SDCDataExchange;
     using System;
 
     /// <summary>

@@ -27,6 +27,14 @@ namespace SDCModule.SDCDrawClass
         public UInt32 SymbolID { get; protected set; }
         public menuItemDrawingStyles DisplayType { get; set; }
         public LeafData ObjectLocation { get; set; }
+
+        /// <summary>
+        /// The SDC module the drawn items belong to.
+        /// </summary>
+        protected static SDCModule SDCInstance
+        {
+            get { return SDCModule.SDCInstance; }
+        }
         public menuHist ObjectHistory { get; set; }
         public IntPtr StartTreePtr { get; protected set; }
         public UInt32 PageNumber { get; set; }
@@ -533,7 +541,7 @@ namespace SDCModule.SDCDrawClass
             leaf.DrawSize.yPoint = maxRow[0];
             for (i = 1; i < 5; i++)
             {
-                if (maxRow[i] > ObjectLocation.DrawSize.yPoint)
+                if (maxRow[i] > leaf.DrawSize.yPoint)
                 {
                     leaf.DrawSize.yPoint = maxRow[i];
                 }

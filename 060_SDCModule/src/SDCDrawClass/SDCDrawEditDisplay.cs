@@ -1,12 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SDCModule.MethodData;
-using SDCModule.GeneratedTypes;
-using SDCModule.GeneratedTypes.Conditionals;
-using SDCModule.GeneratedTypes.Expressions;
-using SDCModule.GeneratedTypes.Tables;
-using SDCModule.GeneratedTypes.TableElements;
-using SDCModule.GeneratedTypes.Constants;
 using SDCModule.SDCDataExchange;
 namespace SDCModule.SDCDrawClass
 {

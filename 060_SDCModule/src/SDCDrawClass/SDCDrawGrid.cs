@@ -424,7 +424,7 @@ namespace SDCModule.SDCDrawClass
                                                 constructor.Mask = constructor.Mask | (UInt32)GridCellInfo.GridCellInfoState.GCI_PASSWORD;
                                             }
                                             constructor.CellText = string.Empty;
-                                            constructor.CellEditType = (Int32)SDCModule.SDCDrawClass.needEditControl.NOT_NEEDED; // editbox
+                                            constructor.CellEditType = (Int32)needEditControl.NOT_NEEDED; // editbox
                                             gridcells.Add(constructor);
                                             // The password bit is cleared after the cell is added,
                                             // so it does not carry over to later use of this mask.
@@ -440,7 +440,7 @@ namespace SDCModule.SDCDrawClass
                                                                   IntPtr.Zero);
                                             constructor.CellBaseData = newChild;
                                             constructor.CellText = string.Empty;
-                                            constructor.CellEditType = (Int32)SDCModule.SDCDrawClass.needEditControl.DO_NOT_EDIT; // not applicable
+                                            constructor.CellEditType = (Int32)needEditControl.DO_NOT_EDIT; // not applicable
                                             gridcells.Add(constructor);
                                             break;
                                         // Enumerated variables get a child created here, but it is
@@ -461,7 +461,7 @@ namespace SDCModule.SDCDrawClass
                                                               IntPtr.Zero);
                                             constructor.CellBaseData = newChild;
                                             constructor.CellText = string.Empty;
-                                            constructor.CellEditType = (Int32)SDCModule.SDCDrawClass.needEditControl.NEEDED_ENTER; // combobox
+                                            constructor.CellEditType = (Int32)needEditControl.NEEDED_ENTER; // combobox
                                             gridcells.Add(constructor);
                                             break;
                                     }

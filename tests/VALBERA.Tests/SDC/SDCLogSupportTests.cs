@@ -15,7 +15,7 @@ namespace VALBERA.Tests.SDC
         {
             using (var statusBar = new StatusBar())
             {
-                statusBar.CreateControl();
+                Assert.NotEqual(IntPtr.Zero, statusBar.Handle);
                 var shown = new List<string>();
                 var log = new SDCLogSupport(statusBar);
                 log.ChangeStatusEvent = text => shown.Add(text);
