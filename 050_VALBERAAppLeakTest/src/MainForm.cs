@@ -479,7 +479,7 @@ namespace VALBERA.App.LeakTest
         private void liSettings_Tapped(object sender, EventArgs e)
         {
             // Settings replace the test config only when the dialog returns OK.
-            using (Config.SettingForm settingForm = new Config.SettingForm())
+            using (SettingForm settingForm = new SettingForm())
             {
                 if (settingForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
@@ -530,7 +530,7 @@ namespace VALBERA.App.LeakTest
             {
                 if (LeakTestApp.IsDataStorageEnable)
                 {
-                    using (Config.NewTestForm newTestForm = new Config.NewTestForm())
+                    using (NewTestForm newTestForm = new NewTestForm())
                     {
                         if (newTestForm.ShowDialog() == DialogResult.OK)
                         {
