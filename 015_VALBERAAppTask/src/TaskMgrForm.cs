@@ -12,16 +12,13 @@ using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.DataInterface;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Documenting.Helper;
-using VALBERA.Downloads;
 using VALBERA.Resources;
-using VALBERA.Profiles;
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.Windows.Forms;
 using VALBERA.App.Task.Creation;
 using VALBERA.App.Task.Search;
 using VALBERA.Documenting.Common;
-using VALBERA.UI.Base.MainToDetail;
 
 namespace VALBERA.App.Task
 {

@@ -46,7 +46,7 @@ namespace VALBERA.Documenting
         #region IDocumentItem
         public Guid ItemID { get { return ID; } }
         public string ItemName { get { return Name; } }
-        public InstrumentCategory ItemCategory { get { return InstrumentCategory.Unkown; } }
+        public InstrumentCategory ItemCategory { get { return InstrumentCategory.Group; } }
         public DateTime ItemCreationTime { get { return CreationTime; } }
         public string ItemSN { get { return string.Empty; } }
         public int ItemChildTaskCount { get { return ChildTaskCount; } }

@@ -101,5 +101,41 @@ namespace VALBERA.Documenting.Common
         /// 仪表组
         /// </summary>
         Group = 100,
+        /// <summary>
+        /// The task lists' name for a folder: the same value as Group.
+        /// </summary>
+        C_Folder = Group,
+
+        #region Other names the task screens use for the same instruments
+        PRESSURE_DIAL_GAUGE = PressureDialGauge,
+        PRESSURE_DIGITAL_GAUGE = PressureDigitalGauge,
+        PRESSURE_TRANSMITTER = PressureTransmitter,
+        PRESSURE_SWITCH = PressureSwitch,
+        IP_CONVERTER = IPConverter,
+        PRESSURE_FIELDBUS_SENSOR = PressureSensor,
+        TEMPERATURE_INDICATOR = TemperatureIndicator,
+        TEMPERATURE_SWITCH = TemperatureSwitch,
+        TEMPERATURE_TRANSMITTER = TemperatureTransmitter,
+        TEMPERATURE_SWITCH_WITH_SENSOR = TemperatureSwitchWithSensor,
+        TEMPERATURE_TRANSMITTER_WITH_SENSOR = TemperatureTransmitterWithSensor,
+        TEMPERATURE_INDICATOR_WITH_SENSOR = TemperatureIndicatorWithSensor,
+        LOOP_DISPLAYER = LoopDisplayer,
+        LOOP_TRANSMITTER = LoopTransmitter,
+        LIMIT_SWITCH = LimitSwitch,
+        SIGNAL_ISOLATOR = SignalIsolator,
+        FLOW_TOTALIZER = FlowIntegrator,
+        DP_FLOWMETER = DPFlowmeter,
+        INSTANT_FLOWMETER = InstantaneousFlowmeter,
+        TURBINE_FLOWMETER = TurbineFlowmeter,
+        VALVE_OPENING = ValveOpeningMeter,
+        DialGauge = PressureDialGauge,
+        Digital = PressureDigitalGauge,
+        LoopIndicator = LoopDisplayer,
+        LoopLimitSwitch = LimitSwitch,
+        DP_Flowmeter = DPFlowmeter,
+        IF = InstantaneousFlowmeter,
+        ValveOpening = ValveOpeningMeter,
+        ValveGauge = ValveOpeningMeter,
+        #endregion
     }
 }

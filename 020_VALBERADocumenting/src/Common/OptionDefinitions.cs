@@ -16,7 +16,11 @@ namespace VALBERA.Documenting.Common
     public enum ReadoutFormatType
     {
         Value = 0,
-        Scale
+        Scale,
+        /// <summary>
+        /// The loop displayer's settings name for Scale.
+        /// </summary>
+        Scaled = Scale
     }
 
     /// <summary>

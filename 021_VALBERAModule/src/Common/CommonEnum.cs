@@ -105,6 +105,18 @@ namespace VALBERA.Module.Common
         /// </summary>
         [EnumDescription("Stroke_RoundTrip")] NUpNDown = 0,
         [EnumDescription("Stroke_Oneway")] NUp = 1,
+
+        /// <summary>
+        /// Other names the task screens use: their stroke lists offer just round trip (index 0)
+        /// and one way (index 1).
+        /// </summary>
+        UpAndDown = NUpNDown,
+        Down = NUpNDown,
+        Oneway = NUp,
+        Up = NUp,
+        UP = NUp,
+        Upscale = NUp,
+        Forward = NUp,
     }
 
     /// <summary>
