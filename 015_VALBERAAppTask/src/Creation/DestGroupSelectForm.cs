@@ -4,7 +4,6 @@ using VALBERA.Documenting.Base;
 using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.DataInterface.Instruments;
 using VALBERA.Documenting.Helper;
-using VALBERA.Documenting.Workflows;
 using VALBERA.Module.ElectricS;
 using VALBERA.Module.ElectricS.Channels;
 using VALBERA.Module.Common;

@@ -20,7 +20,6 @@ using VALBERA.Documenting;
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.Instruments;
-using VALBERA.Documenting.Fieldbus;
 
 using SelreFen.Application.Core;
 using SelreFen.IO.Log;

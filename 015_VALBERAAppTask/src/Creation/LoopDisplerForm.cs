@@ -9,7 +9,6 @@ using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using SelreFen.IO.Log;
 
-using VALBERA.App.Core;
 using VALBERA.App.Task.CreationProfile;
 using VALBERA.Documenting;
 using VALBERA.Documenting.Common;
@@ -17,14 +16,12 @@ using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.DataInterface.Instruments;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.Instruments;
-using VALBERA.Documenting.Reporting;
 using VALBERA.Module.Common;
 using VALBERA.Module.Temperature;
 using VALBERA.Resources;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.Windows.Forms;
 using VALBERA.App.Task.TestForm.Components;
-using VALBERA.UI.HART.Task;
 using VALBERA.Module.Functions;
 
 namespace VALBERA.App.Task.Creation

@@ -6,7 +6,6 @@ using VALBERA.UI.Base;
 using VALBERA.App.Task.TestForm.Components;
 using VALBERA.Module.Common;
 using VALBERA.Documenting;
-using VALBERA.App.Task.Instruments;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Resources;
 using SelreFen.Application.Core;

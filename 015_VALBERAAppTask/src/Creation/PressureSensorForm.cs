@@ -14,29 +14,22 @@ using VALBERA.Documenting;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Documenting.Instruments.Pressure;
 using VALBERA.Documenting.DataAccess;
-using VALBERA.Documenting.DataInterface.Methods;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.Search;
-using VALBERA.Documenting.Tracing;
 using VALBERA.Resources;
 
 using VALBERA.Module;
 using VALBERA.Module.Common;
-using VALBERA.Module.Resources;
 using VALBERA.Module.Functions;
 
 using VALBERA.Windows;
 using VALBERA.Windows.Forms;
 using VALBERA.UI.Components.PopupForms;
-using VALBERA.UI.Components.Resources;
-using VALBERA.UI.Methods;
 
-using VALBERA.App.Task.TestInfoForm;
 using VALBERA.App.Task.RunningInfoForm;
 using VALBERA.App.Task.TestForm;
 using VALBERA.App.Task.TestForm.Components;
-using VALBERA.App.Task.Resources;
 using VALBERA.App.Task.CreationProfile;
 
 namespace VALBERA.App.Task.Creation

@@ -12,7 +12,6 @@ using VALBERA.Windows.Forms;
 using VALBERA.Resources;
 using VALBERA.Module.Functions;
 using VALBERA.Documenting;
-using VALBERA.UI.Components.Forms;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.Search;
 using VALBERA.Documenting.Common;

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 namespace VALBERA.App.Task.Creation
 {
     using VALBERA.App.Task.CreationProfile;
-    using VALBERA.App.Task.Properties;
     using VALBERA.Core.Settings;
     using VALBERA.Documenting;
     using VALBERA.Documenting.Base;
@@ -18,7 +17,6 @@ namespace VALBERA.App.Task.Creation
     using VALBERA.Documenting.DataAccess;
     using VALBERA.Documenting.DataInterface;
     using VALBERA.Documenting.Error;
-    using VALBERA.Documenting.Functions;
     using VALBERA.Documenting.Instruments;
     using VALBERA.Documenting.Search;
     using VALBERA.FieldBus.HART.Device;
@@ -39,7 +37,6 @@ namespace VALBERA.App.Task.Creation
     using VALBERA.UI.Components.PopupForms;
     using VALBERA.UI.Fieldbus;
     using VALBERA.UI.HART;
-    using VALBERA.Utility;
     using VALBERA.Windows.Forms;
     using SelreFen.Application.Core;
     using SelreFen.Conversion;

@@ -15,7 +15,6 @@ using VALBERA.UI.Components.PopupForms;
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.Components;
 using VALBERA.Resources;
-using VALBERA.Module.Channels;
 using VALBERA.Module.Pressure;
 using VALBERA.UI.HART;
 using VALBERA.Module.ElectricM;

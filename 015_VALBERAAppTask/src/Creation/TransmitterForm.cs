@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 #if PocketBeagle
-using VALBERA.Drawing;
 #endif
 using System.Text;
 using System.Windows.Forms;
@@ -22,12 +21,10 @@ using VALBERA.Module.ElectricM;
 using VALBERA.UI.Components.Components;
 using VALBERA.FieldBus.HART.Device;
 using VALBERA.FieldBus.HARTDD.Parser.Common;
-using VALBERA.FieldBus.HARTDD.Schema;
 using SelreFen.Conversion;
 using VALBERA.UI.Fieldbus;
 using VALBERA.Module.Fieldbus;
 using VALBERA.UI.Base.Channels;
-using VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.App.Task.CreationProfile;
 namespace VALBERA.App.Task.Creation
 {

@@ -4,7 +4,6 @@ using VALBERA.Module.Common;
 using SelreFen.Application.Core;
 using SelreFen.Formulae.Temperature;
 using SelreFen.SensorLib;
-using VALBERA.Module.Temperature.BaseChannels;
 
 namespace VALBERA.App.Task.CreationProfile {
     /// <summary>

@@ -5,7 +5,6 @@ using SelreFen.Application.Core;
 using SelreFen.Formulae.Temperature;
 using SelreFen.SensorLib;
 using VALBERA.Documenting.Common;
-using VALBERA.Module.Temperature.BaseChannels;
 
 namespace VALBERA.App.Task.CreationProfile {
     /// <summary>

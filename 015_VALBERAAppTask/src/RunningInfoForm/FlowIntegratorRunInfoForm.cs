@@ -7,7 +7,6 @@ using VALBERA.Documenting;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.Instruments;
-using VALBERA.Documenting.Workflows;
 using VALBERA.Resources;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.Module.Base;

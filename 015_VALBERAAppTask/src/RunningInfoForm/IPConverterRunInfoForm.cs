@@ -12,7 +12,6 @@ using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ChannelConfigs;
 using VALBERA.Resources;
 using VALBERA.UI.Components.PopupForms;
-using VALBERA.Window.Controls;
 using VALBERA.Windows.Forms;
 
 using SelreFen.Application.Core;

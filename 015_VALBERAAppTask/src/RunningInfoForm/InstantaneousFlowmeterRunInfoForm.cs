@@ -14,7 +14,6 @@ using VALBERA.UI.Base.SettingForms;
 using System.Drawing;
 using VALBERA.Documenting;
 using VALBERA.Documenting.Base;
-using VALBERA.Documenting.FileCtrl;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricS;
@@ -23,7 +22,6 @@ using System.ComponentModel;
 using VALBERA.Module.ChannelConfigs;
 using VALBERA.App.Task.TestForm;
 using VALBERA.Resources.Themes;
-using VALBERA.Module.ElectricS.Enums;
 
 namespace VALBERA.App.Task.RunningInfoForm
 {

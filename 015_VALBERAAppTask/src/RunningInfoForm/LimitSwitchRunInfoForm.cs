@@ -21,7 +21,6 @@ using VALBERA.Module.ChannelConfigs;
 using VALBERA.Module.Temperature.Channels;
 using VALBERA.Module.Temperature;
 using VALBERA.Module.Fieldbus;
-using VALBERA.Module.Fieldbus.Channels;
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.Module.ExternalModules;
@@ -29,8 +28,6 @@ using SelreFen.Application.Core;
 using SelreFen.IO.Log;
 using VALBERA.Module.ElectricS.Channels;
 using VALBERA.Module.ElectricS;
-using VALBERA.Module.Hart;
-using VALBERA.Module.ElectricS.Enums;
 using VALBERA.App.Task.TestForm;
 namespace VALBERA.App.Task.RunningInfoForm
 {

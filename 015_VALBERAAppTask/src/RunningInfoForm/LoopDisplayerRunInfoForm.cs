@@ -9,7 +9,6 @@ using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Resources;
 using VALBERA.UI.Components.PopupForms;
-using VALBERA.Window.Controls;
 using VALBERA.Windows.Forms;
 
 using SelreFen.Application.Core;

@@ -19,7 +19,6 @@ using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricM.Channels;
 using VALBERA.Module.Pressure;
-using VALBERA.Module.Pressure.Resource;
 using VALBERA.Documenting;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Documenting.Instruments.Pressure;

@@ -14,20 +14,16 @@ using VALBERA.Module.ElectricS.Channels;
 using VALBERA.Module.ExternalModules;
 using VALBERA.Module.ChannelConfigs;
 using VALBERA.Resources;
-using VALBERA.Uitl;
 using VALBERA.Documenting;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.Instruments;
 using VALBERA.App.Task.RunningSettings;
-using VALBERA.App.Task.Formula;
 using VALBERA.Windows.Forms;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components;
-using VALBERA.UI.Components.Donut;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.App.Task.TestForm;
-using VALBERA.Module.ExternalModules.Channels;
 using SelreFen.Application.Core;
 
 namespace VALBERA.App.Task.RunningInfoForm

@@ -16,14 +16,7 @@ using VALBERA.Module.Pressure;
 using VALBERA.Module.Base;
 using VALBERA.Windows.Forms;
 using VALBERA.Documenting.DataAccess;
-using VALBERA.UI.Base.TerminalForm;
-using VALBERA.Module.CommModels;
 using System.Text;
-using IDevice;
-using VALBERA.UI.HART.HARTForm;
-using VALBERA.Module.CommModels.HART;
-using VALBERA.Module.CommModels.Modbus;
-using VALBERA.Module.DataAccess.Config;
 
 namespace VALBERA.App.Task.RunningInfoForm
 {

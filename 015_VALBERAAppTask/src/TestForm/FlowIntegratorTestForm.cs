@@ -8,7 +8,6 @@ using VALBERA.Core;
 using VALBERA.Resources;
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.Base;
-using VALBERA.Documenting.Graph;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Documenting.Error;
 using VALBERA.App.Task.TestForm.Channels;
@@ -17,7 +16,6 @@ using SelreFen.Application.Core;
 using SelreFen.OS;
 using SelreFen.IO.Log;
 using VALBERA.Module.ElectricS.Channels;
-using VALBERA.App.Task.TestForm.Pages.MainPage;
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.PopupForms;
 

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 using VALBERA.Core;
 using VALBERA.Windows.Forms;
-using VALBERA.Windows.Resources;
 using VALBERA.Resources;
-using VALBERA.Resources.StringMaps;
 using SelreFen.Application.Core;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.DataInterface.Base;

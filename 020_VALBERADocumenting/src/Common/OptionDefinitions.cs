@@ -7,7 +7,13 @@ namespace VALBERA.Documenting.Common
     {
         Unkown = -1,
         UP,
-        DOWN
+        DOWN,
+        /// <summary>
+        /// The task screens' names for the rising run.
+        /// </summary>
+        UpProcess = UP,
+        Up = UP,
+        Increase = UP
     }
 
     /// <summary>
@@ -29,7 +35,13 @@ namespace VALBERA.Documenting.Common
     public enum ResultType
     {
         AsFound = 0,
-        AsLeft
+        AsLeft,
+        /// <summary>
+        /// The save form's names: the record before repair is the as-found one, after repair the
+        /// as-left one.
+        /// </summary>
+        ABeforeRepair = AsFound,
+        AAfterRepair = AsLeft
     }
 
     /// <summary>

@@ -1,13 +1,10 @@
 using System;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;
-using VALBERA.Module.Channels;
-using VALBERA.Module.Signal;
 using SelreFen.Application.Core;
 using VALBERA.Documenting;
 using VALBERA.Documenting.Common;
 using System.Drawing;
-using VALBERA.Resources.Strings;
 
 namespace VALBERA.App.Task.TestForm.Channels {
     /// <summary>

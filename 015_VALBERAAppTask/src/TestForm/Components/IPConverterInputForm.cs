@@ -6,7 +6,6 @@ using VALBERA.Module.Common;
 using SelreFen.Application.Core;
 using VALBERA.Resources;
 using VALBERA.UI.Components.Components;
-using VALBERA.Module.Manager;
 
 namespace VALBERA.App.Task.TestForm.Components
 {
