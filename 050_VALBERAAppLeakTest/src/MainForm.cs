@@ -17,13 +17,9 @@ using SelreFen.Conversion;
 using SelreFen.OS;
 using SelreFen.IO.Profile;
 using SelreFen.IO.Log;
-using VALBERA.App.LeakTest.Config;
-using VALBERA.UI.Method;
 using Timer = System.Windows.Forms.Timer;
 using VALBERA.Core;
 using VALBERA.Module.BaseChannels;
-using VALBERA.App.LeakTest.IO;
-using VALBERA.App.LeakTest.UI;
 
 namespace VALBERA.App.LeakTest
 {
