@@ -704,7 +704,7 @@ namespace VALBERA.App.LeakTest
 
                     if (this.TestConfig.PressureModule as PressureModule != null)
                     {
-                        if ((this.TestConfig.PressureModule as PressureModule).GetModuleTemperature(ref temperature))
+                        if ((this.TestConfig.PressureModule as PressureModule).GetModuleTemperature(out temperature))
                         {
                             this.MinT = this.MaxT = this.EndT = this.StartT = temperature;
                             intialTemp = true;
@@ -736,7 +736,7 @@ namespace VALBERA.App.LeakTest
                 _testTimeTotal--;
                 if (this.TestConfig.PressureModule as PressureModule != null)
                 {
-                    if ((this.TestConfig.PressureModule as PressureModule).GetModuleTemperature(ref temperature))
+                    if ((this.TestConfig.PressureModule as PressureModule).GetModuleTemperature(out temperature))
                         this.EndT = temperature;
                 }
                 else
