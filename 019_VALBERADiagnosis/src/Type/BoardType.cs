@@ -8,14 +8,11 @@ namespace VALBERA.Diagnosis.Type
         Default = 0,
         MainBoard = 1,
         EM = 2,
-        BC = 3,
+        BC3 = 3,
         Temperature = 4,
         EMModule = 5,
         ESModule = 6,
         TMSModule = 7,
-        ACM = 8,
-
-        // The electrical source module's diagnosis names its board BC3: the BC board.
-        BC3 = BC
+        ACM = 8
     }
 }
