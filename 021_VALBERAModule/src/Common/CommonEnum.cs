@@ -25,7 +25,15 @@ namespace VALBERA.Module.Common
         // Names the scale setting form uses: same codes.
         XFER_FUN_LINEAR = Linear,
         XFER_FUN_SQUARED = Square,
-        XFER_FUN_EXTRACT_SQUARED = SquareRoot
+        XFER_FUN_EXTRACT_SQUARED = SquareRoot,
+
+        // Names the task forms use, whose option lists follow this order (Linear 0,
+        // SquareRoot 1, Square 2).
+        LINEAR = Linear,
+        Standard = Linear,
+        Squareroot = SquareRoot,
+        Square_Root = SquareRoot,
+        Anti_SquareRoot = Square
     }
 
     /// <summary>
