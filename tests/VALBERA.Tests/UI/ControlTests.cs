@@ -150,5 +150,27 @@ namespace VALBERA.Tests.UI
                 Assert.Equal(1, changes);
             }
         }
+        [Fact]
+        public void ALogChartDrawsALineWhereItsAxesPlaceThePoints()
+        {
+            using (var chart = new VALBERA.UI.Components.Chart.ucLogChart { Size = new Size(200, 150), BackColor = Color.Black })
+            {
+                chart.Margins = new VALBERA.UI.Components.Chart.Margin(20, 10, 20, 40);
+                chart.XAxis = new VALBERA.UI.Components.Chart.DAxis("Time", chart.GridArea.Width, 4, 0, 160, 1);
+                chart.YAxisLeft = new VALBERA.UI.Components.Chart.DAxis("kPa", chart.GridArea.Height, 5, 0, 100, 1);
+                var points = new List<VALBERA.UI.Components.Chart.DPoint>
+                {
+                    new VALBERA.UI.Components.Chart.DPoint(0, 50), new VALBERA.UI.Components.Chart.DPoint(160, 50)
+                };
+                chart.AddOrUpdateLine("line1", Color.Red, 2, true, points);
+                chart.UpdateAxis(0, 320);
+                var image = (Bitmap)chart.Image;
+                // Y 50 of 0..100 is mid-grid (10 + 100 / 2); X 160 of 0..320 is mid-grid too.
+                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(60, 60).ToArgb());
+                Assert.NotEqual(Color.Red.ToArgb(), image.GetPixel(150, 60).ToArgb());
+                chart.Clear();
+                Assert.NotEqual(Color.Red.ToArgb(), ((Bitmap)chart.Image).GetPixel(60, 60).ToArgb());
+            }
+        }
     }
 }
