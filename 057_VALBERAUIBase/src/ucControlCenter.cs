@@ -19,6 +19,7 @@ using VALBERA.Module.BaseChannels;
 using System.IO;
 using VALBERA.UI.Base.ModuleInformation;
 using VALBERA.Core.Settings;
+using Configs = VALBERA.Core.Settings.Configs;
 using VALBERA.Core.Power;
 using VALBERA.BGM111;
 using VALBERA.Resources;
