@@ -29,6 +29,7 @@ namespace VALBERA.UI.Components
         private int decimals = 0;
         private string unit = null;
         private string rangeText = null;
+        private ValidatingInputRangeHandler validating = null;
 
         public NewNumericBox()
         {
@@ -55,6 +56,20 @@ namespace VALBERA.UI.Components
             if (decimals == 0)
                 Style = TextStyle.Integer;
             UpdateRangeText();
+        }
+
+        /// <summary>
+        /// A number whose range the caller judges: rangeText is shown as the range and validating
+        /// accepts or refuses each number typed.
+        /// </summary>
+        public NewNumericBox(string rangeText, int decimals, ValidatingInputRangeHandler validating)
+            : this()
+        {
+            this.decimals = decimals;
+            this.validating = validating;
+            if (decimals == 0)
+                Style = TextStyle.Integer;
+            RangeText = rangeText;
         }
 
         #region Properties
@@ -178,7 +193,8 @@ namespace VALBERA.UI.Components
         }
 
         /// <summary>
-        /// Takes the typed text: true when it is a password or a number in range, and then Value,
+        /// Takes the typed text: true when it is a password or a number in range (and accepted by
+        /// the caller's handler, where one was given), and then Value,
         /// PasswordString and ValueText hold it.
         /// </summary>
         private bool Accept()
@@ -195,6 +211,8 @@ namespace VALBERA.UI.Components
             if (IsScientificNum == false && decimals >= 0 && decimals <= 15)
                 number = Math.Round(number, decimals);
             if (number < lowLimit || number > highLimit)
+                return false;
+            if (validating != null && !validating(number))
                 return false;
             value = number;
             return true;

@@ -99,6 +99,27 @@ namespace VALBERA.Tests.UI
         }
 
         [Fact]
+        public void ANumericBoxWithTheCallersRuleRefusesWhatTheRuleRefuses()
+        {
+            // The amplitude box of the frequency source: (0,15) V and not 0.
+            using (var box = new NewNumericBox("(0,15)V,≠0", 1, v => v != 0 && v > 0 && v < 15))
+            {
+                Assert.Equal("(0,15)V,≠0", box.RangeText);
+                box.Show();
+                box.ValueText = "0";
+                box.DialogResult = DialogResult.OK;
+                box.Close();
+                Assert.True(box.Visible);
+
+                box.ValueText = "3.14";
+                box.DialogResult = DialogResult.OK;
+                box.Close();
+                Assert.False(box.Visible);
+                Assert.Equal(3.1, box.Value);
+            }
+        }
+
+        [Fact]
         public void TheKeypadMovesTheSelectionAlongRowsAndColumnsAndWrapsAround()
         {
             using (var screen = new NavigableScreen())
