@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using SelreFen.Formulae.Temperature;
