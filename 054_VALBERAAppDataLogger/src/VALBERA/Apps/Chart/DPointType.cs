@@ -16,8 +16,9 @@ namespace VALBERA.Apps.Chart
         PlusMaxValue = 4,
         MinusMaxVlue = 5,
         /// <summary>
-        /// 没有数据: the statistics skip this type and every type after it.
+        /// 没有数据: the first type the statistics skip (NaN and the max-value types after it),
+        /// as the data collector counts only Normal and the two overload types.
         /// </summary>
-        NoData = 6,
+        NoData = NaN,
     }
 }

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using VALBERA.App.DataLogger.LoggerEntity;
+using VALBERA.Apps.Chart;
+using Xunit;
+
+namespace VALBERA.Tests.Apps
+{
+    /// <summary>
+    /// The statistics a data log shows per segment: points without data are counted but left
+    /// out, and two segments combine into the statistics of all their points.
+    /// </summary>
+    public class LoggerStatisticsTests
+    {
+        [Fact]
+        public void SegmentsSkipPointsWithoutDataAndCombine()
+        {
+            var first = new SegmentStatisticInfo(3, 0);
+            first.AddPoints(new List<DPoint>
+            {
+                new DPoint(0, double.NaN, "----", DPointType.NaN),
+                new DPoint(1, 2),
+                new DPoint(2, 4),
+            }, 0, 3);
+            Assert.True(first.Full);
+            Assert.Equal(1, first.ValidStartIndex);
+            Assert.Equal(2, first.ValidDataCount);
+            Assert.Equal(3, first.Average);
+
+            var second = new SegmentStatisticInfo(2, 3);
+            second.AddPoints(new List<DPoint> { new DPoint(3, 6), new DPoint(4, 8) }, 0, 2);
+
+            var all = SegmentStatisticInfo.Add(first, second);
+            Assert.Equal(4, all.ValidDataCount);
+            Assert.Equal(5, all.Average);
+            Assert.Equal(2, all.Min);
+            Assert.Equal(8, all.Max);
+            Assert.Equal(6, all.PeakToPeak);
+            Assert.True(all.Full);
+        }
+    }
+}
