@@ -80,6 +80,11 @@ namespace VALBERA.Module.Common
                 var.value = Unit.Convert(srcValue, srcUnit, var.unit);
         }
 
+        public void SetValue(double srcValue, Unit srcUnit)
+        {
+            SetValue(this, srcValue, srcUnit);
+        }
+
         public static void SetValue(TVar var, double value)
         {
             if (var != null)
@@ -102,6 +107,11 @@ namespace VALBERA.Module.Common
         {
             SetUnit(var, unit);
             SetDigits(var, digits, decimals);
+        }
+
+        public void SetUnit(Unit unit, int digits, int decimals)
+        {
+            SetUnit(this, unit, digits, decimals);
         }
 
         public static void SetDigits(TVar var, int digits, int decimals)
