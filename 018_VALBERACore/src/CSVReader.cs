@@ -25,9 +25,9 @@ namespace VALBERA.Core
         /// <summary>
         /// The offset the next read begins at.
         /// </summary>
-        public long FileStreamPos
+        public int FileStreamPos
         {
-            get { return _stream.Position; }
+            get { return (int)_stream.Position; }
             set { _stream.Position = value; }
         }
 
@@ -83,6 +83,27 @@ namespace VALBERA.Core
                 string line = ReadLine();
                 if (line == null) break;
                 if (index >= start) records.Add(line);
+                index++;
+            }
+            return records;
+        }
+
+        /// <summary>
+        /// Up to count records from record recordIndex on, read from the offset pos where record
+        /// startRecordNo begins (an offset FileStreamPos gave after an earlier read; 0 is the start).
+        /// </summary>
+        public List<string> GetRecords(int startRecordNo, int pos, int recordIndex, int count)
+        {
+            List<string> records = new List<string>();
+            if (count <= 0) return records;
+            int index = startRecordNo;
+            _stream.Position = pos < _preamble ? _preamble : pos;
+            while (records.Count < count)
+            {
+                RecordInfos[index] = _stream.Position;
+                string line = ReadLine();
+                if (line == null) break;
+                if (index >= recordIndex) records.Add(line);
                 index++;
             }
             return records;
