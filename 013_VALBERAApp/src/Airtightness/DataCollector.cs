@@ -2,7 +2,7 @@ using VALBERA.Apps.Chart;
 using System;
 using System.Collections.Generic;
 
-namespace VALBERA.App.AirTightness
+namespace VALBERA.App.Airtightness
 {
 	/// <summary>
 	/// Keeps chart points in at most _collectorCount buckets. When the last bucket fills, adjacent

@@ -9,7 +9,7 @@ using VALBERA.Module.Pressure;
 using VALBERA.Module.Temperature.Channels;
 using VALBERA.Module.Temperature;
 using VALBERA.Module.BaseChannels;
-using VALBERA.UI.Components.Chart;
+using VALBERA.Apps.Chart;
 
 using VALBERA.UI.Base;
 using VALBERA.Core.DataManager;
@@ -442,7 +442,7 @@ namespace VALBERA.App.Airtightness
                         
                     }
                     DPoint point = new DPoint(LoggedCount, airTightness_value);
-                    _dataCollector.AddDataPoint(point);
+                    _dataCollector.AddPoint(point);
                     isCollected = true;
                     item = new AirTightnessItem(LoggedCount, str_pressure, str_atm, str_temperature, str_airTightness);
                 }
@@ -451,7 +451,7 @@ namespace VALBERA.App.Airtightness
                     // With either sensor offline the chart gets a double.MaxValue point and the
                     // row carries only the count and NaN, so it has fewer columns than an online
                     // row.
-                    _dataCollector.AddDataPoint(new DPoint(LoggedCount, double.MaxValue));
+                    _dataCollector.AddPoint(new DPoint(LoggedCount, double.MaxValue));
                     isCollected = true;
                     sb.AppendFormat("{0}{1}", "NaN", CsvFormatEx.ListSeparator.Symbol);
                     //表格
@@ -562,7 +562,7 @@ namespace VALBERA.App.Airtightness
         {
             // Writes min, max and unit, each followed by the separator. With ";" this gives
             // "0.00;1.23;m3/24h;".
-            _header.AirTightnessMinMaxs = string.Format("{0}{2}{1}{2}m3/24h;", TextFormat.Format(_dataCollector.YMin, 2), TextFormat.Format(_dataCollector.YMax, 2), CsvFormatEx.ListSeparator.Symbol);
+            _header.AirTightnessMinMaxs = string.Format("{0}{2}{1}{2}m3/24h;", TextFormat.Format(_dataCollector.Min, 2), TextFormat.Format(_dataCollector.Max, 2), CsvFormatEx.ListSeparator.Symbol);
         }
 
         private string GetCSVTitle()

@@ -149,8 +149,8 @@ namespace VALBERA.App.AirtightnessTest.UI
         /// </summary>
         public void UpdateChart()
         {
-            if (Entity._dataCollector.YMax > 1 || Entity._dataCollector.YMin < 0)
-                this._loggerChart.YAxisLeft = new DAxis("", this._loggerChart.GridArea.Height, 5, Entity._dataCollector.YMin * 0.9, Entity._dataCollector.YMax * 1.1, 2);
+            if (Entity._dataCollector.Max > 1 || Entity._dataCollector.Min < 0)
+                this._loggerChart.YAxisLeft = new DAxis("", this._loggerChart.GridArea.Height, 5, Entity._dataCollector.Min * 0.9, Entity._dataCollector.Max * 1.1, 2);
             this._loggerChart.AddOrUpdateLine("A", P_COLOR, 2, true, Entity._dataCollector.GetDisplayPoints());
             this._loggerChart.Refresh();
         }

@@ -119,16 +119,16 @@ namespace VALBERA.App.AirtightnessTest.UI
                     // double.Parse uses the current culture and throws if AirTightnessText is not
                     // a number.
                     DPoint point = new DPoint(item.Time, double.Parse(item.AirTightnessText));
-                    _dataCollector.AddDataPoint(point);
+                    _dataCollector.AddPoint(point);
                 }
 
                 //更新Y轴智能显示范围
-                if (_dataCollector.YMax > 1 || _dataCollector.YMin < 0)
+                if (_dataCollector.Max > 1 || _dataCollector.Min < 0)
                 {
                     // The axis is rescaled only when data leaves 0 to 1. The bounds become YMin ×
                     // 0.9 and YMax × 1.1, so YMin 2 and YMax 8 give 1.8 to 8.8.
                     _loggerChart.YAxisLeft = new DAxis("", _loggerChart.GridArea.Height, 5,
-                                                                           _dataCollector.YMin * 0.9, _dataCollector.YMax * 1.1, 2);
+                                                                           _dataCollector.Min * 0.9, _dataCollector.Max * 1.1, 2);
                 }
                 //添加折线
                 _loggerChart.AddOrUpdateLine("A", P_COLOR, 2, true, _dataCollector.GetDisplayPoints());
