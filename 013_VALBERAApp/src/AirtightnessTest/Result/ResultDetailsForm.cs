@@ -112,7 +112,7 @@ namespace VALBERA.App.AirtightnessTest.Result
 
           // The splash popup closes after the try/catch, and any load exception is caught and
           // logged, so the popup is closed even when loading fails.
-          Guid splashGuid= PopupForms.GlobalPopupManager.ShowSplashingPopup(StringsManager.GetString("Msg_Loading_Record_Data"), StringsManager.GetString("DataLogger_DetailData"));
+          Guid splashGuid= GlobalPopupManager.ShowSplashingPopup(StringsManager.GetString("Msg_Loading_Record_Data"), StringsManager.GetString("DataLogger_DetailData"));
             try
             {
                 _bottomControl.OnBottomButtonClick += new OnBottomButtonClickEventHandler(_bottomControl_OnBottomButtonClick);
@@ -127,7 +127,7 @@ namespace VALBERA.App.AirtightnessTest.Result
             {
                 SelreFen.IO.Log.LogHelper.WriteInfo(typeof(ResultDetailsForm), e.StackTrace);
             }
-            PopupForms.GlobalPopupManager.CloseSplashingPopup(splashGuid);
+            GlobalPopupManager.CloseSplashingPopup(splashGuid);
             
         }
         private void LeftButton_Tapped(object sender, EventArgs e)
@@ -178,7 +178,7 @@ namespace VALBERA.App.AirtightnessTest.Result
         public void DeleteRecord()
         {
             // Nothing is deleted unless the user confirms with OK.
-            DialogResult dr = PopupForms.GlobalPopupManager.ShowMessagePopup(StringsManager.GetString("AskToDeleteSelectedItems"), StringsManager.GetString("DataLogger"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            DialogResult dr = GlobalPopupManager.ShowMessagePopup(StringsManager.GetString("AskToDeleteSelectedItems"), StringsManager.GetString("DataLogger"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             if (dr == System.Windows.Forms.DialogResult.OK)
             {
 

@@ -48,7 +48,7 @@ namespace VALBERA.App.AirtightnessTest.UI
             this.bt_delete.Image = ImagesManager.File.File_Delete;
 
             if (OnBottomButtonClick != null)
-                OnBottomButtonClick(BottomButtonType.Info);
+                OnBottomButtonClick((int)BottomButtonType.Info);
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace VALBERA.App.AirtightnessTest.UI
             this.bt_record.Image = ImagesManager.File.MoreFile;
 
             if (OnBottomButtonClick != null)
-                OnBottomButtonClick(BottomButtonType.Info);
+                OnBottomButtonClick((int)BottomButtonType.Info);
         }
         /// <summary>
         /// 记录图表
@@ -75,7 +75,7 @@ namespace VALBERA.App.AirtightnessTest.UI
             this.bt_record.Image = ImagesManager.File.MoreFile;
 
             if (OnBottomButtonClick != null)
-                OnBottomButtonClick(BottomButtonType.Chart);
+                OnBottomButtonClick((int)BottomButtonType.Chart);
         }
         /// <summary>
         /// 历史记录列表
@@ -87,7 +87,7 @@ namespace VALBERA.App.AirtightnessTest.UI
             this.bt_record.Image = ImagesManager.File.MoreFile_Active;
 
             if (OnBottomButtonClick != null)
-                OnBottomButtonClick(BottomButtonType.Record);
+                OnBottomButtonClick((int)BottomButtonType.Record);
         }
         /// <summary>
         /// 删除一条记录
@@ -96,7 +96,7 @@ namespace VALBERA.App.AirtightnessTest.UI
         {
             // Delete only raises the event. It leaves the view icons as they are.
             if (OnBottomButtonClick != null)
-                OnBottomButtonClick(BottomButtonType.Delete);
+                OnBottomButtonClick((int)BottomButtonType.Delete);
         }
         /// <summary>
         /// 记录显示页底部按键-单击
