@@ -1,7 +1,5 @@
 namespace VALBERA.SDCControls.Forms
 {
-    using VALBERA.SDCControls.Properties;
-    using VALBERA.UICore.Util;
     using System.Windows.Forms;
 
     /// <summary>

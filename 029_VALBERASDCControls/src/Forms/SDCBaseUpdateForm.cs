@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using VALBERA.UI.Structures;
 using SDCModule;
 
 namespace VALBERA.SDCControls.Forms

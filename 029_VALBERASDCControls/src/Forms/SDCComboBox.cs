@@ -4,7 +4,6 @@ using VALBERA.SDCControls.BaseComponent;
 using VALBERA.Windows.Forms;
 using SDCModule;
 using VALBERA.UI.Components;
-using VALBERA.Fonts;
 using System;
 
 namespace VALBERA.SDCControls.Forms

@@ -6,14 +6,12 @@ using System.Drawing;
 using SelreFen.IO.Log;
 
 using VALBERA.UI;
-using VALBERA.UI.Forms;
 using VALBERA.Windows.Forms;
 
 using VALBERA.Resources;
 using VALBERA.Resources.Themes;
 
 using VALBERA.UI.Components;
-using VALBERA.IO;
 using VALBERA.SDCControls.BaseComponent;
 using SDCModule;
 using VALBERA.SDCControls.Resources;

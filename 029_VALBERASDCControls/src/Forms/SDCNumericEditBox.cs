@@ -1,9 +1,7 @@
 using System;
 using VALBERA.Windows.Forms;
 using System.Windows.Forms;
-using VALBERA.Input.PC.Keyboard;
 using SDCModule;
-using VALBERA.UICore.Components;
 
 namespace VALBERA.SDCControls.Forms
 {

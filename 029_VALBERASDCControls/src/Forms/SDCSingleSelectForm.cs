@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using SDCModule;
-using VALBERA.UICore.Components;
 
 namespace VALBERA.SDCControls.Forms
 {

@@ -1,0 +1,6 @@
+namespace VALBERA.SDCControls.Forms
+{
+    public class SDCVariableBaseForm : SDCBaseForm
+    {
+    }
+}
