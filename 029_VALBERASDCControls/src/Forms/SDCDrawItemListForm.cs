@@ -1,6 +1,0 @@
-namespace VALBERA.SDCControls.Forms
-{
-    public class SDCDrawItemListForm : SDCBaseForm
-    {
-    }
-}
