@@ -23,7 +23,14 @@ namespace SDCModule
         StartingUp,
         Started,
         Online,
-        Closing
+        Closing,
+        /// <summary>
+        /// The names the connecting screen uses: INIT while starting up, RUNNING once on line,
+        /// STOPPED when a start ended without going on line.
+        /// </summary>
+        INIT = StartingUp,
+        RUNNING = Online,
+        STOPPED = Started
     }
 
     /// <summary>
