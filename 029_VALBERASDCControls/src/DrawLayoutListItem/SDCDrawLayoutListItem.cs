@@ -1,3 +1,4 @@
+using SDCModule.SDCDrawClass;
 using VALBERA.SDCControls.DrawBaseListItem;
 
 namespace VALBERA.SDCControls.DrawLayoutListItem
@@ -11,6 +12,16 @@ namespace VALBERA.SDCControls.DrawLayoutListItem
         public SDCDrawLayoutListItem()
             : base()
         {
+        }
+
+        public SDCDrawLayoutListItem(SDCDrawLayout ddData)
+            : this()
+        {
+            this.ddDrawData = ddData;
+            if (ddData != null && !ddData.IsDisposed)
+            {
+                this.HeadText = ddData.GetLabel();
+            }
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using VALBERA.SDCControls.Forms;
 using SDCModule.SDCDrawClass;
+using SDCDrawClass = SDCModule.SDCDrawClass;
 using SDCModule;
 using System.Windows.Forms;
 using VALBERA.SDCControls.BaseComponent;
