@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using VALBERA.UI.Components;
@@ -7,12 +9,17 @@ namespace VALBERA.SDCControls.Forms
     /// <summary>
     /// Base of the SDC screens (480 x 800): a title bar on top and the SDC tool bar at the foot.
     /// A screen builds its content in InitialForm before it is shown; false means there is
-    /// nothing to show.
+    /// nothing to show. While active, the variables in updateSymbolList are refreshed.
     /// </summary>
     public class SDCBaseForm : ucThreadForm
     {
         protected ucTitleBar titleBar;
         protected SDCToolBar sdcToolBar;
+
+        /// <summary>
+        /// The variables the screen shows that the engine keeps refreshed while it is active.
+        /// </summary>
+        protected List<IntPtr> updateSymbolList = new List<IntPtr>();
 
         public SDCBaseForm()
         {
@@ -41,6 +48,18 @@ namespace VALBERA.SDCControls.Forms
         public virtual bool InitialForm()
         {
             return true;
+        }
+
+        /// <summary>
+        /// An active screen hands its variables to the engine as the ones to refresh.
+        /// </summary>
+        protected override void OnActivated(EventArgs e)
+        {
+            base.OnActivated(e);
+            if (updateSymbolList.Count > 0)
+            {
+                SDCModule.SDCModule.SDCInstance.RefreshActiveVariableList(updateSymbolList);
+            }
         }
     }
 }
