@@ -21,14 +21,14 @@ namespace VALBERA.SDCControls.Forms
         /// Text box above a numeric keypad, laid out for a 480x620 panel.
         /// </summary>
         private VALBERA.Windows.Forms.ucNumericKeyPad numericKeyPad;
-        private SDCTextBox textBox;
+        private ucTextBox textBox;
         public VALBERA.Windows.Forms.ucNumericKeyPad ucNumericKeyPadNew1
         {
             get { return numericKeyPad; }
             set { numericKeyPad = value; }
         }
 
-        public SDCTextBox editBox
+        public ucTextBox editBox
         {
             get { return this.textBox; }
             set { this.textBox = value; }
@@ -84,7 +84,7 @@ namespace VALBERA.SDCControls.Forms
         private void InitializeComponent()
         {
             this.ucNumericKeyPadNew1 = new VALBERA.Windows.Forms.ucNumericKeyPad();
-            this.editBox = new SDCTextBox();
+            this.editBox = new ucTextBox();
             SuspendLayout();
 
             // 
