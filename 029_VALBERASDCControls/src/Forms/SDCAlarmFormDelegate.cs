@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using VALBERA.UICore.Components;
-using VALBERA.UICore;
 using VALBERA.Windows.Forms;
 using SDCModule;
 
