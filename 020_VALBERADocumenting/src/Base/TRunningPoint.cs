@@ -33,6 +33,11 @@ namespace VALBERA.Documenting.Base
         public bool IsAutoSkip { get; set; }
 
         /// <summary>
+        /// The way the input moves towards the point.
+        /// </summary>
+        public ProcessDirection ProcessDirection { get; protected set; }
+
+        /// <summary>
         /// Whether more than one reading is taken at the point.
         /// </summary>
         public bool IsReadMulti
@@ -90,9 +95,32 @@ namespace VALBERA.Documenting.Base
             ReadingIntervalSeconds = readingIntervalSeconds;
         }
 
-        public ProcessDirection ProcessDirection { get; private set; }
         public int DwellTimeSeconds { get; private set; }
         public int ReadingIntervalSeconds { get; private set; }
+    }
+
+    /// <summary>
+    /// The set point of a switch test: the input is swept between Lrv and Urv in ProcessDirection
+    /// until the contact acts, the set point judged within Accuracy.
+    /// </summary>
+    public class TContactRunningPoint : TRunningPoint
+    {
+        public TContactRunningPoint(TValue setValue, int repeatIndex, ProcessDirection processDirection, int dwellTimeSeconds,
+            bool isAutoSkip, double lrv, double urv, double accuracy)
+            : base(setValue, repeatIndex, 1)
+        {
+            ProcessDirection = processDirection;
+            DwellTimeSeconds = dwellTimeSeconds;
+            IsAutoSkip = isAutoSkip;
+            Lrv = lrv;
+            Urv = urv;
+            Accuracy = accuracy;
+        }
+
+        public int DwellTimeSeconds { get; private set; }
+        public double Lrv { get; private set; }
+        public double Urv { get; private set; }
+        public double Accuracy { get; private set; }
     }
 
     /// <summary>
