@@ -15,7 +15,7 @@ namespace VALBERA.Tests.FieldBus
         /// A slave on the modem stream: each request written gets the reply its handler builds
         /// (response code and data), framed with the request's address and command.
         /// </summary>
-        private sealed class SlaveStream : Stream
+        internal sealed class SlaveStream : Stream
         {
             private readonly Func<byte, byte[], KeyValuePair<byte, byte[]>> answer;
             private readonly Queue<byte> pending = new Queue<byte>();

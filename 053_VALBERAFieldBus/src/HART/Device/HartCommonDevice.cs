@@ -11,6 +11,19 @@ namespace VALBERA.FieldBus.HART.Device
     public class HartCommonDevice : HartUniversalDevice
     {
         protected HValueStatus<byte> _iFixed_Current_Flag;
+
+        /// <summary>The device's description document; a common device has none until a DD device loads one.</summary>
+        public virtual System.Xml.XmlDocument DeviceDescription { get; internal set; }
+
+        /// <summary>The category the device type table gives this device's type; Unknown when the type is not listed.</summary>
+        public HDeviceCategory DeviceCategory
+        {
+            get
+            {
+                HDeviceType type = HDeviceType.GetHDeviceTypeById(IdentifierInfo.Device_Type);
+                return type == null ? HDeviceCategory.Unknown : type.Category;
+            }
+        }
         
 
         protected override CommandParserHandler GetCommandParser(byte command)

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Xml;
+using VALBERA.FieldBus.HART;
+using VALBERA.FieldBus.HART.Device;
+using VALBERA.FieldBus.HARTDD;
+using VALBERA.FieldBus.HARTDD.Parser.Common;
+using Xunit;
+
+namespace VALBERA.Tests.FieldBus
+{
+    public class HartDDDeviceTests
+    {
+        private const string DD =
+            "<DEVICE class='Test'>" +
+            "<PARAM name='DeviceType' size='2'/>" +
+            "<PARAM name='PVUnit' size='1' type='Enum'><ENUM value='32' text='degC'/></PARAM>" +
+            "<PARAM name='PV' size='4' type='Float'/>" +
+            "<COMMAND number='1' name='Read PV'><REPLY param='PVUnit'/><REPLY param='PV'/></COMMAND>" +
+            "</DEVICE>";
+
+        private static HartDDDevice Connect(Hart hart, byte[] reply)
+        {
+            byte[] command0 = { 254, 0x26, 0x12, 5, 7, 1, 1, 0, 0, 0x34, 0x56, 0x78 };
+            var device = new HartDDDevice(hart, new UniqueIdentifier(0, command0));
+            hart.Devices.Add(device);
+            hart.DataLink.ResponseInterval = 1;
+            hart.DataLink.Port = new HartDeviceTests.SlaveStream((command, data) => new KeyValuePair<byte, byte[]>(0, reply));
+            var doc = new XmlDocument();
+            doc.LoadXml(DD);
+            device.LoadDeviceDescription(doc);
+            Assert.True(device.ParseDeviceDescription());
+            return device;
+        }
+
+        [Fact]
+        public void UniversalReadIsDecodedIntoTheDDParameters()
+        {
+            var hart = new Hart();
+            HartDDDevice device = Connect(hart, new byte[] { 32, 0x41, 0xC8, 0x00, 0x00 });
+            var changed = new List<string>();
+            device.OnParamChanged += (d, p) => changed.Add(p.Name);
+
+            HARTCommand read = device.FindCommand(1);
+            HartError error = device.SendCommand(read, read.GetRequestData());
+
+            Assert.True(error.IsNoError);
+            Assert.Equal("degC", device.FindParam("pvunit").RealValue);
+            Assert.Equal(25f, device.FindParam("PV").Value);
+            Assert.True(device.FindParam("PV").IsGood);
+            Assert.Equal(new[] { "PVUnit", "PV" }, changed);
+            Assert.Equal(device.IdentifierInfo.Device_Type, device.FindParam("DeviceType").Value);
+            Assert.Same(read, device.FindParam("PV").ReadCommand);
+        }
+
+        [Fact]
+        public void ShortReplyIsAParseErrorAndAnUnknownReplyParamFailsTheDD()
+        {
+            var hart = new Hart();
+            HartDDDevice device = Connect(hart, new byte[] { 32, 0x41 });
+            HARTCommand read = device.FindCommand(1);
+            Assert.Equal(HartErrorCode.CommandParse, device.SendCommand(read, read.GetRequestData()).ErrorCode);
+            Assert.False(device.FindParam("PV").IsGood);
+
+            var doc = new XmlDocument();
+            doc.LoadXml(DD.Replace("<REPLY param='PV'/>", "<REPLY param='SV'/>"));
+            device.LoadDeviceDescription(doc);
+            Assert.False(device.ParseDeviceDescription());
+            Assert.Same(read, device.FindCommand(1));
+        }
+    }
+}
