@@ -14,6 +14,12 @@ namespace VALBERA.FieldBus.HART
     {
         private readonly object locker = new object();
 
+        /// <summary>
+        /// The category taken for a device the category lists don't name: its unit choices list
+        /// pressure units first.
+        /// </summary>
+        public static Common.HDeviceCategory DEFAULT_DEVICE_CATEGORY = Common.HDeviceCategory.Pressure;
+
         public Hart()
         {
             DataLink = new HartDataLink(this);

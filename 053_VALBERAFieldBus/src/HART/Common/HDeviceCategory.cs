@@ -10,5 +10,14 @@ namespace VALBERA.FieldBus.HART.Common
         Temperature,
         Valve,
         Flowmeter,
+        // Further categories the HART utilities list every unit for; the device type table
+        // gives none of them.
+        FP_TEMP,
+        MODULE,
+        PRESEURE_REPEATER,
+
+        // The names the HART utilities use for the two transmitter kinds.
+        PRESSURE = Pressure,
+        DIFF_TEMP = Temperature,
     }
 }

@@ -77,7 +77,7 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
         /// The value read from its bytes: a string, a float or double, or an integer as wide as
         /// the parameter (byte, ushort, uint, ulong; int or long when signed).
         /// </summary>
-        public object Value
+        public virtual object Value
         {
             get { return FromBigEndianBytes(data); }
         }
