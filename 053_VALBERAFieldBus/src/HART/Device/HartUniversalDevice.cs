@@ -54,6 +54,7 @@ namespace VALBERA.FieldBus.HART.Device
         public byte iFV_Code { get { return _iFV_Code; } set { _iFV_Code = value; } }
 
         public HValueStatus<byte> iRange_Unit_Code { get { return _iRange_Unit_Code; } }
+        public HValueStatus<byte> iPV_Unit_Code { get { return _iPV_Unit_Code; } }
         public HValueStatus<float> iURV { get { return _iURV; } }
         public HValueStatus<float> iLRV { get { return _iLRV; } }
 
