@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using BradaTia.FieldBus.HART.Device.DD;
 using System.Xml;
 using VALBERA.FieldBus.HART;
 using VALBERA.FieldBus.HART.Device;
@@ -18,10 +20,10 @@ namespace VALBERA.Tests.FieldBus
             "<COMMAND number='1' name='Read PV'><REPLY param='PVUnit'/><REPLY param='PV'/></COMMAND>" +
             "</DEVICE>";
 
-        private static HartDDDevice Connect(Hart hart, byte[] reply)
+        private static VDD_0060 Connect(Hart hart, byte[] reply)
         {
             byte[] command0 = { 254, 0x26, 0x12, 5, 7, 1, 1, 0, 0, 0x34, 0x56, 0x78 };
-            var device = new HartDDDevice(hart, new UniqueIdentifier(0, command0));
+            var device = new VDD_0060(hart, new UniqueIdentifier(0, command0));
             hart.Devices.Add(device);
             hart.DataLink.ResponseInterval = 1;
             hart.DataLink.Port = new HartDeviceTests.SlaveStream((command, data) => new KeyValuePair<byte, byte[]>(0, reply));
@@ -66,6 +68,25 @@ namespace VALBERA.Tests.FieldBus
             device.LoadDeviceDescription(doc);
             Assert.False(device.ParseDeviceDescription());
             Assert.Same(read, device.FindCommand(1));
+        }
+
+        [Fact]
+        public void DeviceClassTrimsWithItsOwnCommandInThePVUnitAndARefusalThrows()
+        {
+            var hart = new Hart();
+            // PV unit 12 (kPa) in every reply: command 1 reads it, the trim sends it.
+            VDD_0060 device = Connect(hart, new byte[] { 12, 0x41, 0xC8, 0x00, 0x00 });
+            var slave = (HartDeviceTests.SlaveStream)hart.DataLink.Port;
+            Assert.True(device.SendCommand(1, null).IsNoError);
+
+            device.LowTrimPoint = 25f;
+
+            byte[] request = slave.Requests.Last();
+            Assert.Equal(new byte[] { 134, 5, 12, 0x41, 0xC8, 0, 0 }, request.Skip(11).Take(7).ToArray());
+
+            hart.DataLink.Port = new HartDeviceTests.SlaveStream((command, data) => new KeyValuePair<byte, byte[]>(7, new byte[0]));
+            var thrown = Assert.Throws<HartException>(() => device.HighTrimPoint = 100f);
+            Assert.Equal(HartErrorCode.Command, thrown.Error.ErrorCode);
         }
     }
 }
