@@ -18,4 +18,33 @@ namespace VALBERA.App.DataLogger.LoggerEntity
         /// </summary>
         Statistics,
     }
+
+    /// <summary>
+    /// 统计方式: Dynamic follows the drawn interval, Static the range set by the X1/X2 markers.
+    /// </summary>
+    public enum StatisticModel
+    {
+        Dynamic,
+        Static,
+    }
+
+    /// <summary>
+    /// The statistics markers on the time axis.
+    /// </summary>
+    public enum StatisticsAxleType
+    {
+        X1,
+        X2,
+    }
+
+    /// <summary>
+    /// A channel's statistics changed: current value, min, max, average, peak-to-peak and standard
+    /// deviation.
+    /// </summary>
+    public delegate void OnStatisticsValueChangedEventHandler(int index, string current, string min, string max, double average, double peakToPeak, double standardDeviation);
+
+    /// <summary>
+    /// The logging mode changed.
+    /// </summary>
+    public delegate void OnDataLoggerModelChangedEventHandler(DataLoggerModel model);
 }

@@ -1,3 +1,4 @@
+using VALBERA.App.DataLogger.LoggerEntity;
 using VALBERA.Apps.Chart;
 using System;
 using System.Runtime.InteropServices;

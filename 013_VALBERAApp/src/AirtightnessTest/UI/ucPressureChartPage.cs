@@ -15,6 +15,7 @@ using SelreFen.Conversion;
 using SelreFen.OS;
 using SelreFen.IO.Log;
 using VALBERA.App.Airtightness.LoggerEntity;
+using VALBERA.App.DataLogger.LoggerEntity;
 
 
 namespace VALBERA.App.AirtightnessTest.UI

@@ -20,5 +20,9 @@ namespace VALBERA.Apps.Chart
         /// as the data collector counts only Normal and the two overload types.
         /// </summary>
         NoData = NaN,
+        /// <summary>
+        /// The last type a chart's extremes take (Normal and the two overload types before it).
+        /// </summary>
+        WaveCircle = MinusOL,
     }
 }

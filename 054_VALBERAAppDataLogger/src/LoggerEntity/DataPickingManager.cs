@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VALBERA.App.AirtightnessTest.Tool;
+using VALBERA.App.DataLogger.Tool;
 
-namespace VALBERA.App.Airtightness.LoggerEntity
+namespace VALBERA.App.DataLogger.LoggerEntity
 {
     /// <summary>
     /// 图形显示数据选取

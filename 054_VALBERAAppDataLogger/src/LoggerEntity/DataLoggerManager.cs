@@ -9,7 +9,7 @@ using SelreFen.Application.Core;
 using SelreFen.IO.Log;
 using VALBERA.Module.Common;
 
-namespace VALBERA.App.Airtightness.LoggerEntity
+namespace VALBERA.App.DataLogger.LoggerEntity
 {
     /// <summary>
     /// Keeps logged points and segment statistics per channel through MoveChartData. Entity gives a
