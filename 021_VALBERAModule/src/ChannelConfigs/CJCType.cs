@@ -24,6 +24,8 @@ namespace VALBERA.Module.ChannelConfigs
         FIX = Fixed,
         EXTRTD = Ext,
         ExtRTD = Ext,
-        ADAPTER = TCAdapter
+        ADAPTER = TCAdapter,
+        Internal = Inner,
+        External = Ext
     }
 }
