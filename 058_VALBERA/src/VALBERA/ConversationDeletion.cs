@@ -44,7 +44,7 @@ internal static class ConversationDeletion
         {
             Standing.Left => !conversation.LeaveNeedsAsking
                              && (!conversation.LeaveWaiting || conversation.GiveUpRemovesUser),
-            Standing.Forgotten or Standing.Contact => true,
+            Standing.Removed or Standing.Refused => true,
             _ => false,
         };
 }

@@ -61,18 +61,18 @@ internal static class LiveCallMedia
 
 	/// <summary>
 	/// The state used when nothing is known yet for a conversation: unmuted, camera off, no
-	/// remotes, and zero in every key and cipher field.
+	/// remotes, and zero in every frame count.
 	/// </summary>
 	public static FfiCallMediaState EmptySnapshot(string conversationId) => new(
-		conversationId: conversationId,
-		localAudioMuted: false,
-		localVideoEnabled: false,
-		remoteMedia: Array.Empty<FfiRemoteCallMediaState>(),
-		protectedAudioCipherVersion: 0,
-		protectedVideoCipherVersion: 0,
-		mediaKeyStatusHash: 0,
-		mediaKeyRevision: 0,
-		mediaKeyReadinessHash: 0);
+		ConversationId: conversationId,
+		LocalAudioMuted: false,
+		LocalVideoEnabled: false,
+		RemoteMedia: Array.Empty<FfiRemoteCallMediaState>(),
+		FramesSent: 0,
+		FramesReceived: 0,
+		PlcFrames: 0,
+		LateDrops: 0,
+		DecryptFailures: 0);
 
 	public static FfiCallMediaState ApplyLocalMuted(
 		FfiCallMediaState? current,
