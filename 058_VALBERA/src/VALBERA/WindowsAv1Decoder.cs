@@ -586,7 +586,7 @@ internal sealed class WindowsAv1Decoder : ICallVideoDecoder
                 // A media type change is reported as MF_E_TRANSFORM_STREAM_CHANGE (0xC00D6D61);
                 // only need-more-input and stream change are non-fatal here.
                 var hr = MediaFoundationCom.ProcessOutput(mft, 0, ref output, out _);
-                if (hr == MediaFoundationCom.MfENeedMoreInput)
+                if (hr == MediaFoundationCom.MfETransformNeedMoreInput)
                     return outputProduced ? 1 : 0;
                 if (hr == MediaFoundationCom.MfETransformStreamChange || (output.Status & MediaFoundationCom.MftOutputDataBufferFormatChange) != 0)
                 {

@@ -199,7 +199,7 @@ internal sealed class WindowsH264Decoder : ICallVideoDecoder
     {
         if (mft != nint.Zero)
         {
-            MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageEndOfStream, 0);
+            MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageNotifyEndOfStream, 0);
             MediaFoundationCom.ProcessMessage(mft, MftMessageNotifyEndStreaming, 0);
             MediaFoundationCom.SafeRelease(ref mft);
         }
@@ -257,8 +257,8 @@ internal sealed class WindowsH264Decoder : ICallVideoDecoder
         if (!TrySelectNv12OutputType())
             throw new InvalidOperationException("CMSH264DecoderMFT did not offer an NV12 output type.");
 
-        if (MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageBeginStreaming, 0) < 0
-            || MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageStartOfStream, 0) < 0)
+        if (MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageNotifyBeginStreaming, 0) < 0
+            || MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageNotifyStartOfStream, 0) < 0)
             throw new InvalidOperationException("CMSH264DecoderMFT failed to start streaming.");
     }
 

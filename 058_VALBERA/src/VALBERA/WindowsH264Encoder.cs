@@ -177,7 +177,7 @@ internal sealed class WindowsH264Encoder : ICallVideoEncoder
         CallVideoMemory.Zero(resizedBgra.AsSpan());
         CallVideoMemory.Zero(nv12Scratch.AsSpan());
         if (!disposed && mft != nint.Zero)
-            MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageFlush, 0);
+            MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageCommandFlush, 0);
     }
 
     public void Dispose()
@@ -191,7 +191,7 @@ internal sealed class WindowsH264Encoder : ICallVideoEncoder
         CallVideoMemory.Zero(nv12Scratch.AsSpan());
         if (mft != nint.Zero)
         {
-            MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageEndOfStream, 0);
+            MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageNotifyEndOfStream, 0);
             MediaFoundationCom.ProcessMessage(mft, MftMessageNotifyEndStreaming, 0);
         }
         // ICodecAPI is released before the transform it came from, and the runtime reference last.
@@ -224,8 +224,8 @@ internal sealed class WindowsH264Encoder : ICallVideoEncoder
         SetEncoderInputType();
         ConfigureEncoderCodecApi();
 
-        if (MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageBeginStreaming, 0) < 0
-            || MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageStartOfStream, 0) < 0)
+        if (MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageNotifyBeginStreaming, 0) < 0
+            || MediaFoundationCom.ProcessMessage(mft, MediaFoundationCom.MftMessageNotifyStartOfStream, 0) < 0)
             throw new InvalidOperationException("CMSH264EncoderMFT failed to start streaming.");
 
         // Read after streaming starts, so sample ownership reflects the negotiated types.
@@ -269,7 +269,7 @@ internal sealed class WindowsH264Encoder : ICallVideoEncoder
             MediaFoundationCom.SetUint64(outputType, MediaFoundationCom.MfMtFrameRate,
                 MediaFoundationCom.PackUint64(15u, 1u));
             MediaFoundationCom.SetUint32(outputType, MediaFoundationCom.MfMtInterlaceMode, MfVideoInterlaceProgressive);
-            MediaFoundationCom.SetUint32(outputType, MediaFoundationCom.MfMtMpeg2Profile, MediaFoundationCom.MfH264Baseline);
+            MediaFoundationCom.SetUint32(outputType, MediaFoundationCom.MfMtMpeg2Profile, MediaFoundationCom.H264ProfileBase);
 
             int outputHr = MediaFoundationCom.SetOutputType(mft, 0, outputType, 0);
             if (outputHr < 0)

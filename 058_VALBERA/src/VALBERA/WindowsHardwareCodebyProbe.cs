@@ -213,10 +213,10 @@ internal struct HardwareMftAsyncState
 
                 switch (eventType)
                 {
-                    case MediaFoundationCom.METransformNeedInput:
+                    case MediaFoundationCom.MeTransformNeedInput:
                         PendingNeedInput++;
                         break;
-                    case MediaFoundationCom.METransformHaveOutput:
+                    case MediaFoundationCom.MeTransformHaveOutput:
                         PendingHaveOutput++;
                         break;
                 }
