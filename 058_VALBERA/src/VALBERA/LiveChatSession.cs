@@ -253,6 +253,7 @@ internal sealed partial class LiveChatSession : IDisposable
     public int? RingRemainingSeconds { get; private set; }
 
     public int? ReconnectingRemainingSeconds { get; private set; }
+    public bool IsReconnecting => ReconnectingRemainingSeconds is not null;
 
     public bool HasActiveSession => Session is not null;
 
@@ -1703,8 +1704,7 @@ internal sealed partial class LiveChatSession : IDisposable
             PushCallVideoFrameSafe,
             RemoteVideoFrames,
             NotifyVideoFramesChanged,
-            hostPreference: CallVideoCodec.VP8,
-            gatedSenderIdentity: info.ConversationId);
+            activeConversationId: info.ConversationId);
         // When receiving cannot start, no bridge is kept and CallVideoStatus stays null.
         if (!bridge.StartReceiving())
         {
