@@ -19,6 +19,7 @@ using VALBERA.Resources;
 using VALBERA.UI.Base.Channels;
 using VALBERA.Windows.Forms;
 using SelreFen.OS;
+using OnChannelChangedEventHandler = VALBERA.Module.ElectricS.OnChannelChangedEventHandler;
 
 #endregion
 
