@@ -8,7 +8,6 @@ using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.PopupForms;
-using VALBERA.UI.Setup.ControlRecord;
 using VALBERA.Windows.Forms;
 using System;
 using System.Collections.Generic;

@@ -4,8 +4,6 @@ using System.Windows.Forms;
                               
 using VALBERA.Resources;  
                               
-using VALBERA.Core.Internal;
-using VALBERA.Core.Type;
 using VALBERA.UI.Components;
 using VALBERA.UI.Base;
 namespace VALBERA.UI.HART.Components

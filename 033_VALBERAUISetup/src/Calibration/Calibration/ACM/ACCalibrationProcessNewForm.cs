@@ -17,7 +17,6 @@ using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.PopupForms;
-using VALBERA.UI.Setup.SettingSystem;
 using SelreFen.Application.Core;
 using VALBERA.Module.Base;
 using VALBERA.Windows.Forms;
