@@ -6,7 +6,6 @@ using SelreFen.SensorLib;
 using VALBERA.Resources;
 using VALBERA.Windows.Forms;
 using VALBERA.Module;
-using Module;
 
 
 namespace VALBERA.UI.Base.SensorLibrary

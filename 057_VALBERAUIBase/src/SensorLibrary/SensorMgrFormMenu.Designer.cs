@@ -1,7 +1,3 @@
-using VALBERA.Component.Strings;
-using VALBERA.UI.Forms;
-using VALBERA.UI.WireHelp;
-using SelreFen.UI.Forms;
 
 namespace VALBERA.UI.Base.SensorLibrary
 {
