@@ -11,7 +11,8 @@ using SelreFen.OS;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Pressure;
 using VALBERA.Core;
-using VALBERA.Module.Pressure.ExternalModules;
+using Settings = VALBERA.Core.Settings;
+using static VALBERA.Module.Pressure.ExternalModules;
 
 namespace VALBERA.UI.HART
 {

@@ -11,7 +11,6 @@ using VALBERA.Module.Fieldbus;
 using VALBERA.Module.Fieldbus.FF.H1;
 using VALBERA.Resources;
 using VALBERA.UI.Base.SensorLibrary;
-using VALBERA.UI.Base.Service;
 using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
 using SelreFen.Application.Core;

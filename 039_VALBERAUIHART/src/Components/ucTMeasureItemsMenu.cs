@@ -12,9 +12,7 @@ using VALBERA.Module.HART;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
 using VALBERA.Core;
-using VALBERA.Core.Internal;
 using VALBERA.Module.Base;
-using VALBERA.Core.Type;
 
 namespace VALBERA.UI.HART.Components
 {

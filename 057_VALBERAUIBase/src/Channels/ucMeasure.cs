@@ -23,7 +23,7 @@ using VALBERA.Module.ADCurrent.Channels;
 using VALBERA.Core;
 using VALBERA.UI.Base;
 using VALBERA.Module.Functions;
-using VALBERA.Module.Pressure.ExternalModules; 
+using static VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.UI.Components.Components;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.FieldBus.HART.Device;

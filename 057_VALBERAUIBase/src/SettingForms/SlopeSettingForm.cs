@@ -3,13 +3,11 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 
-using Charts;
 
 using SelreFen.Application.Core;
 
 using VALBERA.Core.Settings;
 using VALBERA.Module.Common;
-using VALBERA.Module.Error;
 using VALBERA.Resources;
 using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
