@@ -99,6 +99,25 @@ namespace VALBERA.Tests.UI
         }
 
         [Fact]
+        public void TheSetPointEditorAddsAPointLikeTheLastAndKeepsOneAtLeast()
+        {
+            var points = new System.Collections.Generic.List<double> { 10, 20 };
+            using (var form = new SetpointsEditForm(0, 300, "V", 2, points, false))
+            {
+                var tap = typeof(ucBaseControl).GetMethod("OnTap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
+                    null, new[] { typeof(GestureEventArgs) }, null);
+                Action<string> press = name => tap.Invoke(form.Controls[name], new object[] { new GestureEventArgs(1, 1) });
+                press("btnAdd");
+                Assert.Equal(new[] { 10.0, 20.0, 20.0 }, form.PointList);
+                press("btnRemove");
+                press("btnRemove");
+                press("btnRemove");
+                Assert.Equal(new[] { 10.0 }, form.PointList);
+                Assert.Equal(new[] { 10.0, 20.0 }, points);
+            }
+        }
+
+        [Fact]
         public void ANumericBoxWithTheCallersRuleRefusesWhatTheRuleRefuses()
         {
             // The amplitude box of the frequency source: (0,15) V and not 0.
