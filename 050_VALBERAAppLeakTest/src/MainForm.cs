@@ -17,13 +17,9 @@ using SelreFen.Conversion;
 using SelreFen.OS;
 using SelreFen.IO.Profile;
 using SelreFen.IO.Log;
-using VALBERA.App.LeakTest.Config;
-using VALBERA.UI.Method;
 using Timer = System.Windows.Forms.Timer;
 using VALBERA.Core;
 using VALBERA.Module.BaseChannels;
-using VALBERA.App.LeakTest.IO;
-using VALBERA.App.LeakTest.UI;
 
 namespace VALBERA.App.LeakTest
 {
@@ -479,7 +475,7 @@ namespace VALBERA.App.LeakTest
         private void liSettings_Tapped(object sender, EventArgs e)
         {
             // Settings replace the test config only when the dialog returns OK.
-            using (Config.SettingForm settingForm = new Config.SettingForm())
+            using (SettingForm settingForm = new SettingForm())
             {
                 if (settingForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
@@ -530,7 +526,7 @@ namespace VALBERA.App.LeakTest
             {
                 if (LeakTestApp.IsDataStorageEnable)
                 {
-                    using (Config.NewTestForm newTestForm = new Config.NewTestForm())
+                    using (NewTestForm newTestForm = new NewTestForm())
                     {
                         if (newTestForm.ShowDialog() == DialogResult.OK)
                         {

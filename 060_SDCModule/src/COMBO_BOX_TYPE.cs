@@ -1,8 +1,5 @@
-using Log;
-using OS_LinuxCE;
 using System.Windows;
 using System.Windows.Forms;
-using IO;
 
 namespace SDCModule
 {
