@@ -11,7 +11,7 @@ namespace VALBERA.UI.Base.ModuleInformation
     using VALBERA.Module.CurrentOutput;
     using VALBERA.Module.Fieldbus;
     using VALBERA.Module.Pressure;
-    using VALBERA.Module.Pressure.ExternalModules;
+    using static VALBERA.Module.Pressure.ExternalModules;
     using VALBERA.Resources;
     using VALBERA.UI.Components;
     using VALBERA.Windows.Forms;
