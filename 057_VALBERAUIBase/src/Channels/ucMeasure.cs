@@ -29,6 +29,7 @@ using VALBERA.UI.Components.PopupForms;
 using VALBERA.FieldBus.HART.Device;
 using SelreFen.Application.Core;
 using SelreFen.OS;
+using OnChannelChangedEventHandler = VALBERA.Module.ElectricM.OnChannelChangedEventHandler;
 namespace VALBERA.UI.Base.Channels
 {
     public partial class ucMeasure : ucUserControl

@@ -75,7 +75,7 @@ namespace VALBERA.UI.Base.Channels
             this.SuspendLayout();
 
             // Calibrator mode always lists channel 0; other modes list ChannelNo.
-            System.Collections.Generic.List<BaseChannel> newList = ChannelManager.Entity.GetChannelList(ChannelManager.Entity.Mode == Module.Base.ManagerMode.Calibrator ? 0 : this.ChannelNo);
+            System.Collections.Generic.List<BaseChannel> newList = ChannelManager.Entity.GetChannelList(ChannelManager.Entity.Mode == ManagerMode.Calibrator ? 0 : this.ChannelNo);
 
             this.IsMenuItemsFixed = true;
 
@@ -126,8 +126,8 @@ namespace VALBERA.UI.Base.Channels
                     item.LeftBorderColor = _index % 2 == 0 ? item.BackColor : ThemesManager.Theme.MenuSeparateLineClr;
                     // Removing before adding keeps one handler on a reused tile. A new delegate to
                     // the same method on this instance compares equal, so the removal matches.
-                    item.ClickedHandler -= ChannelManager.Entity.Mode == Module.Base.ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
-                    item.ClickedHandler += ChannelManager.Entity.Mode == Module.Base.ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
+                    item.ClickedHandler -= ChannelManager.Entity.Mode == ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
+                    item.ClickedHandler += ChannelManager.Entity.Mode == ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
                     // Grid cell is the size of ucMenuItem1. For example, index 5 goes to the right
                     // column, third row: x = 196, y = 192.
                     item.Location = new System.Drawing.Point(_index % 2 == 0 ? 0 : ucMenuItem1.Width, (_index / 2) * ucMenuItem1.Height);
@@ -223,7 +223,7 @@ namespace VALBERA.UI.Base.Channels
                 {
                     (this.Controls[index] as ucMenuItem).ForeColor = ThemesManager.Theme.DisabledTextClr;
                     (this.Controls[index] as ucMenuItem).Image = (this.Controls[index] as ucMenuItem).ActiveImage = currentSType == FunctionType.TCIn ? ImagesManager.Channel.TCIn_Forbid : ImagesManager.Channel.RTDIn_Forbid;
-                    (this.Controls[index] as ucMenuItem).ClickedHandler -= ChannelManager.Entity.Mode == Module.Base.ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
+                    (this.Controls[index] as ucMenuItem).ClickedHandler -= ChannelManager.Entity.Mode == ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
                     (this.Controls[index] as ucMenuItem).ActiveBackColor = (this.Controls[index] as ucMenuItem).BackColor;
                 }
             }
@@ -237,7 +237,7 @@ namespace VALBERA.UI.Base.Channels
                     (this.Controls[index] as ucMenuItem).ForeColor = ThemesManager.Theme.DisabledTextClr;
                     (this.Controls[index] as ucMenuItem).Image = ImagesManager.Channel.DP_Forbid;
                     (this.Controls[index] as ucMenuItem).ActiveImage = ImagesManager.Channel.DP_Forbid;
-                    (this.Controls[index] as ucMenuItem).ClickedHandler -= ChannelManager.Entity.Mode == Module.Base.ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
+                    (this.Controls[index] as ucMenuItem).ClickedHandler -= ChannelManager.Entity.Mode == ManagerMode.HARTCommunicator ? new System.EventHandler(this.SDCitem_Click) : new System.EventHandler(this.item_Click);
                     (this.Controls[index] as ucMenuItem).ActiveBackColor = (this.Controls[index] as ucMenuItem).BackColor;
                 }
             }
