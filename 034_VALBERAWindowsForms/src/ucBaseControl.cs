@@ -155,11 +155,27 @@ namespace VALBERA.Windows.Forms
             SelectedColumn = column;
         }
 
+        private VALBERA.UI.Components.SelectedFeatures selectedFeatures = VALBERA.UI.Components.SelectedFeatures.None;
+
+        /// <summary>
+        /// What the control does with the keypad while selected: with Tap, Enter taps it. When the
+        /// selection leaves it nothing happens (UnSelectedFeatures has None alone).
+        /// </summary>
+        public void SetSelectedFeatures(VALBERA.UI.Components.SelectedFeatures selected, VALBERA.UI.Components.UnSelectedFeatures unSelected)
+        {
+            selectedFeatures = selected;
+        }
+
         /// <summary>
         /// Takes a key while the control is selected; true when it used it.
         /// </summary>
         public virtual bool ProcessKeyUp(XKeyEventArgs e)
         {
+            if (selectedFeatures == VALBERA.UI.Components.SelectedFeatures.Tap && e.KeyCode == Keys.Enter)
+            {
+                OnTap(new GestureEventArgs(Width / 2, Height / 2));
+                return true;
+            }
             return false;
         }
 

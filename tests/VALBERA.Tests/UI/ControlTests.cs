@@ -151,6 +151,21 @@ namespace VALBERA.Tests.UI
             }
         }
         [Fact]
+        public void ASelectedItemSetToTapTakesEnterAsATapAndOneSetToNoneDoesNot()
+        {
+            using (var item = new ucListItem())
+            {
+                int taps = 0;
+                item.Tapped += delegate { taps++; };
+                Assert.False(item.ProcessKeyUp(new XKeyEventArgs(Keys.Enter)));
+                item.SetSelectedFeatures(VALBERA.UI.Components.SelectedFeatures.Tap, VALBERA.UI.Components.UnSelectedFeatures.None);
+                Assert.False(item.ProcessKeyUp(new XKeyEventArgs(Keys.Up)));
+                Assert.True(item.ProcessKeyUp(new XKeyEventArgs(Keys.Enter)));
+                Assert.Equal(1, taps);
+            }
+        }
+
+        [Fact]
         public void ALogChartDrawsALineWhereItsAxesPlaceThePoints()
         {
             using (var chart = new VALBERA.UI.Components.Chart.ucLogChart { Size = new Size(200, 150), BackColor = Color.Black })
