@@ -167,7 +167,7 @@ namespace VALBERA.UI.Base.Channels
             }, () => { RegisterChannelEvents(false); });
         }
 
-        void CurrentChannel_OnChannelUnitChanged(IChannel sender)
+        void CurrentChannel_OnChannelUnitChanged(IChannel sender, SelreFen.Application.Core.Unit unit)
         {
             UIHelper.UIThread(this, () =>
             {
