@@ -44,6 +44,8 @@ namespace VALBERA.Module.Base
         RUNNING = Running,
         BUSY = Busy,
         DISCONNECT = Disconnected,
+        // The module information screen's name for a working (online) module.
+        Normal = Online,
 
         // States of the differential pressure module, after the values above.
         Empty = 170,
