@@ -42,10 +42,10 @@ namespace VALBERA.Module.Base
         UNINITIALIZED = WaitingToInitialize,
         NotInitlized = WaitingToInitialize,
         RUNNING = Running,
+        // A pressure module works normally once ExternalModules has set it Running.
+        Normal = Running,
         BUSY = Busy,
         DISCONNECT = Disconnected,
-        // The module information screen's name for a working (online) module.
-        Normal = Online,
 
         // States of the differential pressure module, after the values above.
         Empty = 170,
