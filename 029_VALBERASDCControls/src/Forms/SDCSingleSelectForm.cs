@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
+using SDCDrawClass = SDCModule.SDCDrawClass;
 
 using SDCModule;
-using VALBERA.UICore.Components;
 
 namespace VALBERA.SDCControls.Forms
 {

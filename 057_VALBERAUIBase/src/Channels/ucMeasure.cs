@@ -23,12 +23,13 @@ using VALBERA.Module.ADCurrent.Channels;
 using VALBERA.Core;
 using VALBERA.UI.Base;
 using VALBERA.Module.Functions;
-using VALBERA.Module.Pressure.ExternalModules; 
+using static VALBERA.Module.Pressure.ExternalModules;
 using VALBERA.UI.Components.Components;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.FieldBus.HART.Device;
 using SelreFen.Application.Core;
 using SelreFen.OS;
+using OnChannelChangedEventHandler = VALBERA.Module.ElectricM.OnChannelChangedEventHandler;
 namespace VALBERA.UI.Base.Channels
 {
     public partial class ucMeasure : ucUserControl
