@@ -32,7 +32,8 @@ namespace VALBERA.Module.ElectricM
             HART = 2,
             Voltage = 3,
             Frequency = 4,
-            Pulse = 5
+            Pulse = 5,
+            Switch = 6
         }
 
         public const byte Address = 1;
@@ -66,7 +67,7 @@ namespace VALBERA.Module.ElectricM
         {
             ChannelDic = new Dictionary<FunctionType, ElectricMChannel>();
             ElectricMChannel[] channels = { new EMCurrentChannel(), new EMVoltageChannel(), new EMMilliVoltageChannel(),
-                new EMFrequencyChannel(), new EMPulseChannel(), new EMHartChannel() };
+                new EMFrequencyChannel(), new EMPulseChannel(), new EMHartChannel(), new EMSwitchChannel() };
             foreach (ElectricMChannel ch in channels)
                 ChannelDic[ch.FunctionType] = ch;
             ElectricMChannel.OnGetLoopPowerEnabled = () => Entity.LoopPowerEnabled;

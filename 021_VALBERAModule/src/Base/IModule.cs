@@ -95,7 +95,23 @@ namespace VALBERA.Module.Base
         EmbeddedOut4mA = 23,
         EmbeddedOut420mA = 24,
         DifferentialPressure = EPDIFF,
-        TM_A100s = Temperature
+        TM_A100s = Temperature,
+        // Names the channel manager uses for the modules above.
+        None = Unknown,
+        MeasureElectric = ElectricityM,
+        SourceElectric = ElectricityS,
+        MeasureTemperature = Temperature,
+        MeasurePressureA = EPMA,
+        MeasurePressureB = EPMB,
+        InternalBarometricMeasure = ATM,
+        MeasureADCurrent = ACDC,
+        MeasurePressureDiff = EPDIFF,
+        MeasurePressureCurrentA = CurrentClampMA,
+        MeasurePressureCurrentB = CurrentClampMB,
+        SourcePressureCurrentA = CurrentOutputA,
+        SourcePressureCurrentB = CurrentOutputB,
+        // Offered in the multi-channel list beside the two outputs; no function maps to it yet.
+        SourcePressureCurrentDATA = 25
     }
 
     /// <summary>

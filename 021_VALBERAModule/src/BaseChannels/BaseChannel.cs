@@ -280,6 +280,12 @@ namespace VALBERA.Module.BaseChannels
             }
         }
 
+        /// <summary>
+        /// Whether the module raises its over-range alarm for this channel; the channel manager
+        /// switches it on for a channel in use.
+        /// </summary>
+        public bool OverRangeAlarmEnabled { get; set; }
+
         public bool IsOverRangeAlarm
         {
             get { return isOverRangeAlarm; }

@@ -102,7 +102,6 @@ namespace VALBERA.Module.BaseChannels
 
         public bool IsSupportPressureTypeChange { get; protected set; }
 
-        public bool OverRangeAlarmEnabled { get; set; }
 
         /// <summary>
         /// Every pressure unit is offered.

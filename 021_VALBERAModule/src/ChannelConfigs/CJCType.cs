@@ -26,6 +26,7 @@ namespace VALBERA.Module.ChannelConfigs
         ExtRTD = Ext,
         ADAPTER = TCAdapter,
         Internal = Inner,
+        InternalCJC = Inner,
         External = Ext
     }
 }

@@ -115,6 +115,8 @@ namespace VALBERA.Module.Common
     {
         Open = 0,
         Closed = 1,
+        Opened = Open,
+        Close = Closed,
     }
 
     #endregion
