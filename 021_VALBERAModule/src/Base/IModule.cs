@@ -111,7 +111,9 @@ namespace VALBERA.Module.Base
         SourcePressureCurrentA = CurrentOutputA,
         SourcePressureCurrentB = CurrentOutputB,
         // Offered in the multi-channel list beside the two outputs; no function maps to it yet.
-        SourcePressureCurrentDATA = 25
+        SourcePressureCurrentDATA = 25,
+        // The communicator's device functions; no function maps to it yet.
+        SDC = 26
     }
 
     /// <summary>

@@ -126,6 +126,18 @@ namespace VALBERA.Module.Base
         PM_EXP,
         PM_Gauge,
         ACDC_Current,
+        // Functions the item menus name that no module here carries: the communicator's
+        // calibrate, simulate and channel-config entries with their detail pages, the
+        // differential pressure from the two external modules, the diff module's gauge reading.
+        MCalibrate,
+        MCalDetail,
+        MSimulate,
+        MSimDetail,
+        MChannelConfig,
+        MChannelConfigDetail,
+        DpSimulate,
+        MCurrentDPOut,
+        EPMDIFFGauge,
 
         // Names the module parts use: the codes above.
         None = Unknown,
@@ -203,6 +215,26 @@ namespace VALBERA.Module.Base
         ExternalCurrentSourceDATAA = Ext_CO_A,
         ExternalCurrentSourceDATAB = Ext_CO_B,
         ClockOn = ES_Clock,
+        ACM = ACDC_Current,
+        EPMGaugeA = PM_ExtA,
+        EPMGaugeB = PM_ExtB,
+        // ucMeasure's electric measure group: current, low and high voltage, and the two
+        // counting items.
+        EMCR = EM_mA,
+        EMVL = EM_mV,
+        EMVH = EM_V,
+        EMVAL = EM_Hz,
+        EMVAH = EM_Pulse,
+        // The temperature module's TC and RTD items as the item menus name them: a measure type
+        // greys its source counterpart and the other way round.
+        TM = TM_TC,
+        TM_2W = TM_RTD,
+        TCSimulate = TM_TC,
+        RTDSimulate = TM_RTD,
+        MCurrentTCOut = TM_TC,
+        MCurrentRTDOut = TM_RTD,
+        TCIn = TS_TC,
+        RTDIn = TS_RTD,
         ExternalPressureBusA = PA,
         ExternalDATAPressureMeasureA = FF_H1,
         TemperatureMeasureElectric = TM_TC,

@@ -286,6 +286,13 @@ namespace VALBERA.Module.BaseChannels
         /// </summary>
         public bool OverRangeAlarmEnabled { get; set; }
 
+        /// <summary>
+        /// The limits of the channel's range; NaN without a range.
+        /// </summary>
+        public double LRV { get { return Range != null ? Range.LRV : double.NaN; } }
+
+        public double URV { get { return Range != null ? Range.URV : double.NaN; } }
+
         public bool IsOverRangeAlarm
         {
             get { return isOverRangeAlarm; }

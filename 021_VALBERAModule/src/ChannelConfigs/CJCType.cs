@@ -27,6 +27,7 @@ namespace VALBERA.Module.ChannelConfigs
         ADAPTER = TCAdapter,
         Internal = Inner,
         InternalCJC = Inner,
+        Module = Inner,
         External = Ext
     }
 }

@@ -53,7 +53,10 @@ namespace VALBERA.Module.ChannelConfigs
         Hz = 2,
         // 300 A ranges, added after Hz so the existing values stay.
         DC300 = 3,
-        AC300 = 4
+        AC300 = 4,
+        // The 4 mA and 20 mA targets the three-wire measure type toggles between.
+        _4mATarget = 5,
+        _20mATarget = 6
     }
 
     /// <summary>
@@ -62,7 +65,8 @@ namespace VALBERA.Module.ChannelConfigs
     public enum ACMType
     {
         AC = 0,
-        DC = 1
+        DC = 1,
+        ThreeWireDD = 2
     }
 
     /// <summary>

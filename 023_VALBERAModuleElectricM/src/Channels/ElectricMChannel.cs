@@ -64,10 +64,6 @@ namespace VALBERA.Module.ElectricM.Channels
 
         public override bool IsCanMeasure { get { return true; } }
 
-        public double LRV { get { return Range != null ? Range.LRV : double.NaN; } }
-
-        public double URV { get { return Range != null ? Range.URV : double.NaN; } }
-
         /// <summary>
         /// True on the second generation of the module (hardware version 2 and later), which
         /// also reports the frequency's duty cycle.

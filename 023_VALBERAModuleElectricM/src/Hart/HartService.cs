@@ -1,6 +1,12 @@
 using System.Collections.Generic;
+using System.Threading;
 
 using SelreFen.Application.Core;
+using VALBERA.FieldBus.HART;
+using VALBERA.FieldBus.HART.Common;
+using VALBERA.FieldBus.HART.Device;
+using VALBERA.FieldBus.HARTDD;
+using VALBERA.FieldBus.HARTDD.Parser.Common;
 
 namespace VALBERA.Module.ElectricM.Hart
 {
@@ -8,7 +14,9 @@ namespace VALBERA.Module.ElectricM.Hart
     /// The HART side of the electrical measure module: the HART master, the process item the
     /// HART channel shows and the variables, units and range of the connected device. Without a
     /// connected device the variables are not known (NaN, no unit) and the loop current is
-    /// what the channel shows.
+    /// what the channel shows. A search polls the short addresses for a device (command 0);
+    /// the device found is then read in the background (range and limits once, the dynamic
+    /// variables over and over) until it stops answering or the HART function is switched off.
     /// </summary>
     public class HartService
     {
@@ -49,6 +57,27 @@ namespace VALBERA.Module.ElectricM.Hart
 
         public HartProcessItem ProccessItem { get; private set; }
 
+        /// <summary>The highest short (polling) address a search tries.</summary>
+        public const byte MaxPollingAddress = 15;
+
+        /// <summary>Milliseconds between two reads of the dynamic variables.</summary>
+        public static int ReadInterval = 500;
+
+        private readonly object workLock = new object();
+        private Thread worker;
+        private volatile bool searchRequested;
+
+        /// <summary>Raised with each address a search tries.</summary>
+        public event OnHartPollingAddressChangedEventHandler OnHartPollingAddressChanged;
+
+        /// <summary>Raised when a search ends (the device found, or null) and when the device is lost.</summary>
+        public event OnDeviceConnectedEventHandler OnHartDeviceConnected;
+
+        public event OnHartProcessItemChangedEventHandler OnHartProcessItemChanged;
+
+        /// <summary>Raised with the device's type when the connected device stops answering.</summary>
+        public event OnNotifyDeviceOfflineEvetHandler OnNotifyDeviceOffline;
+
         /// <summary>
         /// The name of the chosen process item, in the user's language.
         /// </summary>
@@ -63,6 +92,166 @@ namespace VALBERA.Module.ElectricM.Hart
         public void SetProccessItem(HartProcessItem item)
         {
             ProccessItem = item;
+            UpdateValue(HART.OnlineHartDDDevice);
+            OnHartProcessItemChangedEventHandler handler = OnHartProcessItemChanged;
+            if (handler != null)
+                handler(HART.OnlineHartDDDevice, item);
+        }
+
+        /// <summary>
+        /// Starts reading the device in the background. With onlyProcessInfo false, or no device
+        /// connected, a search comes first.
+        /// </summary>
+        public void StartToReadHart(bool onlyProcessInfo)
+        {
+            if (!onlyProcessInfo || HART.OnlineHartDDDevice == null)
+                searchRequested = true;
+            StartWorker();
+        }
+
+        /// <summary>
+        /// Goes on reading the connected device's variables; without a device it searches.
+        /// </summary>
+        public void StartToReadHartProcessInfo()
+        {
+            StartToReadHart(true);
+        }
+
+        private void StartWorker()
+        {
+            lock (workLock)
+            {
+                if (worker != null && worker.IsAlive)
+                    return;
+                worker = new Thread(Run);
+                worker.IsBackground = true;
+                worker.Start();
+            }
+        }
+
+        private void Run()
+        {
+            while (HART.HARTFunctionOpened)
+            {
+                if (searchRequested)
+                {
+                    searchRequested = false;
+                    if (!Search())
+                        return;
+                }
+                if (!ReadDynamicVariables())
+                    return;
+                Thread.Sleep(ReadInterval);
+            }
+        }
+
+        /// <summary>
+        /// Tries the short addresses from 0 up; the first device that answers command 0 becomes
+        /// the connected device and its range and sensor limits are read.
+        /// </summary>
+        private bool Search()
+        {
+            HART.OnlineHartDDDevice = null;
+            IsHartConnected = false;
+            for (byte address = 0; address <= MaxPollingAddress && HART.HARTFunctionOpened; address++)
+            {
+                OnHartPollingAddressChangedEventHandler pollingHandler = OnHartPollingAddressChanged;
+                if (pollingHandler != null)
+                    pollingHandler(address);
+                byte[] data;
+                byte count;
+                byte[] status;
+                HartError error = HART.DataLink.SendFrameForSDC(new HartFrame(address), out data, out count, out status);
+                if (!error.IsNoError || data == null || data.Length < UniqueIdentifier.MinReplyLength)
+                    continue;
+                HartDDDevice device = new HartDDDevice(HART, new UniqueIdentifier(address, data));
+                HART.Devices.Clear();
+                HART.Devices.Add(device);
+                device.SendCommand(15, new byte[0]);
+                device.SendCommand(14, new byte[0]);
+                HartLRV = device.iLRV.IsGood ? device.LRV : double.NaN;
+                HartURV = device.iURV.IsGood ? device.URV : double.NaN;
+                HartLowerLimit = device.SensorLowerLimit;
+                HartUpperLimit = device.SensorUpperLimit;
+                HART.OnlineHartDDDevice = device;
+                IsHartConnected = true;
+                RaiseConnected(device, true);
+                return true;
+            }
+            RaiseConnected(null, false);
+            return false;
+        }
+
+        /// <summary>
+        /// Reads the dynamic variables (command 3); a device that fails to answer is lost.
+        /// </summary>
+        private bool ReadDynamicVariables()
+        {
+            HartDDDevice device = HART.OnlineHartDDDevice;
+            if (device == null)
+                return false;
+            HartError error = device.SendCommand(3, new byte[0]);
+            if (!error.IsNoError && !error.IsWarning)
+            {
+                HART.OnlineHartDDDevice = null;
+                IsHartConnected = false;
+                OnNotifyDeviceOfflineEvetHandler offlineHandler = OnNotifyDeviceOffline;
+                if (offlineHandler != null)
+                    offlineHandler(device.DeviceType);
+                RaiseConnected(device, false);
+                return false;
+            }
+            PVUnit = VariableUnit(device, 0);
+            SVUnit = VariableUnit(device, 1);
+            TVUnit = VariableUnit(device, 2);
+            FVUnit = VariableUnit(device, 3);
+            UpdateValue(device);
+            return true;
+        }
+
+        private static Unit VariableUnit(HartUniversalDevice device, int index)
+        {
+            HValueStatus<byte> code = device.GetDynamicVariableUnit(index);
+            return code.IsGood ? HUnitMaps.GetSystemUnitId(code.Value) ?? Unit.Empty : Unit.Empty;
+        }
+
+        /// <summary>
+        /// The value of the chosen item from the last read: a variable, the device's loop
+        /// current (PVAO) or the PV in percent of its range; NaN for what the device did not send.
+        /// </summary>
+        private void UpdateValue(HartUniversalDevice device)
+        {
+            double value = double.NaN;
+            if (device != null)
+            {
+                switch (ProccessItem)
+                {
+                    case HartProcessItem.PV:
+                    case HartProcessItem.SV:
+                    case HartProcessItem.TV:
+                    case HartProcessItem.FV:
+                        HValueStatus<float> v = device.GetDynamicVariable(ProccessItem == HartProcessItem.PV ? 0 : (int)ProccessItem - (int)HartProcessItem.SV + 1);
+                        if (v.IsGood)
+                            value = v.Value;
+                        break;
+                    case HartProcessItem.PVAO:
+                        value = device.Current;
+                        break;
+                    case HartProcessItem.PercentOfRange:
+                        HValueStatus<float> pv = device.GetDynamicVariable(0);
+                        if (pv.IsGood && HartURV != HartLRV)
+                            value = (pv.Value - HartLRV) / (HartURV - HartLRV) * 100.0;
+                        break;
+                }
+            }
+            HartPVValue = value;
+        }
+
+        private void RaiseConnected(HartUniversalDevice device, bool connected)
+        {
+            OnDeviceConnectedEventHandler handler = OnHartDeviceConnected;
+            if (handler != null)
+                handler(device, connected);
         }
 
         public Unit PVUnit { get; private set; }

@@ -36,6 +36,9 @@ namespace VALBERA.FieldBus.HART
         /// <summary>The devices found on the loop; replies go to the one they come from.</summary>
         public List<HartUniversalDevice> Devices { get; private set; }
 
+        /// <summary>The device found on the loop that the HART channel reads; null while none answers.</summary>
+        public VALBERA.FieldBus.HARTDD.HartDDDevice OnlineHartDDDevice { get; set; }
+
         /// <summary>Raised for each failed request.</summary>
         public event EventHandler<HartErrorReceivedEventArgs> ErrorReceived;
 

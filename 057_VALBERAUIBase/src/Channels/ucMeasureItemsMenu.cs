@@ -247,7 +247,7 @@ namespace VALBERA.UI.Base.Channels
         private void item_Click(object sender, System.EventArgs e)
         {
             FunctionType type = (FunctionType)((ucMenuItem)sender).Tag;
-            if (!ChannelManager.Entity.LoadChannel(type))
+            if (!ChannelManager.Entity.LoadChannel(type, null))
             {
                 Sound.Error();
             }
@@ -264,7 +264,7 @@ namespace VALBERA.UI.Base.Channels
             }
             else
             {
-                if (!ChannelManager.Entity.LoadChannel(type))
+                if (!ChannelManager.Entity.LoadChannel(type, null))
                 {
                     Sound.Error();
                 }

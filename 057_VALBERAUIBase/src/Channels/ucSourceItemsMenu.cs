@@ -405,7 +405,7 @@ namespace VALBERA.UI.Base.Channels
         public override void Show(Control context, MenuPopupDirection popupDirection)
         {
             SuspendLayout();
-            List<BaseChannel> tempCL = ChannelManager.Entity.GetChannelList((int)FunctionType.All);
+            List<BaseChannel> tempCL = ChannelManager.Entity.GetChannelList((int)CalibraterChannelNo.Source);
             IsMenuItemsFixed = true;
             // Except compares the lists as sets, so a change of order alone or a duplicate does
             // not trigger a rebuild. The two flags force one after a measurement change or an

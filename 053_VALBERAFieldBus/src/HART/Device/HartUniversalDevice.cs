@@ -35,6 +35,10 @@ namespace VALBERA.FieldBus.HART.Device
         protected byte _iTV_Code = 0xFF;
         protected byte _iFV_Code = 0xFF;
 
+        /// <summary>PV, SV, TV and QV and their unit codes, as command 3 reads them.</summary>
+        protected HValueStatus<float>[] _iDynamicVars = new HValueStatus<float>[4];
+        protected HValueStatus<byte>[] _iDynamicVarUnits = new HValueStatus<byte>[4];
+
         public HartUniversalDevice(Hart hart, UniqueIdentifier uniqIdentifier)
         {
             Hart = hart;
@@ -42,6 +46,33 @@ namespace VALBERA.FieldBus.HART.Device
         }
 
         public Hart Hart { get; private set; }
+
+        /// <summary>The name the device type table gives this device's type; its code when not listed.</summary>
+        public string DeviceType
+        {
+            get
+            {
+                if (IdentifierInfo == null)
+                    return string.Empty;
+                HDeviceType type = HDeviceType.GetHDeviceTypeById(IdentifierInfo.Device_Type);
+                return type != null ? type.Name : string.Format("0x{0:X4}", IdentifierInfo.Device_Type);
+            }
+        }
+
+        /// <summary>Dynamic variable 0 (PV) to 3 (QV) as last read by command 3.</summary>
+        public HValueStatus<float> GetDynamicVariable(int index)
+        {
+            return _iDynamicVars[index];
+        }
+
+        /// <summary>The unit code of dynamic variable 0 (PV) to 3 (QV).</summary>
+        public HValueStatus<byte> GetDynamicVariableUnit(int index)
+        {
+            return _iDynamicVarUnits[index];
+        }
+
+        public float SensorUpperLimit { get { return _iSensor_Upper_Limit.Value; } }
+        public float SensorLowerLimit { get { return _iSensor_Lower_Limit.Value; } }
 
         public UniqueIdentifier IdentifierInfo { get; private set; }
 
@@ -178,6 +209,15 @@ namespace VALBERA.FieldBus.HART.Device
             _iCurrent.Status = HValueStatus.Good;
             _iPV_Unit_Code.Value = rcvFrame.Data[4];
             _iPV_Unit_Code.Status = HValueStatus.Good;
+            // Unit code and value of each variable the device sends, five bytes each after the
+            // loop current.
+            for (int i = 0; i < 4 && rcvFrame.Data.Length >= 9 + i * 5; i++)
+            {
+                _iDynamicVarUnits[i].Value = rcvFrame.Data[4 + i * 5];
+                _iDynamicVarUnits[i].Status = HValueStatus.Good;
+                _iDynamicVars[i].Value = Hart.BytesToFloat(rcvFrame.Data, 5 + i * 5);
+                _iDynamicVars[i].Status = HValueStatus.Good;
+            }
             return HartError.NoError;
         }
 
