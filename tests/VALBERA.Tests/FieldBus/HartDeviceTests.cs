@@ -143,6 +143,28 @@ namespace VALBERA.Tests.FieldBus
         }
 
         [Fact]
+        public void DynamicVariablesAreReadWithTheirUnitsAndMissingOnesStayBad()
+        {
+            var hart = new Hart();
+            HartCommonDevice device = Connect(hart);
+            // Command 3: loop current 12 mA, PV 5.0 in unit 12, SV 25.0 in unit 32; no TV, QV.
+            var reply = new List<byte>(Hart.FloatToBytes(12f)) { 12 };
+            reply.AddRange(Hart.FloatToBytes(5f));
+            reply.Add(32);
+            reply.AddRange(Hart.FloatToBytes(25f));
+            hart.DataLink.Port = new SlaveStream((command, data) => new KeyValuePair<byte, byte[]>(0, reply.ToArray()));
+
+            Assert.True(device.SendCommand(3, new byte[0]).IsNoError);
+
+            Assert.Equal(12f, device.Current);
+            Assert.Equal(5f, device.GetDynamicVariable(0).Value);
+            Assert.Equal(12, device.GetDynamicVariableUnit(0).Value);
+            Assert.Equal(25f, device.GetDynamicVariable(1).Value);
+            Assert.Equal(32, device.GetDynamicVariableUnit(1).Value);
+            Assert.False(device.GetDynamicVariable(2).IsGood);
+        }
+
+        [Fact]
         public void WithoutAModemTheLinkIsNotReadyAndASilentSlaveGivesNoResponse()
         {
             var hart = new Hart();
