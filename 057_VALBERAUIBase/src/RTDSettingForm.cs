@@ -8,7 +8,6 @@ using VALBERA.Module.ChannelConfigs;
 using VALBERA.Module.Common;
 using VALBERA.Module.ElectricM.Hart;
 using VALBERA.Module.Fieldbus;
-using VALBERA.Module.Fieldbus.FF.H1;
 using VALBERA.Resources;
 using VALBERA.UI.Base.SensorLibrary;
 using VALBERA.UI.Components;

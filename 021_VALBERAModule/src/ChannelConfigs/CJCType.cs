@@ -25,6 +25,7 @@ namespace VALBERA.Module.ChannelConfigs
         EXTRTD = Ext,
         ExtRTD = Ext,
         ADAPTER = TCAdapter,
+        External_Adapter = TCAdapter,
         Internal = Inner,
         InternalCJC = Inner,
         Module = Inner,

@@ -57,6 +57,12 @@ namespace VALBERA.Module.ElectricM.Hart
 
         public HartProcessItem ProccessItem { get; private set; }
 
+        /// <summary>
+        /// True while the HART sensor trim is open; the temperature setting forms then keep their
+        /// unit.
+        /// </summary>
+        public static bool HartEntrySensorTirmFlag = false;
+
         /// <summary>The highest short (polling) address a search tries.</summary>
         public const byte MaxPollingAddress = 15;
 
