@@ -202,7 +202,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
                 // fV starts at 0 and is returned as is if the read leaves it unset. Errors are
                 // only reported through ManagerPropertyHartError.
                 float fV = 0f;
-                HartError err = base.ReadVolatileTV(true, ref fV);
+                HartError err = base.ReadVolatileTV(true, out fV);
 
                 this.ManagerPropertyHartError("SensorValue01", err, false);
 
@@ -215,7 +215,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
             get
             {
                 float fV = 0f;
-                HartError err = base.ReadVolatileFV(true, ref fV);
+                HartError err = base.ReadVolatileFV(true, out fV);
 
                 this.ManagerPropertyHartError("SensorValue02", err, false);
 
@@ -228,7 +228,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
             get
             {
                 byte unitCode = 0;
-                HartError err = base.ReadPVUnitCode(false, ref unitCode);
+                HartError err = base.ReadPVUnitCode(false, out unitCode);
                 this.ManagerPropertyHartError("SensorUnit01", err, false);
                 return unitCode;
             }
@@ -406,7 +406,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
             get
             {
                 byte unitCode = 0;
-                HartError err = base.ReadSVUnitCode(false, ref unitCode);
+                HartError err = base.ReadSVUnitCode(false, out unitCode);
                 this.ManagerPropertyHartError("CJCUnit01", err, false);
                 return unitCode;
             }

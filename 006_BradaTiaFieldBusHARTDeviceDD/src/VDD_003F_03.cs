@@ -276,13 +276,13 @@ namespace BradaTia.FieldBus.HART.Device.DD
                 // never-read value can pick the wrong variable.
                 if (_iSensor_Type_02.Value == 0x02 || (_iSensor_Type_02.Value >= 0x10 && _iSensor_Type_02.Value <= 0x13))
                 {
-                    commandError = this.ReadVolatileTV(false, ref sensorValue);
+                    commandError = this.ReadVolatileTV(false, out sensorValue);
                     this.ManagerPropertyHartError("SensorValue01", commandError, false);
                     return sensorValue;
                 }
                 else
                 {
-                    commandError = this.ReadVolatilePV(ref pVValue);
+                    commandError = this.ReadVolatilePV(out pVValue);
                     this.ManagerPropertyHartError("SensorValue01", commandError, false);
                     return pVValue;
                 }
@@ -301,7 +301,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
 
                 if (_iSensor_Type_02.Value == 0x02 || (_iSensor_Type_02.Value >= 0x10 && _iSensor_Type_02.Value <= 0x13))
                 {
-                    HartError commandError = this.ReadVolatileFV(false, ref sensorValue);
+                    HartError commandError = this.ReadVolatileFV(false, out sensorValue);
                     this.ManagerPropertyHartError("SensorValue02", commandError, false);
                     return sensorValue;
                 }
@@ -317,7 +317,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
                 // 0x20 is the fallback if the read does not overwrite the ref value. It matches
                 // the unit byte that the CJC writes send.
                 byte unitCode = 0x20;
-                HartError commandError = this.ReadPVUnitCode(false, ref unitCode);
+                HartError commandError = this.ReadPVUnitCode(false, out unitCode);
                 this.ManagerPropertyHartError("SensorUnit01", commandError, false);
                 return unitCode;
             }

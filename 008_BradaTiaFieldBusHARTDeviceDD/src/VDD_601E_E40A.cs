@@ -140,7 +140,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
             {
 
                 float temp = 0;
-                var errorCode = ReadPV(true, ref temp);
+                var errorCode = ReadPV(true, out temp);
                 ManagerPropertyHartError("SensorValue01", errorCode);
                 // The returned value is the cached PV, which holds the last good value if the read
                 // failed; the error is reported through ManagerPropertyHartError.
@@ -153,7 +153,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
             {
                 byte temp = 0;
 
-                var errorCode = ReadSensorUnitCode(true, ref temp);
+                var errorCode = ReadSensorUnitCode(true, out temp);
                 ManagerPropertyHartError("SensorUnit01", errorCode);
 
                 return _iSensor_Unit_Code.Value;

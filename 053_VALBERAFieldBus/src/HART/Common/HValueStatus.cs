@@ -8,6 +8,16 @@ namespace VALBERA.FieldBus.HART.Common
         Unkown = 0,
         Initial,
         Good,
-        Bad
+        Bad,
+
+        // The names the DD device classes use: a value as the device replied it, one written
+        // or changed that must be read again, and one not read yet.
+        Normal = Good,
+        HartStatus = Good,
+        Warning = Bad,
+        NotGood = Bad,
+        Invalid = Bad,
+        Updating = Bad,
+        Unknow = Unkown,
     }
 }

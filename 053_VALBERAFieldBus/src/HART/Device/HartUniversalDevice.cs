@@ -28,6 +28,14 @@ namespace VALBERA.FieldBus.HART.Device
         protected HValueStatus<byte> _iBurst_Command;
         protected HValueStatus<byte> _iBurst_Mode_Code;
         protected HValueStatus<byte> _iPVDecimal;
+        /// <summary>The dynamic variables and their units, as commands 1 and 3 read them.</summary>
+        protected HValueStatus<float> _iPV;
+        protected HValueStatus<float> _iSV;
+        protected HValueStatus<float> _iTV;
+        protected HValueStatus<float> _iFV;
+        protected HValueStatus<byte> _iSV_Unit_Code;
+        protected HValueStatus<byte> _iTV_Unit_Code;
+        protected HValueStatus<byte> _iFV_Unit_Code;
 
         /// <summary>Device variable codes of PV, SV, TV and QV (command 50); 0xFF when not read.</summary>
         protected byte _iPV_Code = 0xFF;
@@ -93,6 +101,12 @@ namespace VALBERA.FieldBus.HART.Device
                 return HartError.UnexpectedDeviceError((byte)command);
             var frame = new HartFrame(IdentifierInfo.Preambles, IdentifierInfo.UniqueAddress, command, data);
             return Hart.DataLink.SendFrame(frame);
+        }
+
+        /// <summary>Sends a command without request data.</summary>
+        public HartError SendCommand(ushort command)
+        {
+            return SendCommand(command, null);
         }
 
         /// <summary>The reply data a logic command reports from the cached values; none here.</summary>
@@ -162,6 +176,11 @@ namespace VALBERA.FieldBus.HART.Device
         {
             _iPV_Unit_Code.Value = rcvFrame.Data[0];
             _iPV_Unit_Code.Status = HValueStatus.Good;
+            if (rcvFrame.DataCount >= 5)
+            {
+                _iPV.Value = Hart.BytesToFloat(rcvFrame.Data, 1);
+                _iPV.Status = HValueStatus.Good;
+            }
             return HartError.NoError;
         }
 
@@ -178,7 +197,22 @@ namespace VALBERA.FieldBus.HART.Device
             _iCurrent.Status = HValueStatus.Good;
             _iPV_Unit_Code.Value = rcvFrame.Data[4];
             _iPV_Unit_Code.Status = HValueStatus.Good;
+            // Then PV, and as far as the device sends them SV, TV and QV, each a unit and a float.
+            SetDynamicVariable(rcvFrame, 4, ref _iPV_Unit_Code, ref _iPV);
+            SetDynamicVariable(rcvFrame, 9, ref _iSV_Unit_Code, ref _iSV);
+            SetDynamicVariable(rcvFrame, 14, ref _iTV_Unit_Code, ref _iTV);
+            SetDynamicVariable(rcvFrame, 19, ref _iFV_Unit_Code, ref _iFV);
             return HartError.NoError;
+        }
+
+        private static void SetDynamicVariable(HartFrame rcvFrame, int index, ref HValueStatus<byte> unit, ref HValueStatus<float> value)
+        {
+            if (rcvFrame.DataCount < index + 5)
+                return;
+            unit.Value = rcvFrame.Data[index];
+            unit.Status = HValueStatus.Good;
+            value.Value = Hart.BytesToFloat(rcvFrame.Data, index + 1);
+            value.Status = HValueStatus.Good;
         }
 
         private HartError Command14_ParseData(HartFrame rcvFrame)

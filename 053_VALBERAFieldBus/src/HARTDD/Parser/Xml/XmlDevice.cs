@@ -29,8 +29,9 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Xml
     ///   &lt;RC code="16" command="6" class="Error" text="..."/&gt;
     /// &lt;/DEVICE&gt;
     /// </code>
-    /// PARAM: size in bytes; type Unsigned (default), Integer, Float, Ascii, Enum (an EnumParam, codes
-    /// and texts in ENUM) or Null (no data); store as StoreType (default Dynamic). COMMAND: operation as
+    /// PARAM: size in bytes; type Unsigned (default), Integer, Float (a SingleParam at 4 bytes),
+    /// Ascii, Enum (an EnumParam, codes and texts in ENUM) or Null (no data); store as StoreType
+    /// (default Dynamic). COMMAND: operation as
     /// OperationTypes (default Read); kind Frame (default, a HART frame whose REQUEST and REPLY
     /// parameters stand in that order in its data), Property (the device object's property named
     /// by the command's param attribute) or Method (the device object's method named like the
@@ -124,7 +125,13 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Xml
             if (type == "Null")
                 return new NullParam(name, label, size, store);
             ParamDataType dataType = Enumerated(e, "type", ParamDataType.Unsigned);
-            Param param = dataType == ParamDataType.Enum ? new EnumParam(name, label, size, store) : new Param(name, label, size, store, dataType);
+            Param param;
+            if (dataType == ParamDataType.Enum)
+                param = new EnumParam(name, label, size, store);
+            else if (dataType == ParamDataType.Float && size == 4)
+                param = new SingleParam(name, label, store);
+            else
+                param = new Param(name, label, size, store, dataType);
             if (param.DataType == ParamDataType.Enum)
             {
                 param.Tables = new Dictionary<uint, string>();
