@@ -20,8 +20,9 @@ namespace VALBERA.FieldBus.HART.Device
     {
         protected HValueStatus<byte> _iSensor_Type_01;
         protected HValueStatus<byte> _iSensor_Type_02;
-        protected HValueStatus<SensorClass> _iSensor_Class_Type_01;
-        protected HValueStatus<SensorClass> _iSensor_Class_Type_02;
+        /// <summary>The sensor classes in the device's own codes, where a device class reads them.</summary>
+        protected HValueStatus<byte> _iSensor_Class_Type_01;
+        protected HValueStatus<byte> _iSensor_Class_Type_02;
         protected HValueStatus<byte> _iSensor_Unit_01;
         protected HValueStatus<byte> _iSensor_Status_01;
         protected HValueStatus<byte> _iWire_01;
@@ -222,16 +223,19 @@ namespace VALBERA.FieldBus.HART.Device
             set { throw NoCommand("SensorType02"); }
         }
 
+        private SensorClass sensorClass01 = SensorClass.None;
+        private SensorClass sensorClass02 = SensorClass.None;
+
         public virtual SensorClass SensorClassType01
         {
-            get { return _iSensor_Class_Type_01.IsGood ? _iSensor_Class_Type_01.Value : SensorClass.None; }
-            protected set { _iSensor_Class_Type_01.Value = value; _iSensor_Class_Type_01.Status = HValueStatus.Good; }
+            get { return sensorClass01; }
+            protected set { sensorClass01 = value; }
         }
 
         public virtual SensorClass SensorClassType02
         {
-            get { return _iSensor_Class_Type_02.IsGood ? _iSensor_Class_Type_02.Value : SensorClass.None; }
-            protected set { _iSensor_Class_Type_02.Value = value; _iSensor_Class_Type_02.Status = HValueStatus.Good; }
+            get { return sensorClass02; }
+            protected set { sensorClass02 = value; }
         }
 
         public virtual byte Wires01
@@ -373,11 +377,13 @@ namespace VALBERA.FieldBus.HART.Device
         public virtual float SensorTrimUpperLimit01
         {
             get { return _iSensor_Trim_Upper_Limit_01.IsGood ? _iSensor_Trim_Upper_Limit_01.Value : SensorUpperLimit01; }
+            set { throw NoCommand("SensorTrimUpperLimit01"); }
         }
 
         public virtual float SensorTrimLowerLimit01
         {
             get { return _iSensor_Trim_Lower_Limit_01.IsGood ? _iSensor_Trim_Lower_Limit_01.Value : SensorLowerLimit01; }
+            set { throw NoCommand("SensorTrimLowerLimit01"); }
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace VALBERA.FieldBus.HART.Device
         /// Sends a command to this device over the master's data link; the reply is parsed into
         /// the values by the command's parser.
         /// </summary>
-        public HartError SendCommand(ushort command, byte[] data)
+        public HartError SendCommand(ushort command, params byte[] data)
         {
             if (IdentifierInfo == null)
                 return HartError.UnexpectedDeviceError((byte)command);
