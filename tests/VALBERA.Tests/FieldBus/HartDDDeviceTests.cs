@@ -88,5 +88,29 @@ namespace VALBERA.Tests.FieldBus
             var thrown = Assert.Throws<HartException>(() => device.HighTrimPoint = 100f);
             Assert.Equal(HartErrorCode.Command, thrown.Error.ErrorCode);
         }
+
+        [Fact]
+        public void TemperatureDeviceReadsItsSensorThroughPVAndItsOwnCommandAndThrowsOnlyOnAWrite()
+        {
+            var hart = new Hart();
+            byte[] command0 = { 254, 0x26, 0x12, 5, 7, 1, 1, 0, 0, 0x34, 0x56, 0x78 };
+            var device = new VDD_003E_02(hart, new UniqueIdentifier(0, command0));
+            hart.Devices.Add(device);
+            hart.DataLink.ResponseInterval = 1;
+            byte code = 0;
+            // Command 1: PV 21.5 degC (unit 32); command 130: device code, type 0x84 (T/C K), 4 wires.
+            hart.DataLink.Port = new HartDeviceTests.SlaveStream((command, data) => new KeyValuePair<byte, byte[]>(code,
+                command == 1 ? new byte[] { 32, 0x41, 0xAC, 0x00, 0x00 } : command == 130 ? new byte[] { 0, 0x84, 4 } : data));
+
+            Assert.Equal(21.5f, device.SensorValue01);
+            Assert.Equal(32, device.SensorUnit01);
+            Assert.Equal(0x84, device.SensorType01);
+            Assert.Equal(SensorClass.TC, device.SensorClassType01);
+            Assert.Equal(4, device.Wires01);
+
+            code = 7;
+            Assert.Equal(21.5f, device.SensorValue01);
+            Assert.Throws<HartException>(() => device.SensorUnit01 = 33);
+        }
     }
 }
