@@ -11,6 +11,7 @@ using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using uniffi.valbera_ffi;
 using Windows.Foundation;
+using TextDecorations = Windows.UI.Text.TextDecorations;
 
 namespace Valbera;
 
