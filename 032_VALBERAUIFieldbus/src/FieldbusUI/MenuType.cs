@@ -8,5 +8,7 @@ namespace VALBERA.UI.Fieldbus.FieldbusUI
         ProcessMenu = 0,
         SetupMenu = 1,
         ServiceMenu = 2,
+        // The short name the PROFIBUS PA app passes for the process menu.
+        Process = ProcessMenu,
     }
 }

@@ -3,13 +3,15 @@ using VALBERA.Resources;
 using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
 using SelreFen.Application.Core;
-using static VALBERA.Module.Pressure.ExternalModules.Entity;
+using VALBERA.Module.Pressure;
 
 namespace VALBERA.UI.Setup.Services.Maintenance
 {
     public partial class PMOverRangeModuleForm : ucForm
     {
         private readonly CalibrationRole _role;
+        private static PressureModule ExtPA { get { return ExternalModules.Entity.ExtPA; } }
+        private static PressureModule ExtPB { get { return ExternalModules.Entity.ExtPB; } }
 
         public PMOverRangeModuleForm(CalibrationRole role)
         {
