@@ -31,14 +31,15 @@ namespace VALBERA.UI.Fieldbus.FieldbusUI
 
         public MainMenuForm(FieldbusType fieldbusType, string deviceAddress, string deviceTag, MenuType menuType)
         {
+            FieldbusService.fieldbusType = fieldbusType;
             Size = new Size(ucBaseControl.NormalWidth, ucBaseControl.NormalHeight);
             BackColor = ThemesManager.Theme.BackColor;
             titleBar.Style = TitleBarStyle.Back;
             titleBar.Title = deviceTag ?? deviceAddress;
             titleBar.LeftButton.Tapped += LeftButton_Tapped;
-            titleBar.Dock = DockStyle.Top;
+            titleBar.Location = new Point(0, 50);
             listPanel.AutoScroll = true;
-            listPanel.Dock = DockStyle.Fill;
+            listPanel.Bounds = new Rectangle(0, titleBar.Bottom, ucBaseControl.NormalWidth, ucBaseControl.NormalHeight - titleBar.Bottom);
             Controls.Add(listPanel);
             Controls.Add(titleBar);
 

@@ -28,13 +28,14 @@ namespace VALBERA.UI.Fieldbus.FieldbusUI
             Size = new Size(ucBaseControl.NormalWidth, ucBaseControl.NormalHeight);
             BackColor = ThemesManager.Theme.BackColor;
             titleBar.Style = TitleBarStyle.Back;
-            titleBar.Title = StringsManager.GetString(fieldbusType == FieldbusType.PROFIBUS_PA ? "Fieldbus_PA" : "Fieldbus_FF_H1");
-            titleBar.Dock = DockStyle.Top;
+            // Setting the service's bus type also sets the title of its popups.
+            FieldbusService.fieldbusType = fieldbusType;
+            titleBar.Title = FieldbusService.ShowMessagePopupTitle;
+            titleBar.Location = new Point(0, 50);
             listPanel.AutoScroll = true;
-            listPanel.Dock = DockStyle.Fill;
+            listPanel.Bounds = new Rectangle(0, titleBar.Bottom, ucBaseControl.NormalWidth, ucBaseControl.NormalHeight - titleBar.Bottom);
             Controls.Add(listPanel);
             Controls.Add(titleBar);
-            FieldbusService.ShowMessagePopupTitle = titleBar.Title;
             FillList();
         }
 
