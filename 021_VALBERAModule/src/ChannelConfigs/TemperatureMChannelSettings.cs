@@ -1,183 +1,29 @@
-using System;
-using System.IO;
-using System.Text;
-
-using Newtonsoft.Json;
-
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
-using VALBERA.Module.Common;
-using VALBERA.Module.Functions;
 
 namespace VALBERA.Module.ChannelConfigs
 {
     /// <summary>
-    /// Settings of a temperature measure channel: the decimals shown and the filter, tare,
-    /// statistics and scale settings the channel supports, kept per channel as JSON under
-    /// Profiles_Config\ChannelSettings\TM.
+    /// Settings of a temperature measure channel, kept per channel as JSON under Profiles_Config\ChannelSettings\TM.
     /// </summary>
-    public class TemperatureMChannelSettings : ChannelSettings
+    public class TemperatureMChannelSettings : MeasureChannelSettings
     {
-        private FilterConfig _filterConfig;
-        private TareConfig _tareConfig;
-        private DataStatisticsConfig _dataStatisticsConfig;
-        private ScaleConfig _scaleConfig;
-
-        /// <summary>
-        /// Decimals the channel's reading is shown with.
-        /// </summary>
-        public int Decimals { get; set; }
-
-        public override FilterConfig FilterConfig
-        {
-            get { return _filterConfig; }
-            set
-            {
-                if (value != null && _filterConfig != value)
-                {
-                    _filterConfig = value;
-                    OnChannelFeatureSettingsChanged?.Invoke(FeatureType.Filtering);
-                }
-            }
-        }
-
-        public override TareConfig TareConfig
-        {
-            get { return _tareConfig; }
-            set
-            {
-                if (value != null && _tareConfig != value)
-                {
-                    _tareConfig = value;
-                    OnChannelFeatureSettingsChanged?.Invoke(FeatureType.Tare);
-                }
-            }
-        }
-
-        public override DataStatisticsConfig DataStatisticsConfig
-        {
-            get { return _dataStatisticsConfig; }
-            set
-            {
-                if (value != null && _dataStatisticsConfig != value)
-                {
-                    _dataStatisticsConfig = value;
-                    OnChannelFeatureSettingsChanged?.Invoke(FeatureType.Statistic);
-                }
-            }
-        }
-
-        public override ScaleConfig ScaleConfig
-        {
-            get { return _scaleConfig; }
-            set
-            {
-                if (value != null && _scaleConfig != value)
-                {
-                    _scaleConfig = value;
-                    OnChannelFeatureSettingsChanged?.Invoke(FeatureType.Scale);
-                }
-            }
-        }
-
         public TemperatureMChannelSettings()
         {
         }
 
-        public TemperatureMChannelSettings(BaseChannel channel) : base(channel.Digits)
+        public TemperatureMChannelSettings(BaseChannel channel) : base(channel)
         {
-            Check(channel);
         }
 
-        /// <summary>
-        /// Fills in what the file lacks; true when nothing was missing.
-        /// </summary>
-        private bool Check(BaseChannel channel)
-        {
-            bool normal = true;
-            if (Digits == 0)
-            {
-                Digits = channel.Range != null ? channel.Range.Digits : 0;
-                Decimals = channel.Range != null ? channel.Range.Decimals : 0;
-                normal = false;
-            }
-            if (channel.FilterSupport && FilterConfig == null)
-            {
-                FilterConfig = new FilterConfig(FilterType.Average);
-                normal = false;
-            }
-            if (channel.TareSupport && TareConfig == null)
-            {
-                TareConfig = new TareConfig(false, 0, channel.Range.Unit.Id);
-                normal = false;
-            }
-            if (channel.StatisticSupport && DataStatisticsConfig == null)
-            {
-                DataStatisticsConfig = new DataStatisticsConfig(false);
-                normal = false;
-            }
-            if (channel.ScaleSupport && ScaleConfig == null)
-            {
-                ScaleConfig = new ScaleConfig(false, XferFunType.Linear, channel.InnerRange,
-                    new TRange(7, 0.0, 100.0, new SelreFen.Application.Core.TextualUnit("UNIT"), ""));
-                normal = false;
-            }
-            return normal;
-        }
-
-        private static string GetPath(FunctionType funcType)
-        {
-            return string.Format("{0}\\ChannelSettings\\TM\\{1}.config", Core.FilePath.Profiles_Config, funcType);
-        }
-
-        /// <summary>
-        /// The channel's settings from its file; a missing or unreadable file gives the defaults,
-        /// which are written back.
-        /// </summary>
         public static TemperatureMChannelSettings GetElectricChSettings(BaseChannel channel)
         {
-            string path = GetPath(channel.FunctionType);
-            TemperatureMChannelSettings config = null;
-            try
-            {
-                if (File.Exists(path))
-                {
-                    JsonSerializerSettings settings = new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.All };
-                    config = JsonConvert.DeserializeObject(File.ReadAllText(path, Encoding.UTF8), typeof(TemperatureMChannelSettings), settings) as TemperatureMChannelSettings;
-                }
-            }
-            catch (Exception)
-            {
-                config = null;
-            }
-            if (config == null)
-            {
-                config = new TemperatureMChannelSettings(channel);
-                SaveProfile(channel.FunctionType, config);
-            }
-            else if (!config.Check(channel))
-            {
-                SaveProfile(channel.FunctionType, config);
-            }
-            return config;
+            return Load("TM", channel, () => new TemperatureMChannelSettings(channel));
         }
 
         public static bool SaveProfile(FunctionType funcType, TemperatureMChannelSettings config)
         {
-            string path = GetPath(funcType);
-            try
-            {
-                string dir = Path.GetDirectoryName(path);
-                if (!Directory.Exists(dir))
-                    Directory.CreateDirectory(dir);
-                JsonSerializerSettings settings = new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.All };
-                File.WriteAllText(path, JsonConvert.SerializeObject(config, Formatting.Indented, settings), Encoding.UTF8);
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
+            return Save("TM", funcType, config);
         }
     }
 }
