@@ -28,16 +28,20 @@ namespace VALBERA.FieldBus.HART.Device
         protected HValueStatus<byte> _iBurst_Command;
         protected HValueStatus<byte> _iBurst_Mode_Code;
         protected HValueStatus<byte> _iPVDecimal;
+        /// <summary>The dynamic variables and their units, as commands 1 and 3 read them.</summary>
+        protected HValueStatus<float> _iPV;
+        protected HValueStatus<float> _iSV;
+        protected HValueStatus<float> _iTV;
+        protected HValueStatus<float> _iFV;
+        protected HValueStatus<byte> _iSV_Unit_Code;
+        protected HValueStatus<byte> _iTV_Unit_Code;
+        protected HValueStatus<byte> _iFV_Unit_Code;
 
         /// <summary>Device variable codes of PV, SV, TV and QV (command 50); 0xFF when not read.</summary>
         protected byte _iPV_Code = 0xFF;
         protected byte _iSV_Code = 0xFF;
         protected byte _iTV_Code = 0xFF;
         protected byte _iFV_Code = 0xFF;
-
-        /// <summary>PV, SV, TV and QV and their unit codes, as command 3 reads them.</summary>
-        protected HValueStatus<float>[] _iDynamicVars = new HValueStatus<float>[4];
-        protected HValueStatus<byte>[] _iDynamicVarUnits = new HValueStatus<byte>[4];
 
         public HartUniversalDevice(Hart hart, UniqueIdentifier uniqIdentifier)
         {
@@ -59,16 +63,28 @@ namespace VALBERA.FieldBus.HART.Device
             }
         }
 
-        /// <summary>Dynamic variable 0 (PV) to 3 (QV) as last read by command 3.</summary>
+        /// <summary>Dynamic variable 0 (PV) to 3 (QV) as last read by command 1 or 3.</summary>
         public HValueStatus<float> GetDynamicVariable(int index)
         {
-            return _iDynamicVars[index];
+            switch (index)
+            {
+                case 0: return _iPV;
+                case 1: return _iSV;
+                case 2: return _iTV;
+                default: return _iFV;
+            }
         }
 
         /// <summary>The unit code of dynamic variable 0 (PV) to 3 (QV).</summary>
         public HValueStatus<byte> GetDynamicVariableUnit(int index)
         {
-            return _iDynamicVarUnits[index];
+            switch (index)
+            {
+                case 0: return _iPV_Unit_Code;
+                case 1: return _iSV_Unit_Code;
+                case 2: return _iTV_Unit_Code;
+                default: return _iFV_Unit_Code;
+            }
         }
 
         public float SensorUpperLimit { get { return _iSensor_Upper_Limit.Value; } }
@@ -118,12 +134,18 @@ namespace VALBERA.FieldBus.HART.Device
         /// Sends a command to this device over the master's data link; the reply is parsed into
         /// the values by the command's parser.
         /// </summary>
-        public HartError SendCommand(ushort command, byte[] data)
+        public HartError SendCommand(ushort command, params byte[] data)
         {
             if (IdentifierInfo == null)
                 return HartError.UnexpectedDeviceError((byte)command);
             var frame = new HartFrame(IdentifierInfo.Preambles, IdentifierInfo.UniqueAddress, command, data);
             return Hart.DataLink.SendFrame(frame);
+        }
+
+        /// <summary>Sends a command without request data.</summary>
+        public HartError SendCommand(ushort command)
+        {
+            return SendCommand(command, null);
         }
 
         /// <summary>The reply data a logic command reports from the cached values; none here.</summary>
@@ -193,6 +215,11 @@ namespace VALBERA.FieldBus.HART.Device
         {
             _iPV_Unit_Code.Value = rcvFrame.Data[0];
             _iPV_Unit_Code.Status = HValueStatus.Good;
+            if (rcvFrame.DataCount >= 5)
+            {
+                _iPV.Value = Hart.BytesToFloat(rcvFrame.Data, 1);
+                _iPV.Status = HValueStatus.Good;
+            }
             return HartError.NoError;
         }
 
@@ -209,16 +236,22 @@ namespace VALBERA.FieldBus.HART.Device
             _iCurrent.Status = HValueStatus.Good;
             _iPV_Unit_Code.Value = rcvFrame.Data[4];
             _iPV_Unit_Code.Status = HValueStatus.Good;
-            // Unit code and value of each variable the device sends, five bytes each after the
-            // loop current.
-            for (int i = 0; i < 4 && rcvFrame.Data.Length >= 9 + i * 5; i++)
-            {
-                _iDynamicVarUnits[i].Value = rcvFrame.Data[4 + i * 5];
-                _iDynamicVarUnits[i].Status = HValueStatus.Good;
-                _iDynamicVars[i].Value = Hart.BytesToFloat(rcvFrame.Data, 5 + i * 5);
-                _iDynamicVars[i].Status = HValueStatus.Good;
-            }
+            // Then PV, and as far as the device sends them SV, TV and QV, each a unit and a float.
+            SetDynamicVariable(rcvFrame, 4, ref _iPV_Unit_Code, ref _iPV);
+            SetDynamicVariable(rcvFrame, 9, ref _iSV_Unit_Code, ref _iSV);
+            SetDynamicVariable(rcvFrame, 14, ref _iTV_Unit_Code, ref _iTV);
+            SetDynamicVariable(rcvFrame, 19, ref _iFV_Unit_Code, ref _iFV);
             return HartError.NoError;
+        }
+
+        private static void SetDynamicVariable(HartFrame rcvFrame, int index, ref HValueStatus<byte> unit, ref HValueStatus<float> value)
+        {
+            if (rcvFrame.DataCount < index + 5)
+                return;
+            unit.Value = rcvFrame.Data[index];
+            unit.Status = HValueStatus.Good;
+            value.Value = Hart.BytesToFloat(rcvFrame.Data, index + 1);
+            value.Status = HValueStatus.Good;
         }
 
         private HartError Command14_ParseData(HartFrame rcvFrame)
