@@ -216,6 +216,12 @@ namespace VALBERA.Module.Base
         ExternalCurrentSourceDATAB = Ext_CO_B,
         ClockOn = ES_Clock,
         ACM = ACDC_Current,
+        PressureChannelExtA = PM_ExtA,
+        PressureChannelExtB = PM_ExtB,
+        ClampCurrentChannelExtA = Ext_CC_A,
+        ClampCurrentChannelExtB = Ext_CC_B,
+        OutputCurrentChannelExtA = Ext_CO_A,
+        OutputCurrentChannelExtB = Ext_CO_B,
         EPMGaugeA = PM_ExtA,
         EPMGaugeB = PM_ExtB,
         // ucMeasure's electric measure group: current, low and high voltage, and the two

@@ -46,6 +46,10 @@ namespace VALBERA.Module.Base
         PressureModelSelmetra700P = Selmetra700P,
         PressureModelSelmetra750 = Selmetra750P,
         QPM = 43,
-        Selmetra720 = 44
+        Selmetra720 = 44,
+        // Models the calibration screen names; no module here reports them yet.
+        CMU = 45,
+        CLU = 46,
+        EHU = 47
     }
 }
