@@ -48,6 +48,7 @@ struct port
     long interval_ms;
     long next_ms;
     char hardware[16];
+    char device_type[32];
     unsigned char flash[0x10000];
 };
 
@@ -141,7 +142,12 @@ static void cppi_command(struct port *p, int code, const unsigned char *block, i
         cppi_text(p, code, text);
         break;
     case 0x0004:
-        cppi_text(p, code, p->model);
+        cppi_text(p, code, p->device_type[0] ? p->device_type : p->model);
+        break;
+    case 0x0005: /* the device type, NUL padded */
+        memset(p->device_type, 0, sizeof p->device_type);
+        memcpy(p->device_type, block, (size_t)(n < (int)sizeof p->device_type - 1 ? n : (int)sizeof p->device_type - 1));
+        cppi_send(p, code, zeros, 0);
         break;
     case 0x0006:
         snprintf(text, sizeof text, "%s V1.0.0.0", p->model);

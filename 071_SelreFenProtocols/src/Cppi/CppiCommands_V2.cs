@@ -10,7 +10,8 @@ namespace SelreFen.Protocols.Cppi
     /// telegrams go through (an AsyncICppiV2Dispatcher, so burst data can be read as well).
     /// <para>Every module answers the service queries here with ASCII text in the reply block
     /// (trailing NUL, CR and LF are not part of it): 0x0002 serial number, 0x0004 device type,
-    /// 0x0006 firmware version, 0x0008 hardware version (versions as "NAME V1.2.3.4").</para>
+    /// 0x0006 firmware version, 0x0008 hardware version (versions as "NAME V1.2.3.4");
+    /// 0x0005 writes the device type (ASCII text in the request block, empty reply block).</para>
     /// </summary>
     public class CppiCommands_V2
     {
@@ -18,6 +19,8 @@ namespace SelreFen.Protocols.Cppi
         public const ushort GET_SERIAL_NUMBER = 0x0002;
         /// <summary>Service code: read the device type.</summary>
         public const ushort GET_DEVICE_TYPE = 0x0004;
+        /// <summary>Service code: write the device type (ASCII text in the block).</summary>
+        public const ushort SET_DEVICE_TYPE = 0x0005;
         /// <summary>Service code: read the firmware version.</summary>
         public const ushort GET_FIRMWARE_VERSION = 0x0006;
         /// <summary>Service code: read the hardware version.</summary>
@@ -77,6 +80,16 @@ namespace SelreFen.Protocols.Cppi
         public bool GetDeviceType(out string deviceType)
         {
             return this.GetText(GET_DEVICE_TYPE, out deviceType);
+        }
+
+        /// <summary>
+        /// Writes the module's device type; false when the module refuses it or does not answer.
+        /// </summary>
+        public bool SetDeviceType(string deviceType)
+        {
+            byte[] block = Encoding.ASCII.GetBytes(deviceType);
+            iCppiV2Telegram reply = this.Dispatcher.Execute(new iCppiV2Telegram(this.Address, SET_DEVICE_TYPE, block)) as iCppiV2Telegram;
+            return iCppiV2Telegram.IsStatusOk(reply);
         }
 
         private bool GetVersion(ushort code, out iVersion version)
