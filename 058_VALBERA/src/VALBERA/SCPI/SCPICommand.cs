@@ -369,7 +369,7 @@ namespace VALBERA.SCPI
             range = Byte.Parse(commandInfo.ParamInfo[0].Value);
             CalibrationDataFor2D item = null;
             bool status;
-            status = VALBERA.Module.ADCurrent.ADCurrent.Commands.GetCalibrationDataACParam(caliItemId, range, ref item);
+            status = VALBERA.Module.ADCurrent.ADCurrent.Commands.GetCalibrationDataACParam(caliItemId, range, out item);
             if (!status)
             {
                 AddMessageToErrorQueue(ExecutionError.GenericError, commandInfo);
