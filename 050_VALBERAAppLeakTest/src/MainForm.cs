@@ -12,6 +12,7 @@ using VALBERA.Resources;
 using SelreFen.Application.Core;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.UI.Components.Chart;
+using VALBERA.Apps.Chart;
 using SelreFen.Conversion;
 
 using SelreFen.OS;

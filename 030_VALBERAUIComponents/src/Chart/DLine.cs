@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using VALBERA.Apps.Chart;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;

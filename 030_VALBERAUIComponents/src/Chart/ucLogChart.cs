@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using VALBERA.Apps.Chart;
 using System.Windows.Forms;
 using VALBERA.Resources;
 using VALBERA.Windows.Forms;

@@ -173,9 +173,9 @@ namespace VALBERA.Tests.UI
                 chart.Margins = new VALBERA.UI.Components.Chart.Margin(20, 10, 20, 40);
                 chart.XAxis = new VALBERA.UI.Components.Chart.DAxis("Time", chart.GridArea.Width, 4, 0, 160, 1);
                 chart.YAxisLeft = new VALBERA.UI.Components.Chart.DAxis("kPa", chart.GridArea.Height, 5, 0, 100, 1);
-                var points = new List<VALBERA.UI.Components.Chart.DPoint>
+                var points = new List<VALBERA.Apps.Chart.DPoint>
                 {
-                    new VALBERA.UI.Components.Chart.DPoint(0, 50), new VALBERA.UI.Components.Chart.DPoint(160, 50)
+                    new VALBERA.Apps.Chart.DPoint(0, 50), new VALBERA.Apps.Chart.DPoint(160, 50)
                 };
                 chart.AddOrUpdateLine("line1", Color.Red, 2, true, points);
                 chart.UpdateAxis(0, 320);

@@ -8,6 +8,7 @@ using SelreFen.OS;
 using VALBERA.Windows;
 using VALBERA.Windows.Forms;
 using VALBERA.UI.Components.Chart;
+using DPoint = VALBERA.Apps.Chart.DPoint;
 using VALBERA.App.AirtightnessTest.LoggerEntity;
 using VALBERA.App.Airtightness;
 
