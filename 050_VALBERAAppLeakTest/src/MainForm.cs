@@ -12,6 +12,8 @@ using VALBERA.Resources;
 using SelreFen.Application.Core;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.UI.Components.Chart;
+using DPoint = VALBERA.Apps.Chart.DPoint;
+using DataCollector = VALBERA.App.DataLogger.DataCollector;
 using SelreFen.Conversion;
 
 using SelreFen.OS;
@@ -274,7 +276,7 @@ namespace VALBERA.App.LeakTest
                 // The axis label is the pressure unit name, with ".a" appended for absolute
                 // pressure.
                 ucChart.YAxisLeft = new DAxis(string.Format("{0}{1}", LeakTest.Entity.TestConfig.PressureModule.PUnit.Name, (LeakTest.Entity.TestConfig.PType == PressureType.Absolute) ? ".a" : ""), ucChart.GridArea.Height, 6, YRangeLow, YRangeHigh, 1);
-                _collector.AddDataPoint(new DPoint(xIndex, LeakTest.Entity.PreparePressure));
+                _collector.AddPoint(new DPoint(xIndex, LeakTest.Entity.PreparePressure));
                 ucChart.AddOrUpdateLine("line1", chartLineColor, 2, true, _collector.GetDisplayPoints());
                 ucChart.Refresh();
             }
@@ -371,7 +373,7 @@ namespace VALBERA.App.LeakTest
                             // point is added. The run curve then starts at x 0 with the current
                             // pressure.
                             InitialChart();
-                            _collector.AddDataPoint(new DPoint(0, LeakTest.Entity.CurrentPressure));
+                            _collector.AddPoint(new DPoint(0, LeakTest.Entity.CurrentPressure));
                             ucChart.AddOrUpdateLine("line1", chartLineColor, 2, true, _collector.GetDisplayPoints());
                             ucChart.Refresh();
                             break;
@@ -414,7 +416,7 @@ namespace VALBERA.App.LeakTest
                     RefreshTableInfo();
                     // Each remaining-time event adds one point at x = count with the current
                     // pressure.
-                    _collector.AddDataPoint(new DPoint(count, LeakTest.Entity.CurrentPressure));
+                    _collector.AddPoint(new DPoint(count, LeakTest.Entity.CurrentPressure));
                     int end = count;
                     // Up to 1800 s the axis set by InitialChart already covers every point. After
                     // that it follows the scrolling window.
