@@ -37,12 +37,16 @@ internal sealed class ChatBodyPlan
 {
     private readonly string? plainText;
 
-    private ChatBodyPlan(FfiMarkdownBlock[] blocks, string? plainText, bool mentionsMe)
+    private ChatBodyPlan(string rawText, FfiMarkdownBlock[] blocks, string? plainText, bool mentionsMe)
     {
+        RawText = rawText;
         Blocks = blocks;
         this.plainText = plainText;
         MentionsMe = mentionsMe;
     }
+
+    /// <summary>The body as written (what is copied and edited).</summary>
+    public string RawText { get; }
 
     public FfiMarkdownBlock[] Blocks { get; }
 
@@ -51,11 +55,11 @@ internal sealed class ChatBodyPlan
     public static ChatBodyPlan Build(string body, bool deleted, bool markdownEnabled, bool isGroup, FfiMentionCandidate[] candidates)
     {
         if (deleted)
-            return new ChatBodyPlan([], body, false);
+            return new ChatBodyPlan(body, [], body, false);
         var parsed = ValberaFfiMethods.ParseMessageMarkdown(body, isGroup, candidates);
         return markdownEnabled
-            ? new ChatBodyPlan(parsed.Blocks, null, parsed.MentionsMe)
-            : new ChatBodyPlan([], RenderPlain(body, isGroup, candidates), parsed.MentionsMe);
+            ? new ChatBodyPlan(body, parsed.Blocks, null, parsed.MentionsMe)
+            : new ChatBodyPlan(body, [], RenderPlain(body, isGroup, candidates), parsed.MentionsMe);
     }
 
     /// <summary>The body as plain text, each mention written as the name it points to.</summary>

@@ -10,7 +10,7 @@ internal sealed record ConnectionStatus(string Text, string Glyph, string Role)
     internal const string OfflineCantReachRightNowTheirDevice = "Offline · can't reach right now. Their device may be off, " +
                                                                 "or on a network we can't get through to.";
 
-    public static ConnectionStatus For(bool online, ConnectionPath? path, OfflineReason reason)
+    public static ConnectionStatus For(bool online, ConnectionPath? path, OfflineReason? reason = null)
     {
         if (online)
         {
@@ -32,7 +32,7 @@ internal sealed record ConnectionStatus(string Text, string Glyph, string Role)
     /// A null reason falls to plain "Offline", so reason.Routes is read only after Kind has matched
     /// on a non-null reason.
     /// </summary>
-    private static string OfflineLabel(OfflineReason reason) => reason?.Kind switch
+    private static string OfflineLabel(OfflineReason? reason) => reason?.Kind switch
     {
         OfflineKind.Trying => OfflineTryingToConnect,
         OfflineKind.StayingRelayed => OfflineYoureStayingOnARelayAnd,
@@ -42,7 +42,7 @@ internal sealed record ConnectionStatus(string Text, string Glyph, string Role)
             // Say why, briefly, and offer the way through — but only while there is nothing to
             // dial.
             "Offline · can't reach from this network." +
-            (reason.Routes.Contains(KnownRoute.Relay) ? "" : " A relay would help."),
+            (reason!.Routes.Contains(KnownRoute.Relay) ? "" : " A relay would help."),
         _ => "Offline",
     };
 }
