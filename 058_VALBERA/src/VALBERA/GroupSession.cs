@@ -257,10 +257,10 @@ internal sealed class GroupSession
             return Chat.Perform(async () =>
             {
                 var name = NameOf(contactId);
-                // Anything but `ApproveCopy.Invited` reads as only requested.
+                // Anything but `AddToGroupOutcome.Added` reads as only requested.
                 Notice = (await client.ApproveGroupInviteWithFiles(
                     Conversation.Id, contactId, shareHistory,
-                    shareBoardHistory, shareFilesHistory)) == ApproveCopy.Invited
+                    shareBoardHistory, shareFilesHistory)) == AddToGroupOutcome.Added
                     ? GroupWording.Added(name)
                     : GroupWording.Requested(name);
             }, error => error switch
