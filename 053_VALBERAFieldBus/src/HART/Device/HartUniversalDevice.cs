@@ -51,6 +51,45 @@ namespace VALBERA.FieldBus.HART.Device
 
         public Hart Hart { get; private set; }
 
+        /// <summary>The name the device type table gives this device's type; its code when not listed.</summary>
+        public string DeviceType
+        {
+            get
+            {
+                if (IdentifierInfo == null)
+                    return string.Empty;
+                HDeviceType type = HDeviceType.GetHDeviceTypeById(IdentifierInfo.Device_Type);
+                return type != null ? type.Name : string.Format("0x{0:X4}", IdentifierInfo.Device_Type);
+            }
+        }
+
+        /// <summary>Dynamic variable 0 (PV) to 3 (QV) as last read by command 1 or 3.</summary>
+        public HValueStatus<float> GetDynamicVariable(int index)
+        {
+            switch (index)
+            {
+                case 0: return _iPV;
+                case 1: return _iSV;
+                case 2: return _iTV;
+                default: return _iFV;
+            }
+        }
+
+        /// <summary>The unit code of dynamic variable 0 (PV) to 3 (QV).</summary>
+        public HValueStatus<byte> GetDynamicVariableUnit(int index)
+        {
+            switch (index)
+            {
+                case 0: return _iPV_Unit_Code;
+                case 1: return _iSV_Unit_Code;
+                case 2: return _iTV_Unit_Code;
+                default: return _iFV_Unit_Code;
+            }
+        }
+
+        public float SensorUpperLimit { get { return _iSensor_Upper_Limit.Value; } }
+        public float SensorLowerLimit { get { return _iSensor_Lower_Limit.Value; } }
+
         public UniqueIdentifier IdentifierInfo { get; private set; }
 
         /// <summary>The second status byte of the last reply (field device status).</summary>
