@@ -92,4 +92,16 @@ public class BoardAndRoutingTests
         Assert.Equal(ChatUpdateKind.Full, ChatEventRouting.UpdateKindFor(
             ChatEventRouting.Classify(new Event.ConversationChanged("g"), "g", true)));
     }
+
+    [Fact]
+    public void Board_drafts_are_measured_in_utf8_bytes_and_need_write_access()
+    {
+        // "é" is two bytes: four of them fill an 8-byte title, a fifth is too long.
+        Assert.True(BoardWording.ValidatePost("éééé", "", true, 8, 10).CanSubmit);
+        var tooLong = BoardWording.ValidatePost("ééééé", "", true, 8, 10);
+        Assert.True(tooLong.TitleTooLong);
+        Assert.False(tooLong.CanSubmit);
+        Assert.False(BoardWording.ValidatePost("t", "b", false, 8, 10).CanSubmit);
+        Assert.False(BoardWording.ValidateComment("  ", true, 10).CanSubmit);
+    }
 }
