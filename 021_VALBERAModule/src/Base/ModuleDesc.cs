@@ -138,6 +138,19 @@ namespace VALBERA.Module.Base
         DpSimulate,
         MCurrentDPOut,
         EPMDIFFGauge,
+        // The settings dispatcher's functions that no code above means: the electric V/I-to-pulse
+        // item, the ES2 voltage unit range, the second TC/RTD variant, and the pressure items
+        // of the other module builds.
+        EMVU,
+        ES2VUnitRange,
+        Thermocouple_A,
+        RTD_A,
+        PressureE2,
+        DifferentialPressureM,
+        DifferentialPressureE2,
+        EPPressureA,
+        EPPressureM,
+        EPPressureE2,
 
         // Names the module parts use: the codes above.
         None = Unknown,
@@ -267,5 +280,17 @@ namespace VALBERA.Module.Base
         ElectricSourceVoltage = ES_mV,
         ElectricSourceThermalResistance4Wire = ES_V_L,
         ElectricSourceThermocouple = ES_V_H,
+        // The settings dispatcher's names: the dialog each one opens tells the function.
+        Voltage = EM_V,
+        Current = EM_mA,
+        Resistance = EM_Ohm,
+        EMPulse = EM_Pulse,
+        ESVoltageRange = ES_V,
+        ESCurrentRange = ES_mA,
+        Thermocouple = TM_TC,
+        RTD = TM_RTD,
+        PressureA = PM_ExtA,
+        PressureM = PM_Gauge,
+        DifferentialPressure = PM_Diff,
     }
 }

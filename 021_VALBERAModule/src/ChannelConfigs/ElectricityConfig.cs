@@ -56,7 +56,11 @@ namespace VALBERA.Module.ChannelConfigs
         AC300 = 4,
         // The 4 mA and 20 mA targets the three-wire measure type toggles between.
         _4mATarget = 5,
-        _20mATarget = 6
+        _20mATarget = 6,
+        // The AC/DC current dialog's names for its PV options AC, DC and Hz.
+        ACV = AC,
+        DCV = DC,
+        DCA = Hz
     }
 
     /// <summary>
@@ -66,7 +70,10 @@ namespace VALBERA.Module.ChannelConfigs
     {
         AC = 0,
         DC = 1,
-        ThreeWireDD = 2
+        ThreeWireDD = 2,
+        // The AC/DC current dialog's names: AC for an AC or Hz reading, DC for a DC one.
+        Current = AC,
+        ECC = DC
     }
 
     /// <summary>

@@ -95,6 +95,23 @@ namespace VALBERA.Module.ElectricM.Channels
             }
         }
 
+        /// <summary>
+        /// Whether the reading is filtered: the Enable of the channel's filter config, saved with
+        /// its settings.
+        /// </summary>
+        public bool FilterSignal
+        {
+            get { return ChannelSettings.FilterConfig != null && ChannelSettings.FilterConfig.Enable; }
+            set
+            {
+                if (ChannelSettings.FilterConfig == null || ChannelSettings.FilterConfig.Enable == value)
+                    return;
+                FilterConfig config = new FilterConfig(ChannelSettings.FilterConfig);
+                config.Enable = value;
+                ChannelSettings.FilterConfig = config;
+            }
+        }
+
         public virtual DataFilter Filter
         {
             get

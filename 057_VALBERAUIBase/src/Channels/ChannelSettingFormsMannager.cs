@@ -1,15 +1,12 @@
 using System;
-using VALBERA.Fieldbus.HART;
 using VALBERA.Module.ADCurrent.Channels;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ChannelConfigs;
-using VALBERA.Module.Electric.Channels;
 using VALBERA.Module.ElectricM.Channels;
 using VALBERA.Module.ElectricS;
 using VALBERA.Module.ElectricS.Channels;
 using VALBERA.Module.Fieldbus;
-using VALBERA.Module.HART;
 using VALBERA.Module.Pressure;
 using VALBERA.Module.Temperature;
 using VALBERA.Module.Temperature.Channels;

@@ -19,6 +19,14 @@ namespace VALBERA.UI.Base.SettingForms
 
         private IContainer components = null;
 
+        /// <summary>
+        /// The dispatcher's form: the frequency source has the same amplitude row on ES2, so the
+        /// flag changes nothing here.
+        /// </summary>
+        public ESFrequencySettingFrom(ESFrequencyConfig config, bool isES2) : this(config)
+        {
+        }
+
         public ESFrequencySettingFrom(ESFrequencyConfig config)
         {
             InitializeComponent();

@@ -112,8 +112,13 @@ namespace VALBERA.UI.Base.SettingForms
 
         private ucFlipTabControl fliptabControl = null;
         private ucFlipTabPage page = null;
-        private void LayoutForm()
+        /// <summary>
+        /// The form's pages are laid out once, by the constructor; a later call finds them made.
+        /// </summary>
+        public void LayoutForm()
         {
+            if (fliptabControl != null)
+                return;
             fliptabControl = new ucFlipTabControl();
             fliptabControl.Size = new System.Drawing.Size(480,680);
             fliptabControl.Location = new System.Drawing.Point(0, 120);
@@ -162,6 +167,15 @@ namespace VALBERA.UI.Base.SettingForms
                 page.Parent = fliptabControl;
                 lbTareUnit.Parent = page;
             }
+        }
+
+        /// <summary>
+        /// The range row this form offers, or -1: it has no multi-range choice, so the channel's
+        /// range stays.
+        /// </summary>
+        public int GetMultiRangeIndex()
+        {
+            return -1;
         }
 
         public Module.BaseChannels.PressureChannel Pressurechannel 
