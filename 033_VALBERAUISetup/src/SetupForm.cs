@@ -57,9 +57,16 @@ namespace VALBERA.UI.Setup
             }
         }
 
+        /// <summary>
+        /// Opens 033's CalibrationForm by its class name, as HartFormManager opens a HART screen:
+        /// the row stays idle while that screen is not in the build (see README).
+        /// </summary>
         private void liCalibrate_Tapped(object sender, EventArgs e)
         {
-            using (CalibrationForm form = new CalibrationForm(CalibrationRole.User))
+            Type type = typeof(SetupForm).Assembly.GetType("VALBERA.UI.Setup.Calibration.CalibrationForm");
+            if (type == null)
+                return;
+            using (Form form = (Form)Activator.CreateInstance(type, CalibrationRole.User))
             {
                 form.ShowDialog();
             }
