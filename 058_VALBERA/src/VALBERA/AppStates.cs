@@ -69,6 +69,16 @@ internal enum ChatRefreshWork
     InvalidateGroupRelays = 1 << 11,
 }
 
+/// <summary>How much of the main window a refresh reads, narrowest first, so merging two takes the wider.</summary>
+internal enum MainRefreshKind
+{
+    None = 0,
+    NoRefresh = None,
+    PresenceOnly,
+    ContactsOnly,
+    FullScreen,
+}
+
 internal enum ChatUpdateKind
 {
     Full,

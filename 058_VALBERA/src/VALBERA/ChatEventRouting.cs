@@ -1,3 +1,4 @@
+using System;
 using uniffi.valbera_ffi;
 
 namespace Valbera;
@@ -50,4 +51,31 @@ internal static class ChatEventRouting
         if ((work & (ChatRefreshWork.Presence | ChatRefreshWork.LiveInvites)) != 0) return ChatUpdateKind.Header;
         return null;
     }
+
+    /// <summary>Two pending chat refreshes read what either asked for.</summary>
+    public static ChatRefreshWork MergeChatWork(ChatRefreshWork a, ChatRefreshWork b) => a | b;
+
+    /// <summary>Two pending window refreshes read the wider of the two.</summary>
+    public static MainRefreshKind MergeMainRefresh(MainRefreshKind a, MainRefreshKind b) => a > b ? a : b;
+
+    /// <summary>
+    /// What the main window reads again after an event: the sidebar's presence or contacts only
+    /// while the contacts page shows, the whole screen when the identity, devices, contacts'
+    /// conversations or the core's state change.
+    /// </summary>
+    public static MainRefreshKind ClassifyWindowRefresh(Event e, Screen shown) => e switch
+    {
+        Event.PeerConnected or Event.PeerDisconnected or Event.ConnectionPathChanged
+            or Event.OfflineReasonChanged => shown == Screen.Contacts ? MainRefreshKind.PresenceOnly : MainRefreshKind.NoRefresh,
+        Event.InviteAccepted or Event.ContactSuccessorFound or Event.ContactIntroducerGone
+            or Event.FoundThroughDirectory => shown == Screen.Contacts ? MainRefreshKind.ContactsOnly : MainRefreshKind.NoRefresh,
+        Event.ConversationChanged or Event.MembershipChanged or Event.BoardChanged or Event.DeviceCopyChanged
+            or Event.JoinFailed or Event.AddRequestEnded or Event.Started or Event.UpdateNeeded
+            or Event.DeviceRemoved or Event.MoveSettled or Event.LinkEnded => MainRefreshKind.FullScreen,
+        _ => MainRefreshKind.NoRefresh,
+    };
+
+    /// <summary>Sidebar-only refreshes wait out a short burst; a whole-screen one goes at once.</summary>
+    public static TimeSpan DebounceDelayFor(MainRefreshKind kind) =>
+        kind is MainRefreshKind.PresenceOnly or MainRefreshKind.ContactsOnly ? TimeSpan.FromMilliseconds(250) : TimeSpan.Zero;
 }
