@@ -79,7 +79,7 @@ namespace VALBERA.Tests.Side
             try
             {
                 Directory.CreateDirectory(Path.Combine(service, "Application"));
-                foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.dll", "VALBERA.dll.config",
+                foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.exe", "VALBERA.exe.config",
                     "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so" })
                     File.Copy(Path.Combine(bin, file), Path.Combine(service, file));
                 string app = Path.Combine(service, "Application", "VALBERA.exe");
@@ -125,7 +125,7 @@ namespace VALBERA.Tests.Side
             try
             {
                 Directory.CreateDirectory(Path.Combine(root, "TMS"));
-                foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.dll", "VALBERA.dll.config",
+                foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.exe", "VALBERA.exe.config",
                     "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so",
                     "libTdxAllLibrariesDll.so", "libptyline.so", "modsim" })
                     File.Copy(Path.Combine(output, file), Path.Combine(root, file));
