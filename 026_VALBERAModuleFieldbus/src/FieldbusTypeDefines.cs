@@ -10,6 +10,8 @@ namespace VALBERA.Module.Fieldbus
     {
         FOUNDATION_FIELDBUS = 0,
         PROFIBUS_PA,
+        // FF over Ethernet: the FF app drops its known devices for it and searches again
+        FF_Ethernet,
         // Names the fieldbus module uses for the two above.
         FF_H1 = FOUNDATION_FIELDBUS,
         PA = PROFIBUS_PA

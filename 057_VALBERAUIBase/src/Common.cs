@@ -79,6 +79,13 @@ namespace VALBERA.UI.Base
         // the names the home screen uses for the calibrator and home modes
         CalibratorMode = Calibrator,
         NormalMode = Home,
+        // the names the apps use for the data logger and the two fieldbus communicators
+        Log = DataLogger,
+        Fieldbus = PACommunicator,
+        DPCFF_FIELDBUS = FFCommunicator,
+        // the default mode the fieldbus apps go back to when they close
+        DPCAPP = Home,
+        HostCommunication = Home,
     }
 
     /// <summary>
