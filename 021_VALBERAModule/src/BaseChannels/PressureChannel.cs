@@ -70,9 +70,23 @@ namespace VALBERA.Module.BaseChannels
             protected set { base.InnerRange = value; }
         }
 
-        public PressureType PType { get { return PRange != null ? PRange.PType : PressureType.Gauge; } }
+        /// <summary>
+        /// The range's pressure type; setting it re-expresses the range in that type.
+        /// </summary>
+        public PressureType PType
+        {
+            get { return PRange != null ? PRange.PType : PressureType.Gauge; }
+            set { if (PRange != null) PRange.SetPUnitAndPType(PRange.PUnit, value, PRange); }
+        }
 
-        public PressureUnit PUnit { get { return PRange != null ? PRange.PUnit : null; } }
+        /// <summary>
+        /// The range's pressure unit; setting it converts the range to that unit.
+        /// </summary>
+        public PressureUnit PUnit
+        {
+            get { return PRange != null ? PRange.PUnit : null; }
+            set { if (PRange != null) PRange.SetPUnitAndPType(value, PRange.PType, PRange); }
+        }
 
         public PressureModelCategory Model { get; set; }
 
