@@ -35,7 +35,7 @@ namespace SelreFen.OS
         /// <param name="control"></param>
         /// <param name="code"></param>
         /// <param name="disposedCode"></param>
-        public static void UIThread(Control control, UIThreadDelegate code, UIThreadDelegate disposedCode)
+        public static void UIThread(this Control control, UIThreadDelegate code, UIThreadDelegate disposedCode)
         {
             // With a null control neither code nor disposedCode runs.
             if (control == null)
