@@ -401,6 +401,16 @@ namespace VALBERA.UI.Base
         }
 
         /// <summary>
+        /// 加载通道 (with the function's default configuration)
+        /// </summary>
+        /// <param name="type"></param>
+        /// <returns></returns>
+        public bool LoadChannel(FunctionType type)
+        {
+            return LoadChannel(type, null);
+        }
+
+        /// <summary>
         /// 加载通道
         /// </summary>
         /// <param name="type"></param>
