@@ -10,7 +10,8 @@
  * CPPI V2 modules answer the service queries (serial number, device type, firmware and hardware
  * version) with their name, every other command with status Ok and a block of zeros (a module
  * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
- * auto-upload asks for. The ASCII pressure modules answer version, serial number, range and
+ * auto-upload asks for. A module that keeps state answers its own commands first (the port's
+ * answer; electric.c: the EM and ES modules, the source wired to the measure input). The ASCII pressure modules answer version, serial number, range and
  * reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
  * write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
@@ -50,11 +51,19 @@ struct port
     char hardware[16];
     char device_type[32];
     unsigned char flash[0x10000];
+    /* The module's own commands, for a module that keeps state (NULL: the plain answers): fills
+       reply with the block of its answer to a CPPI V2 command and returns its length, or -1
+       for a command it leaves to the plain answers. Auto-upload sends its answer to code 42. */
+    int (*answer)(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 };
 
+/* The modules with state: electric.c (EM and ES). */
+static int em_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
+static int es_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
+
 static struct port ports[] = {
-    { "COM2", CPPI, "EM" },
-    { "COM3", CPPI, "ES" },
+    { "COM2", CPPI, "EM", .answer = em_answer },
+    { "COM3", CPPI, "ES", .answer = es_answer },
     { "COM4", CPPI, "TMS" },
     { "I2C3", CPPI, "ACM" },
     { "COM5", ASCII, "DPS" },
@@ -134,7 +143,14 @@ static void cppi_text(struct port *p, int code, const char *text)
 static void cppi_command(struct port *p, int code, const unsigned char *block, int n)
 {
     static const unsigned char zeros[ZERO_BLOCK];
+    unsigned char reply[256];
     char text[64];
+    int len = p->answer ? p->answer(p, code, block, n, reply) : -1;
+    if (len >= 0)
+    {
+        cppi_send(p, code, reply, len);
+        return;
+    }
     switch (code)
     {
     case 0x0002:
@@ -229,6 +245,8 @@ static void put32(unsigned char *d, unsigned long v)
     put16(d, (unsigned)(v >> 16));
     put16(d + 2, (unsigned)v);
 }
+
+#include "electric.c"
 
 /* 0x5A 0x5A | source | destination | code | length (2) | status | header sum (2) | data | data sum (2),
  * as CSTLoaderV2Telegram builds it; the reply goes back from the destination to the source. */
@@ -425,7 +443,11 @@ static void receive(struct port *p)
 static void send_burst(struct port *p)
 {
     static const unsigned char zeros[ZERO_BLOCK];
-    if (p->kind == CPPI)
+    unsigned char reply[256];
+    int len;
+    if (p->kind == CPPI && p->answer && (len = p->answer(p, LIVE_DATA, zeros, 1, reply)) >= 0)
+        cppi_send(p, LIVE_DATA, reply, len);
+    else if (p->kind == CPPI)
         cppi_send(p, LIVE_DATA, zeros, ZERO_BLOCK);
     else
         send_all(p, "*P 0.0000 kPa\r\n", 15);
