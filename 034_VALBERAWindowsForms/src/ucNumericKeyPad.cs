@@ -182,13 +182,19 @@ namespace VALBERA.Windows.Forms
             }
 
             /// <summary>
-            /// Layout and image choice are rebuilt on every resize, which is also when the images
-            /// are first loaded.
+            /// Layout and image choice are rebuilt on every resize and when the pad is put in its
+            /// form (OnParentChanged), which is when the images are first loaded.
             /// </summary>
             protected override void OnResize(EventArgs e)
             {
                 InitializeComponents();
                 this.Refresh();
+            }
+
+            protected override void OnParentChanged(EventArgs e)
+            {
+                base.OnParentChanged(e);
+                InitializeComponents();
             }
 
             private void InitializeComponents()
