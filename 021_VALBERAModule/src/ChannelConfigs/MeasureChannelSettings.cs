@@ -86,6 +86,7 @@ namespace VALBERA.Module.ChannelConfigs
 
         protected MeasureChannelSettings(BaseChannel channel) : base(channel.Digits)
         {
+            Decimals = channel.Range != null ? channel.Range.Decimals : 0;
             Check(channel);
         }
 
