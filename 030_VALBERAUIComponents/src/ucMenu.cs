@@ -40,7 +40,7 @@ namespace VALBERA.UI.Components
         /// <summary>
         /// Pops the menu up beside the anchor: below it for the downward directions, above it for
         /// the upward ones, to its left or right for the sideways ones, in the middle of the
-        /// screen for Center; it is kept on the screen.
+        /// screen for Center; it is kept within the anchor's window (on the device, the screen).
         /// </summary>
         public virtual void Show(Control context, MenuPopupDirection popupDirection)
         {
@@ -49,7 +49,8 @@ namespace VALBERA.UI.Components
                 : new Rectangle(0, 0, ucBaseControl.NormalWidth, ucBaseControl.NormalHeight);
             Point p = PopupLocation(anchor, Size, popupDirection);
             p.Offset(RelativeLocation);
-            Rectangle screen = Screen.FromRectangle(anchor).Bounds;
+            Control window = context != null ? context.TopLevelControl : null;
+            Rectangle screen = window != null ? window.Bounds : Screen.FromRectangle(anchor).Bounds;
             p.X = Math.Max(screen.Left, Math.Min(p.X, screen.Right - Width));
             p.Y = Math.Max(screen.Top, Math.Min(p.Y, screen.Bottom - Height));
             Location = p;

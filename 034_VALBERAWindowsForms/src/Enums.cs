@@ -224,9 +224,11 @@ namespace VALBERA.Windows.Forms
         ImageBeforeText,
         ImageLeftTextRight,
         ImageOverlay,
-        ImageRightText,
-        ImageTopText,
-        LeftRight,
+        // The two layouts ucMenuItem draws, under the names the function menus give them (057's
+        // measure menu: image before the text; its source menu: image above the text).
+        ImageRightText = ImageBeforeText,
+        ImageTopText = ImageAboveText,
+        LeftRight = ImageOverlay + 3,
         None,
         TextAndImage,
         TextOnly,

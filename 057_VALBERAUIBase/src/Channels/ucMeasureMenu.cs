@@ -41,18 +41,19 @@ namespace VALBERA.UI.Base.Channels
 
         /// <summary>
         /// Shows the items the current channel has and stacks them from the top; the HART item
-        /// only on a HART channel.
+        /// only on a HART channel. (An item's Visible reads false while the menu is hidden, so
+        /// the stack goes by what each item is set to.)
         /// </summary>
         public void InitializeMenu()
         {
             UIHelper.UIThread(this, () =>
             {
                 this.SuspendLayout();
-                this.MenuHartItem.Visible = Measure != null && Measure.CurrentChannel != null && Measure.CurrentChannel.FunctionType == FunctionType.EMHART;
+                bool hart = Measure != null && Measure.CurrentChannel != null && Measure.CurrentChannel.FunctionType == FunctionType.EMHART;
+                this.MenuHartItem.Visible = hart;
                 int top = 0;
-                foreach (ucMenuItem item in new ucMenuItem[] { MenuSettingItem, MenuHartItem })
+                foreach (ucMenuItem item in hart ? new ucMenuItem[] { MenuSettingItem, MenuHartItem } : new ucMenuItem[] { MenuSettingItem })
                 {
-                    if (!item.Visible) continue;
                     item.Top = top;
                     top = item.Bottom;
                 }
@@ -113,7 +114,7 @@ namespace VALBERA.UI.Base.Channels
             this.MenuSettingItem.Border = true;
             this.MenuSettingItem.DownBorder = true;
             this.MenuSettingItem.IsDefaultColorKey = true;
-            this.MenuSettingItem.Layout = TextImageLayout.ImageAndTitle;
+            this.MenuSettingItem.Layout = TextImageLayout.ImageRightText;
             this.MenuSettingItem.LocalizableTextKeyword = "Setup";
             this.MenuSettingItem.Location = new System.Drawing.Point(0, 0);
             this.MenuSettingItem.Name = "MenuSettingItem";
@@ -125,7 +126,7 @@ namespace VALBERA.UI.Base.Channels
             // 
             this.MenuHartItem.Border = true;
             this.MenuHartItem.IsDefaultColorKey = true;
-            this.MenuHartItem.Layout = TextImageLayout.ImageAndTitle;
+            this.MenuHartItem.Layout = TextImageLayout.ImageRightText;
             this.MenuHartItem.LocalizableTextKeyword = "HART";
             this.MenuHartItem.Location = new System.Drawing.Point(0, 75);
             this.MenuHartItem.Name = "MenuHartItem";
