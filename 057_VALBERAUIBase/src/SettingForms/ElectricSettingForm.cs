@@ -44,6 +44,7 @@ namespace VALBERA.UI.Base.SettingForms
             {
                 numberForm.Title = StringsManager.GetString("Decimals");
                 numberForm.Value = Decimals;
+                numberForm.TextSelected = true;
                 if (numberForm.ShowDialog() == DialogResult.OK)
                 {
                     Decimals = (int)numberForm.Value;
@@ -66,7 +67,7 @@ namespace VALBERA.UI.Base.SettingForms
             this.ucTitleBar.Location = new Point(0, 50);
             this.ucTitleBar.Name = "ucTitleBar";
             this.ucTitleBar.Size = new Size(480, 70);
-            this.ucTitleBar.Style = VALBERA.UI.Components.TitleBarStyle.TextOnly;
+            this.ucTitleBar.Style = VALBERA.UI.Components.TitleBarStyle.BackOK;
             this.DecimalsItem.LocalizableHeadTextKeyword = "Decimals";
             this.DecimalsItem.Location = new Point(0, 120);
             this.DecimalsItem.Name = "DecimalsItem";
