@@ -1,0 +1,133 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using SelreFen.Application.Core;
+using VALBERA.Module.Base;
+using VALBERA.Module.BaseChannels;
+using VALBERA.Module.ElectricM;
+using VALBERA.Module.ElectricM.Channels;
+using VALBERA.Module.ElectricS;
+using Xunit;
+
+namespace VALBERA.Tests.Module
+{
+    /// <summary>
+    /// The calibrator's job run against the module simulator: the source module set to a value,
+    /// the measure module reading it back. Mono opens the simulator's pseudo-terminals as serial
+    /// ports only with the serial-line shim preloaded (stubs/modules/run.sh), so ElectricModuleTests
+    /// runs this in a process started through run.sh (Mono's C# shell), which prints one line
+    /// per reading: what, value, unit.
+    /// </summary>
+    public static class SimulatedMeasureJob
+    {
+        public static void Run()
+        {
+            ElectricityS es = ElectricityS.Entity;
+            ElectricityM em = ElectricityM.Entity;
+            if (!es.Initialize() || !em.Initialize())
+            {
+                Console.WriteLine("offline");
+                return;
+            }
+            em.Start();
+            try
+            {
+                BaseChannel volts = Source(FunctionType.ES_V, 5, FunctionType.EM_V);
+                Console.WriteLine("V {0} {1}", Reading(volts, 5), volts.UnitName);
+                // The module measures another item behind the channel's back: its readings are not the channel's.
+                ElectricityM.Commands.SetMeasureItem((byte)ElectricityM.ItemCodes.Current, true, true);
+                Thread.Sleep(1000);
+                Console.WriteLine("other-item {0}", volts.PV.Value);
+                BaseChannel milliamps = Source(FunctionType.ES_mA, 12, FunctionType.EM_mA);
+                Console.WriteLine("mA {0} {1}", Reading(milliamps, 12), milliamps.UnitName);
+            }
+            finally
+            {
+                em.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Sets the source function to the value and the measure function, as the calibrator's
+        /// panels do; gives the measure channel.
+        /// </summary>
+        private static BaseChannel Source(FunctionType source, double value, FunctionType measure)
+        {
+            if (!ElectricityS.Entity.LoadChannel(source, false, true) || !ElectricityS.Entity.CurrentChannel.StartOutput(value)
+                || !ElectricityM.Entity.LoadChannel(measure, true, null))
+                throw new InvalidOperationException("the modules refused " + source + " / " + measure);
+            return ElectricityM.Entity.CurrentChannel;
+        }
+
+        private static double Reading(BaseChannel channel, double expected)
+        {
+            for (int i = 0; i < 50 && !(Math.Abs(channel.PV.Value - expected) < 1e-6); i++)
+                Thread.Sleep(100);
+            return channel.PV.Value;
+        }
+    }
+
+    public class ElectricModuleTests
+    {
+        [Fact]
+        public void TheSourcedValueComesBackAsTheMeasureReadingOfTheSameItemOnly()
+        {
+            string bin = Path.GetDirectoryName(typeof(ElectricModuleTests).Assembly.Location);
+            string output = Path.GetFullPath(Path.Combine(bin, "../../../out"));
+            string root = Path.Combine(Path.GetTempPath(), "emjob-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            try
+            {
+                foreach (string file in new[] { "modsim", "libptyline.so" })
+                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
+                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
+                ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" csharp \"-r:"
+                    + Path.Combine(bin, "VALBERA.exe") + "\" \"-r:" + typeof(ElectricModuleTests).Assembly.Location
+                    + "\" -e \"VALBERA.Tests.Module.SimulatedMeasureJob.Run();\"");
+                start.UseShellExecute = false;
+                start.RedirectStandardOutput = true;
+                start.WorkingDirectory = root;
+                string printed;
+                using (Process job = Process.Start(start))
+                {
+                    printed = job.StandardOutput.ReadToEnd();
+                    Assert.True(job.WaitForExit(60000));
+                }
+                Assert.Contains("V 5 V", printed);
+                Assert.Contains("other-item 5", printed);
+                Assert.Contains("mA 12 mA", printed);
+            }
+            finally
+            {
+                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
+            }
+        }
+
+        [Fact]
+        public void AReadingPastTheRangesLimitShowsAsOverRangeAndOneInsideInTheChosenUnit()
+        {
+            EMVoltageChannel volts = new EMVoltageChannel();
+            volts.SetProcessValues(31.5, 31.5);
+            Assert.True(volts.IsOverRange);
+            Assert.True(double.IsPositiveInfinity(volts.PV.Value));
+            volts.SetProcessValues(-5, -5);
+            Assert.False(volts.IsOverRange);
+            Assert.Equal(-5, volts.PV.Value);
+
+            EMFrequencyChannel hertz = new EMFrequencyChannel();
+            Assert.True(hertz.SetUnit(ElectricUnit.KHz));
+            try
+            {
+                hertz.SetProcessValues(1500, 1500);
+                Assert.Equal(1.5, hertz.PV.Value, 6);
+                Assert.Equal(ElectricUnit.KHz.Name, hertz.UnitName);
+                Assert.False(hertz.SetUnit(ElectricUnit.V));
+            }
+            finally
+            {
+                hertz.SetUnit(ElectricUnit.Hz);
+            }
+        }
+    }
+}
