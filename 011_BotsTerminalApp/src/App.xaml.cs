@@ -57,7 +57,7 @@ namespace Bots.Terminal.App
             }
             else
             {
-                dictList.Add(new Uri("pack://application:,,,/ Bots.TestBench.Metro;component/Styles/Fonts.xaml"));
+                dictList.Add(new Uri("pack://application:,,,/Bots.TestBench.Metro;component/Styles/Fonts.xaml"));
             }
 
             // Order matters: later merged dictionaries win on duplicate keys, so the fonts and
@@ -109,7 +109,7 @@ namespace Bots.Terminal.App
             }
 
             //删除之前语言资源  
-            Uri removeFont = (language == "zh") ? new Uri("pack://application:,,,/ Bots.TestBench.Metro;component/Styles/Fonts.xaml") : new Uri("pack://application:,,,/Bots.TestBench.Metro;component/Styles/Fonts(zh-CHS).xaml");
+            Uri removeFont = (language == "zh") ? new Uri("pack://application:,,,/Bots.TestBench.Metro;component/Styles/Fonts.xaml") : new Uri("pack://application:,,,/Bots.TestBench.Metro;component/Styles/Fonts(zh-CHS).xaml");
             ResourceDictionary oldFontDictionary = dictionaryList.FirstOrDefault(d => d.Source.OriginalString.Equals(removeFont.OriginalString));
             if (oldFontDictionary != null)
             {
@@ -117,7 +117,7 @@ namespace Bots.Terminal.App
             }
 
             //增加语言资源  
-            Uri requestedFont = (language == "zh") ? new Uri("pack://application:,,,/Bots.TestBench.Metro;component/Styles/Fonts(zh-CHS).xaml") : new Uri("pack://application:,,,/ Bots.TestBench.Metro;component/Styles/Fonts.xaml");
+            Uri requestedFont = (language == "zh") ? new Uri("pack://application:,,,/Bots.TestBench.Metro;component/Styles/Fonts(zh-CHS).xaml") : new Uri("pack://application:,,,/Bots.TestBench.Metro;component/Styles/Fonts.xaml");
             ResourceDictionary requestedFontDictionary = dictionaryList.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedFont.OriginalString));
             // The requested dictionary is removed before a new one is added, so only one copy
             // remains and it sits last, where its keys take precedence.

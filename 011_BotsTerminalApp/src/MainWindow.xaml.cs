@@ -38,6 +38,12 @@ namespace Bots.Terminal.App
             });
             thread.Start();
             this.Title = this.Title + " V" + Application.ResourceAssembly.GetName().Version.ToString();
+            // The splash ends with a true result on its own thread (a false one ends the process).
+            SplashWindow splash = App.SplashScreen;
+            if (splash != null)
+            {
+                splash.Dispatcher.BeginInvoke(new Action(() => splash.DialogResult = true));
+            }
         }
     }
 }

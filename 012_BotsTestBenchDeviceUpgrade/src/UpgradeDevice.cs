@@ -191,8 +191,9 @@ namespace Bots.TestBench.Device.Upgrade
         {
             if (IsConnected)
             {
-                UpgradeInfo.MainInfoList.Clear();
-                UpgradeInfo.AddMainInfos(ReadMainInformation());
+                IEnumerable<MainInfo> infos = ReadMainInformation();
+                UpgradeInfo.MainInfoList = new System.Collections.ObjectModel.ObservableCollection<MainInfo>();
+                UpgradeInfo.AddMainInfos(infos);
             }
             return UpgradeInfo;
         }

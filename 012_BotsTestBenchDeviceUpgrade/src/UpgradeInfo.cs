@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Bots.TestBench.MVVM.Windows.Mvvm;
 
 namespace Bots.TestBench.Device.Upgrade
@@ -130,7 +131,8 @@ namespace Bots.TestBench.Device.Upgrade
 
         /// <summary>
         /// Takes the edited main information: an entry of the same name gets the new value, a new
-        /// name is added.
+        /// name is added. The list is replaced, not changed in place, because the upgrade's worker
+        /// threads fill it while a view shows it.
         /// </summary>
         public void AddMainInfos(IEnumerable<MainInfo> mainInfos)
         {
@@ -138,26 +140,20 @@ namespace Bots.TestBench.Device.Upgrade
             {
                 return;
             }
+            var list = new ObservableCollection<MainInfo>(MainInfoList);
             foreach (MainInfo info in mainInfos)
             {
-                MainInfo existing = null;
-                foreach (MainInfo item in MainInfoList)
-                {
-                    if (item.Name == info.Name)
-                    {
-                        existing = item;
-                        break;
-                    }
-                }
+                MainInfo existing = list.FirstOrDefault(item => item.Name == info.Name);
                 if (existing != null)
                 {
                     existing.Value = info.Value;
                 }
                 else
                 {
-                    MainInfoList.Add(new MainInfo { Name = info.Name, Value = info.Value });
+                    list.Add(new MainInfo { Name = info.Name, Value = info.Value });
                 }
             }
+            MainInfoList = list;
         }
     }
 }

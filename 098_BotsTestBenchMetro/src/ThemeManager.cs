@@ -43,8 +43,7 @@ namespace Bots.TestBench.Metro
 
         public static readonly IList<AppTheme> AppThemes = new List<AppTheme>
         {
-            new AppTheme("BaseLight", new Uri(AccentsFolder + "BaseLight.xaml")),
-            new AppTheme("BaseDark", new Uri(AccentsFolder + "BaseDark.xaml"))
+            new AppTheme("BaseLight", new Uri(AccentsFolder + "BaseLight.xaml"))
         };
 
         public static readonly IList<Accent> Accents = new List<Accent>

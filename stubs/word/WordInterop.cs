@@ -2,7 +2,10 @@
 // served package provides. It holds only the members the Bots terminal's help view model calls to
 // turn its .docx manual into XPS and to open a saved copy. Word itself is a host program and is not rebuilt: on a machine
 // without it, creating the Word COM object fails and the help view stays empty, as it does there
-// with the real interop.
+// with the real interop. The interfaces are Word's own (their interface ids), called through
+// IDispatch by member name, so the cast of Word's COM object to them succeeds where Word is installed.
+using System.Runtime.InteropServices;
+
 namespace Microsoft.Office.Interop.Word
 {
     public enum WdExportFormat { wdExportFormatPDF = 17, wdExportFormatXPS = 18 }
@@ -17,6 +20,7 @@ namespace Microsoft.Office.Interop.Word
 
     public enum WdSaveOptions { wdPromptToSaveChanges = -2, wdSaveChanges = -1, wdDoNotSaveChanges = 0 }
 
+    [ComImport, Guid("00020970-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Application
     {
         Documents Documents { get; }
@@ -25,6 +29,7 @@ namespace Microsoft.Office.Interop.Word
         void Quit(object SaveChanges);
     }
 
+    [ComImport, Guid("0002096C-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Documents
     {
         Document Add(object Template);
@@ -34,6 +39,7 @@ namespace Microsoft.Office.Interop.Word
             ref object OpenAndRepair, ref object DocumentDirection, ref object NoEncodingDialog, ref object XMLTransform);
     }
 
+    [ComImport, Guid("0002096B-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Document
     {
         void ExportAsFixedFormat(string OutputFileName, WdExportFormat ExportFormat, bool OpenAfterExport,

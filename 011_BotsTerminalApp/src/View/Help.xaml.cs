@@ -19,5 +19,17 @@ namespace Bots.Terminal.App.View
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The manual is loaded once the window shows.
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as Bots.Terminal.App.ViweModel.HelpViewModel;
+            if (viewModel != null)
+            {
+                viewModel.LoadOperationExpressCmd.Execute(null);
+            }
+        }
     }
 }

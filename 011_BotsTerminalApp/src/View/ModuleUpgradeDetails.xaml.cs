@@ -22,5 +22,17 @@ namespace Bots.Terminal.App.View
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The view model's ClosingCommand decides whether the window closes (it stops the upgrades first).
+        /// </summary>
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            var viewModel = DataContext as Bots.Terminal.App.ViweModel.ModuleUpgradeDetailsViewModel;
+            if (viewModel != null)
+            {
+                viewModel.ClosingCommand.Execute(e);
+            }
+        }
+
     }
 }

@@ -77,8 +77,9 @@ namespace Bots.Terminal.App.ViweModel
         }
 
         /// <summary>
-        /// Seeds the form with a single enabled Ethernet entry so the dialog always opens with
-        /// something to edit. Running it again replaces that entry rather than appending another.
+        /// Seeds the form with one enabled entry of each kind of link, Ethernet first, so the dialog
+        /// always opens with something to edit. Running it again replaces those entries rather than
+        /// appending more.
         /// </summary>
         private void InitCommConfig()
         {
@@ -87,6 +88,7 @@ namespace Bots.Terminal.App.ViweModel
                 CommunicationSettings.Clear();
             }
             CommunicationSettings.Add(new EthernetCommunicationSetting() { IsEnable = true, IP = "192.168.45.123", Port = 8000 });
+            CommunicationSettings.Add(new USBCommunicationSetting() { IsEnable = true });
             CurrentEdittingCommunicationSetting = CommunicationSettings.FirstOrDefault();
         }
 

@@ -74,16 +74,16 @@ namespace Bots.Terminal.App.ViweModel
             ButtonClickCommand = new DelegateCommand<string>(ButtonClick);
             ButtonOpenDialogCommand = new DelegateCommand<string>(ButtonOpenDialogClick);
             ButtonFileSaveCommand = new DelegateCommand<string>(ButtonFileSaveClick);
-            ButtonAllUpgradeCommand = new DelegateCommand(ButtonAllUpgradeClick);
-            ButtonMainUpgradeCommand = new DelegateCommand(ButtonMainUpgradeClick);
-            ButtonSlaveUpgradeCommand = new DelegateCommand(ButtonSlaveUpgradeClick);
+            // Offered once a family is picked (ButtonClick), main and slave once it has a main file.
+            ButtonAllUpgradeCommand = new DelegateCommand(ButtonAllUpgradeClick, () => UpgradConfig != null);
+            ButtonMainUpgradeCommand = new DelegateCommand(ButtonMainUpgradeClick, () => MainUpgradeFile != null);
+            ButtonSlaveUpgradeCommand = new DelegateCommand(ButtonSlaveUpgradeClick, () => MainUpgradeFile != null);
 
         }
 
         /// <summary>
-        /// Callers must have selected a setting that has a main file; otherwise UpgradConfig or
-        /// MainUpgradeFile is null and this throws. The main file is one of UpgradeFiles, so it is
-        /// disabled after the loop to override the loop's true.
+        /// The main file is one of UpgradeFiles, so it is disabled after the loop to override the
+        /// loop's true.
         /// </summary>
         private void ButtonSlaveUpgradeClick()
         {

@@ -73,11 +73,48 @@ namespace Bots.TestBench.Device.Base.Comm
             return locations.ToArray();
         }
 
+        /// <summary>
+        /// The serial port (COMn) of the plugged device with these ids at Location (any location
+        /// when empty): the port its USB serial function is given; null when none is plugged.
+        /// </summary>
+        public string GetPortName()
+        {
+            string v = Normalize(Vid), p = Normalize(Pid);
+            if (v == null || p == null)
+            {
+                return null;
+            }
+            string prefix = string.Format("USB\\VID_{0}&PID_{1}", v, p);
+            using (var searcher = new ManagementObjectSearcher("SELECT DeviceID, PNPDeviceID FROM Win32_PnPEntity"))
+            {
+                foreach (ManagementBaseObject device in searcher.Get())
+                {
+                    string id = device["PNPDeviceID"] as string;
+                    if (id == null || !id.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)
+                        || (!string.IsNullOrEmpty(Location) && GetLocationInformation(id) != Location))
+                    {
+                        continue;
+                    }
+                    string port = GetEnumValue(id + "\\Device Parameters", "PortName");
+                    if (!string.IsNullOrEmpty(port))
+                    {
+                        return port;
+                    }
+                }
+            }
+            return null;
+        }
+
         private static string GetLocationInformation(string pnpDeviceId)
         {
-            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + pnpDeviceId))
+            return GetEnumValue(pnpDeviceId, "LocationInformation");
+        }
+
+        private static string GetEnumValue(string keyPath, string name)
+        {
+            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + keyPath))
             {
-                return key == null ? null : key.GetValue("LocationInformation") as string;
+                return key == null ? null : key.GetValue(name) as string;
             }
         }
 
