@@ -1,5 +1,12 @@
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using Bots.Stubs;
+using Bots.Terminal.App.Models;
+using Bots.Terminal.App.ViweModel;
+using Bots.TestBench.Device.Base.Comm;
 using Bots.TestBench.Device.Upgrade;
+using Bots.TestBench.Device.Upgrade.Device;
 using Xunit;
 
 public class UpgradeTests : IDisposable
@@ -44,22 +51,59 @@ public class UpgradeTests : IDisposable
         if (Directory.Exists(root)) Directory.Delete(root, true);
     }
 
-    // The upgrade job: the package's version is offered, the file is written into the module, and
-    // the module then runs the version it was upgraded to.
+    // The terminal's job: the main window lists the module on the enabled saved link (the disabled
+    // one is left out); its device connects to the module, reads its version and main information,
+    // offers the package's version, writes the package, and the module then runs that version.
     [Fact]
-    public void UpgradeWritesThePackageAndTheModuleRunsItsVersion()
+    public void MainWindowListsTheLinkedModuleAndUpgradesIt()
     {
-        var module = Module();
-        module.RefreshCurrentVersion();
-        module.RefreshUpdateVersion();
-        Assert.Equal("FW 2.0", module.UpgradeInfo.VersionInfo.UpgradeVersion);
-        Assert.False(module.IsMatchVersion);
+        using var module = new ModuleStandIn("ConST602_V1.0", new Dictionary<string, string> { { "SN", "42" } });
+        Directory.CreateDirectory(Path.Combine(root, "ConST602"));
+        byte[] image = Enumerable.Range(0, 1000).Select(i => (byte)i).ToArray();
+        File.WriteAllBytes(Path.Combine(root, "ConST602", "ConST602_V1.1.bin"), image);
+        var file = new UpgradeFile { IsLocal = true, IsMain = true, RemoteURL = "ConST602", FileExtension = ".bin" };
+        file.LocalCachePath = root;
+        var family = new ModuleUpgradeSetting { Name = "ConST602", UpgradeFiles = { file } };
+        var links = new CommunicationSetting[]
+        {
+            new EthernetCommunicationSetting { IP = "127.0.0.1", Port = module.Port, IsEnable = false, Priority = 0 },
+            new EthernetCommunicationSetting { IP = "127.0.0.1", Port = module.Port, Priority = 1 },
+        };
 
-        var info = module.Upgrade();
+        var mainWindow = new MainWindowViewModel();
+        mainWindow.LoadModules(links, new[] { family });
+        UpgradeDevice device = Assert.Single(mainWindow.UpgradeModules).UpgradeDevice;
+        Assert.Same(family, device.UpgradeSetting);
+
+        device.Open();
+        Assert.Equal("ConST602_V1.0", device.RefreshCurrentVersion().VersionInfo.CurrentVersion);
+        Assert.Equal("42", Assert.Single(device.RefreshMainInformation().MainInfoList, i => i.Name == "SN").Value);
+        Assert.Equal("ConST602_V1.1", device.RefreshUpdateVersion().VersionInfo.UpgradeVersion);
+
+        UpgradeInfo info = device.Upgrade();
         Assert.Equal(UpgradeResult.Succeed, info.UpgradeResult);
         Assert.Equal(100, info.ProgressBarValue);
-        Assert.True(module.IsMatchVersion);
-        Assert.False(module.IsUpgrading);
+        Assert.Equal("ConST602_V1.1", module.Version);
+        Assert.Equal(image, Assert.Single(module.Images).Value);
+        Assert.True(device.IsMatchVersion);
+    }
+
+    // A module that does not answer leaves its device closed (the tile's connect must not throw),
+    // and its upgrade fails.
+    [Fact]
+    public void UnreachableModuleStaysClosedAndItsUpgradeFails()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        var device = new CommUpgradeDevice(new EthernetConfig { IP = "127.0.0.1", Port = port });
+        device.SetUpgradeSetting(Module().UpgradeSetting);
+        device.RefreshUpdateVersion();
+
+        device.Open();
+        Assert.False(device.IsConnected);
+        Assert.Equal(UpgradeResult.Failed, device.Upgrade().UpgradeResult);
     }
 
     // No upgrade starts on a module that is not connected, and a stop asked for ends it with an unknown result.
