@@ -12,7 +12,6 @@ using Xunit;
 
 namespace VALBERA.Tests.Start
 {
-    [Collection("UI")]
     public class StartChainTests
     {
         /// <summary>
