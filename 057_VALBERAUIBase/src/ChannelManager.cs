@@ -441,6 +441,8 @@ namespace VALBERA.UI.Base
             // is loaded with noSave and forceLoad set, and no slot changes.
             bool retValue;
             BaseChannel targeChannel;
+            // A remote command's name of its own loads the function it means.
+            type = FunctionTypes.Meaning(type);
 
             lock (_SyncObject)
             {

@@ -19,13 +19,14 @@ namespace VALBERA.Core.Platform
         public static uint GetWaveOutVolumePercent()
         {
             uint max = Settings.VALBERAConfiguration.VolumeMax;
-            return max == 0 ? 0 : _volume * 100 / max;
+            return max == 0 ? 0 : (uint)System.Math.Round(_volume * 100.0 / max);
         }
 
-        public static bool SetWaveOutVolumePercent(uint percent)
+        public static bool SetWaveOutVolumePercent(float percent)
         {
             if (percent > 100) percent = 100;
-            _volume = Settings.VALBERAConfiguration.VolumeMax * percent / 100;
+            if (percent < 0) percent = 0;
+            _volume = (uint)System.Math.Round(Settings.VALBERAConfiguration.VolumeMax * percent / 100.0);
             return true;
         }
 

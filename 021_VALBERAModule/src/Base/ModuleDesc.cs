@@ -292,5 +292,99 @@ namespace VALBERA.Module.Base
         PressureA = PM_ExtA,
         PressureM = PM_Gauge,
         DifferentialPressure = PM_Diff,
+
+        // The remote commands' function names (058 SCPI), sent as text (ToString()): each keeps a
+        // code of its own, from 200, so it comes back as written; FunctionTypes.Meaning gives the
+        // function each one loads.
+        ElectricS_I = 200,
+        ElectricS_R,
+        ElectricS_V,
+        ElectricS_WR,
+        ElectricS_FRQ_V,
+        ElectricS_FRQ_L,
+        ElectricS_Pulse,
+        ElectricS_IR,
+        ElectricS_IR_Trigger,
+        ElectricS_IWR,
+        ElectricS_IWR_Trigger,
+        ElectricS_VWR,
+        ElectricS_VWR_Trigger,
+        CurrentOutput_420mIn,
+        CurrentOutput_420mAcc,
+        TemperatureS_RTD,
+        TemperatureS_TC,
+        ES_Percent,
+        ES_CTOut_HartCurrentOut,
+        ES_Diod_Test,
+        Diode_Test,
+        Continuity_Test,
+        EM_Voltage,
+        ES_Current,
+        ES_Voltage,
+        ES_Voltage_L,
+        ES_Voltage_H,
+        ElectricESVT,
+        ElectricESFM,
+        ElectricExternalMoudle,
+        ElectricExternalMoudleV2,
+        ElectricCurrentMeasure,
+        MA_Output,
+        MA_Simulate,
+        MA_24V_Loop,
+        V_Output,
+        MV_Output,
+        Ohm_Simulate,
+        Loop_Test,
+        RTD_Simulate,
+        TC_Simulate,
+        HART_M_Loop,
+        FF_Linking_Device,
+        FF_Power,
+        FF_Linking_Device_12,
+        FF_Linking_Device_31,
+    }
+
+    /// <summary>
+    /// The function of this program that a name of its own means (FunctionType's remote command
+    /// block): the channel manager loads that one. The current, voltage, millivolt, resistance,
+    /// frequency and pulse sources are the electrical source's (ES_mA, ES_V, ES_mV, ES_Ohm,
+    /// ES_Hz, ES_Pulse; ElectricESVT and ElectricESFM are read as its pulse and frequency
+    /// channels), the RTD and TC sources the temperature module's, EM_Voltage the measure
+    /// module's voltage. A name with no function here (the trigger, loop, test, fieldbus and
+    /// external module names) means itself, and nothing loads it.
+    /// </summary>
+    public static class FunctionTypes
+    {
+        private static readonly System.Collections.Generic.Dictionary<FunctionType, FunctionType> meanings =
+            new System.Collections.Generic.Dictionary<FunctionType, FunctionType>
+            {
+                { FunctionType.ElectricS_I, FunctionType.ES_mA },
+                { FunctionType.ES_Current, FunctionType.ES_mA },
+                { FunctionType.MA_Output, FunctionType.ES_mA },
+                { FunctionType.ElectricS_V, FunctionType.ES_V },
+                { FunctionType.ES_Voltage, FunctionType.ES_V },
+                { FunctionType.V_Output, FunctionType.ES_V },
+                { FunctionType.MV_Output, FunctionType.ES_mV },
+                { FunctionType.ES_Voltage_L, FunctionType.ES_V_L },
+                { FunctionType.ES_Voltage_H, FunctionType.ES_V_H },
+                { FunctionType.ElectricS_R, FunctionType.ES_Ohm },
+                { FunctionType.Ohm_Simulate, FunctionType.ES_Ohm },
+                { FunctionType.ElectricS_FRQ_V, FunctionType.ES_Hz },
+                { FunctionType.ElectricS_FRQ_L, FunctionType.ES_Hz },
+                { FunctionType.ElectricESFM, FunctionType.ES_Hz },
+                { FunctionType.ElectricS_Pulse, FunctionType.ES_Pulse },
+                { FunctionType.ElectricESVT, FunctionType.ES_Pulse },
+                { FunctionType.TemperatureS_RTD, FunctionType.TS_RTD },
+                { FunctionType.RTD_Simulate, FunctionType.TS_RTD },
+                { FunctionType.TemperatureS_TC, FunctionType.TS_TC },
+                { FunctionType.TC_Simulate, FunctionType.TS_TC },
+                { FunctionType.EM_Voltage, FunctionType.EM_V },
+            };
+
+        public static FunctionType Meaning(FunctionType type)
+        {
+            FunctionType meaning;
+            return meanings.TryGetValue(type, out meaning) ? meaning : type;
+        }
     }
 }

@@ -29,6 +29,11 @@ namespace VALBERA.Module.ChannelConfigs
         Internal = Inner,
         InternalCJC = Inner,
         Module = Inner,
-        External = Ext
+        External = Ext,
+
+        // The remote TC config commands' names (058 SCPI, also 015 and 056): Auto is the module's
+        // own (internal) compensation, the one that is not Fixed; Fix is Fixed.
+        Auto = Inner,
+        Fix = Fixed
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 
 using SelreFen.Application.Core;
+using SelreFen.OS.Async;
 using VALBERA.FieldBus.HART;
 using VALBERA.FieldBus.HART.Common;
 using VALBERA.FieldBus.HART.Device;
@@ -46,7 +47,14 @@ namespace VALBERA.Module.ElectricM.Hart
             DictProcessVariableResolution = new Dictionary<string, byte>();
             PVUnit = SVUnit = TVUnit = FVUnit = StaticPVUnit = Unit.Empty;
             HartPVValue = HartLRV = HartURV = HartLowerLimit = HartUpperLimit = double.NaN;
+            AsyncWorker = new XAsyncWorker();
+            AsyncWorker.Start();
         }
+
+        /// <summary>
+        /// HART work queued beside the background read; a new search or connection empties it.
+        /// </summary>
+        public XAsyncWorker AsyncWorker { get; private set; }
 
         public VALBERA.FieldBus.HART.Hart HART { get; private set; }
 
@@ -72,6 +80,9 @@ namespace VALBERA.Module.ElectricM.Hart
         private readonly object workLock = new object();
         private Thread worker;
         private volatile bool searchRequested;
+        private volatile bool stopRequested;
+        private byte pollStart = 0;
+        private byte pollEnd = MaxPollingAddress;
 
         /// <summary>Raised with each address a search tries.</summary>
         public event OnHartPollingAddressChangedEventHandler OnHartPollingAddressChanged;
@@ -123,6 +134,62 @@ namespace VALBERA.Module.ElectricM.Hart
             StartToReadHart(true);
         }
 
+        /// <summary>
+        /// A new search of the short addresses from start to end (the last range asked for is
+        /// kept for later searches), then the device found is read.
+        /// </summary>
+        public void StartToPollDevice(byte start, byte end)
+        {
+            pollStart = start;
+            pollEnd = end;
+            searchRequested = true;
+            StartWorker();
+        }
+
+        /// <summary>
+        /// A new search of every short address, then the device found is read.
+        /// </summary>
+        public void StartToPollDevice()
+        {
+            StartToPollDevice(0, MaxPollingAddress);
+        }
+
+        /// <summary>
+        /// Stops the background search and read and waits for them to end; the connected device
+        /// stays connected.
+        /// </summary>
+        public void StopToReadHart()
+        {
+            Thread running;
+            lock (workLock)
+            {
+                stopRequested = true;
+                running = worker;
+            }
+            if (running != null && running != Thread.CurrentThread)
+                running.Join();
+            stopRequested = false;
+        }
+
+        /// <summary>
+        /// Makes a device of the last search the connected one. Unless onlyProcessInfo, its range
+        /// and sensor limits are read first, and false is returned when it does not answer.
+        /// </summary>
+        public bool ConnectToHartDevice(HartUniversalDevice device, bool onlyProcessInfo)
+        {
+            HartDDDevice ddDevice = device as HartDDDevice;
+            if (ddDevice == null)
+                return false;
+            if (!onlyProcessInfo)
+            {
+                HartError error = ReadRange(ddDevice);
+                if (!error.IsNoError && !error.IsWarning)
+                    return false;
+            }
+            SetConnected(ddDevice);
+            return true;
+        }
+
         private void StartWorker()
         {
             lock (workLock)
@@ -137,7 +204,7 @@ namespace VALBERA.Module.ElectricM.Hart
 
         private void Run()
         {
-            while (HART.HARTFunctionOpened)
+            while (HART.HARTFunctionOpened && !stopRequested)
             {
                 if (searchRequested)
                 {
@@ -152,14 +219,14 @@ namespace VALBERA.Module.ElectricM.Hart
         }
 
         /// <summary>
-        /// Tries the short addresses from 0 up; the first device that answers command 0 becomes
-        /// the connected device and its range and sensor limits are read.
+        /// Tries the short addresses of the poll range from its start up; the first device that
+        /// answers command 0 becomes the connected device and its range and sensor limits are read.
         /// </summary>
         private bool Search()
         {
             HART.OnlineHartDDDevice = null;
             IsHartConnected = false;
-            for (byte address = 0; address <= MaxPollingAddress && HART.HARTFunctionOpened; address++)
+            for (byte address = pollStart; address <= pollEnd && HART.HARTFunctionOpened && !stopRequested; address++)
             {
                 OnHartPollingAddressChangedEventHandler pollingHandler = OnHartPollingAddressChanged;
                 if (pollingHandler != null)
@@ -173,19 +240,34 @@ namespace VALBERA.Module.ElectricM.Hart
                 HartDDDevice device = new HartDDDevice(HART, new UniqueIdentifier(address, data));
                 HART.Devices.Clear();
                 HART.Devices.Add(device);
-                device.SendCommand(15, new byte[0]);
-                device.SendCommand(14, new byte[0]);
-                HartLRV = device.iLRV.IsGood ? device.LRV : double.NaN;
-                HartURV = device.iURV.IsGood ? device.URV : double.NaN;
-                HartLowerLimit = device.SensorLowerLimit;
-                HartUpperLimit = device.SensorUpperLimit;
-                HART.OnlineHartDDDevice = device;
-                IsHartConnected = true;
-                RaiseConnected(device, true);
+                ReadRange(device);
+                SetConnected(device);
                 return true;
             }
             RaiseConnected(null, false);
             return false;
+        }
+
+        /// <summary>
+        /// Reads the device's range (command 15) and sensor limits (command 14); the error of the
+        /// range read.
+        /// </summary>
+        private HartError ReadRange(HartDDDevice device)
+        {
+            HartError error = device.SendCommand(15, new byte[0]);
+            device.SendCommand(14, new byte[0]);
+            HartLRV = device.iLRV.IsGood ? device.LRV : double.NaN;
+            HartURV = device.iURV.IsGood ? device.URV : double.NaN;
+            HartLowerLimit = device.SensorLowerLimit;
+            HartUpperLimit = device.SensorUpperLimit;
+            return error;
+        }
+
+        private void SetConnected(HartDDDevice device)
+        {
+            HART.OnlineHartDDDevice = device;
+            IsHartConnected = true;
+            RaiseConnected(device, true);
         }
 
         /// <summary>

@@ -25,14 +25,20 @@ namespace VALBERA.Module.ElectricS.Channels
             TaskName = StringsManager.GetString("Pulse");
             AmplitudeVar = new TVar(new TRange("V", 5, 0, 20, ElectricUnit.V, "", 0, 20, 5));
             TVar.SetValue(AmplitudeVar, ESChannelProfile.PulseAmplitude, ElectricUnit.V);
-            FrequencyHz = ESChannelProfile.PulseFrequency;
+            FrequencyVar = new TVar(new TRange("Hz", 7, 0.01, 50000, ElectricUnit.Hz, "", 0.01, 50000, 7));
+            TVar.SetValue(FrequencyVar, ESChannelProfile.PulseFrequency, ElectricUnit.Hz);
             Wave = ESChannelProfile.PulseWareShape;
             IsRisingEdge = ESChannelProfile.IsRisingEdge;
         }
 
         public TVar AmplitudeVar { get; private set; }
 
-        public double FrequencyHz { get; private set; }
+        /// <summary>
+        /// The pulses' frequency, in Hz.
+        /// </summary>
+        public TVar FrequencyVar { get; private set; }
+
+        public double FrequencyHz { get { return FrequencyVar.Value; } }
 
         public ESWaveShape Wave { get; private set; }
 
@@ -71,7 +77,7 @@ namespace VALBERA.Module.ElectricS.Channels
             if (pulseConfig != null)
             {
                 TVar.SetValue(AmplitudeVar, pulseConfig.AmplitudeV, ElectricUnit.V);
-                FrequencyHz = pulseConfig.FrequencyHz;
+                TVar.SetValue(FrequencyVar, pulseConfig.FrequencyHz, ElectricUnit.Hz);
                 Wave = pulseConfig.Wave;
                 IsRisingEdge = pulseConfig.IsRisingEdge;
                 if (!noSave)

@@ -432,6 +432,14 @@ namespace VALBERA.FieldBus.HARTDD
             }
             return error;
         }
+        /// <summary>
+        /// Sends a DD command with the request data of its own request items (a read sends none).
+        /// </summary>
+        public HartError SendCommand(HARTCommand hartCommand)
+        {
+            return SendCommand(hartCommand, hartCommand == null ? null : hartCommand.GetRequestData());
+        }
+
         public int SendCommandForSDC(Byte commandNo, System.IntPtr sendData,
             Byte sendDataCount, System.IntPtr receivedData, ref Byte receivedDataCount,
             System.IntPtr commStatus)

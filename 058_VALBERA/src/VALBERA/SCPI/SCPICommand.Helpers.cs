@@ -9,6 +9,12 @@ namespace VALBERA.SCPI
     public partial class SCPICommand
     {
         /// <summary>
+        /// The first parameter of ACMAC2:CALibrate:DATA? that asks for the factory calibration
+        /// data rather than the local one: the factory records' data type code, 'F' (0x46).
+        /// </summary>
+        private const string factorCalibrationCode = "F";
+
+        /// <summary>
         /// The files of dir matching pattern; null when dir does not exist.
         /// </summary>
         private static FileInfo[] SearchFiles(string pattern, string dir)
