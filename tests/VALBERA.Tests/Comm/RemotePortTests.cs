@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Concurrent;
+using System.Reflection;
 using System.Text;
 using SelreFen.Comm.Core;
 using SelreFen.Protocols.SCPI;
@@ -56,6 +58,49 @@ namespace VALBERA.Tests.Comm
             // A register value out of 0-255 is refused and reported.
             ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("*SRE 300"), client);
             Assert.Equal("-224,\"Illegal Parameter Value;*SRE 300\"", Ask(client, "SYST:ERR?"));
+        }
+
+        [Fact]
+        public void EveryHeaderOfTheTableFindsItsHandler()
+        {
+            Assert.NotNull(registered);
+            Type commands = typeof(VALBERA.SCPI.SCPICommand);
+            Array table = (Array)commands.GetField("applicationCommands", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(118, table.Length);
+            foreach (object entry in table)
+            {
+                string header = (string)entry.GetType().GetField("Header").GetValue(entry);
+                string handler = (string)entry.GetType().GetField("Handler").GetValue(entry);
+                Assert.True(commands.GetMethod(handler, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public) != null, header + ": no " + handler);
+                // as a command writes it: a '#' key with its number
+                Assert.True(ScpiListener.Entity.FindCommandIndex(header.Replace("#", "1")) >= 0, header + " is not registered");
+            }
+        }
+
+        [Fact]
+        public void RemoteFunctionNamesComeBackAsWritten()
+        {
+            // The handlers reply with these names (ToString()); a code shared with another name
+            // would print either one.
+            foreach (string name in new[] { "ElectricS_I", "ElectricS_IR", "ElectricS_IWR", "ElectricS_VWR", "ES_Percent", "MA_Output", "TemperatureS_TC" })
+                Assert.Equal(name, Enum.Parse(typeof(VALBERA.Module.Base.FunctionType), name).ToString());
+        }
+
+        [Fact]
+        public void ApplicationCommandsAnswerAndQueueTheirErrors()
+        {
+            Assert.NotNull(registered);
+            ReplyClient client = new ReplyClient();
+            Assert.Equal("40", Ask(client, "*CLS;SOUNd:VOLume 40;SOUN:VOL?"));
+
+            // A handler's own error is queued with its code, its name and the command as sent.
+            ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("SOUN:VOL loud"), client);
+            Assert.Equal("-272,\"TextDataNotAllowed;SOUN:VOL loud\"", Ask(client, "SYST:ERR?"));
+            Assert.Equal("40", Ask(client, "SOUN:VOL?"));
+
+            // HART commands need the measure module's HART channel.
+            ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("HART:DEVices?"), client);
+            Assert.Equal("-228,\"CanNotExecuteWithCurrentState;HART:DEVices?\"", Ask(client, "SYST:ERR?"));
         }
     }
 }
