@@ -43,8 +43,9 @@ namespace VALBERA.Core.Power
         public bool IsCharging { get { return IsACOnline && IsBatteryOk && Current > 0; } }
         public bool IsFullyCharged { get { return IsBatteryOk && RemainingCapacity >= FullCapacity; } }
 
-        public string RemainingCapacityText { get { return string.Format("{0}mAh", RemainingCapacity); } }
-        public string FullCapacityText { get { return string.Format("{0}mAh", FullCapacity); } }
+        /// <summary>The capacities in mAh as text, without the unit (the remote query adds it).</summary>
+        public string RemainingCapacityText { get { return RemainingCapacity.ToString(); } }
+        public string FullCapacityText { get { return FullCapacity.ToString(); } }
 
         public override bool Equals(object obj)
         {

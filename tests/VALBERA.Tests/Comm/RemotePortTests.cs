@@ -92,6 +92,7 @@ namespace VALBERA.Tests.Comm
             Assert.NotNull(registered);
             ReplyClient client = new ReplyClient();
             Assert.Equal("40", Ask(client, "*CLS;SOUNd:VOLume 40;SOUN:VOL?"));
+            Assert.Matches(@"^\d+mAh/\d+mAh$", Ask(client, "BATTery:CAPacity?"));
 
             // A handler's own error is queued with its code, its name and the command as sent.
             ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("SOUN:VOL loud"), client);
