@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using ValberaClient;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
@@ -11,7 +10,6 @@ using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Shapes;
 using UserControl = Microsoft.UI.Xaml.Controls.UserControl;
 using Windows.ApplicationModel.DataTransfer;
-using ValberaMedia;
 
 namespace Valbera;
 

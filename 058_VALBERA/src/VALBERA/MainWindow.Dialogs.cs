@@ -10,7 +10,7 @@ public sealed partial class MainWindow
     /// Shows <paramref name="dialog"/> once the window content is loaded, first closing any dialog
     /// that is already open when it may be replaced, and waiting for it to go away.
     /// </summary>
-    private async Task ShowDialogAsync(ContentDialog dialog)
+    private async Task ShowDialog(ContentDialog dialog)
     {
         // XamlRoot is null until the window content has loaded, and a dialog cannot be shown
         // before then.

@@ -224,10 +224,10 @@ public sealed partial class MainWindow
             case ContactDetailsAction.Rename when session.Contact is { } contact:
                 await ShowRenameContactAsync(core, contact);
                 break;
-            case ContactDetailsAction.Ignore when session.Contact is { } contact:
+            case ContactDetailsAction.IgnoreActive when session.Contact is { } contact:
                 OnIgnoreRequested(contact.Id, contact.Name);
                 break;
-            case ContactDetailsAction.StopIgnore when session.Contact is { } contact:
+            case ContactDetailsAction.IgnoreIgnored when session.Contact is { } contact:
                 OnStopIgnoreRequested(contact.Id, contact.Name);
                 break;
             case ContactDetailsAction.DeleteContact when session.Contact is { } contact:
