@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Windows.Storage.Pickers;
-using Valbera.Views;
 using uniffi.valbera_ffi;
 using Client = uniffi.valbera_ffi.Client;
 using Conversation = uniffi.valbera_ffi.Conversation;
