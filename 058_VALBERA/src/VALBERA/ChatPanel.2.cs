@@ -408,7 +408,7 @@ public sealed partial class ChatPanel
         {
             deferredMessageRender = false;
             // Group chats only re-render while the chat tab is selected.
-            if (!chat.IsGroup || selectedTab == Tab.Chat)
+            if (!chat.IsGroup || selectedTab == GroupConversationTab.Chat)
                 Render(true);
         }
     }
@@ -469,7 +469,7 @@ public sealed partial class ChatPanel
             var onHideLink = chat.Focus.OnHideLink;
             chat.FocusTaken();
             DispatcherQueue.TryEnqueue(
-                DispatcherQueuePriority.Low,
+                Microsoft.UI.Dispatching.DispatcherQueuePriority.Low,
                 () => FocusRow(row, onHideLink));
         }
 

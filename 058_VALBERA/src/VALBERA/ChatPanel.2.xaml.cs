@@ -1,5 +1,3 @@
-using Valbera.Chat;
-using Valbera.Networking;
 using Microsoft.UI;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Input;
@@ -14,7 +12,6 @@ using Microsoft.UI.Windowing;
 using Microsoft.UI.Composition.SystemBackdrops;
 using muxc = Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Documents;
-using Microsoft.UI.Input.Experimental;
 
 namespace Valbera;
 

@@ -233,8 +233,8 @@ public sealed partial class ChatPanel : UserControl
         // that write must not reopen or recompute the picker from a half-applied draft.
         if (applyingMention) return;
         var s = session;
-        // In groups, mentions work only on the Room tab. On any other tab the picker is closed.
-        if (s == null || (s.IsGroup && selectedTab != GroupConversationTab.Room)) {
+        // In groups, mentions work only on the Chat tab. On any other tab the picker is closed.
+        if (s == null || (s.IsGroup && selectedTab != GroupConversationTab.Chat)) {
             mentionPicker.Reset();
             RenderMentionPicker();
             return;

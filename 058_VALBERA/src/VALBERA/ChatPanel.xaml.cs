@@ -222,8 +222,8 @@ public sealed partial class ChatPanel : UserControl {
         ChatSession chat = session;
         if (chat == null) return;
         UpdateStartLiveChatButton();
-        // On a group's non-Messages tab, the error and invite areas are not rendered.
-        if (!chat.IsGroup || selectedTab == GroupConversationTab.Messages) {
+        // On a group's non-Chat tab, the error and invite areas are not rendered.
+        if (!chat.IsGroup || selectedTab == GroupConversationTab.Chat) {
             RenderError(chat);
             RenderLiveInvites(chat);
         }

@@ -66,7 +66,7 @@ public sealed partial class GroupInfoDialog : ContentDialog
 
     private readonly GroupSession group;
     private readonly ConversationDeleter deleter;
-    private readonly DispatcherQueueTimer readdTick;
+    private readonly Microsoft.UI.Dispatching.DispatcherQueueTimer readdTick;
     /// <summary>
     /// group.Signature() as of the last Render. RenderIfChanged skips the full rebuild while it
     /// still matches.
@@ -740,7 +740,7 @@ public sealed partial class GroupInfoDialog : ContentDialog
             // Low priority lets the layout from Render finish before scrolling up to where the
             // message is shown.
             DispatcherQueue.TryEnqueue(
-                DispatcherQueuePriority.Low,
+                Microsoft.UI.Dispatching.DispatcherQueuePriority.Low,
                 () => PageScroller.ChangeView(null, 0, null, true));
         }
     }
@@ -1249,7 +1249,7 @@ public sealed partial class GroupInfoDialog : ContentDialog
         if (GroupWording.SaysSomethingAtTop(group.Ran != ranBefore, threw, group.Notice, Chat.Error))
         {
             DispatcherQueue.TryEnqueue(
-                DispatcherQueuePriority.Low,
+                Microsoft.UI.Dispatching.DispatcherQueuePriority.Low,
                 () => PageScroller.ChangeView(null, 0, null, true));
         }
     }

@@ -878,7 +878,7 @@ public sealed partial class LiveChatPanel : UserControl
         if (appendedTail)
         {
             // A new last message scrolls the transcript to the bottom.
-            DispatcherQueue.TryEnqueue(DispatcherQueuePriority.Low, () =>
+            DispatcherQueue.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low, () =>
             {
                 MessagesScroller.UpdateLayout();
                 MessagesScroller.ChangeView(
