@@ -45,7 +45,7 @@ public partial class App : Application
         var showWindow = TrayPolicy.OpensWindow(
             startedAtSignIn: TrayPolicy.StartedAtSignIn(System.Environment.GetCommandLineArgs()),
             keepRunning: AppSettingsFile.Load(Program.Profile.DataDir).KeepRunning,
-            launchedByLink: appeal.Kind != LaunchKind.None);
+            hasLink: appeal.Kind != LaunchKind.None);
 
         // A quit link goes to the window without showing it.
         if (appeal.Kind == LaunchKind.Quit)
