@@ -1,6 +1,7 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using System;
+using System.Collections.Generic;
 using System.Text.Json;
 using Windows.System;
 using uniffi.valbera_ffi;
@@ -11,6 +12,32 @@ public sealed partial class ChatPanel : UserControl {
     Message editing;
     LiveChatSession liveChat;
     bool applyingMention;
+
+    // The open conversation, the tab it shows, and its refresher.
+    ChatSession? session;
+    GroupConversationTab selectedTab;
+    CoalescingRefresh<ChatRefreshWork, ChatSession.ChatRefreshSnapshot>? sessionRefresh;
+    string? shownError;
+    // A render runs once at a time; a message render waits while a message menu is open.
+    bool rendering;
+    bool deferredMessageRender;
+    bool? renderedHighContrast;
+    IReadOnlyList<ChatNote>? renderedWarningNotes;
+    IReadOnlyList<ChatNote>? renderedDeviceNotes;
+    bool highContrastSubscribed;
+    // The messages' scroll: where the reader is, the plan still to apply and its generation.
+    bool atEnd;
+    bool needsScrollRestore;
+    bool applyingScroll;
+    PendingScrollPlan? pendingScroll;
+    long scrollGeneration;
+    // The message and reaction menus, one of each shared by every row.
+    Flyout? sharedMessageMenu;
+    Flyout? sharedReactionDetailsFlyout;
+    bool switchingMessageMenu;
+
+    /// <summary>A custom reaction's limit is the core's emoji limit, the one ChatSession checks.</summary>
+    static uint maxCustomReactionBytes => ValberaFfiMethods.MaxEmojiBytes();
 
     void RenderComposer(ChatSession chat) {
         string reason = ChatWording.ReadOnlyExplanation(chat.Conversation);
