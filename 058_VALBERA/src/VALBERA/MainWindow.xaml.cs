@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Windows.Storage.Pickers;
-using Valbera.Views;
 using uniffi.valbera_ffi;
 using Client = uniffi.valbera_ffi.Client;
 using Conversation = uniffi.valbera_ffi.Conversation;
@@ -224,10 +223,10 @@ public sealed partial class MainWindow
             case ContactDetailsAction.Rename when session.Contact is { } contact:
                 await ShowRenameContactAsync(core, contact);
                 break;
-            case ContactDetailsAction.Ignore when session.Contact is { } contact:
+            case ContactDetailsAction.IgnoreActive when session.Contact is { } contact:
                 OnIgnoreRequested(contact.Id, contact.Name);
                 break;
-            case ContactDetailsAction.StopIgnore when session.Contact is { } contact:
+            case ContactDetailsAction.IgnoreIgnored when session.Contact is { } contact:
                 OnStopIgnoreRequested(contact.Id, contact.Name);
                 break;
             case ContactDetailsAction.DeleteContact when session.Contact is { } contact:
