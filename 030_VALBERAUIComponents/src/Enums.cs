@@ -76,6 +76,7 @@ namespace VALBERA.UI.Components
     /// <summary>
     /// 标题条样式
     /// </summary>
+    [System.Flags]
     public enum TitleBarStyle
     {
         /// <summary>
@@ -99,9 +100,10 @@ namespace VALBERA.UI.Components
         CancelRightCustom,
         LeftCustomRightCustom,
         /// <summary>
-        /// The names the other screens use; ucTitleBar reads the buttons from the name.
+        /// The names the other screens use; ucTitleBar reads the buttons from the name's words.
+        /// They start above the flags below, so no combination of flags equals one of them.
         /// </summary>
-        AutomaticStep,
+        AutomaticStep = 256,
         BackAndConfirm,
         BackButton,
         BackCancel,
@@ -119,7 +121,6 @@ namespace VALBERA.UI.Components
         Caption,
         CenterJustified,
         CenterTop,
-        Close,
         CloseCancel,
         CloseOK,
         CloseOKTextBoxStyle,
@@ -128,7 +129,6 @@ namespace VALBERA.UI.Components
         Content,
         Default,
         DefaultSizeNoImageNoButton,
-        Enter,
         ExpandTip,
         Form,
         Function,
@@ -144,7 +144,6 @@ namespace VALBERA.UI.Components
         Large,
         LeftAndRight,
         LeftAndRightButton,
-        LeftButton,
         LeftButtonWithTitle,
         LeftOnly,
         LeftTextAndRight2Buttons,
@@ -161,7 +160,6 @@ namespace VALBERA.UI.Components
         None_BeigeText_Ok_Cancel,
         Normal,
         OK,
-        Ok,
         OkCancel,
         OnlyClose,
         OnlyLeft,
@@ -192,7 +190,6 @@ namespace VALBERA.UI.Components
         TWO_DIRECTION,
         TextAndLeft,
         TextOnly,
-        Title,
         TitleAndRightButton,
         TitleBarB,
         TitleBarBL,
@@ -206,6 +203,15 @@ namespace VALBERA.UI.Components
         TITLEBAR_LEFT_BUTTON_AND_TITLE,
         EmptyRight,
         CommonStyle,
+        /// <summary>
+        /// Words callers combine as flags (Back | Enter | Title, Cancel | Ok, Close | Back,
+        /// LeftButton | Title); each names one button or the title.
+        /// </summary>
+        Ok = 8,
+        Enter = 16,
+        Close = 32,
+        Title = 64,
+        LeftButton = 128,
     }
 
     /// <summary>

@@ -11,16 +11,26 @@ namespace VALBERA.UI.Components
     /// <summary>
     /// The bar under the status bar of a screen: the title in the middle, a left button (back or
     /// cancel), a right button (OK or the screen's own) and a home button, as Style names them.
-    /// A back or cancel button closes the screen with Cancel, an OK button with OK, through the
-    /// DialogResult each button hands to its form.
+    /// Each button closes the screen through the DialogResult it hands to its form (see Style).
     /// </summary>
     public class ucTitleBar : ucUserControl
     {
         private const int BarHeight = 70;
         private const int ButtonWidth = 90;
 
+        /// <summary>
+        /// A bar button that tells whether the screen hooked a Tapped handler to it.
+        /// </summary>
+        private class BarButton : ucButton
+        {
+            public bool Hooked
+            {
+                get { return TappedEvent != null; }
+            }
+        }
+
         private readonly ucButton leftButton = new ucButton();
-        private readonly ucButton rightButton = new ucButton();
+        private readonly BarButton rightButton = new BarButton();
         private readonly ucButton rightFirstButton = new ucButton();
         private readonly ucButton homeButton = new ucButton();
 
@@ -107,9 +117,13 @@ namespace VALBERA.UI.Components
 
         private TitleBarStyle style;
         /// <summary>
-        /// Which buttons the bar has, read from the style's name: Back, Cancel, Close or Left
-        /// give a left button; OK, Confirm, Accecpt, Save, Enter or Right a right button; Home
-        /// the home button.
+        /// Which buttons the bar has, read from the words of the style's name (of each flag in a
+        /// combination): every bar but None (or a NoButton or RightButtonOnly style) has a left
+        /// button, Cancel or Close (without Back) make it a cancel button; OK, Ok, Confirm,
+        /// Accecpt, Save or Enter give an OK button on the right, Right a right button of the
+        /// screen's own, as does a Tapped handler the screen hooks to RightButton; Home the home
+        /// button. The left button cancels where the bar has an OK button or is a cancel button;
+        /// a lone back button leaves the screen with OK, so what was set on it stands.
         /// </summary>
         public TitleBarStyle Style
         {
@@ -118,14 +132,13 @@ namespace VALBERA.UI.Components
             {
                 style = value;
                 string name = value.ToString();
-                bool back = Has(name, "Back", "Return", "WithBack");
-                bool cancel = Has(name, "Cancel", "Close");
-                leftButton.Visible = back || cancel || Has(name, "Left", "BothLeft");
+                bool cancel = Has(name, "Cancel", "Close") && !Has(name, "Back", "Return");
+                bool ok = Has(name, "OK", "Ok", "Confirm", "Accecpt", "Save", "Enter");
+                leftButton.Visible = value != TitleBarStyle.None && !name.Contains("NoButton") && !name.Contains("RightButtonOnly");
                 if (leftButton.Image == null || leftButton.Image == ImagesManager.General.Back || leftButton.Image == ImagesManager.General.Cancel)
-                    leftButton.Image = back || !cancel ? ImagesManager.General.Back : ImagesManager.General.Cancel;
-                leftButton.DialogResult = DialogResult.Cancel;
-                bool ok = Has(name, "OK", "Confirm", "Accecpt", "Save", "Enter");
-                rightButton.Visible = ok || Has(name, "Right", "BothLeft");
+                    leftButton.Image = cancel ? ImagesManager.General.Cancel : ImagesManager.General.Back;
+                leftButton.DialogResult = cancel || ok ? DialogResult.Cancel : DialogResult.OK;
+                rightNamed = ok || (Has(name, "Right") && !Has(name, "Empty"));
                 if (ok && rightButton.Image == null)
                     rightButton.Image = ImagesManager.General.Ok;
                 rightButton.DialogResult = ok ? DialogResult.OK : DialogResult.None;
@@ -135,10 +148,16 @@ namespace VALBERA.UI.Components
             }
         }
 
+        private bool rightNamed;
+
+        /// <summary>
+        /// True when one of the words (as whole words of the name: "Center" holds no "Enter")
+        /// stands in name.
+        /// </summary>
         private static bool Has(string name, params string[] words)
         {
-            foreach (string word in words)
-                if (name.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(name, "[A-Z]+(?![a-z])|[A-Z][a-z]*|[a-z]+"))
+                if (Array.IndexOf(words, m.Value) >= 0 || Array.IndexOf(words, m.Value.Substring(0, 1) + m.Value.Substring(1).ToLowerInvariant()) >= 0)
                     return true;
             return false;
         }
@@ -149,9 +168,18 @@ namespace VALBERA.UI.Components
             rightButton.Location = new Point(Width - ButtonWidth, 0);
             rightFirstButton.Location = new Point(Width - 2 * ButtonWidth, 0);
             rightFirstButton.Visible = isShowThreeButton;
+            rightButton.Visible = rightNamed || rightButton.Hooked;
+            if (rightButton.Visible && rightButton.Image == null)
+                rightButton.Image = ImagesManager.General.Ok;
             homeButton.Visible = isShowHome;
             homeButton.Location = new Point(leftButton.Visible ? ButtonWidth : 0, 0);
             Invalidate();
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            LayoutButtons();
         }
 
         protected override void OnResize(EventArgs e)
