@@ -60,6 +60,12 @@ namespace VALBERA.BGM111
         private byte advertisingHandle;
         private byte connection = NoConnection;
         private Thread eventThread;
+        private readonly ManualResetEvent booted = new ManualResetEvent(false);
+
+        /// <summary>
+        /// How long the first caller waits for the module to boot after its reset.
+        /// </summary>
+        private const int BootTimeoutMs = 2000;
 
         private BLEService()
         {
@@ -89,7 +95,8 @@ namespace VALBERA.BGM111
 
         /// <summary>
         /// Resets the module, opens its port and starts the host library; the boot event then
-        /// makes the service Booted and Initialized.
+        /// makes the service Booted and Initialized, which the first caller waits for (so its
+        /// firmware version is known).
         /// </summary>
         private void Initialize()
         {
@@ -107,6 +114,7 @@ namespace VALBERA.BGM111
                 eventThread = new Thread(EventLoop);
                 eventThread.IsBackground = true;
                 eventThread.Start();
+                booted.WaitOne(BootTimeoutMs);
             }
             catch (Exception ex)
             {
@@ -150,6 +158,7 @@ namespace VALBERA.BGM111
                             Status = BLEServiceStatus.Initialized;
                         if (BLESettings.IsOpened)
                             Broadcast();
+                        booted.Set();
                         break;
                     case EventId.sl_bt_evt_connection_opened_id:
                         sl_bt_evt_connection_opened_t opened = new sl_bt_evt_connection_opened_t();

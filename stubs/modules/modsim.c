@@ -1,7 +1,7 @@
 /* Stand-in for the calibrator's measurement modules at the far end of their ports. Each port
  * the program opens by name (COM2 the electric measure module, COM3 the electric source module,
  * COM4 the temperature module, I2C3 the AC/DC current module, COM5 and COM6 the external
- * pressure modules) becomes a pseudo-terminal, linked under that name in the folder given as the
+ * pressure modules, COM1 the Bluetooth chip of ../ble/bgm111.c) becomes a pseudo-terminal, linked under that name in the folder given as the
  * first argument (the program's folder, where the port names land), so the program's own serial
  * code reaches it; further arguments choose ports (default: all). The program needs
  * libptyline.so preloaded for a pseudo-terminal to open as a serial port.
@@ -59,6 +59,7 @@ static struct port ports[] = {
     { "I2C3", CPPI, "ACM" },
     { "COM5", ASCII, "DPS" },
     { "COM6", ASCII, "DPS" },
+    { "COM1", 2, "BGM111" }, /* the Bluetooth chip, ../ble/bgm111.c */
 };
 #define PORT_COUNT (int)(sizeof(ports) / sizeof(ports[0]))
 
@@ -94,6 +95,8 @@ static void send_all(struct port *p, const void *data, size_t n)
         n -= (size_t)w;
     }
 }
+
+#include "../ble/bgm111.c"
 
 /* CRC-16/MODBUS, as iCppiV2Telegram.Crc16. */
 static unsigned short crc16(const unsigned char *d, int n)
@@ -409,6 +412,8 @@ static void receive(struct port *p)
             return;
         if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
             used = p->count == 1 ? 0 : loader_frame(p);
+        else if (p->kind == BGAPI)
+            used = bgapi_frame(p);
         else if (p->kind == ASCII)
             used = ascii_line(p);
         else if (p->in[0] == 0xA5)
@@ -480,6 +485,8 @@ int main(int argc, char **argv)
         fds[n].fd = ports[i].master;
         fds[n].events = POLLIN;
         open_ports[n++] = &ports[i];
+        if (ports[i].kind == BGAPI)
+            bgapi_boot(&ports[i]);
     }
     fflush(stdout);
     if (n == 0)

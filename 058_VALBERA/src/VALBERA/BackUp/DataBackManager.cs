@@ -31,7 +31,7 @@ namespace VALBERA.BackUp
         {
             try
             {
-                string appDirectory = Utility.StartupPath.Substring(0, Utility.StartupPath.LastIndexOf('\\')) + @"\userdata\Profiles\";
+                string appDirectory = Path.GetDirectoryName(Utility.StartupPath) + @"\userdata\Profiles\";
                 foreach (string file in backupList)
                 {
                     try
@@ -66,8 +66,7 @@ namespace VALBERA.BackUp
             }
             catch (Exception ex)
             {
-                // The outer catch covers the path building, which fails if the startup path has no
-                // backslash.
+                // The outer catch covers the path building.
                 LogHelper.WriteError(typeof(DataBackManager), ex.StackTrace);
             }
         }
