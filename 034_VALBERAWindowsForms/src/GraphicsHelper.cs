@@ -393,6 +393,8 @@ namespace VALBERA.Windows.Forms
                 return;
             form.BringToFront();
             form.Activate();
+            if (form is ucForm)
+                ((ucForm)form).Foreground();
         }
 
         /// <summary>

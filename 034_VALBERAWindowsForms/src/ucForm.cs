@@ -107,13 +107,36 @@ namespace VALBERA.Windows.Forms
 
         protected override void OnActivated(EventArgs e)
         {
+            Foreground();
+            base.OnActivated(e);
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            Foreground();
+        }
+
+        /// <summary>
+        /// Makes this the screen in front: its controls no longer darkened, its keyboard places
+        /// set, the status bar on it. Activation does this; so do showing the screen and closing
+        /// the one above it, which activate nothing where no window manager runs.
+        /// </summary>
+        internal void Foreground()
+        {
+            if (IsDisposed)
+                return;
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(Foreground));
+                return;
+            }
             _ForegroundForm = this;
             GraphicsHelper.SetWeakened(this, false);
             SetKeyboardFunctions();
             Action<ucForm> hook = ActivatedHook;
             if (hook != null && StatusBarVisible)
                 hook(this);
-            base.OnActivated(e);
         }
 
         protected override void OnClosing(CancelEventArgs e)
@@ -128,12 +151,16 @@ namespace VALBERA.Windows.Forms
 
         protected override void OnClosed(EventArgs e)
         {
+            ucForm below;
             lock (FormListLocker)
             {
                 FormList.Remove(this);
+                below = FormList.Count > 0 ? FormList[FormList.Count - 1] : null;
                 if (_ForegroundForm == this)
-                    _ForegroundForm = FormList.Count > 0 ? FormList[FormList.Count - 1] : null;
+                    _ForegroundForm = below;
             }
+            if (below != null && below.IsHandleCreated)
+                below.Foreground();
             base.OnClosed(e);
         }
 

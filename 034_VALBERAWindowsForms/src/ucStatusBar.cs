@@ -9,7 +9,9 @@ namespace VALBERA.Windows.Forms
     /// <summary>
     /// The status bar across the top of the screen, one for the instrument (Entity) and one for
     /// the SDC forms (SDCEntity). It moves from form to form: its Parent is the form in front
-    /// that shows a status bar. It shows the time of day over the theme's background.
+    /// that shows a status bar. It shows the time of day over the theme's background; a tap on it
+    /// opens the control center (only its unlock button while the screen is locked), so the bar
+    /// itself is never locked.
     /// </summary>
     public class ucStatusBar : ucBaseControl
     {
@@ -80,6 +82,22 @@ namespace VALBERA.Windows.Forms
         {
             SetSelectedFeatures(-1, -1);
             Selected = false;
+        }
+
+        public override bool Locked
+        {
+            get { return false; }
+            set { }
+        }
+
+        protected override void OnTap(GestureEventArgs e)
+        {
+            base.OnTap(e);
+            using (VALBERA.UI.Base.ucControlCenter center = new VALBERA.UI.Base.ucControlCenter(ScreenLocker.Entity.Locked))
+            {
+                center.IsSDCControlCenter = this == sdcEntity;
+                center.ShowDialog();
+            }
         }
 
         protected override void OnParentChanged(EventArgs e)

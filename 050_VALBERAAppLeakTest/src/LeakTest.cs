@@ -228,7 +228,7 @@ namespace VALBERA.App.LeakTest
             this.TestMax = 500;
             PressureChannel pc = null;
             // ExtPA is preferred when both modules are online. With neither online the config
-            // holds no module and Gauge type, and Start refuses to run.
+            // holds no module, Gauge type and kPa, and Start refuses to run.
             if (VALBERA.Module.Pressure.ExternalModules.Entity.ExtPA.IsOnline)
             {
                 pc = VALBERA.Module.Pressure.ExternalModules.Entity.ExtPA;
@@ -240,7 +240,7 @@ namespace VALBERA.App.LeakTest
             this.TestConfig = new LeakTestConfig(
                 pc == null ? null : pc,
                 pc == null ? PressureType.Gauge : pc.PType,
-                (PressureUnit)(SelreFen.Application.Core.Units.GetUnitById(LeakTestProfile.LeakRateUnit)),
+                pc == null ? PressureUnit.kPa : pc.PUnit,
                 LeakTestProfile.WaitTimeSeconds,
                 LeakTestProfile.TestTimeSeconds,
                 (LeakRateUnitType)(LeakTestProfile.LeakRateUnit));

@@ -201,7 +201,8 @@ namespace VALBERA.Core.Power
             int backlight = Option(SystemSettings.BacklightOffTimeoutOptions, SystemSettings.AutoBacklightOffOption);
             if (backlight == 0) return;
             if (idle == backlight && !string.IsNullOrEmpty(_screenSaverApp) && File.Exists(_screenSaverApp))
-                Process.Start(_screenSaverApp, string.Empty);
+                // with this system's separators, so the started program finds the assemblies beside it
+                Process.Start(_screenSaverApp.Replace('\\', Path.DirectorySeparatorChar), string.Empty);
 
             int sleep = Option(SystemSettings.AutoSleepTimeoutOptions, SystemSettings.AutoSleepOption);
             if (sleep == 0 || !_autoSleepEnabled || _esBusy || _tmsBusy) return;

@@ -28,6 +28,13 @@ namespace VALBERA.UI.Components.PopupForms
             TopMost = true;
             BackColor = splashing ? ThemesManager.Theme.SplashingBoxBackClr : ThemesManager.Theme.MsgBoxWorkspaceBackClr;
             Size = new Size(PopupWidth, splashing ? 240 : 300);
+            // over the middle of the screen in front, wherever that window stands
+            ucForm front = ucForm._ForegroundForm;
+            if (front != null)
+            {
+                StartPosition = FormStartPosition.Manual;
+                Location = new Point(front.Left + (front.Width - Width) / 2, front.Top + (front.Height - Height) / 2);
+            }
 
             lblCaption.Bounds = new Rectangle(0, 0, PopupWidth, 60);
             lblCaption.Font = new Font("Lucida Sans Unicode", 18, FontStyle.Bold);
