@@ -52,6 +52,8 @@ namespace VALBERA.Windows.Forms
         public ucForm()
         {
             KeyPreview = true;
+            // every screen stands where the others do (the device's whole display), not cascaded
+            StartPosition = FormStartPosition.Manual;
         }
 
         #region Properties
