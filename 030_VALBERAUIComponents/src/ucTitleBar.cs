@@ -48,6 +48,7 @@ namespace VALBERA.UI.Components
             }
             homeButton.Image = ImagesManager.General.Home;
             homeButton.Tapped += btnHome_Tapped;
+            leftButton.Tapped += leftButton_Tapped;
             Style = TitleBarStyle.Back;
         }
 
@@ -122,8 +123,9 @@ namespace VALBERA.UI.Components
         /// button, Cancel or Close (without Back) make it a cancel button; OK, Ok, Confirm,
         /// Accecpt, Save or Enter give an OK button on the right, Right a right button of the
         /// screen's own, as does a Tapped handler the screen hooks to RightButton; Home the home
-        /// button. The left button cancels where the bar has an OK button or is a cancel button;
-        /// a lone back button leaves the screen with OK, so what was set on it stands.
+        /// button. The left button cancels where the bar has an OK button (or a right button the
+        /// screen hooked) or is a cancel button; a lone back button leaves the screen with OK, so
+        /// what was set on it stands.
         /// </summary>
         public TitleBarStyle Style
         {
@@ -169,6 +171,9 @@ namespace VALBERA.UI.Components
             rightFirstButton.Location = new Point(Width - 2 * ButtonWidth, 0);
             rightFirstButton.Visible = isShowThreeButton;
             rightButton.Visible = rightNamed || rightButton.Hooked;
+            // a right button of the screen's own is its OK: back then cancels
+            if (rightButton.Hooked && !rightNamed && leftButton.DialogResult == DialogResult.OK)
+                leftButton.DialogResult = DialogResult.Cancel;
             if (rightButton.Visible && rightButton.Image == null)
                 rightButton.Image = ImagesManager.General.Ok;
             homeButton.Visible = isShowHome;
@@ -186,6 +191,16 @@ namespace VALBERA.UI.Components
         {
             base.OnResize(e);
             LayoutButtons();
+        }
+
+        /// <summary>
+        /// A left button that shows the home image (screens set it) is the bar's home button; the
+        /// screen's own handlers run first.
+        /// </summary>
+        private void leftButton_Tapped(object sender, EventArgs e)
+        {
+            if (leftButton.Image == ImagesManager.General.Home)
+                BeginInvoke(new MethodInvoker(delegate { btnHome_Tapped(sender, e); }));
         }
 
         /// <summary>
