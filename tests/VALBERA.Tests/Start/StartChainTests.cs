@@ -17,7 +17,9 @@ namespace VALBERA.Tests.Start
     {
         /// <summary>
         /// Runs Program.Main as the exe does, with the app assemblies of out/Apps beside the program:
-        /// the start-up screen closes, the apps load and the home screen shows them on its pages.
+        /// the start-up screen closes, the apps load and the home screen shows them on its pages;
+        /// the home screen has the status bar, a tap on it opens the control center, and the
+        /// control center's collapse strip closes it again.
         /// </summary>
         [Fact]
         public void MainReachesTheHomeScreenWithTheLoadedApps()
@@ -61,6 +63,16 @@ namespace VALBERA.Tests.Start
             }));
             Assert.NotEmpty(Applications.Apps);
             Assert.Equal(Applications.Apps.Count, buttons);
+
+            DateTime shown = DateTime.Now.AddSeconds(20);
+            while (ucStatusBar.Entity.Parent != home && DateTime.Now < shown) Thread.Sleep(100);
+            Assert.Same(home, ucStatusBar.Entity.Parent);
+            Apps.AppUi.Tap(ucStatusBar.Entity);
+            global::VALBERA.UI.Base.ucControlCenter center = Apps.AppUi.WaitFor<global::VALBERA.UI.Base.ucControlCenter>();
+            Apps.AppUi.Tap((Control)Apps.AppUi.Field(center, "btnBack"));
+            DateTime closed = DateTime.Now.AddSeconds(20);
+            while (!center.IsDisposed && DateTime.Now < closed) Thread.Sleep(100);
+            Assert.True(center.IsDisposed);
 
             home.BeginInvoke(new MethodInvoker(Application.Exit));
             Assert.True(main.Join(30000));

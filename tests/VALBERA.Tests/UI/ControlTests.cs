@@ -72,7 +72,11 @@ namespace VALBERA.Tests.UI
             try
             {
                 screen.Show();
+                Application.DoEvents();
                 Assert.Contains(screen, ucForm.ucFormList);
+                // showing a screen brings it to the front, as activation does
+                Assert.Equal(new[] { screen }, activated);
+                activated.Clear();
                 screen.Activated();
                 Assert.Same(screen, ucForm._ForegroundForm);
                 Assert.Equal(new[] { screen }, activated);
