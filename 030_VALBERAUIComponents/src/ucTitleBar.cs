@@ -123,9 +123,7 @@ namespace VALBERA.UI.Components
         /// button, Cancel or Close (without Back) make it a cancel button; OK, Ok, Confirm,
         /// Accecpt, Save or Enter give an OK button on the right, Right a right button of the
         /// screen's own, as does a Tapped handler the screen hooks to RightButton; Home the home
-        /// button. The left button cancels where the bar has an OK button (or a right button the
-        /// screen hooked) or is a cancel button; a lone back button leaves the screen with OK, so
-        /// what was set on it stands.
+        /// button. The left button closes the screen with Cancel, an OK button with OK.
         /// </summary>
         public TitleBarStyle Style
         {
@@ -139,7 +137,7 @@ namespace VALBERA.UI.Components
                 leftButton.Visible = value != TitleBarStyle.None && !name.Contains("NoButton") && !name.Contains("RightButtonOnly");
                 if (leftButton.Image == null || leftButton.Image == ImagesManager.General.Back || leftButton.Image == ImagesManager.General.Cancel)
                     leftButton.Image = cancel ? ImagesManager.General.Cancel : ImagesManager.General.Back;
-                leftButton.DialogResult = cancel || ok ? DialogResult.Cancel : DialogResult.OK;
+                leftButton.DialogResult = DialogResult.Cancel;
                 rightNamed = ok || (Has(name, "Right") && !Has(name, "Empty"));
                 if (ok && rightButton.Image == null)
                     rightButton.Image = ImagesManager.General.Ok;
@@ -171,9 +169,6 @@ namespace VALBERA.UI.Components
             rightFirstButton.Location = new Point(Width - 2 * ButtonWidth, 0);
             rightFirstButton.Visible = isShowThreeButton;
             rightButton.Visible = rightNamed || rightButton.Hooked;
-            // a right button of the screen's own is its OK: back then cancels
-            if (rightButton.Hooked && !rightNamed && leftButton.DialogResult == DialogResult.OK)
-                leftButton.DialogResult = DialogResult.Cancel;
             if (rightButton.Visible && rightButton.Image == null)
                 rightButton.Image = ImagesManager.General.Ok;
             homeButton.Visible = isShowHome;
