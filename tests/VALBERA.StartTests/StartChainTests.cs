@@ -66,9 +66,9 @@ namespace VALBERA.Tests.Start
             DateTime shown = DateTime.Now.AddSeconds(20);
             while (ucStatusBar.Entity.Parent != home && DateTime.Now < shown) Thread.Sleep(100);
             Assert.Same(home, ucStatusBar.Entity.Parent);
-            Apps.AppUi.Tap(ucStatusBar.Entity);
-            global::VALBERA.UI.Base.ucControlCenter center = Apps.AppUi.WaitFor<global::VALBERA.UI.Base.ucControlCenter>();
-            Apps.AppUi.Tap((Control)Apps.AppUi.Field(center, "btnBack"));
+            VALBERA.Tests.Apps.AppUi.Tap(ucStatusBar.Entity);
+            global::VALBERA.UI.Base.ucControlCenter center = VALBERA.Tests.Apps.AppUi.WaitFor<global::VALBERA.UI.Base.ucControlCenter>();
+            VALBERA.Tests.Apps.AppUi.Tap((Control)VALBERA.Tests.Apps.AppUi.Field(center, "btnBack"));
             DateTime closed = DateTime.Now.AddSeconds(20);
             while (!center.IsDisposed && DateTime.Now < closed) Thread.Sleep(100);
             Assert.True(center.IsDisposed);

@@ -67,6 +67,8 @@ namespace VALBERA.Tests.UI
             Action<ucForm> oldActivated = ucForm.OnucFormActivated;
             Action oldClosing = ucForm.OnucFormClosing;
             var screen = new TestScreen();
+            // screens other tests left open come to the front first
+            Application.DoEvents();
             ucForm.OnucFormActivated = f => activated.Add(f);
             ucForm.OnucFormClosing = () => listedWhileClosing = ucForm.ucFormList.IndexOf(screen);
             try
