@@ -9,6 +9,9 @@ namespace VALBERA.Module.Fieldbus
 
         CONNECTED,
 
-        ONLINE
+        ONLINE,
+
+        // 032 (the search's connect, ValveTestForm): the name they use for ONLINE.
+        Online = ONLINE
     }
 }

@@ -423,12 +423,12 @@ namespace VALBERA.Module.Fieldbus
 
             stHeader.m_unServiceId = (byte)FieldbusService.ServiceID.FB_COMM_SERVICE_FB_SEARCH_DEVICE;
             stHeader.m_unInvokeId = (byte)(unInvokdId + 1);
-            // The payload is just the fieldbus type value, so its marshalled size is the data
-            // size.
-            stHeader.m_unDataSize = (short)Marshal.SizeOf(fieldbusType);            
+            // The payload is just the fieldbus type value, sent as its number (an enum can't be
+            // marshalled as a structure), so its marshalled size is the data size.
+            stHeader.m_unDataSize = (short)Marshal.SizeOf((int)fieldbusType);            
             unInvokdId = stHeader.m_unInvokeId;
             
-            byte[] recvData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref stHeader, fieldbusType);
+            byte[] recvData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref stHeader, (int)fieldbusType);
             if (stHeader.m_unPrimitive == (byte)FieldbusService.Primitive.RES
                 && stHeader.m_unServiceId == (byte)FieldbusService.ServiceID.FB_COMM_SERVICE_FB_SEARCH_DEVICE
                 && stHeader.m_unInvokeId == unInvokdId

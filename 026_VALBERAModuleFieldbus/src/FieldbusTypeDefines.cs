@@ -45,7 +45,11 @@ namespace VALBERA.Module.Fieldbus
         Unknown = 0,
         Pressure = 1,
         Temperature = 2,
-        Valve = 3
+        Valve = 3,
+
+        // 032 SearchDisplayItem: the category a found device's row has until its kind is known,
+        // a device of the FF bus.
+        FF_DEVICE = 4
     }
 
     public enum ParamStatus

@@ -48,7 +48,7 @@ namespace VALBERA.UI.Fieldbus
         private static SolidBrush _MainHeaderBrush = new SolidBrush(ThemesManager.Theme.LabelBoxHeadTextForeClr);
         private static SolidBrush _AdditionalInfoBrush = new SolidBrush(ThemesManager.Theme.LabelSVForeClr);
         private static SolidBrush _DynamicInfoBrush = new SolidBrush(ThemesManager.Theme.DynamicValueClr);
-        private static SolidBrush _MainInfoBrush = new SolidBrush(Color.White);
+        private static SolidBrush _MainInfoBrush = new SolidBrush(ThemesManager.Theme.LabelBoxValueTextForeClr);
 
         private static Pen _LinePen = new Pen(ThemesManager.Theme.LineClr);
 

@@ -66,10 +66,10 @@ namespace VALBERA.App.FF
             //进入菜单时,通道切换到FF
             ChannelManager.Entity.Mode = ManagerMode.DPCFF_FIELDBUS;
             //网络通讯连接以太网
-            if (FieldbusService.fieldbusType == FieldbusType.FF_Ethernet)
+            if (FieldbusService.fieldbusType != FieldbusType.FF_H1)
             {
-                // On Ethernet the known devices are dropped first, so the check below always fails
-                // and a search opens.
+                // A device connected on another bus (FF over Ethernet, or PA) is dropped first, so
+                // the check below fails and a search opens.
                 FieldbusService.Entity.ClearConnectedDevices();
             }
             //将当前连接的设备加载进入FF首页

@@ -421,8 +421,15 @@ namespace VALBERA.Module.Pressure
             {
 
                 int pressurePollingCounter = 0;
+                int busPollingCounter = 0;
                 while (!_moduleAThreadExit)
                 {
+                    // A fieldbus module on the port takes the pressure module's place.
+                    if (PollFieldbus(ExtBusA, ExtPA, commClients[0], commClients[2], 5, ref busPollingCounter))
+                    {
+                        _moduleASuspendRunningEvent.WaitOne(_intervalA);
+                        continue;
+                    }
                     var pressureModuleStatus = ExtPA.ModuleStatus;
                     switch (pressureModuleStatus)
                     {
@@ -529,6 +536,54 @@ namespace VALBERA.Module.Pressure
 
         #endregion
 
+        /// <summary>
+        /// One pass of the fieldbus module of an external port, on the port's 9600 baud client
+        /// (portNumber is the port the fieldbus service opens, 5 for COM5): while no pressure
+        /// module is found there, the module's online test is tried; once it answers, the fieldbus
+        /// service is pointed at the port, and the module is initialized, connected, and works
+        /// online each pass until more than MaxFailerCount passes in a row fail; it then goes
+        /// offline and is looked for again. True while the fieldbus module holds the port.
+        /// </summary>
+        private static bool PollFieldbus(VALBERA.Module.Fieldbus.FieldbusModule bus, PressureModule pressure, iSerialCommClient pressureClient, iSerialCommClient client, byte portNumber, ref int failures)
+        {
+            IExternalChannel channel = bus;
+            switch (bus.ModuleStatus)
+            {
+                case ModuleStatus.Connected:
+                    if (channel.DoOnlineWork())
+                        failures = 0;
+                    else if (++failures > channel.MaxFailerCount)
+                        channel.SetModuleStatus(ModuleStatus.Busy);
+                    return true;
+                case ModuleStatus.WaitingToInitialize:
+                    channel.SetModuleStatus(channel.DoInitialize() ? ModuleStatus.Initialized : ModuleStatus.Busy);
+                    return true;
+                case ModuleStatus.Initialized:
+                    failures = 0;
+                    channel.SetModuleStatus(channel.DoConnect() ? ModuleStatus.Connected : ModuleStatus.Busy);
+                    return true;
+                case ModuleStatus.Busy:
+                    channel.DoOfflineWork();
+                    client.Close();
+                    channel.SetModuleStatus(ModuleStatus.Exception);
+                    return false;
+                default:
+                    if (pressure.ModuleStatus != ModuleStatus.Exception && pressure.ModuleStatus != ModuleStatus.Unknown)
+                        return false;
+                    pressureClient.Close();
+                    if (!client.Connect() || !channel.DoHandShake())
+                    {
+                        client.Close();
+                        return false;
+                    }
+                    VALBERA.Module.Fieldbus.FieldbusService.SerialCommClient = client;
+                    VALBERA.Module.Fieldbus.FieldbusService.Entity.Dispatcher = bus.Commands.Dispatcher;
+                    VALBERA.Module.Fieldbus.FieldbusService.SerialPortNum = portNumber;
+                    channel.SetModuleStatus(ModuleStatus.WaitingToInitialize);
+                    return true;
+            }
+        }
+
         ////////////////////////////////////////////////////
         #region 内部压力
 
@@ -540,8 +595,14 @@ namespace VALBERA.Module.Pressure
                 // Same state machine as module A, on COM6 with clients 1 and 3 and its own
                 // interval and retry count. Any exception ends the thread without logging.
                 int pressureBPollingCounter = 0;
+                int busPollingCounter = 0;
                 while (!_moduleBThreadExit)
                 {
+                    if (PollFieldbus(ExtBusB, ExtPB, commClients[1], commClients[3], 6, ref busPollingCounter))
+                    {
+                        _moduleBSuspendRunningEvent.WaitOne(_intervalB);
+                        continue;
+                    }
                     var pressureModuleStatus = ExtPB.ModuleStatus;
                     switch (pressureModuleStatus)
                     {

@@ -44,10 +44,10 @@ namespace VALBERA.App.ProfibusPA
             // The channel is switched only after both checks pass, so an early return leaves the
             // mode untouched.
             ChannelManager.Entity.Mode = ManagerMode.Fieldbus;
-            if (FieldbusService.fieldbusType == FieldbusType.PA)
+            if (FieldbusService.fieldbusType != FieldbusType.PA)
             {
-                // With the PA type the connected-device list is cleared on every open. The
-                // shortcut below reads dictOnlineDevice rather than that list.
+                // A device connected on the other bus (FF) is let go first, so the shortcut below,
+                // which reads dictOnlineDevice, opens only a PA device.
                 FieldbusService.Entity.ClearConnectedDevices();
             }
 

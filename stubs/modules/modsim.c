@@ -1,7 +1,8 @@
 /* Stand-in for the calibrator's measurement modules at the far end of their ports. Each port
  * the program opens by name (COM2 the electric measure module, COM3 the electric source module,
  * COM4 the temperature module, I2C3 the AC/DC current module, COM5 and COM6 the external
- * pressure modules, COM1 the Bluetooth chip of ../ble/bgm111.c) becomes a pseudo-terminal, linked under that name in the folder given as the
+ * pressure modules, or the fieldbus module of fieldbus.c on the one MODSIM_FIELDBUS names, COM1
+ * the Bluetooth chip of ../ble/bgm111.c) becomes a pseudo-terminal, linked under that name in the folder given as the
  * first argument (the program's folder, where the port names land), so the program's own serial
  * code reaches it; further arguments choose ports (default: all). The program needs
  * libptyline.so preloaded for a pseudo-terminal to open as a serial port.
@@ -106,6 +107,7 @@ static void send_all(struct port *p, const void *data, size_t n)
 }
 
 #include "../ble/bgm111.c"
+#include "fieldbus.c"
 
 /* CRC-16/MODBUS, as iCppiV2Telegram.Crc16. */
 static unsigned short crc16(const unsigned char *d, int n)
@@ -432,6 +434,8 @@ static void receive(struct port *p)
             used = p->count == 1 ? 0 : loader_frame(p);
         else if (p->kind == BGAPI)
             used = bgapi_frame(p);
+        else if (p->kind == FIELDBUS)
+            used = fieldbus_frame(p);
         else if (p->kind == ASCII)
             used = ascii_line(p);
         else if (p->in[0] == 0xA5)
@@ -491,6 +495,7 @@ int main(int argc, char **argv)
     signal(SIGINT, on_signal);
     signal(SIGTERM, on_signal);
     signal(SIGPIPE, SIG_IGN);
+    fieldbus_place(getenv("MODSIM_FIELDBUS"));
     for (int i = 0; i < PORT_COUNT; i++)
     {
         int chosen = argc <= 2;

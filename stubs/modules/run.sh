@@ -5,9 +5,16 @@
 # The remote command port (the program's COM9, the PC end of its USB serial function) is a pair of
 # pseudo-terminals that socat joins: COM9 for the program, COM9.remote for a terminal program or a
 # script (115200 8N1; a command line ends with a line feed).
+# With --fieldbus PORT first (COM5 or COM6), the fieldbus communication module (fieldbus.c)
+# stands on that external port instead of the pressure module.
 # Example: cd out && MONO_IOMAP=all ../stubs/modules/run.sh mono VALBERA.exe
 here=$(pwd)
-"$here/modsim" "$here" &
+fieldbus=
+if [ "$1" = "--fieldbus" ]; then
+    fieldbus=$2
+    shift 2
+fi
+MODSIM_FIELDBUS="$fieldbus" "$here/modsim" "$here" &
 sim=$!
 socat pty,link="$here/COM9",raw,echo=0 pty,link="$here/COM9.remote",raw,echo=0 &
 remote=$!

@@ -342,6 +342,11 @@ namespace VALBERA.Module.Base
         FF_Power,
         FF_Linking_Device_12,
         FF_Linking_Device_31,
+
+        // 032 ucTMeasureItemsMenu: the temperature module's two measure channels, in its menu's
+        // order (the keys of Temperature.MChannelDic).
+        T_Measure1 = TC_Measure,
+        T_Measure2 = RTD_Measure,
     }
 
     /// <summary>

@@ -1,14 +1,10 @@
 using System.Windows.Forms;
 
-using VALBERA.General;
-using VALBERA.KeyPad;
 using VALBERA.Resources;
 using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
 using SelreFen.IO.Log;
-using SelreFen.Windows.Forms;
 using VALBERA.Module;
-using VALBERA.Logical;
 
 namespace VALBERA.UI.Fieldbus.FieldbusUI
 {

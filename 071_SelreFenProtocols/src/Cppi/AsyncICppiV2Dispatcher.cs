@@ -8,7 +8,8 @@ namespace SelreFen.Protocols.Cppi
 {
     /// <summary>
     /// CPPI V2 dispatcher for modules that also send data by themselves (auto upload, "burst").
-    /// A background thread reads the link all the time: a frame that answers the command being
+    /// A background thread reads the link all the time, but for the exchanges other dispatchers
+    /// make on it under its Locker: a frame that answers the command being
     /// executed is handed to Execute, every other frame is kept as the last burst, which
     /// ReadLastBurstData gives. Execute waits as iCppiV2Dispatcher does and gives a Timeout
     /// telegram when no reply comes.
@@ -135,11 +136,23 @@ namespace SelreFen.Protocols.Cppi
         {
             while (true)
             {
+                bool locked = false;
                 try
                 {
-                    int count = this.client.IsOpen ? this.client.Available : 0;
+                    bool own;
+                    lock (this.sync)
+                        own = this.pending != null;
+                    // Another dispatcher's exchange on the same link (another module on the
+                    // port) holds the link's Locker: the bytes that come then are its reply.
+                    locked = !own && Monitor.TryEnter(this.client.Locker);
+                    int count = (own || locked) && this.client.IsOpen ? this.client.Available : 0;
                     if (count <= 0)
                     {
+                        if (locked)
+                        {
+                            Monitor.Exit(this.client.Locker);
+                            locked = false;
+                        }
                         Thread.Sleep(5);
                         continue;
                     }
@@ -164,6 +177,11 @@ namespace SelreFen.Protocols.Cppi
                 catch (Exception)
                 {
                     Thread.Sleep(5);
+                }
+                finally
+                {
+                    if (locked)
+                        Monitor.Exit(this.client.Locker);
                 }
             }
         }

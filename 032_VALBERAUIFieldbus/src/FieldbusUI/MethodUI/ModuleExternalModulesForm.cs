@@ -1,20 +1,14 @@
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 
-using SelreFen.Windows.Forms;
 using SelreFen.OS;
 
-using VALBERA.DBManager;
 using VALBERA.Module.ExternalModules;
 using VALBERA.Resources;
-using VALBERA.KeyPad;
-using VALBERA.Device;
-using VALBERA.IO;
 using VALBERA.Module;
 using VALBERA.Module.Fieldbus;
 using VALBERA.Module.ElectricM;
 using VALBERA.UI.Components;
-using VALBERA.UI.WireHelp;
 using VALBERA.Windows.Forms;
 using SelreFen.IO.Log;
 using VALBERA.Core;

@@ -1,15 +1,11 @@
 using System.Windows.Forms;
 
-using VALBERA.Property;
 using VALBERA.UI.Components;
 using VALBERA.Resources;
-using SelreFen.Formulae.TransferFunction;
 using VALBERA.Module.Fieldbus;
 using VALBERA.Module;
-using VALBERA.Conversion;
 using SelreFen.Conversion;
 using VALBERA.Module.Temperature;
-using VALBERA.Formulae.MyAlgorithmFormula;
 using SelreFen.IO.Log;
 using VALBERA.Windows.Forms;
 using VALBERA.Core;
