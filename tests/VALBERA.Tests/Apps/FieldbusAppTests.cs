@@ -1,9 +1,13 @@
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using VALBERA.App.FF;
 using VALBERA.App.ProfibusPA;
 using VALBERA.Module.Fieldbus;
 using VALBERA.UI.Base;
+using VALBERA.UI.Components.PopupForms;
 using VALBERA.UI.Fieldbus.FieldbusUI;
+using VALBERA.Windows.Forms;
 using Xunit;
 
 namespace VALBERA.Tests.Apps
@@ -12,30 +16,34 @@ namespace VALBERA.Tests.Apps
     public class FieldbusAppTests
     {
         /// <summary>
-        /// FF app: with the module on and no device connected it opens the FF search in the
-        /// fieldbus channel mode, and goes back to the home mode once the search closes.
+        /// FF app: with the communication module absent it gives its own power-off message and
+        /// opens no search, leaving the channel mode as it was.
         /// </summary>
         [Fact]
-        public void FFAppSearchesWhenNoDeviceIsConnected()
+        public void FFAppGivesItsPowerOffMessageWhenTheModuleIsAbsent()
         {
-            FieldbusService.Entity.FieldbusModuleIsOnline = true;
-            FieldbusService.Entity.CurrentConnectDeviceAddr = 0;
+            FieldbusService.Entity.FieldbusModuleIsOnline = false;
+            ManagerMode mode = ChannelManager.Entity.Mode;
             Thread ui = AppUi.Open(() => new FFApp().Open());
-            SearchingForm search = AppUi.WaitFor<SearchingForm>();
-            Assert.NotEqual(ManagerMode.Home, ChannelManager.Entity.Mode);
-            AppUi.Close(search);
+            PopupForm popup = AppUi.WaitFor<PopupForm>();
+            string text = null;
+            popup.Invoke(new MethodInvoker(() => text = string.Join("|", popup.Controls.OfType<ucLabel>().Select(l => l.Text))));
+            Assert.Contains("Fieldbus_CommModulePoweroff", text);
+            AppUi.Close(popup);
             Assert.True(ui.Join(10000));
-            Assert.Equal(ManagerMode.Home, ChannelManager.Entity.Mode);
+            Assert.Empty(Application.OpenForms.OfType<SearchingForm>());
+            Assert.Equal(mode, ChannelManager.Entity.Mode);
         }
 
         /// <summary>
-        /// PA app: a connected device that still has its menus opens straight into its main menu.
+        /// PA app: a PA device still connected with its menus opens straight into its main menu.
         /// </summary>
         [Fact]
         public void PAAppOpensTheConnectedDevicesMenu()
         {
             FieldbusService service = FieldbusService.Entity;
             service.FieldbusModuleIsOnline = true;
+            FieldbusService.fieldbusType = FieldbusType.PA;
             FieldbusDevice device = new FieldbusDevice { strDeviceId = "PA-3",
                 processMenu = new FieldbusMenu("Process", MenuCode.Menu), setupMenu = new FieldbusMenu("Setup", MenuCode.Menu) };
             device.processMenu.subMenu.Add(new FieldbusMenu("PV", MenuCode.Param));

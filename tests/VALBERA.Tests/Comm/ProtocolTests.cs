@@ -32,6 +32,20 @@ namespace VALBERA.Tests.Comm
             Assert.False(commands.FieldbusModuleOnlineTest());
         }
 
+        /// <summary>
+        /// Modules that share an external port: a current clamp's CPPI dispatcher, which reads the
+        /// port in the background, leaves the fieldbus module's reply to the fieldbus exchange.
+        /// </summary>
+        [Fact]
+        public void AnotherModulesDispatcherOnTheSamePortLeavesTheFieldbusReplyAlone()
+        {
+            MemoryLink link = new MemoryLink(request => request.Length == 8 ? new byte[12] : null);
+            new AsyncICppiV2Dispatcher(link);
+            System.Threading.Thread.Sleep(50);
+            FleldbusCommands commands = new FleldbusCommands(new VALBERA.Module.FieldbusDispatcher(link));
+            Assert.True(commands.FieldbusModuleOnlineTest());
+        }
+
         [Fact]
         public void CppiReplyIsDecodedAndOtherFramesArePassedOver()
         {

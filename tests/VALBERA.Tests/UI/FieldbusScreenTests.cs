@@ -1,8 +1,9 @@
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using VALBERA.Module.Fieldbus;
 using VALBERA.Tests.Apps;
-using VALBERA.UI.Fieldbus;
+using VALBERA.UI.Components;
 using VALBERA.UI.Fieldbus.FieldbusUI;
 using VALBERA.Windows.Forms;
 using Xunit;
@@ -13,41 +14,54 @@ namespace VALBERA.Tests.UI
     public class FieldbusScreenTests
     {
         /// <summary>
-        /// The fieldbus search: the screen lists the devices the service holds as online, and a
-        /// tapped device becomes the connected one and opens its process menu's entries.
+        /// The device menu: a submenu's entries open on the same screen, back returns to the level
+        /// above, and only the first level's back closes the screen.
         /// </summary>
         [Fact]
-        public void ATappedFoundDeviceIsConnectedAndShowsItsProcessMenu()
+        public void BackReturnsOneMenuLevelAndClosesOnlyFromTheFirst()
         {
             FieldbusService service = FieldbusService.Entity;
-            service.FieldbusModuleIsOnline = true;
-            service.dictOnlineDevice.Clear();
-            FieldbusDevice device = new FieldbusDevice { strDeviceId = "DEV-7", deviceTypeName = "TT",
-                processMenu = new FieldbusMenu("Process", MenuCode.Menu), setupMenu = new FieldbusMenu("Setup", MenuCode.Menu) };
-            device.processMenu.subMenu.Add(new FieldbusMenu("PV", MenuCode.Param));
+            FieldbusDevice device = new FieldbusDevice { strDeviceId = "DEV-7",
+                processMenu = new FieldbusMenu("PROCESS", MenuCode.Menu), setupMenu = new FieldbusMenu("SETUP", MenuCode.Menu) };
+            FieldbusMenu info = new FieldbusMenu("DEVICE_INFO", MenuCode.Menu);
+            info.subMenu.Add(new FieldbusMenu("TAG_DESC", MenuCode.Param));
+            device.setupMenu.subMenu.Add(info);
             service.dictOnlineDevice[7] = device;
+            service.CurrentConnectDeviceAddr = 7;
             try
             {
-                AppUi.Open(() => FieldbusFormManager.ShowFieldbusForms(FieldbusType.FF_H1, FieldbusFormType.SearchForm));
-                SearchingForm search = AppUi.WaitFor<SearchingForm>();
-                ucListItem row = null;
-                search.Invoke(new MethodInvoker(() => row = ((Panel)AppUi.Field(search, "listPanel")).Controls.OfType<ucListItem>().Single()));
-                Assert.Equal("DEV-7", row.TailText);
-                AppUi.Tap(row);
-
+                Thread ui = AppUi.Open(() => { using (MainMenuForm form = new MainMenuForm(FieldbusType.FF_H1, "7", "T", MenuType.SetupMenu)) form.ShowDialog(); });
                 MainMenuForm menu = AppUi.WaitFor<MainMenuForm>();
-                string[] entries = null;
-                menu.Invoke(new MethodInvoker(() => entries = ((Panel)AppUi.Field(menu, "listPanel")).Controls.OfType<ucListItem>().Select(i => i.HeadText).ToArray()));
-                Assert.Equal(7, service.CurrentConnectDeviceAddr);
-                Assert.Equal(new[] { "PV" }, entries);
-                AppUi.Close(menu);
-                AppUi.Close(search);
+                Assert.Equal(new[] { "DEVICE_INFO" }, Entries(menu));
+                AppUi.Tap(((Panel)AppUi.Field(menu, "listPanel")).Controls.OfType<ucListItem>().Single());
+                Assert.Equal(new[] { "TAG_DESC" }, Entries(menu, "TAG_DESC"));
+                ucTitleBar bar = (ucTitleBar)AppUi.Field(menu, "titleBar");
+                AppUi.Tap(bar.LeftButton);
+                Assert.Equal(new[] { "DEVICE_INFO" }, Entries(menu, "DEVICE_INFO"));
+                Assert.False(ui.Join(500));
+                AppUi.Tap(bar.LeftButton);
+                Assert.True(ui.Join(10000));
             }
             finally
             {
                 service.dictOnlineDevice.Clear();
                 service.CurrentConnectDeviceAddr = 0;
             }
+        }
+
+        /// <summary>The names of the menu's rows, once the first is the one waited for.</summary>
+        private static string[] Entries(MainMenuForm menu, string first = null)
+        {
+            string[] names = null;
+            for (int i = 0; i < 50; i++)
+            {
+                menu.Invoke(new MethodInvoker(() => names = ((Panel)AppUi.Field(menu, "listPanel")).Controls.OfType<ucListItem>()
+                    .Select(r => ((FieldbusSetupItemInfo)r.BindingObject).Name).ToArray()));
+                if (first == null || (names.Length > 0 && names[0] == first))
+                    break;
+                Thread.Sleep(100);
+            }
+            return names;
         }
     }
 }
