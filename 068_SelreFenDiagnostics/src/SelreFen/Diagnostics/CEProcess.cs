@@ -52,7 +52,8 @@ namespace SelreFen.Diagnostics
         {
             if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(info.FullPath))
                 return false;
-            if (string.Equals(info.FullPath, name, StringComparison.OrdinalIgnoreCase))
+            // A path the program builds with the device's backslashes names the same program.
+            if (string.Equals(info.FullPath.Replace('\\', '/'), name.Replace('\\', '/'), StringComparison.OrdinalIgnoreCase))
                 return true;
             // A bare file name matches the program of any folder.
             return name.IndexOfAny(new char[] { '\\', '/' }) < 0
