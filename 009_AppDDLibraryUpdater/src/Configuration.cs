@@ -28,7 +28,7 @@ namespace App.DDLibraryUpdater
         #endregion
 
         public Log()
-            : this(string.Format("{0}\\Log\\{1}.txt", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), DateTime.Now.ToString("yyyy-MM-dd")))
+            : this(string.Format("{0}\\Log\\{1}.txt", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), DateTime.Now.ToString("yyyy-MM-dd")))
         {
         }
 
@@ -37,9 +37,9 @@ namespace App.DDLibraryUpdater
         public Log(string fileName)
         {
 
-            if (!Directory.Exists(string.Format("{0}\\Log", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase))))
+            if (!Directory.Exists(string.Format("{0}\\Log", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location))))
             {
-                Directory.CreateDirectory(string.Format("{0}\\Log", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase)));
+                Directory.CreateDirectory(string.Format("{0}\\Log", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)));
             }
 
             _fileName = fileName;

@@ -32,9 +32,8 @@ namespace App.DDLibraryUpdater
             string serviceParentFolder = string.Empty;// get service file directory
 
             // ServicePath is already a folder, so this takes its parent; for example, "\A\B\C"
-            // gives "\A\B". With no backslash the parent stays empty, and the form then copies
-            // nothing.
-            int iSlash = updateInfo.ServicePath.LastIndexOf('\\');
+            // gives "\A\B" (the separator is the device's backslash or this system's own).
+            int iSlash = updateInfo.ServicePath.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar });
             if (iSlash >= 0)
             {
                 serviceParentFolder = updateInfo.ServicePath.Substring(0, iSlash);
@@ -64,7 +63,7 @@ namespace App.DDLibraryUpdater
                 Args = args;
                 FullFileNameApplication = iProfile.GetValueFrom(args, "LocalAppFilePath");
                 DDLibraryPackagePath = iProfile.GetValueFrom(args, "DDLibraryPackagePath");
-                ServicePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                ServicePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 ApplicationStartup = Path.GetDirectoryName(FullFileNameApplication);
                 // The backup slot folder is a sibling of the application folder, named by BootDll
                 // for the backup slot index.

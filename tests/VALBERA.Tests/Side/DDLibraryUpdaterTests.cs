@@ -1,9 +1,6 @@
-using System;
+using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Threading;
-using System.Windows.Forms;
-using App.DDLibraryUpdater;
 using Xunit;
 
 namespace VALBERA.Tests.Side
@@ -11,40 +8,51 @@ namespace VALBERA.Tests.Side
     [Collection("UI")]
     public class DDLibraryUpdaterTests
     {
-        // The DD updater copies each folder pair that the package's Update.ini names into the
-        // application's folder.
+        // Started as the shell starts it, from its folder in the unpacked package, the DD updater
+        // copies the XmlDD tree that the package's Update.ini names into both boot slots.
         [Fact]
-        public void TheFoldersOfUpdateIniAreCopiedIntoTheApplication()
+        public void TheDDUpdaterCopiesThePackagesXmlDDIntoBothSlots()
         {
-            // The paths are joined as the program joins them, with backslashes (MONO_IOMAP).
             string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string output = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(DDLibraryUpdaterTests).Assembly.Location), "../../../out"));
+            string package = Path.Combine(root, "pkg");
+            string updater = Path.Combine(package, "app.ddlibraryupdater");
             try
             {
-                Directory.CreateDirectory(root + "\\Service\\HCF\\Library\\Sub");
-                File.WriteAllText(root + "\\Service\\HCF\\Library\\Sub\\device.fm8", "dd");
-                File.WriteAllText(root + "\\Service\\Update.ini",
-                    "{ \"FileExtractMap\": [ { \"SourcePath\": \"\\\\HCF\\\\Library\", \"TargetPath\": \"\\\\DDL\" } ] }");
-                // What Main reads from its argument: the application's and the user data folders.
-                FieldInfo field = typeof(DDLibraryUpdateForm).Assembly.GetType("App.DDLibraryUpdater.Program").GetField("updateInfo");
-                object info = field.GetValue(null);
-                info.GetType().GetField("ApplicationStartup").SetValue(info, root + "\\boot_a");
-                info.GetType().GetField("UserDataPath").SetValue(info, root + "\\userdata");
-                field.SetValue(null, info);
-                Log.Initial(root + "\\userdata\\UpdateLog");
+                Directory.CreateDirectory(updater);
+                foreach (string file in new[] { "App.DDLibraryUpdater.exe", "App.DDLibraryUpdater.exe.config", "VALBERA.exe",
+                    "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so" })
+                    File.Copy(Path.Combine(output, file), Path.Combine(updater, file));
+                Directory.CreateDirectory(Path.Combine(package, "XmlDD", "00001A", "0007"));
+                File.WriteAllText(Path.Combine(package, "XmlDD", "00001A", "0007", "01.xml"), "dd");
+                File.WriteAllText(Path.Combine(package, "Update.ini"), "{\"FileExtractMap\":[{\"TargetPath\":\"\\\\Devices\",\"SourcePath\":\"\\\\XmlDD\"}]}");
+                Directory.CreateDirectory(Path.Combine(root, "boot_a"));
 
-                DDLibraryUpdateForm form = null;
-                Thread ui = new Thread(() => { form = new DDLibraryUpdateForm(string.Empty, root + "\\Service"); Application.Run(form); });
-                ui.Start();
-                string copied = root + "\\boot_a\\DDL\\Sub\\device.fm8";
-                for (int i = 0; i < 100 && !File.Exists(copied); i++) Thread.Sleep(100);
-                Thread.Sleep(300);
-                form.Invoke(new Action(form.Close));
-                Assert.True(ui.Join(10000));
-                Assert.Equal("dd", File.ReadAllText(copied));
+                new System.Windows.Forms.Form().Dispose();
+                ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
+                    "\"" + Path.Combine(updater, "App.DDLibraryUpdater.exe") + "\" \"LocalAppFilePath=" + Path.Combine(root, "boot_a", "VALBERA.exe")
+                    + ";DDLibraryPackagePath=" + package + ";UserDataPath=" + Path.Combine(root, "userdata") + "\"");
+                start.UseShellExecute = false;
+                start.WorkingDirectory = root;
+                string log = Path.Combine(root, "userdata", "UpdateLog", "Log");
+                using (Process process = Process.Start(start))
+                {
+                    // The window stays open at "completed" until the user closes it.
+                    for (int i = 0; i < 200; i++)
+                    {
+                        string[] logs = Directory.Exists(log) ? Directory.GetFiles(log) : new string[0];
+                        if (logs.Length > 0 && File.ReadAllText(logs[0]).Contains("DDLib Update End!")) break;
+                        Thread.Sleep(100);
+                    }
+                    if (!process.HasExited) process.Kill();
+                }
+
+                Assert.Equal("dd", File.ReadAllText(Path.Combine(root, "boot_a", "Devices", "00001A", "0007", "01.xml")));
+                Assert.Equal("dd", File.ReadAllText(Path.Combine(root, "boot_b", "Devices", "00001A", "0007", "01.xml")));
             }
             finally
             {
-                Directory.Delete(root, true);
+                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
             }
         }
     }
