@@ -242,10 +242,14 @@ namespace App.Updater
             }
         }
 
+        /// <summary>
+        /// Starts the application by its full path in this system's form, so the program runs
+        /// from its own folder (its path is made with the device's backslashes).
+        /// </summary>
         private static void StartApplication(string appFile)
         {
             if (!string.IsNullOrEmpty(appFile) && File.Exists(appFile))
-                System.Diagnostics.Process.Start(appFile, string.Empty);
+                System.Diagnostics.Process.Start(Path.GetFullPath(appFile), string.Empty);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -67,91 +68,66 @@ namespace VALBERA.Tests.Side
                 Directory.Delete(root, true);
             }
         }
-        // Started as the shell starts it, from the unpacked package, the updater copies the
-        // package's application into the backup slot, makes that slot the active one and starts
-        // the application from it.
+        // Started as the shell starts it (its argument names the program as "<folder>\VALBERA.exe"),
+        // from the unpacked package and with the modules simulated (stubs/modules/run.sh), the
+        // updater loads the measure module's firmware from the package through its loader, copies
+        // the package's application into the backup slot, makes that slot the active one and
+        // starts the application from its folder there.
         [Fact]
-        public void TheUpdaterInstallsThePackagesApplicationAndStartsIt()
+        public void TheUpdaterLoadsFirmwareInstallsTheApplicationAndStartsIt()
         {
             string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string output = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(UpdaterTests).Assembly.Location), "../../../out"));
+            string device = Path.Combine(root, "FlashDisk", "VALBERA");
             string service = Path.Combine(root, "Service");
-            string bin = Path.GetDirectoryName(typeof(UpdaterTests).Assembly.Location);
+            string started = Path.Combine(root, "started");
             try
             {
                 Directory.CreateDirectory(Path.Combine(service, "Application"));
+                Directory.CreateDirectory(Path.Combine(service, "EM"));
                 foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.exe", "VALBERA.exe.config",
-                    "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so" })
-                    File.Copy(Path.Combine(bin, file), Path.Combine(service, file));
-                string app = Path.Combine(service, "Application", "VALBERA.exe");
-                File.WriteAllText(app, "#!/bin/sh\necho \"$0\" > '" + Path.Combine(root, "started") + "'\n");
-                Process.Start("chmod", "+x \"" + app + "\"").WaitForExit();
-                Directory.CreateDirectory(Path.Combine(root, "boot_a"));
-                File.WriteAllText(Path.Combine(root, "boot_a", "VALBERA.exe"), "old");
-                // The device's folders the updater names from the root: boot.data and the host
-                // profile (the child runs from root, which stands in for the device's root).
-                Directory.CreateDirectory(Path.Combine(root, "FlashDisk/VALBERA/userdata/Profiles"));
+                    "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so", "libTdxAllLibrariesDll.so" })
+                    File.Copy(Path.Combine(output, file), Path.Combine(service, file));
+                foreach (string file in new[] { "libptyline.so", "modsim" })
+                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
+                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
+                // The new application: a program that writes down the folder it runs from.
+                CompilerResults compiled = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
+                    new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(service, "Application", "VALBERA.exe") },
+                    "class P { static void Main() { System.IO.File.WriteAllText(@\"" + started + "\", System.AppDomain.CurrentDomain.BaseDirectory); } }");
+                Assert.Empty(compiled.Errors);
+                // A firmware image naming its hardware and firmware versions, as the loader reads them.
+                byte[] image = new byte[4096];
+                byte[] versions = System.Text.Encoding.ASCII.GetBytes("EM-EX V2.5;EM-EX V1.2.3.4;");
+                Array.Copy(versions, 0, image, 0x200, versions.Length);
+                File.WriteAllBytes(Path.Combine(service, "EM", "EM.bin"), image);
+                Directory.CreateDirectory(Path.Combine(device, "boot_a"));
+                File.WriteAllText(Path.Combine(device, "boot_a", "VALBERA.exe"), "old");
 
                 // This process keeps a display connection open while the updater runs: Xvfb resets,
                 // dropping new connections for a moment, when its last client goes.
                 new System.Windows.Forms.Form().Dispose();
-                ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
-                    "\"" + Path.Combine(service, "App.Updater.exe") + "\" \"LocalAppFilePath=" + Path.Combine(root, "boot_a", "VALBERA.exe")
-                    + ";ApplicationVersion=V1.0.0;IndependentUpdate=True;ShowResult=False;NeedComfirm=False\"");
-                start.UseShellExecute = false;
-                start.WorkingDirectory = root;
-                using (Process updater = Process.Start(start))
-                    Assert.True(updater.WaitForExit(60000));
-
-                string started = Path.Combine(root, "started");
-                for (int i = 0; i < 50 && !File.Exists(started); i++) System.Threading.Thread.Sleep(100);
-                Assert.Equal("1", File.ReadAllText(Path.Combine(root, "FlashDisk/VALBERA/boot.data")).Trim());
-                Assert.Equal(Path.Combine(root, "boot_b", "VALBERA.exe"), File.ReadAllText(started).Trim());
-                Assert.Equal("old", File.ReadAllText(Path.Combine(root, "boot_a", "VALBERA.exe")));
-            }
-            finally
-            {
-                // rm, as Mono (MONO_IOMAP) can't remove the folder the updater's string resources
-                // make with backslashes in its name.
-                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
-            }
-        }
-        // With the modules simulated at the far end of their ports (stubs/modules/run.sh), the
-        // updater loads the temperature module's firmware from the package through its loader.
-        [Fact]
-        public void TheUpdaterLoadsAModulesFirmwareFromThePackage()
-        {
-            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            string output = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(UpdaterTests).Assembly.Location), "../../../out"));
-            try
-            {
-                Directory.CreateDirectory(Path.Combine(root, "TMS"));
-                foreach (string file in new[] { "App.Updater.exe", "App.Updater.exe.config", "VALBERA.exe", "VALBERA.exe.config",
-                    "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll", "protobuf-net.dll", "libboot.so", "libcoredll.so",
-                    "libTdxAllLibrariesDll.so", "libptyline.so", "modsim" })
-                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
-                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
-                // A firmware image naming its hardware and firmware versions, as the loader reads them.
-                byte[] image = new byte[4096];
-                byte[] versions = System.Text.Encoding.ASCII.GetBytes("TMS-EX V2.5;TMS-EX V1.2.3.4;");
-                Array.Copy(versions, 0, image, 0x200, versions.Length);
-                File.WriteAllBytes(Path.Combine(root, "TMS", "TMS.bin"), image);
-                Directory.CreateDirectory(Path.Combine(root, "boot_a"));
-                Directory.CreateDirectory(Path.Combine(root, "FlashDisk/VALBERA/userdata/Profiles"));
-
-                new System.Windows.Forms.Form().Dispose();
+                // The device's folders (boot.data, the user data's profiles) are named from the
+                // root, which the working folder stands in for.
                 ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" \""
-                    + Process.GetCurrentProcess().MainModule.FileName + "\" App.Updater.exe \"LocalAppFilePath=" + Path.Combine(root, "boot_a", "VALBERA.exe")
-                    + ";IndependentUpdate=True;ShowResult=False;NeedComfirm=False;TMSModuleFWVersion=TMS-EX V1.0.0.0;TMSModuleHWVersion=TMS-EX V2.1;TMSModuleResetType=0\"");
+                    + Process.GetCurrentProcess().MainModule.FileName + "\" \"" + Path.Combine(service, "App.Updater.exe") + "\" \"LocalAppFilePath="
+                    + Path.Combine(device, "boot_a") + "\\VALBERA.exe;ApplicationVersion=V1.0.0;IndependentUpdate=True;EMModuleResetType=1"
+                    + ";EMModuleFWVersion=EM-EX V1.0.0.0;EMModuleHWVersion=EM-EX V2.5;ShowResult=False;NeedComfirm=False\"");
                 start.UseShellExecute = false;
                 start.WorkingDirectory = root;
                 using (Process updater = Process.Start(start))
                     Assert.True(updater.WaitForExit(60000));
 
-                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(root, "boot_a", "UpdateLog", "Log"))[0]);
-                Assert.Contains("AppUpdate_TMSModule: Success", log);
+                for (int i = 0; i < 100 && !File.Exists(started); i++) System.Threading.Thread.Sleep(100);
+                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(device, "boot_a", "UpdateLog", "Log"))[0]);
+                Assert.Contains("AppUpdate_Electricity_Measure: Success", log);
+                Assert.Equal("1", File.ReadAllText(Path.Combine(device, "boot.data")).Trim());
+                Assert.Equal(Path.Combine(device, "boot_b") + "/", File.ReadAllText(started));
+                Assert.Equal("old", File.ReadAllText(Path.Combine(device, "boot_a", "VALBERA.exe")));
             }
             finally
             {
+                // rm, as Mono (MONO_IOMAP) can't remove a folder made with backslashes in its name.
                 Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
             }
         }

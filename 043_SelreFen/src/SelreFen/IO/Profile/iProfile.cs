@@ -38,12 +38,13 @@ namespace SelreFen.IO.Profile
         public iProfile(string fileName)
         {
             _FileName = fileName;
-            // The folder part is everything before the last backslash. A bare file name with no
-            // backslash skips folder creation.
+            // The folder part is everything before the last backslash, taken as a full path (a
+            // relative one is made from the current folder). A bare file name with no backslash
+            // skips folder creation.
             int index = fileName.LastIndexOf("\\");
             if (index != -1)
             {
-                string path = fileName.Substring(0, index);
+                string path = Path.GetFullPath(fileName.Substring(0, index));
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
