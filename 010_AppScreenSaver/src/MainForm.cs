@@ -60,6 +60,7 @@ namespace App.ScreenSaver
                 readingTimer_Tick(this, new EventArgs());
                 readingTimer.Enabled = true;
                 floatingTimer.Enabled = true;
+                lblValue.Visible = true;
             });
 
             // Blocks this background thread until the user-activity event is signalled; a return

@@ -2,9 +2,9 @@
  * Stand-in for the Windows CE system libraries coredll.dll and toolhelp.dll, which do not exist
  * off the device. Built by the normal build (gcc) into out/libcoredll.so; VALBERA.exe.config maps
  * both names to it for Mono. It exports only the functions the program imports:
- *  - kernel objects (threads, semaphores, events, files) on POSIX threads, semaphores and files;
- *    a named semaphore or event lives in shared memory, so it is shared between processes as on
- *    the device;
+ *  - kernel objects (threads, semaphores, events, files, memory mappings of the page file) on
+ *    POSIX threads, semaphores, files and shared memory; a named semaphore, event or mapping
+ *    lives in shared memory, so it is shared between processes as on the device;
  *  - storage, memory, module names and the process list from statvfs, sysinfo and /proc;
  *  - the CE shell and window calls: there is no CE task bar, input panel, gesture engine or
  *    window here (Mono draws the forms itself), so a window is never found and the window, caret
@@ -66,7 +66,7 @@
 typedef uint16_t wchar16;
 typedef uint32_t (*thread_proc)(void *);
 
-enum kind { K_THREAD = 1, K_SEMAPHORE, K_EVENT, K_FILE, K_SNAPSHOT };
+enum kind { K_THREAD = 1, K_SEMAPHORE, K_EVENT, K_FILE, K_SNAPSHOT, K_MAPPING };
 
 /* An event's state; in shared memory when the event has a name. */
 typedef struct event_state {
@@ -94,8 +94,9 @@ typedef struct handle {
     /* event */
     event_state *event;
     int shared;
-    /* file */
+    /* file; mapping (its shared memory object and size) */
     int fd;
+    size_t size;
     /* process snapshot */
     int *pids;
     int count;
@@ -490,6 +491,7 @@ int32_t CloseHandle(void *hObject)
         if (h->shared) munmap(h->event, sizeof(event_state)); else free(h->event);
         break;
     case K_FILE:
+    case K_MAPPING:
         close(h->fd);
         break;
     case K_SNAPSHOT:
@@ -559,6 +561,87 @@ int32_t GetDiskFreeSpaceExW(const wchar16 *lpDirectoryName, uint64_t *lpFreeByte
     if (lpFreeBytesAvailable) *lpFreeBytesAvailable = (uint64_t)st.f_bavail * st.f_frsize;
     if (lpTotalNumberOfBytes) *lpTotalNumberOfBytes = (uint64_t)st.f_blocks * st.f_frsize;
     if (lpTotalNumberOfFreeBytes) *lpTotalNumberOfFreeBytes = (uint64_t)st.f_bfree * st.f_frsize;
+    return 1;
+}
+
+/* ---- memory mappings: the page file only; a view maps the object from its start ---- */
+
+#define FILE_MAP_WRITE 0x0002u
+
+typedef struct view { char *base; size_t length; char *at; struct view *next; } view;
+static pthread_mutex_t view_lock = PTHREAD_MUTEX_INITIALIZER;
+static view *views = NULL;
+
+void *CreateFileMappingW(void *hFile, void *lpFileMappingAttributes, uint32_t flProtect,
+                         uint32_t dwMaximumSizeHigh, uint32_t dwMaximumSizeLow, const wchar16 *lpName)
+{
+    size_t size = ((uint64_t)dwMaximumSizeHigh << 32) | dwMaximumSizeLow;
+    char *name = utf8_of(lpName);
+    char *shm;
+    int fd, existed = 0, named = name != NULL && name[0] != '\0';
+    struct stat st;
+    handle *h;
+    /* Only the program's shared memory (no file behind it) is asked for. */
+    if (hFile != INVALID_HANDLE_VALUE) { free(name); set_error(ERROR_NOT_SUPPORTED); return NULL; }
+    if (named) {
+        shm = object_name("ce_map_", name);
+    } else {
+        static unsigned counter = 0;
+        shm = malloc(64);
+        snprintf(shm, 64, "/ce_map_%d_%u", (int)getpid(), __sync_fetch_and_add(&counter, 1));
+    }
+    free(name);
+    fd = shm_open(shm, O_RDWR | O_CREAT | O_EXCL, 0666);
+    if (fd < 0 && errno == EEXIST) { existed = 1; fd = shm_open(shm, O_RDWR, 0666); }
+    /* One without a name belongs to its handle alone. */
+    if (fd >= 0 && !named) shm_unlink(shm);
+    free(shm);
+    if (fd < 0 || fstat(fd, &st) != 0) { if (fd >= 0) close(fd); set_error(ERROR_INVALID_PARAMETER); return NULL; }
+    if ((size_t)st.st_size < size && ftruncate(fd, (off_t)size) != 0) { close(fd); set_error(ERROR_INVALID_PARAMETER); return NULL; }
+    if (size == 0) size = (size_t)st.st_size;
+    if (size == 0) { close(fd); set_error(ERROR_INVALID_PARAMETER); return NULL; }
+    h = new_handle(K_MAPPING);
+    h->fd = fd;
+    h->size = size;
+    set_error(existed ? ERROR_ALREADY_EXISTS : 0);
+    return h;
+}
+
+void *MapViewOfFile(void *hFileMappingObject, uint32_t dwDesiredAccess, uint32_t dwFileOffsetHigh,
+                    uint32_t dwFileOffsetLow, uint32_t dwNumberOfBytesToMap)
+{
+    handle *h = find_handle(hFileMappingObject, K_MAPPING);
+    size_t offset = ((uint64_t)dwFileOffsetHigh << 32) | dwFileOffsetLow;
+    size_t length;
+    char *base;
+    view *v;
+    if (h == NULL) return NULL;
+    length = dwNumberOfBytesToMap ? offset + dwNumberOfBytesToMap : h->size;
+    if (offset >= h->size || length > h->size) { set_error(ERROR_INVALID_PARAMETER); return NULL; }
+    base = mmap(NULL, length, (dwDesiredAccess & FILE_MAP_WRITE) ? PROT_READ | PROT_WRITE : PROT_READ, MAP_SHARED, h->fd, 0);
+    if (base == MAP_FAILED) { set_error(ERROR_ACCESS_DENIED); return NULL; }
+    v = malloc(sizeof *v);
+    v->base = base;
+    v->length = length;
+    v->at = base + offset;
+    pthread_mutex_lock(&view_lock);
+    v->next = views;
+    views = v;
+    pthread_mutex_unlock(&view_lock);
+    set_error(0);
+    return v->at;
+}
+
+int32_t UnmapViewOfFile(void *lpBaseAddress)
+{
+    view **p, *v = NULL;
+    pthread_mutex_lock(&view_lock);
+    for (p = &views; *p != NULL; p = &(*p)->next)
+        if ((*p)->at == lpBaseAddress) { v = *p; *p = v->next; break; }
+    pthread_mutex_unlock(&view_lock);
+    if (v == NULL) { set_error(ERROR_INVALID_PARAMETER); return 0; }
+    munmap(v->base, v->length);
+    free(v);
     return 1;
 }
 

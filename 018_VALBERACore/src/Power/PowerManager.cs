@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using SelreFen.OS;
+using SelreFen.OS.IPC;
 using VALBERA.Core.Platform;
 using VALBERA.Core.Settings;
+using VALBERA.Module.BaseChannels;
+using VALBERA.UI.Base;
 
 namespace VALBERA.Core.Power
 {
@@ -13,6 +19,10 @@ namespace VALBERA.Core.Power
     /// saver starts, after the sleep timeout the device goes to standby, after the power-off
     /// timeout on battery it asks to shut down. Touch or key input, or ResetStandByTimeout,
     /// starts the countdown again and wakes a sleeping device.
+    /// As the device's OS does, it keeps the named event PowerManager/UserActivity_Active set
+    /// while the user is active: reset at the backlight timeout, when the screen saver starts, set
+    /// again by touch or key input, which closes the screen saver. While the screen saver runs it shows the program's
+    /// reading, which this hands it in the shared memory DDT_ScreenSaverMemoryFile.
     /// </summary>
     public static class PowerManager
     {
@@ -33,6 +43,12 @@ namespace VALBERA.Core.Power
         private static bool _esBusy;
         private static bool _tmsBusy;
         private static Thread _willOffWatcher;
+
+        private const string UserActivityEventName = "PowerManager/UserActivity_Active";
+        private const string ScreenSaverMemoryName = "DDT_ScreenSaverMemoryFile";
+        private const int ScreenSaverMemorySize = 64;
+        private static IntPtr _userActivity = IntPtr.Zero;
+        private static MemoryMappedWriter _screenSaverReading;
 
         public static event OnBatteryStatusInfoChangedHandler OnBatteryStatusInfoChanged;
         public static event OnPowerToSleepedHandler OnPowerToSleeped;
@@ -79,6 +95,8 @@ namespace VALBERA.Core.Power
                 _idleSeconds = 0;
                 if (_timer == null)
                 {
+                    _userActivity = Native.CreateEvent(IntPtr.Zero, true, true, UserActivityEventName);
+                    _screenSaverReading = new MemoryMappedWriter(new MemoryMappedFile(ScreenSaverMemoryName, ScreenSaverMemorySize), 0, ScreenSaverMemorySize);
                     Application.AddMessageFilter(new ActivityFilter());
                     _timer = new System.Threading.Timer(OnTick, null, TickMs, TickMs);
                 }
@@ -200,6 +218,12 @@ namespace VALBERA.Core.Power
             int idle = ++_idleSeconds;
             int backlight = Option(SystemSettings.BacklightOffTimeoutOptions, SystemSettings.AutoBacklightOffOption);
             if (backlight == 0) return;
+            // From the backlight timeout on the user counts as inactive, and the screen saver
+            // shows the reading.
+            if (idle == backlight)
+                Native.ResetEvent(_userActivity);
+            if (idle >= backlight)
+                WriteScreenSaverReading();
             if (idle == backlight && !string.IsNullOrEmpty(_screenSaverApp) && File.Exists(_screenSaverApp))
                 Process.Start(_screenSaverApp, string.Empty);
 
@@ -218,12 +242,28 @@ namespace VALBERA.Core.Power
                 PowerOffTimerCallback(null);
         }
 
+        /// <summary>
+        /// The reading the program shows, the first channel of the channel manager (the
+        /// calibrator's measure channel) with its unit, as the screen saver reads it: its length
+        /// in the first byte, then its UTF-8 text; empty while no channel is loaded.
+        /// </summary>
+        private static void WriteScreenSaverReading()
+        {
+            List<BaseChannel> channels = ChannelManager.Entity.CurrentChannels;
+            string text = channels.Count > 0 && channels[0] != null ? (channels[0].PVText + " " + channels[0].UnitName).Trim() : string.Empty;
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            byte[] block = new byte[ScreenSaverMemorySize];
+            block[0] = (byte)Math.Min(bytes.Length, ScreenSaverMemorySize - 1);
+            Array.Copy(bytes, 0, block, 1, block[0]);
+            _screenSaverReading.Write(block);
+        }
+
         private static int Option(int[] options, int index)
         {
             return index >= 0 && index < options.Length ? options[index] : 0;
         }
 
-        /// <summary>Touch and key input count as activity.</summary>
+        /// <summary>Touch and key input count as activity, and tell the screen saver so.</summary>
         private class ActivityFilter : IMessageFilter
         {
             private const int WM_KEYDOWN = 0x0100;
@@ -231,7 +271,11 @@ namespace VALBERA.Core.Power
 
             public bool PreFilterMessage(ref Message m)
             {
-                if (m.Msg == WM_KEYDOWN || m.Msg == WM_LBUTTONDOWN) ResetStandByTimeout(true);
+                if (m.Msg == WM_KEYDOWN || m.Msg == WM_LBUTTONDOWN)
+                {
+                    ResetStandByTimeout(true);
+                    Native.SetEvent(_userActivity);
+                }
                 return false;
             }
         }

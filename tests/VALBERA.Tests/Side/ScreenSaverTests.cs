@@ -1,8 +1,9 @@
 using System;
-using System.IO.MemoryMappedFiles;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using SelreFen.OS;
+using SelreFen.OS.IPC;
 using Xunit;
 
 namespace VALBERA.Tests.Side
@@ -10,18 +11,24 @@ namespace VALBERA.Tests.Side
     [Collection("UI")]
     public class ScreenSaverTests
     {
-        // The screen saver's form shows the reading the shell leaves in the shared memory. (Its
-        // Main only adds the settings profile, which would be made in the user data folder
-        // beside the program's, here in the source tree.)
+        // The screen saver's form shows the reading the program hands it in the shared memory (as
+        // the power manager writes it: length byte, then the text), and closes when the user is
+        // active again. (Its Main only adds the settings profile, which would be made in the user
+        // data folder beside the program's, here in the source tree.) The event and the memory
+        // are named objects of the coredll stand-in, shared by every program on this machine.
         [Fact]
-        public void TheScreenSaverShowsTheSharedReading()
+        public void TheScreenSaverShowsTheProgramsReadingUntilTheUserIsActive()
         {
             byte[] text = Encoding.UTF8.GetBytes("12.345 mA");
-            using (MemoryMappedFile map = MemoryMappedFile.CreateOrOpen("DDT_ScreenSaverMemoryFile", 64))
-            using (MemoryMappedViewAccessor view = map.CreateViewAccessor(0, 64))
+            byte[] block = new byte[64];
+            block[0] = (byte)text.Length;
+            Array.Copy(text, 0, block, 1, text.Length);
+            IntPtr userActivity = Native.CreateEvent(IntPtr.Zero, true, false, "PowerManager/UserActivity_Active");
+            using (MemoryMappedFile memory = new MemoryMappedFile("DDT_ScreenSaverMemoryFile", 64))
+            using (MemoryMappedWriter writer = new MemoryMappedWriter(memory, 0, 64))
             {
-                view.Write(0, (byte)text.Length);
-                view.WriteArray(1, text, 0, text.Length);
+                Native.ResetEvent(userActivity);
+                writer.Write(block);
 
                 Thread ui = new Thread(() => Application.Run(new global::App.ScreenSaver.MainForm()));
                 ui.Start();
@@ -32,11 +39,13 @@ namespace VALBERA.Tests.Side
                     Thread.Sleep(100);
                     form = form ?? FindForm();
                     if (form != null && form.IsHandleCreated)
-                        shown = (string)form.Invoke(new Func<string>(() => form.Controls["lblValue"].Text));
+                        shown = (string)form.Invoke(new Func<string>(() => form.Controls["lblValue"].Visible ? form.Controls["lblValue"].Text : null));
                 }
-                if (form != null) form.Invoke(new Action(form.Close));
-                Assert.True(ui.Join(10000));
+                Native.SetEvent(userActivity);
+                bool closed = ui.Join(10000);
+                Native.CloseHandle(userActivity);
                 Assert.Equal("12.345 mA", shown);
+                Assert.True(closed);
             }
         }
 

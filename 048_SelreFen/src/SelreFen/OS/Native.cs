@@ -290,6 +290,13 @@ namespace SelreFen.OS
             return EventModify(hEvent, EVENT_SET);
         }
 
+        /// <summary>Clears an event (EventModify with EVENT_RESET, which is what ResetEvent is on CE).</summary>
+        public static bool ResetEvent(IntPtr hEvent)
+        {
+            return EventModify(hEvent, EVENT_RESET);
+        }
+
+        const int EVENT_RESET = 2;
         const int EVENT_SET = 3;
 
         [DllImport(Coredll, SetLastError = true)]
