@@ -30,7 +30,10 @@ namespace VALBERA.Tests.Side
                 Native.ResetEvent(userActivity);
                 writer.Write(block);
 
-                Thread ui = new Thread(() => Application.Run(new global::App.ScreenSaver.MainForm()));
+                // The form closes itself from its waiting thread; Mono may then end the message
+                // loop of that thread, not of the form's: the loop is ended through a control of its own.
+                Control loop = null;
+                Thread ui = new Thread(() => { loop = new Control(); loop.CreateControl(); Application.Run(new global::App.ScreenSaver.MainForm()); });
                 ui.Start();
                 Form form = null;
                 string shown = null;
@@ -42,7 +45,10 @@ namespace VALBERA.Tests.Side
                         shown = (string)form.Invoke(new Func<string>(() => form.Controls["lblValue"].Visible ? form.Controls["lblValue"].Text : null));
                 }
                 Native.SetEvent(userActivity);
-                bool closed = ui.Join(10000);
+                for (int i = 0; i < 100 && form != null && !form.IsDisposed; i++) Thread.Sleep(100);
+                bool closed = form != null && form.IsDisposed;
+                if (ui.IsAlive) loop.BeginInvoke(new Action(Application.ExitThread));
+                Assert.True(ui.Join(10000));
                 Native.CloseHandle(userActivity);
                 Assert.Equal("12.345 mA", shown);
                 Assert.True(closed);

@@ -65,9 +65,13 @@ namespace VALBERA.Tests.Side
             }
             finally
             {
+                // The splash has no message loop here: closed, so it is not left open for the
+                // forms of later tests (Application.Exit closes every open form).
+                Splash.Entity.Close();
                 Directory.Delete(root, true);
             }
         }
+
         // Started as the shell starts it (its argument names the program as "<folder>\VALBERA.exe"),
         // from the unpacked package and with the modules simulated (stubs/modules/run.sh), the
         // updater loads the measure module's firmware from the package through its loader, copies
