@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls;
+using uniffi.valbera_ffi;
 using Windows.Storage;
 using Windows.Storage.Pickers;
 using WinRT.Interop;

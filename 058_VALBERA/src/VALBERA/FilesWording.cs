@@ -72,6 +72,40 @@ internal static class FilesWording
 
     public static string FriendlyTransferError(Exception error) => ErrorText.For(error);
 
+    /// <summary>The local cache limits the Files tab offers, in the order its box lists them; a
+    /// null limit is none.</summary>
+    public static IReadOnlyList<(string Label, ulong? MaxBytes)> CacheCapPresets { get; } =
+    [
+        ("No limit", null),
+        ("250 MB", 250UL << 20),
+        ("1 GB", 1UL << 30),
+        ("5 GB", 5UL << 30),
+        ("20 GB", 20UL << 30),
+    ];
+
+    /// <summary>The preset that is this limit, or -1 for a limit no preset names.</summary>
+    public static int CacheCapPresetIndex(ulong? capBytes)
+    {
+        for (var i = 0; i < CacheCapPresets.Count; i++)
+            if (CacheCapPresets[i].MaxBytes == capBytes) return i;
+        return -1;
+    }
+
+    /// <summary>What this PC keeps cached for the group, against its limit.</summary>
+    public static string CacheSummary(ulong cachedBytes, ulong? capBytes) => capBytes is { } cap
+        ? $"{FormatBytes(cachedBytes)} of {FormatBytes(cap)} cached on this PC."
+        : $"{FormatBytes(cachedBytes)} cached on this PC, with no limit.";
+
+    /// <summary>How full the cache is, 0 to 100; null without a limit, where there is nothing to
+    /// fill.</summary>
+    public static double? CacheMeterPercent(ulong cachedBytes, ulong? capBytes) => capBytes is { } cap
+        ? cap == 0 ? 100 : Math.Min(100, cachedBytes * 100.0 / cap)
+        : null;
+
+    /// <summary>Renaming, moving and deleting an item: its author's, or an admin's, and only where
+    /// the group can be written to.</summary>
+    public static bool CanManageItem(bool fromMe, bool isAdmin, bool canWrite) => canWrite && (fromMe || isAdmin);
+
     /// <summary>Why a download is held back: the file alone is over the cap, or it does not fit
     /// beside what is already cached.</summary>
     public static string DownloadCapWarning(FfiDownloadCapCheck check, string name)

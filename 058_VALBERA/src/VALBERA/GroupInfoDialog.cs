@@ -263,7 +263,7 @@ public sealed partial class GroupInfoDialog : ContentDialog
         }
 
         // Leaving is offered only to an active member who is not stranded.
-        LeaveButton.Visibility = Show(conversation.Standing == GroupStanding.Active && !conversation.Stranded);
+        LeaveButton.Visibility = Show(conversation.Standing == Standing.Member && !conversation.Stranded);
         DeleteConversationButton.Content = "Delete conversation";
         DeleteConversationButton.Visibility = Show(ConversationDeletion.CanDelete(conversation));
         // Runs on every render, not only on deleter changes, so the button also reflects a
@@ -319,7 +319,7 @@ public sealed partial class GroupInfoDialog : ContentDialog
                         $"Approve {AdminVoteWords.Subject(vote, target)}",
                         () => group.Approve(vote)));
                     break;
-                case VoteAction.Cancel or VoteAction.Withdraw:
+                case VoteAction.Remove or VoteAction.Demote:
                     panel.Children.Add(ActionButton(
                         AdminVoteWords.Title(vote, target),
                         AdminVoteWords.Title(vote, target),
@@ -344,10 +344,9 @@ public sealed partial class GroupInfoDialog : ContentDialog
             var label = member.IsMe
                 ? GroupWording.You(string.IsNullOrWhiteSpace(member.Name) ? group.OwnDisplayName() : member.Name)
                 : member.Name;
-            // Connection status is shown only for other members who are online. sawRecently is
-            // left out here.
+            // Connection status is shown only for other members who are online.
             var status = member.Online && !member.IsMe
-                ? ConnectionStatus.For(true, member.Path, sawRecently: null)
+                ? ConnectionStatus.For(true, member.Path)
                 : null;
             var row = new Grid { ColumnSpacing = Space(2) };
             row.ColumnDefinitions.Add(new() { Width = new(1, GridUnitType.Star) });
@@ -927,6 +926,26 @@ public sealed partial class GroupInfoDialog : ContentDialog
         }
         Run(apply);
     }
+
+    private void RenderThreshold(uniffi.valbera_ffi.Conversation conversation, bool isAdmin)
+    {
+        var threshold = conversation.AdminThreshold;
+        // Only groups that report a threshold show the panel; only an admin may change it.
+        ThresholdPanel.Visibility = Show(threshold.HasValue && conversation.IsGroup);
+        if (threshold is not { } value)
+        {
+            return;
+        }
+        ThresholdValueText.Text = $"Admin threshold: {value}";
+        ThresholdBox.Visibility = Show(isAdmin);
+        ThresholdButton.Visibility = Show(isAdmin);
+        ThresholdFooterText.Text = AdminThreshold.Explanation(value, conversation.Members.Length, conversation.RolesDistinct);
+        ThresholdButton.IsEnabled = AdminThreshold.Value(ThresholdBox.Text, value) is not null;
+    }
+
+    // Save is live only for a number that would change the threshold.
+    private void OnThresholdChanged(object sender, TextChangedEventArgs e)
+        => ThresholdButton.IsEnabled = AdminThreshold.Value(ThresholdBox.Text, Conversation.AdminThreshold) is not null;
 
     private void OnSetThreshold(object sender, RoutedEventArgs e)
     {

@@ -1047,11 +1047,12 @@ public sealed partial class LiveChatPanel : UserControl
     {
         var action = ComposerInput.RouteKey(
             e.Key == VirtualKey.Enter ? ComposerKey.Enter : ComposerKey.Other,
-            shift: IsKeyDown(VirtualKey.Shift),
-            modifier: IsKeyDown(VirtualKey.Control) || IsKeyDown(VirtualKey.Menu) ||
+            shiftDown: IsKeyDown(VirtualKey.Shift),
+            otherModifierDown: IsKeyDown(VirtualKey.Control) || IsKeyDown(VirtualKey.Menu) ||
                 IsKeyDown(VirtualKey.LeftWindows) || IsKeyDown(VirtualKey.RightWindows),
-            sendAllowed: false,
-            supplementary: false);
+            // A live chat has no mention picker and no message being edited.
+            mentionPickerOpen: false,
+            isEditing: false);
         // AcceptsReturn is on, so Enter would insert a newline. Marking the event handled stops
         // that when the key is routed to Send.
         if (action == ComposerKeyAction.Send)

@@ -34,6 +34,32 @@ public sealed partial class MainWindow : Window, IComponentConnector
     private const uint SwpShowWindow = 0x0040;
     private const int SwRestore = 9;
 
+    // The window calls of user32 that WinUI's AppWindow does not offer. The program is x64 only,
+    // where the Ptr forms of the window-long calls are exported by these names.
+    [DllImport("user32.dll", EntryPoint = "GetWindowLongPtrW")]
+    private static extern nint GetWindowLongPtr(nint window, int index);
+
+    [DllImport("user32.dll", EntryPoint = "SetWindowLongPtrW")]
+    private static extern nint SetWindowLongPtr(nint window, int index, nint value);
+
+    [DllImport("user32.dll")]
+    private static extern int GetSystemMetrics(int index);
+
+    [DllImport("user32.dll")]
+    private static extern bool SetWindowPos(nint window, nint insertAfter, int x, int y, int width, int height, uint flags);
+
+    [DllImport("user32.dll")]
+    private static extern bool IsIconic(nint window);
+
+    [DllImport("user32.dll")]
+    private static extern bool ShowWindow(nint window, int command);
+
+    [DllImport("user32.dll")]
+    private static extern bool SetForegroundWindow(nint window);
+
+    [DllImport("user32.dll")]
+    private static extern uint GetDpiForWindow(nint window);
+
     /// <summary>
     /// Keeps only one notices pass in flight; a request made while a pass is
     /// running makes it run once more afterwards.
@@ -158,6 +184,15 @@ public sealed partial class MainWindow : Window, IComponentConnector
             error => DispatcherQueue.TryEnqueue(() => ShowError(error)));
         network.Start();
         networkWatch = new WindowsNetworkEvents(network, this);
+    }
+
+    /// <summary>
+    /// A synchronous call into the core from a network callback: like present() above, a call that
+    /// lands after the core was disposed is ignored rather than raised.
+    /// </summary>
+    private static void cas(Action call)
+    {
+        try { call(); } catch (ObjectDisposedException) { }
     }
 
     private async Task ShutDownAsync() => await CloseCoreAsync();
@@ -565,9 +600,10 @@ public sealed partial class MainWindow : Window, IComponentConnector
             {
                 LiveChatScreen.ClearDraft();
             }
-            // The screen is not cleared here; when the window is open, the draft is cleared above
-            // and the screen is hidden below.
-            session.HandleSuspendOrStop(clearScreen: false);
+            // The core is not told: it is closing or being replaced, and no call may be left
+            // running in it. When the window is open, the draft is cleared above and the screen is
+            // hidden below.
+            session.HandleSuspendOrStop(notifyCore: false);
             session.Dispose();
             liveChat = null;
         }
@@ -791,9 +827,9 @@ public sealed partial class MainWindow : Window, IComponentConnector
             const string hostAction = "End for everyone";
             // A host still waiting ends without asking. Any other host ends for everyone after
             // confirming, and a guest leaves after confirming.
-            bool confirmed = current.Role == LiveSessionRole.Host && current.Phase == LiveSessionPhase.Waiting
+            bool confirmed = current.Role == LiveRole.Originator && current.Phase == LivePhase.Ringing
                 ? true
-                : current.Role == LiveSessionRole.Host
+                : current.Role == LiveRole.Originator
                     ? await Confirm(hostTitle, hostDetail, hostAction)
                     : await Confirm(leaveTitle, leaveDetail, leaveAction);
             // Declining, or a window closed during the dialog, cancels the quit request too.
@@ -803,7 +839,7 @@ public sealed partial class MainWindow : Window, IComponentConnector
                 return;
             }
             LiveChatScreen.ClearDraft();
-            if (current.Role == LiveSessionRole.Host)
+            if (current.Role == LiveRole.Originator)
             {
                 await active.EndForEveryoneAsync();
             }
@@ -843,7 +879,7 @@ public sealed partial class MainWindow : Window, IComponentConnector
             {
                 LiveChatScreen.ClearDraft();
             }
-            liveChat?.HandleSuspendOrStop(clearScreen: true);
+            liveChat?.HandleSuspendOrStop(notifyCore: true);
         });
     }
     private async Task PopOutRowAsync(ChatRow row)

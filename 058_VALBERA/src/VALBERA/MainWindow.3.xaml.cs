@@ -570,14 +570,14 @@ public sealed partial class MainWindow : Window
             // Skipped when the dialog was opened for relinking and during quit. Only an ordinary
             // join onto a profile that no longer lists this device key triggers a relink.
             if (relinking
-                || core.DeviceKeyState() != DeviceKeyState.NoLongerOnProfile
+                || core.DeviceRemoved() is null
                 || shutdown.Quitting)
             {
                 return;
             }
             BoundedUi.FireAndObserve(
                 core.RelinkDeviceKey,
-                Retry,
+                Refresh,
                 ShowError);
         };
         await ShowDialog(dialog);
@@ -833,7 +833,7 @@ public sealed partial class MainWindow : Window
         var dialog = new DeclareWithWordsDialog(core, deviceId);
         await ShowDialog(dialog);
         Refresh();
-        ShowRootKeyNotice(core, dialog.Notice);
+        ShowRootKeyNotice(core, dialog.Notice ?? RootKeyNotice.None);
     }
 
     private async Task Recover(Client core, bool unfinished)

@@ -161,14 +161,9 @@ public sealed partial class MainWindow : Window
     private readonly SidebarPresenceSmoother presenceSmoother = new();
     private readonly List<Task> openingSessionTasks = [];
 
-    // The current settings file contents. Used to mint the settings object
-    // for a quiet toggle save.
-    private AppSettings appSettings = new(
-        RememberInSystem: true,
-        ReplaceStaleMain: false,
-        IgnoreTransientTrust: true,
-        SavePoppedOutWords: false,
-        ProxyAddresses: null);
+    // The current settings file contents (the constructor loads them). Used to mint the settings
+    // object for a quiet toggle save.
+    private AppSettings appSettings = new();
     // Whether this session's input desktop is reachable.
     private readonly SessionLockState sessionLock =
         SessionLockState.FromInputDesktop(InputDesktop.Reachable());
@@ -177,6 +172,73 @@ public sealed partial class MainWindow : Window
     private Task noticesTask = Task.CompletedTask;
 
     private readonly List<OwnNotice> ownEventNotices = [];
+
+    // The open core, the open of one still on its way, and a close under way.
+    private Client? client;
+    private Task<Client>? openingCore;
+    private Task? closingCore;
+    private bool started;
+    private bool deleting;
+    private readonly ShutdownGate shutdown;
+    private bool quitRequested;
+    private bool windowClosed;
+    private bool windowActive;
+    // The core's events, read until stopEvents fires.
+    private Task? eventLoop;
+    private CancellationTokenSource? stopEvents;
+    private CoreNotices? notices;
+    private bool noticesRunning;
+    private bool noticesAgain;
+    private WindowsNetworkEvents? networkWatch;
+    private ServeRelayModel? relay;
+    private SystemRelayConditions? systemConditions;
+    private RelayConditionsSignal? relayConditions;
+    private RelayShareModel? relayShare;
+    private TrayIcon? tray;
+    private LiveChatSession? liveChat;
+    private Microsoft.UI.Dispatching.DispatcherQueueTimer? liveTimer;
+    private LiveChatTimerGate? liveTimerGate;
+    private bool wasLiveScreenOpen;
+    private bool confirmingLiveClose;
+
+    // What the window shows, and what the last full refresh read.
+    private readonly CoalescingRefresh<MainRefreshKind, MainWindowSnapshot> windowRefresh;
+    private Screen shown = Screen.Loading;
+    private Identity? lastIdentity;
+    private bool lastHoldsRecoveryWords;
+    private DeviceCopy? lastCopy;
+    private bool lastWaits;
+    private bool copyPutOff;
+    private bool removedDismissed;
+    private bool choosingServersAgain;
+    private bool showingOwnServerSteps;
+    private bool creatingIdentity;
+    private bool showingSavedWords;
+    private uint lastWindowDpi;
+    private MainNavSection activeNavSection = MainNavSection.Chats;
+    private MainNavSection lastContentSection = MainNavSection.Chats;
+    private bool syncingNav;
+    private readonly Microsoft.UI.Dispatching.DispatcherQueueTimer presenceSettleTimer;
+
+    // The open chat's row key, and the generations that tell a stale open from the current one.
+    private string? openKey;
+    private bool refreshing;
+    private long openGeneration;
+    private long popoutGeneration;
+    private (string ConversationId, string? PostId)? pendingBoardNavigation;
+
+    // Links and notification clicks waiting for a core that can take them.
+    private string? pendingInvite;
+    private string? pendingReadd;
+    private string? pendingLink;
+    private string? pendingConversationTag;
+    private string? pendingBoardTag;
+
+    // The one dialog shown at a time, and what is open over it.
+    private ContentDialog? openDialog;
+    private TaskCompletionSource? dialogClosed;
+    private LinkDeviceDialog? linking;
+    private EventHandover<Event>? relinkHandover;
 
     public MainWindow()
     {
@@ -203,14 +265,14 @@ public sealed partial class MainWindow : Window
                 if (snapshot is not null)
                     ApplyWindowSnapshot(snapshot);
             },
-            post: action => DispatcherQueue.TryEnqueue(() => action()),
+            tryDispatch: action => DispatcherQueue.TryEnqueue(() => action()),
             onError: error =>
             {
                 // Refresh errors that arrive after close or during a quit are not shown.
                 if (!windowClosed && !shutdown.Quitting)
                     ShowError(error);
             },
-            debounce: ChatEventRouting.DebounceDelayFor);
+            debounceDelay: ChatEventRouting.DebounceDelayFor);
         // The welcome and empty-state texts.
         WelcomeTitleText.Text = "Welcome to VALBERA";
         WelcomeSubtitleText.Text = "Private messaging with no account or phone number.";
@@ -236,7 +298,7 @@ public sealed partial class MainWindow : Window
         shutdown = new ShutdownGate(
             ShutDownAsync,
             CloseWindowForExit,
-            onDeadline: () => Trace.TraceWarning(
+            onTimeout: () => Trace.TraceWarning(
                 $"Core shutdown did not finish within {ShutdownGate.DefaultDeadline.TotalSeconds:0} s; exiting anyway."));
         VersionText.Text = AppVersion.Line();
         Title = "VALBERA " + AppVersion.Of(typeof(AppVersion).Assembly);
@@ -519,7 +581,104 @@ public sealed partial class MainWindow : Window
         if (screen == Screen.DeviceRemoved && snapshot.DeviceRemoved is { } removal)
             DeviceRemovedScreen.Show(removal);
         if (screen == Screen.DeviceCopy)
-            DeviceCopyScreen.Show(snapshot.DeviceCopy, snapshot.WaitsToRelink, canActAsMain: snapshot.CanActAsMainDevice);
+            DeviceCopyScreen.Show(snapshot.DeviceCopy, snapshot.WaitsToRelink, canActAsMainDevice: snapshot.CanActAsMainDevice);
+    }
+
+    /// <summary>
+    /// Opens the core on this profile's data, shows what it holds, and starts it. A close that
+    /// begins during the open takes the pending core (openingCore) and closes it; this open then
+    /// stops.
+    /// </summary>
+    private async Task OpenAsync()
+    {
+        if (client is not null || openingCore is not null || windowClosed || shutdown.Quitting) return;
+        // The native open reads the profile from disk, so it runs off the UI thread.
+        var opening = Task.Run(() => Client.NewWithPlatformKeystore(Profile.DataDir, Profile.KeyService, false));
+        openingCore = opening;
+        Client core;
+        try
+        {
+            core = await opening;
+        }
+        catch (Exception error)
+        {
+            if (!ReferenceEquals(openingCore, opening)) return;
+            openingCore = null;
+            // A saved identity that can't be opened has a screen of its own; any other failure
+            // is shown in the error bar.
+            if (Screens.ForOpenFailure(error) is { } failed) Show(failed);
+            else ShowError(error);
+            return;
+        }
+        if (!ReferenceEquals(openingCore, opening)) return;
+        openingCore = null;
+        client = core;
+        InitLiveChat(core);
+        await RefreshAsync();
+        // A failure found by the first read has already let the core go.
+        if (!ReferenceEquals(client, core)) return;
+        // Links and clicks that arrived before the core could take them.
+        ShowPendingInvite();
+        ShowPendingReadd();
+        ShowPendingLink();
+        ShowPendingConversation();
+        ShowPendingBoard();
+        await RunAsync(StartAsync);
+    }
+
+    /// <summary>
+    /// Reads what a refresh of this kind needs, on a worker thread: presence only the contacts;
+    /// the sidebar the identity and lists; the whole screen everything Screens.For weighs.
+    /// </summary>
+    private static MainWindowSnapshot ReadWindowSnapshot(Client core, MainRefreshKind kind, CancellationToken ct)
+    {
+        MainWindowSnapshot Bare(Screen? failure, Identity? identity) => new(
+            core, kind, failure, identity!, false, null, false, false, ServerChoice.NotChosen, false,
+            null!, false, false, SidebarLists.Empty);
+
+        if (kind == MainRefreshKind.PresenceOnly)
+            return Bare(null, null) with { PresenceContacts = core.Contacts() };
+        Identity? identity;
+        try
+        {
+            identity = core.Identity();
+        }
+        catch (Exception error) when (Screens.ForOpenFailure(error) is not null)
+        {
+            return Bare(Screens.ForOpenFailure(error), null);
+        }
+        ct.ThrowIfCancellationRequested();
+        if (identity is null)
+            return Bare(null, null) with { ProfileNotChosen = core.ProfileCandidates().Length > 0 };
+        var lists = SidebarLists.Build(core);
+        if (kind == MainRefreshKind.ContactsOnly)
+            return Bare(null, identity) with { Lists = lists, UpdateNeeded = core.UpdateNeeded() };
+        return new MainWindowSnapshot(
+            core,
+            kind,
+            OpenFailure: null,
+            identity,
+            ProfileNotChosen: false,
+            core.DeviceCopy(),
+            core.WaitsToRelink(),
+            core.CanActAsMainDevice(),
+            core.ServerChoice(),
+            core.HoldsRecoveryWords(),
+            // Null when no removal is reported (see Client.DeviceRemoved).
+            core.DeviceRemoved(),
+            core.MoveUnsettled(),
+            core.UpdateNeeded(),
+            lists);
+    }
+
+    /// <summary>The sidebar's lists read again, for a change that touches only them.</summary>
+    private void RefreshContacts() => _ = RefreshContactsAsync();
+
+    private Task RefreshContactsAsync()
+    {
+        if (deleting || windowClosed)
+            return Task.CompletedTask;
+        return windowRefresh.Request(MainRefreshKind.ContactsOnly);
     }
 
     /// <summary>Selects the right pane and the menus that go with it.</summary>
@@ -576,7 +735,7 @@ public sealed partial class MainWindow : Window
         }
         else if (screen == Screen.ProfileNotChosen && client is { } profileCore)
         {
-            ProfileChoiceScreen.Show(profileCore, error: null);
+            ProfileChoiceScreen.Show(profileCore, message: null);
         }
         else if (screen == Screen.RecoveryKey && client is { } recoveryCore)
         {

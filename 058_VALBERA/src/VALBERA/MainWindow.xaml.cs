@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -716,5 +717,124 @@ public sealed partial class MainWindow
         noticesRunning = true;
         noticesTask = RunNoticesLoopAsync(core);
         return noticesTask;
+    }
+
+    /// <summary>
+    /// Brings both lists to the snapshot's rows in place: a row already shown takes its new data
+    /// and moves to its place, so the lists keep their rows (and the selection) across refreshes.
+    /// </summary>
+    private void ApplyContactsSnapshot(SidebarLists lists, bool updateNeeded)
+    {
+        var smoothed = presenceSmoother.SmoothLists(lists);
+        var theme = Root.ActualTheme;
+        // The changes raise SelectionChanged, which is the window's own and not a tap.
+        refreshing = true;
+        try
+        {
+            Reconcile(contactRows, smoothed.Chats, theme);
+            Reconcile(peopleRows, smoothed.Contacts, theme);
+            SyncListSelection(ContactsList, contactRows, openKey);
+            SyncListSelection(PeopleList, peopleRows, openKey);
+        }
+        finally
+        {
+            refreshing = false;
+        }
+        EmptyChatsPanel.Visibility = Shown(contactRows.Count == 0);
+        EmptyPeoplePanel.Visibility = Shown(peopleRows.Count == 0);
+        ChatsNavItem.InfoBadge = smoothed.TotalUnreadChats > 0
+            ? new InfoBadge { Value = (int)Math.Min(smoothed.TotalUnreadChats, int.MaxValue) }
+            : null;
+        ApplyUpdateNotice(updateNeeded);
+        SchedulePresenceSettle();
+    }
+
+    private void Reconcile(ObservableCollection<ChatRow> rows, IReadOnlyList<ChatRowData> wanted, ElementTheme theme)
+    {
+        var byKey = new Dictionary<string, ChatRow>(StringComparer.Ordinal);
+        foreach (var row in rows) byKey[row.Key] = row;
+        for (var i = 0; i < wanted.Count; i++)
+        {
+            var data = wanted[i];
+            if (byKey.Remove(data.Key, out var row))
+            {
+                row.Apply(data, theme);
+                var at = rows.IndexOf(row);
+                if (at != i) rows.Move(at, i);
+            }
+            else
+            {
+                rows.Insert(i, ChatRow.Create(data, theme, r => _ = PopOutRowAsync(r), OnDeleteConversation, deleter.IsDeleting));
+            }
+        }
+        // Every wanted row now stands at its place; what is left after them is gone.
+        while (rows.Count > wanted.Count) rows.RemoveAt(rows.Count - 1);
+    }
+
+    /// <summary>Selects the row with this key, or none, and marks it for the high-contrast stroke.</summary>
+    private static void SyncListSelection(ListView list, ObservableCollection<ChatRow> rows, string? key)
+    {
+        var selected = key is null ? null : rows.FirstOrDefault(r => r.Key == key);
+        if (!ReferenceEquals(list.SelectedItem, selected)) list.SelectedItem = selected;
+        foreach (var row in rows) row.Selected = ReferenceEquals(row, selected);
+    }
+
+    /// <summary>A tap on a row in either list opens its chat; a selection set in code does not.</summary>
+    private void OnChatRowSelected(object sender, SelectionChangedEventArgs e)
+    {
+        if (refreshing || ((ListView)sender).SelectedItem is not ChatRow row) return;
+        _ = OpenRowAsync(row);
+    }
+
+    /// <summary>Presence changes, smoothed, on the rows of the contacts they are about.</summary>
+    private void ApplyPresenceSnapshot(IReadOnlyList<Contact> contacts)
+    {
+        var theme = Root.ActualTheme;
+        foreach (var contact in contacts)
+        {
+            var raw = new ContactPresence(contact.Online, contact.Path, contact.OfflineReason);
+            ApplyPresence(contact.Id, presenceSmoother.Smooth(contact.Id, raw).ToStatus(), theme);
+        }
+        SchedulePresenceSettle();
+    }
+
+    private void ApplyPresence(string contactId, ConnectionStatus status, ElementTheme theme)
+    {
+        var key = ChatRowState.KeyOf(false, contactId);
+        foreach (var row in contactRows.Concat(peopleRows))
+            if (row.Key == key) row.ApplyPresence(status, theme);
+    }
+
+    /// <summary>Shows the held-back presence changes that have now lasted their hold.</summary>
+    private void FlushPresenceSmoother()
+    {
+        var theme = Root.ActualTheme;
+        foreach (var (contactId, presence) in presenceSmoother.FlushDue())
+            ApplyPresence(contactId, presence.ToStatus(), theme);
+        SchedulePresenceSettle();
+    }
+
+    private void SchedulePresenceSettle()
+    {
+        presenceSettleTimer.Stop();
+        if (presenceSmoother.NextSettleDelay() is { } delay)
+        {
+            presenceSettleTimer.Interval = delay;
+            presenceSettleTimer.Start();
+        }
+    }
+
+    /// <summary>Forgets what was held back: the contacts page or the core it was about is gone.</summary>
+    private void ClearPresenceSmoothing()
+    {
+        presenceSettleTimer.Stop();
+        presenceSmoother.Clear();
+    }
+
+    /// <summary>The rows' status colours and strokes follow the theme and high contrast.</summary>
+    private void ReapplyContactsTheme()
+    {
+        var theme = Root.ActualTheme;
+        foreach (var row in contactRows.Concat(peopleRows)) row.ApplyTheme(theme);
     }
 }

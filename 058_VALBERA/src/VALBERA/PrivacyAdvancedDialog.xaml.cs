@@ -52,9 +52,9 @@ public sealed partial class PrivacyAdvancedDialog : ContentDialog
 	/// </summary>
 	private void OnSave(ContentDialog sender, ContentDialogButtonClickEventArgs args)
 	{
-		// If nothing is checked, this falls back to Default.
+		// If nothing is checked, this falls back to Project, VALBERA's servers (the recommended one).
 		SavedChoice = HostOwnOption.IsChecked == true ? ServerChoice.Own
 			: LocalOnlyOption.IsChecked == true ? ServerChoice.Skipped
-			: ServerChoice.Default;
+			: ServerChoice.Project;
 	}
 }

@@ -130,10 +130,11 @@ public sealed partial class ReaddUseDialog : ContentDialog
                 await Connect();
                 break;
             case ReaddUseStep.Refused or ReaddUseStep.Done:
-                // Retry may leave use in a step other than Editing. Only in Editing are the box
-                // and summary cleared. Clearing the box also runs OnTyped, which clears use.
+                // Retry may leave use in a step other than Idle, where a code is typed in. Only in
+                // Idle are the box and summary cleared. Clearing the box also runs OnTyped, which
+                // clears use.
                 use.Retry();
-                if (use.Step == ReaddUseStep.Editing)
+                if (use.Step == ReaddUseStep.Idle)
                 {
                     // Start from an empty box.
                     summary = null;

@@ -57,7 +57,7 @@ public sealed partial class SettingsPanel : UserControl
             // Checked again because the panel may have closed between the removal and this
             // refresh.
             if (!active) return;
-            DevicesPanel.Show(core.ListDevices());
+            ShowDevices();
         });
     }
 
