@@ -623,7 +623,9 @@ public sealed partial class MainWindow : Window
         ShowPendingLink();
         ShowPendingConversation();
         ShowPendingBoard();
-        await RunAsync(StartAsync);
+        // Not awaited: StartAsync lasts as long as the event loop it begins, and the callers of an
+        // open (a recovery's banner, a profile's reopen) go on once the window shows the core.
+        _ = RunAsync(StartAsync);
     }
 
     /// <summary>
