@@ -370,8 +370,38 @@ public sealed partial class SettingsPanel : UserControl
         string deviceId = (string)button.Tag;
         var flyout = new Flyout();
         var go = new Button { Content = "Remove" };
-        // The removal itself, Windows Hello first, is ConfirmDeviceRemoval's (SettingsPanel.5).
-        go.Click += (_, _) => ConfirmDeviceRemoval(flyout, getHandle, core, deviceId);
+        go.Click += async (_, _) =>
+        {
+            flyout.Hide();
+            Problem.Clear();
+            // After the removal, the device is checked against the pending link requests. If that
+            // list cannot be read, the set stays empty and the device is taken as not pending.
+            Run(() => core.RemoveOwnDevice(deviceId));
+            var removed = new HashSet<string>();
+            try { removed = new HashSet<string>(core.PendingLinkRequests().Select(r => r.DeviceId)); }
+            catch (UniffiException) { }
+            if (!removed.Contains(deviceId))
+            {
+                ShowDevices();
+                ShowRecoveryState();
+                return;
+            }
+            bool taken = await TrySecret("take back the link approval", core.WithLinkApprovalKey,
+                () => core.RevokeLink(deviceId));
+            // The panel may have closed during TrySecret, so nothing more is shown then.
+            if (!active) return;
+            if (taken)
+            {
+                core.RemoveRejectedLinkDevice(deviceId);
+                Problem.Show("If that device has started linking, the device itself must finish or cancel.");
+            }
+            else
+            {
+                Problem.Show("This PC needs to start linking again before it can take that back. Start linking, answer, then come back here.");
+            }
+            ShowDevices();
+            ShowRecoveryState();
+        };
         var cancel = new Button { Content = "Cancel" };
         cancel.Click += (_, _) => flyout.Hide();
         flyout.Opened += (_, _) => cancel.Focus(FocusState.Programmatic);
@@ -514,7 +544,45 @@ public sealed partial class SettingsPanel : UserControl
         catch (Exception failure) { Problem.Show(failure); }
     }
 
-    // Saving is OnSaveDiagnosticsClick's (SettingsPanel.5): the picker, the write and the visit's
-    // checks around them.
-    private void OnSaveDiagnostics(object sender, RoutedEventArgs e) => OnSaveDiagnosticsClick(sender, e);
+    private async void OnSaveDiagnostics(object sender, RoutedEventArgs e)
+    {
+        if (client is null || XamlRoot is null) return;
+        var picker = new Windows.Storage.Pickers.FileSavePicker();
+        // A desktop WinUI app must tie the picker to its window handle before showing it.
+        WinRT.Interop.InitializeWithWindow.Initialize(picker, windowHandle!());
+        picker.FileTypeChoices.Add("Text", new[] { ".txt" });
+        picker.SuggestedFileName = "valbera-diagnostics";
+        var file = await picker.PickSaveFileAsync();
+        // The panel may have closed or lost its client while the picker was open.
+        if (!active || client is null || XamlRoot is null) return;
+        try
+        {
+            if (file is not null)
+            {
+                // The packaged form of the change-root-state lock must reach this file too,
+                // which a path-only core write cannot do for app-private storage.
+                ChangeRootState.WithLockedFile(Store.Lock?.File, () =>
+                {
+                    if (ShutDown) return;
+                    // DeferUpdates and CompleteUpdatesAsync are paired, so a cloud or
+                    // provider-backed file gets the whole report at once.
+                    Windows.Storage.CachedFileManager.DeferUpdates(file);
+                    // Waited on synchronously because the work must finish inside WithLockedFile's
+                    // callback, while the lock is held.
+                    Windows.Storage.FileIO.WriteTextAsync(file, Report())
+                        .AsTask().GetAwaiter().GetResult();
+                    // If ShutDown is set after the write, status stays Incomplete and the save is
+                    // reported as failed.
+                    Windows.Storage.Provider.FileUpdateStatus status = Windows.Storage.Provider.FileUpdateStatus.Incomplete;
+                    if (!ShutDown)
+                        status = Windows.Storage.CachedFileManager
+                            .CompleteUpdatesAsync(file).AsTask().GetAwaiter().GetResult();
+                    // Any status other than Complete becomes an I/O error, which the catch below
+                    // shows in Problem.
+                    if (status != Windows.Storage.Provider.FileUpdateStatus.Complete) throw new UniffiException.Io();
+                });
+            }
+        }
+        catch (Exception failure) { Problem.Show(failure); }
+    }
 }
