@@ -14,7 +14,12 @@ namespace VALBERA.Module.Fieldbus
         FF_Ethernet,
         // Names the fieldbus module uses for the two above.
         FF_H1 = FOUNDATION_FIELDBUS,
-        PA = PROFIBUS_PA
+        PA = PROFIBUS_PA,
+
+        // 015 Task's transmitter forms
+        FF = FOUNDATION_FIELDBUS,
+        PROFIBUS = PROFIBUS_PA,
+        Profibus = PROFIBUS_PA,
     };
 
     /// <summary>
@@ -199,7 +204,16 @@ namespace VALBERA.Module.Fieldbus
         SearchForm = 0,
         ProcessForm,
         SetupForm,
-        ServiceForm
+        ServiceForm,
+
+        // 015 Task's transmitter forms: the device search, the process variables, setup, service
+        Polling = SearchForm,
+        Measurement = SearchForm,
+        ProcessInfo = ProcessForm,
+        ProcessVariable = ProcessForm,
+        MeasurementSettingProcessParam = ProcessForm,
+        Setup = SetupForm,
+        Service = ServiceForm,
     }
 
     internal enum IpcPrimitive

@@ -86,6 +86,9 @@ namespace VALBERA.UI.Base
         // the default mode the fieldbus apps go back to when they close
         DPCAPP = Home,
         HostCommunication = Home,
+
+        // 015 Task: the task app's mode, in which the app loads its channels itself
+        Free = Task,
     }
 
     /// <summary>

@@ -8,5 +8,7 @@ namespace VALBERA.App.Task.Creation
         VIEW,
         NEW,
         EDIT,
+        // the transmitter form's name for the mode a saved task is opened in
+        NORMAL = VIEW,
     }
 }

@@ -385,7 +385,7 @@ namespace VALBERA.App.Task.Creation
             {
                 // Creating a record adds it to the table and makes it the form's task. It also
                 // saves the entries as the defaults for the next new record.
-                InstrumentTableManager.Add(newcreateItem as VALBERA.Documenting.DataInterface.Instruments.DIInstrument);
+                InstrumentTableManager.Add((VALBERA.Documenting.DataInterface.Instruments.DIInstrument)newcreateItem);
                 RefTask = new TTask(newcreateItem);
                 LIProfile.Name = lbName.TailText;
                 LIProfile.InputLRV = _range.LRV;

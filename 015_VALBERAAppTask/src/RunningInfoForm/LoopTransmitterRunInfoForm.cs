@@ -224,7 +224,7 @@ namespace VALBERA.App.Task.RunningInfoForm
             // 將Test_Info設定存入Instrument
             var tInfo = new TTestInfo(new TTransmitterProcessTestSettings(_repeat, _stroke, _readingCount, _dwellTimeSeconds, _readingIntervalSeconds, _setPoints,_loopCurrent));
             inst.TestInfo = tInfo;
-            InstrumentTableManager.Update(inst as DIInstrument);
+            InstrumentTableManager.Update((DIInstrument)inst);
 
             return true;
         }

@@ -99,8 +99,7 @@ namespace VALBERA.App.Task.Search
             lbSearchKey.TailText = _searchKey;
 
             lcCreationTime.LocalizableHeadTextKeyword = "Task_CreationTime";
-            // Options follow DateTimeInternal order so that SelectedIndex and the enum value stay
-            // equal.
+            // Options follow TimeOptions, which maps SelectedIndex to the range.
             lcCreationTime.LocalizeableOptionsTextKeywords = new string[]
                                                              {   SelreFen.Application.Core.EnumDescription.GetEnumDescription(DateTimeInternal._15Mins),
                                                                  SelreFen.Application.Core.EnumDescription.GetEnumDescription(DateTimeInternal._1Hr),
@@ -174,10 +173,9 @@ namespace VALBERA.App.Task.Search
             }
             else lbTaskCategoryItem.TailText = instrumensStr[0].OptionText;
 
-            // Reverses the cast in the change handlers: the saved enum value becomes the combo
-            // position.
-            lcUpdateTime.SelectedIndex = (int)_updateTime;
-            lcCreationTime.SelectedIndex = (int)_creationDateTime;
+            // Reverses TimeOptions: the saved range becomes the combo position.
+            lcUpdateTime.SelectedIndex = Array.IndexOf(TimeOptions, _updateTime);
+            lcCreationTime.SelectedIndex = Array.IndexOf(TimeOptions, _creationDateTime);
             // Combo positions: 0 = executed only, 1 = not executed only, 2 = no filter on executed
             // state.
             lcIsExecute.SelectedIndex = _isExecutedEnable ? (_isExecuted ? 0 : 1) : 2;
@@ -258,14 +256,13 @@ namespace VALBERA.App.Task.Search
 
         private void lcUpdateTime_OnOptionsSelectedChanged(object sender, EventArgs e)
         {
-            // The option index is cast straight to the enum, so the options must stay in the
-            // enum's declaration order.
-            _updateTime = (DateTimeInternal)lcUpdateTime.SelectedIndex;
+            // The option index picks the range from TimeOptions, in the options' order.
+            _updateTime = TimeOptions[lcUpdateTime.SelectedIndex];
         }
 
         private void lcCreationTime_OnOptionsSelectedChanged(object sender, EventArgs e)
         {
-            _creationDateTime = (DateTimeInternal)lcCreationTime.SelectedIndex;
+            _creationDateTime = TimeOptions[lcCreationTime.SelectedIndex];
         }
 
         private void lbSearchKey_Tapped(object sender, EventArgs e)
@@ -295,6 +292,9 @@ namespace VALBERA.App.Task.Search
 
         DateTimeInternal _creationDateTime;
         DateTimeInternal _updateTime;
+        // The time lists' options in order; the stored ranges keep the enum's own numbers.
+        static readonly DateTimeInternal[] TimeOptions = { DateTimeInternal._15Mins, DateTimeInternal._1Hr, DateTimeInternal._1Day,
+            DateTimeInternal._1Week, DateTimeInternal._1Month, DateTimeInternal._3Months, DateTimeInternal._All };
 
         bool _isExecutedEnable;
         bool _isExecuted;

@@ -18,7 +18,14 @@ namespace VALBERA.Documenting.Base
         Forward = 0,
         Backward = 1,
         Stop = 2,
-        Start = 3
+        Start = 3,
+
+        // 015 Task's test forms: a move to the next or previous point, and the current point
+        // taken up again after a pause (Start) or stopped for one (Stop).
+        MoveNextPoint = Forward,
+        MovePreviousPoint = Backward,
+        WaitFinish = Start,
+        RestartFinish = Stop,
     }
 
     /// <summary>

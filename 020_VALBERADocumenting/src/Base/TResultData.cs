@@ -131,6 +131,26 @@ namespace VALBERA.Documenting.Base
             return new TValue(after.Value - before.Value, Math.Max(before.Decimals, after.Decimals));
         }
 
+        /// <summary>
+        /// The texts of one reading: the set value, the input, the output and the output after
+        /// tapping; a reading not taken gives empty texts.
+        /// </summary>
+        public string[] ToValueTexts(int readingIndex)
+        {
+            return new string[]
+            {
+                SetValue == null ? string.Empty : SetValue.ToString(),
+                Text(InputProcessValue, readingIndex),
+                Text(OutputProcessValue, readingIndex),
+                Text(OutputSecondProcessValue, readingIndex)
+            };
+        }
+
+        private static string Text(List<TValue> values, int index)
+        {
+            return index >= 0 && index < values.Count && values[index] != null ? values[index].ToString() : string.Empty;
+        }
+
         public ErrorResult GetErrorResult(Instrument uut)
         {
             return GetErrorResult(uut, false);
@@ -141,9 +161,10 @@ namespace VALBERA.Documenting.Base
         /// calculated on the output (ErrorCalType.Output) the measured output is compared with
         /// the output the transfer function gives for the measured input; on the input, the input
         /// the measured output stands for is compared with the measured input. The tolerance is
-        /// that of the segment holding the input. A tolerance in percent gives the error in
-        /// percent of the span; ErrorDeviation places the error in the tolerance band, 0 at its
-        /// lower and 1 at its upper end. tapped takes the readings after tapping.
+        /// that of the segment holding the input (its bounds in percent of the input range where
+        /// the error says so). A tolerance in percent gives the error in percent of the span;
+        /// ErrorDeviation places the error in the tolerance band, 0 at its lower and 1 at its
+        /// upper end. tapped takes the readings after tapping.
         /// </summary>
         public ErrorResult GetErrorResult(Instrument uut, bool tapped)
         {
@@ -164,7 +185,7 @@ namespace VALBERA.Documenting.Base
             }
             double absolute = measured - ideal;
             double span = range.Span;
-            SegmentError segment = uut.TError == null ? null : uut.TError.GetSegmentError(input);
+            SegmentError segment = uut.TError == null ? null : uut.TError.GetSegmentError(input, uut.InputRange);
             double lower = 0, upper = 0;
             Unit realUnit = range.Unit;
             double real = absolute;
@@ -270,6 +291,29 @@ namespace VALBERA.Documenting.Base
                     gap = new TValue(value, Math.Max(open.ActionValue.Decimals, closed.ActionValue.Decimals));
             }
             return gap;
+        }
+
+        /// <summary>
+        /// The mean of where the contact reached status over the repeats (undefined when it
+        /// never did); span is how far those points lie apart, the largest less the smallest.
+        /// </summary>
+        public TValue GetSwitchingValueAvg(SwitchStatus status, out double span)
+        {
+            double sum = 0, min = double.MaxValue, max = double.MinValue;
+            int count = 0, decimals = 0;
+            foreach (TResultContactPoint point in _points)
+            {
+                if (point.Status != status || point.ActionValue == null || double.IsNaN(point.ActionValue.Value))
+                    continue;
+                double value = point.ActionValue.Value;
+                sum += value;
+                min = Math.Min(min, value);
+                max = Math.Max(max, value);
+                decimals = Math.Max(decimals, point.ActionValue.Decimals);
+                count++;
+            }
+            span = count == 0 ? 0 : max - min;
+            return count == 0 ? TValue.Undefined : new TValue(sum / count, decimals);
         }
 
         public List<TResultContactPoint> Points

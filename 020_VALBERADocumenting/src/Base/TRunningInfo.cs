@@ -28,7 +28,22 @@ namespace VALBERA.Documenting.Base
             ContactRunningResultPointListArray = new TContactRunningResultPointList[1];
         }
 
+        /// <summary>
+        /// A run with the sensors of its input and output told as texts (a temperature
+        /// instrument's sensor).
+        /// </summary>
+        public TRunningInfo(Image connectionGraph, TTask task, TRunningPointList runningPointList, IChannel inputCH, IChannel outputCH,
+            string inputSensorText, string outputSensorText)
+            : this(connectionGraph, task, runningPointList, inputCH, outputCH)
+        {
+            InputSensorText = inputSensorText;
+            OutputSensorText = outputSensorText;
+        }
+
         public event OnRunningStateChangedEventHandler OnRunningStateChanged;
+
+        public string InputSensorText { get; private set; }
+        public string OutputSensorText { get; private set; }
 
         /// <summary>
         /// How the instrument is wired to the calibrator for the test.

@@ -26,7 +26,10 @@ namespace VALBERA.Documenting.Base
 
         public TValue SetValue { get; private set; }
 
-        public int RepeatIndex { get; private set; }
+        /// <summary>
+        /// The repeat the point belongs to; the switch tests number their contact points so.
+        /// </summary>
+        public int RepeatIndex { get; set; }
 
         public int ReadingCount { get; private set; }
 

@@ -66,6 +66,32 @@ namespace VALBERA.Documenting.Base
             : base(value == null ? 0 : value.Value, value == null ? 0 : value.Decimals)
         {
         }
+
+        /// <summary>
+        /// The set value the point stands for.
+        /// </summary>
+        public TValue SetValue
+        {
+            get { return this; }
+        }
+    }
+
+    /// <summary>
+    /// A dial gauge's process test: how the readout is entered, and whether the gauge is tapped
+    /// before it is read. (It sits in this namespace, where the dial gauge forms look for it.)
+    /// </summary>
+    public class TDialGaugeProcessTestSettings : TProcessTestSettings
+    {
+        public TDialGaugeProcessTestSettings(ushort repeats, Stroke processMode, ushort readingTimes, ushort dwellTimeSeconds,
+            ushort readingIntervalSeconds, ReadoutFormatType readoutFormat, bool tapEnable, List<TPoint> testPointList)
+            : base(repeats, processMode, readingTimes, dwellTimeSeconds, readingIntervalSeconds, testPointList)
+        {
+            ReadoutFormat = readoutFormat;
+            TapEnable = tapEnable;
+        }
+
+        public ReadoutFormatType ReadoutFormat { get; set; }
+        public bool TapEnable { get; set; }
     }
 }
 
@@ -84,23 +110,5 @@ namespace VALBERA.Documenting.Base.TestInfo
         }
 
         public bool LoopCurrent { get; set; }
-    }
-
-    /// <summary>
-    /// A dial gauge's process test: how the readout is entered, and whether the gauge is tapped
-    /// before it is read.
-    /// </summary>
-    public class TDialGaugeProcessTestSettings : TProcessTestSettings
-    {
-        public TDialGaugeProcessTestSettings(ushort repeats, Stroke processMode, ushort readingTimes, ushort dwellTimeSeconds,
-            ushort readingIntervalSeconds, ReadoutFormatType readoutFormat, bool tapEnable, List<TPoint> testPointList)
-            : base(repeats, processMode, readingTimes, dwellTimeSeconds, readingIntervalSeconds, testPointList)
-        {
-            ReadoutFormat = readoutFormat;
-            TapEnable = tapEnable;
-        }
-
-        public ReadoutFormatType ReadoutFormat { get; set; }
-        public bool TapEnable { get; set; }
     }
 }

@@ -7,6 +7,20 @@ namespace VALBERA.Documenting.Common
     {
         Local = 0,
         Remote = 1,
-        AMS = 2
+        AMS = 2,
+
+        // 015 Task's creation forms: a task made on the instrument itself.
+        Created = Local,
+        Default = Local,
+        Full = Local,
+        Instrument = Local,
+        LOCAL = Local,
+        NONE = Local,
+        NORMAL = Local,
+        None = Local,
+        Normal = Local,
+        SelfBuilt = Local,
+        WholeTask = Local,
+        Auto = Local,
     }
 }

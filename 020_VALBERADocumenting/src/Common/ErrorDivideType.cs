@@ -8,6 +8,12 @@ namespace VALBERA.Documenting.Common
     public enum ErrorDivideType
     {
         Value = 0,
-        Percent = 1
+        Percent = 1,
+
+        // 015 Task's creation forms: segments bounded in percent of the range (their SegmentInfo
+        // runs 0..100 %).
+        SegmentedError = Percent,
+        Scale = Percent,
+        EqualStep = Percent,
     }
 }

@@ -22,5 +22,8 @@ namespace VALBERA.Documenting.Common
         /// </summary>
         [EnumDescription("")]
         Complex = 3,
+
+        // 015 Task's run form
+        Disabled = Disable,
     }
 }

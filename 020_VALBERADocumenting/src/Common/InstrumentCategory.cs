@@ -137,5 +137,34 @@ namespace VALBERA.Documenting.Common
         ValveOpening = ValveOpeningMeter,
         ValveGauge = ValveOpeningMeter,
         #endregion
+
+        #region 015 Task: names of its own
+        /// <summary>
+        /// A differential pressure gauge: no task kind here is one, so the run form's check for it
+        /// never holds.
+        /// </summary>
+        DifferentialPressureGauge = 7,
+        /// <summary>
+        /// A list entry that is neither a folder nor a task; the search results pass it over.
+        /// </summary>
+        Virtual = 101,
+        /// <summary>
+        /// Names that only name a settings file (the category's name is the file's name), so
+        /// each keeps a number of its own: the gauges' run settings and the digital gauge's
+        /// creation settings, the transmitters', temperature instruments', I/P converter's,
+        /// flow integrator's and switches' settings.
+        /// </summary>
+        PressureGauge = 200,
+        Transmitter = 201,
+        Temperature = 202,
+        TIndicator = 203,
+        Isolator = 204,
+        DPF = 205,
+        Switch = 206,
+        /// <summary>
+        /// The search settings' "every category" (the category filter is then off).
+        /// </summary>
+        All = Unkown,
+        #endregion
     }
 }

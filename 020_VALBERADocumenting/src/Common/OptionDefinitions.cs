@@ -13,7 +13,11 @@ namespace VALBERA.Documenting.Common
         /// </summary>
         UpProcess = UP,
         Up = UP,
-        Increase = UP
+        Increase = UP,
+        /// <summary>
+        /// 015 Task's switch test: a contact point whose direction the sweep finds.
+        /// </summary>
+        Auto = Unkown
     }
 
     /// <summary>
@@ -26,7 +30,19 @@ namespace VALBERA.Documenting.Common
         /// <summary>
         /// The loop displayer's settings name for Scale.
         /// </summary>
-        Scaled = Scale
+        Scaled = Scale,
+
+        // 015 Task: the run settings' readouts in engineering units, and the limit switch's in
+        // percent of the scale.
+        Unit = Value,
+        Analog = Value,
+        AverageOf1 = Value,
+        Current = Value,
+        FSR = Value,
+        MA = Value,
+        NotSet = Value,
+        Simplify = Value,
+        Percent = Scale,
     }
 
     /// <summary>
@@ -61,6 +77,21 @@ namespace VALBERA.Documenting.Common
     {
         Open,   // 断开
         Closed, // 接通
-        Unknown
+        Unknown,
+
+        // 015 Task: what the contact does at the set point, as its test and result forms read the
+        // opening or the closing for the action point (the pressure switch's options are
+        // Open, Closed).
+        High = Open,
+        HighHigh = Open,
+        ActionRise = Open,
+        Switching = Open,
+        Increasing = Open,
+        DeadbandInRange = Open,
+        HighLow = Closed,
+        LowLow = Closed,
+        Resetting = Closed,
+        AlarmContactsClosed = Closed,
+        None = Unknown,
     }
 }

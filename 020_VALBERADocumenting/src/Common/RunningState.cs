@@ -23,6 +23,18 @@ namespace VALBERA.Documenting.Common
         ContactNotFound,
         ContactManualRunning,
 
-        Finished
+        Finished,
+
+        // 015 Task's test forms: ready, running, paused (an operator's pause waits for the test
+        // to go on) and finished.
+        AutoReady = Ready,
+        Testing = AutoRunning,
+        Paused = AutoPause,
+        WaitTest = AutoPause,
+        Pausing = ManualPause,
+        ManualTesting = ManualRunning,
+        ManualPaused = ManualPause,
+        Finish = Finished,
+        FinishedTest = Finished,
     }
 }

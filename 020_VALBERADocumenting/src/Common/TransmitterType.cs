@@ -8,7 +8,26 @@ namespace VALBERA.Documenting.Common
         Analog = 0,
         HART = 1,
         PA = 2,
-        FF = 3
+        FF = 3,
+
+        // 015 Task's names. An analog output (the output picker's analog page, and the profiles'
+        // default kinds):
+        ANALOG = Analog,
+        AI = Analog,
+        Basic = Analog,
+        Common = Analog,
+        ElectricNormal = Analog,
+        Absolute = Analog,
+        None = Analog,
+        Normal = Analog,
+        Other = Analog,
+        PV = Analog,
+        Pressure = Analog,
+        Standard = Analog,
+        // the picker's Profibus PA and FF H1 buttons:
+        Profibus = PA,
+        Fieldbus = PA,
+        Fieldbus_Bus = FF,
     }
 
     /// <summary>

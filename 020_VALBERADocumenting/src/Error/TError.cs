@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SelreFen.Application.Core;
 using VALBERA.Documenting.Common;
+using VALBERA.Module.Common;
 
 namespace VALBERA.Documenting.Error
 {
@@ -11,6 +12,7 @@ namespace VALBERA.Documenting.Error
     public class TError
     {
         private ErrorCalType _calType;
+        private ErrorDivideType _divideType = ErrorDivideType.Value;
         private List<SegmentError> _errors = new List<SegmentError>();
 
         public TError(params SegmentError[] errors)
@@ -36,10 +38,30 @@ namespace VALBERA.Documenting.Error
         {
         }
 
+        /// <summary>
+        /// Segments bounded as divideType says: in the input's own values, or in percent of the
+        /// input range.
+        /// </summary>
+        public TError(ErrorDivideType divideType, ErrorCalType calType, List<SegmentError> errors)
+            : this(calType, errors)
+        {
+            _divideType = divideType;
+        }
+
         public ErrorCalType CalType
         {
             get { return _calType; }
             set { _calType = value; }
+        }
+
+        /// <summary>
+        /// How the segments' bounds are given: input values (Value) or percent of the input
+        /// range (Percent).
+        /// </summary>
+        public ErrorDivideType DivideType
+        {
+            get { return _divideType; }
+            set { _divideType = value; }
         }
 
         /// <summary>
@@ -48,6 +70,17 @@ namespace VALBERA.Documenting.Error
         public List<SegmentError> Errors
         {
             get { return _errors; }
+        }
+
+        /// <summary>
+        /// The segment holding an input value of an instrument with inputRange: with segments in
+        /// percent, the value is first taken as percent of the range.
+        /// </summary>
+        public SegmentError GetSegmentError(double value, TRange inputRange)
+        {
+            if (_divideType == ErrorDivideType.Percent && inputRange != null && inputRange.Span != 0)
+                value = (value - inputRange.LRV) / inputRange.Span * 100.0;
+            return GetSegmentError(value);
         }
 
         /// <summary>
@@ -122,14 +155,17 @@ namespace VALBERA.Documenting.Error
             _unit = unit;
         }
 
-        public double Lower
+        /// <summary>
+        /// The bounds as values (the task forms read them so, e.g. a split point's whole percent).
+        /// </summary>
+        public TValue Lower
         {
-            get { return _lower; }
+            get { return new TValue(_lower); }
         }
 
-        public double Upper
+        public TValue Upper
         {
-            get { return _upper; }
+            get { return new TValue(_upper); }
         }
 
         public Unit Unit

@@ -229,7 +229,7 @@ namespace VALBERA.Documenting.Error
         {
             lower = 0;
             upper = 0;
-            SegmentError segment = uut.TError == null ? null : uut.TError.GetSegmentError(input);
+            SegmentError segment = uut.TError == null ? null : uut.TError.GetSegmentError(input, uut.InputRange);
             if (segment != null && segment.Tolerace != null)
                 segment.Tolerace.GetAbsoluteTolerance(range.Span, input, out lower, out upper);
             return segment;

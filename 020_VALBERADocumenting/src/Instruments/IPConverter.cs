@@ -15,6 +15,11 @@ namespace VALBERA.Documenting.Instruments
     /// </summary>
     public class IPConverter : PressureInstrument
     {
+        /// <summary>
+        /// The accuracy classes (in percent of span) the creation form offers for I/P converters.
+        /// </summary>
+        public static readonly float[] AccuracyArray = { 0.1f, 0.25f, 0.5f, 1.0f, 2.0f };
+
         public override InstrumentCategory InstrumentCategory
         {
             get { return InstrumentCategory.IPConverter; }

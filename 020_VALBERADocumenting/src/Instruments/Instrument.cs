@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using SelreFen.Application.Core;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.DataInterface.Instruments;
@@ -112,6 +113,31 @@ namespace VALBERA.Documenting.Instruments
             SearchKey = diInstrument.SearchKey;
             CreateTime = diInstrument.CreateTime;
             UpdateTime = diInstrument.UpdateTime;
+        }
+        #endregion
+
+        #region output
+        /// <summary>
+        /// Fits the output to how it is read: an analog output keeps its range and transfer
+        /// function; a HART PV and a PA or FF value are the input itself (the input range,
+        /// linear); the HART percent of range runs 0 to 100 %; the other HART values keep the
+        /// output range given, under the instrument's transfer function.
+        /// </summary>
+        protected void ResetOutputInfo(TransmitterType transmitterType, HARTProcessType hartProcessType, TRange output)
+        {
+            XferFunType funType = XferFunction == null ? XferFunType.Linear : XferFunction.FunType;
+            if (transmitterType == TransmitterType.PA || transmitterType == TransmitterType.FF
+                || (transmitterType == TransmitterType.HART && hartProcessType == HARTProcessType.PV))
+            {
+                output = new TRange(InputRange);
+                funType = XferFunType.Linear;
+            }
+            else if (transmitterType == TransmitterType.HART && hartProcessType == HARTProcessType.PERCENT)
+                output = new TRange(string.Empty, InputRange.Digits, InputRange.Decimals, 0, 100, new TextualUnit("%"));
+            if (output == null)
+                return;
+            OutputRange = output;
+            XferFunction = new TStandardXferFunction(funType, InputRange, OutputRange);
         }
         #endregion
 

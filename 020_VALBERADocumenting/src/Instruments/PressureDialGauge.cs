@@ -15,6 +15,11 @@ namespace VALBERA.Documenting.Instruments
     /// </summary>
     public class PressureDialGauge : PressureInstrument
     {
+        /// <summary>
+        /// The accuracy classes (in percent of span) the creation form offers for dial gauges.
+        /// </summary>
+        public static readonly float[] AccuracyArray = { 0.25f, 0.4f, 1.0f, 1.6f, 2.5f };
+
         public override InstrumentCategory InstrumentCategory
         {
             get { return InstrumentCategory.PressureDialGauge; }

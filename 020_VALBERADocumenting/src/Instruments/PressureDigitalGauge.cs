@@ -15,6 +15,11 @@ namespace VALBERA.Documenting.Instruments
     /// </summary>
     public class PressureDigitalGauge : PressureInstrument
     {
+        /// <summary>
+        /// The accuracy classes (in percent of span) the creation form offers for digital gauges.
+        /// </summary>
+        public static readonly float[] AccuracyArray = { 0.02f, 0.05f, 0.1f, 0.2f, 0.5f };
+
         public override InstrumentCategory InstrumentCategory
         {
             get { return InstrumentCategory.PressureDigitalGauge; }

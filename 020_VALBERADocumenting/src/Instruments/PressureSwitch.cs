@@ -16,6 +16,11 @@ namespace VALBERA.Documenting.Instruments
     /// </summary>
     public class PressureSwitch : PressureInstrument, ISwitchInstrument
     {
+        /// <summary>
+        /// The accuracy classes (in percent of span) the creation form offers for switches.
+        /// </summary>
+        public static readonly float[] AccuracyArray = { 0.5f, 1.0f, 1.5f, 2.0f, 2.5f };
+
         public override InstrumentCategory InstrumentCategory
         {
             get { return InstrumentCategory.PressureSwitch; }

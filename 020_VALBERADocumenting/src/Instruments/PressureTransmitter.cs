@@ -16,6 +16,11 @@ namespace VALBERA.Documenting.Instruments
     /// </summary>
     public class PressureTransmitter : PressureInstrument
     {
+        /// <summary>
+        /// The accuracy classes (in percent of span) the creation form offers for transmitters.
+        /// </summary>
+        public static readonly float[] AccuracyArray = { 0.05f, 0.075f, 0.1f, 0.2f, 0.5f };
+
         public override InstrumentCategory InstrumentCategory
         {
             get { return InstrumentCategory.PressureTransmitter; }
@@ -58,6 +63,14 @@ namespace VALBERA.Documenting.Instruments
                 TransmitterType = device.TransmitterType;
                 HartProcessType = device.HartProcessType;
             }
+        }
+
+        /// <summary>
+        /// Fits the output to the transmitter type and the HART value read (see Instrument).
+        /// </summary>
+        public void ResetOutputInfo()
+        {
+            ResetOutputInfo(TransmitterType, HartProcessType, OutputRange);
         }
 
         public override DIInstrument ConvertToDIInstrument()

@@ -1,4 +1,11 @@
 using System;
+using SelreFen.Formulae.Temperature;
+using SelreFen.Formulae.Temperature.RTDS;
+using SelreFen.Formulae.Temperature.TCS;
+using SelreFen.SensorLib;
+using SelreFen.SensorLib.DataAccess;
+using SelreFen.SensorLib.Enums;
+using VALBERA.Core.Module;
 using VALBERA.Documenting.Base;
 using VALBERA.Documenting.Common;
 using VALBERA.Documenting.DataInterface.Instruments;
@@ -25,6 +32,65 @@ namespace VALBERA.Documenting.Instruments
         public Wires Wire { get; set; }
         public string CJCSensorName { get; set; }
         public string CJCSensorSN { get; set; }
+
+        /// <summary>
+        /// The measuring sensor named by TSensorName: a thermocouple by its name (K when unknown),
+        /// a resistance sensor from the sensor library by name and serial number, else a built-in
+        /// one by name, else a Pt100.
+        /// </summary>
+        public TemperatureSensor TSensor
+        {
+            get
+            {
+                if (IsTC)
+                    return TC.GetTCByName(TSensorName) ?? TC.K;
+                return FindRTD(TSensorName, TSensorSN);
+            }
+        }
+
+        /// <summary>
+        /// The cold junction's resistance sensor, found as TSensor finds one.
+        /// </summary>
+        public TemperatureSensor CJCSensor
+        {
+            get { return FindRTD(CJCSensorName, CJCSensorSN); }
+        }
+
+        /// <summary>
+        /// The measuring sensor as the run records tell it: its name and serial number.
+        /// </summary>
+        public string TSensosInfoStr
+        {
+            get { return string.IsNullOrEmpty(TSensorSN) ? TSensorName : string.Format("{0} ({1})", TSensorName, TSensorSN); }
+        }
+
+        private static TemperatureSensor FindRTD(string name, string sn)
+        {
+            TemperatureSensor sensor = null;
+            if (!string.IsNullOrEmpty(name))
+            {
+                SelreFen.SensorLib.SearchCondition condition = new SelreFen.SensorLib.SearchCondition();
+                condition.SearchAll = false;
+                condition.IsReadOnlyEnable = true;
+                condition.IsReadOnly = false;
+                condition.SensorString = name;
+                condition.Types.Add(SensorType.RTD);
+                foreach (TemperatureSensorInfo info in TableUUTSensor.GetSensorInfo(condition))
+                {
+                    if (info.Name.Equals(name, StringComparison.OrdinalIgnoreCase)
+                        && string.Equals(info.SN, sn, StringComparison.OrdinalIgnoreCase))
+                    {
+                        TemperatureSensorInfo stored = TableUUTSensor.GetSensor(info.Id);
+                        if (stored != null)
+                            sensor = SensorInfosMgr.GetSensor(stored);
+                        break;
+                    }
+                }
+                if (sensor == null)
+                    sensor = RTD.GetRTDByName(name, false);
+            }
+            return sensor ?? RTD.Pt100_385;
+        }
 
         /// <param name="sensorChecked">Given as false by every caller; the record has no field for
         /// it, so it is not kept.</param>

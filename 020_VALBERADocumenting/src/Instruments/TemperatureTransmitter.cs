@@ -62,6 +62,14 @@ namespace VALBERA.Documenting.Instruments
             }
         }
 
+        /// <summary>
+        /// Fits the output to the transmitter type and the HART value read (see Instrument).
+        /// </summary>
+        public void ResetOutputInfo()
+        {
+            ResetOutputInfo(TransmitterType, HartProcessType, OutputRange);
+        }
+
         public override DIInstrument ConvertToDIInstrument()
         {
             return new DITemperatureTransmitter(this);

@@ -23,6 +23,22 @@ namespace VALBERA.Documenting.Search
         /// allTime comes last as the widest range; it has no fixed length like the others.
         /// </summary>
         [EnumDescription("DateTimeInternal_AllTime")]
-        allTime = 6
+        allTime = 6,
+
+        // 015 Task's search form offers, by list position, 15 minutes, an hour, a day, a week, a
+        // month, three months and all; the two shortest are its own.
+        [EnumDescription("DateTimeInternal_15Mins")]
+        _15Mins = 7,
+        [EnumDescription("DateTimeInternal_1Hr")]
+        _1Hr = 8,
+        _1Day = aDay,
+        _1Week = aWeek,
+        _1Month = aMonth,
+        _3Months = threeMonths,
+        _All = allTime,
+        All = allTime,
+        // the search settings' defaults
+        ThisWeek = aWeek,
+        ThisMonth = aMonth,
     }
 }

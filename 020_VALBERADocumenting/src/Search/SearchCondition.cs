@@ -57,6 +57,8 @@ namespace VALBERA.Documenting.Search
         {
             switch (interval)
             {
+                case DateTimeInternal._15Mins: return now.AddMinutes(-15);
+                case DateTimeInternal._1Hr: return now.AddHours(-1);
                 case DateTimeInternal.aDay: return now.AddDays(-1);
                 case DateTimeInternal.aWeek: return now.AddDays(-7);
                 case DateTimeInternal.aMonth: return now.AddMonths(-1);

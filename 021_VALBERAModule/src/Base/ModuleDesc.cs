@@ -292,5 +292,36 @@ namespace VALBERA.Module.Base
         PressureA = PM_ExtA,
         PressureM = PM_Gauge,
         DifferentialPressure = PM_Diff,
+
+        // 015 Task's run forms, by the module dictionary they index and the signal: the
+        // electrical measure module reads the instrument's output (mA, V, the HART channel, the
+        // switch), the electrical source feeds its input (mA, the 0~15 V channel on ES and ES2
+        // alike, mV, Hz), the temperature module measures (M) or simulates (S) a TC or an RTD.
+        ACmA = EM_mA,
+        AMADC = EM_mA,
+        SimulationmA = EM_mA,
+        ACV = EM_V,
+        VDC = EM_V,
+        SimulationV = EM_V,
+        AO = EM_HART,
+        HARTCurrent = EM_HART,
+        DualLoopTransmitter = EM_HART,
+        ElectricityM_Switch = EM_Switch,
+        DCI = ES_mA,
+        ES_mAInput = ES_mA,
+        MeasurementoMAIn = ES_mA,
+        ES_VInput = ES_V,
+        ES2_VOutput_Api = ES_V,
+        ES2V = ES_V,
+        MeasurementVIn = ES_V,
+        MeasurementVESIn = ES_V,
+        ESmV = ES_mV,
+        ES_mVInput = ES_mV,
+        MeasurementmVIn = ES_mV,
+        ES_Frequency = ES_Hz,
+        TemperatureM_T = TM_TC,
+        TemperatureM_RTD = TM_RTD,
+        Transmit_TC = TS_TC,
+        Transmit_RTD = TS_RTD,
     }
 }

@@ -29,6 +29,35 @@ namespace VALBERA.Module.ChannelConfigs
         Internal = Inner,
         InternalCJC = Inner,
         Module = Inner,
-        External = Ext
+        External = Ext,
+
+        // 015 Task's temperature forms offer Auto, Fixed, Ext and Adapter and cast the option's
+        // index to this enum; their layouts show what each name is: no CJC row (Inner), a fixed
+        // value (Fixed), an external CJC sensor with its wires (Ext), the sensor forced to a
+        // Pt100 (TCAdapter). Auto (also 058's SCPI TC query and 056) is the calibrator's own
+        // compensation and ExternalSensor (also 056) an external sensor.
+        Auto = Inner,
+        AUTOFROMSENSOR = Inner,
+        Outer = Inner,
+        CJC_NO = Inner,
+        EnableInner = Inner,
+        InnerChannel = Inner,
+        ConstantTemperature = Fixed,
+        CJC_FIXED = Fixed,
+        Manul = Fixed,
+        IceWater = Fixed,
+        ExternalSensor = Ext,
+        FROMEXT = Ext,
+        AdapterModule = Ext,
+        CJC_AUTO = Ext,
+        RTD = Ext,
+        Sensor = Ext,
+        InnerRtd = TCAdapter,
+        CJC_ADAPTER = TCAdapter,
+        InternelAdapter = TCAdapter,
+        ExternalAdapter = TCAdapter,
+        // the with-sensor forms switch on Automatic beside Internal (Inner), so it is the
+        // module's automatic choice
+        Automatic = AUTO,
     }
 }

@@ -14,6 +14,10 @@ namespace VALBERA.Module.ChannelConfigs
         // Added after ExtPIntR so the stored values stay.
         CommonLine,
         mA42,
-        Ext = ExtPIntR
+        Ext = ExtPIntR,
+
+        // 015 Task's output picker: the valve's four-wire wiring, and no known wiring
+        Four_wire = Valve,
+        Unknown = 6,
     }
 }

@@ -33,7 +33,20 @@ namespace VALBERA.Module.Common
         Standard = Linear,
         Squareroot = SquareRoot,
         Square_Root = SquareRoot,
-        Anti_SquareRoot = Square
+        Anti_SquareRoot = Square,
+
+        // 015 Task's creation forms: their option lists are cast by index (Linear 0, SquareRoot
+        // 1, the third option 2).
+        Lin = Linear,
+        direct = Linear,
+        LINEAR_A_AN = Linear,
+        LinearInt = Linear,
+        Sqrt = SquareRoot,
+        Sqrt32 = Square,
+        SquareRoot32 = Square,
+        SqrtX3 = Square,
+        PowSeries = Square,
+        Flow = Square,
     }
 
     /// <summary>
@@ -105,7 +118,12 @@ namespace VALBERA.Module.Common
         /// </summary>
         [EnumDescription("Switch_Mechanical")] Normal = 0,
         [EnumDescription("Switch_NPN")] NPN,
-        [EnumDescription("Switch_PNP")] PNP
+        [EnumDescription("Switch_PNP")] PNP,
+
+        // 015 Task's switch forms: a mechanical contact
+        NO = Normal,
+        Oiel = Normal,
+        PressureSwitch = Normal,
     }
 
     /// <summary>
@@ -173,6 +191,84 @@ namespace VALBERA.Module.Common
         [EnumDescription("AI_PV")] FF_PV = 160,
         [EnumDescription("AI_OUT")] FF_OUT = 170,
         [EnumDescription("AI_FIELD_VAL")] FF_FIELDVAL = 180,
+
+        // 015 Task's transmitter forms. The variable read: PV (also what an analog output and the
+        // profiles' defaults name), then SV, TV and FV, which have an output range of their own
+        // (VAR1 is where those start).
+        None = PV,
+        Normal = PV,
+        HART5 = PV,
+        Pressure = PV,
+        Temperature = PV,
+        VAR1 = SV,
+        FVALUES = SV,
+        HARTSPV = SV,
+        HartSVWithComp = SV,
+        Second = SV,
+        FVALUET = TV,
+        HARTTV = TV,
+        HartTV = TV,
+        Third = TV,
+        FVALUEF = FV,
+        HARTFV = FV,
+        HartFV = FV,
+        Fourth = FV,
+        // a valve opening meter's position
+        ValveOpening = Travel,
+        // the fieldbus forms' names of the PA and FF values, told by the parameter names they
+        // map from (the descriptions above)
+        PRIMARYVALUE = PA_PRIMARYVALUE,
+        PvAout = PA_PRIMARYVALUE,
+        LRV = PA_PRIMARYVALUE,
+        TRIMMEDVALUE = PA_TRIMMEDVALUE,
+        PvTrim = PA_TRIMMEDVALUE,
+        LTV = PA_TRIMMEDVALUE,
+        SENVALUE = PA_SENSORVALUE,
+        PvSensor = PA_SENSORVALUE,
+        Meas = PA_SENSORVALUE,
+        SECONDARYVALUE1 = PA_SECONDARYVALUE1,
+        Pvsv1 = PA_SECONDARYVALUE1,
+        LMV1 = PA_SECONDARYVALUE1,
+        SECONDARYVALUE2 = PA_SECONDARYVALUE2,
+        Pvsv2 = PA_SECONDARYVALUE2,
+        LMV2 = PA_SECONDARYVALUE2,
+        FUNCOUTVALUE = PA_OUT,
+        Function1 = PA_OUT,
+        FF = PA_OUT,
+        PTBPRIMARYVALUE = FF_PRIMARYVALUE,
+        Preprocessed = FF_PRIMARYVALUE,
+        _1010PV = FF_PRIMARYVALUE,
+        AI_PV = FF_PV,
+        Pv = FF_PV,
+        _1011PV = FF_PV,
+        AI_OUT = FF_OUT,
+        ComplexPv = FF_OUT,
+        _1011OUT = FF_OUT,
+        AI_FIELD_VAL = FF_FIELDVAL,
+        OriginalPv = FF_FIELDVAL,
+        _1011Field = FF_FIELDVAL,
+        // a valve positioner's own process items, each set on the device by the valve task
+        VBus = 190,
+        Current40 = 200,
+        Current50 = 210,
+        Current75 = 220,
+        Polling = 230,
+        PrimaryValue = 240,
+        HART_DA_DOUT = 250,
+        DAM_4_20mA = 260,
+        DAA_4_20mA = 270,
+        // the valve task's HART calibration kinds: the DA input calibration at the lower range, at
+        // the full range and the output calibration; the same three of the sensor loop; the loop
+        // current trim; the temperature transmitter loop calibration, and that with the trim
+        DA_IPCAL = 280,
+        DA_TPCAL = 290,
+        DA_OPCAL = 300,
+        TM_IPCAL = 310,
+        TM_TPCAL = 320,
+        TM_OPCAL = 330,
+        LOOPMATRIM = 340,
+        LOOPTEMCALTYPE = 350,
+        LOOPTEMTRIMTYPE = 360,
     }
 
     #endregion

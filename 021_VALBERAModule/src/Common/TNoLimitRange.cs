@@ -33,5 +33,19 @@ namespace VALBERA.Module.Common
             : base(name, digits, lrv, urv, unit, text, double.NegativeInfinity, double.PositiveInfinity, digitsLimit)
         {
         }
+
+        public TNoLimitRange(string name, int digits, int decimals, double lrv, double urv, Unit unit, string text)
+            : base(name, digits, decimals, lrv, urv, unit, text, double.NegativeInfinity, double.PositiveInfinity, digits)
+        {
+        }
+
+        /// <summary>
+        /// A range with the limits given: the task forms keep a unit's last range so, its bounds
+        /// as its limits.
+        /// </summary>
+        public TNoLimitRange(string name, int digits, double lrv, double urv, Unit unit, string text, double lrvLimit, double urvLimit)
+            : base(name, digits, lrv, urv, unit, text, lrvLimit, urvLimit, digits)
+        {
+        }
     }
 }

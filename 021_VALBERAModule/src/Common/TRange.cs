@@ -38,6 +38,10 @@ namespace VALBERA.Module.Common
         public double UrvLimit { get { return urvLimit; } }
         public int DigitsLimit { get { return digitsLimit; } }
         public double Span { get { return urv - lrv; } }
+        /// <summary>
+        /// The digits left of the decimal point of the larger bound.
+        /// </summary>
+        public int Integerbits { get { return IntegerDigits(Math.Max(Math.Abs(lrv), Math.Abs(urv))); } }
 
         public virtual string UnitName
         {
@@ -225,6 +229,11 @@ namespace VALBERA.Module.Common
         public void SetDigits(int digits)
         {
             SetDigits(this, digits);
+        }
+
+        public void SetLrvUrv(double lrv, double urv)
+        {
+            SetLrvUrv(this, lrv, urv);
         }
 
         public bool IsInRange(double value)

@@ -26,6 +26,31 @@ namespace VALBERA.Module.ElectricM.Hart
         [EnumDescription("Setpoint")]
         Setpoint,
         [EnumDescription("HART_StaticPV")]
-        StaticPV
+        StaticPV,
+
+        // 015 Task: the fourth variable, and the temperature transmitter's PV read with FV or TV
+        QV = FV,
+        PVFV = FV,
+        PVTV = TV,
+        // the valve positioner's own items (HARTProcessType VBus .. DAA_4_20mA)
+        VBUS = StaticPV + 1,
+        Current40,
+        Current50,
+        Current75,
+        Polling,
+        Primary,
+        DA_DOUT,
+        DAM_4_20mA,
+        DAA_4_20mA,
+        // the valve task's HART calibration kinds (HARTProcessType DA_IPCAL .. LOOPTEMTRIMTYPE)
+        CalZero,
+        CalUpper,
+        CalCustom,
+        ElectricMeterLower,
+        ElectricMeterUpper,
+        ElectricMeterCustom,
+        CalTrim,
+        LoopTemCalType,
+        LoopTemTrimType,
     }
 }

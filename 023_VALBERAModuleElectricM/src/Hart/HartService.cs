@@ -7,6 +7,7 @@ using VALBERA.FieldBus.HART.Common;
 using VALBERA.FieldBus.HART.Device;
 using VALBERA.FieldBus.HARTDD;
 using VALBERA.FieldBus.HARTDD.Parser.Common;
+using VALBERA.Module.Common;
 
 namespace VALBERA.Module.ElectricM.Hart
 {
@@ -97,11 +98,29 @@ namespace VALBERA.Module.ElectricM.Hart
         /// </summary>
         public void SetProccessItem(HartProcessItem item)
         {
+            SetProccessItem(item, true);
+        }
+
+        /// <summary>
+        /// Chooses what the HART channel shows; with notify false the listeners are not told (a
+        /// task chooses the item for its own run). The item is always taken, so this gives true.
+        /// </summary>
+        public bool SetProccessItem(HartProcessItem item, bool notify)
+        {
             ProccessItem = item;
             UpdateValue(HART.OnlineHartDDDevice);
             OnHartProcessItemChangedEventHandler handler = OnHartProcessItemChanged;
-            if (handler != null)
+            if (notify && handler != null)
                 handler(HART.OnlineHartDDDevice, item);
+            return true;
+        }
+
+        /// <summary>
+        /// Searches for a device, then reads it.
+        /// </summary>
+        public void StartToReadHart()
+        {
+            StartToReadHart(false);
         }
 
         /// <summary>
@@ -280,5 +299,126 @@ namespace VALBERA.Module.ElectricM.Hart
         /// Decimals shown for each process variable, by its name (PV, SV, ...).
         /// </summary>
         public Dictionary<string, byte> DictProcessVariableResolution { get; private set; }
+
+        #region the connected device's range, unit and transfer function
+
+        /// <summary>
+        /// The PV range read from the device and its unit; false without a device or a range.
+        /// </summary>
+        public bool GetHartRange(out float lower, out float upper, out Unit unit)
+        {
+            lower = (float)HartLRV;
+            upper = (float)HartURV;
+            unit = PVUnit;
+            return IsHartConnected && !double.IsNaN(HartLRV) && !double.IsNaN(HartURV);
+        }
+
+        /// <summary>
+        /// The device's PV transfer function (HART code 0 linear, 1 square root, 2 and 3 the
+        /// square roots of the third and fifth power); Linear without a device.
+        /// </summary>
+        public XferFunType TransferFunction
+        {
+            get
+            {
+                HartDDDevice device = HART.OnlineHartDDDevice;
+                if (device == null)
+                    return XferFunType.Linear;
+                switch (device.TransferFunctionCode)
+                {
+                    case 1: return XferFunType.SquareRoot;
+                    case 2: return XferFunType.Pow3SquareRoot;
+                    case 3: return XferFunType.Pow5SquareRoot;
+                    default: return XferFunType.Linear;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the PV transfer function (command 47); false without a device, for a function
+        /// HART has no code for, or when the device refuses.
+        /// </summary>
+        public bool SetTransferFunction(XferFunType funType)
+        {
+            byte code;
+            switch (funType)
+            {
+                case XferFunType.Linear: code = 0; break;
+                case XferFunType.SquareRoot: code = 1; break;
+                case XferFunType.Pow3SquareRoot: code = 2; break;
+                case XferFunType.Pow5SquareRoot: code = 3; break;
+                default: return false;
+            }
+            HartDDDevice device = HART.OnlineHartDDDevice;
+            if (device == null)
+                return false;
+            return Succeeded(device.WriteTransferFunction(code)) && Succeeded(device.SendCommand(15));
+        }
+
+        /// <summary>
+        /// Writes the PV unit (command 44); false without a device, for a unit HART has no code
+        /// for, or when the device refuses.
+        /// </summary>
+        public bool SetPVUnit(Unit unit)
+        {
+            byte code;
+            HartDDDevice device = HART.OnlineHartDDDevice;
+            if (device == null || !HartUnitCode(unit, out code))
+                return false;
+            if (!Succeeded(device.WritePVUnit(code)))
+                return false;
+            PVUnit = unit;
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the PV range in unit (command 35) and reads it back; false without a device, for
+        /// a unit HART has no code for, or when the device refuses.
+        /// </summary>
+        public bool SetHartRange(float lower, float upper, Unit unit)
+        {
+            byte code;
+            HartDDDevice device = HART.OnlineHartDDDevice;
+            if (device == null || !HartUnitCode(unit, out code))
+                return false;
+            if (!Succeeded(device.WriteRange(code, lower, upper)))
+                return false;
+            return RefreshParam(unit);
+        }
+
+        /// <summary>
+        /// Reads the device's range and sensor limits again (commands 15 and 14), as they stand in
+        /// the unit last written; false without a device or an answer.
+        /// </summary>
+        public bool RefreshParam(Unit unit)
+        {
+            HartDDDevice device = HART.OnlineHartDDDevice;
+            if (device == null || !Succeeded(device.SendCommand(15)) || !Succeeded(device.SendCommand(14)))
+                return false;
+            HartLRV = device.iLRV.IsGood ? device.LRV : double.NaN;
+            HartURV = device.iURV.IsGood ? device.URV : double.NaN;
+            HartLowerLimit = device.SensorLowerLimit;
+            HartUpperLimit = device.SensorUpperLimit;
+            if (unit != null)
+                PVUnit = unit;
+            return true;
+        }
+
+        private static bool Succeeded(HartError error)
+        {
+            return error.IsNoError || error.IsWarning;
+        }
+
+        private static bool HartUnitCode(Unit unit, out byte code)
+        {
+            code = 0;
+            ushort hartUnit;
+            if (unit == null || !HUnitMaps.GetHartUnitId(unit.Id, out hartUnit) || hartUnit > byte.MaxValue)
+                return false;
+            code = (byte)hartUnit;
+            return true;
+        }
+
+        #endregion
     }
 }

@@ -11,6 +11,9 @@ namespace VALBERA.Module.ElectricS.Channels
         // Modes the screens offer besides the two above.
         ExtCurrent = 2,
         Simulation = 3,
-        Normal = Common
+        Normal = Common,
+
+        // 015 Task's valve test: the valve position mode
+        Simulation42mA = Valve,
     }
 }

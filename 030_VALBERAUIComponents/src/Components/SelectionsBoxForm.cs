@@ -47,6 +47,14 @@ namespace VALBERA.UI.Components.Components
 
         RightButtonTapHandler _RightButtonTapHandler;
         /// <summary>
+        /// A list of values with none chosen yet.
+        /// </summary>
+        public SelectionsBoxForm(List<string> source)
+            : this(source, null)
+        {
+        }
+
+        /// <summary>
         /// 列表值选择框
         /// </summary>
         public SelectionsBoxForm(List<string> source, int? indexOrNull)

@@ -60,7 +60,16 @@ namespace VALBERA.UI.Base.SensorLibrary
         /// <summary>
         /// 除去用户自定义TC(热电偶)的，因为跟AR有冲突，所以在界面选择热电偶时候，将用户自定义热电偶屏蔽在外构成："所有"
         /// </summary>
-        NoUserCustom = 3
+        NoUserCustom = 3,
 
+        // 015 Task's temperature forms: a CJC sensor is an RTD; the measuring sensor may be any.
+        CJCSensor = RTD,
+        TempTransmitCJCSensor = RTD,
+        TemperatureMeasure = RTD,
+        TempTransmitterMainSensor = all,
+        TemperaterueSensor = all,
+        Temperature = all,
+        TemperatureSource = all,
+        VLT = all,
     }
 }

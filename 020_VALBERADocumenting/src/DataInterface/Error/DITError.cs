@@ -18,6 +18,9 @@ namespace VALBERA.Documenting.DataInterface.Error
         [ProtoMember(2)]
         public List<DISegmentError> Errors { get; set; }
 
+        [ProtoMember(3)]
+        public ErrorDivideType DivideType { get; set; }
+
         public DITError()
         {
             Errors = new List<DISegmentError>();
@@ -27,6 +30,7 @@ namespace VALBERA.Documenting.DataInterface.Error
             : this()
         {
             CalType = error.CalType;
+            DivideType = error.DivideType;
             foreach (SegmentError segment in error.Errors)
                 Errors.Add(new DISegmentError(segment));
         }
@@ -46,7 +50,7 @@ namespace VALBERA.Documenting.DataInterface.Error
                 foreach (DISegmentError segment in error.Errors)
                     segments.Add(segment.ConvertToSegmentError());
             }
-            return new TError(error.CalType, segments);
+            return new TError(error.DivideType, error.CalType, segments);
         }
     }
 

@@ -59,6 +59,14 @@ namespace VALBERA.Documenting.Instruments.Valve
             }
         }
 
+        /// <summary>
+        /// Fits the output to the transmitter type and the HART value read (see Instrument).
+        /// </summary>
+        public void ResetOutputInfo(TRange output)
+        {
+            ResetOutputInfo(TransmitterType, HartProcessType, output);
+        }
+
         public override DIInstrument ConvertToDIInstrument()
         {
             return new DIValveOpening(this);

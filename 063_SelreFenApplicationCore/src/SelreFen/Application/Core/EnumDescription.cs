@@ -37,4 +37,16 @@ namespace SelreFen.Application.Core
             return name;
         }
     }
+
+    /// <summary>
+    /// The description as a call on the value (value.GetEnumDescription()), as the task forms
+    /// read it.
+    /// </summary>
+    public static class EnumDescriptionExtension
+    {
+        public static string GetEnumDescription(this Enum value)
+        {
+            return EnumDescription.GetEnumDescription(value);
+        }
+    }
 }

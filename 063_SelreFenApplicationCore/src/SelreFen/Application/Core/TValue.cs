@@ -6,7 +6,7 @@ namespace SelreFen.Application.Core
     /// <summary>
     /// A value with the number of decimals it is shown with.
     /// </summary>
-    public class TValue
+    public class TValue : IComparable
     {
         /// <summary>A value that is not known (NaN).</summary>
         public static TValue Undefined
@@ -43,6 +43,31 @@ namespace SelreFen.Application.Core
         public double ToDouble()
         {
             return Value;
+        }
+
+        public float ToFloat()
+        {
+            return (float)Value;
+        }
+
+        /// <summary>
+        /// The value rounded to a whole number.
+        /// </summary>
+        public int ToInt32()
+        {
+            return (int)Math.Round(Value);
+        }
+
+        /// <summary>
+        /// Values order by their number (so the largest of a list can be found); a number
+        /// compares as a value.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            if (obj == null)
+                return 1;
+            TValue other = obj as TValue;
+            return Value.CompareTo(other != null ? other.Value : Convert.ToDouble(obj));
         }
 
         public static implicit operator double(TValue value)
