@@ -3,6 +3,8 @@ using SelreFen.IO.Profile;
 using VALBERA.Module.Common;
 using SelreFen.Application.Core;
 using SelreFen.Formulae.Temperature;
+using SelreFen.Formulae.Temperature.RTDS;
+using TCS = SelreFen.Formulae.Temperature.TCS;
 using SelreFen.SensorLib;
 using VALBERA.Documenting.Common;
 
