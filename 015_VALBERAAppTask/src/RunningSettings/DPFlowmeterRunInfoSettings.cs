@@ -34,7 +34,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string filePath = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "DPFlowmeter.config");
+                string filePath = DPFRuningInfo.FileName;
                 if (File.Exists(filePath))
                 {
                     iProfile runningInfo = new iProfile(filePath);

@@ -38,9 +38,8 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                // The path is built as Profiles_Task\RunInfo\PressureDialGauge.config with
-                // Windows-style separators.
-                string filePath = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "PressureDialGauge.config");
+                // The file the settings are saved to (named after their category).
+                string filePath = DialGaugeRunInfo.FileName;
                 if (File.Exists(filePath))
                 {
                     iProfile runningInfo = new iProfile(filePath);

@@ -50,7 +50,7 @@ namespace VALBERA.App.Task.RunningSettings {
         /// </summary>
         static public void GetCategoryRunningInfo() {
             try {
-                string file = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "IPConverter.config");
+                string file = IPConverterRunInfo.FileName;
                 if (File.Exists(file)) {
                     iProfile profile = new iProfile(file);
                     // Fields are written one at a time. A later parse failure swaps in a new

@@ -18,7 +18,7 @@ namespace VALBERA.App.Task.RunningSettings
 		{
 			try
 			{
-				string config = string.Format("{0}{1}{2}", VALBERA.Core.FilePath.Profiles_Task, @"\RunInfo\", "InstantaneousFlowmeter.config");
+				string config = DPFRuningInfo.FileName;
 				if (System.IO.File.Exists(config))
 				{
 					iProfile iproSystem = new iProfile(config);

@@ -23,7 +23,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string path = string.Format("{0}\\RunInfo\\{1}", VALBERA.Core.FilePath.Profiles_Task, "LimitSwitch.config");
+                string path = IndicatorRunInfo.FileName;
 
                 if (File.Exists(path))
                 {

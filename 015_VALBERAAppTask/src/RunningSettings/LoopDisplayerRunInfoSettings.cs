@@ -23,7 +23,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string filePath = string.Format("{0}\\RunInfo\\{1}", Core.FilePath.Profiles_Task, "LoopDisplayer.config");
+                string filePath = LoopDisplayerRunInfo.FileName;
                 if (System.IO.File.Exists(filePath))
                 {
                     iProfile profile = new iProfile(filePath);

@@ -30,7 +30,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string path = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "LoopTransmitter.config");
+                string path = LoopTransmitterRunInfo.FileName;
 
                 if (File.Exists(path))
                 {

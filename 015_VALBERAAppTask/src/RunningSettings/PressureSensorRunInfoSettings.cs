@@ -20,9 +20,9 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                // The settings are read from "<Profiles_Task>\RunInfo\PressureSensor.config", and
-                // every key sits under the section "PressureSensorRunInfoSettings".
-                string path = string.Format(@"{0}\RunInfo\{1}", FilePath.Profiles_Task, "PressureSensor.config");
+                // The settings are read from the file they are saved to, and every key sits under
+                // the section "PressureSensorRunInfoSettings".
+                string path = PressureSensoRunInfo.FileName;
 
                 if (System.IO.File.Exists(path))
                 {

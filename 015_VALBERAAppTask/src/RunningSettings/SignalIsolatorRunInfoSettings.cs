@@ -22,7 +22,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string path = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "SignalIsolator.config");
+                string path = SignalIsolatorRunInfo.FileName;
 
                 if (File.Exists(path))
                 {

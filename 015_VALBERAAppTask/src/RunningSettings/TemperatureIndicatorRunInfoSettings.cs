@@ -18,7 +18,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string filePathWithName = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "TemperatureIndicator.config");
+                string filePathWithName = IndicatorRunInfo.FileName;
 
                 if (File.Exists(filePathWithName))
                 {

@@ -22,7 +22,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string path = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "TemperatureIndicatorWithSensor.config");
+                string path = IndicatorRunInfo.FileName;
 
                 if (File.Exists(path))
                 {

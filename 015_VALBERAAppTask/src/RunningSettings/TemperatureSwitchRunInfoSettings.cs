@@ -22,9 +22,9 @@ namespace VALBERA.App.Task.RunningSettings
             try
             {
 
-                // The file is read from a RunInfo subfolder of the task profiles path.
-                string configFilePath = string.Format(@"{0}\RunInfo\{1}",
-                      FilePath.Profiles_Task, "TemperatureSwitch.config");
+                // The file the settings are saved to, in the RunInfo subfolder of the task
+                // profiles path.
+                string configFilePath = IndicatorRunInfo.FileName;
                 // With no config file the current values stay unchanged.
                 if (File.Exists(configFilePath))
                 {

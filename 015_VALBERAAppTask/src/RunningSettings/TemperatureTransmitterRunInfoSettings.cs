@@ -30,7 +30,7 @@ namespace VALBERA.App.Task.RunningSettings
             {
                 // The file lives under the task profile folder in a RunInfo subfolder. When it is
                 // absent, the settings are left as they already are and nothing is created.
-                string path = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "TemperatureTransmitter.config");
+                string path = TransmitterRunInfo.FileName;
                 if (File.Exists(path))
                 {
                     iProfile ip = new iProfile(path);

@@ -22,7 +22,7 @@ namespace VALBERA.App.Task.RunningSettings
         {
             try
             {
-                string filePath = string.Format("{0}\\RunInfo\\{1}", Core.FilePath.Profiles_Task, "VortexFlowmeter.config");
+                string filePath = DPFRuningInfo.FileName;
                 if (System.IO.File.Exists(filePath))
                 {
                     iProfile profile = new iProfile(filePath);

@@ -55,7 +55,7 @@ namespace VALBERA.App.Task.RunningSettings {
         /// </summary>
         static public void GetCategoryRunningInfo() {
             try {
-                string file = string.Format("{0}\\RunInfo\\{1}", FilePath.Profiles_Task, "ValveGaugeRunInfo.config");
+                string file = ValveGaugeRunInfo.FileName;
                 if (File.Exists(file)) {
                     iProfile profile = new iProfile(file);
                     // Fields are written one at a time. If a later value fails to parse, the catch

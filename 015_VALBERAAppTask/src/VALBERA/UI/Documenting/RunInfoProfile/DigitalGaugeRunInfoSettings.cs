@@ -33,9 +33,9 @@ namespace VALBERA.UI.Documenting.RunInfoProfile
         {
             try
             {
-                // The file lives in the RunInfo folder of the task profiles directory, for example
-                // "<Profiles_Task>\RunInfo\PressureDigitalGauge.config".
-                string path = string.Format("{0}\\RunInfo\\{1}", VALBERA.Core.FilePath.Profiles_Task, "PressureDigitalGauge.config");
+                // The file the settings are saved to, in the RunInfo folder of the task profiles
+                // directory.
+                string path = DigitalGaugeRunInfo.FileName;
                 // A missing file keeps the current settings untouched, with no reset to defaults.
                 if (File.Exists(path))
                 {
