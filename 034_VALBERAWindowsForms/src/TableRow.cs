@@ -21,6 +21,10 @@ namespace VALBERA.Windows.Forms
         public int Height { get; internal set; }
         public object BindingObject { get; set; }
         public int Flag { get; set; }
+        /// <summary>
+        /// Whether the row is the one a reading is recorded into now (framed on screen).
+        /// </summary>
+        public bool Recordable { get; internal set; }
 
         public int Count
         {

@@ -382,6 +382,17 @@ namespace VALBERA.Windows.Forms
                 Invalidate();
         }
 
+        /// <summary>
+        /// Marks the row a reading is recorded into now; it is drawn framed.
+        /// </summary>
+        public void SetRowRecordable(TableRow row, bool recordable)
+        {
+            if (row == null || row.Recordable == recordable)
+                return;
+            row.Recordable = recordable;
+            Invalidate();
+        }
+
         public void SetRowText(int row, string[] texts, Font font, Color foreColor, Color backColor)
         {
             SetRowText(rows[row], texts, font, foreColor, backColor, true);
@@ -405,6 +416,27 @@ namespace VALBERA.Windows.Forms
         #endregion
 
         #region Scrolling
+
+        /// <summary>
+        /// Scrolls the least that shows the whole row (its top when it is taller than the table).
+        /// </summary>
+        public void EnableRowVisible(TableRow row)
+        {
+            if (row == null || !rows.Contains(row))
+                return;
+            int top = paddingTop + columnHeadHeight;
+            foreach (TableRow r in rows)
+            {
+                if (r == row)
+                    break;
+                top += r.Height;
+            }
+            int visibleTop = vScrollPos + (columnHeadAlwaysVisible ? paddingTop + columnHeadHeight : 0);
+            if (top < visibleTop)
+                SetVScrollPos(top - (visibleTop - vScrollPos));
+            else if (top + row.Height > vScrollPos + Height)
+                SetVScrollPos(top + row.Height - Height);
+        }
 
         public void SetVScrollPos(int pos)
         {
@@ -518,6 +550,14 @@ namespace VALBERA.Windows.Forms
                                 continue;
                             cell.OnDraw(g, handle);
                         }
+                    }
+                    foreach (TableRow row in rows)
+                    {
+                        if (!row.Recordable || row.Count == 0)
+                            continue;
+                        TableCell first = row[0];
+                        using (Pen pen = new Pen(TableCell.ActiveForeColor, 2))
+                            g.DrawRectangle(pen, first.X - hScrollPos + 1, first.Y - vScrollPos + 1, ContentWidth - paddingLeft - 2, row.Height - 2);
                     }
                     if (columnHeadHeight > 0)
                     {

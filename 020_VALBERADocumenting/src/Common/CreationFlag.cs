@@ -22,5 +22,6 @@ namespace VALBERA.Documenting.Common
         SelfBuilt = Local,
         WholeTask = Local,
         Auto = Local,
+        SINGLE = Local,
     }
 }

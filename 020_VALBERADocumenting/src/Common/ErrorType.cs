@@ -30,6 +30,7 @@ namespace VALBERA.Documenting.Common
         Other = RELATIVETOSPAN,
         AbsoluteError = RELATIVETOSPAN,
         Absolute = RELATIVETOSPAN,
+        Calculation = RELATIVETOSPAN,
         // ... and these with a reading tolerance (percent of reading).
         Reading = RELATIVETOREADING,
         ReadingError = RELATIVETOREADING,

@@ -12,7 +12,7 @@ namespace VALBERA.Documenting.Instruments
 {
     /// <summary>
     /// A limit switch on a loop: it switches (SetActionType) when its input reaches SetPoint,
-    /// within the deadband DeadbandMin to DeadbandMax; a test repeats the switching TestTime times.
+    /// within the deadband DeadbandMin to DeadbandMax; a test sweeps the input over the range in TestTime seconds.
     /// </summary>
     public class LimitSwitch : LoopInstrument, ISwitchInstrument
     {
@@ -26,12 +26,15 @@ namespace VALBERA.Documenting.Instruments
         public SwitchCategory SwitchCategory { get; set; }
         public double DeadbandMin { get; set; }
         public double DeadbandMax { get; set; }
-        public int TestTime { get; set; }
+        /// <summary>
+        /// The seconds the test's input takes to sweep the range.
+        /// </summary>
+        public uint TestTime { get; set; }
 
         public LimitSwitch(string name, string sn, string note, string manufacturer, string owner, string location,
             string model, CreationFlag creationFlag, TRange input, TError error, TTestInfo testInfo, Guid groupID,
             int resultCount, TaskFuzzySearchKey searchKey, TValue setPoint, SwitchSetActionType setActionType,
-            SwitchCategory switchCategory, double deadbandMin, double deadbandMax, int testTime)
+            SwitchCategory switchCategory, double deadbandMin, double deadbandMax, uint testTime)
             : base(name, sn, note, manufacturer, owner, location, model, creationFlag, input, input,
             new TStandardXferFunction(XferFunType.Linear, input, input), error, testInfo, groupID, resultCount, searchKey)
         {
@@ -65,7 +68,7 @@ namespace VALBERA.Documenting.Instruments
             SwitchCategory = diInstrument.SwitchCategory;
             DeadbandMin = diInstrument.DeadbandMin;
             DeadbandMax = diInstrument.DeadbandMax;
-            TestTime = diInstrument.TestTime;
+            TestTime = (uint)diInstrument.TestTime;
         }
 
         public override DIInstrument ConvertToDIInstrument()

@@ -13,7 +13,7 @@ namespace VALBERA.Documenting.Instruments
 {
     /// <summary>
     /// A temperature switch: it switches (SetActionType) when its sensor reaches SetPoint,
-    /// within the deadband DeadbandMin to DeadbandMax; a test repeats the switching TestTime times.
+    /// within the deadband DeadbandMin to DeadbandMax; a test sweeps the input over the range in TestTime seconds.
     /// </summary>
     public class TemperatureSwitch : TemperatureInstrument, ISwitchInstrument
     {
@@ -27,13 +27,16 @@ namespace VALBERA.Documenting.Instruments
         public SwitchCategory SwitchCategory { get; set; }
         public double DeadbandMin { get; set; }
         public double DeadbandMax { get; set; }
-        public int TestTime { get; set; }
+        /// <summary>
+        /// The seconds the test's input takes to sweep the range.
+        /// </summary>
+        public uint TestTime { get; set; }
 
         public TemperatureSwitch(string name, string sn, string note, string manufacturer, string owner, string location,
             string model, CreationFlag creationFlag, TRange input, TError error, TTestInfo testInfo, Guid groupID, int resultCount,
             TaskFuzzySearchKey searchKey, bool isTC, string sensorName, string sensorSN, bool sensorChecked, CJCType cjcType,
             string cjcSensorName, string cjcSensorSN, float cjcFixedValue, Wires wire, TValue setPoint,
-            SwitchSetActionType setActionType, SwitchCategory switchCategory, double deadbandMin, double deadbandMax, int testTime)
+            SwitchSetActionType setActionType, SwitchCategory switchCategory, double deadbandMin, double deadbandMax, uint testTime)
             : base(name, sn, note, manufacturer, owner, location, model, creationFlag, input, input,
             new TStandardXferFunction(XferFunType.Linear, input, input), error, testInfo, groupID, resultCount, searchKey,
             isTC, sensorName, sensorSN, sensorChecked, cjcType, cjcSensorName, cjcSensorSN, cjcFixedValue, wire)
@@ -53,7 +56,7 @@ namespace VALBERA.Documenting.Instruments
         }
 
         internal TemperatureSwitch(DITemperatureInstrument diInstrument, TValue setPoint, SwitchSetActionType setActionType,
-            SwitchCategory switchCategory, double deadbandMin, double deadbandMax, int testTime)
+            SwitchCategory switchCategory, double deadbandMin, double deadbandMax, uint testTime)
             : base(diInstrument)
         {
             SetPoint = setPoint;
@@ -105,7 +108,7 @@ namespace VALBERA.Documenting.Instruments
             SwitchSetActionType setActionType, SwitchCategory switchCategory, double deadbandMin, double deadbandMax, uint testTime)
             : base(name, sn, note, manufacturer, owner, location, model, creationFlag, input, error, testInfo, groupID, resultCount,
             searchKey, isTC, sensorName, sensorSN, sensorChecked, cjcType, cjcSensorName, cjcSensorSN, cjcFixedValue, wire,
-            setPoint, setActionType, switchCategory, deadbandMin, deadbandMax, (int)testTime)
+            setPoint, setActionType, switchCategory, deadbandMin, deadbandMax, testTime)
         {
         }
 
@@ -116,7 +119,7 @@ namespace VALBERA.Documenting.Instruments
 
         internal TemperatureSwitchWithSensor(DITemperatureSwitchWithSensor diInstrument)
             : base(diInstrument, new TValue(diInstrument.SetPoint, diInstrument.SetPointDecimals), diInstrument.SetActionType,
-            diInstrument.SwitchCategory, diInstrument.DeadbandMin, diInstrument.DeadbandMax, diInstrument.TestTime)
+            diInstrument.SwitchCategory, diInstrument.DeadbandMin, diInstrument.DeadbandMax, (uint)diInstrument.TestTime)
         {
         }
 

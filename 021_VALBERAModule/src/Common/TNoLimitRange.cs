@@ -29,8 +29,12 @@ namespace VALBERA.Module.Common
         {
         }
 
-        public TNoLimitRange(string name, int digits, double lrv, double urv, Unit unit, string text, int digitsLimit)
-            : base(name, digits, lrv, urv, unit, text, double.NegativeInfinity, double.PositiveInfinity, digitsLimit)
+        /// <summary>
+        /// digitsLimit: the most digits the range may be shown with; the range's own digits when
+        /// null.
+        /// </summary>
+        public TNoLimitRange(string name, int digits, double lrv, double urv, Unit unit, string text, int? digitsLimit)
+            : base(name, digits, lrv, urv, unit, text, double.NegativeInfinity, double.PositiveInfinity, digitsLimit ?? digits)
         {
         }
 

@@ -41,7 +41,7 @@ namespace VALBERA.Documenting.DataInterface.Instruments
             SwitchCategory = instrument.SwitchCategory;
             DeadbandMin = instrument.DeadbandMin;
             DeadbandMax = instrument.DeadbandMax;
-            TestTime = instrument.TestTime;
+            TestTime = (int)instrument.TestTime;
         }
 
         public override Instrument ConvertToInstrument()

@@ -42,12 +42,12 @@ namespace VALBERA.Documenting.DataInterface.Instruments
             SwitchCategory = instrument.SwitchCategory;
             DeadbandMin = instrument.DeadbandMin;
             DeadbandMax = instrument.DeadbandMax;
-            TestTime = instrument.TestTime;
+            TestTime = (int)instrument.TestTime;
         }
 
         public override Instrument ConvertToInstrument()
         {
-            return new TemperatureSwitch(this, new TValue(SetPoint, SetPointDecimals), SetActionType, SwitchCategory, DeadbandMin, DeadbandMax, TestTime);
+            return new TemperatureSwitch(this, new TValue(SetPoint, SetPointDecimals), SetActionType, SwitchCategory, DeadbandMin, DeadbandMax, (uint)TestTime);
         }
     }
 }

@@ -35,6 +35,15 @@ namespace SelreFen.Conversion
         /// (towards zero) when <paramref name="isRound"/> is false. NaN and infinities give
         /// <see cref="NaNText"/>; a negative zero shows as 0.
         /// </summary>
+        /// <summary>
+        /// A value rounded to decimals, right-aligned in a field of digits characters (a chart
+        /// measures its labels' width so).
+        /// </summary>
+        public static string Format(double value, int digits, int decimals)
+        {
+            return Format(value, decimals, true).PadLeft(Math.Max(0, digits));
+        }
+
         public static string Format(double value, int decimals, bool isRound)
         {
             if (double.IsNaN(value) || double.IsInfinity(value))
