@@ -3,6 +3,7 @@ using VALBERA.App.Task.RunningInfoForm;
 using VALBERA.Core;
 using VALBERA.Documenting;
 using VALBERA.Documenting.DataAccess;
+using VALBERA.Documenting.Common;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.Instruments;
 using VALBERA.Documenting.Search;

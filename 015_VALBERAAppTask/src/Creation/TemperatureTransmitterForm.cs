@@ -1060,7 +1060,7 @@ namespace VALBERA.App.Task.Creation
                 this.LoadHARTChannel();
                 // The wait only starts after the polling dialog returns OK. Otherwise the handler
                 // is removed without waiting.
-                if (HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
+                if ((DialogResult)HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
                 {
                     HartService.Entity.StartToReadHart();
                     // WaitOne has no timeout and returns only after Entity_OnHartDeviceConnected
@@ -1267,7 +1267,7 @@ namespace VALBERA.App.Task.Creation
         {
             if (transmitterType == Documenting.Common.TransmitterType.FF)
             {
-                if (FieldbusFormManager.ShowFieldbusForms(FieldbusType.FF, FieldbusFormType.Polling) == DialogResult.OK)
+                if ((DialogResult)FieldbusFormManager.ShowFieldbusForms(FieldbusType.FF, FieldbusFormType.Polling) == DialogResult.OK)
                 {
                     FieldbusService.Entity.StartToReadProcessInfo();
 
@@ -1284,7 +1284,7 @@ namespace VALBERA.App.Task.Creation
             }
             else if (transmitterType == Documenting.Common.TransmitterType.PA)
             {
-                if (null != ucMeasureMenu.ShowFFPAForms && ucMeasureMenu.ShowFFPAForms(FieldbusType.Profibus, FieldbusFormType.Polling) == DialogResult.OK)
+                if (null != ucMeasureMenu.ShowFFPAForms && (DialogResult)ucMeasureMenu.ShowFFPAForms(FieldbusType.Profibus, FieldbusFormType.Polling) == DialogResult.OK)
                 {
                     FieldbusService.Entity.StartToReadProcessInfo();
                     if (VALBERA.Module.Pressure.ExternalModules.Entity.ExtBusA.IsOnline)

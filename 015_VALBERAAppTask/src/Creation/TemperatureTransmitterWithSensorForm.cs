@@ -10,6 +10,7 @@ using SelreFen.Formulae.Temperature;
 using SelreFen.Formulae.Temperature.TCS;
 using VALBERA.App.Task.CreationProfile;
 using VALBERA.Core;
+using Settings = VALBERA.Core.Settings;
 using VALBERA.Windows.Forms;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.UI.Components;
@@ -1057,7 +1058,7 @@ namespace VALBERA.App.Task.Creation
                 // _hartConnectedEvent for the wait below.
                 HartService.Entity.OnHartDeviceConnected += this.Entity_OnHartDeviceConnected;
                 this.LoadHARTChannel();
-                if (HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
+                if ((DialogResult)HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
                 {
 
                     HartService.Entity.StartToReadHart(false);
@@ -1244,7 +1245,7 @@ namespace VALBERA.App.Task.Creation
         {
             if (transmitterType == TransmitterType.FF)
             {
-                if (FieldbusFormManager.ShowFieldbusForms(FieldbusType.FF, FieldbusFormType.Polling) == DialogResult.OK)
+                if ((DialogResult)FieldbusFormManager.ShowFieldbusForms(FieldbusType.FF, FieldbusFormType.Polling) == DialogResult.OK)
                 {
                     FieldbusService.Entity.StartToReadProcessInfo();
                     if (ExternalModules.Entity.ExtBusA.IsOnline)
@@ -1257,7 +1258,7 @@ namespace VALBERA.App.Task.Creation
             {
                 // The PA polling form is opened through ucMeasureMenu.ShowFFPAForms. When that is
                 // null, nothing happens.
-                if (ucMeasureMenu.ShowFFPAForms!=null && ucMeasureMenu.ShowFFPAForms(FieldbusType.PA, FieldbusFormType.Polling) == DialogResult.OK)
+                if (ucMeasureMenu.ShowFFPAForms!=null && (DialogResult)ucMeasureMenu.ShowFFPAForms(FieldbusType.PA, FieldbusFormType.Polling) == DialogResult.OK)
                 {
                     FieldbusService.Entity.StartToReadProcessInfo();
                     if (ExternalModules.Entity.ExtBusA.IsOnline)

@@ -18,6 +18,8 @@ using System.Threading;
 using SelreFen.IO.Log;
 using VALBERA.UI.HART;
 using VALBERA.Module.ElectricM;
+using VALBERA.Module.ElectricM.Hart;
+using Hart = VALBERA.Module.ElectricM.Hart;
 using VALBERA.UI.Components.Components;
 using VALBERA.FieldBus.HART.Device;
 using VALBERA.FieldBus.HARTDD.Parser.Common;
@@ -605,7 +607,7 @@ namespace VALBERA.App.Task.Creation
             {
                 Hart.HartService.Entity.OnHartDeviceConnected += new OnDeviceConnectedEventHandler(Entity_OnHartDeviceConnected);
                 LoadHARTChannel();
-                if (HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
+                if ((DialogResult)HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
                 {
                     Hart.HartService.Entity.StartToReadHart(false);
                     if (IWaitingMessageBox.Show(Resources.StringsManager.GetString("HARTConnectting"), "HART", (msgBox) =>
@@ -656,7 +658,7 @@ namespace VALBERA.App.Task.Creation
         {
             if (transmitterType == VALBERA.Documenting.Common.TransmitterType.FF)
             {
-                if (FieldbusFormManager.ShowFieldbusForms(FieldbusType.FF, FieldbusFormType.Measurement) == DialogResult.OK)
+                if ((DialogResult)FieldbusFormManager.ShowFieldbusForms(FieldbusType.FF, FieldbusFormType.Measurement) == DialogResult.OK)
                 {
                     FieldbusService.Entity.StartToReadProcessInfo();
 
@@ -672,7 +674,7 @@ namespace VALBERA.App.Task.Creation
             }
             else if (transmitterType == VALBERA.Documenting.Common.TransmitterType.PA)
             {
-                if (ucMeasureMenu.ShowFFPAForms != null && ucMeasureMenu.ShowFFPAForms(FieldbusType.PROFIBUS, FieldbusFormType.Measurement) == DialogResult.OK)
+                if (ucMeasureMenu.ShowFFPAForms != null && (DialogResult)ucMeasureMenu.ShowFFPAForms(FieldbusType.PROFIBUS, FieldbusFormType.Measurement) == DialogResult.OK)
                 {
                     FieldbusService.Entity.StartToReadProcessInfo();
 

@@ -620,7 +620,7 @@ namespace VALBERA.App.Task.Creation
 
                 if (LoadHARTChannel())
                 {
-                    if (HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
+                    if ((DialogResult)HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
                     {
                         HartService.Entity.StartToReadHart(false);
                         // The callback blocks inside the waiting box until the connected handler

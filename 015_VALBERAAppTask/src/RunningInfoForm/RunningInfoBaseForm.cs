@@ -8,7 +8,7 @@ using VALBERA.Module;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;
-using static VALBERA.Module.Pressure.ExternalModules.Entity;
+using VALBERA.Module.Pressure;
 using VALBERA.Resources;
 using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
@@ -70,6 +70,20 @@ namespace VALBERA.App.Task.RunningInfoForm
         {
             get { return _task.Instrument; }
         }
+
+        /// <summary>
+        /// How much the screen is scaled against the 96 DPI the forms are laid out for; the run
+        /// forms place their rows by it.
+        /// </summary>
+        protected new float Scale
+        {
+            get { return AutoScaleFactor.Height; }
+        }
+
+        // The external pressure modules, as the module search below names them.
+        private static PressureModule ExtPA { get { return ExternalModules.Entity.ExtPA; } }
+        private static PressureModule ExtPB { get { return ExternalModules.Entity.ExtPB; } }
+        private static DifferentialPressureModule ExtDiff { get { return ExternalModules.Entity.ExtDiff; } }
         #endregion
         #region Methods
 

@@ -32,6 +32,8 @@ using Unit = SelreFen.Application.Core.Unit;
 using VALBERA.Resources;
 using VALBERA.Documenting.Common;
 
+using DataAccess = VALBERA.Documenting.DataAccess;
+
 namespace VALBERA.App.Task.RunningInfoForm {
   /// <summary>
   /// 温度开关带传感器示值表测试信息窗体
