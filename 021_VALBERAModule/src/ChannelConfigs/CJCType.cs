@@ -59,5 +59,8 @@ namespace VALBERA.Module.ChannelConfigs
         // the with-sensor forms switch on Automatic beside Internal (Inner), so it is the
         // module's automatic choice
         Automatic = AUTO,
+        // The remote TC config commands' names (058 SCPI, also 015 and 056): Auto (above) is the
+        // module's own (internal) compensation, the one that is not Fixed; Fix is Fixed.
+        Fix = Fixed,
     }
 }
