@@ -542,7 +542,9 @@ namespace VALBERA.App.Task
                 table1.AddRow(ROW_HEIGHT_H, string.Format("{0}\n{1}", StringsManager.GetString("Setpoint"), _uut.InputRange.UnitName),
                 string.Format("{0}\n{1}", StringsManager.GetString("Task_Input"), _uut.InputRange.UnitName),
                 string.Format("{0}\n{1}", StringsManager.GetString("Task_Output"), _uut.OutputRange.UnitName),
-                string.Format("{0}\n{1}", StringsManager.GetString("AbsoluteError"), _uut.InputRange.UnitName),
+                // The column shows only for analog transmitters, whose error is taken on the
+                // output (OutSelfCal): the absolute error is in the output's unit.
+                string.Format("{0}\n{1}", StringsManager.GetString("AbsoluteError"), _uut.OutputRange.UnitName),
                 string.Format("{0}\n{1}", StringsManager.GetString("Task_Error"), _uut.TError.GetTErrorUnitName()));
             }
 

@@ -511,6 +511,17 @@ namespace VALBERA.Windows.Forms
             base.Dispose(disposing);
         }
         /// <summary>
+        /// Where no gesture engine sends the select gesture, the tap (the press released over the
+        /// grid) completes the press the way the select gesture does.
+        /// </summary>
+        protected override void OnTap(EventArgs e)
+        {
+            base.OnTap(e);
+            GestureEventArgs tap = e as GestureEventArgs;
+            if (tap != null && !Locked && _selectedItemBindObj != null && OnItemClicked != null)
+                OnLButtonUp(new Point(tap.X, tap.Y));
+        }
+        /// <summary>
         /// Touch input comes from raw window messages. A message this control consumes returns zero
         /// and skips the base handler.
         /// </summary>

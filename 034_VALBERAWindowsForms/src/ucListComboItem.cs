@@ -66,7 +66,13 @@ namespace VALBERA.Windows.Forms
 
         private void ShowSelected()
         {
-            TailText = selectedIndex >= 0 && selectedIndex < optionsTexts.Length ? optionsTexts[selectedIndex] : string.Empty;
+            string text = selectedIndex >= 0 && selectedIndex < optionsTexts.Length ? optionsTexts[selectedIndex] : string.Empty;
+            // Callers that name their options by string keys may then give one empty text per key
+            // (015's search settings): the key's text shows in its place.
+            if (string.IsNullOrEmpty(text) && localizeableOptionsTextKeywords != null
+                && selectedIndex >= 0 && selectedIndex < localizeableOptionsTextKeywords.Length)
+                text = StringsManager.GetString(localizeableOptionsTextKeywords[selectedIndex]);
+            TailText = text;
         }
 
         protected override void OnTap(GestureEventArgs e)

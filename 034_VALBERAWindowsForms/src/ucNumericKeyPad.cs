@@ -269,8 +269,11 @@ namespace VALBERA.Windows.Forms
                     normalImage = ImagesManager.Control.NumericKeypadPW;
                     activeImage = ImagesManager.Control.NumericKeypadPWActive;
                 }
-                else if (Style == TextStyle.Double)
+                else
                 {
+                    // Every other style (Double and the real-number styles the screens name,
+                    // RealNumber, DecimalNumber, ...) enables sign and point, as the Style setter
+                    // does, and so lays out the sign, 0 and point keys.
                     // The scientific layout puts Exp in the top cell of the last column and moves
                     // Back down one row over Clear's spot.
                     if (this.IsScientificNum)

@@ -200,7 +200,7 @@ namespace VALBERA.App.Task.TestForm
                 string.Format("{0}\n{1}", StringsManager.GetString("Task_Output"), UUT.OutputRange.UnitName)
             };
             if (ShowAbsoluteError)
-                texts.Add(string.Format("{0}\n{1}", StringsManager.GetString("AbsoluteError"), UUT.InputRange.UnitName));
+                texts.Add(string.Format("{0}\n{1}", StringsManager.GetString("AbsoluteError"), UUT.OutputRange.UnitName));
             texts.Add(string.Format("{0}\n{1}", StringsManager.GetString("Task_Error"), UUT.TError == null ? string.Empty : UUT.TError.GetTErrorUnitName()));
             return texts.ToArray();
         }

@@ -84,9 +84,10 @@ namespace VALBERA.Resources.Themes
         public Color PageGridBackClr { get; set; } = Color.FromArgb(200, 200, 200);
         public Color PageGridItemActiveBackClr { get; set; } = Color.FromArgb(0, 112, 192);
         public Color PageGridItemBackClr { get; set; } = Color.FromArgb(200, 200, 200);
-        public Color PageGridItemFirstColor { get; set; } = Color.FromArgb(200, 200, 200);
-        public Color PageGridItemSecondColor { get; set; } = Color.FromArgb(200, 200, 200);
-        public Color PageGridItemThirdColor { get; set; } = Color.FromArgb(200, 200, 200);
+        // A page grid item's texts (name, serial number, time) stand out from its background.
+        public Color PageGridItemFirstColor { get; set; } = Color.FromArgb(30, 30, 30);
+        public Color PageGridItemSecondColor { get; set; } = Color.FromArgb(70, 70, 70);
+        public Color PageGridItemThirdColor { get; set; } = Color.FromArgb(100, 100, 100);
         public Color PanelBackClr { get; set; } = Color.FromArgb(245, 246, 248);
         public Color ProgressBarForeClr { get; set; } = Color.FromArgb(0, 112, 192);
         public Color ProgressBarTextClr { get; set; } = Color.FromArgb(30, 30, 30);

@@ -8,9 +8,10 @@ namespace VALBERA.App.Task.TestForm.Components
     /// <summary>
     /// A strip under a test channel showing the transmitter's own reading (what it sends over
     /// HART or a fieldbus) beside the channel's value: a caption on the left, the value and its
-    /// unit on the right.
+    /// unit on the right. A base control, as every child of a test channel is (the channel hides
+    /// them all as such when it is built).
     /// </summary>
-    public class ucTransmitterBar : ucUserControl
+    public class ucTransmitterBar : ucBaseControl
     {
         private string valueText = string.Empty;
         private string unitText = string.Empty;
