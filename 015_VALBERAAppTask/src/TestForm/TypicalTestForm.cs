@@ -390,11 +390,19 @@ namespace VALBERA.App.Task.TestForm
 
         /// <summary>
         /// Records a reading of both channels at the current point, in its row; true once the
-        /// point has all its readings.
+        /// point has all its readings. A channel with no value (a HART or bus device that does not
+        /// answer) gives no reading: the prompt sounds and the point waits.
         /// </summary>
         protected virtual bool TakeReading()
         {
-            RecordReading(_currentPoint, _currentPoint.CurrentReadingIndex, InputReading(), _outputCH.PV);
+            TValue input = InputReading();
+            TValue output = _outputCH.PV;
+            if (input == null || output == null || double.IsNaN(input.Value) || double.IsNaN(output.Value))
+            {
+                VALBERA.Windows.Utils.PromptSound();
+                return false;
+            }
+            RecordReading(_currentPoint, _currentPoint.CurrentReadingIndex, input, output);
             _currentPoint.CurrentReadingIndex += 1;
             return _currentPoint.IsReadingComplete;
         }

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using SelreFen.Application.Core;
+using VALBERA.App.Task.RunningSettings;
+using VALBERA.App.Task.TestForm;
+using VALBERA.Documenting;
+using VALBERA.Documenting.Base;
+using VALBERA.Documenting.Common;
+using VALBERA.Documenting.DataAccess;
+using VALBERA.Documenting.Error;
+using VALBERA.Documenting.Helper;
+using VALBERA.Documenting.Instruments;
+using VALBERA.Documenting.Search;
+using VALBERA.Module.BaseChannels;
+using VALBERA.Module.Common;
+using VALBERA.Module.Functions;
+using VALBERA.Windows.Forms;
+using Xunit;
+
+namespace VALBERA.Tests.Apps
+{
+    /// <summary>
+    /// The Task app's jobs through its own classes: a task created and saved, run point by point
+    /// in the app's test form with the readings an operator enters, its verdict computed from the
+    /// readings and its result saved; the search by date range; and the rules the results rest on.
+    /// </summary>
+    [Collection("UI")]
+    public class TaskJobTests
+    {
+        private static TError Accuracy(TRange range, double percent)
+        {
+            return new TError(new SegmentError(ErrorType.Span, new SegmentInfo(range.LRV, range.URV, range.Unit),
+                new SpanErrorTolerance(new TValue(percent, 3))));
+        }
+
+        private static List<TPoint> EvenPoints(TRange range, int count)
+        {
+            List<TPoint> points = new List<TPoint>();
+            for (int i = 0; i < count; i++)
+                points.Add(new TPoint(range.LRV + i * range.Span / (count - 1), range.Decimals));
+            return points;
+        }
+
+        private static void WaitUntil(Func<bool> condition, string what)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.Now > deadline)
+                    throw new TimeoutException(what);
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// Runs a task in the app's test form as an operator does: Run, then each point's reading
+        /// of the instrument entered and taken with Next, then Save in the save form. Returns the
+        /// verdict the test form showed.
+        /// </summary>
+        private static bool RunAndSave(TTask task, IndicationChannel input, IndicationChannel output, double[] readings)
+        {
+            DialGaugeRunInfoSettings settings = DialGaugeRunInfoSettings.DialGaugeRunInfo;
+            TRunningPointList points = new TRunningPointList(EvenPoints(task.Instrument.InputRange, readings.Length), settings.Stroke,
+                settings.Repeat, 0, 1, 0, (TValue)double.NegativeInfinity, (TValue)double.PositiveInfinity);
+            TRunningInfo runInfo = new TRunningInfo(null, task, points, input, output);
+
+            TypicalTestForm form = null;
+            DialogResult result = DialogResult.None;
+            Thread ui = AppUi.Open(() =>
+            {
+                form = new TypicalTestForm(runInfo);
+                result = form.ShowDialog();
+            });
+            AppUi.WaitFor<TypicalTestForm>();
+            AppUi.Tap((Control)AppUi.Field(form, "btnF3"));
+            WaitUntil(() => runInfo.RunningState == RunningState.AutoRunning, "the test did not start");
+            for (int i = 0; i < readings.Length; i++)
+            {
+                int taken = i;
+                form.Invoke(new MethodInvoker(() => output.SetProcessValues(readings[taken])));
+                AppUi.Tap((Control)AppUi.Field(form, "btnF4"));
+                WaitUntil(() => runInfo.ProcessRunningResultPointList[points[0][taken]] != null, "reading " + taken + " was not taken");
+            }
+            WaitUntil(() => runInfo.RunningState == RunningState.Finished, "the test did not finish");
+            bool passed = (bool)AppUi.Field(form, "_inspection");
+
+            AppUi.Tap((Control)AppUi.Field(form, "btnF4"));
+            SaveInfoForm save = AppUi.WaitFor<SaveInfoForm>();
+            AppUi.Tap(((VALBERA.UI.Components.ucTitleBar)AppUi.Field(save, "titleBar")).RightButton);
+            Assert.True(ui.Join(20000));
+            Assert.Equal(DialogResult.OK, result);
+            return passed;
+        }
+
+        private static void WithTaskData(Action body)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".db");
+            TSQLiteHelper.DataBasePath = file;
+            try
+            {
+                body();
+            }
+            finally
+            {
+                TSQLiteHelper.Close();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void APressureGaugeTaskRunWithReadingsWithinItsAccuracyPassesAndItsResultIsSaved()
+        {
+            WithTaskData(() =>
+            {
+                TRange range = new TRange("", 5, 4, 0, 10, PressureUnit.kPa);
+                PressureDialGauge gauge = new PressureDialGauge("PG-1", "G1", "", "", "", "", "", CreationFlag.Created, range,
+                    Accuracy(range, 0.1), null, TGroup.RootGroup.ID, 0, new TaskFuzzySearchKey("PG-1", "G1", "", "", "", ""),
+                    PressureType.Gauge, 0.01);
+                InstrumentTableManager.Add(gauge);
+                TTask task = new TTask(InstrumentTableManager.Load(gauge.ID));
+
+                // The reference is entered by hand (no pressure module): the set point is the input.
+                bool passed = RunAndSave(task, new IndicationChannel("PG-1", range), new IndicationChannel("PG-1", range),
+                    new[] { 0.002, 2.505, 5.004, 7.495, 10.003 });
+
+                Assert.True(passed);
+                var header = ResultTableManager.LoadResultsByTaskID(gauge.ID).Single();
+                TResultInfo saved = ResultTableManager.Load(header.ID);
+                Assert.True(saved.IsPassed);
+                Assert.Equal(5, saved.ResultData.ProcessPointList[0].Count);
+                Assert.Equal(1, InstrumentTableManager.Load(gauge.ID).ResultCount);
+            });
+        }
+
+        [Fact]
+        public void ATransmitterTaskWhoseOutputIsOffByMoreThanItsAccuracyFails()
+        {
+            WithTaskData(() =>
+            {
+                TRange input = new TRange("", 5, 4, 0, 10, PressureUnit.kPa);
+                TRange output = new TRange("", 5, 4, 4, 20, ElectricUnit.mA);
+                PressureTransmitter pt = new PressureTransmitter("PT-1", "T1", "", "", "", "", "", CreationFlag.Created, input, output,
+                    new TStandardXferFunction(XferFunType.Linear, input, output), new TError(ErrorCalType.OutSelfCal,
+                        new SegmentError(ErrorType.Span, new SegmentInfo(input.LRV, input.URV, input.Unit), new SpanErrorTolerance(new TValue(0.1, 3)))),
+                    null, TGroup.RootGroup.ID, 0, null, PressureType.Gauge, TransmitterType.Analog, HARTProcessType.PV);
+                InstrumentTableManager.Add(pt);
+                TTask task = new TTask(InstrumentTableManager.Load(pt.ID));
+
+                // 12.05 mA at mid range is 0.05 / 16 = 0.31 % of the span off, over the 0.1 %.
+                bool passed = RunAndSave(task, new IndicationChannel("PT-1", input), new IndicationChannel("PT-1", output),
+                    new[] { 4.001, 8.0, 12.05, 16.002, 19.999 });
+
+                Assert.False(passed);
+                TResultInfo saved = ResultTableManager.Load(ResultTableManager.LoadResultsByTaskID(pt.ID).Single().ID);
+                Assert.False(saved.IsPassed);
+                TResultProcessPoint mid = saved.ResultData.ProcessPointList[0][2];
+                ErrorResult error = mid.GetErrorResult(pt);
+                Assert.True(error.IsOver);
+                Assert.Equal(0.3125, error.RealError.Value, 6);
+                Assert.False(saved.ResultData.ProcessPointList[0][1].GetErrorResult(pt).IsOver);
+            });
+        }
+
+        [Fact]
+        public void TheTaskSearchFindsTasksCreatedWithinTheChosenRange()
+        {
+            WithTaskData(() =>
+            {
+                TRange range = new TRange("", 5, 4, 0, 10, PressureUnit.kPa);
+                PressureDialGauge recent = new PressureDialGauge("Recent", "R1", "", "", "", "", "", CreationFlag.Created, range,
+                    Accuracy(range, 0.1), null, TGroup.RootGroup.ID, 0, new TaskFuzzySearchKey("Recent", "R1", "", "", "", ""), PressureType.Gauge, 0.01);
+                PressureDialGauge older = new PressureDialGauge("Older", "O1", "", "", "", "", "", CreationFlag.Created, range,
+                    Accuracy(range, 0.1), null, TGroup.RootGroup.ID, 0, new TaskFuzzySearchKey("Older", "O1", "", "", "", ""), PressureType.Gauge, 0.01);
+                older.CreateTime = DateTime.Now.AddHours(-2);
+                recent.CreateTime = DateTime.Now.AddMinutes(-5);
+                InstrumentTableManager.Add(recent);
+                InstrumentTableManager.Add(older);
+
+                Func<DateTimeInternal, string[]> found = created => InstrumentTableManager.Search(new SearchCondition(new string[0], false,
+                    InstrumentCategory.All, false, false, created, DateTimeInternal._All), 0, 10).Select(t => t.ItemName).OrderBy(n => n).ToArray();
+                Assert.Equal(new[] { "Recent" }, found(DateTimeInternal._15Mins));
+                Assert.Equal(new[] { "Recent" }, found(DateTimeInternal._1Hr));
+                Assert.Equal(new[] { "Older", "Recent" }, found(DateTimeInternal._1Day));
+                Assert.Equal(new[] { "Older", "Recent" }, found(DateTimeInternal._All));
+            });
+        }
+
+        [Fact]
+        public void TheSearchFormsTimeListReachesBackFifteenMinutesAnHourADayAWeekAMonthThreeMonthsOrAllTime()
+        {
+            DateTimeInternal[] options = (DateTimeInternal[])typeof(VALBERA.App.Task.Search.SearchSettingsForm)
+                .GetField("TimeOptions", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            DateTime now = new DateTime(2024, 3, 31, 12, 0, 0);
+            DateTime?[] starts = options.Select(o => SearchCondition.GetStartTime(o, now)).ToArray();
+            Assert.Equal(new DateTime?[] { now.AddMinutes(-15), now.AddHours(-1), now.AddDays(-1), now.AddDays(-7), now.AddMonths(-1),
+                now.AddMonths(-3), null }, starts);
+            // The stored numbers of the first commit's ranges stay as they were.
+            Assert.Equal(0, (int)DateTimeInternal._1Day);
+            Assert.Equal(6, (int)DateTimeInternal._All);
+        }
+
+        [Fact]
+        public void AnErrorDividedInPercentOfTheRangeTakesTheToleranceOfTheSegmentItsInputFallsIn()
+        {
+            TRange input = new TRange("", 5, 3, 0, 200, PressureUnit.kPa);
+            TError error = new TError(ErrorDivideType.Percent, ErrorCalType.Output, new List<SegmentError>
+            {
+                new SegmentError(ErrorType.Span, new SegmentInfo(0, 50, PressureUnit.kPa), new SpanErrorTolerance(new TValue(0.5, 2))),
+                new SegmentError(ErrorType.Span, new SegmentInfo(50, 100, PressureUnit.kPa), new SpanErrorTolerance(new TValue(0.2, 2))),
+            });
+            PressureDialGauge gauge = new PressureDialGauge("", "", "", "", "", "", "", CreationFlag.Created, input, error, null,
+                Guid.Empty, 0, null, PressureType.Gauge, 0.1);
+
+            // 60 kPa is 30 % of the range: the first segment, 0.5 % of the span (1 kPa).
+            Assert.Equal(0.5, ((SpanErrorTolerance)error.GetSegmentError(60, input).Tolerace).Accuracy.Value, 6);
+            Assert.Equal(0.2, ((SpanErrorTolerance)error.GetSegmentError(160, input).Tolerace).Accuracy.Value, 6);
+            Func<double, double, bool> over = (set, reading) => new TResultProcessPoint(0, new TValue(set, 3), ProcessDirection.UP,
+                new List<TValue> { new TValue(set, 3) }, new List<TValue> { new TValue(reading, 3) }, null).GetErrorResult(gauge).IsOver;
+            Assert.False(over(60, 60.8));
+            Assert.True(over(160, 160.8));
+            Assert.False(over(160, 160.3));
+        }
+    }
+}
