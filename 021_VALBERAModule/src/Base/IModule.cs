@@ -54,7 +54,12 @@ namespace VALBERA.Module.Base
         Waited4Confirm = 200,
         NotExist = 210,
         Removed = 220,
-        Error = 230
+        Error = 230,
+
+        // 037's differential pressure screen: Idle disables the module while a setting changes;
+        // Init hands it back to the polling loop to be initialized again from the new settings.
+        Idle = 240,
+        Init = WaitingToInitialize
     }
 
     /// <summary>
