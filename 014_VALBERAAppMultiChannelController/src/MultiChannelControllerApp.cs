@@ -47,7 +47,7 @@ namespace VALBERA.App.MultiChannelController
                 ManagerMode mManagerMode = ChannelManager.Entity.Mode;
                 //清理main页面使用过的对象，以免在multiChannelForm的时候double触发事件
                 //app是不需要返回主页面的，并且app里面的很多都是独立的，这个时候没问题
-                ChannelManager.Entity.Mode = ManagerMode.Fieldbus;
+                ChannelManager.Entity.Mode = ManagerMode.MultiChannelTester;
                 MultiChannelManager.Entity.initAutoBacklightOffOption();
                 using (VALBERA.App.MultiChannelController.Form.MultiChannelTestRunningNewForm window = new MultiChannelTestRunningNewForm())
                 {
@@ -59,15 +59,15 @@ namespace VALBERA.App.MultiChannelController
                 MultiChannelManager.Entity.Stop();
                 MultiChannelManager.Entity.MeasureChannels.Clear();
                 MultiChannelManager.Entity.SourceChannels.Clear();
-                // Restores the mode saved before switching to Fieldbus, so the saved value must be
-                // read before the switch.
+                // Restores the mode saved before switching to the multi-channel mode, so the saved
+                // value must be read before the switch.
                 ChannelManager.Entity.Mode = mManagerMode;
                 ScreenLocker.Entity.Enabled = false;
             }
             catch (Exception e)
             {
                 // If any step throws, the steps after it are skipped, so the mode may stay
-                // Fieldbus and the screen may stay locked.
+                // in the multi-channel mode and the screen may stay locked.
                 LogHelper.WriteDebug(typeof(MultiChannelControllerApp), e.StackTrace);
 
             }

@@ -114,6 +114,23 @@ namespace VALBERA.Windows.Forms
             get { return Handle; }
         }
 
+        /// <summary>
+        /// Disposes the control from a form's own Dispose or Closing: one already disposed is left
+        /// alone, and what a control torn down with its form throws is not passed on.
+        /// </summary>
+        public void SafeDispose()
+        {
+            if (IsDisposed)
+                return;
+            try
+            {
+                Dispose();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);

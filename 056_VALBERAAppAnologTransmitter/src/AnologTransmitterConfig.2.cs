@@ -14,6 +14,7 @@ using SelreFen.Formulae.Temperature.TCS;
 using VALBERA.Core;
 using SelreFen.SensorLib;
 using VALBERA.Core.Module;
+using DataAccess = SelreFen.SensorLib.DataAccess;
 
 namespace VALBERA.App.AnologTransmitter
 {

@@ -32,7 +32,6 @@ using VALBERA.Module.Temperature.Channels;
 using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Base.Channels;
-using VALBERA.UI.Base.Channels.UnitSetting;
 using VALBERA.UI.Base.SensorLibrary;
 using VALBERA.UI.Base.SettingForms;
 
@@ -40,7 +39,7 @@ using VALBERA.Windows.Forms;
 
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.Components;
-using VALBERA.UI.Components.Forms;
+using VALBERA.UI.HART.Components;
 using VALBERA.UI.Components.PopupForms;
 
 

@@ -86,6 +86,10 @@ namespace VALBERA.UI.Base
         // the default mode the fieldbus apps go back to when they close
         DPCAPP = Home,
         HostCommunication = Home,
+        // 056's mode while the transmitter check runs (the channel manager's transmitter lists)
+        // and 014's name for the multi-channel mode its configuration screens check.
+        Reserved = AnologTransmitter,
+        MultiChannelTester = MutilChannelController,
     }
 
     /// <summary>

@@ -9,6 +9,7 @@ using System;
 using System.Windows.Forms;
 using SelreFen.OS;
 using VALBERA.App.MultiChannelController.View;
+using TitleBarStyle = VALBERA.UI.Components.TitleBarStyle;
 
 namespace VALBERA.App.MultiChannelController.Form
 {

@@ -22,6 +22,7 @@ using VALBERA.Module.ADCurrent;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricS;
 using SelreFen.Application.Core;
+using Settings = VALBERA.Core.Settings;
 namespace VALBERA.App.MultiChannelController.Form
 {
     /// <summary>

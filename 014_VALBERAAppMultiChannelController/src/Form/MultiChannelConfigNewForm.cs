@@ -12,8 +12,6 @@ using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ChannelConfigs;
 using VALBERA.Module.Fieldbus;
-using VALBERA.Module.Pressure.ChannelConfigs;
-using VALBERA.Modules;
 using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components.PopupForms;

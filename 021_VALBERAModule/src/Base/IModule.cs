@@ -118,7 +118,41 @@ namespace VALBERA.Module.Base
         // Offered in the multi-channel list beside the two outputs; no function maps to it yet.
         SourcePressureCurrentDATA = 25,
         // The communicator's device functions; no function maps to it yet.
-        SDC = 26
+        SDC = 26,
+
+        // 014 MultiChannelController's module kinds that no module here is (the other product's
+        // RTD, counter, valve, relay, switch, encoder, brake and sensor boards, its high-voltage,
+        // power-meter, AD-input and HART test stations), from 1400 on.
+        PRTD = 1400,
+        Heart,
+        PCounter,
+        Counter,
+        Valve,
+        Relay,
+        Switch,
+        Encoder,
+        Brake,
+        Sensor,
+        HighVoltage,
+        HighVoltage_TestMaster,
+        HighVoltage_TestSlave,
+        PowerMeter,
+        External,
+        ADMeasurementInput_SourceOut,
+        ADMeasurementInput_SourceIn,
+        ADMeasurementInput_SourceIn_TestMaster,
+        ADMeasurementInput_SourceIn_TestSlave,
+        HART_TestMaster,
+        HART_TestSlave,
+        // 014's names for modules that are here, by the page its channel pickers put them on and
+        // the module class its GlobalUtil reads them from: the measure module (PT), the source
+        // module (Source; Clock, whose clock channel goes on the clock page and the others on the
+        // source page), the temperature module (PTEMP) and the AD input module.
+        PT = ElectricityM,
+        Source = ElectricityS,
+        Clock = ElectricityS,
+        PTEMP = Temperature,
+        ADMeasurementInput = ACDC
     }
 
     /// <summary>

@@ -22,6 +22,16 @@ namespace VALBERA.Module.Base
         // The temperature module's measure and source channels.
         MChannel = Temperature,
         SourceMeasure = InputOutput,
+
+        // 014's manual step: the channel kinds no channel here reports, from 1400 on; its
+        // ElectricMeasure is the electrical source's channel (the step casts it to one).
+        PT100 = 1400,
+        Voltage,
+        Current,
+        Resistor,
+        VoltageCompensate,
+        VoltageSimulate,
+        ElectricMeasure = InputOutput,
     }
 
     public enum FeatureType
@@ -292,5 +302,87 @@ namespace VALBERA.Module.Base
         PressureA = PM_ExtA,
         PressureM = PM_Gauge,
         DifferentialPressure = PM_Diff,
+
+        // 014 MultiChannelController: the other product's channels that no module here carries
+        // (its measure module's pressure channels P* and Pd*, its source module's Ps* and Pds*,
+        // the second RTD and TC, the thermistor and transfer-standard probes, a current output,
+        // the temperature page's Pv* items, the source page's GV/GA/W_Multi, the power meter's
+        // Power/ACSource, the barometric correction, the multi-channel controller and its
+        // Modbus meter), from 1400 on.
+        P1绝压_1 = 1400,
+        P2表压_1,
+        P3表压_2_N1,
+        P4_高快率表压_N1,
+        Pd1压差_1,
+        Pd2压差_2_N1,
+        Pd3大压差_N1,
+        Ps1绝压,
+        Ps2表压,
+        Ps3表压_N1,
+        Ps4_高快率_N1,
+        Pds1压差,
+        Pds2压差_N1,
+        Pds3大压差_N1,
+        RTD2,
+        RTD2_高快率,
+        TC2,
+        THERMIS,
+        XFER温度,
+        XFER2,
+        电流输出,
+        PvT,
+        PvT_PLUS,
+        PvTemp,
+        PvTemp_PLUS,
+        GV,
+        GA,
+        W_Multi,
+        Power,
+        ACSource,
+        AtmosphereCorrection,
+        MultChannelController,
+        MultiChannelControllerN,
+        Modbus,
+        // 014's names for functions that are here, as its GlobalUtil switch reads them back from
+        // the modules: the measure module's current (电流), the first RTD of the temperature
+        // measure side and the first TC of its source side, the external modules on ports A/B
+        // (Pma/Pmb gauge, Pmc differential, Pmco current outputs, CC current clamps), the
+        // barometer (EXT大气压); and the sync clock the multi-channel manager records by.
+        电流 = EM_mA,
+        RTD1 = TM_RTD,
+        TC1 = TS_TC,
+        Pma3表压N2 = PM_ExtA,
+        Pmb3表压N2 = PM_ExtB,
+        Pmc压差 = PM_Diff,
+        Pmco = Ext_CO_A,
+        PmcoN2 = Ext_CO_B,
+        CCA = Ext_CC_A,
+        CCB = Ext_CC_B,
+        EXT大气压 = PM_ATM,
+        EXT同步时钟 = ES_Clock,
+
+        // 056 AnologTransmitter's names, by the channel each one picks from the module
+        // dictionaries and the unit that picks it: measure mA, V, mV and the fourth measure
+        // channel (frequency); source mA, V, the ES2's V (its other voltage channel), mV and
+        // frequency; TC and RTD measure and source; pressure module A (PressureConfigurable),
+        // the differential module (PressureDP) and module B (ElectricSUB_D). ElectricSUV, an
+        // electric source item no module here has, takes a value of its own.
+        ElectricSUV = 1450,
+        ElectricM = EM_mA,
+        ElectricMN = EM_V,
+        ElectricMUN = EM_mV,
+        ElectricNegative = EM_Hz,
+        ElectricSM = ES_mA,
+        ElectricSN = ES_V,
+        ElectricSRV = ES_V_L,
+        ElectricSUN = ES_mV,
+        ElectricSR = ES_Hz,
+        ElectricMUT_STemperature = TM_TC,
+        ElectricSUT_STemperature = TS_TC,
+        ElectricMUT_RTD = TM_RTD,
+        ElectricSUT_RTD = TS_RTD,
+        PressureConfigurable = PM_ExtA,
+        PressureDP = PM_Diff,
+        ElectricSUB_D = PM_ExtB,
     }
 }

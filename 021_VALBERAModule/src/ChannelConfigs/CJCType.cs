@@ -29,6 +29,10 @@ namespace VALBERA.Module.ChannelConfigs
         Internal = Inner,
         InternalCJC = Inner,
         Module = Inner,
-        External = Ext
+        External = Ext,
+        // 056: the TC adapter, the fourth entry of its CJC list, stored as 3 (LocalRTD when read
+        // back from its profile).
+        Adapter = TCAdapter,
+        LocalRTD = TCAdapter
     }
 }

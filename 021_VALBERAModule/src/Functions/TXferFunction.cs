@@ -21,6 +21,11 @@ namespace VALBERA.Module.Functions
         public Unit OutputUnit { get { return OutputRange == null ? null : OutputRange.Unit; } }
 
         /// <summary>
+        /// The decimals the output is shown with: the output range's.
+        /// </summary>
+        public int OutputDecimal { get { return OutputRange == null ? 0 : OutputRange.Decimals; } }
+
+        /// <summary>
         /// The output for an input value.
         /// </summary>
         public abstract double GetNominalOutput(double input);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -10,7 +11,8 @@ namespace VALBERA.UI.HART.Components
 {
     /// <summary>
     /// Picks one of the channels given (e.g. the reference pressure module when several are
-    /// online): a row a channel; a tap on one closes the form with OK and SelectedChannel set.
+    /// online, or the analog transmitter's input or output channel): a row a channel; a tap on
+    /// one closes the form with OK and SelectedChannel set.
     /// </summary>
     public class ChannelSelectionForm : ucForm
     {
@@ -22,6 +24,35 @@ namespace VALBERA.UI.HART.Components
         /// The channel tapped (null until one is).
         /// </summary>
         public BaseChannel SelectedChannel { get; private set; }
+
+        /// <summary>
+        /// The channel tapped, as the analog transmitter reads it.
+        /// </summary>
+        public BaseChannel Selected
+        {
+            get { return SelectedChannel; }
+        }
+
+        private int modeNo = -1;
+
+        /// <summary>
+        /// The channel manager's channel number the list was taken from (0 measure, 1 source): the
+        /// title names that side.
+        /// </summary>
+        public int ModeNo
+        {
+            get { return modeNo; }
+            set
+            {
+                modeNo = value;
+                titleBar.LocalizableTitleKeyword = value == 0 ? "Measure" : value == 1 ? "Source" : "Reference_Selection";
+            }
+        }
+
+        public ChannelSelectionForm(List<BaseChannel> channels)
+            : this(channels.ToArray())
+        {
+        }
 
         public ChannelSelectionForm(BaseChannel[] channels)
         {

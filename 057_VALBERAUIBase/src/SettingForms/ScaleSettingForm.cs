@@ -312,6 +312,16 @@ namespace VALBERA.UI.Base.SettingForms
             this.Config.ScaleEnable = this.lbEnable.SwitchOn;
         }
 
+        /// <summary>
+        /// Fixes the input range to the one given: the caller ties it to its own range, so the
+        /// row only shows it and is not tapped.
+        /// </summary>
+        public void SetInputRangeFix()
+        {
+            this.lbInputRange.Tapped -= new System.EventHandler(this.InputRangeItem_Tapped);
+            this.lbInputRange.ItemStyle = ListItemStyle.WithoutRouteToChild;
+        }
+
         private void InputRangeItem_Tapped(object sender, EventArgs e)
         {
             using (NewNumericRangeBox numericRangeBox = new NewNumericRangeBox(VALBERA.Resources.StringsManager.GetString("Scale_Input_Range"), Math.Round(this.InputLrvWithDisplay,this.Decimals), Math.Round(this.InputUrvWithDisplay,this.Decimals), this.Decimals, Math.Round(this.InputRangeWithDisplay.LRV,this.InputRangeWithDisplay.Decimals), Math.Round(this.InputRangeWithDisplay.URV, this.InputRangeWithDisplay.Decimals),false,this.InputRangeWithDisplay.Unit))

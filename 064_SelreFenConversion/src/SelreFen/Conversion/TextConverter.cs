@@ -35,7 +35,7 @@ namespace SelreFen.Conversion
         /// (towards zero) when <paramref name="isRound"/> is false. NaN and infinities give
         /// <see cref="NaNText"/>; a negative zero shows as 0.
         /// </summary>
-        public static string Format(double value, int decimals, bool isRound)
+        public static string Format(this double value, int decimals, bool isRound)
         {
             if (double.IsNaN(value) || double.IsInfinity(value))
                 return NaNText;
