@@ -169,7 +169,7 @@ namespace VALBERA.App.DifferentialPressureModule
         {
             this.UIThread(() =>
             {
-                if (status != ModuleStatus.Connected)
+                if (status != ModuleStatus.Online)
                 {
                     lbPB.Visible = false;
                 }
@@ -206,7 +206,7 @@ namespace VALBERA.App.DifferentialPressureModule
             {
                 // Only A's handler moves B back to 645. B's handler moves B up to 570 only while A
                 // is hidden.
-                if (status != ModuleStatus.Connected)
+                if (status != ModuleStatus.Online)
                 {
                     lbPA.Visible = false;
                     lbPB.Location = new Point(0, 570);
@@ -235,7 +235,7 @@ namespace VALBERA.App.DifferentialPressureModule
 
         private void ResolutionItem_OnOptionsSelectedChanged(object sender, EventArgs e)
         {
-            // Any settings change first idles a connected differential module, and isStatusChange
+            // Any settings change first idles a running differential module, and isStatusChange
             // makes closing set it to Init.
             SetDifferentialPressureStatus();
             isStatusChange = true;
@@ -554,7 +554,7 @@ namespace VALBERA.App.DifferentialPressureModule
         private void SetDifferentialPressureStatus()
         {
             // 压差模块禁用后需要关闭压差压差
-            if (VALBERA.Module.Pressure.ExternalModules.Entity.ExtDiff.ModuleStatus == ModuleStatus.Connected)
+            if (VALBERA.Module.Pressure.ExternalModules.Entity.ExtDiff.ModuleStatus == ModuleStatus.Running)
             {
                 VALBERA.Module.Pressure.ExternalModules.Entity.ExtDiff.SetModuleStatus(ModuleStatus.Idle);
 

@@ -410,10 +410,11 @@ namespace VALBERA.Module.Pressure
         }
 
         /// <summary>
-        /// State machine for module A: Exception handshakes, WaitingToInitialize initializes,
-        /// Initialized starts polling, Running polls. Any failure leads to Busy, which stops the
-        /// module and returns it to Exception to retry. An FPM700_Pump skips initialization and
-        /// goes straight to Running.
+        /// State machine for module A: Exception (and Unknown, the module's state before its first
+        /// handshake) handshakes, WaitingToInitialize initializes, Initialized starts polling,
+        /// Online polls (the state the module's IsOnline and the screens read). Any failure leads
+        /// to Busy, which stops the module and returns it to Exception to retry. An FPM700_Pump
+        /// skips initialization and goes straight to Online.
         /// </summary>
         private void OnModuleAPolling()
         {
@@ -426,6 +427,7 @@ namespace VALBERA.Module.Pressure
                     var pressureModuleStatus = ExtPA.ModuleStatus;
                     switch (pressureModuleStatus)
                     {
+                        case ModuleStatus.Unknown:
                         case ModuleStatus.Exception:
                             // Both clients that share COM5 are closed so the 4800-baud client can
                             // take the port after a 50 ms pause.
@@ -441,7 +443,7 @@ namespace VALBERA.Module.Pressure
                             {
                                 if (ExtPA.Model == PressureModelCategory.FPM700_Pump)
                                 {
-                                    ExtPA.SetModuleStatus(ModuleStatus.Running);
+                                    ExtPA.SetModuleStatus(ModuleStatus.Online);
                                     ///打开模块时总会提示为新用户
                                     Core.Sound.Login();
 
@@ -481,7 +483,7 @@ namespace VALBERA.Module.Pressure
                                 _retryCountA = 3;
                             }
                             pressurePollingCounter = 0;
-                            ExtPA.SetModuleStatus(ModuleStatus.Running);
+                            ExtPA.SetModuleStatus(ModuleStatus.Online);
                             pressureModuleStatus = ExtPA.ModuleStatus;
                             Core.Sound.Login();
 
@@ -489,7 +491,7 @@ namespace VALBERA.Module.Pressure
                             // The profile config is applied only after Start.
                             ExtPA.SetConfig(ExtPA.ProfileConfig);
                             break;
-                        case ModuleStatus.Running:
+                        case ModuleStatus.Online:
                             if (ExtPA.DoOnlineWork())
                                 pressurePollingCounter = 0;
                             else
@@ -545,6 +547,7 @@ namespace VALBERA.Module.Pressure
                     var pressureModuleStatus = ExtPB.ModuleStatus;
                     switch (pressureModuleStatus)
                     {
+                        case ModuleStatus.Unknown:
                         case ModuleStatus.Exception:
                             commClients[1].Close();
                             commClients[3].Close();
@@ -556,7 +559,7 @@ namespace VALBERA.Module.Pressure
                             {
                                 if (ExtPB.Model == PressureModelCategory.FPM700_Pump)
                                 {
-                                    ExtPB.SetModuleStatus(ModuleStatus.Running);
+                                    ExtPB.SetModuleStatus(ModuleStatus.Online);
                                     Core.Sound.Login();
 
                                     ExtPB.Start();
@@ -588,14 +591,14 @@ namespace VALBERA.Module.Pressure
                                 _retryCountB = 3;
                             }
                             pressureBPollingCounter = 0;
-                            ExtPB.SetModuleStatus(ModuleStatus.Running);
+                            ExtPB.SetModuleStatus(ModuleStatus.Online);
                             pressureModuleStatus = ExtPB.ModuleStatus;
                             Core.Sound.Login();
 
                             ExtPB.Start();
                             ExtPB.SetConfig(ExtPB.ProfileConfig);
                             break;
-                        case ModuleStatus.Running:
+                        case ModuleStatus.Online:
                             if (ExtPB.DoOnlineWork())
                                 pressureBPollingCounter = 0;
                             else

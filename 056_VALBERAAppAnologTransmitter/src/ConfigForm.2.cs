@@ -957,7 +957,7 @@ namespace VALBERA.App.AnologTransmitter
             // UIHelper.UIThread.
             UIHelper.UIThread(this, () =>
             {
-                if (status == ModuleStatus.Connected)
+                if (status == ModuleStatus.Online)
                 {
                     // An input module that is still online is kept. Only an offline input is
                     // replaced by the module that just connected.

@@ -11,7 +11,8 @@
  * version) with their name, every other command with status Ok and a block of zeros (a module
  * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
  * auto-upload asks for. The ASCII pressure modules answer version, serial number, range and
- * reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
+ * reading queries for a -100..200 kPa gauge module (0.05 %FS) at the pressure of its port (A
+ * 12.5 kPa, B 2.5 kPa, so the differential module reads 10 kPa A-B), take every
  * write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
  * does after a reset: download parameters, erase, download into a 64 KB flash image, the sum of
@@ -40,6 +41,7 @@ struct port
     const char *name;
     int kind;
     const char *model;
+    const char *pressure; /* ASCII pressure modules: the reading, in kPa */
     int master, slave;
     char link[4096];
     unsigned char in[4096];
@@ -57,8 +59,8 @@ static struct port ports[] = {
     { "COM3", CPPI, "ES" },
     { "COM4", CPPI, "TMS" },
     { "I2C3", CPPI, "ACM" },
-    { "COM5", ASCII, "DPS" },
-    { "COM6", ASCII, "DPS" },
+    { "COM5", ASCII, "DPS", "12.5000" },
+    { "COM6", ASCII, "DPS", "2.5000" },
 };
 #define PORT_COUNT (int)(sizeof(ports) / sizeof(ports[0]))
 
@@ -359,7 +361,10 @@ static void ascii_command(struct port *p, const char *line)
     else if (strcmp(line, "R:ORAN::") == 0)
         data = "-100kPa:200kPa:G:3";
     else if (strcmp(line, "R:MRMD::") == 0)
-        data = "0.0000:kPa";
+    {
+        snprintf(text, sizeof text, "%s:kPa", p->pressure);
+        data = text;
+    }
     else if (strncmp(line, "R:OTEMP", 7) == 0)
         data = "25.00";
     else if (strcmp(line, "W:OCONT:1") == 0)
@@ -428,7 +433,11 @@ static void send_burst(struct port *p)
     if (p->kind == CPPI)
         cppi_send(p, LIVE_DATA, zeros, ZERO_BLOCK);
     else
-        send_all(p, "*P 0.0000 kPa\r\n", 15);
+    {
+        char line[64];
+        snprintf(line, sizeof line, "*P %s kPa\r\n", p->pressure);
+        send_all(p, line, strlen(line));
+    }
 }
 
 static int open_port(struct port *p, const char *dir)

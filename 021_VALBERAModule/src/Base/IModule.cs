@@ -42,8 +42,8 @@ namespace VALBERA.Module.Base
         UNINITIALIZED = WaitingToInitialize,
         NotInitlized = WaitingToInitialize,
         RUNNING = Running,
-        // A pressure module works normally once ExternalModules has set it Running.
-        Normal = Running,
+        // A pressure module works normally once ExternalModules has set it Online.
+        Normal = Online,
         BUSY = Busy,
         DISCONNECT = Disconnected,
 
