@@ -66,6 +66,8 @@ namespace VALBERA.App.MultiChannelController.Form
 
             ucTitleBar1.LocalizableTitleKeyword = "LeakTest_ModuleType";
             ucTitleBar1.IsShowHome = true; 
+            // Back hands the checked channels on: the configuration screen takes them on OK.
+            ucTitleBar1.LeftButton.DialogResult = DialogResult.OK;
             // This list is the fixed initial selection that every rebuild is matched against.
             _channelList.AddRange(channels);
             InitView();
