@@ -33,6 +33,11 @@ namespace VALBERA.Module.ChannelConfigs
         // 056: the TC adapter, the fourth entry of its CJC list, stored as 3 (LocalRTD when read
         // back from its profile).
         Adapter = TCAdapter,
-        LocalRTD = TCAdapter
+        LocalRTD = TCAdapter,
+
+        // The remote TC config commands' names (058 SCPI, also 015 and 056): Auto is the module's
+        // own (internal) compensation, the one that is not Fixed; Fix is Fixed.
+        Auto = Inner,
+        Fix = Fixed
     }
 }
