@@ -303,7 +303,6 @@ namespace VALBERA.Module.Base
         PressureM = PM_Gauge,
         DifferentialPressure = PM_Diff,
 
-<<<<<<< HEAD
         // 014 MultiChannelController: the other product's channels that no module here carries
         // (its measure module's pressure channels P* and Pd*, its source module's Ps* and Pds*,
         // the second RTD and TC, the thermistor and transfer-standard probes, a current output,
@@ -385,7 +384,7 @@ namespace VALBERA.Module.Base
         PressureConfigurable = PM_ExtA,
         PressureDP = PM_Diff,
         ElectricSUB_D = PM_ExtB,
-=======
+
         // The remote commands' function names (058 SCPI), sent as text (ToString()): each keeps a
         // code of its own, from 200, so it comes back as written; FunctionTypes.Meaning gives the
         // function each one loads.
@@ -479,6 +478,5 @@ namespace VALBERA.Module.Base
             FunctionType meaning;
             return meanings.TryGetValue(type, out meaning) ? meaning : type;
         }
->>>>>>> main
     }
 }
