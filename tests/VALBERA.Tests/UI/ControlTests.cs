@@ -56,6 +56,10 @@ namespace VALBERA.Tests.UI
                 try { label.Press(10, 10); }
                 finally { Utils.TouchEnabled = true; }
                 Assert.Equal(1, taps);
+                // Not TouchEnabled (as the designers set rows and buttons) only turns its gestures off.
+                label.TouchEnabled = false;
+                label.Press(10, 10);
+                Assert.Equal(2, taps);
             }
         }
 
