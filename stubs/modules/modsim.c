@@ -1,7 +1,8 @@
 /* Stand-in for the calibrator's measurement modules at the far end of their ports. Each port
  * the program opens by name (COM2 the electric measure module, COM3 the electric source module,
  * COM4 the temperature module, I2C3 the AC/DC current module, COM5 and COM6 the external
- * pressure modules) becomes a pseudo-terminal, linked under that name in the folder given as the
+ * pressure modules, or the fieldbus module of fieldbus.c on the one MODSIM_FIELDBUS names, COM1
+ * the Bluetooth chip of ../ble/bgm111.c) becomes a pseudo-terminal, linked under that name in the folder given as the
  * first argument (the program's folder, where the port names land), so the program's own serial
  * code reaches it; further arguments choose ports (default: all). The program needs
  * libptyline.so preloaded for a pseudo-terminal to open as a serial port.
@@ -70,6 +71,7 @@ static struct port ports[] = {
     { "I2C3", CPPI, "ACM" },
     { "COM5", ASCII, "DPS", "12.5000" },
     { "COM6", ASCII, "DPS", "2.5000" },
+    { "COM1", 2, "BGM111" }, /* the Bluetooth chip, ../ble/bgm111.c */
 };
 #define PORT_COUNT (int)(sizeof(ports) / sizeof(ports[0]))
 
@@ -105,6 +107,9 @@ static void send_all(struct port *p, const void *data, size_t n)
         n -= (size_t)w;
     }
 }
+
+#include "../ble/bgm111.c"
+#include "fieldbus.c"
 
 /* CRC-16/MODBUS, as iCppiV2Telegram.Crc16. */
 static unsigned short crc16(const unsigned char *d, int n)
@@ -432,6 +437,10 @@ static void receive(struct port *p)
             return;
         if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
             used = p->count == 1 ? 0 : loader_frame(p);
+        else if (p->kind == BGAPI)
+            used = bgapi_frame(p);
+        else if (p->kind == FIELDBUS)
+            used = fieldbus_frame(p);
         else if (p->kind == ASCII)
             used = ascii_line(p);
         else if (p->in[0] == 0xA5)
@@ -495,6 +504,7 @@ int main(int argc, char **argv)
     signal(SIGINT, on_signal);
     signal(SIGTERM, on_signal);
     signal(SIGPIPE, SIG_IGN);
+    fieldbus_place(getenv("MODSIM_FIELDBUS"));
     for (int i = 0; i < PORT_COUNT; i++)
     {
         int chosen = argc <= 2;
@@ -511,6 +521,8 @@ int main(int argc, char **argv)
         fds[n].fd = ports[i].master;
         fds[n].events = POLLIN;
         open_ports[n++] = &ports[i];
+        if (ports[i].kind == BGAPI)
+            bgapi_boot(&ports[i]);
     }
     fflush(stdout);
     if (n == 0)
