@@ -32,7 +32,6 @@ using VALBERA.Module.Temperature.Channels;
 using VALBERA.Resources;
 using VALBERA.UI.Base;
 using VALBERA.UI.Base.Channels;
-using VALBERA.UI.Base.Channels.UnitSetting;
 using VALBERA.UI.Base.SensorLibrary;
 using VALBERA.UI.Base.SettingForms;
 
@@ -40,7 +39,7 @@ using VALBERA.Windows.Forms;
 
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.Components;
-using VALBERA.UI.Components.Forms;
+using VALBERA.UI.HART.Components;
 using VALBERA.UI.Components.PopupForms;
 
 
@@ -958,7 +957,7 @@ namespace VALBERA.App.AnologTransmitter
             // UIHelper.UIThread.
             UIHelper.UIThread(this, () =>
             {
-                if (status == ModuleStatus.Connected)
+                if (status == ModuleStatus.Online)
                 {
                     // An input module that is still online is kept. Only an offline input is
                     // replaced by the module that just connected.

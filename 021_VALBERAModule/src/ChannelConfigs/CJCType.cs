@@ -30,6 +30,10 @@ namespace VALBERA.Module.ChannelConfigs
         InternalCJC = Inner,
         Module = Inner,
         External = Ext,
+        // 056: the TC adapter, the fourth entry of its CJC list, stored as 3 (LocalRTD when read
+        // back from its profile).
+        Adapter = TCAdapter,
+        LocalRTD = TCAdapter,
 
         // 015 Task's temperature forms offer Auto, Fixed, Ext and Adapter and cast the option's
         // index to this enum; their layouts show what each name is: no CJC row (Inner), a fixed
