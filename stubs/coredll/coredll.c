@@ -306,6 +306,9 @@ static void event_init(event_state *e, int manual, int initial, int shared)
     pthread_condattr_init(&ca);
     if (shared) {
         pthread_mutexattr_setpshared(&ma, PTHREAD_PROCESS_SHARED);
+        /* a process that dies holding the lock must not block the others: a Windows event has
+           no owner */
+        pthread_mutexattr_setrobust(&ma, PTHREAD_MUTEX_ROBUST);
         pthread_condattr_setpshared(&ca, PTHREAD_PROCESS_SHARED);
     }
     pthread_mutex_init(&e->lock, &ma);
@@ -314,6 +317,13 @@ static void event_init(event_state *e, int manual, int initial, int shared)
     e->signaled = initial;
     __sync_synchronize();
     e->ready = 1;
+}
+
+/* Takes an event's lock; one left by a process that died is taken over. */
+static void event_lock(event_state *e)
+{
+    if (pthread_mutex_lock(&e->lock) == EOWNERDEAD)
+        pthread_mutex_consistent(&e->lock);
 }
 
 /* Maps the named event; creates it when create is set. Returns NULL when it does not exist. */
@@ -397,7 +407,7 @@ int32_t EventModify(void *hEvent, int32_t func)
     event_state *e;
     if (h == NULL) return 0;
     e = h->event;
-    pthread_mutex_lock(&e->lock);
+    event_lock(e);
     switch (func) {
     case EVENT_SET:
         e->signaled = 1;
@@ -420,18 +430,31 @@ int32_t EventModify(void *hEvent, int32_t func)
     return 1;
 }
 
-static uint32_t wait_event(event_state *e, uint32_t ms)
+/* A named event lives in shared memory, where a waiter may be a process that dies while it waits:
+   a process-shared condition variable can then block its next signaller for good (and with it
+   every program that takes the lock), so such an event is waited on by looking at it every 2 ms. */
+static uint32_t wait_event(event_state *e, uint32_t ms, int shared)
 {
-    struct timespec ts;
+    struct timespec ts, now;
     unsigned generation;
     int rc = 0, done;
     deadline_after(&ts, ms);
-    pthread_mutex_lock(&e->lock);
+    event_lock(e);
     generation = e->generation;
     e->waiters++;
-    while (!e->signaled && generation == e->generation && rc == 0)
+    while (!e->signaled && generation == e->generation && rc == 0) {
+        if (shared) {
+            pthread_mutex_unlock(&e->lock);
+            usleep(2000);
+            event_lock(e);
+            clock_gettime(CLOCK_REALTIME, &now);
+            if (ms != INFINITE && (now.tv_sec > ts.tv_sec || (now.tv_sec == ts.tv_sec && now.tv_nsec >= ts.tv_nsec)))
+                rc = ETIMEDOUT;
+            continue;
+        }
         rc = (ms == INFINITE) ? pthread_cond_wait(&e->changed, &e->lock)
                               : pthread_cond_timedwait(&e->changed, &e->lock, &ts);
+    }
     done = e->signaled || generation != e->generation;
     if (e->signaled && !e->manual) e->signaled = 0;
     e->waiters--;
@@ -459,7 +482,7 @@ uint32_t WaitForSingleObject(void *hHandle, uint32_t dwMilliseconds)
         }
         return rc == 0 ? WAIT_OBJECT_0 : WAIT_FAILED;
     case K_EVENT:
-        return wait_event(h->event, ms);
+        return wait_event(h->event, ms, h->shared);
     case K_THREAD:
         deadline_after(&ts, ms);
         pthread_mutex_lock(&h->lock);
