@@ -215,7 +215,8 @@ namespace VALBERA.Module.ElectricM
 
         /// <summary>
         /// The calibration item of a channel: its item code, range and three default points
-        /// (the range's ends and its middle).
+        /// (the range's ends and its middle), each reference allowed within 10 % of the range's
+        /// full scale around its point (as the AC/DC module's items).
         /// </summary>
         public static CalibrationItemInfo GetCalItemInfo(FunctionType type)
         {
@@ -223,8 +224,10 @@ namespace VALBERA.Module.ElectricM
             if (!ChannelDic.TryGetValue(type, out ch) || ch.InnerRange == null)
                 return null;
             Common.TRange r = ch.InnerRange;
-            return new CalibrationItemInfo(ch, ch.ItemCode, r.RangeText, r.Unit, double.NaN,
-                new double[] { r.LRV, (r.LRV + r.URV) / 2, r.URV });
+            double[] points = { r.LRV, (r.LRV + r.URV) / 2, r.URV };
+            double band = Math.Max(Math.Abs(r.LRV), Math.Abs(r.URV)) / 10;
+            return new CalibrationItemInfo(ch, ch.ItemCode, r.RangeText, r.Unit, band, points,
+                Array.ConvertAll(points, p => p - band), Array.ConvertAll(points, p => p + band));
         }
 
         #endregion

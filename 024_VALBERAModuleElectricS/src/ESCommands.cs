@@ -133,6 +133,28 @@ namespace VALBERA.Module.ElectricS
         }
 
         /// <summary>
+        /// An output's linear correction (points and the readings against them), in the layout
+        /// and with the codes the external modules' linear correction uses (0x49 write, 0x53 read).
+        /// </summary>
+        public bool SetLinearCorrectData(CalibrationData data)
+        {
+            iCppiV2Telegram resp = Dispatcher.Execute(new iCppiV2Telegram(this.Address, 0x0049, CalibrationData.ConvertToLinearCorrectTelegram(data)),
+                new iCppiV2Policy(1000)) as iCppiV2Telegram;
+            return iCppiV2Telegram.IsStatusOk(resp);
+        }
+
+        public bool GetLinearCorrectData(byte itemID, out CalibrationData data)
+        {
+            data = null;
+            iCppiV2Telegram resp = Dispatcher.Execute(new iCppiV2Telegram(this.Address, 0x0053, new byte[] { itemID }),
+                new iCppiV2Policy(2000)) as iCppiV2Telegram;
+            if (!iCppiV2Telegram.IsStatusOk(resp))
+                return false;
+            data = CalibrationData.ConvertToLinearCorrectData(resp.Block);
+            return true;
+        }
+
+        /// <summary>
         /// Restores the item's factory data; for a role other than Normal the Normal data too.
         /// </summary>
         public bool ClearCalibrationData(CalibrationRole role, byte itemID)

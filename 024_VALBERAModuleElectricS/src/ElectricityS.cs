@@ -205,7 +205,8 @@ namespace VALBERA.Module.ElectricS
 
         /// <summary>
         /// The calibration item of a channel's output item: its range and three default points
-        /// (the range's ends and its middle).
+        /// (the range's ends and its middle), each target and reading allowed within 10 % of the
+        /// range's full scale around its point (as the AC/DC module's items).
         /// </summary>
         public static CalibrationItemInfo GetCalItemInfo(FunctionType type, byte itemCode)
         {
@@ -215,8 +216,10 @@ namespace VALBERA.Module.ElectricS
             TRange r = ch.InnerRange ?? ch.Range;
             if (r == null)
                 return null;
-            return new CalibrationItemInfo(ch, itemCode, r.RangeText, r.Unit, double.NaN,
-                new double[] { r.LRV, (r.LRV + r.URV) / 2, r.URV });
+            double[] points = { r.LRV, (r.LRV + r.URV) / 2, r.URV };
+            double band = Math.Max(Math.Abs(r.LRV), Math.Abs(r.URV)) / 10;
+            return new CalibrationItemInfo(ch, itemCode, r.RangeText, r.Unit, band, points,
+                Array.ConvertAll(points, p => p - band), Array.ConvertAll(points, p => p + band));
         }
 
         /// <summary>

@@ -52,6 +52,14 @@ namespace VALBERA.UI.Components
         }
 
         /// <summary>
+        /// The home button (the bar's own handler goes home unless the screen intercepts it).
+        /// </summary>
+        public ucButton HomeButton
+        {
+            get { return homeButton; }
+        }
+
+        /// <summary>
         /// A second button left of the right button.
         /// </summary>
         public ucButton RightFirstButton

@@ -13,6 +13,7 @@ using VALBERA.Core;
 using SelreFen.Application.Core;
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;
+using DataType = VALBERA.Module.Common.CalibrationType;
 using VALBERA.Module.ElectricM;
 using SelreFen.IO.Log;
 using VALBERA.Module.ElectricS;
@@ -242,6 +243,30 @@ namespace VALBERA.UI.Setup
                         break;
                 }
             }
+        }
+
+        /// <summary>
+        /// One calibration item of a module (ElectricM, ElectricS, Temperature, ACMoudle): its
+        /// points, units and decimals come from the item and its channel; a temperature item is a
+        /// source when its channel outputs. Opens in Ready with the module's stored data.
+        /// </summary>
+        public ElectricCalibrationForm(CalibrationRole role, ModuleType moduleType, CalibrationItemInfo info)
+        {
+            InitializeComponent();
+            CalibrationProcessControls.Add(this, titleBar, out lblTime, out tbResult, out tbProcess, out btnleft, out btnright,
+                btnleft_Tapped, btnright_Tapped, HomeButton_Tapped, LeftButton_Tapped);
+            Role = role;
+            ModuleType = moduleType;
+            CaliItemInfo = info;
+            CalItemId = info.ItemId;
+            CalItem = info.FunType;
+            UnitStr = info.CaliItemUnit != null ? info.CaliItemUnit.Name : string.Empty;
+            decimals = info.Channel != null ? info.Channel.Decimals : 3;
+            CaltoStandarlimit = info.CalPointsLimit;
+            isSource = info.Channel is IOutputable;
+            pointsCount = info.DefaultCalPoints.Length;
+            InitMaxError();
+            State = CalibrationState.Ready;
         }
 
         #region----------按钮事件----------

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using SelreFen.Application.Core;
 using VALBERA.Resources;
+using VALBERA.UI.Base;
 using VALBERA.UI.Components;
 using VALBERA.UI.Setup.Calibration;
 using VALBERA.UI.Setup.DataProtection;
@@ -58,18 +59,17 @@ namespace VALBERA.UI.Setup
         }
 
         /// <summary>
-        /// Opens 033's CalibrationForm by its class name, as HartFormManager opens a HART screen:
-        /// the row stays idle while that screen is not in the build (see README).
+        /// The channels work in channel calibration mode while the calibration screens are open,
+        /// as they work in calibrator mode while the calibrator is (MainForm).
         /// </summary>
         private void liCalibrate_Tapped(object sender, EventArgs e)
         {
-            Type type = typeof(SetupForm).Assembly.GetType("VALBERA.UI.Setup.Calibration.CalibrationForm");
-            if (type == null)
-                return;
-            using (Form form = (Form)Activator.CreateInstance(type, CalibrationRole.User))
+            ChannelManager.Entity.Mode = ManagerMode.ChannelCalibration;
+            using (CalibrationForm form = new CalibrationForm(CalibrationRole.User))
             {
                 form.ShowDialog();
             }
+            ChannelManager.Entity.Mode = ManagerMode.NormalMode;
         }
 
         private void liMaintenance_Tapped(object sender, EventArgs e)

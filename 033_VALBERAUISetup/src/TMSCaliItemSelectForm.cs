@@ -27,6 +27,8 @@ using System.Text;
 using SelreFen.Application.Core;
 using SelreFen.Formulae.Temperature.TCS;
 using SelreFen.Formulae.Temperature.RTDS;
+using RTDS = SelreFen.Formulae.Temperature.RTDS;
+using TCS = SelreFen.Formulae.Temperature.TCS;
 using VALBERA.Module.ADCurrent;
 using VALBERA.Module.ADCurrent.Channels;
 using VALBERA.Module.ExternalModules;
@@ -205,7 +207,7 @@ namespace VALBERA.UI.Setup
         {
             // CJC loads no channel. When no item is found it returns without the error sound or
             // popup that the other items give.
-            CalibrationItemInfo item = VALBERA.Module.Temperature.Temperature.GetCalItemInfo(FunctionType.TemperatureMeasureCJC, isRefRtd: false, isTM: true);
+            CalibrationItemInfo item = VALBERA.Module.Temperature.Temperature.GetCalItemInfo(FunctionType.TemperatureMeasureCJC, false, true);
 
             if (item is null) { return; }
 

@@ -57,6 +57,12 @@ namespace VALBERA.UI.WireHelper
         ExtOutput_24V,
         ExtOutput_mASRC,
         ExtOutput_mASink,
+        // 033's calibration picture for a power meter's items: no table entry, no module here.
+        EM_ActiveCurrentA,
+        EM_ActiveCurrentBorC,
+        EM_Frequency,
+        EM_ActiveSingePhaseVoltageCurrentFrequency,
+        EM_ActiveSingePhaseReRegularv,
     }
 
     /// <summary>
@@ -81,6 +87,11 @@ namespace VALBERA.UI.WireHelper
         RTDS,
         TCM,
         TCS,
+        // 033's calibration picture for another temperature module's items: no table entry.
+        MCU_Resistance,
+        AD_Temperature,
+        AD_Temperature_8,
+        AD_Temperature_4,
     }
 
     public class HelperNew

@@ -6,7 +6,6 @@ using SelreFen.OS;
 using System.Drawing;
 using VALBERA.Module.Base;
 using VALBERA.Module.Output;
-using VALBERA.Module.Channels;
 using VALBERA.Module.Functions;
 using System.Drawing.Drawing2D;
 using VALBERA.UI.Base.Channels;
@@ -167,8 +166,8 @@ namespace VALBERA.UI.Base
             if (!Utility.IsDesignTime)
             {
                 electricity.CurrentChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
-                Temperature.Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
-                Temperature.Temperature.Entity.OnSChannelOutputTypeChanged -= Entity_OnSChannelOutputTypeChanged;
+                Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
+                Temperature.Entity.OnSChannelOutputTypeChanged -= Entity_OnSChannelOutputTypeChanged;
                 ElectricityS.Entity.OnChannelOutputTypeChanged -= Entity_OnChannelOutputTypeChanged;
 
                 temperature.OnSChannelChanged -= temperature_OnSChannelChanged;
@@ -183,8 +182,8 @@ namespace VALBERA.UI.Base
                     electricity.CurrentChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
                     electricity.CurrentChannel.OnSlopeStatusChanged += CurrentChannel_OnSlopeStatusChanged;
 
-                    Temperature.Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
-                    Temperature.Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged += CurrentChannel_OnSlopeStatusChanged;
+                    Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
+                    Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged += CurrentChannel_OnSlopeStatusChanged;
 
                     temperature.OnSChannelChanged += temperature_OnSChannelChanged;
 
@@ -195,7 +194,7 @@ namespace VALBERA.UI.Base
                     // other kind's event is hooked on the next call.
                     if (_currentChannel is TemperatureSChannel)
                     {
-                        Temperature.Temperature.Entity.OnSChannelOutputTypeChanged += Entity_OnSChannelOutputTypeChanged;
+                        Temperature.Entity.OnSChannelOutputTypeChanged += Entity_OnSChannelOutputTypeChanged;
                     }
                     else
                     {

@@ -8,6 +8,8 @@ namespace VALBERA.Core.Settings
 		Name,
 		[EnumDescription("SN")]
 		SN,
-		SensorName = Name
+		SensorName = Name,
+		// SensorsRTDInfoForm's name for the display by name (its sibling forms test Name there).
+		Temperature = Name
 	}
 }

@@ -113,7 +113,15 @@ namespace VALBERA.Module.Base
         // Offered in the multi-channel list beside the two outputs; no function maps to it yet.
         SourcePressureCurrentDATA = 25,
         // The communicator's device functions; no function maps to it yet.
-        SDC = 26
+        SDC = 26,
+        // 033's calibration screens: EM_SINGLEPHASE/ElectricM the measure module (its restore
+        // goes to ElectricityM), EM_SINGLEIPHASE the source module (its item 9 is the ES sine
+        // output), TEMPERATURE the temperature module, ACMoudle the AC/DC module.
+        EM_SINGLEPHASE = ElectricityM,
+        ElectricM = ElectricityM,
+        EM_SINGLEIPHASE = ElectricityS,
+        TEMPERATURE = Temperature,
+        ACMoudle = ACDC
     }
 
     /// <summary>

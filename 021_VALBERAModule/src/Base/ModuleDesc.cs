@@ -292,5 +292,85 @@ namespace VALBERA.Module.Base
         PressureA = PM_ExtA,
         PressureM = PM_Gauge,
         DifferentialPressure = PM_Diff,
+
+        // 033's calibration screens (item lists, date list, history and wiring-picture switches).
+        // A three-phase power meter's items and another temperature module's items: no module
+        // here carries them, so they take values of their own (EPPressureE2 + 1 on).
+        ElectricMRativeVoltageA = EPPressureE2 + 1,
+        ElectricMRativeCurentA,
+        ElectricMRativeVoltageB,
+        ElectricMRativeCurentB,
+        ElectricMRativeVoltageC,
+        ElectricMRativeCurentC,
+        ElectricMFrequency,
+        ElectricMRativeReGulersa,
+        ElectricMRativeReGulersb,
+        ElectricMRativeReGulerSc,
+        ElectricMRativeReGulerSo,
+        ElectricMRativeReGulerSe,
+        ElectricMRativeReGulerSf,
+        ElectricMRativeReACCURIENCY,
+        ElectricMRativeReRegularv,
+        TemperatureResistance,
+        TemperatureAD,
+        TemperatureAD_8,
+        TemperatureAD_4,
+        // The EM items the calibration lists offer, in the same order in its three places
+        // (item list, date list, history switch: Voltage/AI/U, Current/AO/I, Resistance/Vout/R,
+        // NTC/Preferece/M). Reading chosen: this EM module has no resistance or NTC input, so
+        // the last two are its other two calibrated ranges, mV and Hz (the history switch's
+        // error limits, 10 % of each range: 3 V, 3 mA, 30 mV, 5000 Hz, and its floor of 0 for M).
+        Function_Voltage = EM_V,
+        Function_Current = EM_mA,
+        Function_Resistance = EM_mV,
+        FunctionEx_NTC = EM_Hz,
+        EM_AI = EM_V,
+        EM_AO = EM_mA,
+        EM_Vout = EM_mV,
+        EM_Preferece = EM_Hz,
+        ElectricUValue = EM_V,
+        ElectricIValue = EM_mA,
+        ElectricRValue = EM_mV,
+        ElectricMValue = EM_Hz,
+        // The ES items, by the same rule: ES2 lists V range 1 (loaded in mV), 2 and 3 (in V),
+        // pulse and frequency, the first ES pulse, duty (the frequency output's duty cycle) and
+        // frequency; the date list names the same items in the same order (DI_Pulse, DI_Freq,
+        // ESOther, Loop24, HzOut; Loop24, Panel24, HzOut) and the history switch in its order
+        // (Rated, UP, UN, IP, IN, then Trigger for the mA output, which no list offers).
+        Function_V_Range1 = ES_mV,
+        Function_V_Range2 = ES_V_L,
+        Function_V_Range3 = ES_V,
+        Function_PulseOut = ES_Pulse,
+        Function_FreqOut = ES_Hz,
+        Function_DutyOut = ES_Hz,
+        DI_Pulse = ES_mV,
+        DI_Freq = ES_V_L,
+        ESOther = ES_V,
+        Loop24 = ES_Pulse,
+        Panel24 = ES_Hz,
+        HzOut = ES_Hz,
+        ElectricRated = ES_mV,
+        ElectricUPValue = ES_V_L,
+        ElectricUNValue = ES_V,
+        ElectricIPValue = ES_Pulse,
+        ElectricINValue = ES_Hz,
+        ElectricTriggerValue = ES_mA,
+        // The temperature items: CJC/mV is the TC channel, 400 (and 4K) the RTD channel; Value
+        // the TC item in mV, Raw the RTD item in ohm (its floor of 0).
+        TemperatureMeasureCJC = TM_TC,
+        TemperatureMeasure400 = TM_RTD,
+        TemperatureSourceCJC = TS_TC,
+        TemperatureSource400 = TS_RTD,
+        TemperatureValue = TM_TC,
+        TemperatureRaw = TM_RTD,
+        TemperatureSourceValue = TS_TC,
+        TemperatureSourceRaw = TS_RTD,
+        // The AC/DC module's one channel, loaded for its DC, AC, AC2 and frequency calibrations.
+        ADCurrent = ACDC_Current,
+        ACCurrent = ACDC_Current,
+        ACM_Current_Hz = ACDC_Current,
+        ACMeasurement = ACDC_Current,
+        ACMetering = ACDC_Current,
+        ACMoudleValue = ACDC_Current,
     }
 }

@@ -29,6 +29,9 @@ namespace VALBERA.Module.ChannelConfigs
         Internal = Inner,
         InternalCJC = Inner,
         Module = Inner,
-        External = Ext
+        External = Ext,
+        // 033's TC mV calibration items (measure and source): the module's own reference.
+        EmbeddedOffset = Inner,
+        InternalRef = Inner
     }
 }

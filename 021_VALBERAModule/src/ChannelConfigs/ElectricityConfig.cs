@@ -60,7 +60,15 @@ namespace VALBERA.Module.ChannelConfigs
         // The AC/DC current dialog's names for its PV options AC, DC and Hz.
         ACV = AC,
         DCV = DC,
-        DCA = Hz
+        DCA = Hz,
+        // 033's calibration screens: the AC forms (AV0000, PV1, V_AND_HZ) read the AC 300 V
+        // value, the DC forms (Automatic, PV2) the DC 300 V value, the frequency form the Hz one.
+        AV0000 = AC300,
+        PV1 = AC300,
+        V_AND_HZ = AC300,
+        Automatic = DC300,
+        PV2 = DC300,
+        Current = Hz
     }
 
     /// <summary>
@@ -73,7 +81,13 @@ namespace VALBERA.Module.ChannelConfigs
         ThreeWireDD = 2,
         // The AC/DC current dialog's names: AC for an AC or Hz reading, DC for a DC one.
         Current = AC,
-        ECC = DC
+        ECC = DC,
+        // 033's calibration screens: the AC, AC2 and frequency forms measure AC, the DC form DC.
+        ACW = AC,
+        Test = AC,
+        PT = AC,
+        Ic = AC,
+        Electrical = DC
     }
 
     /// <summary>

@@ -121,6 +121,14 @@ namespace VALBERA.Module.ElectricS.Channels
 
         public ChannelConfigs.ElectricSChannelSettings ESChannelSettings { get { return (ChannelConfigs.ElectricSChannelSettings)ChannelSettings; } }
 
+        /// <summary>
+        /// A channel with its ranges; the first is the one it outputs in.
+        /// </summary>
+        public ElectricSChannel(Guid id, String name, FunctionType funcType, byte itemCode, TRange[] ranges, Image normal, Image active)
+            : this(id, name, funcType, itemCode, ranges[0], normal, active)
+        {
+        }
+
         public ElectricSChannel(Guid id, String name, FunctionType funcType, byte itemCode, TRange range, Image normal, Image active)
             : base(id, name, funcType, normal, active)
         {

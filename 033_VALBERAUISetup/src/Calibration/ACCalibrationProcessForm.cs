@@ -223,6 +223,24 @@ namespace VALBERA.UI.Setup.Calibration
             tbResult.Visible = false;
         }
 
+        /// <summary>
+        /// The AC item of the AC/DC module (firmware up to MultiFrequencyVersion): voltage points
+        /// (rows, two per range) by one frequency pair (columns). Opens in Ready with the stored
+        /// data.
+        /// </summary>
+        public ACCalibrationProcessForm(CalibrationRole role, byte calItemId)
+        {
+            InitializeComponent();
+            CalibrationProcessControls.Add(this, titleBar, out lblTime, out tbResult, out tbProcess, out btnleft, out btnright,
+                btnleft_Tapped, btnright_Tapped, HomeButton_Tapped, LeftButton_Tapped);
+            Role = role;
+            CalItemId = calItemId;
+            calInfoByV = ADCurrent.GetACCalItemInfoByV;
+            calInfoByF = ADCurrent.GetACCalItemInfoByFOld;
+            gearsText = new List<string>(VALBERA.Module.ADCurrent.Channels.ACMChannel.InnerACRanges.Select(r => r.RangeText));
+            State = CalibrationState.Ready;
+        }
+
         private void HomeButton_Tapped(object sender, EventArgs e)
         {
             if (state != CalibrationState.Ready)

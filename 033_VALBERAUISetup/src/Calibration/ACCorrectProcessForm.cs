@@ -152,6 +152,26 @@ namespace VALBERA.UI.Setup.Calibration
         }
 
         #region 主 窗口
+        /// <summary>
+        /// The AC2 correction of the AC/DC module: the grid of points the user chooses. Ready
+        /// shows the stored readings, or with the left button the coefficients table.
+        /// </summary>
+        public ACCorrectProcessForm(CalibrationRole role, byte calItemId)
+        {
+            InitializeComponent();
+            CalibrationProcessControls.Add(this, titleBar, out lblTime, out tbResult, out tbProcess, out btnleft, out btnright,
+                btnleft_Tapped, btnright_Tapped, HomeButton_Tapped, LeftButton_Tapped);
+            tbResultCoe = new ucTable();
+            tbResultCoe.Bounds = tbResult.Bounds;
+            tbResultCoe.Visible = false;
+            Controls.Add(tbResultCoe);
+            Role = role;
+            CalItemId = calItemId;
+            decimals = 4;
+            cellWidth = 90;
+            State = CalibrationState.Ready;
+        }
+
         private void HomeButton_Tapped(object sender, EventArgs e)
         {
             // Outside Ready, leaving would drop the readings recorded so far, so the user must

@@ -190,6 +190,26 @@ namespace VALBERA.UI.Setup.Calibration
             }
         }
 
+        /// <summary>
+        /// The DC item of the AC/DC module: its points in blocks of three per range (3, 30 and
+        /// 300 V), shown under the range's name. Opens in Ready with the stored data.
+        /// </summary>
+        public DCCorrectProcessForm(CalibrationRole role)
+        {
+            InitializeComponent();
+            CalibrationProcessControls.Add(this, titleBar, out lblTime, out tbResult, out tbProcess, out btnleft, out btnright,
+                btnleft_Tapped, btnright_Tapped, HomeButton_Tapped, LeftButton_Tapped);
+            Role = role;
+            CaliItemInfo = ADCurrent.GetDCCalItemInfo;
+            CalItemId = CaliItemInfo.ItemId;
+            CaltoStandarlimit = CaliItemInfo.CalPointsLimit;
+            UnitStr = CaliItemInfo.CaliItemUnit.Name;
+            pointsCount = CaliItemInfo.DefaultCalPoints.Length;
+            gearsText = new List<string>(VALBERA.Module.ADCurrent.Channels.ACMChannel.InnerDCRanges.Select(r => r.RangeText));
+            decimals = 4;
+            State = CalibrationState.Ready;
+        }
+
         #region Event Handle
         private void HomeButton_Tapped(object sender, EventArgs e)
         {

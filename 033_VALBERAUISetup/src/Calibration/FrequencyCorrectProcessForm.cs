@@ -179,6 +179,24 @@ namespace VALBERA.UI.Setup.Calibration
             base.OnClosing(e);
         }
 
+        /// <summary>
+        /// The Hz item of the AC/DC module. Opens in Ready with the stored data.
+        /// </summary>
+        public FrequencyCorrectProcessForm(CalibrationRole role)
+        {
+            InitializeComponent();
+            CalibrationProcessControls.Add(this, titleBar, out lblTime, out tbResult, out tbProcess, out btnleft, out btnright,
+                btnleft_Tapped, btnright_Tapped, HomeButton_Tapped, LeftButton_Tapped);
+            Role = role;
+            CaliItemInfo = ADCurrent.GetHzCalItemInfo;
+            CalItemId = CaliItemInfo.ItemId;
+            CaltoStandarlimit = CaliItemInfo.CalPointsLimit;
+            UnitStr = CaliItemInfo.CaliItemUnit.Name;
+            pointsCount = CaliItemInfo.DefaultCalPoints.Length;
+            decimals = 3;
+            State = CalibrationState.Ready;
+        }
+
         private void HomeButton_Tapped(object sender, EventArgs e)
         {
             if (state != CalibrationState.Ready)

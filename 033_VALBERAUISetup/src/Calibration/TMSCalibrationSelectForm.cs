@@ -3,8 +3,6 @@ using VALBERA.Module.Base;
 using VALBERA.Module.ADCurrent;
 using VALBERA.Module.ChannelConfigs;
 using VALBERA.Module.ExternalModules;
-using VALBERA.Module.VoltageSource;
-using VALBERA.UI.Activities;
 using VALBERA.UI.Base;
 using VALBERA.UI.Setup.Calibration.Calibration.ACM;
 using VALBERA.Windows.Forms;

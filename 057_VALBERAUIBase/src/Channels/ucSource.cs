@@ -7,6 +7,7 @@ using VALBERA.Core;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricS;
+using VALBERA.Module.ElectricS.Channels;
 using VALBERA.Module.Pressure;
 using VALBERA.Module.Temperature;
 using VALBERA.Resources;
@@ -31,6 +32,11 @@ namespace VALBERA.UI.Base.Channels
         private ucLabel lblValue;
         private ucLabel lblUnit;
         private ucSourceItemsMenu _itemMenu = new ucSourceItemsMenu();
+        /// <summary>
+        /// The manual-step bar under the value (the calibrator's, not the transmitter's): steps
+        /// an output channel's value by a share of its range.
+        /// </summary>
+        private ManualStep.ucManualStep manualStep;
         private Color valueColor = ThemesManager.Theme.ForeColor;
         private BaseChannel _currentChannel = null;
         private bool _overlimitTag = false;
@@ -56,6 +62,9 @@ namespace VALBERA.UI.Base.Channels
                 lblItem.Tapped += new EventHandler(lblItem_Tapped);
                 lblItemImg.Tapped += new EventHandler(lblItem_Tapped);
                 lblValue.Tapped += new EventHandler(lblValue_Tapped);
+                manualStep = new ManualStep.ucManualStep();
+                manualStep.Location = new Point(0, 270);
+                Controls.Add(manualStep);
             }
             CurrentChannel = ChannelManager.Entity.CurrentChannels[SourceChannelNo];
             RegisterEvents(true);
@@ -92,6 +101,13 @@ namespace VALBERA.UI.Base.Channels
                 lblItem.Text = _currentChannel.ItemText;
                 lblUnit.Text = _currentChannel.UnitName;
                 RegisterChannelEvents(true);
+                if (manualStep != null)
+                {
+                    IOutputable output = _currentChannel as IOutputable;
+                    manualStep.Visible = output != null && _currentChannel.Range != null;
+                    if (manualStep.Visible)
+                        manualStep.OpenManualStep(output, _currentChannel.Range, lblValue.Text, _currentChannel is ESFrequencyChannel);
+                }
             }
         }
 

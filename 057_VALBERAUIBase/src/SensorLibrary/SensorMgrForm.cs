@@ -18,14 +18,17 @@ namespace VALBERA.UI.Base.SensorLibrary
     /// <summary>
     /// Lists the sensors of the categories asked for: the instrument's own (industry RTDs and
     /// thermocouples) and those kept in the sensor library. Tapping one selects it and closes the
-    /// form with OK.
+    /// form with OK; in the sensor library's own list (opened by category) tapping a library
+    /// sensor shows it in its info form instead (SPRT, RTD or custom thermocouple).
     /// </summary>
     public class SensorMgrForm : ucForm
     {
         private ucTitleBar titleBar;
         private ucAutoPageIndicator indicator;
         private ucPageGrid<TemperatureSensor> sensorGrid;
-        private readonly List<TemperatureSensor> sensors;
+        private List<TemperatureSensor> sensors;
+        private readonly SensorsCheck libraryChecks = SensorsCheck.None;
+        private readonly bool isReadOnly;
 
         /// <summary>
         /// The sensor tapped, or the one given to choose from until a sensor is tapped.
@@ -43,6 +46,8 @@ namespace VALBERA.UI.Base.SensorLibrary
         /// </summary>
         public SensorMgrForm(SensorsCheck sc, bool isReadOnly)
         {
+            libraryChecks = sc;
+            this.isReadOnly = isReadOnly;
             sensors = GetSensors(sc);
             InitializeComponent();
             InitialGrid();
@@ -151,8 +156,55 @@ namespace VALBERA.UI.Base.SensorLibrary
 
         private void sensorGrid_OnItemClicked(TemperatureSensor sensor)
         {
+            if (libraryChecks != SensorsCheck.None && ShowInfo(sensor.BindingSensorInfo as TemperatureSensorInfo))
+                return;
             Selected = sensor;
             this.DialogResult = DialogResult.OK;
+        }
+
+        /// <summary>
+        /// Shows a library sensor in its info form; an edit or delete there reloads the list.
+        /// False for a sensor without an info form.
+        /// </summary>
+        private bool ShowInfo(TemperatureSensorInfo info)
+        {
+            ucForm form;
+            if (info is SPRTSensor)
+                form = new SensorsSPRTInfoForm((SPRTSensor)info, false, isReadOnly);
+            else if (info is RTDSensor)
+                form = new SensorsRTDInfoForm((RTDSensor)info);
+            else if (info is CustomTCSensor)
+                form = new SensorCustomTCInfoForm((CustomTCSensor)info, false);
+            else
+                return false;
+            using (form)
+            {
+                if (form.ShowDialog() == DialogResult.OK)
+                {
+                    sensors = GetSensors(libraryChecks);
+                    InitialGrid();
+                    sensorGrid.UpdateCurrentPage();
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// True when no library sensor of the categories in sc has that name (sensors shown by
+        /// name) or that serial number (shown by SN), so a new sensor may take it.
+        /// </summary>
+        public static bool NameRepetitionCheck(string name, string sn, VALBERA.Core.Settings.SensorDisplay display, SensorsCheck sc)
+        {
+            SearchCondition condition = new SearchCondition();
+            condition.SearchAll = true;
+            foreach (TemperatureSensorInfo info in TableUUTSensor.GetSensorInfo(condition))
+            {
+                if ((sc & GetCheck(info)) == 0)
+                    continue;
+                if (display == VALBERA.Core.Settings.SensorDisplay.SN ? info.SN == sn : info.Name == name)
+                    return false;
+            }
+            return true;
         }
 
         private void sensorGrid_OnPageIndexChanged(int index, int count)

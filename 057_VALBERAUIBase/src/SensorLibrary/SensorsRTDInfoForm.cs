@@ -19,6 +19,7 @@ using SelreFen.SensorLib;
 using SelreFen.SensorLib.DataAccess;
 using SelreFen.Application.Core;
 using SelreFen.Formulae.Temperature;
+using RTDS = SelreFen.Formulae.Temperature.RTDS;
 using SelreFen.SensorLib.Sensors;
 using VALBERA.Module.Temperature;
 using SelreFen.IO.Log;

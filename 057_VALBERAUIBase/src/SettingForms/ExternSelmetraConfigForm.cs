@@ -12,9 +12,6 @@ using VALBERA.Core.Settings;
 using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using VALBERA.UI.Components.Components;
-using VALBERA.UI.Base.TouchableObjects;
-using VALBERA.Savs;
-using VALBERA.Module.Error;
 
 namespace VALBERA.UI.Base.SettingForms
 {

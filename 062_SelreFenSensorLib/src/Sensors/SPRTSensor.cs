@@ -25,7 +25,7 @@ namespace SelreFen.SensorLib.Sensors
 
         public SPRTSensor(Guid id, string name, int electricalUnitId, int temperatureUnitId, double tmin, double tmax,
             DateTime calibrateDate, int indateDays, string sn, string note,
-            double rtp, double w660_323, double a, double b, double c, double d, double a4, double b4, bool isReadOnly, int lrType, int hrType)
+            double rtp, double w660_323, double a, double b, double c, double d, double a4, double b4, bool isReadOnly, byte lrType, byte hrType)
             : base(id, name, SensorType.Temperature, electricalUnitId, temperatureUnitId, tmin, tmax, calibrateDate, indateDays, sn, note)
         {
             Rtp = rtp;
@@ -53,11 +53,11 @@ namespace SelreFen.SensorLib.Sensors
         /// <summary>
         /// Sub-range of the part below 0 °C.
         /// </summary>
-        public int LRType { get; set; }
+        public byte LRType { get; set; }
 
         /// <summary>
         /// Sub-range of the part above 0 °C.
         /// </summary>
-        public int HRType { get; set; }
+        public byte HRType { get; set; }
     }
 }

@@ -46,6 +46,17 @@ namespace SelreFen.Formulae.Temperature.RTDS
             EMax = ConvertToElectrical(tMax);
         }
 
+        /// <summary>
+        /// A sensor of baseSensor's kind (its coefficients and limits) with its own R0.
+        /// </summary>
+        public RTD(RTD baseSensor, double r0, string name, string id, string sn)
+            : this(id, sn, name, baseSensor.OfficalName, r0, baseSensor.A, baseSensor.B, baseSensor.C, baseSensor.TMin, baseSensor.TMax)
+        {
+            cubicAboveZero = baseSensor.cubicAboveZero;
+            EMin = ConvertToElectrical(TMin);
+            EMax = ConvertToElectrical(TMax);
+        }
+
         private RTD(string name, string officalName, double r0, double a, double b, double c, double tMin, double tMax)
             : this(string.Empty, string.Empty, name, officalName, r0, a, b, c, tMin, tMax)
         {

@@ -303,6 +303,27 @@ namespace VALBERA.UI.Setup.Calibration.Calibration.ACM
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
+        /// <summary>
+        /// The AC item of the AC/DC module (newer firmware): a voltage pair by a frequency pair
+        /// for each range, read and written range by range. Opens in Ready with the stored data.
+        /// </summary>
+        public ACCalibrationProcessNewForm(CalibrationRole role, byte calItemId)
+        {
+            InitializeComponent();
+            CalibrationProcessControls.Add(this, titleBar, out lblTime, out tbResult, out tbProcess, out btnleft, out btnright,
+                btnleft_Tapped, btnright_Tapped, HomeButton_Tapped, LeftButton_Tapped);
+            Role = role;
+            CalItemId = calItemId;
+            calInfoByV = ADCurrent.GetACCalItemInfoByV;
+            calInfoByF = ADCurrent.GetACCalItemInfoByF;
+            CalVPoints = new List<float>();
+            CalFPoints = new List<float>();
+            gearsText = new List<string>(VALBERA.Module.ADCurrent.Channels.ACMChannel.InnerACRanges.Select(r => r.RangeText));
+            historyCalDic = new Dictionary<string, CalibrationDataFor2D>();
+            newCalDataDic = new Dictionary<string, CalibrationDataFor2D>();
+            State = CalibrationState.Ready;
+        }
+
         private void HomeButton_Tapped(object sender, EventArgs e)
         {
             // Leaving needs confirmation only once calibration has started.

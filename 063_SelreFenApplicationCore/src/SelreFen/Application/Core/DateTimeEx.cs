@@ -30,12 +30,12 @@ namespace SelreFen.Application.Core
         {
         }
 
-        public static explicit operator DateTimeEx(DateTime dateTime)
+        public static implicit operator DateTimeEx(DateTime dateTime)
         {
             return new DateTimeEx(dateTime);
         }
 
-        public static explicit operator DateTime(DateTimeEx dateTime)
+        public static implicit operator DateTime(DateTimeEx dateTime)
         {
             return dateTime._DateTime;
         }
