@@ -115,8 +115,8 @@ namespace VALBERA.UI.Components
 
         private TitleBarStyle style;
         /// <summary>
-        /// Which buttons the bar has, read from the style's name: Back, Cancel, Close or Left
-        /// give a left button; OK, Confirm, Accecpt, Save, Enter or Right a right button; Home
+        /// Which buttons the bar has, read from the style's name: Back, Cancel, Close, Left or
+        /// Common (a screen that sets its buttons itself) give a left button; OK, Confirm, Accecpt, Save, Enter or Right a right button; Home
         /// the home button.
         /// </summary>
         public TitleBarStyle Style
@@ -128,7 +128,7 @@ namespace VALBERA.UI.Components
                 string name = value.ToString();
                 bool back = Has(name, "Back", "Return", "WithBack");
                 bool cancel = Has(name, "Cancel", "Close");
-                leftButton.Visible = back || cancel || Has(name, "Left", "BothLeft");
+                leftButton.Visible = back || cancel || Has(name, "Left", "BothLeft", "Common");
                 if (leftButton.Image == null || leftButton.Image == ImagesManager.General.Back || leftButton.Image == ImagesManager.General.Cancel)
                     leftButton.Image = back || !cancel ? ImagesManager.General.Back : ImagesManager.General.Cancel;
                 leftButton.DialogResult = DialogResult.Cancel;

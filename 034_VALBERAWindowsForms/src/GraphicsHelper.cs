@@ -387,12 +387,17 @@ namespace VALBERA.Windows.Forms
 
         #region Forms
 
+        /// <summary>
+        /// Raises a screen and brightens its controls (as its activation does, which does not
+        /// reach it on a display without a window manager).
+        /// </summary>
         public static void Activate(Form form)
         {
             if (form == null)
                 return;
             form.BringToFront();
             form.Activate();
+            SetWeakened(form, false);
         }
 
         /// <summary>

@@ -95,12 +95,17 @@ namespace VALBERA.Windows.Forms
             get { return _ucFormList; }
         }
 
+        /// <summary>
+        /// A screen being shown is the foreground one, also where no activation reaches it (a
+        /// display without a window manager), so a popup over it darkens and then raises it.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             lock (FormListLocker)
             {
                 if (!FormList.Contains(this))
                     FormList.Add(this);
+                _ForegroundForm = this;
             }
             base.OnLoad(e);
         }

@@ -683,6 +683,18 @@ namespace VALBERA.Windows.Forms
         /// Gesture locations arrive in screen coordinates. _IsPageTurning makes a gesture turn at
         /// most one page: it is cleared at GID_BEGIN and set once a turn succeeds.
         /// </summary>
+        /// <summary>
+        /// A tap of the touch layer (ucUserControl's, where the system sends no select gesture)
+        /// releases the pressed cell as the select gesture does.
+        /// </summary>
+        protected override void OnTap(EventArgs e)
+        {
+            GestureEventArgs tap = e as GestureEventArgs;
+            if (tap != null && _IsListItemDown && _selectedItemBindObj != null && OnItemClicked != null)
+                OnLButtonUp(new Point(tap.X, tap.Y));
+            base.OnTap(e);
+        }
+
         private bool OnGesture(IntPtr lParam)
         {
             bool handled = true;

@@ -31,6 +31,24 @@ namespace VALBERA.Windows.Forms
 
         #region Properties
 
+        private bool shown = true;
+        /// <summary>
+        /// The row's own visibility as set, also while its screen is not shown yet (WinForms'
+        /// own reports false until then): the screens lay their rows out in their constructors
+        /// by the rows they show.
+        /// </summary>
+        public new bool Visible
+        {
+            get { return shown; }
+            set { base.Visible = value; }
+        }
+
+        protected override void SetVisibleCore(bool value)
+        {
+            shown = value;
+            base.SetVisibleCore(value);
+        }
+
         private string headText = string.Empty;
         public string HeadText
         {

@@ -10,8 +10,8 @@
  * CPPI V2 modules answer the service queries (serial number, device type, firmware and hardware
  * version) with their name, every other command with status Ok and a block of zeros (a module
  * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
- * auto-upload asks for. The ASCII pressure modules answer version, serial number, range and
- * reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
+ * auto-upload asks for; calibration records and dates are kept by calsim.c. The ASCII pressure
+ * modules answer version, serial number, range and reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
  * write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
  * does after a reset: download parameters, erase, download into a 64 KB flash image, the sum of
@@ -131,10 +131,14 @@ static void cppi_text(struct port *p, int code, const char *text)
     cppi_send(p, code, (const unsigned char *)text, (int)strlen(text));
 }
 
+#include "calsim.c"
+
 static void cppi_command(struct port *p, int code, const unsigned char *block, int n)
 {
     static const unsigned char zeros[ZERO_BLOCK];
     char text[64];
+    if (cal_cppi(p, code, block, n))
+        return;
     switch (code)
     {
     case 0x0002:
@@ -346,7 +350,11 @@ static void ascii_command(struct port *p, const char *line)
     if (strlen(line) < 3 || sscanf(line, "%2x", &address) != 1)
         return;
     line += 2;
-    if (strcmp(line, "R:OVER::") == 0)
+    if ((data = cal_ascii(p, line)) != NULL)
+    {
+        /* a calibration date (calsim.c) */
+    }
+    else if (strcmp(line, "R:OVER::") == 0)
     {
         snprintf(text, sizeof text, "%s V1:0:0:0", p->model);
         data = text;

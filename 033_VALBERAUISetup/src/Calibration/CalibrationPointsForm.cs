@@ -105,7 +105,7 @@ namespace VALBERA.UI.Setup.Calibration
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            ShowReady();
+            ShowReady(ReadStored());
         }
 
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
@@ -115,9 +115,9 @@ namespace VALBERA.UI.Setup.Calibration
         }
 
         /// <summary>
-        /// The stored points, their errors and date.
+        /// The stored points (those read, or those just saved), their errors and date.
         /// </summary>
-        private void ShowReady()
+        private void ShowReady(CalibrationData stored)
         {
             calibrating = false;
             liveTimer.Enabled = false;
@@ -126,7 +126,6 @@ namespace VALBERA.UI.Setup.Calibration
             btnright.Bounds = new System.Drawing.Rectangle(0, 720, 480, 80);
             btnright.Image = ImagesManager.BottomWhiteButton.Run;
             tbProcess.Visible = false;
-            CalibrationData stored = ReadStored();
             lblTime.Text = stored != null ? stored.CalibrationDate.ToString(DateTimeEx.FinalDateFormat) : DateTimeEx.FinalDateFormat;
             tbResult.Clear();
             AddColumns(tbResult, "Calibration_Reference", "Calibration_AcutalValue", "Calibration_Error");
@@ -259,7 +258,7 @@ namespace VALBERA.UI.Setup.Calibration
                 (byte)Points.Length, references, actuals, DateTime.Now);
             if (Save(data))
             {
-                ShowReady();
+                ShowReady(data);
                 return;
             }
             Sound.Error();
@@ -272,7 +271,7 @@ namespace VALBERA.UI.Setup.Calibration
                 return;
             if (currentIndex == 0)
             {
-                ShowReady();
+                ShowReady(ReadStored());
                 return;
             }
             if (!OutputPoint(references[currentIndex - 1]))

@@ -16,7 +16,8 @@ namespace VALBERA.UI.Setup.Calibration.Calibration
     /// <summary>
     /// The calibration screen of a pressure module (an external probe or the barometer): the
     /// rows its commands offer, as on CalibrationSelectForm: cancel zero while the channel has
-    /// zero enabled, and restore (Service) or clear (every other role) of its calibration data.
+    /// zero enabled, the multi-point calibration of an external probe (its calibration
+    /// commands), and restore (Service) or clear (every other role) of its calibration data.
     /// </summary>
     public class CaliSelectForm : ucForm
     {
@@ -34,14 +35,21 @@ namespace VALBERA.UI.Setup.Calibration.Calibration
         }
 
         public CaliSelectForm(CalibrationRole role, PressureModule module)
-            : this(role, module, delegate { return module.PMCommands.Restore(module.Model, module.SWVersion, role); })
+            : this(role, module, delegate { return module.PMCommands.Restore(module.Model, module.SWVersion, role); },
+                  module is BMP ? null : new EventHandler(delegate { Calibrate(role, module); }))
+        {
+        }
+
+        protected CaliSelectForm(CalibrationRole role, BaseChannel channel, Func<bool> restore)
+            : this(role, channel, restore, null)
         {
         }
 
         /// <summary>
-        /// restore is null for a module whose commands restore nothing.
+        /// restore is null for a module whose commands restore nothing, calibrate for one with no
+        /// point calibration.
         /// </summary>
-        protected CaliSelectForm(CalibrationRole role, BaseChannel channel, Func<bool> restore)
+        private CaliSelectForm(CalibrationRole role, BaseChannel channel, Func<bool> restore, EventHandler calibrate)
         {
             Role = role;
             this.channel = channel;
@@ -55,6 +63,8 @@ namespace VALBERA.UI.Setup.Calibration.Calibration
 
             if (channel.ZeroEnable)
                 AddRow(StringsManager.GetString("Calibration_CancelZero"), liCancelZero_Tapped);
+            if (calibrate != null)
+                AddRow(StringsManager.GetString("Calibration_MultiplePoints"), calibrate);
             if (restore != null)
                 AddRow(StringsManager.GetString(role == CalibrationRole.Service ? "Calibration_Restore" : "Calibration_Clear"),
                     delegate { Restore(restore); });
@@ -69,6 +79,15 @@ namespace VALBERA.UI.Setup.Calibration.Calibration
             item.Tapped += tapped;
             Controls.Add(item);
             nextTop += ItemHeight;
+        }
+
+        private static void Calibrate(CalibrationRole role, PressureModule module)
+        {
+            using (PMCalibrationProcessForm form = new PMCalibrationProcessForm(role, module))
+            {
+                form.Title = module.Name;
+                form.ShowDialog();
+            }
         }
 
         private void liCancelZero_Tapped(object sender, EventArgs e)
