@@ -30,6 +30,11 @@ namespace VALBERA.Module.ChannelConfigs
         InternalCJC = Inner,
         Module = Inner,
         External = Ext,
+
+        // The remote TC config commands' names (058 SCPI, also 015 and 056): Auto is the module's
+        // own (internal) compensation, the one that is not Fixed; Fix is Fixed.
+        Auto = Inner,
+        Fix = Fixed,
         // 033's TC mV calibration items (measure and source): the module's own reference.
         EmbeddedOffset = Inner,
         InternalRef = Inner

@@ -67,12 +67,18 @@ namespace VALBERA.Tests.UI
             Action<ucForm> oldActivated = ucForm.OnucFormActivated;
             Action oldClosing = ucForm.OnucFormClosing;
             var screen = new TestScreen();
+            // screens other tests left open come to the front first
+            Application.DoEvents();
             ucForm.OnucFormActivated = f => activated.Add(f);
             ucForm.OnucFormClosing = () => listedWhileClosing = ucForm.ucFormList.IndexOf(screen);
             try
             {
                 screen.Show();
+                Application.DoEvents();
                 Assert.Contains(screen, ucForm.ucFormList);
+                // showing a screen brings it to the front, as activation does
+                Assert.Equal(new[] { screen }, activated);
+                activated.Clear();
                 screen.Activated();
                 Assert.Same(screen, ucForm._ForegroundForm);
                 Assert.Equal(new[] { screen }, activated);
