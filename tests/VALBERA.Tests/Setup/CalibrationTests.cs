@@ -1,0 +1,188 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using SelreFen.Application.Core;
+using SelreFen.SensorLib;
+using SelreFen.SensorLib.DataAccess;
+using SelreFen.SensorLib.Sensors;
+using VALBERA.Module;
+using VALBERA.Module.Base;
+using VALBERA.Module.Common;
+using VALBERA.Module.ElectricM;
+using VALBERA.Tests.Apps;
+using VALBERA.UI.Base;
+using VALBERA.UI.Base.SensorLibrary;
+using VALBERA.UI.Components.PopupForms;
+using VALBERA.UI.Setup;
+using VALBERA.Windows.Forms;
+using Xunit;
+
+namespace VALBERA.Tests.Setup
+{
+    /// <summary>
+    /// A user's calibration of the EM module's voltage range, as the Setup screens run it, against
+    /// the module simulator (run in a process started through run.sh, as SimulatedMeasureJob is):
+    /// Run, Next at each point, OK to save; then the item opened again by the user and by a
+    /// manufacturer. Prints one line per screen: who, the date label, the result table's points.
+    /// </summary>
+    public static class SimulatedCalibrationJob
+    {
+        public static void Run()
+        {
+            if (!ElectricityM.Entity.Initialize())
+            {
+                Console.WriteLine("offline");
+                return;
+            }
+            ElectricityM.Entity.Start();
+            ChannelManager.Entity.Mode = ManagerMode.ChannelCalibration;
+            CalibrationItemInfo item = ElectricityM.GetCalItemInfo(FunctionType.EM_V);
+            if (!ChannelManager.Entity.LoadChannel(item.FunType, null))
+                throw new InvalidOperationException("the voltage range did not load");
+
+            Thread screen = AppUi.Open(() => { using (var f = new ElectricCalibrationForm(CalibrationRole.User, ModuleType.ElectricM, item)) f.ShowDialog(); });
+            ElectricCalibrationForm form = AppUi.WaitFor<ElectricCalibrationForm>();
+            Control next = (Control)AppUi.Field(form, "btnright");
+            for (int tap = 0; tap <= item.DefaultCalPoints.Length; tap++)
+            {
+                AppUi.Tap(next);
+                Thread.Sleep(600);
+            }
+            PopupForm ask = AppUi.WaitFor<PopupForm>();
+            AppUi.Tap(ask.Controls.OfType<ucLabel>().First(l => Equals(l.Tag, DialogResult.OK)));
+            screen.Join(20000);
+
+            Print("user", CalibrationRole.User, item);
+            Print("manufacturer", CalibrationRole.Manufacturer, item);
+            ElectricityM.Entity.Stop();
+        }
+
+        private static void Print(string who, CalibrationRole role, CalibrationItemInfo item)
+        {
+            Thread screen = AppUi.Open(() => { using (var f = new ElectricCalibrationForm(role, ModuleType.ElectricM, item)) f.ShowDialog(); });
+            ElectricCalibrationForm form = AppUi.WaitFor<ElectricCalibrationForm>();
+            string line = null;
+            form.Invoke(new MethodInvoker(() =>
+            {
+                ucTable table = (ucTable)AppUi.Field(form, "tbResult");
+                line = string.Format("{0} {1} {2}", who, ((Control)AppUi.Field(form, "lblTime")).Text,
+                    string.Join(",", Enumerable.Range(0, table.RowCount).Select(r => table[r, 0].Text).ToArray()));
+            }));
+            Console.WriteLine(line);
+            AppUi.Close(form);
+            screen.Join(20000);
+        }
+    }
+
+    [Collection("UI")]
+    public class CalibrationTests
+    {
+        [Fact]
+        public void AUserCalibrationIsKeptByTheModuleAndShownWithItsDateToTheUserOnly()
+        {
+            string bin = Path.GetDirectoryName(typeof(CalibrationTests).Assembly.Location);
+            string output = Path.GetFullPath(Path.Combine(bin, "../../../out"));
+            string root = Path.Combine(Path.GetTempPath(), "caljob-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            try
+            {
+                foreach (string file in new[] { "modsim", "libptyline.so" })
+                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
+                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
+                ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" csharp \"-r:"
+                    + Path.Combine(bin, "VALBERA.exe") + "\" -r:System.Windows.Forms \"-r:" + typeof(CalibrationTests).Assembly.Location
+                    + "\" -e \"VALBERA.Tests.Setup.SimulatedCalibrationJob.Run();\"");
+                start.UseShellExecute = false;
+                start.RedirectStandardOutput = true;
+                start.WorkingDirectory = root;
+                string printed;
+                using (Process job = Process.Start(start))
+                {
+                    printed = job.StandardOutput.ReadToEnd();
+                    Assert.True(job.WaitForExit(120000));
+                }
+                // The module hands the saved points back with today's date; data of the kind a
+                // user writes is not a manufacturer's to see.
+                string today = DateTime.Today.ToString(DateTimeEx.FinalDateFormat);
+                Assert.Contains(string.Format("user {0} -30.000003,0.000000,30.000003", today), printed);
+                Assert.Contains(string.Format("manufacturer {0} ----,----,----", DateTimeEx.FinalDateFormat), printed);
+            }
+            finally
+            {
+                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
+            }
+        }
+
+        /// <summary>
+        /// The telegram the calibration commands send and read: item, type, points, actual values
+        /// and the date come back as written; a buffer cut short, or one whose date is no date,
+        /// gives no data.
+        /// </summary>
+        [Fact]
+        public void ACalibrationTelegramKeepsItsPointsAndDateAndAShortOrUndatedOneGivesNothing()
+        {
+            DateTime date = new DateTime(2024, 3, 15);
+            CalibrationData data = new CalibrationData(3, (byte)CalibrationType.Calibration, 3,
+                new double[] { -30, 0, 30 }, new double[] { -29.98, 0.01, 30.02 }, date);
+            byte[] telegram = CalibrationData.ConvertToTelegram(data);
+            Assert.Equal(3 + 12 + 12 + 4, telegram.Length);
+
+            CalibrationData back = CalibrationData.ConvertToData(telegram);
+            Assert.Equal(3, back.ItemID);
+            Assert.Equal((byte)CalibrationType.Calibration, back.DataType);
+            Assert.Equal(new float[] { -30, 0, 30 }, back.CalibrationPoints);
+            Assert.Equal(new float[] { -29.98f, 0.01f, 30.02f }, back.ActualsPoints);
+            Assert.Equal(date, back.CalibrationDate);
+
+            Assert.Null(CalibrationData.ConvertToData(telegram.Take(telegram.Length - 2).ToArray()));
+            Assert.Null(CalibrationData.ConvertToData(new byte[64]));
+        }
+
+        /// <summary>
+        /// The sensor library's list shows a stored sensor in its info form; a new sensor may not
+        /// take a name (or, shown by SN, a serial number) that a sensor of its kind already has.
+        /// </summary>
+        [Fact]
+        public void ALibrarySensorOpensInItsInfoFormAndANewOneMayNotRepeatItsName()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "sensors-" + Guid.NewGuid().ToString("N") + ".db");
+            string old = TableUUTSensor.DataBasePath;
+            TableUUTSensor.DataBasePath = db;
+            try
+            {
+                TableUUTSensor.AddSensor(new SPRTSensor(Guid.NewGuid(), "Standard", 1281, 1001, 0, 420, DateTime.Today, 365, "S1", "",
+                    25.5, 0, -1.2e-4, 0, 0, 0, 0, 0, false, 0, 0));
+
+                Thread list = AppUi.Open(() => { using (var f = new SensorMgrForm(SensorsCheck.SPRTs, false)) f.ShowDialog(); });
+                SensorMgrForm form = AppUi.WaitFor<SensorMgrForm>();
+                var grid = (ucPageGrid<global::SelreFen.Formulae.Temperature.TemperatureSensor>)AppUi.Field(form, "sensorGrid");
+                form.BeginInvoke(new MethodInvoker(() => grid.OnItemClicked(grid.GetPageData(0)[0])));
+                SensorsSPRTInfoForm info = AppUi.WaitFor<SensorsSPRTInfoForm>();
+                string name = null, a = null;
+                info.Invoke(new MethodInvoker(() =>
+                {
+                    name = ((ucListItem)AppUi.Field(info, "liName")).TailText;
+                    a = ((ucListItem)AppUi.Field(info, "liA")).TailText;
+                }));
+                AppUi.Close(info);
+                AppUi.Close(form);
+                list.Join(20000);
+                Assert.Equal("Standard", name);
+                Assert.Equal(-1.2e-4, double.Parse(a), 10);
+
+                Assert.False(SensorMgrForm.NameRepetitionCheck("Standard", "S9", VALBERA.Core.Settings.SensorDisplay.Name, SensorsCheck.SPRTs));
+                Assert.True(SensorMgrForm.NameRepetitionCheck("Standard", "S9", VALBERA.Core.Settings.SensorDisplay.SN, SensorsCheck.SPRTs));
+                Assert.False(SensorMgrForm.NameRepetitionCheck("Other", "S1", VALBERA.Core.Settings.SensorDisplay.SN, SensorsCheck.SPRTs));
+                Assert.True(SensorMgrForm.NameRepetitionCheck("Standard", "S1", VALBERA.Core.Settings.SensorDisplay.Name, SensorsCheck.RTDs));
+            }
+            finally
+            {
+                TableUUTSensor.DataBasePath = old;
+                File.Delete(db);
+            }
+        }
+    }
+}
