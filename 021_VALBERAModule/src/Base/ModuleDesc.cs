@@ -343,6 +343,11 @@ namespace VALBERA.Module.Base
         FF_Linking_Device_12,
         FF_Linking_Device_31,
 
+        // 032 ucTMeasureItemsMenu: the temperature module's two measure channels, in its menu's
+        // order (the keys of Temperature.MChannelDic).
+        T_Measure1 = TC_Measure,
+        T_Measure2 = RTD_Measure,
+
         // 033's calibration screens (item lists, date list, history and wiring-picture switches).
         // A three-phase power meter's items and another temperature module's items: no module
         // here carries them, so they take values of their own (EPPressureE2 + 1 on).
