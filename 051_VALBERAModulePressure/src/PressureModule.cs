@@ -1044,6 +1044,9 @@ namespace VALBERA.Module.Pressure
             StabilizationManager.Entity.Add(_StabilizingTask);
             stabilizeUpdateThreadRunning = true;
             _stabilizingUpdateTask = new Thread(UpdateSamplePoint);
+            // A background thread, as the polling threads that start the module are: a module
+            // left running does not keep the program from ending.
+            _stabilizingUpdateTask.IsBackground = true;
             Helper.SetThreadAffinity(_stabilizingUpdateTask);
             _stabilizingUpdateTask.Start();
         }
