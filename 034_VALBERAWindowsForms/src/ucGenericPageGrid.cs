@@ -511,6 +511,17 @@ namespace VALBERA.Windows.Forms
             base.Dispose(disposing);
         }
         /// <summary>
+        /// Where no gesture engine sends the select gesture, the tap (the press released over the
+        /// grid) completes the press the way the select gesture does.
+        /// </summary>
+        protected override void OnTap(EventArgs e)
+        {
+            base.OnTap(e);
+            GestureEventArgs tap = e as GestureEventArgs;
+            if (tap != null && !Locked && _selectedItemBindObj != null && OnItemClicked != null)
+                OnLButtonUp(new Point(tap.X, tap.Y));
+        }
+        /// <summary>
         /// Touch input comes from raw window messages. A message this control consumes returns zero
         /// and skips the base handler.
         /// </summary>
@@ -683,18 +694,6 @@ namespace VALBERA.Windows.Forms
         /// Gesture locations arrive in screen coordinates. _IsPageTurning makes a gesture turn at
         /// most one page: it is cleared at GID_BEGIN and set once a turn succeeds.
         /// </summary>
-        /// <summary>
-        /// A tap of the touch layer (ucUserControl's, where the system sends no select gesture)
-        /// releases the pressed cell as the select gesture does.
-        /// </summary>
-        protected override void OnTap(EventArgs e)
-        {
-            GestureEventArgs tap = e as GestureEventArgs;
-            if (tap != null && _IsListItemDown && _selectedItemBindObj != null && OnItemClicked != null)
-                OnLButtonUp(new Point(tap.X, tap.Y));
-            base.OnTap(e);
-        }
-
         private bool OnGesture(IntPtr lParam)
         {
             bool handled = true;

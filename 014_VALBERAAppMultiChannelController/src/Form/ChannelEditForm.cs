@@ -9,6 +9,7 @@ using System;
 using System.Windows.Forms;
 using SelreFen.OS;
 using VALBERA.App.MultiChannelController.View;
+using TitleBarStyle = VALBERA.UI.Components.TitleBarStyle;
 
 namespace VALBERA.App.MultiChannelController.Form
 {
@@ -65,6 +66,8 @@ namespace VALBERA.App.MultiChannelController.Form
 
             ucTitleBar1.LocalizableTitleKeyword = "LeakTest_ModuleType";
             ucTitleBar1.IsShowHome = true; 
+            // Back hands the checked channels on: the configuration screen takes them on OK.
+            ucTitleBar1.LeftButton.DialogResult = DialogResult.OK;
             // This list is the fixed initial selection that every rebuild is matched against.
             _channelList.AddRange(channels);
             InitView();

@@ -42,8 +42,8 @@ namespace VALBERA.Module.Base
         UNINITIALIZED = WaitingToInitialize,
         NotInitlized = WaitingToInitialize,
         RUNNING = Running,
-        // A pressure module works normally once ExternalModules has set it Running.
-        Normal = Running,
+        // A pressure module works normally once ExternalModules has set it Online.
+        Normal = Online,
         BUSY = Busy,
         DISCONNECT = Disconnected,
 
@@ -54,7 +54,12 @@ namespace VALBERA.Module.Base
         Waited4Confirm = 200,
         NotExist = 210,
         Removed = 220,
-        Error = 230
+        Error = 230,
+
+        // 037's differential pressure screen: Idle disables the module while a setting changes;
+        // Init hands it back to the polling loop to be initialized again from the new settings.
+        Idle = 240,
+        Init = WaitingToInitialize
     }
 
     /// <summary>
@@ -114,6 +119,40 @@ namespace VALBERA.Module.Base
         SourcePressureCurrentDATA = 25,
         // The communicator's device functions; no function maps to it yet.
         SDC = 26,
+
+        // 014 MultiChannelController's module kinds that no module here is (the other product's
+        // RTD, counter, valve, relay, switch, encoder, brake and sensor boards, its high-voltage,
+        // power-meter, AD-input and HART test stations), from 1400 on.
+        PRTD = 1400,
+        Heart,
+        PCounter,
+        Counter,
+        Valve,
+        Relay,
+        Switch,
+        Encoder,
+        Brake,
+        Sensor,
+        HighVoltage,
+        HighVoltage_TestMaster,
+        HighVoltage_TestSlave,
+        PowerMeter,
+        External,
+        ADMeasurementInput_SourceOut,
+        ADMeasurementInput_SourceIn,
+        ADMeasurementInput_SourceIn_TestMaster,
+        ADMeasurementInput_SourceIn_TestSlave,
+        HART_TestMaster,
+        HART_TestSlave,
+        // 014's names for modules that are here, by the page its channel pickers put them on and
+        // the module class its GlobalUtil reads them from: the measure module (PT), the source
+        // module (Source; Clock, whose clock channel goes on the clock page and the others on the
+        // source page), the temperature module (PTEMP) and the AD input module.
+        PT = ElectricityM,
+        Source = ElectricityS,
+        Clock = ElectricityS,
+        PTEMP = Temperature,
+        ADMeasurementInput = ACDC,
         // 033's calibration screens: EM_SINGLEPHASE/ElectricM the measure module (its restore
         // goes to ElectricityM), EM_SINGLEIPHASE the source module (its item 9 is the ES sine
         // output), TEMPERATURE the temperature module, ACMoudle the AC/DC module.
