@@ -152,7 +152,15 @@ namespace VALBERA.Module.Base
         Source = ElectricityS,
         Clock = ElectricityS,
         PTEMP = Temperature,
-        ADMeasurementInput = ACDC
+        ADMeasurementInput = ACDC,
+        // 033's calibration screens: EM_SINGLEPHASE/ElectricM the measure module (its restore
+        // goes to ElectricityM), EM_SINGLEIPHASE the source module (its item 9 is the ES sine
+        // output), TEMPERATURE the temperature module, ACMoudle the AC/DC module.
+        EM_SINGLEPHASE = ElectricityM,
+        ElectricM = ElectricityM,
+        EM_SINGLEIPHASE = ElectricityS,
+        TEMPERATURE = Temperature,
+        ACMoudle = ACDC
     }
 
     /// <summary>

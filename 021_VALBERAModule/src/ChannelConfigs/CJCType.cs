@@ -66,5 +66,8 @@ namespace VALBERA.Module.ChannelConfigs
         // The remote TC config commands' names (058 SCPI, also 015 and 056): Auto (above) is the
         // module's own (internal) compensation, the one that is not Fixed; Fix is Fixed.
         Fix = Fixed,
+        // 033's TC mV calibration items (measure and source): the module's own reference.
+        EmbeddedOffset = Inner,
+        InternalRef = Inner
     }
 }
