@@ -11,7 +11,13 @@ namespace VALBERA.UI.Components
         YearMonthDay = 1, // 显示年、月、日
         HourMinuteSecond = 2, // 显示小时、分钟、秒
 
-        TimeSpan = 10
+        TimeSpan = 10,
+
+        // 054 DataLogger's statistics time form: Hour picks a span in hours, minutes and seconds
+        // up to MaxHours (the TimeSpan picker); DateAndTime, its designer's first setting, is
+        // replaced by Hour at once and has no picker here.
+        DateAndTime = 5400,
+        Hour = TimeSpan
     }
 
     /// <summary>

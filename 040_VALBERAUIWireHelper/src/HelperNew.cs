@@ -26,6 +26,10 @@ namespace VALBERA.UI.WireHelper
         CURRENTOUTPUT,
         CHANNEL,
         TASK,
+        // 013 Airtightness's wiring help for the pressure module and the external pressure
+        // module; no wiring picture of either ships.
+        PressureChannel,
+        ExPressureModule,
     }
 
     /// <summary>

@@ -22,6 +22,7 @@ namespace VALBERA.App.DataLogger
     using VALBERA.UI.Components;
     using VALBERA.UI.Base.Channels;
     using VALBERA.UI.Components.PopupForms;
+    using VALBERA.Apps.DataLogger;
 
     #endregion Using
 

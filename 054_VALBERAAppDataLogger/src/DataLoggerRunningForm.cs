@@ -11,15 +11,12 @@ using VALBERA.App.DataLogger.UI;
 using VALBERA.Core;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Resources;
-using VALBERA.Resources.Log.Key;
+using VALBERA.UI.Base;
 using VALBERA.UI.Components;
-using VALBERA.UI.Components.Copy;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.Windows.Forms;
 using SelreFen.IO.Log;
 using SelreFen.OS;
-using MenuItem = VALBERA.UI.Components.MenuItem;
-using VALBERA.UI.Data.Copy.UC;
 
 namespace VALBERA.App.DataLogger
 {
@@ -97,6 +94,46 @@ namespace VALBERA.App.DataLogger
         /// for timer
         /// </summary>
         private System.Windows.Forms.Timer timer = null;
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// The running screen of a log: config holds its interval and samples, logConfigs the
+        /// logged channels (the channel manager's current channels, in their order) with their
+        /// colours. Logging starts when the screen loads; the stop button ends it.
+        /// </summary>
+        public DataLoggerRunningForm(LoggerConfig config, List<LogChConfig> logConfigs)
+        {
+            InitializeComponent();
+            _dataLoggerConfig = config;
+            _logConfigs = logConfigs;
+            currentChannels = new List<BaseChannel>(ChannelManager.Entity.CurrentChannels);
+            _ucLogItems = new List<ucLogChannelDataItem>();
+            _loggerPages = new List<ucFlipTabPage>();
+            visibleLines = new List<string>();
+            intervalList = new List<string>();
+            _controlPanel = new ucLoggerControlPanel();
+
+            // The home key is held while logging; the stop button ends the log first.
+            InterceptHomeKey = true;
+            titleBar.LeftButton.Tapped += LeftButton_Tapped;
+            btnDataLoggerControl.Image = ImagesManager.BottomWhiteButton.Stop;
+            btnDataLoggerControl.Tapped += btnStop_Tapped;
+            loggerChart.Tapped += loggerChart_Tapped;
+            lbModel.Image = ImagesManager.DataLoggerControlPanel.EyeModel;
+            lblDivY1.Text = string.Empty;
+            lblDivY2.Text = string.Empty;
+            lbTime.Text = Core.Helper.GetTimeStr(config.TotalSeconds);
+
+            DataLoggerManager.Entity.Init(currentChannels, config.IntervalMilliSeconds, config.Samples);
+            InitChannelDataItem();
+            InitialChart();
+            RegisterEvents(true);
+
+            timer = new System.Windows.Forms.Timer();
+            timer.Interval = 500;
+            timer.Tick += timer_Tick;
+        }
         #endregion
 
         #region Dispose

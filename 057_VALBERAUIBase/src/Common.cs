@@ -86,6 +86,11 @@ namespace VALBERA.UI.Base
         // the default mode the fieldbus apps go back to when they close
         DPCAPP = Home,
         HostCommunication = Home,
+        // 013 Airtightness: the mode its app sets (the airtightness test, whose channel lists are
+        // 0 pressure and 1 temperature), and a pressure-only mode in which its channel picker
+        // lists the pressure channels for either measure; nothing sets that one.
+        Instrument = AirTightness,
+        Pressure = 1300,
     }
 
     /// <summary>

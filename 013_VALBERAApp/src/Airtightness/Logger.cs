@@ -43,6 +43,16 @@ namespace VALBERA.App.Airtightness
     /// </summary>
     public class Logger : IDisposable
     {
+        /// <summary>
+        /// The two quantities a test measures; the value is the channel list (0, 1) the
+        /// airtightness mode of the channel manager gives for it.
+        /// </summary>
+        public enum ModuleType
+        {
+            Pressure = 0,
+            Temperature = 1
+        }
+
         private static object syncObject = new object();
         /// <summary>
         /// Volatile together with the second null check under the lock stops two threads from each

@@ -1,4 +1,3 @@
-using VALBERA.App.AirTightness;
 using Newtonsoft.Json;
 using System;
 using System.IO;

@@ -54,7 +54,12 @@ namespace VALBERA.Module.Base
         Waited4Confirm = 200,
         NotExist = 210,
         Removed = 220,
-        Error = 230
+        Error = 230,
+
+        // 054 DataLogger's states for a pressure module: Run, working (the state the external
+        // modules' loop sets), and Stop, stopped, which no module here reports.
+        Run = Running,
+        Stop = 5400
     }
 
     /// <summary>
@@ -113,7 +118,12 @@ namespace VALBERA.Module.Base
         // Offered in the multi-channel list beside the two outputs; no function maps to it yet.
         SourcePressureCurrentDATA = 25,
         // The communicator's device functions; no function maps to it yet.
-        SDC = 26
+        SDC = 26,
+
+        // 013 Airtightness's pressure module kinds whose information it shows (the exit and the
+        // wall adapter of the other product); no module here is either.
+        ExitAdapter = 1300,
+        WallAdapter
     }
 
     /// <summary>

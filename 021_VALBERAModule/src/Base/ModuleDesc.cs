@@ -292,5 +292,49 @@ namespace VALBERA.Module.Base
         PressureA = PM_ExtA,
         PressureM = PM_Gauge,
         DifferentialPressure = PM_Diff,
+        // 054 DataLogger's channel names, by the module its GlobalUtil reads each from: the seven
+        // electric measure functions (ChV voltage, ChIV millivolt, ChIC current, ChIF frequency,
+        // then ChOC, ChOF, ChOV for pulse, switch and HART), the two temperature measure functions
+        // (TcT1, TcT2) and the two temperature source functions (RTD1, RTD2), each pair in its
+        // dictionary's order (TC, then RTD); PA1/PA2 and PB1/PB2 the measure and source of port A
+        // and B, DPA1/DPB1 the differential measure and source, BPA2R the barometer, ExDCurrent
+        // the AD current input. T1..T4, the older logger's four temperature inputs, have no
+        // module here.
+        ChV = EM_V,
+        ChIV = EM_mV,
+        ChIC = EM_mA,
+        ChIF = EM_Hz,
+        ChOC = EM_Pulse,
+        ChOF = EM_Switch,
+        ChOV = EM_HART,
+        TcT1 = TM_TC,
+        TcT2 = TM_RTD,
+        RTD1 = TS_TC,
+        RTD2 = TS_RTD,
+        PA1 = PM_ExtA,
+        PA2 = PM_ExtAS,
+        PB1 = PM_ExtB,
+        PB2 = PM_ExtBS,
+        DPA1 = PM_Diff,
+        DPB1 = PM_DiffS,
+        BPA2R = PM_ATM,
+        ExDCurrent = ACDC_Current,
+        T1 = 5400,
+        T2,
+        T3,
+        T4,
+        // 013 Airtightness's names: the two manifold pressures on ports A and B, the room and hot
+        // box temperatures (the two temperature measure functions, TC then RTD), the fan's
+        // differential pressure and the pressure module; the external pressure, gas and heater
+        // functions of the other product have no module here.
+        EXT_Manifold_A = PM_ExtA,
+        EXT_Manifold_B = PM_ExtB,
+        T_Room = TM_TC,
+        T_HotBox = TM_RTD,
+        P_Fan = PM_Diff,
+        PRESSURE = PM_Gauge,
+        EXTPRESSURE = 1300,
+        GAS,
+        HEATER,
     }
 }

@@ -8,7 +8,6 @@ using VALBERA.Module.Common;
 using VALBERA.UI.Base;
 using VALBERA.App.Base;
 using VALBERA.Apps.Chart;
-using VALBERA.App.AirTightness;
 
 namespace VALBERA.App.Airtightness.LoggerEntity
 {

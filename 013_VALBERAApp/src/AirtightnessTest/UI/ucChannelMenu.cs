@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using VALBERA.App.AirtightnessTest.Channels;
 using VALBERA.Core;
 using VALBERA.Module.Base;
 using VALBERA.Module.Pressure;

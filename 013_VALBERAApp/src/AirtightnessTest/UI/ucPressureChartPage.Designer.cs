@@ -23,7 +23,7 @@ namespace VALBERA.App.AirtightnessTest.UI
             this.lbPressureUnit = new VALBERA.Windows.Forms.ucLabel();
             this.lbPressureValue = new VALBERA.Windows.Forms.ucLabel();
             this.liAirTightness = new VALBERA.Windows.Forms.ucListItem();
-            this.loggerChart = new VALBERA.App.AirTightness.AirTightnessChart();
+            this.loggerChart = new VALBERA.App.DataLogger.DataLoggerChart();
             this.SuspendLayout();
             // 
             // lbPressureUnit
@@ -104,7 +104,7 @@ namespace VALBERA.App.AirtightnessTest.UI
         #endregion
 
         private VALBERA.Windows.Forms.ucLabel lbPressureUnit;
-        private AirTightness.AirTightnessChart loggerChart;
+        private VALBERA.App.DataLogger.DataLoggerChart loggerChart;
         private VALBERA.Windows.Forms.ucLabel lbPressureValue;
         private VALBERA.Windows.Forms.ucListItem liAirTightness;
     }

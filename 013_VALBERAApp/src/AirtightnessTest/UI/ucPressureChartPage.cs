@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using VALBERA.App.AirtightnessTest.LoggerEntity;
-using VALBERA.App.AirTightness;
 using VALBERA.Apps.Chart;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;

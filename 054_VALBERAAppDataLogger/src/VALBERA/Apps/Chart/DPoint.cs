@@ -1,9 +1,14 @@
+using System.Runtime.InteropServices;
+
 namespace VALBERA.Apps.Chart
 {
     /// <summary>
     /// 曲线上的一个点: X is the time (or sample index), Y the value, Text the value as it is shown.
+    /// A value laid out as the data logger's native drawing store keeps it (x, y, text, type), so
+    /// a point and an array of points pass to that library as they are.
     /// </summary>
-    public class DPoint
+    [StructLayout(LayoutKind.Sequential)]
+    public struct DPoint
     {
         private double _x;
         private double _y;
@@ -46,6 +51,7 @@ namespace VALBERA.Apps.Chart
         }
 
         public DPoint(double x, double y, string text, DPointType pointType)
+            : this()
         {
             _x = x;
             _y = y;

@@ -25,6 +25,17 @@ namespace VALBERA.Apps.DataLogger
             private set { _selectedIndex = value; }
         }
 
+        private int _modeNo = -1;
+        /// <summary>
+        /// The channel number whose channel list the form shows (-1: every channel that can be
+        /// added); the list is read again under it when a pressure module comes or goes.
+        /// </summary>
+        public int ModeNo
+        {
+            get { return _modeNo; }
+            set { _modeNo = value; }
+        }
+
         VALBERA.Windows.Forms.ucFlipTabControl _flipTabControl = null;
         VALBERA.Windows.Forms.ucFlipTabPage _firstPage = null;
         VALBERA.Windows.Forms.ucFlipTabPage _secondPage = null;
@@ -177,7 +188,7 @@ namespace VALBERA.Apps.DataLogger
             // changes.
             SelreFen.OS.UIHelper.UIThread(this, () =>
             {
-                _channelList = ChannelManager.Entity.GetChannelList(-1);
+                _channelList = ChannelManager.Entity.GetChannelList(ModeNo);
                 Relayout();
             }, () =>
             {

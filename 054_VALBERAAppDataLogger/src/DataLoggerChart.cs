@@ -6,15 +6,19 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 
 using VALBERA.Apps.Chart;
-using VALBERA.App.AirtightnessTest.Tool;
+using VALBERA.App.DataLogger.Tool;
 using VALBERA.Resources;
 using VALBERA.UI.Components;
 using VALBERA.Windows;
 using VALBERA.Windows.Forms;
 
-namespace VALBERA.App.AirTightness
+namespace VALBERA.App.DataLogger
 {
-	public class AirTightnessChart : ucUserControl
+	/// <summary>
+	/// The logger's chart (time axis, up to two scaled lines, the X1/X2 statistics markers), drawn
+	/// for the data logger and for the airtightness test's pressure page.
+	/// </summary>
+	public class DataLoggerChart : ucUserControl
 	{
 		#region Fields - Readonly
 
@@ -248,7 +252,7 @@ namespace VALBERA.App.AirTightness
 
 		#region Constructor
 
-		public AirTightnessChart()
+		public DataLoggerChart()
 		{
 			// GridArea is still empty when this runs, so the axis gets a width of 0 here.
 			XAxis = new DAxis("Time", GridArea.Width, 5, 0, 600, 1);
