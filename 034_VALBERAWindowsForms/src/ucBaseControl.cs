@@ -106,7 +106,9 @@ namespace VALBERA.Windows.Forms
 
         private bool touchEnabled = true;
         /// <summary>
-        /// When false, presses on the control make no gestures.
+        /// When false, presses on the control make no gestures (hold, double tap); a press
+        /// released over it is still a tap, as the screens' rows and buttons that the designers
+        /// set so expect.
         /// </summary>
         public bool TouchEnabled
         {
@@ -217,11 +219,13 @@ namespace VALBERA.Windows.Forms
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (!TouchEnabled || !Utils.TouchEnabled || e.Button != MouseButtons.Left)
+            if (!Utils.TouchEnabled || e.Button != MouseButtons.Left)
                 return;
             pressPoint = e.Location;
             holdDone = false;
             doubleTapDone = false;
+            if (!TouchEnabled)
+                return;
             if (e.Clicks > 1)
             {
                 doubleTapDone = true;
@@ -249,7 +253,7 @@ namespace VALBERA.Windows.Forms
             base.OnMouseUp(e);
             if (holdTimer != null)
                 holdTimer.Enabled = false;
-            if (!TouchEnabled || !Utils.TouchEnabled || e.Button != MouseButtons.Left || holdDone || doubleTapDone)
+            if (!Utils.TouchEnabled || e.Button != MouseButtons.Left || holdDone || doubleTapDone)
                 return;
             if (ClientRectangle.Contains(e.Location))
                 OnTap(new GestureEventArgs(e.X, e.Y));

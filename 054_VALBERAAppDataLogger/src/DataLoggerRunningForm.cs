@@ -125,10 +125,11 @@ namespace VALBERA.App.DataLogger
             lblDivY2.Text = string.Empty;
             lbTime.Text = Core.Helper.GetTimeStr(config.TotalSeconds);
 
+            // Registered first: the chart takes the time axis the picking manager announces.
+            RegisterEvents(true);
             DataLoggerManager.Entity.Init(currentChannels, config.IntervalMilliSeconds, config.Samples);
             InitChannelDataItem();
             InitialChart();
-            RegisterEvents(true);
 
             timer = new System.Windows.Forms.Timer();
             timer.Interval = 500;

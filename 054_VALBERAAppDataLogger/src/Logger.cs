@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 using Newtonsoft.Json;
@@ -359,8 +360,9 @@ namespace VALBERA.App.DataLogger
         }
 
         /// <summary>
-        /// The time column, then per channel its name, range and unit ("EMV(0~30)V"), which the
-        /// result pages read the scale and unit from.
+        /// The time column, then per channel its name, range and unit ("TC(-270 ~ 1372)°C"), which
+        /// the result pages read the scale (the first parentheses) and the unit (after them) from;
+        /// a bracketed part of the name (the electric items are named by their range) is left out.
         /// </summary>
         private string GetCSVTitle()
         {
@@ -368,10 +370,8 @@ namespace VALBERA.App.DataLogger
             foreach (BaseChannel channel in _channels)
             {
                 sb.Append(_separator);
-                if (channel.Range != null)
-                    sb.AppendFormat("{0}({1}~{2}){3}", channel.Name, channel.Range.LRV, channel.Range.URV, channel.Unit.Name);
-                else
-                    sb.AppendFormat("{0}(){1}", channel.Name, channel.Unit.Name);
+                string name = Regex.Replace(channel.Name ?? string.Empty, @"\(.*?\)", string.Empty).Trim();
+                sb.AppendFormat("{0}({1}){2}", name, channel.RangeTextWithoutUnit, channel.UnitName);
             }
             return sb.ToString();
         }

@@ -54,7 +54,9 @@ namespace VALBERA.App.Base
         public static List<IApplication> LoadApplications()
         {
             List<IApplication> loaded = new List<IApplication>();
-            string appsPath = string.Format("{0}\\Apps", SelreFen.OS.Utility.StartupPath);
+            // Joined with the system's separator, so an app's location names its real folder, where
+            // the app's native libraries are looked for.
+            string appsPath = Path.Combine(SelreFen.OS.Utility.StartupPath, "Apps");
             if (!Directory.Exists(appsPath)) return loaded;
 
             string[] files = Directory.GetFiles(appsPath, "VALBERA.App.*.dll");

@@ -91,7 +91,9 @@ namespace VALBERA.Core.DataManager
                         string implTypeName = string.Empty;
                         if (enable)
                         {
-                            Assembly assem = Assembly.LoadFrom(infosEx[i].DllPath);
+                            // Loaded under the path with the system's separator, so the assembly's location
+                            // names its real folder, where its native libraries are looked for.
+                            Assembly assem = Assembly.LoadFrom(infosEx[i].DllPath.Replace('\\', Path.DirectorySeparatorChar));
                             Type tImpl = GetTypeInheritFromInterface(assem, tInerface);
                             if (tImpl != null) implTypeName = tImpl.FullName;
 
