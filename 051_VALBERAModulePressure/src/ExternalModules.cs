@@ -410,7 +410,8 @@ namespace VALBERA.Module.Pressure
         }
 
         /// <summary>
-        /// State machine for module A: Exception handshakes, WaitingToInitialize initializes,
+        /// State machine for module A: Exception (and Unknown, a module's state before its first
+        /// handshake) handshakes, WaitingToInitialize initializes,
         /// Initialized starts polling, Running polls. Any failure leads to Busy, which stops the
         /// module and returns it to Exception to retry. An FPM700_Pump skips initialization and
         /// goes straight to Running.
@@ -426,6 +427,7 @@ namespace VALBERA.Module.Pressure
                     var pressureModuleStatus = ExtPA.ModuleStatus;
                     switch (pressureModuleStatus)
                     {
+                        case ModuleStatus.Unknown:
                         case ModuleStatus.Exception:
                             // Both clients that share COM5 are closed so the 4800-baud client can
                             // take the port after a 50 ms pause.
@@ -545,6 +547,7 @@ namespace VALBERA.Module.Pressure
                     var pressureModuleStatus = ExtPB.ModuleStatus;
                     switch (pressureModuleStatus)
                     {
+                        case ModuleStatus.Unknown:
                         case ModuleStatus.Exception:
                             commClients[1].Close();
                             commClients[3].Close();
@@ -640,6 +643,7 @@ namespace VALBERA.Module.Pressure
                     var diffModuleStatus = ExtDiff.ModuleStatus;
                     switch (diffModuleStatus)
                     {
+                        case ModuleStatus.Unknown:
                         case ModuleStatus.Exception:
                             IntervalDiff = 1000;
                             break;

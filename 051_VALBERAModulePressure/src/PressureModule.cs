@@ -1473,13 +1473,13 @@ namespace VALBERA.Module.Pressure
             }
         }
         /// <summary>
-        /// set/get on line state
+        /// set/get on line state; ExternalModules' polling sets a working module Running.
         /// </summary>
         public override bool IsOnline
         {
             get
             {
-                return ModuleStatus == ModuleStatus.Online;
+                return ModuleStatus == ModuleStatus.Online || ModuleStatus == ModuleStatus.Running;
             }
             protected set
             {

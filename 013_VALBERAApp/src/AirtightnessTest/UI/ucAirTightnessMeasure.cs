@@ -112,7 +112,8 @@ namespace VALBERA.App.AirtightnessTest.UI
             btnChannel.Image = channel.ActiveImage;
             btnChannel.ActiveImage = channel.ActiveImage;
             btnChannel.Text = channel.Name;
-            btnZero.Visible = channel.ZeroEnable;
+            // An offline pressure module has no range to tell whether it can be zeroed.
+            btnZero.Visible = channel.IsOnline && channel.ZeroEnable;
             _currentChannel.OnProcessValueChanged += Channel_OnProcessValueChanged;
             ShowValue();
         }
