@@ -82,6 +82,7 @@ namespace VALBERA.UI.Components
     /// <summary>
     /// 标题条样式
     /// </summary>
+    [System.Flags]
     public enum TitleBarStyle
     {
         /// <summary>
@@ -105,9 +106,10 @@ namespace VALBERA.UI.Components
         CancelRightCustom,
         LeftCustomRightCustom,
         /// <summary>
-        /// The names the other screens use; ucTitleBar reads the buttons from the name.
+        /// The names the other screens use; ucTitleBar reads the buttons from the name's words.
+        /// They start above the flags below, so no combination of flags equals one of them.
         /// </summary>
-        AutomaticStep,
+        AutomaticStep = 256,
         BackAndConfirm,
         BackButton,
         BackCancel,
@@ -125,7 +127,6 @@ namespace VALBERA.UI.Components
         Caption,
         CenterJustified,
         CenterTop,
-        Close,
         CloseCancel,
         CloseOK,
         CloseOKTextBoxStyle,
@@ -134,7 +135,6 @@ namespace VALBERA.UI.Components
         Content,
         Default,
         DefaultSizeNoImageNoButton,
-        Enter,
         ExpandTip,
         Form,
         Function,
@@ -150,7 +150,6 @@ namespace VALBERA.UI.Components
         Large,
         LeftAndRight,
         LeftAndRightButton,
-        LeftButton,
         LeftButtonWithTitle,
         LeftOnly,
         LeftTextAndRight2Buttons,
@@ -167,7 +166,6 @@ namespace VALBERA.UI.Components
         None_BeigeText_Ok_Cancel,
         Normal,
         OK,
-        Ok,
         OkCancel,
         OnlyClose,
         OnlyLeft,
@@ -198,7 +196,6 @@ namespace VALBERA.UI.Components
         TWO_DIRECTION,
         TextAndLeft,
         TextOnly,
-        Title,
         TitleAndRightButton,
         TitleBarB,
         TitleBarBL,
@@ -212,6 +209,15 @@ namespace VALBERA.UI.Components
         TITLEBAR_LEFT_BUTTON_AND_TITLE,
         EmptyRight,
         CommonStyle,
+        /// <summary>
+        /// Words callers combine as flags (Back | Enter | Title, Cancel | Ok, Close | Back,
+        /// LeftButton | Title); each names one button or the title.
+        /// </summary>
+        Ok = 8,
+        Enter = 16,
+        Close = 32,
+        Title = 64,
+        LeftButton = 128,
     }
 
     /// <summary>

@@ -1,7 +1,8 @@
 /* Stand-in for the calibrator's measurement modules at the far end of their ports. Each port
  * the program opens by name (COM2 the electric measure module, COM3 the electric source module,
  * COM4 the temperature module, I2C3 the AC/DC current module, COM5 and COM6 the external
- * pressure modules) becomes a pseudo-terminal, linked under that name in the folder given as the
+ * pressure modules, or the fieldbus module of fieldbus.c on the one MODSIM_FIELDBUS names, COM1
+ * the Bluetooth chip of ../ble/bgm111.c) becomes a pseudo-terminal, linked under that name in the folder given as the
  * first argument (the program's folder, where the port names land), so the program's own serial
  * code reaches it; further arguments choose ports (default: all). The program needs
  * libptyline.so preloaded for a pseudo-terminal to open as a serial port.
@@ -10,7 +11,8 @@
  * CPPI V2 modules answer the service queries (serial number, device type, firmware and hardware
  * version) with their name, every other command with status Ok and a block of zeros (a module
  * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
- * auto-upload asks for. The ASCII pressure modules answer version, serial number, range and
+ * auto-upload asks for. A module that keeps state answers its own commands first (the port's
+ * answer; electric.c: the EM and ES modules, the source wired to the measure input). The ASCII pressure modules answer version, serial number, range and
  * reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
  * write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
@@ -50,15 +52,24 @@ struct port
     char hardware[16];
     char device_type[32];
     unsigned char flash[0x10000];
+    /* The module's own commands, for a module that keeps state (NULL: the plain answers): fills
+       reply with the block of its answer to a CPPI V2 command and returns its length, or -1
+       for a command it leaves to the plain answers. Auto-upload sends its answer to code 42. */
+    int (*answer)(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 };
 
+/* The modules with state: electric.c (EM and ES). */
+static int em_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
+static int es_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
+
 static struct port ports[] = {
-    { "COM2", CPPI, "EM" },
-    { "COM3", CPPI, "ES" },
+    { "COM2", CPPI, "EM", .answer = em_answer },
+    { "COM3", CPPI, "ES", .answer = es_answer },
     { "COM4", CPPI, "TMS" },
     { "I2C3", CPPI, "ACM" },
     { "COM5", ASCII, "DPS" },
     { "COM6", ASCII, "DPS" },
+    { "COM1", 2, "BGM111" }, /* the Bluetooth chip, ../ble/bgm111.c */
 };
 #define PORT_COUNT (int)(sizeof(ports) / sizeof(ports[0]))
 
@@ -94,6 +105,9 @@ static void send_all(struct port *p, const void *data, size_t n)
         n -= (size_t)w;
     }
 }
+
+#include "../ble/bgm111.c"
+#include "fieldbus.c"
 
 /* CRC-16/MODBUS, as iCppiV2Telegram.Crc16. */
 static unsigned short crc16(const unsigned char *d, int n)
@@ -134,7 +148,14 @@ static void cppi_text(struct port *p, int code, const char *text)
 static void cppi_command(struct port *p, int code, const unsigned char *block, int n)
 {
     static const unsigned char zeros[ZERO_BLOCK];
+    unsigned char reply[256];
     char text[64];
+    int len = p->answer ? p->answer(p, code, block, n, reply) : -1;
+    if (len >= 0)
+    {
+        cppi_send(p, code, reply, len);
+        return;
+    }
     switch (code)
     {
     case 0x0002:
@@ -229,6 +250,8 @@ static void put32(unsigned char *d, unsigned long v)
     put16(d, (unsigned)(v >> 16));
     put16(d + 2, (unsigned)v);
 }
+
+#include "electric.c"
 
 /* 0x5A 0x5A | source | destination | code | length (2) | status | header sum (2) | data | data sum (2),
  * as CSTLoaderV2Telegram builds it; the reply goes back from the destination to the source. */
@@ -409,6 +432,10 @@ static void receive(struct port *p)
             return;
         if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
             used = p->count == 1 ? 0 : loader_frame(p);
+        else if (p->kind == BGAPI)
+            used = bgapi_frame(p);
+        else if (p->kind == FIELDBUS)
+            used = fieldbus_frame(p);
         else if (p->kind == ASCII)
             used = ascii_line(p);
         else if (p->in[0] == 0xA5)
@@ -425,7 +452,11 @@ static void receive(struct port *p)
 static void send_burst(struct port *p)
 {
     static const unsigned char zeros[ZERO_BLOCK];
-    if (p->kind == CPPI)
+    unsigned char reply[256];
+    int len;
+    if (p->kind == CPPI && p->answer && (len = p->answer(p, LIVE_DATA, zeros, 1, reply)) >= 0)
+        cppi_send(p, LIVE_DATA, reply, len);
+    else if (p->kind == CPPI)
         cppi_send(p, LIVE_DATA, zeros, ZERO_BLOCK);
     else
         send_all(p, "*P 0.0000 kPa\r\n", 15);
@@ -464,6 +495,7 @@ int main(int argc, char **argv)
     signal(SIGINT, on_signal);
     signal(SIGTERM, on_signal);
     signal(SIGPIPE, SIG_IGN);
+    fieldbus_place(getenv("MODSIM_FIELDBUS"));
     for (int i = 0; i < PORT_COUNT; i++)
     {
         int chosen = argc <= 2;
@@ -480,6 +512,8 @@ int main(int argc, char **argv)
         fds[n].fd = ports[i].master;
         fds[n].events = POLLIN;
         open_ports[n++] = &ports[i];
+        if (ports[i].kind == BGAPI)
+            bgapi_boot(&ports[i]);
     }
     fflush(stdout);
     if (n == 0)
