@@ -12,7 +12,8 @@
  * version) with their name, every other command with status Ok and a block of zeros (a module
  * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
  * auto-upload asks for. A module that keeps state answers its own commands first (the port's
- * answer; electric.c: the EM and ES modules, the source wired to the measure input). The ASCII pressure modules answer version, serial number, range and
+ * answer; electric.c: the EM and ES modules, the source wired to the measure input;
+ * temperature.c: the TMS module at room temperature). The ASCII pressure modules answer version, serial number, range and
  * reading queries for a -100..200 kPa gauge module (0.05 %FS) at zero pressure, take every
  * write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
@@ -58,14 +59,15 @@ struct port
     int (*answer)(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 };
 
-/* The modules with state: electric.c (EM and ES). */
+/* The modules with state: electric.c (EM and ES), temperature.c (TMS). */
 static int em_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 static int es_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
+static int tms_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 
 static struct port ports[] = {
     { "COM2", CPPI, "EM", .answer = em_answer },
     { "COM3", CPPI, "ES", .answer = es_answer },
-    { "COM4", CPPI, "TMS" },
+    { "COM4", CPPI, "TMS", .answer = tms_answer },
     { "I2C3", CPPI, "ACM" },
     { "COM5", ASCII, "DPS" },
     { "COM6", ASCII, "DPS" },
@@ -252,6 +254,7 @@ static void put32(unsigned char *d, unsigned long v)
 }
 
 #include "electric.c"
+#include "temperature.c"
 
 /* 0x5A 0x5A | source | destination | code | length (2) | status | header sum (2) | data | data sum (2),
  * as CSTLoaderV2Telegram builds it; the reply goes back from the destination to the source. */

@@ -109,14 +109,16 @@ namespace VALBERA.App.AirtightnessTest.Form
         }
 
         /// <summary>
-        /// count readings of the test's hours are taken.
+        /// count readings are taken: the start's and one an hour, so count - 1 hours of the test
+        /// are done.
         /// </summary>
         private void Entity_OnLoggedCountChanged(int count)
         {
             UIHelper.UIThread(this, () =>
             {
-                lbTime.Text = string.Format("{0}/{1} h", count, _config.TotalHour);
-                round.ProgressValue = Math.Min(100, count * 100 / _config.TotalHour);
+                int hours = Math.Max(0, count - 1);
+                lbTime.Text = string.Format("{0}/{1} h", hours, _config.TotalHour);
+                round.ProgressValue = Math.Min(100, hours * 100 / _config.TotalHour);
             }, () => Logger.Entity.OnLoggedCountChanged -= Entity_OnLoggedCountChanged);
         }
 
