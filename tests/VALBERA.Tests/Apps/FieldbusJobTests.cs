@@ -35,6 +35,10 @@ namespace VALBERA.Tests.Apps
             Console.WriteLine("online {0}", FieldbusService.Entity.FieldbusModuleIsOnline);
             Device(() => new FFApp().Open(), "FF", "RB_TAG_DESC");
             Device(() => new ProfibusPaApp().Open(), "PA", "PHYS_TAG_DESC");
+            // The pressure module on the other port samples on a foreground thread, which would
+            // keep the shell alive.
+            Console.Out.Flush();
+            Environment.Exit(0);
         }
 
         private static void Device(Action open, string bus, string tag)
