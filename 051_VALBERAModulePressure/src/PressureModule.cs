@@ -1473,13 +1473,13 @@ namespace VALBERA.Module.Pressure
             }
         }
         /// <summary>
-        /// set/get on line state; ExternalModules' polling sets a working module Running.
+        /// set/get on line state
         /// </summary>
         public override bool IsOnline
         {
             get
             {
-                return ModuleStatus == ModuleStatus.Online || ModuleStatus == ModuleStatus.Running;
+                return ModuleStatus == ModuleStatus.Online;
             }
             protected set
             {

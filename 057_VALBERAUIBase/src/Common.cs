@@ -91,6 +91,13 @@ namespace VALBERA.UI.Base
         // lists the pressure channels for either measure; nothing sets that one.
         Instrument = AirTightness,
         Pressure = 1300,
+
+        // 015 Task: the task app's mode, in which the app loads its channels itself
+        Free = Task,
+        // 056's mode while the transmitter check runs (the channel manager's transmitter lists)
+        // and 014's name for the multi-channel mode its configuration screens check.
+        Reserved = AnologTransmitter,
+        MultiChannelTester = MutilChannelController,
     }
 
     /// <summary>

@@ -42,8 +42,8 @@ namespace VALBERA.Module.Base
         UNINITIALIZED = WaitingToInitialize,
         NotInitlized = WaitingToInitialize,
         RUNNING = Running,
-        // A pressure module works normally once ExternalModules has set it Running.
-        Normal = Running,
+        // A pressure module works normally once ExternalModules has set it Online.
+        Normal = Online,
         BUSY = Busy,
         DISCONNECT = Disconnected,
 
@@ -56,10 +56,14 @@ namespace VALBERA.Module.Base
         Removed = 220,
         Error = 230,
 
-        // 054 DataLogger's states for a pressure module: Run, working (the state the external
-        // modules' loop sets), and Stop, stopped, which no module here reports.
-        Run = Running,
-        Stop = 5400
+        // 054 DataLogger's states for a pressure module: Run, working (Online, the state the
+        // external modules' loop sets), and Stop, stopped, which no module here reports.
+        Run = Online,
+        Stop = 5400,
+        // 037's differential pressure screen: Idle disables the module while a setting changes;
+        // Init hands it back to the polling loop to be initialized again from the new settings.
+        Idle = 240,
+        Init = WaitingToInitialize
     }
 
     /// <summary>
@@ -123,7 +127,40 @@ namespace VALBERA.Module.Base
         // 013 Airtightness's pressure module kinds whose information it shows (the exit and the
         // wall adapter of the other product); no module here is either.
         ExitAdapter = 1300,
-        WallAdapter
+        WallAdapter,
+        // 014 MultiChannelController's module kinds that no module here is (the other product's
+        // RTD, counter, valve, relay, switch, encoder, brake and sensor boards, its high-voltage,
+        // power-meter, AD-input and HART test stations), from 1400 on.
+        PRTD = 1400,
+        Heart,
+        PCounter,
+        Counter,
+        Valve,
+        Relay,
+        Switch,
+        Encoder,
+        Brake,
+        Sensor,
+        HighVoltage,
+        HighVoltage_TestMaster,
+        HighVoltage_TestSlave,
+        PowerMeter,
+        External,
+        ADMeasurementInput_SourceOut,
+        ADMeasurementInput_SourceIn,
+        ADMeasurementInput_SourceIn_TestMaster,
+        ADMeasurementInput_SourceIn_TestSlave,
+        HART_TestMaster,
+        HART_TestSlave,
+        // 014's names for modules that are here, by the page its channel pickers put them on and
+        // the module class its GlobalUtil reads them from: the measure module (PT), the source
+        // module (Source; Clock, whose clock channel goes on the clock page and the others on the
+        // source page), the temperature module (PTEMP) and the AD input module.
+        PT = ElectricityM,
+        Source = ElectricityS,
+        Clock = ElectricityS,
+        PTEMP = Temperature,
+        ADMeasurementInput = ACDC
     }
 
     /// <summary>

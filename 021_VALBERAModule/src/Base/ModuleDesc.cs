@@ -22,6 +22,16 @@ namespace VALBERA.Module.Base
         // The temperature module's measure and source channels.
         MChannel = Temperature,
         SourceMeasure = InputOutput,
+
+        // 014's manual step: the channel kinds no channel here reports, from 1400 on; its
+        // ElectricMeasure is the electrical source's channel (the step casts it to one).
+        PT100 = 1400,
+        Voltage,
+        Current,
+        Resistor,
+        VoltageCompensate,
+        VoltageSimulate,
+        ElectricMeasure = InputOutput,
     }
 
     public enum FeatureType
@@ -294,12 +304,11 @@ namespace VALBERA.Module.Base
         DifferentialPressure = PM_Diff,
         // 054 DataLogger's channel names, by the module its GlobalUtil reads each from: the seven
         // electric measure functions (ChV voltage, ChIV millivolt, ChIC current, ChIF frequency,
-        // then ChOC, ChOF, ChOV for pulse, switch and HART), the two temperature measure functions
-        // (TcT1, TcT2) and the two temperature source functions (RTD1, RTD2), each pair in its
-        // dictionary's order (TC, then RTD); PA1/PA2 and PB1/PB2 the measure and source of port A
-        // and B, DPA1/DPB1 the differential measure and source, BPA2R the barometer, ExDCurrent
-        // the AD current input. T1..T4, the older logger's four temperature inputs, have no
-        // module here.
+        // then ChOC, ChOF, ChOV for pulse, switch and HART), the thermocouple measure (TcT1);
+        // PA1/PA2 and PB1/PB2 the measure and source of port A and B, DPA1/DPB1 the differential
+        // measure and source, BPA2R the barometer, ExDCurrent the AD current input. RTD1 and
+        // RTD2, which it reads among the temperature sources, are 014's (below). T1..T4 and TcT2,
+        // the older logger's four temperature inputs and second thermocouple, have no module here.
         ChV = EM_V,
         ChIV = EM_mV,
         ChIC = EM_mA,
@@ -308,9 +317,6 @@ namespace VALBERA.Module.Base
         ChOF = EM_Switch,
         ChOV = EM_HART,
         TcT1 = TM_TC,
-        TcT2 = TM_RTD,
-        RTD1 = TS_TC,
-        RTD2 = TS_RTD,
         PA1 = PM_ExtA,
         PA2 = PM_ExtAS,
         PB1 = PM_ExtB,
@@ -323,6 +329,7 @@ namespace VALBERA.Module.Base
         T2,
         T3,
         T4,
+        TcT2,
         // 013 Airtightness's names: the two manifold pressures on ports A and B, the room and hot
         // box temperatures (the two temperature measure functions, TC then RTD), the fan's
         // differential pressure and the pressure module; the external pressure, gas and heater
@@ -336,6 +343,119 @@ namespace VALBERA.Module.Base
         EXTPRESSURE = 1300,
         GAS,
         HEATER,
+
+        // 015 Task's run forms, by the module dictionary they index and the signal: the
+        // electrical measure module reads the instrument's output (mA, V, the HART channel, the
+        // switch), the electrical source feeds its input (mA, the 0~15 V channel on ES and ES2
+        // alike, mV, Hz), the temperature module measures (M) or simulates (S) a TC or an RTD.
+        ACmA = EM_mA,
+        AMADC = EM_mA,
+        SimulationmA = EM_mA,
+        ACV = EM_V,
+        VDC = EM_V,
+        SimulationV = EM_V,
+        AO = EM_HART,
+        HARTCurrent = EM_HART,
+        DualLoopTransmitter = EM_HART,
+        ElectricityM_Switch = EM_Switch,
+        DCI = ES_mA,
+        ES_mAInput = ES_mA,
+        MeasurementoMAIn = ES_mA,
+        ES_VInput = ES_V,
+        ES2_VOutput_Api = ES_V,
+        ES2V = ES_V,
+        MeasurementVIn = ES_V,
+        MeasurementVESIn = ES_V,
+        ESmV = ES_mV,
+        ES_mVInput = ES_mV,
+        MeasurementmVIn = ES_mV,
+        ES_Frequency = ES_Hz,
+        TemperatureM_T = TM_TC,
+        TemperatureM_RTD = TM_RTD,
+        Transmit_TC = TS_TC,
+        Transmit_RTD = TS_RTD,
+
+        // 014 MultiChannelController: the other product's channels that no module here carries
+        // (its measure module's pressure channels P* and Pd*, its source module's Ps* and Pds*,
+        // the second RTD and TC, the thermistor and transfer-standard probes, a current output,
+        // the temperature page's Pv* items, the source page's GV/GA/W_Multi, the power meter's
+        // Power/ACSource, the barometric correction, the multi-channel controller and its
+        // Modbus meter), from 1400 on.
+        P1绝压_1 = 1400,
+        P2表压_1,
+        P3表压_2_N1,
+        P4_高快率表压_N1,
+        Pd1压差_1,
+        Pd2压差_2_N1,
+        Pd3大压差_N1,
+        Ps1绝压,
+        Ps2表压,
+        Ps3表压_N1,
+        Ps4_高快率_N1,
+        Pds1压差,
+        Pds2压差_N1,
+        Pds3大压差_N1,
+        RTD2,
+        RTD2_高快率,
+        TC2,
+        THERMIS,
+        XFER温度,
+        XFER2,
+        电流输出,
+        PvT,
+        PvT_PLUS,
+        PvTemp,
+        PvTemp_PLUS,
+        GV,
+        GA,
+        W_Multi,
+        Power,
+        ACSource,
+        AtmosphereCorrection,
+        MultChannelController,
+        MultiChannelControllerN,
+        Modbus,
+        // 014's names for functions that are here, as its GlobalUtil switch reads them back from
+        // the modules: the measure module's current (电流), the first RTD of the temperature
+        // measure side and the first TC of its source side, the external modules on ports A/B
+        // (Pma/Pmb gauge, Pmc differential, Pmco current outputs, CC current clamps), the
+        // barometer (EXT大气压); and the sync clock the multi-channel manager records by.
+        电流 = EM_mA,
+        RTD1 = TM_RTD,
+        TC1 = TS_TC,
+        Pma3表压N2 = PM_ExtA,
+        Pmb3表压N2 = PM_ExtB,
+        Pmc压差 = PM_Diff,
+        Pmco = Ext_CO_A,
+        PmcoN2 = Ext_CO_B,
+        CCA = Ext_CC_A,
+        CCB = Ext_CC_B,
+        EXT大气压 = PM_ATM,
+        EXT同步时钟 = ES_Clock,
+
+        // 056 AnologTransmitter's names, by the channel each one picks from the module
+        // dictionaries and the unit that picks it: measure mA, V, mV and the fourth measure
+        // channel (frequency); source mA, V, the ES2's V (its other voltage channel), mV and
+        // frequency; TC and RTD measure and source; pressure module A (PressureConfigurable),
+        // the differential module (PressureDP) and module B (ElectricSUB_D). ElectricSUV, an
+        // electric source item no module here has, takes a value of its own.
+        ElectricSUV = 1450,
+        ElectricM = EM_mA,
+        ElectricMN = EM_V,
+        ElectricMUN = EM_mV,
+        ElectricNegative = EM_Hz,
+        ElectricSM = ES_mA,
+        ElectricSN = ES_V,
+        ElectricSRV = ES_V_L,
+        ElectricSUN = ES_mV,
+        ElectricSR = ES_Hz,
+        ElectricMUT_STemperature = TM_TC,
+        ElectricSUT_STemperature = TS_TC,
+        ElectricMUT_RTD = TM_RTD,
+        ElectricSUT_RTD = TS_RTD,
+        PressureConfigurable = PM_ExtA,
+        PressureDP = PM_Diff,
+        ElectricSUB_D = PM_ExtB,
 
         // The remote commands' function names (058 SCPI), sent as text (ToString()): each keeps a
         // code of its own, from 200, so it comes back as written; FunctionTypes.Meaning gives the

@@ -29,8 +29,26 @@ namespace VALBERA.Module.Common
         {
         }
 
-        public TNoLimitRange(string name, int digits, double lrv, double urv, Unit unit, string text, int digitsLimit)
-            : base(name, digits, lrv, urv, unit, text, double.NegativeInfinity, double.PositiveInfinity, digitsLimit)
+        /// <summary>
+        /// digitsLimit: the most digits the range may be shown with; the range's own digits when
+        /// null.
+        /// </summary>
+        public TNoLimitRange(string name, int digits, double lrv, double urv, Unit unit, string text, int? digitsLimit)
+            : base(name, digits, lrv, urv, unit, text, double.NegativeInfinity, double.PositiveInfinity, digitsLimit ?? digits)
+        {
+        }
+
+        public TNoLimitRange(string name, int digits, int decimals, double lrv, double urv, Unit unit, string text)
+            : base(name, digits, decimals, lrv, urv, unit, text, double.NegativeInfinity, double.PositiveInfinity, digits)
+        {
+        }
+
+        /// <summary>
+        /// A range with the limits given: the task forms keep a unit's last range so, its bounds
+        /// as its limits.
+        /// </summary>
+        public TNoLimitRange(string name, int digits, double lrv, double urv, Unit unit, string text, double lrvLimit, double urvLimit)
+            : base(name, digits, lrv, urv, unit, text, lrvLimit, urvLimit, digits)
         {
         }
     }

@@ -166,8 +166,7 @@ namespace VALBERA.Tests.Apps
             Assert.Same(ElectricityM.ChannelDic[FunctionType.EM_V], GlobalUtil.GetChannelData("ChV"));
             Assert.Same(ElectricityM.ChannelDic[FunctionType.EM_mA], GlobalUtil.GetChannelData("ChIC"));
             Assert.Same(ElectricityM.ChannelDic[FunctionType.EM_mV], GlobalUtil.GetChannelData("ChIV2"));
-            Assert.Same(Temperature.MChannelDic[FunctionType.RTD_Measure], GlobalUtil.GetChannelData("TcT2"));
-            Assert.Same(Temperature.SChannelDic[FunctionType.TC_Source], GlobalUtil.GetChannelData("RTD1"));
+            Assert.Same(Temperature.MChannelDic[FunctionType.TC_Measure], GlobalUtil.GetChannelData("TcT1"));
             Assert.Same(ElectricityM.ChannelDic[FunctionType.EM_V], GlobalUtil.GetChannelData(string.Empty));
             Assert.Null(GlobalUtil.GetChannelData("None"));
         }
