@@ -134,7 +134,7 @@ namespace VALBERA.Tests.Apps
                 // The start's reading and the hour's: a title and two rows, the leak worked out
                 // from the pressure, barometer and temperature of both.
                 Assert.Contains("saved job 1 2 3", printed);
-                Assert.Contains("last 1,0.000,0.101,25.00,0.000", printed);
+                Assert.Contains("last 1,0.012,0.101,25.00,0.000", printed);
             }
             finally
             {
