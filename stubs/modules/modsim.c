@@ -12,11 +12,12 @@
  * version) with their name, every other command with status Ok and a block of zeros (a module
  * at rest: zero readings, no faults), and send that block as live data (code 42) at the interval
  * auto-upload asks for. A module that keeps state answers its own commands first (the port's
- * answer; electric.c: the EM and ES modules, the source wired to the measure input);
- * calibration records and dates are kept by calsim.c. The ASCII pressure modules answer version,
- * serial number, range and reading queries for a -100..200 kPa gauge module (0.05 %FS) at the
- * pressure of its port (A 12.5 kPa, B 2.5 kPa, so the differential module reads 10 kPa A-B), take
- * every write ("OK"), refuse other reads, and send "*P" burst lines while continuous output is on.
+ * answer; electric.c: the EM and ES modules, the source wired to the measure input;
+ * temperature.c: the TMS module at room temperature); calibration records and dates are kept by
+ * calsim.c. The ASCII pressure modules answer version, serial number, range and reading queries
+ * for a -100..200 kPa gauge module (0.05 %FS) at the pressure of its port (A 12.5 kPa, B 2.5 kPa,
+ * so the differential module reads 10 kPa A-B), take every write ("OK"), refuse other reads, and
+ * send "*P" burst lines while continuous output is on.
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
  * does after a reset: download parameters, erase, download into a 64 KB flash image, the sum of
  * a flash range, versions, baud rate, complete and exit.
@@ -61,14 +62,15 @@ struct port
     int (*answer)(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 };
 
-/* The modules with state: electric.c (EM and ES). */
+/* The modules with state: electric.c (EM and ES), temperature.c (TMS). */
 static int em_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 static int es_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
+static int tms_answer(struct port *p, int code, const unsigned char *block, int n, unsigned char *reply);
 
 static struct port ports[] = {
     { "COM2", CPPI, "EM", .answer = em_answer },
     { "COM3", CPPI, "ES", .answer = es_answer },
-    { "COM4", CPPI, "TMS" },
+    { "COM4", CPPI, "TMS", .answer = tms_answer },
     { "I2C3", CPPI, "ACM" },
     { "COM5", ASCII, "DPS", "12.5000" },
     { "COM6", ASCII, "DPS", "2.5000" },
@@ -259,6 +261,7 @@ static void put32(unsigned char *d, unsigned long v)
 }
 
 #include "electric.c"
+#include "temperature.c"
 
 /* 0x5A 0x5A | source | destination | code | length (2) | status | header sum (2) | data | data sum (2),
  * as CSTLoaderV2Telegram builds it; the reply goes back from the destination to the source. */

@@ -56,6 +56,10 @@ namespace VALBERA.Module.Base
         Removed = 220,
         Error = 230,
 
+        // 054 DataLogger's states for a pressure module: Run, working (Online, the state the
+        // external modules' loop sets), and Stop, stopped, which no module here reports.
+        Run = Online,
+        Stop = 5400,
         // 037's differential pressure screen: Idle disables the module while a setting changes;
         // Init hands it back to the polling loop to be initialized again from the new settings.
         Idle = 240,
@@ -120,6 +124,10 @@ namespace VALBERA.Module.Base
         // The communicator's device functions; no function maps to it yet.
         SDC = 26,
 
+        // 013 Airtightness's pressure module kinds whose information it shows (the exit and the
+        // wall adapter of the other product); no module here is either.
+        ExitAdapter = 1300,
+        WallAdapter,
         // 014 MultiChannelController's module kinds that no module here is (the other product's
         // RTD, counter, valve, relay, switch, encoder, brake and sensor boards, its high-voltage,
         // power-meter, AD-input and HART test stations), from 1400 on.
