@@ -17,6 +17,7 @@
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
  * does after a reset: download parameters, erase, download into a 64 KB flash image, the sum of
  * a flash range, versions, baud rate, complete and exit.
+ * COM7, the HART modem, has a HART field device at its far end (hart.c).
  * Stops on SIGINT/SIGTERM and removes its links. */
 #define _XOPEN_SOURCE 700
 #define _DEFAULT_SOURCE
@@ -33,6 +34,7 @@
 
 #define CPPI 0
 #define ASCII 1
+#define HART 2
 #define ZERO_BLOCK 64
 #define LIVE_DATA 42
 
@@ -68,6 +70,7 @@ static struct port ports[] = {
     { "I2C3", CPPI, "ACM" },
     { "COM5", ASCII, "DPS" },
     { "COM6", ASCII, "DPS" },
+    { "COM7", HART, "HART" },
 };
 #define PORT_COUNT (int)(sizeof(ports) / sizeof(ports[0]))
 
@@ -247,6 +250,7 @@ static void put32(unsigned char *d, unsigned long v)
 }
 
 #include "electric.c"
+#include "hart.c"
 
 /* 0x5A 0x5A | source | destination | code | length (2) | status | header sum (2) | data | data sum (2),
  * as CSTLoaderV2Telegram builds it; the reply goes back from the destination to the source. */
@@ -425,7 +429,9 @@ static void receive(struct port *p)
         int used;
         if (p->count == 0)
             return;
-        if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
+        if (p->kind == HART)
+            used = hart_frame(p);
+        else if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
             used = p->count == 1 ? 0 : loader_frame(p);
         else if (p->kind == ASCII)
             used = ascii_line(p);

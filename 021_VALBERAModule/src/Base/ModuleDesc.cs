@@ -342,6 +342,14 @@ namespace VALBERA.Module.Base
         FF_Power,
         FF_Linking_Device_12,
         FF_Linking_Device_31,
+
+        // 039's temperature item menus (the HART screens'): the temperature module's two measure
+        // channels as TemperatureM and TemperatureS, its two source channels as T and n, each in
+        // the module's order (TC, then RTD).
+        TemperatureM = TM_TC,
+        TemperatureS = TM_RTD,
+        T = TS_TC,
+        n = TS_RTD,
     }
 
     /// <summary>

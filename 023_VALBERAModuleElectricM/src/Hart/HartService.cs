@@ -80,6 +80,7 @@ namespace VALBERA.Module.ElectricM.Hart
         private readonly object workLock = new object();
         private Thread worker;
         private volatile bool searchRequested;
+        private volatile bool rereadRequested;
         private volatile bool stopRequested;
         private byte pollStart = 0;
         private byte pollEnd = MaxPollingAddress;
@@ -116,13 +117,16 @@ namespace VALBERA.Module.ElectricM.Hart
         }
 
         /// <summary>
-        /// Starts reading the device in the background. With onlyProcessInfo false, or no device
-        /// connected, a search comes first.
+        /// Starts reading the device in the background; without a connected device a search
+        /// comes first. With onlyProcessInfo false the connected device's range and sensor limits
+        /// are read again first, and the connection is told anew.
         /// </summary>
         public void StartToReadHart(bool onlyProcessInfo)
         {
-            if (!onlyProcessInfo || HART.OnlineHartDDDevice == null)
+            if (HART.OnlineHartDDDevice == null)
                 searchRequested = true;
+            else if (!onlyProcessInfo)
+                rereadRequested = true;
             StartWorker();
         }
 
@@ -209,8 +213,19 @@ namespace VALBERA.Module.ElectricM.Hart
                 if (searchRequested)
                 {
                     searchRequested = false;
+                    rereadRequested = false;
                     if (!Search())
                         return;
+                }
+                if (rereadRequested)
+                {
+                    rereadRequested = false;
+                    HartDDDevice device = HART.OnlineHartDDDevice;
+                    if (device != null)
+                    {
+                        ReadRange(device);
+                        SetConnected(device);
+                    }
                 }
                 if (!ReadDynamicVariables())
                     return;
@@ -220,7 +235,8 @@ namespace VALBERA.Module.ElectricM.Hart
 
         /// <summary>
         /// Tries the short addresses of the poll range from its start up; the first device that
-        /// answers command 0 becomes the connected device and its range and sensor limits are read.
+        /// answers command 0 becomes the connected device (an object of the DD class its identity
+        /// names, with its device description) and its range and sensor limits are read.
         /// </summary>
         private bool Search()
         {
@@ -237,7 +253,9 @@ namespace VALBERA.Module.ElectricM.Hart
                 HartError error = HART.DataLink.SendFrameForSDC(new HartFrame(address), out data, out count, out status);
                 if (!error.IsNoError || data == null || data.Length < UniqueIdentifier.MinReplyLength)
                     continue;
-                HartDDDevice device = new HartDDDevice(HART, new UniqueIdentifier(address, data));
+                HartDDDevice device = CreateDevice(HART, new UniqueIdentifier(address, data));
+                device.LoadDeviceDescription();
+                device.ParseDeviceDescription();
                 HART.Devices.Clear();
                 HART.Devices.Add(device);
                 ReadRange(device);
@@ -246,6 +264,37 @@ namespace VALBERA.Module.ElectricM.Hart
             }
             RaiseConnected(null, false);
             return false;
+        }
+
+        /// <summary>The namespace of the DD parts' device classes.</summary>
+        private const string DeviceClassNamespace = "BradaTia.FieldBus.HART.Device.DD";
+
+        /// <summary>
+        /// The object of a device found: of the DD device class its identity names, else the
+        /// generic device. A class is named VDD_, the manufacturer in four hex digits, the device
+        /// type in four (the expanded type) or two (its low byte) and the device revision in two;
+        /// a class for every revision leaves the revision out, one for every type of its
+        /// manufacturer the type too (VDD_0037_3709_03, VDD_0017_09_02, VDD_601E_E40A,
+        /// VDD_0017). The most particular name that a class has is taken.
+        /// </summary>
+        public static HartDDDevice CreateDevice(VALBERA.FieldBus.HART.Hart hart, UniqueIdentifier identifier)
+        {
+            string manufacturer = string.Format("VDD_{0:X4}", identifier.Manufacture_ID);
+            string type = string.Format("_{0:X4}", identifier.Device_Type);
+            string typeLow = string.Format("_{0:X2}", identifier.Device_Type & 0xFF);
+            string revision = string.Format("_{0:X2}", identifier.Device_Revision);
+            string[] names =
+            {
+                manufacturer + type + revision, manufacturer + typeLow + revision,
+                manufacturer + type, manufacturer + typeLow, manufacturer
+            };
+            foreach (string name in names)
+            {
+                System.Type deviceClass = typeof(HartService).Assembly.GetType(DeviceClassNamespace + "." + name);
+                if (deviceClass != null && typeof(HartDDDevice).IsAssignableFrom(deviceClass))
+                    return (HartDDDevice)System.Activator.CreateInstance(deviceClass, hart, identifier);
+            }
+            return new HartDDDevice(hart, identifier);
         }
 
         /// <summary>
@@ -362,5 +411,25 @@ namespace VALBERA.Module.ElectricM.Hart
         /// Decimals shown for each process variable, by its name (PV, SV, ...).
         /// </summary>
         public Dictionary<string, byte> DictProcessVariableResolution { get; private set; }
+
+        /// <summary>
+        /// Reads the connected device's range (command 15) and sensor limits (14) and gives the
+        /// range with its unit; false without a device or when it does not answer.
+        /// </summary>
+        public bool GetHartRange(out float lower, out float upper, out Unit unit)
+        {
+            lower = upper = float.NaN;
+            unit = Unit.Empty;
+            HartDDDevice device = HART.OnlineHartDDDevice;
+            if (device == null)
+                return false;
+            HartError error = ReadRange(device);
+            if ((!error.IsNoError && !error.IsWarning) || double.IsNaN(HartLRV) || double.IsNaN(HartURV))
+                return false;
+            lower = (float)HartLRV;
+            upper = (float)HartURV;
+            unit = device.iRange_Unit_Code.IsGood ? HUnitMaps.GetSystemUnitId(device.iRange_Unit_Code.Value) ?? PVUnit : PVUnit;
+            return true;
+        }
     }
 }

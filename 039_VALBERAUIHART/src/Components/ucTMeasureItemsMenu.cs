@@ -8,7 +8,6 @@ using VALBERA.Windows.Forms;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components;
 using VALBERA.Module.Temperature;
-using VALBERA.Module.HART;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
 using VALBERA.Core;

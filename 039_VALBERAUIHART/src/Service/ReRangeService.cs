@@ -12,7 +12,6 @@ using VALBERA.FieldBus.HARTDD;
 using VALBERA.FieldBus.HARTDD.Parser.Common;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
-using VALBERA.Module.ElectricM.Hart.Utils;
 using VALBERA.Module.ElectricM.Hart;
 using VALBERA.Module.ElectricM.Channels;
 using VALBERA.UI.Components;
@@ -27,7 +26,6 @@ using SelreFen.Application.Core;
 using SelreFen.Formulae;
 using SelreFen.Formulae.Temperature;
 using VALBERA.Module.Pressure;
-using VALBERA.Module.Pressure.DesignModel;
 
 using Convert = System.Convert;
 using Color = System.Drawing.Color;

@@ -24,7 +24,6 @@ using VALBERA.Resources;
 using VALBERA.Core;
 using VALBERA.FieldBus.HART.Device;
 using VALBERA.FieldBus.HART;
-using VALBERA.FieldBus.HARTDD.Parser.HartDDRule;
 using SelreFen.Formulae;
 using SelreFen.Formulae.Temperature.RTDS;
 using VALBERA.FieldBus.HARTDD.Parser.Common;

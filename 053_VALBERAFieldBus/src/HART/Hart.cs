@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.IO.Ports;
 using VALBERA.FieldBus.HART.DataLink;
 using VALBERA.FieldBus.HART.Device;
 
@@ -8,11 +11,15 @@ namespace VALBERA.FieldBus.HART
     /// <summary>
     /// The HART master of the electrical measure module: whether its HART function (the
     /// modem on the loop the module measures) is on, its data link and the devices found on the
-    /// loop.
+    /// loop. The modem is the serial port that the program's appSettings key "HartModemPort"
+    /// names (default "COM7"), at 1200 baud, 8 data bits, odd parity and one stop bit: switching
+    /// the function on opens it as the data link's stream (unless the link has a stream
+    /// already), switching it off closes it.
     /// </summary>
     public class Hart
     {
         private readonly object locker = new object();
+        private SerialPort modem;
 
         /// <summary>
         /// The category taken for a device the category lists don't name: its unit choices list
@@ -43,12 +50,37 @@ namespace VALBERA.FieldBus.HART
         public event EventHandler<HartErrorReceivedEventArgs> ErrorReceived;
 
         /// <summary>
-        /// Turns the HART function on or off; true when it is in the state asked for.
+        /// Turns the HART function on or off; true when it is in the state asked for (false
+        /// when the modem's port does not open, and the function stays off).
         /// </summary>
         public bool EnableHARTFunction(bool enable)
         {
             lock (locker)
             {
+                if (enable && modem == null && DataLink.Port == null)
+                {
+                    SerialPort port = new SerialPort(ConfigurationManager.AppSettings["HartModemPort"] ?? "COM7", 1200, Parity.Odd, 8, StopBits.One);
+                    port.ReadTimeout = DataLink.ResponseInterval;
+                    try
+                    {
+                        port.Open();
+                    }
+                    catch (Exception ex)
+                    {
+                        if (!(ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException || ex is InvalidOperationException))
+                            throw;
+                        port.Dispose();
+                        return false;
+                    }
+                    modem = port;
+                    DataLink.Port = port.BaseStream;
+                }
+                else if (!enable && modem != null)
+                {
+                    DataLink.Port = null;
+                    modem.Close();
+                    modem = null;
+                }
                 HARTFunctionOpened = enable;
                 return true;
             }

@@ -112,11 +112,22 @@ namespace VALBERA.FieldBus.HART.DataLink
                 if (port == null)
                     return HartError.DatalinkNotReadyError;
                 int sends = Math.Max(1, runtimeVariables.Retries + 1);
-                for (int s = 0; s < sends && reply == null; s++)
+                try
                 {
-                    port.Write(request, 0, request.Length);
-                    port.Flush();
-                    reply = ReadReply(port, sendFrame);
+                    for (int s = 0; s < sends && reply == null; s++)
+                    {
+                        port.Write(request, 0, request.Length);
+                        port.Flush();
+                        reply = ReadReply(port, sendFrame);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // The modem closed while the request was out (the HART function switched
+                    // off): no reply comes.
+                    if (!(ex is IOException || ex is ObjectDisposedException || ex is InvalidOperationException))
+                        throw;
+                    reply = null;
                 }
             }
             if (reply == null)

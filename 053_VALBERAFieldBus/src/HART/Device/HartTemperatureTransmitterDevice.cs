@@ -74,6 +74,18 @@ namespace VALBERA.FieldBus.HART.Device
         /// <summary>The sensor curve the trim converts the reference with, as GetTransferSensor set it last.</summary>
         public TemperatureSensor TransferSensor { get; protected set; }
 
+        /// <summary>The HART unit code of the sensor a trim is for; the trim screen sets it before it reads the trim's limits.</summary>
+        public ushort TargetTrimSensorUnitID { get; set; }
+
+        /// <summary>The program's unit of TargetTrimSensorUnitID: a temperature unit, or ohm or mV for a sensor the device reads so.</summary>
+        public SelreFen.Application.Core.Unit TargetTrimSensorSystemUnit
+        {
+            get { return HUnitMaps.GetSystemUnitId(TargetTrimSensorUnitID) ?? SelreFen.Application.Core.Unit.Empty; }
+        }
+
+        /// <summary>Told the progress, in percent, of a trim that takes the device a while; the trim screen sets it.</summary>
+        public NotifyProcedureEventHandler OnNotifyProcedure { get; set; }
+
         #endregion
 
         #region Reads of the dynamic variables

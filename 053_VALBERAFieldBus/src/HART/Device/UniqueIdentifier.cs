@@ -22,7 +22,7 @@ namespace VALBERA.FieldBus.HART.Device
             Device_ID = (uint)((d[9] << 16) | (d[10] << 8) | d[11]);
             // HART 7 moved the manufacturer to bytes 17-18; before that byte 1 is the manufacturer.
             if (Universal_Revision >= (byte)HARTRev.REV_7 && d.Length >= 19)
-                Manufacture_ID = (d[17] << 8) | d[18];
+                Manufacture_ID = (ushort)((d[17] << 8) | d[18]);
             else
                 Manufacture_ID = d[1];
             UniqueAddress = new byte[] { (byte)(d[1] & 0x3F), d[2], d[9], d[10], d[11] };
@@ -30,7 +30,7 @@ namespace VALBERA.FieldBus.HART.Device
 
         public byte Polling_Address { get; private set; }
 
-        public int Manufacture_ID { get; private set; }
+        public ushort Manufacture_ID { get; private set; }
 
         /// <summary>The expanded (two-byte) device type.</summary>
         public ushort Device_Type { get; private set; }

@@ -68,6 +68,17 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
             return true;
         }
 
+        /// <summary>
+        /// This command with copy in original's place among its request items, for writing a
+        /// copy's value (see Param.Clone); the reply still sets the parameters the DD lists.
+        /// </summary>
+        internal virtual HARTCommand CloneFor(Param original, Param copy)
+        {
+            HARTCommand clone = (HARTCommand)MemberwiseClone();
+            clone.Request = Request.ConvertAll(item => item.Param == original ? new DataItem(copy) : item);
+            return clone;
+        }
+
         public static HARTCommand FindHartCommand(List<HARTCommand> list, ushort number)
         {
             return list == null ? null : list.Find(c => c.Number == number);

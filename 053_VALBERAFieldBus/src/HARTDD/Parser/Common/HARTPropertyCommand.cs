@@ -13,5 +13,13 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
         }
 
         public Param PropertyParam { get; private set; }
+
+        internal override HARTCommand CloneFor(Param original, Param copy)
+        {
+            HARTPropertyCommand clone = (HARTPropertyCommand)base.CloneFor(original, copy);
+            if (PropertyParam == original)
+                clone.PropertyParam = copy;
+            return clone;
+        }
     }
 }

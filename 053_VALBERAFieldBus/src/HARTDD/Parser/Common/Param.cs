@@ -74,7 +74,7 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
         public event OnParamValueChangedEventHandler OnValueChanged;
 
         /// <summary>
-        /// The value read from its bytes: a string, a float or double, or an integer as wide as
+        /// The value read from its bytes: a string (a date as dd/MM/yyyy), a float or double, or an integer as wide as
         /// the parameter (byte, ushort, uint, ulong; int or long when signed).
         /// </summary>
         public virtual object Value
@@ -128,6 +128,13 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
                         if (BitConverter.IsLittleEndian)
                             Array.Reverse(f);
                         return f.Length == bn ? f : null;
+                    case ParamDataType.PackedAscii:
+                        return Pack(Convert.ToString(valObj), bytes);
+                    case ParamDataType.Date:
+                        DateTime date = valObj is DateTime ? (DateTime)valObj : DateTime.ParseExact(Convert.ToString(valObj), DateFormat, System.Globalization.CultureInfo.InvariantCulture);
+                        if (bn != 3 || date.Year < 1900 || date.Year > 2155)
+                            return null;
+                        return new byte[] { (byte)date.Day, (byte)date.Month, (byte)(date.Year - 1900) };
                     default:
                         ulong u = DataType == ParamDataType.Integer && !(valObj is Enum) ? (ulong)Convert.ToInt64(valObj) : Convert.ToUInt64(valObj);
                         for (int i = bn - 1; i >= 0; i--, u >>= 8)
@@ -140,13 +147,64 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
             catch (OverflowException) { return null; }
         }
 
+        /// <summary>How a HART date reads as text.</summary>
+        public const string DateFormat = "dd/MM/yyyy";
+
+        /// <summary>
+        /// Text in HART packed ASCII: each character's low six bits (upper case; characters
+        /// outside 0x20-0x5F are refused), four to three bytes, padded with spaces.
+        /// </summary>
+        private static byte[] Pack(string text, byte[] bytes)
+        {
+            int chars = bytes.Length * 4 / 3;
+            text = text.ToUpperInvariant();
+            if (text.Length > chars)
+                return null;
+            text = text.PadRight(chars);
+            for (int i = 0; i < chars; i++)
+            {
+                if (text[i] < 0x20 || text[i] > 0x5F)
+                    return null;
+                int code = text[i] & 0x3F;
+                int bit = i * 6;
+                for (int b = 5; b >= 0; b--, bit++)
+                {
+                    if ((code & (1 << b)) != 0)
+                        bytes[bit / 8] |= (byte)(0x80 >> (bit % 8));
+                }
+            }
+            return bytes;
+        }
+
+        /// <summary>Packed ASCII bytes as text: each six bits a character (0x20-0x3F as they are, 0x00-0x1F as 0x40-0x5F), trailing spaces dropped.</summary>
+        private static string Unpack(byte[] bytes)
+        {
+            StringBuilder text = new StringBuilder();
+            for (int bit = 0; bit + 6 <= bytes.Length * 8; bit += 6)
+            {
+                int code = 0;
+                for (int b = 0; b < 6; b++)
+                    code = (code << 1) | ((bytes[(bit + b) / 8] >> (7 - (bit + b) % 8)) & 1);
+                text.Append((char)(code < 0x20 ? code + 0x40 : code));
+            }
+            return text.ToString().TrimEnd(' ');
+        }
+
         /// <summary>Takes the value's bytes from bigEndianBytes at startIndex; 0 when there are too few.</summary>
         public virtual int SetValue(byte[] bigEndianBytes, int startIndex)
         {
             if (bigEndianBytes == null || startIndex < 0 || startIndex + bn > bigEndianBytes.Length)
                 return 0;
+            // A text set for the value stays while the value stays.
+            for (int i = 0; i < bn; i++)
+            {
+                if (data[i] != bigEndianBytes[startIndex + i])
+                {
+                    realValue = null;
+                    break;
+                }
+            }
             Array.Copy(bigEndianBytes, startIndex, data, 0, bn);
-            realValue = null;
             if (OnValueChanged != null)
                 OnValueChanged(this);
             if (DDDevice != null)
@@ -155,7 +213,7 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
         }
 
         /// <summary>Sets the value from an object of any type that converts to this parameter's; 0 when it does not.</summary>
-        public int SetValue(object value)
+        public virtual int SetValue(object value)
         {
             byte[] bytes = value as byte[];
             return SetValue(bytes ?? ToBigEndianBytes(value), 0);
@@ -174,11 +232,16 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
             return list.Find(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>A copy with its own value bytes, to be set and written without touching this one.</summary>
+        /// <summary>
+        /// A copy with its own value bytes, to be set and written without touching this one: its
+        /// write command sends the copy's value where it sent this one's.
+        /// </summary>
         public Param Clone()
         {
             Param copy = (Param)MemberwiseClone();
             copy.data = (byte[])data.Clone();
+            if (WriteCommand != null)
+                copy.WriteCommand = WriteCommand.CloneFor(this, copy);
             return copy;
         }
 
@@ -188,6 +251,12 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
             {
                 case ParamDataType.Ascii:
                     return Encoding.GetEncoding("iso-8859-1").GetString(bytes, 0, bytes.Length).TrimEnd(' ', '\0');
+                case ParamDataType.PackedAscii:
+                    return Unpack(bytes);
+                case ParamDataType.Date:
+                    if (bytes.Length != 3 || bytes[0] < 1 || bytes[0] > 31 || bytes[1] < 1 || bytes[1] > 12)
+                        return string.Empty;
+                    return new DateTime(1900 + bytes[2], bytes[1], Math.Min((int)bytes[0], DateTime.DaysInMonth(1900 + bytes[2], bytes[1]))).ToString(DateFormat, System.Globalization.CultureInfo.InvariantCulture);
                 case ParamDataType.Float:
                     byte[] f = (byte[])bytes.Clone();
                     if (BitConverter.IsLittleEndian)

@@ -15,5 +15,9 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Common
         Ascii,
         /// <summary>An unsigned code whose texts the parameter's Tables give.</summary>
         Enum,
+        /// <summary>HART packed ASCII: four 6-bit characters in three bytes (tag, descriptor, message).</summary>
+        PackedAscii,
+        /// <summary>A HART date: day, month, year less 1900, one byte each.</summary>
+        Date,
     }
 }

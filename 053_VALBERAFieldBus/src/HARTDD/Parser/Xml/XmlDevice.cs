@@ -29,9 +29,10 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Xml
     ///   &lt;RC code="16" command="6" class="Error" text="..."/&gt;
     /// &lt;/DEVICE&gt;
     /// </code>
-    /// PARAM: size in bytes; type Unsigned (default), Integer, Float (a SingleParam at 4 bytes),
-    /// Ascii, Enum (an EnumParam, codes and texts in ENUM) or Null (no data); store as StoreType
-    /// (default Dynamic). COMMAND: operation as
+    /// PARAM: size in bytes; type Unsigned (default), Integer, Float (a SingleParam at 4 bytes, a
+    /// DoubleParam at 8), Ascii, PackedAscii, Date, Enum (an EnumParam, codes and texts in ENUM)
+    /// or Null (no data); store as StoreType (default Dynamic); kind="Property" for a value a
+    /// property of the device object holds (a PropertyParam). COMMAND: operation as
     /// OperationTypes (default Read); kind Frame (default, a HART frame whose REQUEST and REPLY
     /// parameters stand in that order in its data), Property (the device object's property named
     /// by the command's param attribute) or Method (the device object's method named like the
@@ -126,10 +127,14 @@ namespace VALBERA.FieldBus.HARTDD.Parser.Xml
                 return new NullParam(name, label, size, store);
             ParamDataType dataType = Enumerated(e, "type", ParamDataType.Unsigned);
             Param param;
-            if (dataType == ParamDataType.Enum)
+            if (e.GetAttribute("kind") == "Property")
+                param = new PropertyParam(name, label, size, store, dataType);
+            else if (dataType == ParamDataType.Enum)
                 param = new EnumParam(name, label, size, store);
             else if (dataType == ParamDataType.Float && size == 4)
                 param = new SingleParam(name, label, store);
+            else if (dataType == ParamDataType.Float && size == 8)
+                param = new DoubleParam(name, label, store);
             else
                 param = new Param(name, label, size, store, dataType);
             if (param.DataType == ParamDataType.Enum)
