@@ -420,6 +420,36 @@ namespace VALBERA.Windows.Forms
         }
 
         /// <summary>
+        /// True shows the text as the password style does (dots); setting false leaves another
+        /// style as it is.
+        /// </summary>
+        public bool IsPassword
+        {
+            get { return Style == TextStyle.Password; }
+            set
+            {
+                if (value)
+                    Style = TextStyle.Password;
+                else if (Style == TextStyle.Password)
+                    Style = TextStyle.Double;
+            }
+        }
+
+        /// <summary>
+        /// The digits a number may have after its decimal point; 0 or less, any number.
+        /// </summary>
+        public int DecimalLength { get; set; }
+
+        private bool DecimalsFull
+        {
+            get
+            {
+                int point = Text.IndexOf('.');
+                return DecimalLength > 0 && point >= 0 && InputIndex >= point && Text.Length - point - 1 >= DecimalLength;
+            }
+        }
+
+        /// <summary>
         /// 设置英文输入显示的字体
         /// </summary>
         public override Font Font
@@ -1081,6 +1111,10 @@ namespace VALBERA.Windows.Forms
                         if (Text.Length > 0 && Text[0] == '-' && InputIndex == -1)
                         {
                             //不触发操作音--在最前面提示无效操作
+                            Utils.PromptSound();
+                        }
+                        else if (DecimalsFull)
+                        {
                             Utils.PromptSound();
                         }
                         else if (Text.Length < MaxLength)

@@ -203,7 +203,7 @@ namespace VALBERA.UI.HART
             // What the screen wrote is read back.
             foreach (HartMenu child in CurrentMenu.Children)
             {
-                if (child.Param != null)
+                if (child.Param != null && child.Param.ReadCommand != null)
                     child.Param.Status = ParamStatus.Bad;
             }
             ReadParams(CurrentMenu, false);

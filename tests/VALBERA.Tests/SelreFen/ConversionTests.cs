@@ -14,6 +14,7 @@ namespace VALBERA.Tests.SelreFen
             Assert.Equal("1.24", TextConverter.Format(1.235, 2));
             Assert.Equal("1.23", TextConverter.Format(1.239, 2, false));
             Assert.Equal("0.30", TextConverter.Format(0.3, 2, false));
+            Assert.Equal("100.000000", TextConverter.Format(100.0, 6, false));
             Assert.Equal("0", TextConverter.Format(-0.0001, 0));
             Assert.Equal("----", TextConverter.Format(double.NaN, 2));
             Assert.Equal("0.000~100.000", TextConverter.FormatRange(6, 0f, 100f));

@@ -49,9 +49,10 @@ namespace SelreFen.Conversion
             else
             {
                 double factor = Math.Pow(10, decimals);
-                // The tolerance keeps 0.3 (0.29999...) from being cut to 0.2.
+                // The tolerance keeps 0.3 (0.29999...) from being cut to 0.2; it stays under half
+                // a unit of the last decimal, so 100 with 6 decimals is not read as 100.000010.
                 double shifted = value * factor;
-                scaled = Math.Truncate(shifted + Math.Sign(shifted) * (Math.Abs(shifted) * RelativeTolerance + AbsoluteTolerance)) / factor;
+                scaled = Math.Truncate(shifted + Math.Sign(shifted) * Math.Min(Math.Abs(shifted) * RelativeTolerance + AbsoluteTolerance, 0.5)) / factor;
             }
             if (scaled == 0)
                 scaled = 0;
