@@ -19,7 +19,8 @@
  * Other commands answer response code 64 (not implemented); too few data bytes 5, a value out
  * of its limits the command's own code. The status byte after the response code carries the
  * configuration changed flag (0x40) from a write until command 38, and the fixed current flag
- * (0x08). */
+ * (0x08). While a file HART.absent stands in the program's folder (modsim's), the device is
+ * unplugged: nothing answers. */
 
 static struct
 {
@@ -294,6 +295,8 @@ static void hart_send(struct port *p, const unsigned char *frame, int address_le
 static int hart_frame(struct port *p)
 {
     int i = 0;
+    if (access("HART.absent", F_OK) == 0)
+        return p->count;
     while (i < p->count && p->in[i] == 0xFF)
         i++;
     if (i == p->count)

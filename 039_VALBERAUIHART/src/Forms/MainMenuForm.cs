@@ -27,7 +27,7 @@ namespace VALBERA.UI.HART
     /// thread). The rows of the process
     /// menu (ProcessMenu) choose what the HART channel shows; in the service menu (ServiceMenu)
     /// LRV and URV open the rerange of that end (ReRangeService) and the sensor trim points the
-    /// trim at that point (SensorTrimProceed).
+    /// trim at that point (SensorTrimProceed, closed once the device took the point).
     /// </summary>
     public class MainMenuForm : ucForm
     {
@@ -47,6 +47,8 @@ namespace VALBERA.UI.HART
         {
             InitializeComponent();
             device = HartService.Entity.HART.OnlineHartDDDevice;
+            // Back returns one level; only the top level's back closes the screen.
+            titleBar.LeftButton.DialogResult = DialogResult.None;
             titleBar.LeftButton.Tapped += new EventHandler(LeftButton_Tapped);
             if (device != null)
             {
@@ -194,7 +196,23 @@ namespace VALBERA.UI.HART
                     using (SensorTrimProceed form = new SensorTrimProceed(entry.Param.Name == "HighTrimPoint" ? TrimType.High_Trim : TrimType.Low_Trim, ElectricityM.Entity.HARTChannel))
                     {
                         form.Title = LabelOf(entry);
-                        form.ShowDialog();
+                        // The trim screen has no way back of its own: it closes once the device
+                        // took its trim point.
+                        Param trimPoint = entry.Param;
+                        OnParamChangedEventHandler written = (sender, param) =>
+                        {
+                            if (param == trimPoint)
+                                form.UIThread(() => form.DialogResult = DialogResult.OK, () => { });
+                        };
+                        device.OnParamChanged += written;
+                        try
+                        {
+                            form.ShowDialog();
+                        }
+                        finally
+                        {
+                            device.OnParamChanged -= written;
+                        }
                     }
                     break;
                 default:
@@ -253,7 +271,6 @@ namespace VALBERA.UI.HART
                 return;
             }
             ShowMenu(levels.Pop());
-            DialogResult = DialogResult.None;
         }
 
         protected override void Dispose(bool disposing)
