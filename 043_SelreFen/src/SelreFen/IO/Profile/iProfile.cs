@@ -15,10 +15,10 @@ namespace SelreFen.IO.Profile
     public class iProfile
     {
         /// <summary>
-        /// Shared by all instances as a busy flag around file reads and writes. Checking and
-        /// setting it are separate steps, so two threads can both pass the wait loop.
+        /// Shared by all instances as a busy flag (1 busy) around file reads and writes; taken in
+        /// one step, so only one thread at a time passes the wait loop.
         /// </summary>
-        static bool sync = false;
+        static int sync = 0;
 
         public string FileName
         {
@@ -69,11 +69,10 @@ namespace SelreFen.IO.Profile
         /// </summary>
         void Open()
         {
-            while (sync)
+            while (Interlocked.CompareExchange(ref sync, 1, 0) != 0)
             {
                 Thread.Sleep(5);
             }
-            sync = true;
 
             try
             {
@@ -83,7 +82,7 @@ namespace SelreFen.IO.Profile
             }
             finally
             {
-                sync = false;
+                Interlocked.Exchange(ref sync, 0);
             }
             
         }
@@ -94,11 +93,10 @@ namespace SelreFen.IO.Profile
         /// </summary>
         void Commit()
         {
-            while (sync)
+            while (Interlocked.CompareExchange(ref sync, 1, 0) != 0)
             {
                 Thread.Sleep(5);
             }
-            sync = true;
 
             try
             {
@@ -108,7 +106,7 @@ namespace SelreFen.IO.Profile
             }
             finally
             {
-                sync = false;
+                Interlocked.Exchange(ref sync, 0);
             }
 
         }
