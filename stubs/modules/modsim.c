@@ -21,6 +21,7 @@
  * Every module also answers the firmware loader's frames (CSTLoaderV2) at any time, as a module
  * does after a reset: download parameters, erase, download into a 64 KB flash image, the sum of
  * a flash range, versions, baud rate, complete and exit.
+ * COM7, the HART modem, has a HART field device at its far end (hart.c).
  * Stops on SIGINT/SIGTERM and removes its links. */
 #define _XOPEN_SOURCE 700
 #define _DEFAULT_SOURCE
@@ -37,6 +38,7 @@
 
 #define CPPI 0
 #define ASCII 1
+#define HART 4
 #define ZERO_BLOCK 64
 #define LIVE_DATA 42
 
@@ -75,6 +77,7 @@ static struct port ports[] = {
     { "COM5", ASCII, "DPS", "12.5000" },
     { "COM6", ASCII, "DPS", "2.5000" },
     { "COM1", 2, "BGM111" }, /* the Bluetooth chip, ../ble/bgm111.c */
+    { "COM7", HART, "HART" },
 };
 #define PORT_COUNT (int)(sizeof(ports) / sizeof(ports[0]))
 
@@ -262,6 +265,7 @@ static void put32(unsigned char *d, unsigned long v)
 
 #include "electric.c"
 #include "temperature.c"
+#include "hart.c"
 
 /* 0x5A 0x5A | source | destination | code | length (2) | status | header sum (2) | data | data sum (2),
  * as CSTLoaderV2Telegram builds it; the reply goes back from the destination to the source. */
@@ -447,7 +451,9 @@ static void receive(struct port *p)
         int used;
         if (p->count == 0)
             return;
-        if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
+        if (p->kind == HART)
+            used = hart_frame(p);
+        else if (p->in[0] == 0x5A && (p->count == 1 || p->in[1] == 0x5A))
             used = p->count == 1 ? 0 : loader_frame(p);
         else if (p->kind == BGAPI)
             used = bgapi_frame(p);

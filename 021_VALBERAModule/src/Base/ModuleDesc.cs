@@ -591,6 +591,14 @@ namespace VALBERA.Module.Base
         ACMeasurement = ACDC_Current,
         ACMetering = ACDC_Current,
         ACMoudleValue = ACDC_Current,
+
+        // 039's temperature item menus (the HART screens'): the temperature module's two measure
+        // channels as TemperatureM and TemperatureS, its two source channels as T and n, each in
+        // the module's order (TC, then RTD).
+        TemperatureM = TM_TC,
+        TemperatureS = TM_RTD,
+        T = TS_TC,
+        n = TS_RTD,
     }
 
     /// <summary>
