@@ -405,6 +405,8 @@ namespace VALBERA.UI.Base
             this.ucTitleBar.Location = new System.Drawing.Point(0, 50);
             this.ucTitleBar.Name = "ucTitleBar";
             this.ucTitleBar.Style = VALBERA.UI.Components.TitleBarStyle.Back;
+            // The back is this screen's only way out: it keeps what was set (the caller applies it on OK).
+            this.ucTitleBar.LeftButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ucTitleBar.TabIndex = 0;
             this.ucTitleBar.Title = "TC_Settings";
             // 

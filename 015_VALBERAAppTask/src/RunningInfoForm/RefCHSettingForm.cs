@@ -256,6 +256,8 @@ namespace VALBERA.App.Task.RunningInfoForm
             this.titleBar.Location = new System.Drawing.Point(0, 50);
             this.titleBar.Name = "titleBar";
             this.titleBar.Style = TitleBarStyle.Back;
+            // The back is this screen's only way out: it keeps what was set (the caller applies it on OK).
+            this.titleBar.LeftButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.titleBar.TabIndex = 0;
             // 
             // RefCHSettingForm

@@ -93,6 +93,8 @@ namespace VALBERA.UI.Base.SettingForms
             this.ucTitleBar.Name = "ucTitleBar";
             this.ucTitleBar.Size = new System.Drawing.Size(480, 70);
             this.ucTitleBar.Style = VALBERA.UI.Components.TitleBarStyle.TextOnly;
+            // The back is this screen's only way out: it keeps what was set (the caller applies it on OK).
+            this.ucTitleBar.LeftButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ucTitleBar.TabIndex = 0;
             // 
             // ESFrequencySettingFrom

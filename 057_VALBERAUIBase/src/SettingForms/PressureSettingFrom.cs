@@ -483,6 +483,8 @@ namespace VALBERA.UI.Base.SettingForms
             this.ucTitleBar1.Location = new System.Drawing.Point(0, 50);
             this.ucTitleBar1.Name = "ucTitleBar1";
             this.ucTitleBar1.Style = VALBERA.UI.Components.TitleBarStyle.GreatTitle;
+            // The back is this screen's only way out: it keeps what was set (the caller applies it on OK).
+            this.ucTitleBar1.LeftButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ucTitleBar1.TabIndex = 0;
             // lbtnRate
             this.lbtnRate.LocalizableHeadTextKeyword = "";

@@ -136,6 +136,8 @@ namespace VALBERA.UI.Base.SettingForms
             this.ucTitleBar.Location = new System.Drawing.Point(0, 50);
             this.ucTitleBar.Name = "ucTitleBar";
             this.ucTitleBar.Style = VALBERA.UI.Components.TitleBarStyle.Small;
+            // The back is this screen's only way out: it keeps what was set (the caller applies it on OK).
+            this.ucTitleBar.LeftButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ucTitleBar.TabIndex = 0;
             this.ucTitleBar.Title = "Scale_Setup";
             // 
