@@ -14,7 +14,7 @@ namespace VALBERA.UI.Components
     /// 数值输入窗口: a modal form with a title bar, the text being typed, the range allowed and
     /// the numeric keypad. Enter or OK takes the text as Value when it is a number inside
     /// [LowLimit, HighLimit] (rounded to Decimals); otherwise the text turns red and the form
-    /// stays. Password styles hand the digits back as PasswordString.
+    /// stays. Password styles (and Other) hand the text back as PasswordString.
     /// </summary>
     public class NewNumericBox : ucForm
     {
@@ -168,9 +168,13 @@ namespace VALBERA.UI.Components
             set { rangeText = value; lblRange.Text = value; }
         }
 
+        /// <summary>
+        /// Password styles, and Other (any text, as the password change types it), give the text
+        /// back as it is.
+        /// </summary>
         private bool IsPasswordStyle
         {
-            get { return Style == TextStyle.Password || Style == TextStyle.IntegerPassword; }
+            get { return Style == TextStyle.Password || Style == TextStyle.IntegerPassword || Style == TextStyle.Other; }
         }
 
         #endregion
