@@ -10,7 +10,7 @@ namespace VALBERA.Windows.Forms
     /// The status bar across the top of the screen, one for the instrument (Entity) and one for
     /// the SDC forms (SDCEntity). It moves from form to form: its Parent is the form in front
     /// that shows a status bar. It shows the time of day over the theme's background; a tap on it
-    /// opens the control center (only its unlock button while the screen is locked), so the bar
+    /// (or a swipe down from it) opens the control center (only its unlock button while the screen is locked), so the bar
     /// itself is never locked.
     /// </summary>
     public class ucStatusBar : ucBaseControl
@@ -98,6 +98,17 @@ namespace VALBERA.Windows.Forms
                 center.IsSDCControlCenter = this == sdcEntity;
                 center.ShowDialog();
             }
+        }
+
+        /// <summary>
+        /// A swipe down from the bar (pressed on it, let go below it) opens the control center as
+        /// a tap does.
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (TouchEnabled && Utils.TouchEnabled && e.Button == MouseButtons.Left && e.Y >= Height)
+                OnTap(new GestureEventArgs(e.X, e.Y));
         }
 
         protected override void OnParentChanged(EventArgs e)

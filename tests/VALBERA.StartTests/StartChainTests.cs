@@ -66,12 +66,20 @@ namespace VALBERA.Tests.Start
             DateTime shown = DateTime.Now.AddSeconds(20);
             while (ucStatusBar.Entity.Parent != home && DateTime.Now < shown) Thread.Sleep(100);
             Assert.Same(home, ucStatusBar.Entity.Parent);
+            Action openedAndClosed = () =>
+            {
+                global::VALBERA.UI.Base.ucControlCenter center = VALBERA.Tests.Apps.AppUi.WaitFor<global::VALBERA.UI.Base.ucControlCenter>();
+                VALBERA.Tests.Apps.AppUi.Tap((Control)VALBERA.Tests.Apps.AppUi.Field(center, "btnBack"));
+                DateTime closed = DateTime.Now.AddSeconds(20);
+                while (!center.IsDisposed && DateTime.Now < closed) Thread.Sleep(100);
+                Assert.True(center.IsDisposed);
+            };
             VALBERA.Tests.Apps.AppUi.Tap(ucStatusBar.Entity);
-            global::VALBERA.UI.Base.ucControlCenter center = VALBERA.Tests.Apps.AppUi.WaitFor<global::VALBERA.UI.Base.ucControlCenter>();
-            VALBERA.Tests.Apps.AppUi.Tap((Control)VALBERA.Tests.Apps.AppUi.Field(center, "btnBack"));
-            DateTime closed = DateTime.Now.AddSeconds(20);
-            while (!center.IsDisposed && DateTime.Now < closed) Thread.Sleep(100);
-            Assert.True(center.IsDisposed);
+            openedAndClosed();
+            // A swipe down: pressed on the bar, let go below it.
+            MethodInfo mouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic);
+            ucStatusBar.Entity.BeginInvoke(new MethodInvoker(() => mouseUp.Invoke(ucStatusBar.Entity, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 240, 400, 0) })));
+            openedAndClosed();
 
             home.BeginInvoke(new MethodInvoker(Application.Exit));
             Assert.True(main.Join(30000));
