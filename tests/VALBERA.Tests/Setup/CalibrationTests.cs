@@ -107,7 +107,7 @@ namespace VALBERA.Tests.Setup
                 // The module hands the saved points back with today's date; data of the kind a
                 // user writes is not a manufacturer's to see.
                 string today = DateTime.Today.ToString(DateTimeEx.FinalDateFormat);
-                Assert.Contains(string.Format("user {0} -30.000003,0.000000,30.000003", today), printed);
+                Assert.Contains(string.Format("user {0} -30.000000,0.000000,30.000000", today), printed);
                 Assert.Contains(string.Format("manufacturer {0} ----,----,----", DateTimeEx.FinalDateFormat), printed);
             }
             finally
