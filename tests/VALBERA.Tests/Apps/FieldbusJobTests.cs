@@ -86,6 +86,22 @@ namespace VALBERA.Tests.Apps
         [Fact]
         public void EachAppFindsItsDeviceReadsAProcessValueAndWritesASetupParameter()
         {
+            string printed = RunSimulated(typeof(SimulatedFieldbusJob), "VALBERA.App.FF.dll", "VALBERA.App.ProfibusPA.dll");
+            Assert.Contains("online True", printed);
+            Assert.Contains("FF found 23 NCS-PT105 0001050003-PT-000123", printed);
+            Assert.Contains("FF read Output 12.5 kPa Good", printed);
+            Assert.Contains("FF wrote NEW TAG", printed);
+            Assert.Contains("PA found 5 PA PRESSURE 0B25", printed);
+            Assert.Contains("PA read Output 101.3 kPa Good", printed);
+            Assert.Contains("PA wrote NEW TAG", printed);
+        }
+
+        /// <summary>
+        /// Runs a job class's Run(bin) in Mono's C# shell through run.sh
+        /// --fieldbus COM5 (with the app assemblies named) and gives what it printed.
+        /// </summary>
+        internal static string RunSimulated(Type job, params string[] apps)
+        {
             string bin = Path.GetDirectoryName(typeof(FieldbusJobTests).Assembly.Location);
             string output = Path.GetFullPath(Path.Combine(bin, "../../../out"));
             string root = Path.Combine(Path.GetTempPath(), "fbjob-" + Guid.NewGuid().ToString("N"));
@@ -96,24 +112,17 @@ namespace VALBERA.Tests.Apps
                     File.Copy(Path.Combine(output, file), Path.Combine(root, file));
                 Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
                 ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" --fieldbus COM5 csharp \"-r:"
-                    + Path.Combine(bin, "VALBERA.exe") + "\" \"-r:" + Path.Combine(bin, "VALBERA.App.FF.dll") + "\" \"-r:" + Path.Combine(bin, "VALBERA.App.ProfibusPA.dll")
-                    + "\" \"-r:" + typeof(FieldbusJobTests).Assembly.Location + "\" -e \"VALBERA.Tests.Apps.SimulatedFieldbusJob.Run(\\\"" + bin + "\\\");\"");
+                    + Path.Combine(bin, "VALBERA.exe") + "\" " + string.Concat(apps.Select(app => "\"-r:" + Path.Combine(bin, app) + "\" "))
+                    + "\"-r:" + typeof(FieldbusJobTests).Assembly.Location + "\" -e \"" + job.FullName + ".Run(\\\"" + bin + "\\\");\"");
                 start.UseShellExecute = false;
                 start.RedirectStandardOutput = true;
                 start.WorkingDirectory = root;
-                string printed;
-                using (Process job = Process.Start(start))
+                using (Process run = Process.Start(start))
                 {
-                    printed = job.StandardOutput.ReadToEnd();
-                    Assert.True(job.WaitForExit(120000));
+                    string printed = run.StandardOutput.ReadToEnd();
+                    Assert.True(run.WaitForExit(120000));
+                    return printed;
                 }
-                Assert.Contains("online True", printed);
-                Assert.Contains("FF found 23 NCS-PT105 0001050003-PT-000123", printed);
-                Assert.Contains("FF read Output 12.5 kPa Good", printed);
-                Assert.Contains("FF wrote NEW TAG", printed);
-                Assert.Contains("PA found 5 PA PRESSURE 0B25", printed);
-                Assert.Contains("PA read Output 101.3 kPa Good", printed);
-                Assert.Contains("PA wrote NEW TAG", printed);
             }
             finally
             {

@@ -10,7 +10,6 @@ using VALBERA.UI.Components.Components;
 using SelreFen.IO.Log;
 using VALBERA.Core;
 using VALBERA.Module.Fieldbus;
-using VALBERA.UI.Fieldbus.FieldbusUI.SubUI;
 using SelreFen.Formulae;
 using VALBERA.UI.Components.PopupForms;
 using SelreFen.OS;
