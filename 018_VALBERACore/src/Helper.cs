@@ -14,15 +14,12 @@ namespace VALBERA.Core
     /// </summary>
     public static partial class Helper
     {
-        private const string LanguageSection = "System";
-        private const string LanguageKey = "CultureName";
-
         /// <summary>
         /// The culture name the strings are shown in, for example en-US or zh-CN.
         /// </summary>
         public static string GetCurrentLanguageName()
         {
-            return Settings.SystemSettings.Profile.GetValue(LanguageSection, LanguageKey, "en-US");
+            return Settings.VALBERAHost.CurrentLanguage;
         }
 
         /// <summary>
@@ -30,7 +27,7 @@ namespace VALBERA.Core
         /// </summary>
         public static void SetCurrentLanguageName(string cultureName)
         {
-            Settings.SystemSettings.Profile.SetValue(LanguageSection, LanguageKey, cultureName);
+            Settings.VALBERAHost.CurrentLanguage = cultureName;
         }
 
         /// <summary>

@@ -74,7 +74,8 @@ namespace VALBERA.UI.Components
         public string Title
         {
             get { return title; }
-            set { title = value; Invalidate(); }
+            // while a string key is set, its text stays (see LocalizableTitleKeyword)
+            set { title = string.IsNullOrEmpty(localizableTitleKeyword) ? value : StringsManager.GetString(localizableTitleKeyword); Invalidate(); }
         }
 
         private string secondTitle = string.Empty;

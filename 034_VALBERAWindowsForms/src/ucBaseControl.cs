@@ -144,6 +144,16 @@ namespace VALBERA.Windows.Forms
         }
 
         /// <summary>
+        /// While a string key is set, the key's text stays: a text given after it, such as the
+        /// designer's copy of the key, gives way to it.
+        /// </summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set { base.Text = string.IsNullOrEmpty(localizableTextKeyword) ? value : StringsManager.GetString(localizableTextKeyword); }
+        }
+
+        /// <summary>
         /// Row and column of the control in its form's keyboard navigation.
         /// </summary>
         public int SelectedRow { get; private set; } = -1;

@@ -20,7 +20,10 @@ namespace VALBERA.Windows.Forms
             get { return optionsTexts; }
             set
             {
-                optionsTexts = value ?? new string[0];
+                // while string keys are set, their texts stay (see LocalizeableOptionsTextKeywords)
+                optionsTexts = localizeableOptionsTextKeywords != null
+                    ? Array.ConvertAll(localizeableOptionsTextKeywords, key => StringsManager.GetString(key))
+                    : value ?? new string[0];
                 ShowSelected();
             }
         }

@@ -41,6 +41,16 @@ namespace VALBERA.Core.Settings
             set { Profile.SetValue(HostSection, "Language", value); }
         }
 
+        /// <summary>
+        /// The culture name the strings are shown in, for example en-US (General/CurrentLanguage,
+        /// which the updaters read too).
+        /// </summary>
+        public static string CurrentLanguage
+        {
+            get { return Profile.GetValue("General", "CurrentLanguage", "en-US"); }
+            set { Profile.SetValue("General", "CurrentLanguage", value); }
+        }
+
         public static bool HARTEnable { get { return GetFeature("HARTEnable", true); } }
         public static bool FieldbusEnable { get { return GetFeature("FieldbusEnable", true); } }
         public static bool FieldbusFFEnable { get { return GetFeature("FieldbusFFEnable", true); } }

@@ -35,7 +35,8 @@ namespace VALBERA.UI.Base.SensorLibrary
         public string Title
         {
             get { return titleBar.Title; }
-            set { titleBar.Title = value; }
+            // a title given by the opener replaces the designer's string key
+            set { titleBar.LocalizableTitleKeyword = null; titleBar.Title = value; }
         }
 
         /// <summary>

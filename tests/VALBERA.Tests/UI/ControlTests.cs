@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using VALBERA.Resources;
 using VALBERA.Windows;
 using VALBERA.Windows.Forms;
 using Xunit;
@@ -136,6 +137,28 @@ namespace VALBERA.Tests.UI
                 Assert.Equal(0, item.SelectedIndex);
                 Assert.Equal("°C", item.TailText);
                 Assert.Equal(1, changes);
+            }
+        }
+
+        [Fact]
+        public void AStringKeyOutlastsTheTextsTheDesignerSetsAfterIt()
+        {
+            using (var button = new ucButton())
+            using (var bar = new VALBERA.UI.Components.ucTitleBar())
+            using (var combo = new ucListComboItem())
+            {
+                button.LocalizableTextKeyword = "Sensor_CustomTC";
+                button.Text = "SPRT";
+                Assert.Equal(StringsManager.GetString("Sensor_CustomTC"), button.Text);
+                bar.LocalizableTitleKeyword = "Setup";
+                bar.Title = "RTD_Settings";
+                Assert.Equal(StringsManager.GetString("Setup"), bar.Title);
+                combo.LocalizeableOptionsTextKeywords = new[] { "AsFound", "AsLeft" };
+                combo.OptionsTexts = new[] { "", "" };
+                Assert.Equal(new[] { StringsManager.GetString("AsFound"), StringsManager.GetString("AsLeft") }, combo.OptionsTexts);
+                bar.LocalizableTitleKeyword = null;
+                bar.Title = "Sensors";
+                Assert.Equal("Sensors", bar.Title);
             }
         }
 

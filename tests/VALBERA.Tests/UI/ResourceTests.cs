@@ -44,6 +44,14 @@ namespace VALBERA.Tests.UI
         }
 
         [Fact]
+        public void TheShippedEnglishFileGivesAKeyItsText()
+        {
+            StringResource english = StringsManager.LoadStringResourceInfo("en-US");
+            Assert.Equal("English", english.NativeName);
+            Assert.Equal("Data Management", english.GetString("Setup_DataManagement"));
+        }
+
+        [Fact]
         public void AStringKeyResolvesFromTheLanguageFileAndFallsBackToTheKey()
         {
             string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
