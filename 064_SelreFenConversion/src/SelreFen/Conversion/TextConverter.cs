@@ -31,11 +31,6 @@ namespace SelreFen.Conversion
         }
 
         /// <summary>
-        /// Formats a value with the given decimals, rounded half away from zero, or cut off
-        /// (towards zero) when <paramref name="isRound"/> is false. NaN and infinities give
-        /// <see cref="NaNText"/>; a negative zero shows as 0.
-        /// </summary>
-        /// <summary>
         /// A value rounded to decimals, right-aligned in a field of digits characters (a chart
         /// measures its labels' width so).
         /// </summary>
@@ -44,7 +39,12 @@ namespace SelreFen.Conversion
             return Format(value, decimals, true).PadLeft(Math.Max(0, digits));
         }
 
-        public static string Format(double value, int decimals, bool isRound)
+        /// <summary>
+        /// Formats a value with the given decimals, rounded half away from zero, or cut off
+        /// (towards zero) when <paramref name="isRound"/> is false. NaN and infinities give
+        /// <see cref="NaNText"/>; a negative zero shows as 0.
+        /// </summary>
+        public static string Format(this double value, int decimals, bool isRound)
         {
             if (double.IsNaN(value) || double.IsInfinity(value))
                 return NaNText;
