@@ -2,6 +2,7 @@ using VALBERA.Module.BaseChannels;
 using VALBERA.Resources;
 using System;
 using System.Collections.Generic;
+using VALBERA.App.Airtightness;
 
 namespace VALBERA.App.DataLogger
 {

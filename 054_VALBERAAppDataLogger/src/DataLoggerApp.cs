@@ -11,6 +11,7 @@ using SelreFen.Application.Core;
 using Newtonsoft.Json;
 using SelreFen.OS;
 using SelreFen.IO.Log;
+using VALBERA.App.Airtightness;
 
 namespace VALBERA.App.DataLogger
 {

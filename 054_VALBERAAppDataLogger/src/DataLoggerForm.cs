@@ -23,6 +23,7 @@ namespace VALBERA.App.DataLogger
     using VALBERA.UI.Base.Channels;
     using VALBERA.UI.Components.PopupForms;
     using VALBERA.Apps.DataLogger;
+    using VALBERA.App.Airtightness;
 
     #endregion Using
 

@@ -17,6 +17,7 @@ using VALBERA.UI.Components.PopupForms;
 using VALBERA.Windows.Forms;
 using SelreFen.IO.Log;
 using SelreFen.OS;
+using VALBERA.App.Airtightness;
 
 namespace VALBERA.App.DataLogger
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VALBERA.App.DataLogger.LoggerEntity;
 using VALBERA.Apps.Chart;
+using VALBERA.App.Airtightness;
 
 namespace VALBERA.App.DataLogger
 {

@@ -11,6 +11,7 @@ using VALBERA.Core;
 using VALBERA.Resources;
 
 using VALBERA.App.DataLogger.LoggerEntity;
+using VALBERA.App.Airtightness;
 
 namespace VALBERA.App.DataLogger
 {

@@ -15,6 +15,7 @@ using VALBERA.Core.Power;
 using VALBERA.UI.Base;
 using SelreFen.IO.Log;
 using SelreFen.Application.Core;
+using VALBERA.App.Airtightness;
 
 namespace VALBERA.App.DataLogger
 {

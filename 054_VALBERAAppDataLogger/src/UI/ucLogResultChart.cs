@@ -17,6 +17,7 @@ using SelreFen.Conversion;
 using SelreFen.Application.Core;
 using SelreFen.IO.Log;
 using System.IO;
+using VALBERA.App.Airtightness;
 namespace VALBERA.App.DataLogger.UI
 {
 	/// <summary>

@@ -13,6 +13,7 @@ using VALBERA.Module.BaseChannels;
 
 using Core=VALBERA.Core;
 using SelreFen.Application.Core;
+using VALBERA.App.Airtightness;
 namespace VALBERA.App.DataLogger.UI
 {
     /// <summary>

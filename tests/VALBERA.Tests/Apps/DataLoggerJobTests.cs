@@ -15,6 +15,8 @@ using VALBERA.Module.Common;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.Temperature;
 using Xunit;
+using Logger = VALBERA.App.Airtightness.Logger;
+using OnDataLoggerRunningStateChangedEventHandler = VALBERA.App.Airtightness.OnDataLoggerRunningStateChangedEventHandler;
 
 namespace VALBERA.Tests.Apps
 {
@@ -66,6 +68,12 @@ namespace VALBERA.Tests.Apps
         {
             DataLoggerRecordReader.Entity.Close();
             DataLoggerManager.Entity.Clear();
+            // The temp files go as the running screen removes them after its save: the logger
+            // offers a log they hold to the next list screen that opens (the airtightness
+            // test's too), as a power cut's leftover.
+            Logger.Entity.NormalSaveProcess = false;
+            foreach (string temp in new[] { FilePath.DataLoggerTempHeader, FilePath.DataLoggerTempData, FilePath.DataLoggerTempDataIndex })
+                File.Delete(temp);
             if (name == null)
                 return;
             File.Delete(string.Format("{0}\\{1}.json", FilePath.DataLoggerHeader, name));

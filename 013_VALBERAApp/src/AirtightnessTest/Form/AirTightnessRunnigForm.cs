@@ -110,9 +110,9 @@ namespace VALBERA.App.AirtightnessTest.Form
 
         /// <summary>
         /// count readings are taken: the start's and one an hour, so count - 1 hours of the test
-        /// are done.
+        /// are done (the seconds since the start are not shown).
         /// </summary>
-        private void Entity_OnLoggedCountChanged(int count)
+        private void Entity_OnLoggedCountChanged(int count, int time)
         {
             UIHelper.UIThread(this, () =>
             {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.IO;
 
@@ -25,12 +27,16 @@ using System.Drawing;
 using SelreFen.IO.Log;
 using SelreFen.Conversion;
 using VALBERA.App.DataLogger.Tool;
+using VALBERA.App.DataLogger.LoggerEntity;
 
 namespace VALBERA.App.Airtightness
 {
     public delegate void OnDataLoggerRunningStateChangedEventHandler (bool value);
 
-    public delegate void OnLoggedCountChangedEventHandler(int count);
+    /// <summary>
+    /// count samples are logged, time seconds after the start.
+    /// </summary>
+    public delegate void OnLoggedCountChangedEventHandler(int count, int time);
 
     public delegate void OnLineChangedEventHandler();
 
@@ -39,7 +45,11 @@ namespace VALBERA.App.Airtightness
     /// <summary>
     /// Single process-wide logger driving one test at a time. A background thread samples every
     /// interval and appends a CSV row and a header snapshot to the temp files, so an interrupted
-    /// test can still be saved later.
+    /// test can still be saved later. It logs the airtightness test (a pressure and a temperature
+    /// channel, under FilePath.AirTightness) or the data logger's channels (under
+    /// FilePath.DataLogger: the JSON header Header\{guid}.json, the data Data\{guid}.txt, a title
+    /// line then one row per sample with the time and each channel's value, and the index
+    /// Data\{guid}Index.txt, "record:offset" lines the result pages seek by).
     /// </summary>
     public class Logger : IDisposable
     {
@@ -117,6 +127,13 @@ namespace VALBERA.App.Airtightness
                 {
                     _tempHeaderStreamWriter.Close();
                     _tempHeaderStreamWriter = null;
+                }
+
+                //temp index (the data logger's)
+                if (_tempIndexStreamWriter != null)
+                {
+                    _tempIndexStreamWriter.Close();
+                    _tempIndexStreamWriter = null;
                 }
 
                 // The wait handle is closed only on an explicit Dispose, not from the finalizer.
@@ -205,13 +222,34 @@ namespace VALBERA.App.Airtightness
         }
 
         /// <summary>
-        /// Logger配置
+        /// Logger配置: the airtightness test's in _loggerConfig; the property gives the data
+        /// logger's, whose screens read it.
         /// </summary>
         private LoggerConfig _loggerConfig;
-        public LoggerConfig LoggerConfig
+        private DataLogger.LoggerConfig _dataLoggerConfig;
+        public DataLogger.LoggerConfig LoggerConfig
         {
-            get { return _loggerConfig; }
+            get { return _dataLoggerConfig; }
         }
+
+        /// <summary>
+        /// The data logger's logged channels, in the order of the data file's columns.
+        /// </summary>
+        private List<BaseChannel> _channels = new List<BaseChannel>();
+        public List<BaseChannel> Channels
+        {
+            get { return _channels; }
+        }
+
+        /// <summary>
+        /// The data logger's chart on the running and the result screens: its size, margins, plot
+        /// area and grid counts.
+        /// </summary>
+        public Size ChartSize { get; private set; }
+        public Margin ChartMargin { get; private set; }
+        public Size ChartGridArea { get; private set; }
+        public int ChartXAxisGridCount { get; private set; }
+        public int ChartYAxisGridCount { get; private set; }
 
 
         private int _loggedCount = 0;
@@ -227,8 +265,8 @@ namespace VALBERA.App.Airtightness
                     // The count event fires only while running. Once the count passes TotalHour
                     // the test stops: with TotalHour 4, rows 0 to 4 are taken and the step to 5
                     // calls Stop.
-                    if (OnLoggedCountChanged != null) if(IsRunning) OnLoggedCountChanged(_loggedCount);
-                    if (_loggedCount > LoggerConfig.TotalHour) Stop();
+                    if (OnLoggedCountChanged != null) if(IsRunning) OnLoggedCountChanged(_loggedCount, ElapsedSeconds);
+                    if (_loggedCount > _loggerConfig.TotalHour) Stop();
                 }
             }
         }
@@ -241,6 +279,11 @@ namespace VALBERA.App.Airtightness
         #region Temp SteamWriters
         private StreamWriter _tempDataStreamWriter = null;
         private StreamWriter _tempHeaderStreamWriter = null;
+        /// <summary>
+        /// The data logger's index: a record is indexed at 1 and every IndexStep records after it.
+        /// </summary>
+        private StreamWriter _tempIndexStreamWriter = null;
+        private const int IndexStep = 1000;
         #endregion
         #endregion
 
@@ -280,12 +323,24 @@ namespace VALBERA.App.Airtightness
             _loggedCount = 0;
             TestMax = 500;
             NormalSaveProcess = false;
+            ChartSize = new Size(480, 280);
+            ChartMargin = new Margin(10, 0, 10, 30);
+            ChartGridArea = new Size(460, 250);
+            ChartXAxisGridCount = 5;
+            ChartYAxisGridCount = 5;
         }
         #endregion
         public int sample;
         private int interval;
         public Color[] colorOptions;
         private LoggerHeader _header;
+        /// <summary>
+        /// The data logger's log: its header and its columns' separator. Set by its Start, as
+        /// _header is by the airtightness test's; the one set tells which log Stop ends and
+        /// SaveData saves.
+        /// </summary>
+        private DataLogger.LoggerHeader _logHeader;
+        private char _separator;
         private Thread _runingThread;// 采集线程，如果不断运行，其实不需要
         public bool _bExitRunningThread;//退出采集的标识
         private AutoResetEvent _suspendRunningEvent;
@@ -314,13 +369,14 @@ namespace VALBERA.App.Airtightness
             _suspendRunningEvent = new AutoResetEvent(false);
             _pressure = pressure;
             _temperature = temperature;
+            _logHeader = null;
             _header = new LoggerHeader();
             _header.Guid = Guid.NewGuid();
             _header.Name = string.Empty;
             _header.Operator = string.Empty;
             _header.StartTime = startTime;
-            _header.TotalHour = LoggerConfig.TotalHour;
-            _header.AirVolume = LoggerConfig.AirContainerVolume;
+            _header.TotalHour = _loggerConfig.TotalHour;
+            _header.AirVolume = _loggerConfig.AirContainerVolume;
             _header.PressureSN = (pressure as PressureModule).SN;
             _header.DecimalSymbolIndex = SelreFen.Application.Core.CsvFormatEx.DecimalSymbol.AsciiIndex;
             RefreshHeaderData();
@@ -361,6 +417,71 @@ namespace VALBERA.App.Airtightness
         }
 
         /// <summary>
+        /// Starts the data logger's log of the channels (logConfigs gives each one's colour): a new
+        /// header with a new Guid, new temp files, and the sampling thread, which takes the first
+        /// sample at once and one every config.IntervalMilliSeconds until config.Samples are taken.
+        /// </summary>
+        public void Start(DataLogger.LoggerConfig config, DateTime startTime, List<BaseChannel> channels, List<DataLogger.LogChConfig> logConfigs)
+        {
+            lock (collectLocker)
+            {
+                _loggedCount = 0;
+                _dataLoggerConfig = config;
+                _startTime = startTime;
+                _channels = new List<BaseChannel>(channels);
+                _separator = CsvFormatEx.DecimalSymbol.AsciiIndex == iSymbolInfo.SIDot.AsciiIndex ? ',' : '\t';
+                _suspendRunningEvent = new AutoResetEvent(false);
+
+                _header = null;
+                _logHeader = new DataLogger.LoggerHeader();
+                _logHeader.Guid = Guid.NewGuid();
+                _logHeader.Name = string.Empty;
+                _logHeader.Operator = string.Empty;
+                _logHeader.StartTime = startTime;
+                _logHeader.IntervalMilliSeconds = config.IntervalMilliSeconds;
+                _logHeader.Samples = config.Samples;
+                _logHeader.TotalSeconds = config.TotalSeconds;
+                _logHeader.DecimalSymbolIndex = CsvFormatEx.DecimalSymbol.AsciiIndex;
+                _logHeader.Channels = string.Join(_separator.ToString(), _channels.Select(i => i.FunctionType.ToString()).ToArray());
+                _logHeader.ChannelColors = string.Join(_separator.ToString(), logConfigs.Select(i => i.ChClrIndex.ToString()).ToArray());
+
+                if (!Directory.Exists(FilePath.DataLoggerTemp)) Directory.CreateDirectory(FilePath.DataLoggerTemp);
+                _tempHeaderStreamWriter = new StreamWriter(FilePath.DataLoggerTempHeader, false);
+                _tempHeaderStreamWriter.Write(SerializeHeader(_logHeader));
+                _tempHeaderStreamWriter.Flush();
+
+                // The same encoding as the result pages read: UTF-8 (BOM by the setting) with the
+                // dot, UTF-16 otherwise.
+                Encoding encoding = _separator == ',' ? (Encoding)new UTF8Encoding(SystemSettings.CSVWithBOM) : new UnicodeEncoding();
+                _tempDataStreamWriter = new StreamWriter(FilePath.DataLoggerTempData, false, encoding);
+                _tempDataStreamWriter.WriteLine(GetLogCSVTitle());
+                _tempDataStreamWriter.Flush();
+                _tempIndexStreamWriter = new StreamWriter(FilePath.DataLoggerTempDataIndex, false);
+
+                // Running before the thread starts: a log whose samples are taken at once stops
+                // itself.
+                _bExitRunningThread = false;
+                IsRunning = true;
+                NormalSaveProcess = true;
+                if (_runingThread == null)
+                {
+                    _runingThread = new Thread(OnDoLogging);
+                    _runingThread.IsBackground = true;
+                    _runingThread.Priority = ThreadPriority.AboveNormal;
+                    _runingThread.Start();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Seconds since the start.
+        /// </summary>
+        private int ElapsedSeconds
+        {
+            get { return (int)(DateTime.Now - _startTime).TotalSeconds; }
+        }
+
+        /// <summary>
         /// 运行过程
         /// </summary>
         private void OnDoRunning()
@@ -373,7 +494,7 @@ namespace VALBERA.App.Airtightness
                     break;
                 CollectData(false);
                 LoggedCount++;
-                if (OnLoggedCountChanged != null) if(IsRunning) OnLoggedCountChanged(_loggedCount);
+                if (OnLoggedCountChanged != null) if(IsRunning) OnLoggedCountChanged(_loggedCount, ElapsedSeconds);
 
                 // Sleeps one interval, but Stop or Dispose set the event to end the wait at once.
                 _suspendRunningEvent.WaitOne(interval, false);
@@ -507,6 +628,162 @@ namespace VALBERA.App.Airtightness
 
 
         /// <summary>
+        /// The data logger's sampling: at the start time plus a whole number of intervals, until
+        /// the configured samples are taken or the log is stopped.
+        /// </summary>
+        private void OnDoLogging()
+        {
+            while (!_bExitRunningThread)
+            {
+                CollectChannels();
+                if (_loggedCount >= _dataLoggerConfig.Samples)
+                {
+                    Stop();
+                    break;
+                }
+                DateTime next = _startTime.AddMilliseconds((double)_loggedCount * _dataLoggerConfig.IntervalMilliSeconds);
+                int wait = (int)(next - DateTime.Now).TotalMilliseconds;
+                if (wait > 0)
+                    _suspendRunningEvent.WaitOne(wait, false);
+            }
+        }
+
+        /// <summary>
+        /// One sample of the data logger: a point per channel to DataLoggerManager (chart and
+        /// statistics), a data row, an index line when due, a header snapshot; then the count and
+        /// line events.
+        /// </summary>
+        private void CollectChannels()
+        {
+            int count;
+            lock (collectLocker)
+            {
+                if (_bExitRunningThread || _tempDataStreamWriter == null)
+                    return;
+
+                count = _loggedCount + 1;
+                double x = (count - 1) * _dataLoggerConfig.IntervalMilliSeconds / 1000d;
+                StringBuilder sb = new StringBuilder();
+                sb.Append(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                for (int i = 0; i < _channels.Count; i++)
+                {
+                    DPoint point = ReadPoint(_channels[i], x);
+                    DataLoggerManager.Entity.AddPoint(i, point);
+                    sb.Append(_separator);
+                    sb.Append(FieldText(point, _channels[i].Decimals));
+                }
+
+                if ((count - 1) % IndexStep == 0)
+                {
+                    _tempDataStreamWriter.Flush();
+                    _tempIndexStreamWriter.WriteLine("{0}:{1}", count, _tempDataStreamWriter.BaseStream.Position);
+                    _tempIndexStreamWriter.Flush();
+                }
+                _tempDataStreamWriter.WriteLine(sb.ToString());
+                _tempDataStreamWriter.Flush();
+
+                _loggedCount = count;
+                _logHeader.ActualCount = count;
+                RefreshLogHeaderData();
+                _tempHeaderStreamWriter.Write('\n');
+                _tempHeaderStreamWriter.Write(SerializeHeader(_logHeader));
+                _tempHeaderStreamWriter.Flush();
+            }
+
+            if (OnLoggedCountChanged != null)
+                OnLoggedCountChanged(count, ElapsedSeconds);
+            RefreshLine();
+        }
+
+        /// <summary>
+        /// The channel's reading as a chart point at time x: an offline channel or a NaN reading
+        /// is NaN ("----"), an infinite one the top or bottom of the scale ("OL"), and an
+        /// over-range text ("+OL", "-OL") an overload point.
+        /// </summary>
+        private static DPoint ReadPoint(BaseChannel channel, double x)
+        {
+            if (!channel.IsOnline || channel.PV == null)
+                return new DPoint(x, double.NaN, "----", DPointType.NaN);
+            double value = channel.PV.Value;
+            string text = channel.PVText;
+            if (double.IsNaN(value))
+                return new DPoint(x, value, "----", DPointType.NaN);
+            if (double.IsPositiveInfinity(value))
+                return new DPoint(x, double.MaxValue, "OL", DPointType.PlusMaxValue);
+            if (double.IsNegativeInfinity(value))
+                return new DPoint(x, double.MinValue, "OL", DPointType.MinusMaxVlue);
+            if (text == "+OL")
+                return new DPoint(x, value, "OL", DPointType.PlusOL);
+            if (text == "-OL")
+                return new DPoint(x, value, "OL", DPointType.MinusOL);
+            return new DPoint(x, value, text, DPointType.Normal);
+        }
+
+        /// <summary>
+        /// A value as the data logger's file holds it: NaN, +Inf and -Inf as tokens, a number with
+        /// the channel's decimals and the decimal symbol of the setting.
+        /// </summary>
+        private static string FieldText(DPoint point, int decimals)
+        {
+            switch (point.PointType)
+            {
+                case DPointType.NaN: return "NaN";
+                case DPointType.PlusMaxValue: return "+Inf";
+                case DPointType.MinusMaxVlue: return "-Inf";
+                default: return StatisticText(point.Y, decimals);
+            }
+        }
+
+        /// <summary>
+        /// The data logger's header: each channel's "min, max, average, peak-to-peak, deviation"
+        /// over all its points, the channels joined by ';'.
+        /// </summary>
+        private void RefreshLogHeaderData()
+        {
+            List<string> minMaxs = new List<string>();
+            for (int i = 0; i < _channels.Count; i++)
+            {
+                int decimals = _channels[i].Decimals;
+                string[] values = new string[]
+                {
+                    StatisticText(DataLoggerManager.Entity.GetAddDataMin(i), decimals),
+                    StatisticText(DataLoggerManager.Entity.GetAddDataMax(i), decimals),
+                    StatisticText(DataLoggerManager.Entity.GetAddDataAverage(i), decimals),
+                    StatisticText(DataLoggerManager.Entity.GetAddDataPeakToPeak(i), decimals),
+                    StatisticText(DataLoggerManager.Entity.GetAddDataStandardDeviation(i), decimals)
+                };
+                minMaxs.Add(string.Join(_separator.ToString(), values));
+            }
+            _logHeader.ChannelMinMaxs = string.Join(";", minMaxs.ToArray());
+        }
+
+        private static string StatisticText(double value, int decimals)
+        {
+            if (double.IsNaN(value)) return "NaN";
+            if (double.IsPositiveInfinity(value)) return "+Inf";
+            if (double.IsNegativeInfinity(value)) return "-Inf";
+            return CsvFormatEx.FormatNumberText(TextFormat.Format(value, decimals));
+        }
+
+        /// <summary>
+        /// The data logger's title line: the time column, then per channel its name, range and unit
+        /// ("TC(-270 ~ 1372)°C"), which the result pages read the scale (the first parentheses)
+        /// and the unit (after them) from; a bracketed part of the name (the electric items are
+        /// named by their range) is left out.
+        /// </summary>
+        private string GetLogCSVTitle()
+        {
+            StringBuilder sb = new StringBuilder(StringsManager.GetString("DateTime_Time"));
+            foreach (BaseChannel channel in _channels)
+            {
+                sb.Append(_separator);
+                string name = Regex.Replace(channel.Name ?? string.Empty, @"\(.*?\)", string.Empty).Trim();
+                sb.AppendFormat("{0}({1}){2}", name, channel.RangeTextWithoutUnit, channel.UnitName);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
         /// 停止测试
         /// </summary>
         public void Stop()
@@ -519,6 +796,22 @@ namespace VALBERA.App.Airtightness
                 if (IsRunning == true)
                 {
                     lock (collectLocker)
+                    if (_logHeader != null)
+                    {
+                        // The data logger's log: its last snapshot, and its files closed under the
+                        // lock its samples take, so no sample writes to a closed file.
+                        _logHeader.ActualCount = _loggedCount;
+                        RefreshLogHeaderData();
+                        _tempHeaderStreamWriter.Write('\n');
+                        _tempHeaderStreamWriter.Write(SerializeHeader(_logHeader));
+                        _tempHeaderStreamWriter.Close();
+                        _tempHeaderStreamWriter = null;
+                        _tempDataStreamWriter.Close();
+                        _tempDataStreamWriter = null;
+                        _tempIndexStreamWriter.Close();
+                        _tempIndexStreamWriter = null;
+                    }
+                    else
                     {
                         _header.ActualCount = LoggedCount + _manualCollectCount;
                         RefreshHeaderData();
@@ -594,6 +887,8 @@ namespace VALBERA.App.Airtightness
         /// </summary>
         public bool SaveData(string name,string operatorName)
         {
+            if (IsDataLog)
+                return SaveLog(name, operatorName);
             bool isDataOK = false;
             if (NormalSaveProcess == true)
             {
@@ -601,7 +896,7 @@ namespace VALBERA.App.Airtightness
                 {
                     _header.Name = name;
                     _header.Operator = operatorName;
-                    _header.TotalHour = LoggerConfig.TotalHour;
+                    _header.TotalHour = _loggerConfig.TotalHour;
                     string guid = _header.Guid.ToString();
                     string contentHeader = SerializeHeader(_header);
                     StreamWriter temp = new StreamWriter(string.Format("{0}\\{1}.json", FilePath.AirTightnessHeader, guid));
@@ -651,6 +946,8 @@ namespace VALBERA.App.Airtightness
             // Creates the temp folder as a side effect. Returns true only if both the header and
             // data temp files exist.
             if (!Directory.Exists(FilePath.AirTightnessTemp)) Directory.CreateDirectory(FilePath.AirTightnessTemp);
+            if (IsDataLog)
+                return File.Exists(FilePath.DataLoggerTempHeader) && File.Exists(FilePath.DataLoggerTempData);
             if (File.Exists(FilePath.AirTightnessTempHeader) && File.Exists(FilePath.AirTightnessTempData))
             {
                 return true;
@@ -658,7 +955,71 @@ namespace VALBERA.App.Airtightness
             return false;
         }
 
-        private string SerializeHeader(LoggerHeader header)
+        /// <summary>
+        /// Whether the log that SaveData and CheckTempData deal with is the data logger's: the log
+        /// this session started (NormalSaveProcess), else the one a power cut left in the temp
+        /// folders (the airtightness test's when both hold one), whichever of the two apps' lists
+        /// asks.
+        /// </summary>
+        private bool IsDataLog
+        {
+            get
+            {
+                if (NormalSaveProcess)
+                    return _logHeader != null;
+                return !(File.Exists(FilePath.AirTightnessTempHeader) && File.Exists(FilePath.AirTightnessTempData))
+                    && File.Exists(FilePath.DataLoggerTempHeader) && File.Exists(FilePath.DataLoggerTempData);
+            }
+        }
+
+        /// <summary>
+        /// SaveData of the data logger's log: Header\{guid}.json with the name and operator, the
+        /// data and its index into Data. After a log this session did not start, the temp
+        /// header's last snapshot is the header.
+        /// </summary>
+        private bool SaveLog(string name, string operatorName)
+        {
+            try
+            {
+                DataLogger.LoggerHeader header = null;
+                if (NormalSaveProcess)
+                {
+                    header = _logHeader;
+                }
+                else if (CheckTempData())
+                {
+                    string[] snapshots;
+                    using (StreamReader reader = new StreamReader(FilePath.DataLoggerTempHeader, Encoding.UTF8))
+                    {
+                        snapshots = reader.ReadToEnd().Split('\n');
+                    }
+                    header = JsonConvert.DeserializeObject<DataLogger.LoggerHeader>(snapshots.Last());
+                }
+                if (header == null || !File.Exists(FilePath.DataLoggerTempData))
+                    return false;
+
+                header.Name = name;
+                header.Operator = operatorName;
+                string guid = header.Guid.ToString();
+                if (!Directory.Exists(FilePath.DataLoggerHeader)) Directory.CreateDirectory(FilePath.DataLoggerHeader);
+                if (!Directory.Exists(FilePath.DataLoggerData)) Directory.CreateDirectory(FilePath.DataLoggerData);
+                using (StreamWriter writer = new StreamWriter(string.Format("{0}\\{1}.json", FilePath.DataLoggerHeader, guid)))
+                {
+                    writer.Write(SerializeHeader(header));
+                }
+                File.Copy(FilePath.DataLoggerTempData, string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, guid), true);
+                if (File.Exists(FilePath.DataLoggerTempDataIndex))
+                    File.Copy(FilePath.DataLoggerTempDataIndex, string.Format("{0}\\{1}Index.txt", FilePath.DataLoggerData, guid), true);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteInfo(typeof(Logger), ex.Message + ex.StackTrace);
+                return false;
+            }
+        }
+
+        private string SerializeHeader(object header)
         {
             // Second-precision timestamps with no offset. Default formatting keeps the JSON on one
             // line, which the newline-separated snapshots depend on.
