@@ -131,6 +131,43 @@ namespace VALBERA.Tests.Apps
         }
 
         /// <summary>
+        /// The logger serves both apps, and a log a power cut left unsaved is saved among its own
+        /// app's results, whichever list asks: the data logger's when only it is left, the
+        /// airtightness test's first when both are.
+        /// </summary>
+        [Fact]
+        public void APowerCutsLeftoverIsSavedAmongItsOwnAppsResults()
+        {
+            Guid log = Guid.NewGuid(), test = Guid.NewGuid();
+            string logHeader = string.Format("{0}\\{1}.json", FilePath.DataLoggerHeader, log);
+            string testHeader = string.Format("{0}\\{1}.json", FilePath.AirTightnessHeader, test);
+            foreach (string folder in new[] { FilePath.DataLoggerTemp, FilePath.AirTightnessTemp, FilePath.AirTightnessHeader, FilePath.AirTightnessData })
+                Directory.CreateDirectory(folder);
+            File.Delete(FilePath.AirTightnessTempHeader);
+            File.WriteAllText(FilePath.DataLoggerTempHeader, "{}\n" + Newtonsoft.Json.JsonConvert.SerializeObject(new LoggerHeader { Guid = log, ActualCount = 1 }));
+            File.WriteAllText(FilePath.DataLoggerTempData, "Time,V\n2026-01-01 00:00:00,1.50\n");
+            Logger.Entity.NormalSaveProcess = false;
+            try
+            {
+                Assert.True(Logger.Entity.CheckTempData());
+                Assert.True(Logger.Entity.SaveData("left", "me"));
+                Assert.True(File.Exists(logHeader));
+
+                File.WriteAllText(FilePath.AirTightnessTempHeader, Newtonsoft.Json.JsonConvert.SerializeObject(new VALBERA.App.Airtightness.LoggerHeader { Guid = test, ActualCount = 2 }));
+                File.WriteAllText(FilePath.AirTightnessTempData, "0,0.012,0.101,25.00,0\n");
+                Assert.True(Logger.Entity.SaveData("test", "me"));
+                Assert.True(File.Exists(testHeader));
+                Assert.Equal("test", Newtonsoft.Json.JsonConvert.DeserializeObject<VALBERA.App.Airtightness.LoggerHeader>(File.ReadAllText(testHeader)).Name);
+            }
+            finally
+            {
+                foreach (string file in new[] { logHeader, string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, log), FilePath.DataLoggerTempHeader, FilePath.DataLoggerTempData,
+                    testHeader, string.Format("{0}\\{1}.txt", FilePath.AirTightnessData, test), FilePath.AirTightnessTempHeader, FilePath.AirTightnessTempData })
+                    File.Delete(file);
+            }
+        }
+
+        /// <summary>
         /// A reading that is not a number is logged as a marker the result chart knows: an offline
         /// channel as NaN, an infinite value as +Inf; the chart gets the matching point types.
         /// </summary>
