@@ -15,6 +15,8 @@ using VALBERA.Module.Common;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.Temperature;
 using Xunit;
+using Logger = VALBERA.App.Airtightness.Logger;
+using OnDataLoggerRunningStateChangedEventHandler = VALBERA.App.Airtightness.OnDataLoggerRunningStateChangedEventHandler;
 
 namespace VALBERA.Tests.Apps
 {
@@ -66,6 +68,12 @@ namespace VALBERA.Tests.Apps
         {
             DataLoggerRecordReader.Entity.Close();
             DataLoggerManager.Entity.Clear();
+            // The temp files go as the running screen removes them after its save: the logger
+            // offers a log they hold to the next list screen that opens (the airtightness
+            // test's too), as a power cut's leftover.
+            Logger.Entity.NormalSaveProcess = false;
+            foreach (string temp in new[] { FilePath.DataLoggerTempHeader, FilePath.DataLoggerTempData, FilePath.DataLoggerTempDataIndex })
+                File.Delete(temp);
             if (name == null)
                 return;
             File.Delete(string.Format("{0}\\{1}.json", FilePath.DataLoggerHeader, name));
@@ -119,6 +127,43 @@ namespace VALBERA.Tests.Apps
             finally
             {
                 Delete(name);
+            }
+        }
+
+        /// <summary>
+        /// The logger serves both apps, and a log a power cut left unsaved is saved among its own
+        /// app's results, whichever list asks: the data logger's when only it is left, the
+        /// airtightness test's first when both are.
+        /// </summary>
+        [Fact]
+        public void APowerCutsLeftoverIsSavedAmongItsOwnAppsResults()
+        {
+            Guid log = Guid.NewGuid(), test = Guid.NewGuid();
+            string logHeader = string.Format("{0}\\{1}.json", FilePath.DataLoggerHeader, log);
+            string testHeader = string.Format("{0}\\{1}.json", FilePath.AirTightnessHeader, test);
+            foreach (string folder in new[] { FilePath.DataLoggerTemp, FilePath.AirTightnessTemp, FilePath.AirTightnessHeader, FilePath.AirTightnessData })
+                Directory.CreateDirectory(folder);
+            File.Delete(FilePath.AirTightnessTempHeader);
+            File.WriteAllText(FilePath.DataLoggerTempHeader, "{}\n" + Newtonsoft.Json.JsonConvert.SerializeObject(new LoggerHeader { Guid = log, ActualCount = 1 }));
+            File.WriteAllText(FilePath.DataLoggerTempData, "Time,V\n2026-01-01 00:00:00,1.50\n");
+            Logger.Entity.NormalSaveProcess = false;
+            try
+            {
+                Assert.True(Logger.Entity.CheckTempData());
+                Assert.True(Logger.Entity.SaveData("left", "me"));
+                Assert.True(File.Exists(logHeader));
+
+                File.WriteAllText(FilePath.AirTightnessTempHeader, Newtonsoft.Json.JsonConvert.SerializeObject(new VALBERA.App.Airtightness.LoggerHeader { Guid = test, ActualCount = 2 }));
+                File.WriteAllText(FilePath.AirTightnessTempData, "0,0.012,0.101,25.00,0\n");
+                Assert.True(Logger.Entity.SaveData("test", "me"));
+                Assert.True(File.Exists(testHeader));
+                Assert.Equal("test", Newtonsoft.Json.JsonConvert.DeserializeObject<VALBERA.App.Airtightness.LoggerHeader>(File.ReadAllText(testHeader)).Name);
+            }
+            finally
+            {
+                foreach (string file in new[] { logHeader, string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, log), FilePath.DataLoggerTempHeader, FilePath.DataLoggerTempData,
+                    testHeader, string.Format("{0}\\{1}.txt", FilePath.AirTightnessData, test), FilePath.AirTightnessTempHeader, FilePath.AirTightnessTempData })
+                    File.Delete(file);
             }
         }
 
