@@ -105,41 +105,17 @@ namespace VALBERA.Tests.Apps
         public void AOneHourTestIsRunToItsResult()
         {
             string bin = Path.GetDirectoryName(typeof(AirtightnessJobTests).Assembly.Location);
-            string output = Path.GetFullPath(Path.Combine(bin, "../../../out"));
-            string root = Path.Combine(Path.GetTempPath(), "airjob-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(root);
             string userdata = Path.GetFullPath(Path.Combine(bin, "../userdata/DataManagement/AirTightness"));
-            try
-            {
-                if (Directory.Exists(userdata))
-                    Directory.Delete(userdata, true);
-                foreach (string file in new[] { "modsim", "libptyline.so" })
-                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
-                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
-                ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" csharp \"-r:"
-                    + Path.Combine(bin, "VALBERA.exe") + "\" \"-r:" + Path.Combine(bin, "VALBERA.App.DataLogger.dll") + "\" \"-r:" + Path.Combine(bin, "VALBERA.App.AirtightnessTest.dll")
-                    + "\" \"-r:" + typeof(AirtightnessJobTests).Assembly.Location + "\" -e \"VALBERA.Tests.Apps.SimulatedAirtightnessJob.Run(\\\"" + bin + "\\\");\"");
-                start.UseShellExecute = false;
-                start.RedirectStandardOutput = true;
-                start.WorkingDirectory = root;
-                string printed;
-                using (Process job = Process.Start(start))
-                {
-                    printed = job.StandardOutput.ReadToEnd();
-                    Assert.True(job.WaitForExit(180000));
-                }
-                Assert.Contains("modules True", printed);
-                Assert.Contains("temperature 25.00", printed);
-                Assert.Contains("running", printed);
-                // The start's reading and the hour's: a title and two rows, the leak worked out
-                // from the pressure, barometer and temperature of both.
-                Assert.Contains("saved job 1 2 3", printed);
-                Assert.Contains("last 1,0.012,0.101,25.00,0.000", printed);
-            }
-            finally
-            {
-                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
-            }
+            if (Directory.Exists(userdata))
+                Directory.Delete(userdata, true);
+            string printed = Simulated.Run(typeof(SimulatedAirtightnessJob), "", 180000, "VALBERA.App.DataLogger.dll", "VALBERA.App.AirtightnessTest.dll");
+            Assert.Contains("modules True", printed);
+            Assert.Contains("temperature 25.00", printed);
+            Assert.Contains("running", printed);
+            // The start's reading and the hour's: a title and two rows, the leak worked out
+            // from the pressure, barometer and temperature of both.
+            Assert.Contains("saved job 1 2 3", printed);
+            Assert.Contains("last 1,0.012,0.101,25.00,0.000", printed);
         }
     }
 }

@@ -86,7 +86,7 @@ namespace VALBERA.Tests.Apps
         [Fact]
         public void EachAppFindsItsDeviceReadsAProcessValueAndWritesASetupParameter()
         {
-            string printed = RunSimulated(typeof(SimulatedFieldbusJob), "VALBERA.App.FF.dll", "VALBERA.App.ProfibusPA.dll");
+            string printed = Simulated.Run(typeof(SimulatedFieldbusJob), "--fieldbus COM5", 120000, "VALBERA.App.FF.dll", "VALBERA.App.ProfibusPA.dll");
             Assert.Contains("online True", printed);
             Assert.Contains("FF found 23 NCS-PT105 0001050003-PT-000123", printed);
             Assert.Contains("FF read Output 12.5 kPa Good", printed);
@@ -94,40 +94,6 @@ namespace VALBERA.Tests.Apps
             Assert.Contains("PA found 5 PA PRESSURE 0B25", printed);
             Assert.Contains("PA read Output 101.3 kPa Good", printed);
             Assert.Contains("PA wrote NEW TAG", printed);
-        }
-
-        /// <summary>
-        /// Runs a job class's Run(bin) in Mono's C# shell through run.sh
-        /// --fieldbus COM5 (with the app assemblies named) and gives what it printed.
-        /// </summary>
-        internal static string RunSimulated(Type job, params string[] apps)
-        {
-            string bin = Path.GetDirectoryName(typeof(FieldbusJobTests).Assembly.Location);
-            string output = Path.GetFullPath(Path.Combine(bin, "../../../out"));
-            string root = Path.Combine(Path.GetTempPath(), "fbjob-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(root);
-            try
-            {
-                foreach (string file in new[] { "modsim", "libptyline.so" })
-                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
-                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
-                ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" --fieldbus COM5 csharp \"-r:"
-                    + Path.Combine(bin, "VALBERA.exe") + "\" " + string.Concat(apps.Select(app => "\"-r:" + Path.Combine(bin, app) + "\" "))
-                    + "\"-r:" + typeof(FieldbusJobTests).Assembly.Location + "\" -e \"" + job.FullName + ".Run(\\\"" + bin + "\\\");\"");
-                start.UseShellExecute = false;
-                start.RedirectStandardOutput = true;
-                start.WorkingDirectory = root;
-                using (Process run = Process.Start(start))
-                {
-                    string printed = run.StandardOutput.ReadToEnd();
-                    Assert.True(run.WaitForExit(120000));
-                    return printed;
-                }
-            }
-            finally
-            {
-                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
-            }
         }
     }
 }

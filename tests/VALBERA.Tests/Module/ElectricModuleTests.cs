@@ -73,35 +73,10 @@ namespace VALBERA.Tests.Module
         [Fact]
         public void TheSourcedValueComesBackAsTheMeasureReadingOfTheSameItemOnly()
         {
-            string bin = Path.GetDirectoryName(typeof(ElectricModuleTests).Assembly.Location);
-            string output = Path.GetFullPath(Path.Combine(bin, "../../../out"));
-            string root = Path.Combine(Path.GetTempPath(), "emjob-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(root);
-            try
-            {
-                foreach (string file in new[] { "modsim", "libptyline.so" })
-                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
-                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
-                ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" csharp \"-r:"
-                    + Path.Combine(bin, "VALBERA.exe") + "\" \"-r:" + typeof(ElectricModuleTests).Assembly.Location
-                    + "\" -e \"VALBERA.Tests.Module.SimulatedMeasureJob.Run();\"");
-                start.UseShellExecute = false;
-                start.RedirectStandardOutput = true;
-                start.WorkingDirectory = root;
-                string printed;
-                using (Process job = Process.Start(start))
-                {
-                    printed = job.StandardOutput.ReadToEnd();
-                    Assert.True(job.WaitForExit(60000));
-                }
-                Assert.Contains("V 5 V", printed);
-                Assert.Contains("other-item 5", printed);
-                Assert.Contains("mA 12 mA", printed);
-            }
-            finally
-            {
-                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
-            }
+            string printed = Simulated.Run(typeof(SimulatedMeasureJob), "", 60000);
+            Assert.Contains("V 5 V", printed);
+            Assert.Contains("other-item 5", printed);
+            Assert.Contains("mA 12 mA", printed);
         }
 
         [Fact]

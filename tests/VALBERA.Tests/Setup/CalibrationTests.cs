@@ -83,37 +83,12 @@ namespace VALBERA.Tests.Setup
         [Fact]
         public void AUserCalibrationIsKeptByTheModuleAndShownWithItsDateToTheUserOnly()
         {
-            string bin = Path.GetDirectoryName(typeof(CalibrationTests).Assembly.Location);
-            string output = Path.GetFullPath(Path.Combine(bin, "../../../out"));
-            string root = Path.Combine(Path.GetTempPath(), "caljob-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(root);
-            try
-            {
-                foreach (string file in new[] { "modsim", "libptyline.so" })
-                    File.Copy(Path.Combine(output, file), Path.Combine(root, file));
-                Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
-                ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" csharp \"-r:"
-                    + Path.Combine(bin, "VALBERA.exe") + "\" -r:System.Windows.Forms \"-r:" + typeof(CalibrationTests).Assembly.Location
-                    + "\" -e \"VALBERA.Tests.Setup.SimulatedCalibrationJob.Run();\"");
-                start.UseShellExecute = false;
-                start.RedirectStandardOutput = true;
-                start.WorkingDirectory = root;
-                string printed;
-                using (Process job = Process.Start(start))
-                {
-                    printed = job.StandardOutput.ReadToEnd();
-                    Assert.True(job.WaitForExit(120000));
-                }
-                // The module hands the saved points back with today's date; data of the kind a
-                // user writes is not a manufacturer's to see.
-                string today = DateTime.Today.ToString(DateTimeEx.FinalDateFormat);
-                Assert.Contains(string.Format("user {0} -30.000000,0.000000,30.000000", today), printed);
-                Assert.Contains(string.Format("manufacturer {0} ----,----,----", DateTimeEx.FinalDateFormat), printed);
-            }
-            finally
-            {
-                Process.Start("rm", "-rf \"" + root + "\"").WaitForExit();
-            }
+            string printed = Simulated.Run(typeof(SimulatedCalibrationJob), "", 120000, "System.Windows.Forms");
+            // The module hands the saved points back with today's date; data of the kind a
+            // user writes is not a manufacturer's to see.
+            string today = DateTime.Today.ToString(DateTimeEx.FinalDateFormat);
+            Assert.Contains(string.Format("user {0} -30.000000,0.000000,30.000000", today), printed);
+            Assert.Contains(string.Format("manufacturer {0} ----,----,----", DateTimeEx.FinalDateFormat), printed);
         }
 
         /// <summary>

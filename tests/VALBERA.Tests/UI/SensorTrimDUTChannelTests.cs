@@ -94,7 +94,7 @@ namespace VALBERA.Tests.UI
         [Fact]
         public void AFieldbusDeviceReadsInTheConformUnitAndHoldsWhilePaused()
         {
-            string printed = FieldbusJobTests.RunSimulated(typeof(SimulatedDutChannel));
+            string printed = Simulated.Run(typeof(SimulatedDutChannel), "--fieldbus COM5", 120000);
             Assert.Contains("FF initialized True", printed);
             Assert.Contains("FF reads 0.0125 MPa", printed);
             Assert.Contains("PA reads 1.0000 s", printed);
