@@ -27,12 +27,13 @@ namespace VALBERA.Core.Settings
         public static bool SensorLibraryEnable { get { return GetAppVisible("VALBERA.App.SensorLibrary"); } }
 
         /// <summary>
-        /// Text that is not a bool counts as shown.
+        /// Text that is not a bool, or no key, counts as shown. Only read: the start's backup thread
+        /// may be copying the file meanwhile, so a missing key is not written.
         /// </summary>
         public static bool GetAppVisible(string appAssemblyName)
         {
             bool visible;
-            return !bool.TryParse(Profile.GetValue(Section, appAssemblyName, "true"), out visible) || visible;
+            return !bool.TryParse(Profile.GetValue(Section, appAssemblyName), out visible) || visible;
         }
     }
 }
