@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
+using SelreFen.Conversion;
 using SelreFen.OS;
 using VALBERA.Core;
 using VALBERA.Module.Base;
@@ -106,7 +107,15 @@ namespace VALBERA.UI.Base.Channels
                     IOutputable output = _currentChannel as IOutputable;
                     manualStep.Visible = output != null && _currentChannel.Range != null;
                     if (manualStep.Visible)
-                        manualStep.OpenManualStep(output, _currentChannel.Range, lblValue.Text, _currentChannel is ESFrequencyChannel);
+                    {
+                        // A module tells of its new function while ChannelManager still loads it, its
+                        // source slot (through which the bar outputs) holding the old channel: the bar
+                        // opens, and outputs the value shown, once that load is done.
+                        BaseChannel channel = _currentChannel;
+                        string shown = lblValue.Text;
+                        MethodInvoker open = () => manualStep.OpenManualStep(output, channel.Range, shown, channel is ESFrequencyChannel);
+                        if (IsHandleCreated) BeginInvoke(open); else open();
+                    }
                 }
             }
         }
@@ -203,7 +212,10 @@ namespace VALBERA.UI.Base.Channels
                 box.Title = CurrentChannel.ItemText;
                 if (box.ShowDialog() == DialogResult.OK)
                 {
-                    if (!ChannelManager.Entity.StartOutput(SourceChannelNo, box.Value)) Sound.Error();
+                    // The bar outputs the typed value (through ChannelManager, as this did) and steps from it.
+                    if (manualStep != null && manualStep.Visible)
+                        manualStep.OpenManualStep(CurrentChannel as IOutputable, CurrentChannel.Range, TextConverter.Format(box.Value, CurrentChannel.Decimals), CurrentChannel is ESFrequencyChannel);
+                    else if (!ChannelManager.Entity.StartOutput(SourceChannelNo, box.Value)) Sound.Error();
                 }
             }
         }

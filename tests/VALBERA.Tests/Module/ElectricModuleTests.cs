@@ -2,12 +2,16 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using SelreFen.Application.Core;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricM.Channels;
 using VALBERA.Module.ElectricS;
+using VALBERA.Tests.Apps;
+using VALBERA.UI.Base;
+using VALBERA.UI.Calibrator;
 using Xunit;
 
 namespace VALBERA.Tests.Module
@@ -60,11 +64,55 @@ namespace VALBERA.Tests.Module
             return ElectricityM.Entity.CurrentChannel;
         }
 
-        private static double Reading(BaseChannel channel, double expected)
+        internal static double Reading(BaseChannel channel, double expected)
         {
             for (int i = 0; i < 50 && !(Math.Abs(channel.PV.Value - expected) < 1e-6); i++)
                 Thread.Sleep(100);
             return channel.PV.Value;
+        }
+    }
+
+    /// <summary>
+    /// The Calibrator screen's source panel over the simulated modules: 5 V out, the source
+    /// function changed to mA and back to V as its menu does; prints what the panel shows and what
+    /// the measure channel reads.
+    /// </summary>
+    public static class SimulatedFunctionChangeJob
+    {
+        public static void Run()
+        {
+            if (!ElectricityS.Entity.Initialize() || !ElectricityM.Entity.Initialize())
+            {
+                Console.WriteLine("offline");
+                return;
+            }
+            ElectricityS.Entity.Start();
+            ElectricityM.Entity.Start();
+            ChannelManager.Entity.Mode = ManagerMode.CalibratorMode;
+            ChannelManager.Entity.LoadChannel(FunctionType.EM_V, null);
+            ChannelManager.Entity.LoadChannel(FunctionType.ES_V, null);
+            Thread screen = AppUi.Open(() => { using (var f = new CalibratorForm()) f.ShowDialog(); });
+            CalibratorForm form = AppUi.WaitFor<CalibratorForm>();
+            form.Invoke(new MethodInvoker(() => ChannelManager.Entity.StartOutput(1, 5)));
+            BaseChannel measure = ChannelManager.Entity.CurrentChannels[0];
+            Console.WriteLine("before {0}", SimulatedMeasureJob.Reading(measure, 5));
+            foreach (FunctionType function in new[] { FunctionType.ES_mA, FunctionType.ES_V })
+            {
+                form.Invoke(new MethodInvoker(() => ChannelManager.Entity.LoadChannel(function, null, false)));
+                Thread.Sleep(1000);
+            }
+            SimulatedMeasureJob.Reading(measure, 5);
+            string shown = null;
+            form.Invoke(new MethodInvoker(() =>
+            {
+                Control source = (Control)AppUi.Field(form, "sourceForm");
+                shown = ((Control)AppUi.Field(source, "lblValue")).Text + " " + ((Control)AppUi.Field(source, "lblUnit")).Text;
+            }));
+            Console.WriteLine("after source {0} measure {1}", shown, measure.PV.Value);
+            AppUi.Close(form);
+            screen.Join(20000);
+            ElectricityM.Entity.Stop();
+            ElectricityS.Entity.Stop();
         }
     }
 
@@ -77,6 +125,14 @@ namespace VALBERA.Tests.Module
             Assert.Contains("V 5 V", printed);
             Assert.Contains("other-item 5", printed);
             Assert.Contains("mA 12 mA", printed);
+        }
+
+        [Fact]
+        public void AfterTheSourceFunctionChangesAndComesBackItOutputsWhatItShows()
+        {
+            string printed = Simulated.Run(typeof(SimulatedFunctionChangeJob), "", 90000, "System.Windows.Forms");
+            Assert.Contains("before 5", printed);
+            Assert.Contains("after source 5.0000 V measure 5", printed);
         }
 
         [Fact]
