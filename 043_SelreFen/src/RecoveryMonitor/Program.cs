@@ -90,7 +90,7 @@ namespace RecoveryMonitor
                 if (waitResult != WAIT_OBJECT_0 && !CheckAppNormal(RecoveryMonitorConfig.AppName, RecoveryMonitorConfig.BootName))
                 {
                     var start = new ProcessStartInfo();
-                    start.FileName = RecoveryMonitorConfig.RecoveryPath;
+                    start.FileName = Path.GetFullPath(RecoveryMonitorConfig.RecoveryPath);
                     Process.Start(start);
                     return;
                 }
@@ -102,7 +102,7 @@ namespace RecoveryMonitor
                     if (!CheckAppNormal(RecoveryMonitorConfig.AppName, RecoveryMonitorConfig.BootName))
                     {
                         var start = new ProcessStartInfo();
-                        start.FileName = RecoveryMonitorConfig.RecoveryPath;
+                        start.FileName = Path.GetFullPath(RecoveryMonitorConfig.RecoveryPath);
                         Process.Start(start);
                         break;
                     }

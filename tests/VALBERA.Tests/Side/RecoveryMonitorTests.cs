@@ -10,28 +10,32 @@ namespace VALBERA.Tests.Side
     {
         const string ConfigPath = "/SD Card/Autorun/RecoveryMonitor.Config";
 
-        // The watchdog starts the recovery tool when neither the app nor the boot program runs.
+        // The watchdog starts the recovery tool when neither the app nor the boot program runs,
+        // by its config's path as the device writes it (backslashes).
         [Fact]
         public void TheRecoveryToolStartsWhenTheAppDoesNotRun()
         {
             string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             string marker = Path.Combine(root, "started");
-            string tool = Path.Combine(root, "recovery.sh");
+            string tool = Path.Combine(root, "recovery.exe");
             string saved = File.Exists(ConfigPath) ? File.ReadAllText(ConfigPath) : null;
             try
             {
                 Directory.CreateDirectory(root);
                 Directory.CreateDirectory(Path.GetDirectoryName(ConfigPath));
-                File.WriteAllText(tool, "#!/bin/sh\necho started > '" + marker + "'\n");
-                Process.Start("chmod", "+x \"" + tool + "\"").WaitForExit();
+                // a tool that writes down the folder it finds itself in
+                Assert.Empty(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
+                    new System.CodeDom.Compiler.CompilerParameters { GenerateExecutable = true, OutputAssembly = tool },
+                    "class P { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", System.AppDomain.CurrentDomain.BaseDirectory); } }").Errors);
                 string name = Path.GetFileName(root);
                 File.WriteAllText(ConfigPath, "[General]\nCheckWaitTime=200\nAppName=" + name + "app\nBootName="
-                    + name + "boot\nRecoveryPath=" + tool + "\n");
+                    + name + "boot\nRecoveryPath=" + tool.Replace('/', '\\') + "\n");
 
                 RunMonitor();
 
-                for (int i = 0; i < 50 && !File.Exists(marker); i++) System.Threading.Thread.Sleep(100);
-                Assert.True(File.Exists(marker));
+                for (int i = 0; i < 50 && !(File.Exists(marker) && File.ReadAllText(marker).Length > 0); i++) System.Threading.Thread.Sleep(100);
+                // started by its path on this system, so the tool finds the folder it runs from
+                Assert.Equal(root + "/", File.ReadAllText(marker));
             }
             finally
             {
