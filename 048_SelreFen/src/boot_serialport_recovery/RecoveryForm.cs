@@ -362,9 +362,9 @@ namespace boot_serialport_recovery
                         // Delete(true) throws if the folder is absent, and the empty catch keeps
                         // that from stopping the install. If boot_a cannot be deleted, the
                         // deletion of boot_b is skipped as well.
-                        var boot_a = new DirectoryInfo(Config.RecoveryConfig.DataBackUpTargetPath + "\\boot_a");
+                        var boot_a = new DirectoryInfo(_targetPath + "\\boot_a");
                         boot_a.Delete(true);
-                        var boot_b = new DirectoryInfo(Config.RecoveryConfig.DataBackUpTargetPath + "\\boot_b");
+                        var boot_b = new DirectoryInfo(_targetPath + "\\boot_b");
                         boot_b.Delete(true);
                     }
                     catch

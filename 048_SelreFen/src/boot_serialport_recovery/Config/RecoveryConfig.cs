@@ -27,10 +27,13 @@ namespace boot_serialport_recovery.Config
         /// <summary>The application package (zip) on a USB disk.</summary>
         public static string AppPackageUsbFlashPath { get; private set; }
 
-        /// <summary>The folder the package is extracted into.</summary>
+        /// <summary>The folder the package is extracted into, holding the boot_a and boot_b slots.</summary>
         public static string AppInstallPath { get; private set; }
 
-        /// <summary>The folder holding the boot_a and boot_b slots, where the backed-up data goes back.</summary>
+        /// <summary>
+        /// Where the backed-up data (\SD Card\BackUp\data) goes back: the program's profile folder,
+        /// userdata\Profiles beside its boot slots, which the program backs up at its start.
+        /// </summary>
         public static string DataBackUpTargetPath { get; private set; }
 
         /// <summary>"path [argument]" run after a recovery; empty runs nothing.</summary>
@@ -52,7 +55,7 @@ namespace boot_serialport_recovery.Config
             AppPackageSDPath = profile.GetValue(GeneralSection, "AppPackageSDPath", "\\SD Card\\BackUp\\Recovery\\VALBERA.zip");
             AppPackageUsbFlashPath = profile.GetValue(GeneralSection, "AppPackageUsbFlashPath", "\\Hard Disk\\VALBERA.zip");
             AppInstallPath = profile.GetValue(GeneralSection, "AppInstallPath", "\\FlashDisk\\VALBERA");
-            DataBackUpTargetPath = profile.GetValue(GeneralSection, "DataBackUpTargetPath", "\\FlashDisk\\VALBERA");
+            DataBackUpTargetPath = profile.GetValue(GeneralSection, "DataBackUpTargetPath", "\\FlashDisk\\VALBERA\\userdata\\Profiles");
             AppInitCommand = profile.GetValue(GeneralSection, "AppInitCommand", "");
             SDCardVisable = bool.Parse(profile.GetValue(GeneralSection, "SDCardVisable", "true"));
             UsbFlashDiskVisable = bool.Parse(profile.GetValue(GeneralSection, "UsbFlashDiskVisable", "true"));
