@@ -39,6 +39,13 @@ namespace App.ScreenSaver
             lblDate.Text = DateTimeEx.ToDateString(DateTime.Now);
             lblTime.Visible = lblDate.Visible = true;
 
+            // Covers the screen from 0,0 as on the device; a tap anywhere on it signals the user's
+            // activity, as the device's OS does on any tap, which closes it (BackgroundProc).
+            StartPosition = FormStartPosition.Manual;
+            MouseDown += delegate { Native.SetEvent(hEventUserActive); };
+            foreach (Control control in Controls)
+                control.MouseDown += delegate { Native.SetEvent(hEventUserActive); };
+
             System.Threading.Thread bgThr = new System.Threading.Thread(BackgroundProc);
             bgThr.IsBackground = true;
             bgThr.Start();

@@ -21,7 +21,8 @@ namespace VALBERA.Core.Power
     /// starts the countdown again and wakes a sleeping device.
     /// As the device's OS does, it keeps the named event PowerManager/UserActivity_Active set
     /// while the user is active: reset at the backlight timeout, when the screen saver starts, set
-    /// again by touch or key input, which closes the screen saver. While the screen saver runs it shows the program's
+    /// again by touch or key input, which closes the screen saver (a tap on the screen saver sets
+    /// it there, and starts the countdown again here). While the screen saver runs it shows the program's
     /// reading, which this hands it in the shared memory DDT_ScreenSaverMemoryFile.
     /// </summary>
     public static class PowerManager
@@ -218,6 +219,12 @@ namespace VALBERA.Core.Power
             int idle = ++_idleSeconds;
             int backlight = Option(SystemSettings.BacklightOffTimeoutOptions, SystemSettings.AutoBacklightOffOption);
             if (backlight == 0) return;
+            // A tap on the screen saver sets the event too, as on the device: the user is active.
+            if (idle > backlight && Native.WaitForSingleObject(_userActivity, 0) == 0)
+            {
+                ResetStandByTimeout(true);
+                return;
+            }
             // From the backlight timeout on the user counts as inactive, and the screen saver
             // shows the reading.
             if (idle == backlight)

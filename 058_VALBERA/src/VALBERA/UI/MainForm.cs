@@ -422,7 +422,7 @@ namespace VALBERA.UI
 		{
 			// Shown before the modules are woken. OnModuleInitialized hides it once every module
 			// has reported.
-			UIHelper.UIThread(this, () => WakingUpForm.Entity.Show());
+			UIHelper.UIThread(this, () => { Utils.TouchEnabled = true; WakingUpForm.Entity.Show(); });
 			ExternalModules.WakeUp();
 			ElectricityS.WakeUp();
 			ElectricityM.WakeUp();
@@ -445,8 +445,8 @@ namespace VALBERA.UI
 			UIHelper.UIThread(this,
 				() =>
 				{
-					// Touch input is disabled while asleep. OnPowerToShutdownEvent turns it back
-					// on before showing its popup.
+					// Touch input is disabled while asleep. Waking up and OnPowerToShutdownEvent
+					// (before showing its popup) turn it back on.
 					Utils.TouchEnabled = false;
                 },
 			    () =>
