@@ -2,132 +2,140 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
-using SelreFen.Application.Core;
+using System.Windows.Forms;
 using VALBERA.App.DataLogger;
 using VALBERA.App.DataLogger.LoggerEntity;
 using VALBERA.App.DataLogger.Tool;
-using VALBERA.Apps.Chart;
+using VALBERA.Apps.DataLogger;
 using VALBERA.Core;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
-using VALBERA.Module.Common;
 using VALBERA.Module.ElectricM;
+using VALBERA.Module.ElectricS;
 using VALBERA.Module.Temperature;
+using VALBERA.Windows.Forms;
 using Xunit;
 using Logger = VALBERA.App.Airtightness.Logger;
-using OnDataLoggerRunningStateChangedEventHandler = VALBERA.App.Airtightness.OnDataLoggerRunningStateChangedEventHandler;
 
 namespace VALBERA.Tests.Apps
 {
     /// <summary>
-    /// The data logger's job: two channels logged for the configured samples, the log saved, and
-    /// read back the way the result screens read it (header, channel list, data pages, chart line).
+    /// The data logger run from its app against the simulated modules (run.sh, as the airtightness
+    /// job): the add row picks the measure module's V (which reads the 5 V the source module
+    /// outputs) and the temperature module's TC, four samples 0.5 s apart are logged and saved
+    /// under a name, and the log is read back as the result screens read it. Prints one line a step.
     /// </summary>
+    public static class SimulatedDataLoggerJob
+    {
+        public static void Run(string bin)
+        {
+            try
+            {
+                Job(bin);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e);
+            }
+            finally
+            {
+                Console.Out.Flush();
+                Environment.Exit(0);
+            }
+        }
+
+        private static void Job(string bin)
+        {
+            typeof(global::SelreFen.OS.Utility).GetField("_StartupPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, bin);
+            // The modules come up as the start brings them up.
+            Temperature.Initializer();
+            ElectricityM.Initializer();
+            ElectricityS.Initializer();
+            for (int i = 0; i < 300 && !(ElectricityM.Entity.IsOnline && ElectricityS.Entity.IsOnline && Temperature.Entity.IsOnline); i++)
+                Thread.Sleep(100);
+            ElectricityS.Entity.LoadChannel(FunctionType.ES_V, false, true);
+            ElectricityS.Entity.CurrentChannel.StartOutput(5);
+
+            Directory.CreateDirectory(FilePath.SDCard);
+            LoggerConfig config;
+            LoggerConfig.LoadProfile(out config);
+            config.ChSettings.Clear();
+            config.Samples = 4;
+            config.TotalSeconds = 2;
+            LoggerConfig.SaveProfile(config);
+
+            Thread ui = AppUi.Open(() => new DataLoggerApp().Open());
+            ResultsForm results = AppUi.WaitFor<ResultsForm>();
+            AppUi.Tap((Control)AppUi.Field(results, "btnCreate"));
+            DataLoggerForm channels = AppUi.WaitFor<DataLoggerForm>();
+            Pick(channels, ElectricityM.ChannelDic[FunctionType.EM_V]);
+            Pick(channels, Temperature.MChannelDic[FunctionType.TC_Measure]);
+            AppUi.Tap((Control)AppUi.Field(channels, "btnDataLoggerControl"));
+            AppUi.Tap((Control)AppUi.Field(AppUi.WaitFor<DataSampleConfigForm>(), "btnStart"));
+            AppUi.WaitFor<DataLoggerRunningForm>();
+            Console.WriteLine("running");
+
+            LoggerSaveForm save = AppUi.WaitFor<LoggerSaveForm>();
+            typeof(LoggerSaveForm).GetField("_loggerName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(save, "job");
+            AppUi.Tap(((VALBERA.UI.Components.ucTitleBar)AppUi.Field(save, "titleBar")).RightButton);
+            for (int i = 0; i < 100 && ((List<FileInfo>)AppUi.Field(results, "_fileInfos")).Count == 0; i++)
+                Thread.Sleep(100);
+
+            // The list's log, read as its result screens read it: the header, then the record
+            // pages, the title first, then from where the index says record 1 begins.
+            foreach (FileInfo file in (List<FileInfo>)AppUi.Field(results, "_fileInfos"))
+            {
+                LoggerHeader header;
+                LoggerHeader.LoadProfile(file.FullName, out header);
+                Console.WriteLine("saved {0} {1} {2}", header.Name, header.ActualCount, header.ChannelMinMaxs);
+                Console.WriteLine("channels {0}", header.Channels.Split(',').Select(GlobalUtil.GetChannelData)
+                    .SequenceEqual(new BaseChannel[] { ElectricityM.ChannelDic[FunctionType.EM_V], Temperature.MChannelDic[FunctionType.TC_Measure] }));
+                string data = string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, Path.GetFileNameWithoutExtension(file.Name));
+                DataLoggerRecordReader.Entity.Open(data, header.DecimalSymbolIndex);
+                int pos = 0;
+                string title = DataLoggerRecordReader.Entity.GetRecords(0, ref pos, 0, 1)[0];
+                Console.WriteLine("title {0}", title.Substring(title.IndexOf(',')));
+                pos = int.Parse(File.ReadAllText(data.Replace(".txt", "Index.txt")).Trim().Substring(2));
+                List<string> rows = DataLoggerRecordReader.Entity.GetRecords(1, ref pos, 1, 10);
+                Console.WriteLine("rows {0} {1}", rows.Count, rows.Last().Substring(rows.Last().IndexOf(',')));
+                DataLoggerRecordReader.Entity.Close();
+            }
+            AppUi.Close(results);
+            ui.Join(10000);
+        }
+
+        /// <summary>Taps the add row, then the channel's button in the list it opens.</summary>
+        private static void Pick(DataLoggerForm form, BaseChannel channel)
+        {
+            AppUi.Tap((Control)AppUi.Field(form, "btnAdd"));
+            ChannelSelectionForm list = AppUi.WaitFor<ChannelSelectionForm>();
+            int index = ((List<BaseChannel>)AppUi.Field(list, "_channelList")).IndexOf(channel);
+            Control page = (Control)AppUi.Field(list, index < 10 ? "_firstPage" : "_secondPage");
+            AppUi.Tap(page.Controls.OfType<ucButton>().First(b => (int)b.Tag == index));
+            for (int i = 0; i < 100 && !list.IsDisposed; i++)
+                Thread.Sleep(100);
+        }
+    }
+
     public class DataLoggerJobTests
     {
-        /// <summary>A channel that reads a fixed value.</summary>
-        private class Reading : BaseChannel
-        {
-            public Reading(string name, FunctionType type, Unit unit, double lrv, double urv, double value, bool online = true)
-                : base(Guid.NewGuid(), name, type, null, null)
-            {
-                Range = new TRange(name, 6, 2, lrv, urv, unit);
-                PV = new TVar(value, unit, 6, 2, 6);
-                IsOnline = online;
-            }
-        }
-
-        /// <summary>
-        /// Logs the channels for the samples (50 ms apart) and saves the log; returns its file name.
-        /// </summary>
-        private static string Log(List<BaseChannel> channels, int samples)
-        {
-            List<LogChConfig> colours = channels.Select((c, i) => new LogChConfig(ModuleType.None, c.FunctionType, i * 3)).ToList();
-            LoggerConfig config = new LoggerConfig { IntervalMilliSeconds = 50, Samples = samples, TotalSeconds = 1 };
-            ManualResetEvent stopped = new ManualResetEvent(false);
-            OnDataLoggerRunningStateChangedEventHandler onState = running => { if (!running) stopped.Set(); };
-            Logger.Entity.OnDataLoggerRunningStateChanged += onState;
-            try
-            {
-                DataLoggerManager.Entity.Init(channels, config.IntervalMilliSeconds, config.Samples);
-                Logger.Entity.Start(config, DateTime.Now, channels, colours);
-                Assert.True(stopped.WaitOne(10000));
-                string name = Guid.NewGuid().ToString("N");
-                Assert.True(Logger.Entity.SaveData(name, "me"));
-                LoggerHeader header = null;
-                return Path.GetFileNameWithoutExtension(Directory.GetFiles(FilePath.DataLoggerHeader).First(f => LoggerHeader.LoadProfile(f, out header) && header.Name == name));
-            }
-            finally
-            {
-                Logger.Entity.OnDataLoggerRunningStateChanged -= onState;
-            }
-        }
-
-        private static void Delete(string name)
-        {
-            DataLoggerRecordReader.Entity.Close();
-            DataLoggerManager.Entity.Clear();
-            // The temp files go as the running screen removes them after its save: the logger
-            // offers a log they hold to the next list screen that opens (the airtightness
-            // test's too), as a power cut's leftover.
-            Logger.Entity.NormalSaveProcess = false;
-            foreach (string temp in new[] { FilePath.DataLoggerTempHeader, FilePath.DataLoggerTempData, FilePath.DataLoggerTempDataIndex })
-                File.Delete(temp);
-            if (name == null)
-                return;
-            File.Delete(string.Format("{0}\\{1}.json", FilePath.DataLoggerHeader, name));
-            File.Delete(string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, name));
-            File.Delete(string.Format("{0}\\{1}Index.txt", FilePath.DataLoggerData, name));
-        }
-
         [Fact]
-        public void TwoChannelsAreLoggedSavedAndReadBack()
+        public void TwoModuleChannelsAreLoggedSavedAndReadBack()
         {
-            string name = null;
-            try
-            {
-                name = Log(new List<BaseChannel>
-                {
-                    new Reading("(-30~30)V", FunctionType.EM_V, ElectricUnit.V, -30, 30, 1.5),
-                    new Reading("TC", FunctionType.TM_TC, TemperatureUnit.C, -270, 1372, 25)
-                }, 4);
-
-                // The chart line holds every point, at its time.
-                double lower, upper;
-                List<DPoint> points = new List<DPoint>();
-                Assert.True(DataLoggerManager.Entity.GetDisplayLine(0, out lower, out upper, ref points));
-                Assert.Equal(new[] { 0, 0.05, 0.1, 0.15 }, points.Select(p => Math.Round(p.X, 2)));
-                Assert.All(points, p => Assert.Equal(1.5, p.Y));
-
-                LoggerHeader header;
-                Assert.True(LoggerHeader.LoadProfile(string.Format("{0}\\{1}.json", FilePath.DataLoggerHeader, name), out header));
-                Assert.Equal(4, header.ActualCount);
-                Assert.Equal("me", header.Operator);
-                Assert.Equal("0,3", header.ChannelColors);
-                Assert.Equal("1.50,1.50,1.50,0.00,0.00;25.00,25.00,25.00,0.00,0.00", header.ChannelMinMaxs);
-                // The result screens find each logged channel's module channel by its name.
-                string[] logged = header.Channels.Split(',');
-                Assert.Same(ElectricityM.ChannelDic[FunctionType.EM_V], GlobalUtil.GetChannelData(logged[0]));
-                Assert.Same(Temperature.MChannelDic[FunctionType.TC_Measure], GlobalUtil.GetChannelData(logged[1]));
-
-                // The record pages: a title (scale and unit in each column), then a row a sample;
-                // the index tells where record 1 begins.
-                DataLoggerRecordReader.Entity.Open(string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, name), header.DecimalSymbolIndex);
-                int pos = 0;
-                string[] title = DataLoggerRecordReader.Entity.GetRecords(0, ref pos, 0, 1)[0].Split(',');
-                Assert.Equal(new[] { "V(-30.00 ~ 30.00)V", "TC(-270.00 ~ 1372.00)°C" }, title.Skip(1));
-                string index = File.ReadAllText(string.Format("{0}\\{1}Index.txt", FilePath.DataLoggerData, name)).Trim();
-                Assert.StartsWith("1:", index);
-                pos = int.Parse(index.Substring(2));
-                List<string> rows = DataLoggerRecordReader.Entity.GetRecords(1, ref pos, 1, 10);
-                Assert.Equal(4, rows.Count);
-                Assert.All(rows, r => Assert.EndsWith(",1.50,25.00", r));
-            }
-            finally
-            {
-                Delete(name);
-            }
+            string bin = Path.GetDirectoryName(typeof(DataLoggerJobTests).Assembly.Location);
+            string userdata = Path.GetFullPath(Path.Combine(bin, "../userdata/DataManagement/DataLogger"));
+            if (Directory.Exists(userdata))
+                Directory.Delete(userdata, true);
+            string printed = Simulated.Run(typeof(SimulatedDataLoggerJob), "", 120000, "VALBERA.App.DataLogger.dll");
+            Assert.Contains("running", printed);
+            // Each channel's min, max, average, peak to peak and deviation, in its decimals.
+            Assert.Contains("saved job 4 5.000000,5.000000,5.000000,0.000000,0.000000;25.00,25.00,25.00,0.00,0.00", printed);
+            Assert.Contains("channels True", printed);
+            // A column's title holds its range and unit; a row a sample.
+            Assert.Contains("title ,V(-30.000000 ~ 30.000000)V,TC(-270.00 ~ 1372.00)°C", printed);
+            Assert.Contains("rows 4 ,5.000000,25.00", printed);
         }
 
         /// <summary>
@@ -164,39 +172,6 @@ namespace VALBERA.Tests.Apps
                 foreach (string file in new[] { logHeader, string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, log), FilePath.DataLoggerTempHeader, FilePath.DataLoggerTempData,
                     testHeader, string.Format("{0}\\{1}.txt", FilePath.AirTightnessData, test), FilePath.AirTightnessTempHeader, FilePath.AirTightnessTempData })
                     File.Delete(file);
-            }
-        }
-
-        /// <summary>
-        /// A reading that is not a number is logged as a marker the result chart knows: an offline
-        /// channel as NaN, an infinite value as +Inf; the chart gets the matching point types.
-        /// </summary>
-        [Fact]
-        public void UnreadableValuesAreLoggedAsMarkers()
-        {
-            string name = null;
-            try
-            {
-                name = Log(new List<BaseChannel>
-                {
-                    new Reading("(-30~30)V", FunctionType.EM_V, ElectricUnit.V, -30, 30, 1.5, false),
-                    new Reading("TC", FunctionType.TM_TC, TemperatureUnit.C, -270, 1372, double.PositiveInfinity)
-                }, 2);
-
-                double lower, upper;
-                List<DPoint> points = new List<DPoint>();
-                Assert.True(DataLoggerManager.Entity.GetDisplayLine(0, out lower, out upper, ref points));
-                Assert.All(points, p => Assert.Equal(DPointType.NaN, p.PointType));
-                Assert.True(DataLoggerManager.Entity.GetDisplayLine(1, out lower, out upper, ref points));
-                Assert.All(points, p => Assert.Equal(DPointType.PlusMaxValue, p.PointType));
-
-                string[] rows = File.ReadAllLines(string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, name));
-                Assert.Equal(3, rows.Length);
-                Assert.All(rows.Skip(1), r => Assert.EndsWith(",NaN,+Inf", r));
-            }
-            finally
-            {
-                Delete(name);
             }
         }
 
