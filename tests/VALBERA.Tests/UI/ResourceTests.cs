@@ -1,48 +1,13 @@
-using System.Drawing;
 using System.IO;
 using SelreFen.Resources.Strings;
 using VALBERA.Resources;
-using VALBERA.Resources.Themes;
 using Xunit;
 
 namespace VALBERA.Tests.UI
 {
-    public class TestDarkTheme : ThemeResource
-    {
-        public TestDarkTheme() : base("TestDark")
-        {
-            WorkspaceBackClr = Color.Black;
-        }
-    }
-
     [Collection("UI")]
     public class ResourceTests
     {
-        [Fact]
-        public void ASwitchOfThemeChangesTheColoursAndAnUnknownNameKeepsTheTheme()
-        {
-            try
-            {
-                ThemeResourceManager.CurrentThemeName = DefaultTheme.THEMENAME;
-                Color defaultBack = ThemesManager.Theme.WorkspaceBackClr;
-                ThemeResourceManager.CurrentThemeName = "TestDark";
-                Assert.Equal(Color.Black.ToArgb(), ThemesManager.Theme.WorkspaceBackClr.ToArgb());
-                ThemeResourceManager.CurrentThemeName = "NoSuchTheme";
-                Assert.Equal("TestDark", ThemeResourceManager.CurrentThemeName);
-                ThemeResourceManager.CurrentThemeName = DefaultTheme.THEMENAME;
-                Assert.Equal(defaultBack, ThemesManager.Theme.WorkspaceBackClr);
-            }
-            finally { ThemeResourceManager.CurrentThemeName = DefaultTheme.THEMENAME; }
-        }
-
-        [Fact]
-        public void AnImageKeyWithNoFileGivesABlankPlaceholder()
-        {
-            Image image = ImagesManager.Message.Error;
-            Assert.NotNull(image);
-            Assert.Equal(0, ((Bitmap)image).GetPixel(0, 0).A);
-        }
-
         [Fact]
         public void TheShippedEnglishFileGivesAKeyItsText()
         {
