@@ -41,8 +41,9 @@ namespace VALBERA.App.MultiChannelController.Base
 
                 if (type != (FunctionType)(-1))
                 {
-                    // M-side pressure and current come from ElectricityM, and S-side pressure from
-                    // ElectricityS. Temperature types are split between MChannelDic and
+                    // M-side functions come from ElectricityM, S-side ones from ElectricityS (the
+                    // electric modules' own channels, and the names of the other product's
+                    // pressure channels). Temperature types are split between MChannelDic and
                     // SChannelDic. A type missing from its dictionary throws KeyNotFoundException.
                     switch (type)
                     {
@@ -60,8 +61,12 @@ namespace VALBERA.App.MultiChannelController.Base
                             break;
                         case FunctionType.Pd3大压差_N1: channel = ElectricityM.ChannelDic[type];
                             break;
+                        case FunctionType.EM_V: case FunctionType.EM_mV: case FunctionType.EM_Hz:
+                        case FunctionType.EM_Pulse: case FunctionType.EM_Switch: case FunctionType.EM_HART:
                         case FunctionType.电流: channel = ElectricityM.ChannelDic[type];
                             break;
+                        case FunctionType.ES_mA: case FunctionType.ES_V: case FunctionType.ES_mV: case FunctionType.ES_V_L:
+                        case FunctionType.ES_Hz: case FunctionType.ES_Pulse: case FunctionType.ES_Clock:
                         case FunctionType.Ps1绝压: channel = ElectricityS.ChannelDic[type];
                             break;
                         case FunctionType.Ps2表压: channel = ElectricityS.ChannelDic[type];
@@ -76,10 +81,12 @@ namespace VALBERA.App.MultiChannelController.Base
                             break;
                         case FunctionType.Pds3大压差_N1: channel = ElectricityS.ChannelDic[type];
                             break;
+                        case FunctionType.TM_TC:
                         case FunctionType.RTD1: channel = Temperature.MChannelDic[type];
                             break;
                         case FunctionType.RTD2_高快率: channel = Temperature.SChannelDic[type];
                             break;
+                        case FunctionType.TS_RTD:
                         case FunctionType.TC1: channel = Temperature.SChannelDic[type];
                             break;
                         case FunctionType.TC2: channel = Temperature.SChannelDic[type];

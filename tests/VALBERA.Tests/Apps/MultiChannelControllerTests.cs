@@ -3,16 +3,22 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using VALBERA.App.MultiChannelController;
 using VALBERA.App.MultiChannelController.Base;
 using VALBERA.App.MultiChannelController.Form;
 using VALBERA.App.MultiChannelController.Result;
+using VALBERA.App.MultiChannelController.View;
 using VALBERA.Core;
 using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
+using VALBERA.Module.ElectricS;
 using VALBERA.Module.Pressure;
 using VALBERA.Module.Temperature;
 using VALBERA.UI.Base;
+using VALBERA.UI.Components.PopupForms;
 using Xunit;
 using Config = VALBERA.Core.Settings.MultiChannelConfig;
 
@@ -21,43 +27,99 @@ namespace VALBERA.Tests.Apps
     [Collection("UI")]
     public class MultiChannelControllerTests
     {
+        private static List<BaseChannel> Channels(MultiChannelTestRunningNewForm form)
+        {
+            return (List<BaseChannel>)form.Invoke(new Func<object>(() => ((List<BaseChannel>)AppUi.Field(form, "_channels")).ToList()));
+        }
+
+        /// <summary>The screen once it shows a panel for each of the channels.</summary>
+        private static void WaitForPanels(MultiChannelTestRunningNewForm form, List<BaseChannel> channels)
+        {
+            SpinWait.SpinUntil(() => Channels(form).SequenceEqual(channels), 10000);
+            Assert.Equal(channels, Channels(form));
+            Control panel = (Control)AppUi.Field(form, "panel");
+            SpinWait.SpinUntil(() => (int)form.Invoke(new Func<object>(() => panel.Controls.Count)) == channels.Count, 5000);
+            Assert.Equal(channels, (IEnumerable<BaseChannel>)form.Invoke(new Func<object>(() =>
+                panel.Controls.Cast<Control>().OrderBy(p => p.Top).Select(p => p is ucMeasurePanel ? ((ucMeasurePanel)p).CurrentChannel : ((ucSourcePanel)p).CurrentChannel).ToList())));
+        }
+
+        /// <summary>Saves the channels under the name through the configuration screen's save button.</summary>
+        private static void Save(MultiChannelTestRunningNewForm form, Guid id, string name, List<BaseChannel> channels)
+        {
+            form.Invoke(new MethodInvoker(() =>
+            {
+                using (MultiChannelConfigEditForm edit = new MultiChannelConfigEditForm(id.ToString(), name, channels))
+                {
+                    typeof(MultiChannelConfigEditForm).GetMethod("btnSave_Tapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(edit, new object[] { null, EventArgs.Empty });
+                    Assert.Equal(DialogResult.OK, edit.DialogResult);
+                }
+            }));
+        }
+
+        /// <summary>Opens the configuration list from the screen's menu and picks the saved one.</summary>
+        private static void Pick(MultiChannelTestRunningNewForm form, Guid id)
+        {
+            MethodInfo manage = typeof(MultiChannelTestRunningNewForm).GetMethod("OnMultiManagementClicke", BindingFlags.Instance | BindingFlags.NonPublic);
+            form.BeginInvoke(new MethodInvoker(() => manage.Invoke(form, new object[] { null, EventArgs.Empty })));
+            ResultsNewForm list = AppUi.WaitFor<ResultsNewForm>();
+            FileInfo item = ((List<FileInfo>)AppUi.Field(list, "_fileInfos")).Single(f => f.Name == id + ".json");
+            MethodInfo click = typeof(ResultsNewForm).GetMethod("item_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+            list.Invoke(new MethodInvoker(() => click.Invoke(list, new object[] { item })));
+        }
+
+        private static void Leave(MultiChannelTestRunningNewForm form, Thread ui)
+        {
+            MethodInfo home = typeof(MultiChannelTestRunningNewForm).GetMethod("LeftButton_Tapped", BindingFlags.Instance | BindingFlags.NonPublic);
+            form.Invoke(new MethodInvoker(() => home.Invoke(form, new object[] { null, EventArgs.Empty })));
+            Assert.True(ui.Join(10000));
+        }
+
         /// <summary>
-        /// A two-channel test configured on the edit screen (the measure module's current and the
-        /// temperature module's TC source) is saved under its name, listed on the results screen,
-        /// and its saved channel names bring back the same two channels.
+        /// The app's job: it opens on the source and measure modules' current channels; those
+        /// defaults and a configuration of the measure, temperature and source pages' channels are
+        /// saved, listed, and each picked from the list shows its channels' panels, also after the
+        /// app is left and opened again (which shows the last one); no loading message stays.
         /// </summary>
         [Fact]
-        public void ATwoChannelConfigurationIsSavedListedAndLoadedBack()
+        public void SavedConfigurationsOpenWithTheirChannelsPanels()
         {
             ManagerMode mode = ChannelManager.Entity.Mode;
             string channels = Config.Channels, name = Config.Name, guid = Config.Guid;
-            Guid id = Guid.NewGuid();
-            string file = Path.Combine(FilePath.MultiChannelTesterHeaders, id + ".json");
+            Guid defaults = Guid.NewGuid(), rig = Guid.NewGuid();
+            List<BaseChannel> pages = new List<BaseChannel>
+            {
+                ElectricityM.ChannelDic[FunctionType.EM_mA], Temperature.MChannelDic[FunctionType.TM_RTD], ElectricityS.ChannelDic[FunctionType.ES_mA]
+            };
             try
             {
-                ChannelManager.Entity.Mode = ManagerMode.MultiChannelTester;
                 Directory.CreateDirectory(FilePath.MultiChannelTesterHeaders);
-                List<BaseChannel> test = new List<BaseChannel> { ElectricityM.ChannelDic[FunctionType.EM_mA], Temperature.SChannelDic[FunctionType.TS_TC] };
-                using (MultiChannelConfigEditForm edit = new MultiChannelConfigEditForm(id.ToString(), "twoch", test))
-                {
-                    typeof(MultiChannelConfigEditForm).GetMethod("btnSave_Tapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(edit, new object[] { null, EventArgs.Empty });
-                    Assert.Equal(System.Windows.Forms.DialogResult.OK, edit.DialogResult);
-                }
+                Config.Channels = "";
+                Config.Name = "";
+                Config.Guid = "";
+                Thread ui = AppUi.Open(() => new MultiChannelControllerApp().Open());
+                MultiChannelTestRunningNewForm form = AppUi.WaitFor<MultiChannelTestRunningNewForm>();
+                List<BaseChannel> current = new List<BaseChannel> { (BaseChannel)ElectricityM.Entity.CurrentChannel, (BaseChannel)ElectricityS.Entity.CurrentChannel };
+                WaitForPanels(form, current);
 
-                using (ResultsNewForm results = new ResultsNewForm())
-                {
-                    List<FileInfo> listed = (List<FileInfo>)AppUi.Field(results, "_fileInfos");
-                    Assert.Contains(listed, f => f.Name == id + ".json");
-                }
-                MultiChannelHeader header;
-                Assert.True(MultiChannelHeader.LoadProfile(file, out header));
-                Assert.Equal("twoch", header.Name);
-                Assert.Equal(header.Channels, Config.Channels);
-                Assert.Equal(test, header.Channels.Split(',').Select(GlobalUtil.GetChannelData).ToList());
+                Save(form, defaults, "defaults", current);
+                Save(form, rig, "rig", pages);
+                Pick(form, rig);
+                WaitForPanels(form, pages);
+                Assert.Equal("rig", Config.Name);
+                Leave(form, ui);
+
+                ui = AppUi.Open(() => new MultiChannelControllerApp().Open());
+                form = AppUi.WaitFor<MultiChannelTestRunningNewForm>();
+                WaitForPanels(form, pages);
+                Pick(form, defaults);
+                WaitForPanels(form, current);
+                Leave(form, ui);
+                Assert.Empty((System.Collections.IDictionary)typeof(GlobalPopupManager).GetField("splashings", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
             }
             finally
             {
-                File.Delete(file);
+                foreach (Guid id in new[] { defaults, rig })
+                    File.Delete(Path.Combine(FilePath.MultiChannelTesterHeaders, id + ".json"));
                 Config.Channels = channels;
                 Config.Name = name;
                 Config.Guid = guid;
@@ -66,18 +128,20 @@ namespace VALBERA.Tests.Apps
         }
 
         /// <summary>
-        /// A saved name comes back as the module's own channel (the external modules' as their
-        /// entities), also with one stray character at its end; a function the switch does not
-        /// list comes back as none.
+        /// Each channel the channel picker can offer comes back from its module by its saved name,
+        /// also with one stray character at its end, and so do the external modules' and the
+        /// other product's names for them; a function the switch does not list comes back as none.
         /// </summary>
         [Fact]
         public void SavedChannelNamesComeBackAsTheModulesChannels()
         {
-            Assert.Same(Temperature.MChannelDic[FunctionType.TM_RTD], GlobalUtil.GetChannelData(FunctionType.TM_RTD.ToString()));
+            IEnumerable<BaseChannel> offered = ElectricityM.ChannelDic.Values.Cast<BaseChannel>().Concat(ElectricityS.ChannelDic.Values)
+                .Concat(Temperature.MChannelDic.Values).Concat(Temperature.SChannelDic.Values);
+            Assert.All(offered, c => Assert.Same(c, GlobalUtil.GetChannelData(c.FunctionType.ToString())));
             Assert.Same(ExternalModules.Entity.ExtPB, GlobalUtil.GetChannelData(FunctionType.PM_ExtB.ToString()));
             Assert.Same(ExternalModules.Entity.ExtDiff, GlobalUtil.GetChannelData("Pmc压差"));
             Assert.Same(ElectricityM.ChannelDic[FunctionType.EM_mA], GlobalUtil.GetChannelData(FunctionType.EM_mA + ","));
-            Assert.Null(GlobalUtil.GetChannelData(FunctionType.ES_mA.ToString()));
+            Assert.Null(GlobalUtil.GetChannelData(FunctionType.FF.ToString()));
             Assert.Null(GlobalUtil.GetChannelData(""));
         }
     }
