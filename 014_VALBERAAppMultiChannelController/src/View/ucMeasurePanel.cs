@@ -104,7 +104,9 @@ namespace VALBERA.App.MultiChannelController.View
             lblItem.Bounds = new Rectangle(55, 5, Width - 65, 40);
             lblValue.Bounds = new Rectangle(0, 45, Width - 110, valueHeight);
             lblUnit.Bounds = new Rectangle(Width - 110, 45, 100, valueHeight);
-            lblValue.Font = new Font("Arial", Math.Max(12F, Math.Min(68F, valueHeight / 2F)), FontStyle.Bold);
+            // No larger than ten characters (a sign, eight digits and the point: the widest
+            // reading, e.g. -300.00000 mV) fit into the value's width.
+            lblValue.Font = new Font("Arial", Math.Max(12F, Math.Min(Math.Min(68F, valueHeight / 2F), (Width - 110) / 7.5F)), FontStyle.Bold);
             lblUnit.Font = new Font("Arial", Math.Max(10F, Math.Min(22F, valueHeight / 4F)), FontStyle.Bold);
         }
 
