@@ -1422,12 +1422,9 @@ namespace VALBERA.Windows.Forms
                     flag = true;
                 }
             }
+            // The control keeps the font object it is given, so the last one made stays undisposed.
             base.Font = font;
             graphics.Dispose();
-            if (flag)
-            {
-                font.Dispose();
-            }
         }
         #endregion
     }
