@@ -90,6 +90,7 @@ namespace VALBERA.UI.Components
             {
                 this.value = value;
                 textBox.Text = Format(value);
+                textBox.InputIndex = textBox.Text.Length - 1;
             }
         }
 

@@ -52,6 +52,8 @@ namespace VALBERA.UI.Components.Components
             this.upper = upper;
             txtLower.Text = lowerText ?? Format(lower, lowerDecimals);
             txtUpper.Text = upperText ?? Format(upper, upperDecimals);
+            txtLower.InputIndex = txtLower.Text.Length - 1;
+            txtUpper.InputIndex = txtUpper.Text.Length - 1;
             Select(txtLower);
             UpdateRangeText();
         }
