@@ -13,8 +13,8 @@ namespace VALBERA.UI.Components
     /// <summary>
     /// 数值输入窗口: a modal form with a title bar, the text being typed, the range allowed and
     /// the numeric keypad. Enter or OK takes the text as Value when it is a number inside
-    /// [LowLimit, HighLimit] (rounded to Decimals); otherwise the text turns red and the form
-    /// stays. Password styles (and Other) hand the text back as PasswordString.
+    /// [LowLimit, HighLimit] (rounded to Decimals, where given); otherwise the text turns red and
+    /// the form stays. Password styles (and Other) hand the text back as PasswordString.
     /// </summary>
     public class NewNumericBox : ucForm
     {
@@ -26,7 +26,7 @@ namespace VALBERA.UI.Components
         private double value = 0;
         private double lowLimit = double.MinValue;
         private double highLimit = double.MaxValue;
-        private int decimals = 0;
+        private int decimals = -1;
         private string unit = null;
         private string rangeText = null;
         private ValidatingInputRangeHandler validating = null;
@@ -184,7 +184,7 @@ namespace VALBERA.UI.Components
         {
             if (IsScientificNum && number != 0 && (Math.Abs(number) >= 1e7 || Math.Abs(number) < 1e-4))
                 return number.ToString("0.######E+0", CultureInfo.InvariantCulture);
-            return number.ToString("F" + Math.Max(0, decimals), CultureInfo.InvariantCulture);
+            return number.ToString(decimals < 0 ? "R" : "F" + decimals, CultureInfo.InvariantCulture);
         }
 
         private void UpdateRangeText()
