@@ -82,8 +82,9 @@ namespace VALBERA.UI.Components
         public string Title
         {
             get { return title; }
-            // while a string key is set, its text stays (see LocalizableTitleKeyword)
-            set { title = string.IsNullOrEmpty(localizableTitleKeyword) ? value : StringsManager.GetString(localizableTitleKeyword); Invalidate(); }
+            // while a string key is set, its text stays against the designer's title (given before
+            // the bar is placed on its screen); a title the screen sets once it is placed shows
+            set { title = string.IsNullOrEmpty(localizableTitleKeyword) || Parent != null ? value : StringsManager.GetString(localizableTitleKeyword); Invalidate(); }
         }
 
         private string secondTitle = string.Empty;
