@@ -133,7 +133,8 @@ namespace VALBERA.UI.Components
         /// button, Cancel or Close (without Back) make it a cancel button; OK, Ok, Confirm,
         /// Accecpt, Save or Enter give an OK button on the right, Right a right button of the
         /// screen's own, as does a Tapped handler the screen hooks to RightButton; Home the home
-        /// button. The left button closes the screen with Cancel, an OK button with OK.
+        /// button. The left button closes the screen with Cancel, an OK button with OK (one whose
+        /// Tapped the screen handles leaves closing to its handler).
         /// </summary>
         public TitleBarStyle Style
         {
@@ -179,6 +180,9 @@ namespace VALBERA.UI.Components
             rightFirstButton.Location = new Point(Width - 2 * ButtonWidth, 0);
             rightFirstButton.Visible = isShowThreeButton;
             rightButton.Visible = rightNamed || rightButton.Hooked;
+            // a right button the screen handles closes the screen only as its handler decides
+            if (rightButton.Hooked)
+                rightButton.DialogResult = DialogResult.None;
             if (rightButton.Visible && rightButton.Image == null)
                 rightButton.Image = ImagesManager.General.Ok;
             homeButton.Visible = isShowHome;

@@ -57,6 +57,7 @@ namespace VALBERA.App.DataLogger
             // and shows the left and right buttons.
             this.titleBar.Style = VALBERA.UI.Components.TitleBarStyle.LeftTopRight;
             titleBar.LeftButton.Image=ImagesManager.General.Cancel;
+            titleBar.LeftButton.DialogResult = DialogResult.None;
             titleBar.LeftButton.Tapped += new EventHandler(LeftButton_Tapped);
             titleBar.RightButton.Image = ImagesManager.General.Ok;
             titleBar.RightButton.Tapped += new EventHandler(RightButton_Tapped);

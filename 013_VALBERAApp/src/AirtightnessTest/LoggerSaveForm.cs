@@ -25,6 +25,7 @@ namespace VALBERA.App.AirtightnessTest
             this.lblName.HeadImage = ImagesManager.General.Star;
             this.titleBar.Style = TitleBarStyle.Cancel | TitleBarStyle.Ok;
             this.titleBar.LeftButton.Image = ImagesManager.General.Cancel;
+            this.titleBar.LeftButton.DialogResult = DialogResult.None;
             this.titleBar.LeftButton.Tapped += new EventHandler(LeftButton_Tapped);
             this.titleBar.RightButton.Image = ImagesManager.General.Ok;
             this.titleBar.RightButton.Tapped += new EventHandler(RightButton_Tapped);
