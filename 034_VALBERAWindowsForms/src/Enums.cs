@@ -220,14 +220,15 @@ namespace VALBERA.Windows.Forms
         Overlay,
         Default,
         ImageAboveText,
-        ImageAndTitle,
         ImageBeforeText,
         ImageLeftTextRight,
         ImageOverlay,
         // The two layouts ucMenuItem draws, under the names the function menus give them (057's
-        // measure menu: image before the text; its source menu: image above the text).
+        // measure menu: image before the text; its source menu: image above the text), and the
+        // menu rows' name (014's multi-channel menu, 039's temperature tools menu) for the first.
         ImageRightText = ImageBeforeText,
         ImageTopText = ImageAboveText,
+        ImageAndTitle = ImageBeforeText,
         LeftRight = ImageOverlay + 3,
         None,
         TextAndImage,
