@@ -196,6 +196,9 @@ namespace VALBERA.UI.HART
                     using (SensorTrimProceed form = new SensorTrimProceed(entry.Param.Name == "HighTrimPoint" ? TrimType.High_Trim : TrimType.Low_Trim, ElectricityM.Entity.HARTChannel))
                     {
                         form.Title = LabelOf(entry);
+                        form.RefChannel = HartUIHelper.SelectPressureModules();
+                        if (!form.InitialForm())
+                            break;
                         // The trim screen has no way back of its own: it closes once the device
                         // took its trim point.
                         Param trimPoint = entry.Param;

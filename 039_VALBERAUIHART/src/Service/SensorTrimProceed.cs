@@ -310,6 +310,52 @@ namespace VALBERA.UI.HART.Service
 
         #region Methods
         /// <summary>
+        /// Reads the device's trim range (ReadingSensorInfo), builds the DUT channel and, with a
+        /// RefChannel given, the reference channel, and lays them out (SetChannelStyle), as
+        /// ReRangeService.InitialForm does; false, with an error sound or the device's error, when
+        /// there is no device, trim parameter or range.
+        /// </summary>
+        public bool InitialForm()
+        {
+            if (this.targetDevice == null || this.hartChannel == null || this.trimTarget == null)
+            {
+                Sound.Error();
+                return false;
+            }
+            if (IWaitingMessageBox.Show(StringsManager.GetString("HART_Reading_SensorsInfo"), StringsManager.GetString("HART_Initial_Sensor_Trim_Proceed_Title"), ReadingSensorInfo) != DialogResult.OK)
+            {
+                Sound.Error();
+                if (this.readingSensorInfoException != null)
+                    GlobalPopupManager.ShowMessagePopup(this.readingSensorInfoException.Message, StringsManager.GetString("HART"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
+            HartTemperatureTransmitterDevice temperatureDevice = this.targetDevice as HartTemperatureTransmitterDevice;
+            this.conformUnit = temperatureDevice != null ? temperatureDevice.TargetTrimSensorSystemUnit : HartService.Entity.PVUnit;
+            this.dutChannel = new ucSensorTrimDUTChannelControl(this.SensorTrimType, this.hartChannel, this.conformUnit);
+            if (!this.dutChannel.InitializeControl(this.trimInfo))
+            {
+                Sound.Error();
+                return false;
+            }
+            if (this.RefChannel != null)
+            {
+                bool disposeRefChannel;
+                ChannelConfigDetails details;
+                this.refChannelControl = new ucSensorTrimRefChannelControl();
+                if (!this.refChannelControl.InitializeControl(false, this.conformUnit, this.controlPoint, this.RefChannel, null, out disposeRefChannel, out details))
+                {
+                    // Without its reference the DUT channel is laid out alone.
+                    this.RefChannel = null;
+                    Sound.Error();
+                    GlobalPopupManager.ShowMessagePopup(Helper.GetChannelConfigDetailsText(details), StringsManager.GetString("HART"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+            SetChannelStyle();
+            this.ucInputBox.Title = this.titleBar.Title;
+            return true;
+        }
+
+        /// <summary>
         /// Lays out the channel controls for the four cases: pressure or temperature device, with
         /// or without a reference channel. Both controls are removed first so that re-running this
         /// method does not add them twice.
