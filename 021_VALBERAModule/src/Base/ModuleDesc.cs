@@ -459,7 +459,7 @@ namespace VALBERA.Module.Base
 
         // The remote commands' function names (058 SCPI), sent as text (ToString()): each keeps a
         // code of its own, from 200, so it comes back as written; FunctionTypes.Meaning gives the
-        // function each one loads.
+        // function each one loads, FunctionTypes.RemoteName the name a loaded function answers to.
         ElectricS_I = 200,
         ElectricS_R,
         ElectricS_V,
@@ -642,6 +642,22 @@ namespace VALBERA.Module.Base
         {
             FunctionType meaning;
             return meanings.TryGetValue(type, out meaning) ? meaning : type;
+        }
+
+        /// <summary>
+        /// Meaning read backwards: the remote name of a function of this program, the first name
+        /// of the remote command block that means it (the names CALibrator:OUTPut:FUNCtion loads
+        /// come first there), so ES_V is ElectricS_V; a function no name means is its own name.
+        /// </summary>
+        public static FunctionType RemoteName(FunctionType type)
+        {
+            FunctionType name = type;
+            foreach (var meaning in meanings)
+            {
+                if (meaning.Value == type && (name == type || meaning.Key < name))
+                    name = meaning.Key;
+            }
+            return name;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace VALBERA.SCPI
                 var currentChannel = ChannelManager.Entity.CurrentChannels[1];
 
                 string returnStr = string.Empty;
-                switch (currentChannel.FunctionType)
+                switch (RemoteFunction(currentChannel))
                 {
                     case FunctionType.ElectricS_I:
                     case FunctionType.ElectricS_R:
@@ -44,12 +44,12 @@ namespace VALBERA.SCPI
                     case FunctionType.ElectricS_FRQ_L:
                         var elecetircSChannel = currentChannel as ElectricSChannel;
                         // Reply is function,target in display unit,unit id,source mode.
-                        returnStr = string.Format("{0},{1},{2},{3}", elecetircSChannel.FunctionType.ToString(), elecetircSChannel.TargetInDisplayUnit, elecetircSChannel.Unit.Id, elecetircSChannel.SourceMode);
+                        returnStr = string.Format("{0},{1},{2},{3}", RemoteFunction(currentChannel).ToString(), elecetircSChannel.TargetInDisplayUnit, elecetircSChannel.Unit.Id, elecetircSChannel.SourceMode);
                         break;
                     case FunctionType.ElectricS_Pulse:
                         var elecetircSPChannel = currentChannel as ElectricSChannel;
                         // Pulse replies leave out the unit id: function,target,source mode.
-                        returnStr = string.Format("{0},{1},{2}", elecetircSPChannel.FunctionType.ToString(), elecetircSPChannel.TargetInDisplayUnit, elecetircSPChannel.SourceMode);
+                        returnStr = string.Format("{0},{1},{2}", RemoteFunction(currentChannel).ToString(), elecetircSPChannel.TargetInDisplayUnit, elecetircSPChannel.SourceMode);
                         break;
                     case FunctionType.ElectricS_IR:
                     case FunctionType.ElectricS_IWR:
@@ -69,11 +69,11 @@ namespace VALBERA.SCPI
                         // fields; otherwise four.
                         if (rtdChannel.Sensor.IsTemperatureConvertible)
                         {
-                            returnStr = string.Format("{0},{1},{2},{3},{4}", rtdChannel.FunctionType.ToString(), rtdChannel.TargetInDisplayUnit, rtdChannel.Unit.Id, rtdChannel.Target, rtdChannel.SourceMode);
+                            returnStr = string.Format("{0},{1},{2},{3},{4}", RemoteFunction(currentChannel).ToString(), rtdChannel.TargetInDisplayUnit, rtdChannel.Unit.Id, rtdChannel.Target, rtdChannel.SourceMode);
                         }
                         else
                         {
-                            returnStr = string.Format("{0},{1},{2},{3}", rtdChannel.FunctionType.ToString(), rtdChannel.TargetInDisplayUnit, rtdChannel.Unit.Id, rtdChannel.SourceMode);
+                            returnStr = string.Format("{0},{1},{2},{3}", RemoteFunction(currentChannel).ToString(), rtdChannel.TargetInDisplayUnit, rtdChannel.Unit.Id, rtdChannel.SourceMode);
                         }
                         break;
                     case FunctionType.TemperatureS_TC:
@@ -84,11 +84,11 @@ namespace VALBERA.SCPI
                         if (tcChannel.Sensor.IsTemperatureConvertible)
                         {
                             var cjcTemperature = string.Format("{0},{1}", tcChannel.CjcChannel.CurrentCjc.ValueText, tcChannel.CjcChannel.CurrentCjc.Unit.Id);
-                            returnStr = string.Format("{0},{1},{2},{3},{4},{5},{6}", tcChannel.FunctionType.ToString(), tcChannel.TargetInDisplayUnit, tcChannel.Unit.Id, tcChannel.Target, "mV", cjcTemperature, tcChannel.SourceMode);
+                            returnStr = string.Format("{0},{1},{2},{3},{4},{5},{6}", RemoteFunction(currentChannel).ToString(), tcChannel.TargetInDisplayUnit, tcChannel.Unit.Id, tcChannel.Target, "mV", cjcTemperature, tcChannel.SourceMode);
                         }
                         else
                         {
-                            returnStr = string.Format("{0},{1},{2},{3}", tcChannel.FunctionType.ToString(), tcChannel.TargetInDisplayUnit, tcChannel.Unit.Id, tcChannel.SourceMode);
+                            returnStr = string.Format("{0},{1},{2},{3}", RemoteFunction(currentChannel).ToString(), tcChannel.TargetInDisplayUnit, tcChannel.Unit.Id, tcChannel.SourceMode);
                         }
                         break;
                     // Any other loaded function, including trigger variants, cannot be queried
@@ -126,7 +126,7 @@ namespace VALBERA.SCPI
                     return false;
                 }
 
-                switch (currentChannel.FunctionType)
+                switch (RemoteFunction(currentChannel))
                 {
                     case FunctionType.ElectricS_I:
                     case FunctionType.ElectricS_R:
@@ -171,7 +171,7 @@ namespace VALBERA.SCPI
                     return false;
                 }
 
-                switch (currentChannel.FunctionType)
+                switch (RemoteFunction(currentChannel))
                 {
                     case FunctionType.ElectricS_I:
                     case FunctionType.ElectricS_R:
@@ -230,7 +230,7 @@ namespace VALBERA.SCPI
                 }
                 else
                 {
-                    returnStr = currentChannel.FunctionType.ToString();
+                    returnStr = RemoteFunction(currentChannel).ToString();
                 }
                 ScpiListener.Entity.WriteToOutBuffer(returnStr);
                 return true;
@@ -334,7 +334,7 @@ namespace VALBERA.SCPI
             if (IsCalibratorMode && IsSCHOnline)
             {
                 var currentChannel = ChannelManager.Entity.CurrentChannels[1];
-                if (currentChannel.FunctionType == FunctionType.TemperatureS_TC)
+                if (RemoteFunction(currentChannel) == FunctionType.TemperatureS_TC)
                 {
                     var tcConfig = currentChannel.CurrentConfig as TCConfig;
                     StringBuilder buider = new StringBuilder();
@@ -383,7 +383,7 @@ namespace VALBERA.SCPI
             if (IsCalibratorMode && IsSCHOnline)
             {
                 var currentChannel = ChannelManager.Entity.CurrentChannels[1];
-                if (currentChannel.FunctionType == FunctionType.TemperatureS_TC)
+                if (RemoteFunction(currentChannel) == FunctionType.TemperatureS_TC)
                 {
                     try
                     {
@@ -501,7 +501,7 @@ namespace VALBERA.SCPI
                 try
                 {
                     var currentChannel = ChannelManager.Entity.CurrentChannels[1];
-                    if (currentChannel.FunctionType == FunctionType.TemperatureS_RTD)
+                    if (RemoteFunction(currentChannel) == FunctionType.TemperatureS_RTD)
                     {
                         var rtdConfig = currentChannel.CurrentConfig as RTDConfig;
                         StringBuilder buider = new StringBuilder();
@@ -540,7 +540,7 @@ namespace VALBERA.SCPI
                 try
                 {
                     var currentChannel = ChannelManager.Entity.CurrentChannels[1];
-                    if (currentChannel.FunctionType == FunctionType.TemperatureS_RTD)
+                    if (RemoteFunction(currentChannel) == FunctionType.TemperatureS_RTD)
                     {
                         var rtdConfig = currentChannel.CurrentConfig as RTDConfig;
                         bool autoRTD = false;
@@ -634,7 +634,7 @@ namespace VALBERA.SCPI
                 try
                 {
                     var currentChannel = ChannelManager.Entity.CurrentChannels[1];
-                    if (currentChannel.FunctionType == FunctionType.ElectricS_Pulse)
+                    if (RemoteFunction(currentChannel) == FunctionType.ElectricS_Pulse)
                     {
                         var pulseChannel = currentChannel as VALBERA.Module.ElectricS.Channels.ESPulseChannel;
                         // Reply is amplitude,amplitude unit id,frequency,frequency unit id.

@@ -3,6 +3,7 @@ using System.IO;
 using SelreFen.Formulae.Temperature.RTDS;
 using SelreFen.Formulae.Temperature.TCS;
 using VALBERA.Module.Base;
+using VALBERA.Module.BaseChannels;
 
 namespace VALBERA.SCPI
 {
@@ -29,6 +30,18 @@ namespace VALBERA.SCPI
         private static FunctionType GetFunctionType(string name)
         {
             return (FunctionType)Enum.Parse(typeof(FunctionType), name);
+        }
+
+        /// <summary>
+        /// The loaded channel's function under the remote name that the calibrator commands
+        /// compare with and answer (FunctionTypes.RemoteName): the channel that a name loads
+        /// carries the code of the function the name means. Where several names mean it, this is
+        /// the first; a handler that tests for another (ElectricESVT, ElectricESFM) compares the
+        /// channel's code with FunctionTypes.Meaning of that name.
+        /// </summary>
+        private static FunctionType RemoteFunction(BaseChannel channel)
+        {
+            return FunctionTypes.RemoteName(channel.FunctionType);
         }
 
         /// <summary>

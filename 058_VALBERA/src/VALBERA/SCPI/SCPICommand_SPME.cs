@@ -39,7 +39,7 @@ namespace VALBERA.SCPI
 
                     // If the channel is not the ESVT function, the try block falls through and the
                     // command is reported as ExecutionConditionNotSatisfied, not as a range error.
-                    if (curChl.FunctionType == VALBERA.Module.Base.FunctionType.ElectricESVT)
+                    if (curChl.FunctionType == VALBERA.Module.Base.FunctionTypes.Meaning(VALBERA.Module.Base.FunctionType.ElectricESVT))
                     {
                         var espCurChl = (VALBERA.Module.ElectricS.Channels.ESPulseChannel)curChl;
                         // The current config object is edited in place and then handed back to
@@ -98,7 +98,7 @@ namespace VALBERA.SCPI
                     var curChl = ChannelManager.Entity.CurrentChannels[1];
                     // A non-frequency channel falls through the try block to
                     // ExecutionConditionNotSatisfied.
-                    if (curChl.FunctionType == VALBERA.Module.Base.FunctionType.ElectricESFM)
+                    if (curChl.FunctionType == VALBERA.Module.Base.FunctionTypes.Meaning(VALBERA.Module.Base.FunctionType.ElectricESFM))
                     {
 
                         var espCurChl = (VALBERA.Module.ElectricS.Channels.ESFrequencyChannel)curChl;
@@ -134,7 +134,7 @@ namespace VALBERA.SCPI
                     var val = float.Parse(commandInfo.ParamInfo[0].Value);
                     var curChl = ChannelManager.Entity.CurrentChannels[1];
 
-                    if (curChl.FunctionType == VALBERA.Module.Base.FunctionType.ElectricESFM)
+                    if (curChl.FunctionType == VALBERA.Module.Base.FunctionTypes.Meaning(VALBERA.Module.Base.FunctionType.ElectricESFM))
                     {
 
                         var espCurChl = (VALBERA.Module.ElectricS.Channels.ESFrequencyChannel)curChl;

@@ -503,7 +503,7 @@ namespace VALBERA.SCPI
                 BaseChannel channel = ChannelManager.Entity.CurrentChannels[1];
                 string result = string.Empty;
 
-                switch (channel.FunctionType)
+                switch (RemoteFunction(channel))
                 {
                     case Module.Base.FunctionType.MA_Output:
                     case Module.Base.FunctionType.MA_Simulate:
@@ -511,9 +511,12 @@ namespace VALBERA.SCPI
                     case Module.Base.FunctionType.V_Output:
                     case Module.Base.FunctionType.MV_Output:
                     case Module.Base.FunctionType.Ohm_Simulate:
+                    case Module.Base.FunctionType.ElectricS_I:
+                    case Module.Base.FunctionType.ElectricS_V:
+                    case Module.Base.FunctionType.ElectricS_R:
                         {
                             ElectricSChannel electric = channel as ElectricSChannel;
-                            result = string.Format("{0},{1},{2}", electric.FunctionType, electric.PVText, electric.Unit.Id);
+                            result = string.Format("{0},{1},{2}", RemoteFunction(channel), electric.PVText, electric.Unit.Id);
                         }
                         break;
                     case Module.Base.FunctionType.Loop_Test:
@@ -524,21 +527,23 @@ namespace VALBERA.SCPI
                         }
                         break;
                     case Module.Base.FunctionType.RTD_Simulate:
+                    case Module.Base.FunctionType.TemperatureS_RTD:
                         {
                             RTD_SChannel rtd = channel as RTD_SChannel;
                             // Temperature-convertible sensors add the Target as a fourth field;
                             // other sensors reply with three fields.
                             if (rtd.Sensor.IsTemperatureConvertible)
                             {
-                                result = string.Format("{0},{1},{2},{3}", rtd.FunctionType, rtd.PVText, rtd.Unit.Id, rtd.Target);
+                                result = string.Format("{0},{1},{2},{3}", RemoteFunction(channel), rtd.PVText, rtd.Unit.Id, rtd.Target);
                             }
                             else
                             {
-                                result = string.Format("{0},{1},{2}", rtd.FunctionType, rtd.PVText, rtd.Unit.Id);
+                                result = string.Format("{0},{1},{2}", RemoteFunction(channel), rtd.PVText, rtd.Unit.Id);
                             }
                         }
                         break;
                     case Module.Base.FunctionType.TC_Simulate:
+                    case Module.Base.FunctionType.TemperatureS_TC:
                         {
                             TC_SChannel tc = channel as TC_SChannel;
                             if (tc.Sensor.IsTemperatureConvertible)
@@ -546,11 +551,11 @@ namespace VALBERA.SCPI
                                 string cjcValue = string.Format("{0},{1}", tc.CjcChannel.CurrentCjc.ValueText, tc.CjcChannel.CurrentCjc.Unit.Id);
                                 // A convertible thermocouple adds Target, the literal "mV", and
                                 // the CJC value and unit, giving six fields in all.
-                                result = string.Format("{0},{1},{2},{3},{4},{5}", tc.FunctionType, tc.PVText, tc.Unit.Id, tc.Target, "mV", cjcValue);
+                                result = string.Format("{0},{1},{2},{3},{4},{5}", RemoteFunction(channel), tc.PVText, tc.Unit.Id, tc.Target, "mV", cjcValue);
                             }
                             else
                             {
-                                result = string.Format("{0},{1},{2}", tc.FunctionType, tc.PVText, tc.Unit.Id);
+                                result = string.Format("{0},{1},{2}", RemoteFunction(channel), tc.PVText, tc.Unit.Id);
                             }
                         }
                         break;
@@ -587,7 +592,7 @@ namespace VALBERA.SCPI
             {
                 BaseChannel channel = ChannelManager.Entity.CurrentChannels[1];
                 string result = string.Empty;
-                switch (channel.FunctionType)
+                switch (RemoteFunction(channel))
                 {
                     case Module.Base.FunctionType.MA_Output:
                     case Module.Base.FunctionType.MA_Simulate:
@@ -595,9 +600,12 @@ namespace VALBERA.SCPI
                     case Module.Base.FunctionType.V_Output:
                     case Module.Base.FunctionType.MV_Output:
                     case Module.Base.FunctionType.Ohm_Simulate:
+                    case Module.Base.FunctionType.ElectricS_I:
+                    case Module.Base.FunctionType.ElectricS_V:
+                    case Module.Base.FunctionType.ElectricS_R:
                         {
                             ElectricSChannel electric = channel as ElectricSChannel;
-                            result = string.Format("{0},{1},{2}", electric.FunctionType, electric.TargetInDisplayUnit, electric.Unit.Id);
+                            result = string.Format("{0},{1},{2}", RemoteFunction(channel), electric.TargetInDisplayUnit, electric.Unit.Id);
                         }
                         break;
                     case Module.Base.FunctionType.Loop_Test:
@@ -607,29 +615,31 @@ namespace VALBERA.SCPI
                         }
                         break;
                     case Module.Base.FunctionType.RTD_Simulate:
+                    case Module.Base.FunctionType.TemperatureS_RTD:
                         {
                             RTD_SChannel rtd = channel as RTD_SChannel;
                             if (rtd.Sensor.IsTemperatureConvertible)
                             {
-                                result = string.Format("{0},{1},{2},{3}", rtd.FunctionType, rtd.TargetInDisplayUnit, rtd.Unit.Id, rtd.Target);
+                                result = string.Format("{0},{1},{2},{3}", RemoteFunction(channel), rtd.TargetInDisplayUnit, rtd.Unit.Id, rtd.Target);
                             }
                             else
                             {
-                                result = string.Format("{0},{1},{2}", rtd.FunctionType, rtd.TargetInDisplayUnit, rtd.Unit.Id);
+                                result = string.Format("{0},{1},{2}", RemoteFunction(channel), rtd.TargetInDisplayUnit, rtd.Unit.Id);
                             }
                         }
                         break;
                     case Module.Base.FunctionType.TC_Simulate:
+                    case Module.Base.FunctionType.TemperatureS_TC:
                         {
                             TC_SChannel tc = channel as TC_SChannel;
                             if (tc.Sensor.IsTemperatureConvertible)
                             {
                                 string cjcValue = string.Format("{0},{1}", tc.CjcChannel.CurrentCjc.ValueText, tc.CjcChannel.CurrentCjc.Unit.Id);
-                                result = string.Format("{0},{1},{2},{3},{4},{5}", tc.FunctionType, tc.TargetInDisplayUnit, tc.Unit.Id, tc.Target, "mV", cjcValue);
+                                result = string.Format("{0},{1},{2},{3},{4},{5}", RemoteFunction(channel), tc.TargetInDisplayUnit, tc.Unit.Id, tc.Target, "mV", cjcValue);
                             }
                             else
                             {
-                                result = string.Format("{0},{1},{2}", tc.FunctionType, tc.TargetInDisplayUnit, tc.Unit.Id);
+                                result = string.Format("{0},{1},{2}", RemoteFunction(channel), tc.TargetInDisplayUnit, tc.Unit.Id);
                             }
                         }
                         break;
