@@ -1,17 +1,92 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using SelreFen.Comm.Core;
 using SelreFen.Protocols.SCPI;
+using VALBERA.Module.ElectricM;
+using VALBERA.Module.ElectricS;
+using VALBERA.UI.Base;
 using Xunit;
 
 namespace VALBERA.Tests.Comm
 {
+    /// <summary>
+    /// The calibrator's remote commands against the module simulator (run in a process started
+    /// through run.sh, as SimulatedMeasureJob is): the channels as the Calibrator screen opens
+    /// them, the source set by its remote function names; prints each command with its reply (a
+    /// setting's the error queue's), and the measure module's reading of what was set.
+    /// </summary>
+    public static class SimulatedRemoteCalibratorJob
+    {
+        public static void Run()
+        {
+            if (!ElectricityS.Entity.Initialize() || !ElectricityM.Entity.Initialize())
+            {
+                Console.WriteLine("offline");
+                return;
+            }
+            ElectricityM.Entity.Start();
+            ElectricityS.Entity.Start();
+            try
+            {
+                VALBERA.SCPI.SCPICommand.InitialApplicationCommands();
+                VALBERA.Communication.SCPI.SCPICommand.InitialSystemCommands();
+                ChannelManager.Entity.Mode = ManagerMode.Calibrator;
+                RemotePortTests.ReplyClient client = new RemotePortTests.ReplyClient();
+                Source(client, "ElectricS_V", "5", VALBERA.Module.Base.FunctionType.EM_V, 5);
+                Source(client, "ElectricS_I", "12", VALBERA.Module.Base.FunctionType.EM_mA, 12);
+                Set(client, "CAL:OUTP:VAL 30");
+                Set(client, "CAL:OUTP:FUNC ElectricS_Z");
+                Print(client, "CAL:OUTP:FUNC?");
+                // the pulse output's setting and query name it differently
+                Set(client, "CAL:OUTP:FUNC ElectricS_Pulse");
+                Set(client, "CAL:OUTP:PULS:CONF 5,100");
+                Print(client, "CAL:OUTP:PULS:CONF?");
+            }
+            finally
+            {
+                ElectricityS.Entity.Stop();
+                ElectricityM.Entity.Stop();
+                // the calibrator's channel threads keep the shell running
+                Console.Out.Flush();
+                Environment.Exit(0);
+            }
+        }
+
+        private static void Source(RemotePortTests.ReplyClient client, string function, string value, VALBERA.Module.Base.FunctionType measure, double expected)
+        {
+            Set(client, "CAL:OUTP:FUNC " + function);
+            Set(client, "CAL:OUTP:VAL " + value);
+            ChannelManager.Entity.LoadChannel(measure);
+            var reading = ChannelManager.Entity.CurrentChannels[0];
+            var source = ChannelManager.Entity.CurrentChannels[1];
+            for (int i = 0; i < 50 && !(Math.Abs(reading.PV.Value - expected) < 1e-6 && Math.Abs(source.PV.Value - expected) < 1e-6); i++)
+                Thread.Sleep(100);
+            Console.WriteLine("measure {0} {1}", reading.PV.Value, reading.UnitName);
+            foreach (string query in new[] { "CAL:OUTP:FUNC?", "CAL:OUTP:VAL?", "CAL:TARG:VAL?" })
+                Print(client, query);
+        }
+
+        private static void Print(RemotePortTests.ReplyClient client, string line)
+        {
+            Console.WriteLine(line + " -> " + RemotePortTests.Ask(client, line));
+        }
+
+        /// <summary>A setting (it answers nothing; an error stops the rest of its line), then the error queue.</summary>
+        private static void Set(RemotePortTests.ReplyClient client, string line)
+        {
+            ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes(line), client);
+            Console.WriteLine(line + " -> " + RemotePortTests.Ask(client, "SYST:ERR?"));
+        }
+    }
+
     public class RemotePortTests
     {
         /// <summary>A remote peer that keeps the replies it is sent.</summary>
-        private class ReplyClient : IClient
+        internal class ReplyClient : IClient
         {
             public readonly BlockingCollection<string> Replies = new BlockingCollection<string>();
 
@@ -30,7 +105,7 @@ namespace VALBERA.Tests.Comm
         }
 
         /// <summary>A line handed to the listener as the USB client hands it on; the reply.</summary>
-        private static string Ask(ReplyClient client, string line)
+        internal static string Ask(ReplyClient client, string line)
         {
             ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes(line + "\r\n"), client);
             string reply;
@@ -99,9 +174,37 @@ namespace VALBERA.Tests.Comm
             Assert.Equal("-272,\"TextDataNotAllowed;SOUN:VOL loud\"", Ask(client, "SYST:ERR?"));
             Assert.Equal("40", Ask(client, "SOUN:VOL?"));
 
-            // HART commands need the measure module's HART channel.
+            // HART commands need the measure module's HART channel, the calibrator's its screen.
             ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("HART:DEVices?"), client);
             Assert.Equal("-228,\"CanNotExecuteWithCurrentState;HART:DEVices?\"", Ask(client, "SYST:ERR?"));
+            ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("CAL:OUTP:VAL 5"), client);
+            Assert.Equal("-240,\"CurrentStateIsOutOfControl;CAL:OUTP:VAL 5\"", Ask(client, "SYST:ERR?"));
+
+            // On the Calibrator, a value set under a remote function name is output, measured and
+            // read back under that name.
+            string[] printed = Simulated.Run(typeof(SimulatedRemoteCalibratorJob), "", 90000).Split('\n');
+            Assert.Equal(new[]
+                {
+                    "CAL:OUTP:FUNC ElectricS_V -> 0,\"No error\"",
+                    "CAL:OUTP:VAL 5 -> 0,\"No error\"",
+                    "measure 5 V",
+                    "CAL:OUTP:FUNC? -> ElectricS_V",
+                    "CAL:OUTP:VAL? -> ElectricS_V,5.0000,1240",
+                    "CAL:TARG:VAL? -> ElectricS_V,5,1240",
+                    "CAL:OUTP:FUNC ElectricS_I -> 0,\"No error\"",
+                    "CAL:OUTP:VAL 12 -> 0,\"No error\"",
+                    "measure 12 mA",
+                    "CAL:OUTP:FUNC? -> ElectricS_I",
+                    "CAL:OUTP:VAL? -> ElectricS_I,12.0000,1211",
+                    "CAL:TARG:VAL? -> ElectricS_I,12,1211",
+                    "CAL:OUTP:VAL 30 -> -226,\"ValueOutOfRange;CAL:OUTP:VAL 30\"",
+                    "CAL:OUTP:FUNC ElectricS_Z -> -226,\"ValueOutOfRange;CAL:OUTP:FUNC ElectricS_Z\"",
+                    "CAL:OUTP:FUNC? -> ElectricS_I",
+                    "CAL:OUTP:FUNC ElectricS_Pulse -> 0,\"No error\"",
+                    "CAL:OUTP:PULS:CONF 5,100 -> 0,\"No error\"",
+                    "CAL:OUTP:PULS:CONF? -> 5,1240,100,1077",
+                },
+                printed.Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("CAL:") || l.StartsWith("measure ")).ToArray());
         }
     }
 }
