@@ -108,6 +108,25 @@ namespace VALBERA.Module.Temperature.Channels
             return ok;
         }
 
+        /// <summary>
+        /// The module's output (processValues[0], the resistance as InternalSetTargetValue sent
+        /// it) as the temperature it stands for: the inverse of CalculateOutputValue.
+        /// </summary>
+        public override bool SetProcessValues(params double[] processValues)
+        {
+            double ohm = processValues[0], val = ohm;
+            TVar.SetValue(SensorRawVar, ohm, InnerRange.Unit);
+            TVar.SetValue(SensorTrimmedVar, ohm, InnerRange.Unit);
+            if (Sensor.IsTemperatureConvertible)
+                val = TemperatureUnit.ConvertFromCelsius(Sensor.ConvertToTemperature(ohm), TUnit);
+            TVar.SetValue(FilterVar, val, Range.Unit);
+            TVar.SetValue(TaredVar, val, Range.Unit);
+            TVar.SetValue(ScaledVar, val, Range.Unit);
+            TriggerOnTaredVarChanged(TaredVar);
+            TriggerOnProcessValueChanged();
+            return true;
+        }
+
         protected override bool InternalSetTargetValue(double value, int delaySec, bool isRawValue, OnTargetArrivalChangedEventHandler targetDelayArrivedTick, SensorConfig config, bool noSave)
         {
             // A running slope owns the output.

@@ -123,6 +123,30 @@ namespace VALBERA.Module.Temperature.Channels
             return sensor.ConvertToElectrical(celsius);
         }
 
+        /// <summary>
+        /// The module's output (processValues[0], the emf as InternalSetTargetValue sent it) as
+        /// the temperature it stands for: the inverse of CalculateOutputValue.
+        /// </summary>
+        public override bool SetProcessValues(params double[] processValues)
+        {
+            double emf = processValues[0], val = emf;
+            TVar.SetValue(SensorRawVar, emf, InnerRange.Unit);
+            TVar.SetValue(SensorTrimmedVar, emf, InnerRange.Unit);
+            if (Sensor.IsTemperatureConvertible)
+            {
+                CJCType cjc = cjcChannel.CjcType;
+                double coldEnd = cjc == CJCType.Fixed ? cjcChannel.FixedCJC_Celsius
+                    : cjc == CJCType.Ext || cjc == CJCType.TCAdapter ? cjcChannel.CurrentCjc_Celsius : 0;
+                val = TemperatureUnit.ConvertFromCelsius(Sensor.ConvertToTemperature(emf, coldEnd), TUnit);
+            }
+            TVar.SetValue(FilterVar, val, Range.Unit);
+            TVar.SetValue(TaredVar, val, Range.Unit);
+            TVar.SetValue(ScaledVar, val, Range.Unit);
+            TriggerOnTaredVarChanged(TaredVar);
+            TriggerOnProcessValueChanged();
+            return true;
+        }
+
         protected override bool InternalSetTargetValue(double value, int delaySec, bool isRawValue, OnTargetArrivalChangedEventHandler targetDelayArrivedTick, SensorConfig config, bool noSave)
         {
             // A running slope owns the output.
