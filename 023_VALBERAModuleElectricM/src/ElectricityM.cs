@@ -365,8 +365,8 @@ namespace VALBERA.Module.ElectricM
             get { return currentChannel; }
             private set
             {
-                if (currentChannel == value)
-                    return;
+                // Told on every load, the same channel too: a panel that showed another module's
+                // channel in between takes this one again (as Temperature tells its channels).
                 currentChannel = value;
                 TriggerOnChannelChanged();
             }

@@ -1,0 +1,61 @@
+using System;
+using System.Threading;
+using VALBERA.Module.Base;
+using VALBERA.Module.BaseChannels;
+using VALBERA.Module.ElectricM;
+using VALBERA.Module.ElectricS;
+using VALBERA.Module.Temperature;
+using VALBERA.UI.Base;
+using Xunit;
+
+namespace VALBERA.Tests.Module
+{
+    /// <summary>
+    /// The calibrator's temperature source against the simulated modules (run through run.sh, as
+    /// SimulatedMeasureJob): the TC and the RTD source set to 100 °C, as ChannelManager loads them,
+    /// print what each channel reads back from the module; then the source goes back to the
+    /// electrical V, which the ES module tells again though it held V all along.
+    /// </summary>
+    public static class SimulatedTemperatureSourceJob
+    {
+        public static void Run()
+        {
+            Temperature tms = Temperature.Entity;
+            if (!tms.Initialize() || !ElectricityS.Entity.Initialize() || !ElectricityM.Entity.Initialize())
+            {
+                Console.WriteLine("offline");
+                return;
+            }
+            tms.Start();
+            ChannelManager.Entity.Mode = ManagerMode.CalibratorMode;
+            ChannelManager.Entity.LoadChannel(FunctionType.EM_V, null);
+            ChannelManager.Entity.LoadChannel(FunctionType.ES_V, null);
+            foreach (FunctionType function in new[] { FunctionType.TC_Source, FunctionType.RTD_Source })
+            {
+                if (!ChannelManager.Entity.LoadChannel(function, null) || !ChannelManager.Entity.StartOutput(1, 100))
+                    throw new InvalidOperationException("the module refused " + function);
+                BaseChannel channel = ChannelManager.Entity.CurrentChannels[1];
+                for (int i = 0; i < 50 && channel.PVText != "100.00"; i++)
+                    Thread.Sleep(100);
+                Console.WriteLine("{0} {1} {2}", channel.Name, channel.PVText, channel.UnitName);
+            }
+            BaseChannel told = null;
+            ElectricityS.Entity.OnChannelChanged += es => told = es.CurrentChannel;
+            ChannelManager.Entity.LoadChannel(FunctionType.ES_V, null);
+            Console.WriteLine("back to {0}", told != null && told == ChannelManager.Entity.CurrentChannels[1] ? told.UnitName : "nothing");
+            tms.Stop();
+        }
+    }
+
+    public class TemperatureModuleTests
+    {
+        [Fact]
+        public void ATemperatureSourceReadsBackTheValueSetAndTheElectricSourceComesBack()
+        {
+            string printed = Simulated.Run(typeof(SimulatedTemperatureSourceJob), "", 60000);
+            Assert.Contains("TC 100.00 °C", printed);
+            Assert.Contains("RTD 100.00 °C", printed);
+            Assert.Contains("back to V", printed);
+        }
+    }
+}
