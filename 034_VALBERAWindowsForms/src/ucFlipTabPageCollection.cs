@@ -49,9 +49,12 @@ namespace VALBERA.Windows.Forms
             owner.Controls.Remove(page);
         }
 
+        /// <summary>
+        /// Takes every page out of the control (a page leaving it also leaves this collection).
+        /// </summary>
         public void Clear()
         {
-            foreach (ucFlipTabPage page in pages)
+            foreach (ucFlipTabPage page in pages.ToArray())
                 owner.Controls.Remove(page);
             pages.Clear();
         }

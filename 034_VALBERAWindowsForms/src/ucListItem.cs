@@ -53,12 +53,14 @@ namespace VALBERA.Windows.Forms
         public string HeadText
         {
             get { return headText; }
-            set { headText = value; Invalidate(); }
+            // while a string key is set, its text stays (see LocalizableHeadTextKeyword)
+            set { headText = string.IsNullOrEmpty(localizableHeadTextKeyword) ? value : StringsManager.GetString(localizableHeadTextKeyword); Invalidate(); }
         }
 
         private string localizableHeadTextKeyword = null;
         /// <summary>
-        /// The string key of HeadText; setting it sets HeadText in the current language.
+        /// The string key of HeadText; setting it sets HeadText in the current language, and a
+        /// text given after it gives way to the key's.
         /// </summary>
         public string LocalizableHeadTextKeyword
         {
@@ -72,10 +74,13 @@ namespace VALBERA.Windows.Forms
         }
 
         private string tailText = string.Empty;
+        /// <summary>
+        /// The value shown on the right; null is kept as empty, as a control's text is.
+        /// </summary>
         public string TailText
         {
             get { return tailText; }
-            set { tailText = value; Invalidate(); }
+            set { tailText = value ?? string.Empty; Invalidate(); }
         }
 
         private string tailAdditionalText = string.Empty;

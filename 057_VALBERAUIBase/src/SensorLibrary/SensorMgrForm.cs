@@ -19,7 +19,8 @@ namespace VALBERA.UI.Base.SensorLibrary
     /// Lists the sensors of the categories asked for: the instrument's own (industry RTDs and
     /// thermocouples) and those kept in the sensor library. Tapping one selects it and closes the
     /// form with OK; in the sensor library's own list (opened by category) tapping a library
-    /// sensor shows it in its info form instead (SPRT, RTD or custom thermocouple).
+    /// sensor shows it in its info form instead (SPRT, RTD or custom thermocouple), and the
+    /// title's right button adds one of the list's category when it is not read-only.
     /// </summary>
     public class SensorMgrForm : ucForm
     {
@@ -52,6 +53,12 @@ namespace VALBERA.UI.Base.SensorLibrary
             sensors = GetSensors(sc);
             InitializeComponent();
             InitialGrid();
+            // A list open for editing adds sensors of its category where it has an info form.
+            if (!isReadOnly && (sc == SensorsCheck.SPRTs || sc == SensorsCheck.RTDs || sc == SensorsCheck.CustomTC))
+            {
+                titleBar.RightButton.Image = ImagesManager.General.ItemAdd;
+                titleBar.RightButton.Tapped += new EventHandler(btnAdd_Tapped);
+            }
         }
 
         /// <summary>
@@ -164,30 +171,57 @@ namespace VALBERA.UI.Base.SensorLibrary
         }
 
         /// <summary>
-        /// Shows a library sensor in its info form; an edit or delete there reloads the list.
-        /// False for a sensor without an info form.
+        /// Shows a library sensor in its info form. False for a sensor without an info form.
         /// </summary>
         private bool ShowInfo(TemperatureSensorInfo info)
         {
-            ucForm form;
             if (info is SPRTSensor)
-                form = new SensorsSPRTInfoForm((SPRTSensor)info, false, isReadOnly);
+                ShowForm(new SensorsSPRTInfoForm((SPRTSensor)info, false, isReadOnly));
             else if (info is RTDSensor)
-                form = new SensorsRTDInfoForm((RTDSensor)info);
+                ShowForm(new SensorsRTDInfoForm((RTDSensor)info));
             else if (info is CustomTCSensor)
-                form = new SensorCustomTCInfoForm((CustomTCSensor)info, false);
+                ShowForm(new SensorCustomTCInfoForm((CustomTCSensor)info, false));
             else
                 return false;
-            using (form)
+            return true;
+        }
+
+        /// <summary>
+        /// A new sensor of the list's category in its info form: an SPRT or a custom thermocouple
+        /// from the form's defaults, an RTD from one chosen in the copy form (its kind and R0).
+        /// </summary>
+        private void btnAdd_Tapped(object sender, EventArgs e)
+        {
+            if (libraryChecks == SensorsCheck.SPRTs)
+                ShowForm(new SensorsSPRTInfoForm());
+            else if (libraryChecks == SensorsCheck.CustomTC)
+                ShowForm(new SensorCustomTCInfoForm());
+            else
             {
-                if (form.ShowDialog() == DialogResult.OK)
+                List<TemperatureSensor> rtds = GetSensors(SensorsCheck.RTD | SensorsCheck.RTDs);
+                string[] names = rtds.ConvertAll(s => s.Name).ToArray();
+                using (SensorsRTDCopySelectForm select = new SensorsRTDCopySelectForm(StringsManager.GetString("Copy"), names,
+                    rtds.ToArray(), new Dictionary<object, string>(), names))
                 {
-                    sensors = GetSensors(libraryChecks);
-                    InitialGrid();
-                    sensorGrid.UpdateCurrentPage();
+                    if (select.ShowDialog() != DialogResult.OK)
+                        return;
+                    RTD copy = (RTD)rtds[select.SelectedIndex];
+                    ShowForm(new SensorsRTDInfoForm(copy, copy.R0, string.Empty));
                 }
             }
-            return true;
+        }
+
+        /// <summary>
+        /// Shows an info form; the list is read again after it, which a save or delete there
+        /// changed.
+        /// </summary>
+        private void ShowForm(ucForm form)
+        {
+            using (form)
+                form.ShowDialog();
+            sensors = GetSensors(libraryChecks);
+            InitialGrid();
+            sensorGrid.UpdateCurrentPage();
         }
 
         /// <summary>

@@ -1,13 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Thread = System.Threading.Thread;
 using System.Windows.Forms;
+using SelreFen.Formulae.Temperature;
 using SelreFen.Formulae.Temperature.RTDS;
 using SelreFen.Formulae.Temperature.TCS;
+using SelreFen.SensorLib;
 using SelreFen.SensorLib.DataAccess;
 using SelreFen.SensorLib.Sensors;
 using VALBERA.App.Base;
 using VALBERA.UI.Base.SensorLibrary;
+using VALBERA.UI.Components;
+using VALBERA.UI.Components.PopupForms;
+using VALBERA.Windows.Forms;
 using Xunit;
 
 namespace VALBERA.Tests.Apps
@@ -69,6 +76,135 @@ namespace VALBERA.Tests.Apps
                 TableUUTSensor.DataBasePath = old;
                 File.Delete(db);
             }
+        }
+    
+
+        private static void WithLibrary(Action body)
+        {
+            string db = Path.Combine(Path.GetTempPath(), "sensors-" + Guid.NewGuid().ToString("N") + ".db");
+            string old = TableUUTSensor.DataBasePath;
+            TableUUTSensor.DataBasePath = db;
+            try
+            {
+                body();
+            }
+            finally
+            {
+                TableUUTSensor.DataBasePath = old;
+                File.Delete(db);
+            }
+        }
+
+        private static List<TemperatureSensorInfo> Stored()
+        {
+            return TableUUTSensor.GetSensorInfo(new SearchCondition { SearchAll = true });
+        }
+
+        private static void WaitUntil(Func<bool> condition, string what)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.Now > deadline)
+                    throw new TimeoutException(what);
+                Thread.Sleep(100);
+            }
+        }
+
+        private static string[] Listed(SensorMgrForm list)
+        {
+            string[] names = null;
+            list.Invoke(new MethodInvoker(() => names = ((List<TemperatureSensor>)AppUi.Field(list, "sensors")).Select(s => s.Name).ToArray()));
+            return names;
+        }
+
+        private static void Enter(Form form, string item, string text)
+        {
+            form.Invoke(new MethodInvoker(() => ((ucListItem)AppUi.Field(form, item)).TailText = text));
+        }
+
+        private static Control OkButton(Form form)
+        {
+            return ((ucTitleBar)AppUi.Field(form, "titleBar")).RightButton;
+        }
+
+        private static void Answer(DialogResult answer)
+        {
+            PopupForm popup = AppUi.WaitFor<PopupForm>();
+            AppUi.Tap(popup.Controls.OfType<ucLabel>().First(l => Equals(l.Tag, answer)));
+            WaitUntil(() => !popup.Visible || popup.IsDisposed, "the message stayed open");
+        }
+
+        /// <summary>
+        /// The SPRT list opened for editing, as the app opens it: its add button opens a new SPRT in
+        /// its info form; a save without the serial number is refused and stores nothing, the save
+        /// with it stores the sensor and the list shows it; opened from the list the sensor shows
+        /// what was entered, and its delete takes it out of the library and the list.
+        /// </summary>
+        [Fact]
+        public void AnSprtAddedInItsInfoFormIsListedAndItsDeleteTakesItOut()
+        {
+            WithLibrary(() =>
+            {
+                Thread ui = AppUi.Open(() => { using (var f = new SensorMgrForm(SensorsCheck.SPRTs, false)) f.ShowDialog(); });
+                SensorMgrForm list = AppUi.WaitFor<SensorMgrForm>();
+                AppUi.Tap(OkButton(list));
+                SensorsSPRTInfoForm info = AppUi.WaitFor<SensorsSPRTInfoForm>();
+                Enter(info, "liName", "Standard 1");
+                Enter(info, "liRtp", "25.5");
+                AppUi.Tap(OkButton(info));
+                Answer(DialogResult.OK);
+                Assert.Empty(Stored());
+
+                Enter(info, "liSN", "S-1");
+                AppUi.Tap(OkButton(info));
+                WaitUntil(() => Listed(list).Contains("Standard 1"), "the new SPRT is not listed");
+                SPRTSensor stored = (SPRTSensor)Stored().Single();
+                Assert.Equal("S-1", stored.SN);
+                Assert.Equal(25.5, stored.Rtp);
+
+                var grid = (ucPageGrid<TemperatureSensor>)AppUi.Field(list, "sensorGrid");
+                list.BeginInvoke(new MethodInvoker(() => grid.OnItemClicked(grid.GetPageData(0)[0])));
+                info = AppUi.WaitFor<SensorsSPRTInfoForm>();
+                string rtp = null;
+                info.Invoke(new MethodInvoker(() => rtp = ((ucListItem)AppUi.Field(info, "liRtp")).TailText));
+                Assert.Equal("25.5", rtp);
+                AppUi.Tap((Control)AppUi.Field(info, "btnDelete"));
+                Answer(DialogResult.OK);
+                WaitUntil(() => Listed(list).Length == 0, "the deleted SPRT is still listed");
+                Assert.Empty(Stored());
+                AppUi.Close(list);
+                Assert.True(ui.Join(10000));
+            });
+        }
+
+        /// <summary>
+        /// The RTD list's add button starts from an RTD chosen in the copy form: the new RTD takes
+        /// the chosen one's kind and R0 and its own name and serial number, and its save lists it.
+        /// </summary>
+        [Fact]
+        public void AnRtdStartedFromAnotherInTheCopyFormKeepsItsKindAndR0()
+        {
+            WithLibrary(() =>
+            {
+                TableUUTSensor.AddSensor(new RTDSensor(Guid.NewGuid(), "Probe 7", DateTime.Today, 365, "SN-7", "", 100.2, RTD.Pt100_385));
+                Thread ui = AppUi.Open(() => { using (var f = new SensorMgrForm(SensorsCheck.RTDs, false)) f.ShowDialog(); });
+                SensorMgrForm list = AppUi.WaitFor<SensorMgrForm>();
+                AppUi.Tap(OkButton(list));
+                SensorsRTDCopySelectForm copy = AppUi.WaitFor<SensorsRTDCopySelectForm>();
+                var names = (ucPageGrid<string>)AppUi.Field(copy, "pageList");
+                copy.BeginInvoke(new MethodInvoker(() => names.OnItemClicked("Probe 7")));
+                SensorsRTDInfoForm info = AppUi.WaitFor<SensorsRTDInfoForm>();
+                Enter(info, "liName", "Probe 8");
+                Enter(info, "liSN", "SN-8");
+                AppUi.Tap(OkButton(info));
+                WaitUntil(() => Listed(list).Contains("Probe 8"), "the new RTD is not listed");
+                RTDSensor stored = Stored().OfType<RTDSensor>().Single(s => s.Name == "Probe 8");
+                Assert.Equal(100.2, stored.R0);
+                Assert.Equal(RTD.Pt100_385.OfficalName, stored.BaseSensorName);
+                AppUi.Close(list);
+                Assert.True(ui.Join(10000));
+            });
         }
     }
 }
