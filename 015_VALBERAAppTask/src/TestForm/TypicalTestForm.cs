@@ -519,8 +519,9 @@ namespace VALBERA.App.Task.TestForm
         }
 
         /// <summary>
-        /// A new point: the calibrator sources its set value where it can, an indicated output
-        /// starts from the nominal output for it, and its row is the one read.
+        /// A new point: its row becomes the one read, then the calibrator sources its set value
+        /// where it can and an indicated output starts from the nominal output for it (shown in
+        /// that row, the row read before keeping its reading).
         /// </summary>
         protected virtual void RunningPointList_OnRunningPointChanged(TRunningPointList sender, TRunningPoint curPoint, TRunningPoint prePoint, RunningPointActionType changedType)
         {
@@ -534,11 +535,11 @@ namespace VALBERA.App.Task.TestForm
                     case RunningPointActionType.WaitFinish:
                         if (point == null || point.IsAutoSkip)
                             break;
+                        HighlightRow(point);
                         if (_inputCH.IsCanAutoSource || _inputCH.IsCanSource)
                             _inputCH.StartOutput(point.SetValue.Value);
                         if (_outputCH.IsIndication)
                             (_outputCH as IndicationTestChannel).Channel.SetProcessValues(UUT.XferFunction.GetNominalOutput(point.SetValue.Value));
-                        HighlightRow(point);
                         break;
                     case RunningPointActionType.RestartFinish:
                         if (point != null && (_inputCH.IsCanAutoSource || _inputCH.IsCanSource))

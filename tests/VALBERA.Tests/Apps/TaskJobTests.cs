@@ -88,6 +88,16 @@ namespace VALBERA.Tests.Apps
             WaitUntil(() => runInfo.RunningState == RunningState.Finished, "the test did not finish");
             bool passed = (bool)AppUi.Field(form, "_inspection");
 
+            // Each point's row keeps the output read there, not the next point's nominal output.
+            string[] shown = new string[readings.Length];
+            form.Invoke(new MethodInvoker(() =>
+            {
+                ucTable table = (ucTable)AppUi.Field(form, "normalDataTable");
+                for (int i = 0; i < readings.Length; i++)
+                    shown[i] = table[((TableRow)points[0][i].BindingObject).Number, 2].Text;
+            }));
+            Assert.Equal(readings, shown.Select(double.Parse).ToArray());
+
             AppUi.Tap((Control)AppUi.Field(form, "btnF4"));
             SaveInfoForm save = AppUi.WaitFor<SaveInfoForm>();
             AppUi.Tap(((VALBERA.UI.Components.ucTitleBar)AppUi.Field(save, "titleBar")).RightButton);
