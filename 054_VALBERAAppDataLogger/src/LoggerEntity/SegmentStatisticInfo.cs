@@ -295,9 +295,10 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                             _peakToPeak = _max - _min;
                         }
                         // Population deviation is the square root of (mean of squares minus square
-                        // of mean). Example: values 1 and 3 give square sum 10, n 2, mean 2, so
-                        // sqrt(5 - 4) = 1.
-                        _standardDeviation = Math.Pow((YSquareSum / _validDataCount) - Math.Pow(_average, 2), 0.5);
+                        // of mean), a difference that rounding can leave just below zero for a
+                        // constant channel. Example: values 1 and 3 give square sum 10, n 2, mean 2,
+                        // so sqrt(5 - 4) = 1.
+                        _standardDeviation = Math.Pow(Math.Max(0, (YSquareSum / _validDataCount) - Math.Pow(_average, 2)), 0.5);
                     }
                 }
                 ++_totalDataCount;

@@ -37,5 +37,14 @@ namespace VALBERA.Tests.Apps
             Assert.Equal(6, all.PeakToPeak);
             Assert.True(all.Full);
         }
+
+        [Fact]
+        public void AConstantChannelHasNoDeviation()
+        {
+            // 0.1 three times: the mean of squares falls a rounding below the squared mean.
+            var segment = new SegmentStatisticInfo(3, 0);
+            segment.AddPoints(new List<DPoint> { new DPoint(0, 0.1), new DPoint(1, 0.1), new DPoint(2, 0.1) }, 0, 3);
+            Assert.Equal(0, segment.StandardDeviation);
+        }
     }
 }
