@@ -90,14 +90,24 @@ namespace VALBERA.Core
 
         /// <summary>
         /// Up to count records from record recordIndex on, read from the offset pos where record
-        /// startRecordNo begins (an offset FileStreamPos gave after an earlier read; 0 is the start).
+        /// startRecordNo begins (an offset FileStreamPos gave after an earlier read; 0 is the start),
+        /// or from a record met before that lies nearer to recordIndex.
         /// </summary>
         public List<string> GetRecords(int startRecordNo, int pos, int recordIndex, int count)
         {
             List<string> records = new List<string>();
             if (count <= 0) return records;
             int index = startRecordNo;
-            _stream.Position = pos < _preamble ? _preamble : pos;
+            long start = pos < _preamble ? _preamble : pos;
+            foreach (KeyValuePair<int, long> known in RecordInfos)
+            {
+                if (known.Key > index && known.Key <= recordIndex)
+                {
+                    index = known.Key;
+                    start = known.Value;
+                }
+            }
+            _stream.Position = start;
             while (records.Count < count)
             {
                 RecordInfos[index] = _stream.Position;
