@@ -626,8 +626,9 @@ namespace VALBERA.App.LeakTest
                 if (SaveDataThread != null)
                     SaveDataThread.Abort();
                 xIndex = 0;
-                // This moves the state from Run_Prepare to Run_Waiting. In any other state it does
-                // nothing, and runningTimer stays enabled from the call above.
+                // A start from Ready enters the prepare stage first (the screen shows the chart),
+                // then the target counts as reached: Run_Waiting, with runningTimer enabled.
+                TestState = LeakTestState.Run_Prepare;
                 Entity_OnTargetArrivalChanged();
                 return true;
             }
