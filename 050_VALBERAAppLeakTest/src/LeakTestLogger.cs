@@ -132,7 +132,10 @@ namespace VALBERA.App.LeakTest
 
             if (!Directory.Exists(_loggerImageFolder)) Directory.CreateDirectory(_loggerImageFolder);
             string FileName = String.Format("{0}\\{1}.png", _loggerImageFolder, fileName);
-            image.Save(FileName, System.Drawing.Imaging.ImageFormat.Png);
+            // Through a stream: the file system maps the device's path, the imaging library takes
+            // the name as it stands.
+            using (FileStream stream = new FileStream(FileName, FileMode.Create))
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
         }
 
 

@@ -157,7 +157,7 @@ namespace VALBERA.App.LeakTest.Result
                 Bitmap bit = null;
                 try
                 {
-                    bit = new Bitmap(filename);
+                    bit = new Bitmap(new MemoryStream(File.ReadAllBytes(filename)));
                     _resultChartBox.Image = bit;
                     _resultChartBox.Visible = true;
                     lblImageNotExit.Visible = false;
