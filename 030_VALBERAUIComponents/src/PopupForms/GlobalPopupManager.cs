@@ -8,17 +8,18 @@ using VALBERA.Windows.Forms;
 namespace VALBERA.UI.Components.PopupForms
 {
     /// <summary>
-    /// Shows the message and splashing popups for every screen and thread. Start runs the popup
-    /// thread (its own message loop, so a popup can be shown from a worker thread while the
-    /// screen's thread is busy); InitializedEvent is set once it is ready. Before Start, or after
-    /// Stop, a popup is shown on the calling thread.
+    /// Shows the message and splashing popups for every screen and thread. Start makes the calling
+    /// thread, the program's user-interface thread, the popups' thread (a popup asked for from a
+    /// worker thread is shown there); InitializedEvent is set once it is ready. Before Start, or
+    /// after Stop, a popup is shown on the calling thread. No thread of its own draws the popups:
+    /// the drawing library here (libgdiplus, with Pango laying out text) corrupts its memory when
+    /// two threads draw at once, which took the program down in native code.
     /// </summary>
     public static class GlobalPopupManager
     {
         private static readonly ManualResetEvent initializedEvent = new ManualResetEvent(false);
         private static readonly Dictionary<Guid, PopupForm> splashings = new Dictionary<Guid, PopupForm>();
         private static Form host;
-        private static Thread thread;
 
         /// <summary>
         /// Set when the popup thread is ready to show popups.
@@ -30,20 +31,12 @@ namespace VALBERA.UI.Components.PopupForms
 
         public static void Start()
         {
-            if (thread != null)
+            if (host != null)
                 return;
-            thread = new Thread(delegate ()
-            {
-                host = new Form();
-                host.ShowInTaskbar = false;
-                IntPtr handle = host.Handle;
-                initializedEvent.Set();
-                Application.Run();
-            });
-            thread.Name = "WindowsMessageWaiter";
-            thread.IsBackground = true;
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
+            host = new Form();
+            host.ShowInTaskbar = false;
+            IntPtr handle = host.Handle;
+            initializedEvent.Set();
         }
 
         public static void Stop()
@@ -56,15 +49,14 @@ namespace VALBERA.UI.Components.PopupForms
                 foreach (PopupForm form in splashings.Values)
                     form.Close();
                 splashings.Clear();
-                Application.ExitThread();
+                h.Dispose();
             });
             host = null;
-            thread = null;
             initializedEvent.Reset();
         }
 
         /// <summary>
-        /// Runs code on the popup thread and waits for it, or runs it here before Start.
+        /// Runs code on the popups' thread and waits for it, or runs it here before Start.
         /// </summary>
         private static void Run(MethodInvoker code)
         {
@@ -156,11 +148,14 @@ namespace VALBERA.UI.Components.PopupForms
                 if (splashings.TryGetValue(id, out form))
                 {
                     form.SetText(text, caption);
+                    form.Refresh();
                     return;
                 }
                 form = new PopupForm(text, caption, MessageBoxButtons.OK, MessageBoxIcon.None, true);
                 splashings[id] = form;
                 form.Show();
+                // Painted now: the thread that asked may stay busy until it closes the popup.
+                form.Refresh();
             });
         }
 
