@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using VALBERA.FieldBus.HART;
+using VALBERA.FieldBus.HART.Device;
 using Xunit;
 
 namespace VALBERA.Tests.FieldBus
@@ -76,6 +78,19 @@ namespace VALBERA.Tests.FieldBus
             // A multi-definition code means something different for each command.
             Assert.Equal("Error_" + (int)HartErrorCode.Command + "_35_9", HartError.GetErrorMessage(new HartCommandError(35, 9)).Key);
             Assert.Equal(string.Empty, HartError.GetErrorMessage(HartError.NoError).Key);
+        }
+
+        [Fact]
+        public void WithoutAModemTheLinkIsNotReadyAndASilentSlaveGivesNoResponse()
+        {
+            var hart = new Hart();
+            var device = new HartCommonDevice(hart, new UniqueIdentifier(0, new byte[] { 254, 0x26, 0x12, 5, 7, 1, 1, 0, 0, 0x34, 0x56, 0x78 }));
+            hart.Devices.Add(device);
+            hart.DataLink.ResponseInterval = 1;
+            Assert.Equal(HartErrorCode.DatalinkNotReady, device.WritePVZero().ErrorCode);
+
+            hart.DataLink.Port = new MemoryStream();
+            Assert.Equal(HartErrorCode.NoResponse, device.WritePVZero().ErrorCode);
         }
     }
 }
