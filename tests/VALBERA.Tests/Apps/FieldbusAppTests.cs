@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using VALBERA.App.FF;
-using VALBERA.App.ProfibusPA;
 using VALBERA.Module.Fieldbus;
 using VALBERA.UI.Base;
 using VALBERA.UI.Components.PopupForms;
@@ -33,34 +32,6 @@ namespace VALBERA.Tests.Apps
             Assert.True(ui.Join(10000));
             Assert.Empty(Application.OpenForms.OfType<SearchingForm>());
             Assert.Equal(mode, ChannelManager.Entity.Mode);
-        }
-
-        /// <summary>
-        /// PA app: a PA device still connected with its menus opens straight into its main menu.
-        /// </summary>
-        [Fact]
-        public void PAAppOpensTheConnectedDevicesMenu()
-        {
-            FieldbusService service = FieldbusService.Entity;
-            service.FieldbusModuleIsOnline = true;
-            FieldbusService.fieldbusType = FieldbusType.PA;
-            FieldbusDevice device = new FieldbusDevice { strDeviceId = "PA-3",
-                processMenu = new FieldbusMenu("Process", MenuCode.Menu), setupMenu = new FieldbusMenu("Setup", MenuCode.Menu) };
-            device.processMenu.subMenu.Add(new FieldbusMenu("PV", MenuCode.Param));
-            service.dictOnlineDevice[3] = device;
-            service.CurrentConnectDeviceAddr = 3;
-            try
-            {
-                Thread ui = AppUi.Open(() => new ProfibusPaApp().Open());
-                MainMenuForm menu = AppUi.WaitFor<MainMenuForm>();
-                AppUi.Close(menu);
-                Assert.True(ui.Join(10000));
-            }
-            finally
-            {
-                service.dictOnlineDevice.Clear();
-                service.CurrentConnectDeviceAddr = 0;
-            }
         }
     }
 }

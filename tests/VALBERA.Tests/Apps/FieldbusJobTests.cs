@@ -20,8 +20,9 @@ namespace VALBERA.Tests.Apps
     /// The fieldbus apps' job against the simulated communication module (modsim, run.sh
     /// --fieldbus COM5) and the fieldbus service stand-in: the module found on its port, each
     /// app's search, its device connected, a process value read, a setup parameter written and
-    /// read back. Run through run.sh in Mono's C# shell (the module's pseudo-terminal opens as a
-    /// serial port only with the shim preloaded); prints one line per step.
+    /// read back, the menu left level by level. Run through run.sh in Mono's C# shell (the
+    /// module's pseudo-terminal opens as a serial port only with the shim preloaded); prints one
+    /// line per step.
     /// </summary>
     public static class SimulatedFieldbusJob
     {
@@ -61,7 +62,15 @@ namespace VALBERA.Tests.Apps
             for (int i = 0; i < 100 && ((FieldbusSetupItemInfo)row.BindingObject).GetTagOrValueString() != "NEW TAG"; i++)
                 Thread.Sleep(100);
             Console.WriteLine("{0} wrote {1}", bus, ((FieldbusSetupItemInfo)row.BindingObject).GetTagOrValueString());
-            AppUi.Close(menu);
+            // Back returns one menu level; only the first level's back closes the menu.
+            ucTitleBar bar = (ucTitleBar)AppUi.Field(menu, "titleBar");
+            AppUi.Tap(bar.LeftButton);
+            Rows(menu, "DEVICE_INFO");
+            bool stays = menu.Visible;
+            AppUi.Tap(bar.LeftButton);
+            for (int i = 0; i < 100 && !menu.IsDisposed && menu.Visible; i++)
+                Thread.Sleep(100);
+            Console.WriteLine("{0} back {1} {2}", bus, stays, menu.IsDisposed || !menu.Visible);
             AppUi.Close(AppUi.WaitFor<SearchingForm>());
             ui.Join(10000);
         }
@@ -91,9 +100,11 @@ namespace VALBERA.Tests.Apps
             Assert.Contains("FF found 23 NCS-PT105 0001050003-PT-000123", printed);
             Assert.Contains("FF read Output 12.5 kPa Good", printed);
             Assert.Contains("FF wrote NEW TAG", printed);
+            Assert.Contains("FF back True True", printed);
             Assert.Contains("PA found 5 PA PRESSURE 0B25", printed);
             Assert.Contains("PA read Output 101.3 kPa Good", printed);
             Assert.Contains("PA wrote NEW TAG", printed);
+            Assert.Contains("PA back True True", printed);
         }
     }
 }

@@ -79,6 +79,24 @@ namespace VALBERA.Tests.Apps
         }
     
 
+        /// <summary>
+        /// A new sensor may not take a name (or, shown by SN, a serial number) that a sensor of its
+        /// kind already has.
+        /// </summary>
+        [Fact]
+        public void ANewSensorMayNotRepeatTheNameOfOneOfItsKind()
+        {
+            WithLibrary(() =>
+            {
+                TableUUTSensor.AddSensor(new SPRTSensor(Guid.NewGuid(), "Standard", 1281, 1001, 0, 420, DateTime.Today, 365, "S1", "",
+                    25.5, 0, 0, 0, 0, 0, 0, 0, true, 0, 0));
+                Assert.False(SensorMgrForm.NameRepetitionCheck("Standard", "S9", VALBERA.Core.Settings.SensorDisplay.Name, SensorsCheck.SPRTs));
+                Assert.True(SensorMgrForm.NameRepetitionCheck("Standard", "S9", VALBERA.Core.Settings.SensorDisplay.SN, SensorsCheck.SPRTs));
+                Assert.False(SensorMgrForm.NameRepetitionCheck("Other", "S1", VALBERA.Core.Settings.SensorDisplay.SN, SensorsCheck.SPRTs));
+                Assert.True(SensorMgrForm.NameRepetitionCheck("Standard", "S1", VALBERA.Core.Settings.SensorDisplay.Name, SensorsCheck.RTDs));
+            });
+        }
+
         private static void WithLibrary(Action body)
         {
             string db = Path.Combine(Path.GetTempPath(), "sensors-" + Guid.NewGuid().ToString("N") + ".db");

@@ -6,7 +6,6 @@ using SelreFen.Protocols.Ascii;
 using SelreFen.Protocols.Cppi;
 using SelreFen.Protocols.CSTLoaderV2;
 using SelreFen.Protocols.SCPI;
-using SelreFen.Protocols.Universal;
 using VALBERA.Module.ExternalModules.Fieldbus;
 using Xunit;
 
@@ -21,29 +20,22 @@ namespace VALBERA.Tests.Comm
             return new iCppiV2Telegram(command.Address, command.Code, command.Block.Reverse().ToArray()).Telegram;
         }
 
-        [Fact]
-        public void FieldbusOnlineTestCountsOnlyATwelveByteReply()
-        {
-            byte[] reply = new byte[12];
-            MemoryLink link = new MemoryLink(request => request.Length == 8 ? reply : null);
-            FleldbusCommands commands = new FleldbusCommands(new iUniversalDispatcher(link));
-            Assert.True(commands.FieldbusModuleOnlineTest());
-            reply = new byte[5];
-            Assert.False(commands.FieldbusModuleOnlineTest());
-        }
-
         /// <summary>
         /// Modules that share an external port: a current clamp's CPPI dispatcher, which reads the
-        /// port in the background, leaves the fieldbus module's reply to the fieldbus exchange.
+        /// port in the background, leaves the fieldbus module's reply to the fieldbus exchange,
+        /// whose online test counts only a twelve-byte reply.
         /// </summary>
         [Fact]
         public void AnotherModulesDispatcherOnTheSamePortLeavesTheFieldbusReplyAlone()
         {
-            MemoryLink link = new MemoryLink(request => request.Length == 8 ? new byte[12] : null);
+            byte[] reply = new byte[12];
+            MemoryLink link = new MemoryLink(request => request.Length == 8 ? reply : null);
             new AsyncICppiV2Dispatcher(link);
             System.Threading.Thread.Sleep(50);
             FleldbusCommands commands = new FleldbusCommands(new VALBERA.Module.FieldbusDispatcher(link));
             Assert.True(commands.FieldbusModuleOnlineTest());
+            reply = new byte[5];
+            Assert.False(commands.FieldbusModuleOnlineTest());
         }
 
         [Fact]

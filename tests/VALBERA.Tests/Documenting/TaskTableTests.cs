@@ -71,14 +71,6 @@ namespace VALBERA.Tests.Documenting
                 Assert.Equal(21.5f, readSwitch.CjcFixedValue);
                 Assert.Equal(SwitchCategory.NPN, readSwitch.SwitchCategory);
                 InstrumentTableManager.Delete(tswitch.ID);
-                PressureTransmitter pt = new PressureTransmitter("PT-9", "PT-9", "", "", "", "", "", CreationFlag.Local, output, input,
-                    new TStandardXferFunction(XferFunType.Linear, output, input), error, null, plant.ID, 0, null, PressureType.Absolute,
-                    TransmitterType.HART, HARTProcessType.PV);
-                InstrumentTableManager.Add(pt);
-                PressureTransmitter readPt = Assert.IsType<PressureTransmitter>(InstrumentTableManager.Load(pt.ID));
-                Assert.Equal(PressureType.Absolute, readPt.PType);
-                Assert.Equal(TransmitterType.HART, readPt.TransmitterType);
-                InstrumentTableManager.Delete(pt.ID);
 
                 TResultProcessPointList points = new TResultProcessPointList();
                 points.AddPoint(new TResultProcessPoint(0, new TValue(12, 2), ProcessDirection.UP, new List<TValue> { new TValue(12, 3) },

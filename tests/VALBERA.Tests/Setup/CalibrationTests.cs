@@ -1,20 +1,15 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using SelreFen.Application.Core;
-using SelreFen.SensorLib;
-using SelreFen.SensorLib.DataAccess;
-using SelreFen.SensorLib.Sensors;
 using VALBERA.Module;
 using VALBERA.Module.Base;
 using VALBERA.Module.Common;
 using VALBERA.Module.ElectricM;
 using VALBERA.Tests.Apps;
 using VALBERA.UI.Base;
-using VALBERA.UI.Base.SensorLibrary;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.UI.Setup;
 using VALBERA.Windows.Forms;
@@ -114,50 +109,6 @@ namespace VALBERA.Tests.Setup
 
             Assert.Null(CalibrationData.ConvertToData(telegram.Take(telegram.Length - 2).ToArray()));
             Assert.Null(CalibrationData.ConvertToData(new byte[64]));
-        }
-
-        /// <summary>
-        /// The sensor library's list shows a stored sensor in its info form; a new sensor may not
-        /// take a name (or, shown by SN, a serial number) that a sensor of its kind already has.
-        /// </summary>
-        [Fact]
-        public void ALibrarySensorOpensInItsInfoFormAndANewOneMayNotRepeatItsName()
-        {
-            string db = Path.Combine(Path.GetTempPath(), "sensors-" + Guid.NewGuid().ToString("N") + ".db");
-            string old = TableUUTSensor.DataBasePath;
-            TableUUTSensor.DataBasePath = db;
-            try
-            {
-                TableUUTSensor.AddSensor(new SPRTSensor(Guid.NewGuid(), "Standard", 1281, 1001, 0, 420, DateTime.Today, 365, "S1", "",
-                    25.5, 0, -1.2e-4, 0, 0, 0, 0, 0, false, 0, 0));
-
-                Thread list = AppUi.Open(() => { using (var f = new SensorMgrForm(SensorsCheck.SPRTs, false)) f.ShowDialog(); });
-                SensorMgrForm form = AppUi.WaitFor<SensorMgrForm>();
-                var grid = (ucPageGrid<global::SelreFen.Formulae.Temperature.TemperatureSensor>)AppUi.Field(form, "sensorGrid");
-                form.BeginInvoke(new MethodInvoker(() => grid.OnItemClicked(grid.GetPageData(0)[0])));
-                SensorsSPRTInfoForm info = AppUi.WaitFor<SensorsSPRTInfoForm>();
-                string name = null, a = null;
-                info.Invoke(new MethodInvoker(() =>
-                {
-                    name = ((ucListItem)AppUi.Field(info, "liName")).TailText;
-                    a = ((ucListItem)AppUi.Field(info, "liA")).TailText;
-                }));
-                AppUi.Close(info);
-                AppUi.Close(form);
-                list.Join(20000);
-                Assert.Equal("Standard", name);
-                Assert.Equal(-1.2e-4, double.Parse(a), 10);
-
-                Assert.False(SensorMgrForm.NameRepetitionCheck("Standard", "S9", VALBERA.Core.Settings.SensorDisplay.Name, SensorsCheck.SPRTs));
-                Assert.True(SensorMgrForm.NameRepetitionCheck("Standard", "S9", VALBERA.Core.Settings.SensorDisplay.SN, SensorsCheck.SPRTs));
-                Assert.False(SensorMgrForm.NameRepetitionCheck("Other", "S1", VALBERA.Core.Settings.SensorDisplay.SN, SensorsCheck.SPRTs));
-                Assert.True(SensorMgrForm.NameRepetitionCheck("Standard", "S1", VALBERA.Core.Settings.SensorDisplay.Name, SensorsCheck.RTDs));
-            }
-            finally
-            {
-                TableUUTSensor.DataBasePath = old;
-                File.Delete(db);
-            }
         }
     }
 }

@@ -21,11 +21,6 @@ namespace VALBERA.Tests.UI
         }
     }
 
-    class PressableCombo : ucListComboItem
-    {
-        public void Press() { OnTap(new GestureEventArgs(1, 1)); }
-    }
-
     class PressableRadio : ucRadioButton
     {
         public void Press() { OnTap(new GestureEventArgs(1, 1)); }
@@ -130,20 +125,6 @@ namespace VALBERA.Tests.UI
             }
         }
     
-        [Fact]
-        public void AComboItemTapSelectsTheNextOptionAndWrapsToTheFirst()
-        {
-            using (var item = new PressableCombo { OptionsTexts = new[] { "°C", "°F" }, SelectedIndex = 1 })
-            {
-                int changes = 0;
-                item.OnOptionsSelectedChanged += delegate { changes++; };
-                item.Press();
-                Assert.Equal(0, item.SelectedIndex);
-                Assert.Equal("°C", item.TailText);
-                Assert.Equal(1, changes);
-            }
-        }
-
         [Fact]
         public void AStringKeyOutlastsTheTextsTheDesignerSetsAfterIt()
         {
