@@ -27,7 +27,9 @@ namespace VALBERA.Tests
                 foreach (string file in new[] { "modsim", "libptyline.so" })
                     File.Copy(Path.Combine(output, file), Path.Combine(root, file));
                 Process.Start("chmod", "+x \"" + Path.Combine(root, "modsim") + "\"").WaitForExit();
-                string call = job.FullName + (job.GetMethod("Run").GetParameters().Length == 0 ? ".Run();" : ".Run(\\\"" + bin + "\\\");");
+                // What the job throws is printed; the shell ends with it (the modules' threads would keep it alive).
+                string call = "try { " + job.FullName + (job.GetMethod("Run").GetParameters().Length == 0 ? ".Run();" : ".Run(\\\"" + bin + "\\\");")
+                    + " } catch (System.Exception e) { System.Console.WriteLine(e); } finally { System.Console.Out.Flush(); System.Environment.Exit(0); }";
                 string refs = string.Concat(new[] { "VALBERA.exe" }.Concat(references)
                     .Select(r => "\"-r:" + (r.EndsWith(".dll") || r.EndsWith(".exe") ? Path.Combine(bin, r) : r) + "\" "));
                 ProcessStartInfo start = new ProcessStartInfo("sh", "\"" + Path.Combine(output, "../stubs/modules/run.sh") + "\" " + options

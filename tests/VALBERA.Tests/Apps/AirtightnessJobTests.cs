@@ -27,24 +27,6 @@ namespace VALBERA.Tests.Apps
     {
         public static void Run(string bin)
         {
-            try
-            {
-                Job(bin);
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine(e);
-            }
-            finally
-            {
-                // The modules' threads would keep the shell alive.
-                Console.Out.Flush();
-                Environment.Exit(0);
-            }
-        }
-
-        private static void Job(string bin)
-        {
             typeof(global::SelreFen.OS.Utility).GetField("_StartupPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, bin);
             Temperature.Initializer();
             ExternalModules.Entity.Start();

@@ -20,23 +20,6 @@ namespace VALBERA.Tests.Apps
     {
         public static void Run(string bin)
         {
-            try
-            {
-                Job(bin);
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine(e);
-            }
-            finally
-            {
-                Console.Out.Flush();
-                Environment.Exit(0);
-            }
-        }
-
-        private static void Job(string bin)
-        {
             typeof(global::SelreFen.OS.Utility).GetField("_StartupPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, bin);
             ExternalModules.Entity.Start();
             for (int i = 0; i < 300 && !ExternalModules.Entity.ExtPA.IsOnline; i++)

@@ -26,23 +26,6 @@ namespace VALBERA.Tests.FieldBus
     {
         public static void Run()
         {
-            try
-            {
-                Job();
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine(e);
-            }
-            finally
-            {
-                Console.Out.Flush();
-                Environment.Exit(0);
-            }
-        }
-
-        private static void Job()
-        {
             if (!ElectricityS.Entity.Initialize() || !ElectricityM.Entity.Initialize())
             {
                 Console.WriteLine("offline");
