@@ -306,8 +306,8 @@ namespace VALBERA.Module.Base
         // electric measure functions (ChV voltage, ChIV millivolt, ChIC current, ChIF frequency,
         // then ChOC, ChOF, ChOV for pulse, switch and HART), the thermocouple measure (TcT1);
         // PA1/PA2 and PB1/PB2 the measure and source of port A and B, DPA1/DPB1 the differential
-        // measure and source, BPA2R the barometer, ExDCurrent the AD current input. RTD1 and
-        // RTD2, which it reads among the temperature sources, are 014's (below). T1..T4 and TcT2,
+        // measure and source, BPA2R the barometer, ExDCurrent the AD current input. RTD1, which it
+        // reads with the thermocouple measure, and RTD2 are 014's (below). T1..T4 and TcT2,
         // the older logger's four temperature inputs and second thermocouple, have no module here.
         ChV = EM_V,
         ChIV = EM_mV,

@@ -64,9 +64,9 @@ namespace VALBERA.App.DataLogger.Tool
                            break;
                        case FunctionType.TcT1:
                        case FunctionType.TcT2:
+                       case FunctionType.RTD1:
                            result = Temperature.MChannelDic[type];
                            break;
-                       case FunctionType.RTD1:
                        case FunctionType.RTD2:
                            result = Temperature.SChannelDic[type];
                            break;

@@ -24,7 +24,7 @@ namespace VALBERA.Tests.Apps
     /// <summary>
     /// The data logger run from its app against the simulated modules (run.sh, as the airtightness
     /// job): the add row picks the measure module's V (which reads the 5 V the source module
-    /// outputs) and the temperature module's TC, four samples 0.5 s apart are logged and saved
+    /// outputs) and the temperature module's RTD, four samples 0.5 s apart are logged and saved
     /// under a name, and the log is read back as the result screens read it. Prints one line a step.
     /// </summary>
     public static class SimulatedDataLoggerJob
@@ -54,7 +54,7 @@ namespace VALBERA.Tests.Apps
             AppUi.Tap((Control)AppUi.Field(results, "btnCreate"));
             DataLoggerForm channels = AppUi.WaitFor<DataLoggerForm>();
             Pick(channels, ElectricityM.ChannelDic[FunctionType.EM_V]);
-            Pick(channels, Temperature.MChannelDic[FunctionType.TC_Measure]);
+            Pick(channels, Temperature.MChannelDic[FunctionType.TM_RTD]);
             AppUi.Tap((Control)AppUi.Field(channels, "btnDataLoggerControl"));
             AppUi.Tap((Control)AppUi.Field(AppUi.WaitFor<DataSampleConfigForm>(), "btnStart"));
             AppUi.WaitFor<DataLoggerRunningForm>();
@@ -74,7 +74,7 @@ namespace VALBERA.Tests.Apps
                 LoggerHeader.LoadProfile(file.FullName, out header);
                 Console.WriteLine("saved {0} {1} {2}", header.Name, header.ActualCount, header.ChannelMinMaxs);
                 Console.WriteLine("channels {0}", header.Channels.Split(',').Select(GlobalUtil.GetChannelData)
-                    .SequenceEqual(new BaseChannel[] { ElectricityM.ChannelDic[FunctionType.EM_V], Temperature.MChannelDic[FunctionType.TC_Measure] }));
+                    .SequenceEqual(new BaseChannel[] { ElectricityM.ChannelDic[FunctionType.EM_V], Temperature.MChannelDic[FunctionType.TM_RTD] }));
                 string data = string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, Path.GetFileNameWithoutExtension(file.Name));
                 DataLoggerRecordReader.Entity.Open(data, header.DecimalSymbolIndex);
                 int pos = 0;
@@ -114,11 +114,11 @@ namespace VALBERA.Tests.Apps
             string printed = Simulated.Run(typeof(SimulatedDataLoggerJob), "", 120000, "VALBERA.App.DataLogger.dll");
             Assert.Contains("running", printed);
             // Each channel's min, max, average, peak to peak and deviation, in its decimals.
-            Assert.Contains("saved job 4 5.000000,5.000000,5.000000,0.000000,0.000000;25.00,25.00,25.00,0.00,0.00", printed);
+            Assert.Contains("saved job 4 5.000000,5.000000,5.000000,0.000000,0.000000;24.99,24.99,24.99,0.00,0.00", printed);
             Assert.Contains("channels True", printed);
             // A column's title holds its range and unit; a row a sample.
-            Assert.Contains("title ,V(-30.000000 ~ 30.000000)V,TC(-270.00 ~ 1372.00)°C", printed);
-            Assert.Contains("rows 4 ,5.000000,25.00", printed);
+            Assert.Contains("title ,V(-30.000000 ~ 30.000000)V,RTD(-200.00 ~ 850.00)°C", printed);
+            Assert.Contains("rows 4 ,5.000000,24.99", printed);
         }
 
         /// <summary>
