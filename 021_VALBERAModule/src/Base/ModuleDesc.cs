@@ -659,5 +659,31 @@ namespace VALBERA.Module.Base
             }
             return name;
         }
+
+        /// <summary>
+        /// FunctionType's names in the first commit, one a code (declared first in the enum).
+        /// </summary>
+        private static readonly string[] firstNames =
+            {
+                "Unknown", "EM_mA", "EM_V", "EM_mV", "EM_Hz", "EM_Pulse", "EM_Switch", "EM_HART", "PA", "FF",
+                "ES_mA", "ES_V", "ES_Hz", "ES_Pulse", "ES_mV", "ES_V_L", "ES_V_H", "ES_Clock", "TM_TC", "TM_RTD",
+                "TS_TC", "TS_RTD", "PM_ExtA", "PM_ExtAS", "PM_ExtB", "PM_ExtBS", "PM_ATM", "PM_Diff", "PM_DiffS",
+                "ACDC_Volt", "Ext_CO_A", "Ext_CO_B", "Ext_CC_A", "Ext_CC_B", "HM_ExtA", "HM_ExtB",
+                "PM_ExtSelmetraA", "PM_ExtSelmetraB", "ExtFieldbus",
+            };
+
+        /// <summary>
+        /// The first commit's name of a code (ToString() prints any name that shares it), so
+        /// ES_V is ES_V, not ES2V; a code the first commit had not, its ToString().
+        /// </summary>
+        public static string FirstName(FunctionType type)
+        {
+            foreach (string name in firstNames)
+            {
+                if ((FunctionType)System.Enum.Parse(typeof(FunctionType), name) == type)
+                    return name;
+            }
+            return type.ToString();
+        }
     }
 }

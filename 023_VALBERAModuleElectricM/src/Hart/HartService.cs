@@ -260,6 +260,7 @@ namespace VALBERA.Module.ElectricM.Hart
         private bool Search()
         {
             HART.OnlineHartDDDevice = null;
+            HART.Devices.Clear();
             IsHartConnected = false;
             for (byte address = pollStart; address <= pollEnd && HART.HARTFunctionOpened && !stopRequested; address++)
             {
@@ -275,7 +276,6 @@ namespace VALBERA.Module.ElectricM.Hart
                 HartDDDevice device = CreateDevice(HART, new UniqueIdentifier(address, data));
                 device.LoadDeviceDescription();
                 device.ParseDeviceDescription();
-                HART.Devices.Clear();
                 HART.Devices.Add(device);
                 ReadRange(device);
                 SetConnected(device);

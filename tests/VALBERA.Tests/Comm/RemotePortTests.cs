@@ -66,7 +66,7 @@ namespace VALBERA.Tests.Comm
             for (int i = 0; i < 50 && !(Math.Abs(reading.PV.Value - expected) < 1e-6 && Math.Abs(source.PV.Value - expected) < 1e-6); i++)
                 Thread.Sleep(100);
             Console.WriteLine("measure {0} {1}", reading.PV.Value, reading.UnitName);
-            foreach (string query in new[] { "CAL:OUTP:FUNC?", "CAL:OUTP:VAL?", "CAL:TARG:VAL?" })
+            foreach (string query in new[] { "CAL:OUTP:FUNC?", "CAL:OUTP:VAL?", "CAL:TARG:VAL?", "OUTP:FUNC? ES", "OUTP:VAL? ES" })
                 Print(client, query);
         }
 
@@ -191,12 +191,16 @@ namespace VALBERA.Tests.Comm
                     "CAL:OUTP:FUNC? -> ElectricS_V",
                     "CAL:OUTP:VAL? -> ElectricS_V,5.0000,1240",
                     "CAL:TARG:VAL? -> ElectricS_V,5,1240",
+                    "OUTP:FUNC? ES -> ES_V",
+                    "OUTP:VAL? ES -> ES_V,5,1240",
                     "CAL:OUTP:FUNC ElectricS_I -> 0,\"No error\"",
                     "CAL:OUTP:VAL 12 -> 0,\"No error\"",
                     "measure 12 mA",
                     "CAL:OUTP:FUNC? -> ElectricS_I",
                     "CAL:OUTP:VAL? -> ElectricS_I,12.0000,1211",
                     "CAL:TARG:VAL? -> ElectricS_I,12,1211",
+                    "OUTP:FUNC? ES -> ES_mA",
+                    "OUTP:VAL? ES -> ES_mA,12,1211",
                     "CAL:OUTP:VAL 30 -> -226,\"ValueOutOfRange;CAL:OUTP:VAL 30\"",
                     "CAL:OUTP:FUNC ElectricS_Z -> -226,\"ValueOutOfRange;CAL:OUTP:FUNC ElectricS_Z\"",
                     "CAL:OUTP:FUNC? -> ElectricS_I",
@@ -204,7 +208,7 @@ namespace VALBERA.Tests.Comm
                     "CAL:OUTP:PULS:CONF 5,100 -> 0,\"No error\"",
                     "CAL:OUTP:PULS:CONF? -> 5,1240,100,1077",
                 },
-                printed.Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("CAL:") || l.StartsWith("measure ")).ToArray());
+                printed.Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("CAL:") || l.StartsWith("OUTP:") || l.StartsWith("measure ")).ToArray());
         }
     }
 }

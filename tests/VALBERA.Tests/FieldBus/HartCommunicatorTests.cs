@@ -20,7 +20,8 @@ namespace VALBERA.Tests.FieldBus
     /// The HART communicator against the simulated transmitter on the modem's port (hart.c, run
     /// through run.sh, as SimulatedMeasureJob): the source at 12 mA on the loop, the measure
     /// function HART switches the modem on, a search finds the device, which is read, reranged
-    /// through its DD (refused past its limits) and trimmed, then unplugged. Prints one line a step.
+    /// through its DD (refused past its limits) and trimmed, then unplugged; a search then
+    /// lists none. Prints one line a step.
     /// </summary>
     public static class SimulatedHartJob
     {
@@ -77,6 +78,11 @@ namespace VALBERA.Tests.FieldBus
 
             File.WriteAllText("HART.absent", "");
             Console.WriteLine("lost {0} {1}", lost.WaitOne(30000), service.HART.OnlineHartDDDevice == null);
+            // A search as HART:SEARch runs it finds none and leaves no device listed.
+            service.StopToReadHart();
+            lost.Reset();
+            service.StartToPollDevice(0, 2);
+            Console.WriteLine("searched {0} {1}", lost.WaitOne(30000), service.HART.Devices.Count);
         }
     }
 
@@ -94,6 +100,7 @@ namespace VALBERA.Tests.FieldBus
             Assert.Contains("trim True 56", printed);
             Assert.Contains("offline 0x6001", printed);
             Assert.Contains("lost True True", printed);
+            Assert.Contains("searched True 0", printed);
         }
 
         [Fact]

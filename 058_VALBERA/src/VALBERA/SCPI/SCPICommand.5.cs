@@ -61,16 +61,16 @@ namespace VALBERA.SCPI
                     case FunctionType.ES_mV:
                     case FunctionType.ES_Ohm:
                         ElectricSChannel r_S1 = (ElectricSChannel)channel;
-                        result = string.Format("{0},{1},{2}", r_S1.FunctionType.ToString(), r_S1.TargetInDisplayUnit, r_S1.Unit.Id);
+                        result = string.Format("{0},{1},{2}", FunctionTypes.FirstName(r_S1.FunctionType), r_S1.TargetInDisplayUnit, r_S1.Unit.Id);
                         break;
                     case FunctionType.ES_Pulse:
                         ElectricSChannel r_S2 = (ElectricSChannel)channel;
-                        result = string.Format("{0},{1}", r_S2.FunctionType.ToString(), r_S2.TargetInDisplayUnit);
+                        result = string.Format("{0},{1}", FunctionTypes.FirstName(r_S2.FunctionType), r_S2.TargetInDisplayUnit);
                         break;
                     case FunctionType.ES_Diod_Test:
                     case FunctionType.Diode_Test:
                     case FunctionType.Continuity_Test:
-                        result = string.Format("{0},{1},{2}", channel.FunctionType.ToString(), channel.PVText, channel.PV.Unit.Id);
+                        result = string.Format("{0},{1},{2}", FunctionTypes.FirstName(channel.FunctionType), channel.PVText, channel.PV.Unit.Id);
                         break;
                     #endregion
                     #region 温度-Source
@@ -78,11 +78,11 @@ namespace VALBERA.SCPI
                         RTD_SChannel r_S5 = (RTD_SChannel)channel;
                         if (r_S5.Sensor.IsTemperatureConvertible)
                         {
-                            result = string.Format("{0},{1},{2},{3}", r_S5.FunctionType.ToString(), r_S5.TargetInDisplayUnit, r_S5.Unit.Id, r_S5.Target);
+                            result = string.Format("{0},{1},{2},{3}", FunctionTypes.FirstName(r_S5.FunctionType), r_S5.TargetInDisplayUnit, r_S5.Unit.Id, r_S5.Target);
                         }
                         else
                         {
-                            result = string.Format("{0},{1},{2}", r_S5.FunctionType.ToString(), r_S5.TargetInDisplayUnit, r_S5.Unit.Id);
+                            result = string.Format("{0},{1},{2}", FunctionTypes.FirstName(r_S5.FunctionType), r_S5.TargetInDisplayUnit, r_S5.Unit.Id);
                         }
                         break;
                     case FunctionType.TS_TC:
@@ -90,11 +90,11 @@ namespace VALBERA.SCPI
                         if (r_S6.Sensor.IsTemperatureConvertible)
                         {
                             string cjc = string.Format("{0},{1}", r_S6.CjcChannel.CurrentCjc.ValueText, r_S6.CjcChannel.CurrentCjc.Unit.Id);
-                            result = string.Format("{0},{1},{2},{3},{4},{5}", r_S6.FunctionType.ToString(), r_S6.TargetInDisplayUnit, r_S6.Unit.Id, r_S6.Target, "mV", cjc);
+                            result = string.Format("{0},{1},{2},{3},{4},{5}", FunctionTypes.FirstName(r_S6.FunctionType), r_S6.TargetInDisplayUnit, r_S6.Unit.Id, r_S6.Target, "mV", cjc);
                         }
                         else
                         {
-                            result = string.Format("{0},{1},{2}", r_S6.FunctionType.ToString(), r_S6.TargetInDisplayUnit, r_S6.Unit.Id);
+                            result = string.Format("{0},{1},{2}", FunctionTypes.FirstName(r_S6.FunctionType), r_S6.TargetInDisplayUnit, r_S6.Unit.Id);
                         }
                         break;
                     #endregion
@@ -132,7 +132,7 @@ namespace VALBERA.SCPI
             }
             else
             {
-                ScpiListener.Entity.WriteToOutBuffer(channel.FunctionType.ToString());
+                ScpiListener.Entity.WriteToOutBuffer(FunctionTypes.FirstName(channel.FunctionType));
                 return true;
             }
         }
