@@ -4,7 +4,9 @@ using SelreFen.Application.Core;
 using SelreFen.Conversion;
 using SelreFen.Formulae.Temperature;
 using SelreFen.Formulae.Temperature.RTDS;
+using SensorLib = SelreFen.SensorLib;
 
+using VALBERA.Core.Module;
 using VALBERA.Core.Settings;
 using VALBERA.Module.Base;
 using VALBERA.Module.ChannelConfigs;
@@ -33,12 +35,34 @@ namespace VALBERA.Module.Temperature.Channels
             return (byte)(fourWire ? TMItemCodes.RTD_M_P10_385 : TMItemCodes.RTD_M_N10_385);
         }
 
+        /// <summary>
+        /// The sensor library's resistance thermometer (RTD or SPRT) of that name, found as
+        /// TC_MChannel finds a thermocouple that is not built in; null when the library is off or
+        /// holds none of that name.
+        /// </summary>
+        public static TemperatureSensor GetLibrarySensor(string name)
+        {
+            if (!ApplicationsConfig.SensorLibraryEnable)
+                return null;
+            SensorLib.SearchCondition condi = new SensorLib.SearchCondition();
+            condi.IsReadOnlyEnable = true;
+            condi.IsReadOnly = false;
+            condi.SensorString = name;
+            condi.Types.AddRange(new[] { SensorLib.Enums.SensorType.RTD, SensorLib.Enums.SensorType.Temperature, SensorLib.Enums.SensorType.ITS_SR5Sensor });
+            foreach (SensorLib.TemperatureSensorInfo info in SensorLib.DataAccess.TableUUTSensor.GetSensorInfo(condi))
+            {
+                if (info.Name.Equals(name, StringComparison.OrdinalIgnoreCase))
+                    return SensorInfosMgr.GetSensor(info);
+            }
+            return null;
+        }
+
         public RTD_MChannel()
             : base(new Guid("00000000-0064-0001-0000-00000000001F"), "RTD", FunctionType.RTD_Measure, ImagesManager.Channel.Ch_RTDIn, ImagesManager.Channel.Ch_RTDIn_Active)
         {
             TaskName = "RTDM";
             RTDConfig config = TMChannelProfile.MRTDConfig;
-            Sensor = config.Sensor ?? RTD.Pt100_385;
+            Sensor = config.Sensor ?? GetLibrarySensor(TMChannelProfile.MRTDName) ?? RTD.Pt100_385;
             Wire = config.Wire;
             ItemCode = GetItemCode(Sensor, Wire);
             SetRanges(config.TUnit, config.DecimalsForSensor);

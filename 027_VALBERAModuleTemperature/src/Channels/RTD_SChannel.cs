@@ -23,7 +23,7 @@ namespace VALBERA.Module.Temperature.Channels
         {
             TaskName = "RTDS";
             RTDConfig config = TMChannelProfile.SRTDConfig;
-            Sensor = config.Sensor ?? RTD.Pt100_385;
+            Sensor = config.Sensor ?? RTD_MChannel.GetLibrarySensor(TMChannelProfile.SRTDName) ?? RTD.Pt100_385;
             Wire = config.Wire;
             AutoRTD = config.AutoRTD;
             ItemCode = GetItemCode(Sensor, AutoRTD);

@@ -11,6 +11,9 @@ using SelreFen.SensorLib;
 using SelreFen.SensorLib.DataAccess;
 using SelreFen.SensorLib.Sensors;
 using VALBERA.App.Base;
+using VALBERA.Core.Module;
+using VALBERA.Module.ChannelConfigs;
+using VALBERA.Module.Temperature.Channels;
 using VALBERA.UI.Base.SensorLibrary;
 using VALBERA.UI.Components;
 using VALBERA.UI.Components.PopupForms;
@@ -222,6 +225,54 @@ namespace VALBERA.Tests.Apps
                 Assert.Equal(RTD.Pt100_385.OfficalName, stored.BaseSensorName);
                 AppUi.Close(list);
                 Assert.True(ui.Join(10000));
+            });
+        }
+
+        /// <summary>
+        /// The restart case: an RTD with its own R0 and an SPRT of the library, each chosen for the
+        /// RTD channels (the profile keeps its name), are the sensor of the channels built anew
+        /// from the profile, whose readings are the sensor's, not Pt100(385)'s; once deleted from
+        /// the library, the channel built anew falls back to Pt100(385).
+        /// </summary>
+        [Fact]
+        public void ALibrarySensorChosenForTheRtdChannelsIsTheirSensorAfterARestart()
+        {
+            RTDConfig measure = TMChannelProfile.MRTDConfig, source = TMChannelProfile.SRTDConfig;
+            string measureName = TMChannelProfile.MRTDName, sourceName = TMChannelProfile.SRTDName;
+            WithLibrary(() =>
+            {
+                try
+                {
+                    var rtd = new RTDSensor(Guid.NewGuid(), "myrtd", DateTime.Today, 365, "SN-1", "", 105, RTD.Pt100_385);
+                    var sprt = new SPRTSensor(Guid.NewGuid(), "Standard", 1281, 1001, 0, 420, DateTime.Today, 365, "S1", "",
+                        25.5, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+                    foreach (TemperatureSensorInfo info in new TemperatureSensorInfo[] { rtd, sprt })
+                    {
+                        TableUUTSensor.AddSensor(info);
+                        TemperatureSensor chosen = SensorInfosMgr.GetSensor(info);
+                        TMChannelProfile.MRTDConfig = new RTDConfig(chosen, measure.TUnit, measure.Wire, measure.DecimalsForSensor);
+                        TMChannelProfile.SRTDConfig = new RTDConfig(chosen, source.TUnit, source.Wire, source.DecimalsForSensor, source.AutoRTD);
+
+                        RTD_MChannel measuring = new RTD_MChannel();
+                        Assert.Equal(info.Name, measuring.Sensor.Name);
+                        measuring.SetProcessValues(109.73, 109.73);
+                        Assert.Equal(chosen.ConvertToTemperature(109.73), measuring.PV.Value, 6);
+                        Assert.True(Math.Abs(measuring.PV.Value - RTD.Pt100_385.ConvertToTemperature(109.73)) > 1);
+
+                        RTD_SChannel sourcing = new RTD_SChannel();
+                        Assert.Equal(info.Name, sourcing.Sensor.Name);
+                        sourcing.SetProcessValues(109.73);
+                        Assert.Equal(chosen.ConvertToTemperature(109.73), sourcing.PV.Value, 6);
+                    }
+                    Assert.True(TableUUTSensor.DeleteSensor(sprt.Id));
+                    Assert.Same(RTD.Pt100_385, new RTD_MChannel().Sensor);
+                    Assert.Same(RTD.Pt100_385, new RTD_SChannel().Sensor);
+                }
+                finally
+                {
+                    TMChannelProfile.MRTDName = measureName;
+                    TMChannelProfile.SRTDName = sourceName;
+                }
             });
         }
     }
