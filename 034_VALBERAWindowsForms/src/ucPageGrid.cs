@@ -5,5 +5,14 @@ namespace VALBERA.Windows.Forms
     /// </summary>
     public class ucPageGrid<TValue> : ucGenericPageGrid<TValue, TValue>
     {
+        protected override TValue GetCheckedDictionaryValue(TValue value)
+        {
+            return value;
+        }
+
+        protected override TValue GetCheckedValue(TValue value)
+        {
+            return value;
+        }
     }
 }

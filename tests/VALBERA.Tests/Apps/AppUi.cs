@@ -49,6 +49,22 @@ namespace VALBERA.Tests.Apps
             control.BeginInvoke(new MethodInvoker(() => onTap.Invoke(control, new object[] { new GestureEventArgs(1, 1) })));
         }
 
+        /// <summary>
+        /// Presses and releases on a grid's item as the screen does, without waiting: the grid
+        /// takes the press from its window message and completes it on the release's tap.
+        /// </summary>
+        public static void TapItem<T>(ucGenericPageGrid<T, T> grid, int index)
+        {
+            int x = grid.LeftMargin + index % grid.ColumnCount * (grid.ItemWidth + grid.HorizonGap) + grid.ItemWidth / 2;
+            int y = grid.TopMargin + index / grid.ColumnCount * (grid.ItemHeight + grid.VerticalGap) + grid.ItemHeight / 2;
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Message).MakeByRefType() }, null);
+            grid.BeginInvoke(new MethodInvoker(() =>
+            {
+                foreach (int msg in new[] { 0x0201, 0x0202 })
+                    wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, msg, (IntPtr)(msg == 0x0201 ? 1 : 0), (IntPtr)((y << 16) | x)) });
+            }));
+        }
+
         public static void Close(Form form)
         {
             form.Invoke(new MethodInvoker(form.Close));

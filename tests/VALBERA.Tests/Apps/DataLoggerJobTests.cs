@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using VALBERA.App.DataLogger;
+using VALBERA.App.DataLogger.Result;
 using VALBERA.App.DataLogger.LoggerEntity;
 using VALBERA.App.DataLogger.Tool;
 using VALBERA.Apps.DataLogger;
@@ -14,7 +15,9 @@ using VALBERA.Module.Base;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.ElectricM;
 using VALBERA.Module.ElectricS;
+using VALBERA.Module.Pressure;
 using VALBERA.Module.Temperature;
+using VALBERA.UI.Components;
 using VALBERA.Windows.Forms;
 using Xunit;
 using Logger = VALBERA.App.Airtightness.Logger;
@@ -24,8 +27,9 @@ namespace VALBERA.Tests.Apps
     /// <summary>
     /// The data logger run from its app against the simulated modules (run.sh, as the airtightness
     /// job): the add row picks the measure module's V (which reads the 5 V the source module
-    /// outputs) and the temperature module's RTD, four samples 0.5 s apart are logged and saved
-    /// under a name, and the log is read back as the result screens read it. Prints one line a step.
+    /// outputs), the temperature module's RTD and module A's 200kPa, four samples 0.5 s apart are
+    /// logged and saved under a name, and the log is read back as the result screens read it; then
+    /// opened from the list, its record page's column picker takes taps. Prints one line a step.
     /// </summary>
     public static class SimulatedDataLoggerJob
     {
@@ -36,7 +40,8 @@ namespace VALBERA.Tests.Apps
             Temperature.Initializer();
             ElectricityM.Initializer();
             ElectricityS.Initializer();
-            for (int i = 0; i < 300 && !(ElectricityM.Entity.IsOnline && ElectricityS.Entity.IsOnline && Temperature.Entity.IsOnline); i++)
+            ExternalModules.Entity.Start();
+            for (int i = 0; i < 300 && !(ElectricityM.Entity.IsOnline && ElectricityS.Entity.IsOnline && Temperature.Entity.IsOnline && ExternalModules.Entity.ExtPA.IsOnline); i++)
                 Thread.Sleep(100);
             ElectricityS.Entity.LoadChannel(FunctionType.ES_V, false, true);
             ElectricityS.Entity.CurrentChannel.StartOutput(5);
@@ -55,6 +60,7 @@ namespace VALBERA.Tests.Apps
             DataLoggerForm channels = AppUi.WaitFor<DataLoggerForm>();
             Pick(channels, ElectricityM.ChannelDic[FunctionType.EM_V]);
             Pick(channels, Temperature.MChannelDic[FunctionType.TM_RTD]);
+            Pick(channels, ExternalModules.Entity.ExtPA);
             AppUi.Tap((Control)AppUi.Field(channels, "btnDataLoggerControl"));
             AppUi.Tap((Control)AppUi.Field(AppUi.WaitFor<DataSampleConfigForm>(), "btnStart"));
             AppUi.WaitFor<DataLoggerRunningForm>();
@@ -74,7 +80,7 @@ namespace VALBERA.Tests.Apps
                 LoggerHeader.LoadProfile(file.FullName, out header);
                 Console.WriteLine("saved {0} {1} {2}", header.Name, header.ActualCount, header.ChannelMinMaxs);
                 Console.WriteLine("channels {0}", header.Channels.Split(',').Select(GlobalUtil.GetChannelData)
-                    .SequenceEqual(new BaseChannel[] { ElectricityM.ChannelDic[FunctionType.EM_V], Temperature.MChannelDic[FunctionType.TM_RTD] }));
+                    .SequenceEqual(new BaseChannel[] { ElectricityM.ChannelDic[FunctionType.EM_V], Temperature.MChannelDic[FunctionType.TM_RTD], ExternalModules.Entity.ExtPA }));
                 string data = string.Format("{0}\\{1}.txt", FilePath.DataLoggerData, Path.GetFileNameWithoutExtension(file.Name));
                 DataLoggerRecordReader.Entity.Open(data, header.DecimalSymbolIndex);
                 int pos = 0;
@@ -85,6 +91,22 @@ namespace VALBERA.Tests.Apps
                 Console.WriteLine("rows {0} {1}", rows.Count, rows.Last().Substring(rows.Last().IndexOf(',')));
                 DataLoggerRecordReader.Entity.Close();
             }
+
+            // The record page shows two columns, the first two; its picker keeps two checked.
+            AppUi.TapItem((ucPageGrid<FileInfo>)AppUi.Field(results, "_pnlList"), 0);
+            ResultForm result = AppUi.WaitFor<ResultForm>();
+            AppUi.Tap((Control)AppUi.Field(AppUi.Field(result, "_bottomControl"), "bt_record"));
+            AppUi.Tap(((ucTitleBar)AppUi.Field(result, "titleBar")).RightButton);
+            ResultDetailSelectForm picker = AppUi.WaitFor<ResultDetailSelectForm>();
+            foreach (int column in new[] { 2, 0, 2 })
+            {
+                AppUi.TapItem((ucPageGrid<string>)AppUi.Field(picker, "_pnlList"), column);
+                string shown = null;
+                picker.Invoke(new MethodInvoker(() => shown = string.Join(";", picker.SelectColumnList.Select(c => c.Substring(0, c.IndexOf('('))))));
+                Console.WriteLine("columns {0}", shown);
+            }
+            AppUi.Close(picker);
+            AppUi.Close(result);
             AppUi.Close(results);
             ui.Join(10000);
         }
@@ -105,7 +127,7 @@ namespace VALBERA.Tests.Apps
     public class DataLoggerJobTests
     {
         [Fact]
-        public void TwoModuleChannelsAreLoggedSavedAndReadBack()
+        public void ThreeModuleChannelsAreLoggedSavedReadBackAndPickedForTheRecordPage()
         {
             string bin = Path.GetDirectoryName(typeof(DataLoggerJobTests).Assembly.Location);
             string userdata = Path.GetFullPath(Path.Combine(bin, "../userdata/DataManagement/DataLogger"));
@@ -114,11 +136,13 @@ namespace VALBERA.Tests.Apps
             string printed = Simulated.Run(typeof(SimulatedDataLoggerJob), "", 120000, "VALBERA.App.DataLogger.dll");
             Assert.Contains("running", printed);
             // Each channel's min, max, average, peak to peak and deviation, in its decimals.
-            Assert.Contains("saved job 4 5.000000,5.000000,5.000000,0.000000,0.000000;24.99,24.99,24.99,0.00,0.00", printed);
+            Assert.Contains("saved job 4 5.000000,5.000000,5.000000,0.000000,0.000000;24.99,24.99,24.99,0.00,0.00;12.470,12.470,12.470,0.000,0.000", printed);
             Assert.Contains("channels True", printed);
             // A column's title holds its range and unit; a row a sample.
-            Assert.Contains("title ,V(-30.000000 ~ 30.000000)V,RTD(-200.00 ~ 850.00)°C", printed);
-            Assert.Contains("rows 4 ,5.000000,24.99", printed);
+            Assert.Contains("title ,V(-30.000000 ~ 30.000000)V,RTD(-200.00 ~ 850.00)°C,200kPa(-100.000 ~ 200.000)kPa", printed);
+            Assert.Contains("rows 4 ,5.000000,24.99,12.470", printed);
+            // With two checked, a third is refused; a checked one unchecks, then the third is taken.
+            Assert.Contains("columns V;RTD\ncolumns RTD\ncolumns RTD;200kPa\n", printed.Replace("\r", ""));
         }
 
         /// <summary>
