@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using SelreFen.OS;
 using VALBERA.Windows.Forms;
 
 namespace VALBERA.Tests.Apps
@@ -60,8 +61,8 @@ namespace VALBERA.Tests.Apps
             MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Message).MakeByRefType() }, null);
             grid.BeginInvoke(new MethodInvoker(() =>
             {
-                foreach (int msg in new[] { 0x0201, 0x0202 })
-                    wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, msg, (IntPtr)(msg == 0x0201 ? 1 : 0), (IntPtr)((y << 16) | x)) });
+                foreach (WM msg in new[] { WM.LBUTTONDOWN, WM.LBUTTONUP })
+                    wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, (int)msg, (IntPtr)(msg == WM.LBUTTONDOWN ? 1 : 0), (IntPtr)((y << 16) | x)) });
             }));
         }
 
