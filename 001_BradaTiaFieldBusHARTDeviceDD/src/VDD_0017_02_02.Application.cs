@@ -610,7 +610,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
             {
                 return SensorClass.Thermocouple;
             }
-            else if ((sensorType >= 9 && sensorType <= 10) || sensorType == 13)   //RTD
+            else if ((sensorType >= 9 && sensorType <= 11) || sensorType == 13)   //RTD
             {
                 return SensorClass.RTD;
             }
