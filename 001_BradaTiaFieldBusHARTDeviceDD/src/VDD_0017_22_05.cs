@@ -350,17 +350,51 @@ namespace BradaTia.FieldBus.HART.Device.DD
                 _iSensor_Class_Type_01.Value = rcvFrame.Data[0];
                 _iSensor_Class_Type_01.Status = HValueStatus.Good;
 
-                _iSensor_Type_01.Value = rcvFrame.Data[1];
+                _iSensor_Type_01.Value = GetFlatSensorType(rcvFrame.Data[0], rcvFrame.Data[1], supportSensors01);
                 _iSensor_Type_01.Status = HValueStatus.Good;
 
                 _iSensor_Class_Type_02.Value = rcvFrame.Data[2];
                 _iSensor_Class_Type_02.Status = HValueStatus.Good;
 
-                _iSensor_Type_02.Value = rcvFrame.Data[3];
+                _iSensor_Type_02.Value = GetFlatSensorType(rcvFrame.Data[2], rcvFrame.Data[3], supportSensors02);
                 _iSensor_Type_02.Status = HValueStatus.Good;
             }
 
             return HartError.NoError;
+        }
+
+        /// <summary>
+        /// 由类别和类别内索引得到平铺列表中的传感器类型
+        /// </summary>
+        private byte GetFlatSensorType(byte sensorClass, byte index, Dictionary<byte, string> flatList)
+        {
+            Dictionary<byte, string> classList = null;
+            switch (sensorClass)
+            {
+                case (byte)MySensorClass.MV:
+                    classList = supportSensorsMV;
+                    break;
+                case (byte)MySensorClass.TC:
+                    classList = supportSensorsTC;
+                    break;
+                case (byte)MySensorClass.RTD:
+                    classList = supportSensorsRTD;
+                    break;
+                case (byte)MySensorClass.OHMS:
+                    classList = supportSensorsOHM;
+                    break;
+            }
+
+            string name = (classList != null && classList.ContainsKey(index)) ? classList[index] : "None";
+            foreach (var keyValue in flatList)
+            {
+                if (keyValue.Value.Equals(name))
+                {
+                    return keyValue.Key;
+                }
+            }
+
+            return index;
         }
 
         /// <summary>
