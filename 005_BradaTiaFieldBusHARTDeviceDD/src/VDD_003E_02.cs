@@ -212,6 +212,13 @@ namespace BradaTia.FieldBus.HART.Device.DD
         /// </summary>
         private HartError WriteSensorType(SensorConfigEditType type, Object value)
         {
+            if (!_iSensor_Type_01.IsGood || !_iWire_01.IsGood)
+            {
+                HartError readError = ReadSensorConfigData();
+                if (!_iSensor_Type_01.IsGood || !_iWire_01.IsGood)
+                    return HartError.IsNullOrNoError(readError) ? HartError.CommandParseError(0x82) : readError;
+            }
+
             switch (type)
             {
                 case SensorConfigEditType.Sensor01Type:
@@ -229,8 +236,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
 
             List<Byte> sendBuffer = new List<byte>();
             // The payload always carries both sensor type and wiring, so changing one resends the
-            // other from its cached value. If that value was never read, whatever is stored in it
-            // gets written to the device.
+            // other from its cached value, which is read from the device first when not current.
             sendBuffer.Add(0x02);
             sendBuffer.Add(this._iSensor_Type_01.Value);
             sendBuffer.Add(this._iWire_01.Value);
