@@ -610,7 +610,7 @@ namespace BradaTia.FieldBus.HART.Device.DD
                         this._iSensor_Type_02.Value = 0x01;
                     }
                 }
-                else if (this._iSensor_Type_02.Value <= 0x01)
+                else if (this._iSensor_Type_02.Value <= 0x02)
                 {
                     this._iSensor_Type_02.Value = 0x03;
                 }
@@ -1063,8 +1063,8 @@ namespace BradaTia.FieldBus.HART.Device.DD
 
         /// <summary>
         /// This maps a sensor 1 type code to its class. Codes missing from supportSensors01 return
-        /// RSV. The class labels for 0x00 and 0x40 are swapped compared with the display names
-        /// "ohm" and "mV" in the table.
+        /// RSV. The class labels for 0x00 and 0x40 match the display names "ohm" and "mV" in the
+        /// table.
         /// </summary>
         protected SensorClass GetSensorClass(Byte sensorType)
         {
@@ -1074,9 +1074,9 @@ namespace BradaTia.FieldBus.HART.Device.DD
             else
             {
                 if (sensorType == 0x00)
-                    return SensorClass.mV;
-                if (sensorType == 0x40)
                     return SensorClass.ohm;
+                if (sensorType == 0x40)
+                    return SensorClass.mV;
                 if (sensorType >= 0x41 && sensorType <= 0x4c)
                     return SensorClass.TC;
                 if (sensorType >= 0x01 && sensorType <= 0x07)
