@@ -39,6 +39,8 @@ namespace App.DDLibraryUpdater
         private long _copiedBytes = 0; //复制文件累计的bytes值
         // 标记复制过程是否被用户取消
         private bool _cancelFlag = false;
+        // 标记复制过程中是否有文件复制失败
+        private bool _copyFailed = false;
 
         private ucProgressBar ucProgressBar1;
         private ucTitleBar ucTitleBar1;
@@ -240,6 +242,7 @@ namespace App.DDLibraryUpdater
                     Application.DoEvents();
 
                     _cancelFlag = false;
+                    _copyFailed = false;
                     //CalculateTotalSize
                     _totalBytes = 0;
 
@@ -298,8 +301,13 @@ namespace App.DDLibraryUpdater
                             Log.WriteLine(this.GetType().ToString(), string.Format("Error:{0} not Exist!", source.Name));
                         }
                     }
-                    // Forces the completed state even if cancelled or failed copies left the byte
-                    // count short of the total.
+                    // Forces the completed state even if a cancelled copy left the byte count
+                    // short of the total. A failed copy does not report completion.
+                    if (_copyFailed)
+                    {
+                        Log.WriteLine(this.GetType().ToString(), "ERROR:DDLib Update Failed!");
+                        return;
+                    }
                     UpdateProgress(100);
                     Log.WriteLine(this.GetType().ToString(), string.Format("DDLib Update End!"));
                 });
@@ -552,6 +560,7 @@ namespace App.DDLibraryUpdater
             }
             catch (Exception ex)
             {
+                _copyFailed = true;
                 Log.WriteLine(this.GetType().ToString(), string.Format("CopyAll({0}, {1}): failed. Error: {2}", source.FullName, target.FullName, ex.ToString()));
             }
         }
