@@ -193,7 +193,7 @@ namespace Bots.Terminal.App.UserControls
                             binding1.ElementName = "userControl";
                             binding1.Mode = BindingMode.OneWay;
                             comboBox1.SetBinding(ComboBox.ItemsSourceProperty, binding1);
-                            Binding binding2 = new Binding("DataContext.Parameters[" + i.ToString() + "].Value");
+                            Binding binding2 = new Binding("Parameters[" + i.ToString() + "].Value");
                             binding2.ElementName = "userControl";
                             binding2.Mode = BindingMode.TwoWay;
                             binding2.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
