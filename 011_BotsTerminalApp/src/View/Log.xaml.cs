@@ -20,18 +20,31 @@ namespace Bots.Terminal.App.View
     [ExportUIVisualizer("Bots.Terminal_Log")]
     public partial class Log : MetroWindow
     {
+        private LoggingRule _logRule;
+
         public Log()
         {
             InitializeComponent();
+            Closed += MetroWindow_Closed;
+        }
+
+        private void MetroWindow_Closed(object sender, System.EventArgs e)
+        {
+            if (_logRule == null) return;
+            LogManager.Configuration.LoggingRules.Remove(_logRule);
+            LogManager.Configuration.RemoveTarget("RichTextAsync");
+            LogManager.ReconfigExistingLoggers();
+            _logRule = null;
         }
 
         /// <summary>
-        /// Each Loaded event adds the target again and inserts one more rule at the front.
+        /// The first Loaded event adds the target and inserts its rule at the front; closing removes them.
         /// </summary>
         private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
         {
             this.Dispatcher.Invoke(delegate
             {
+                if (_logRule != null) return;
                 // 在rtb上显示日志
                 var target = new WpfRichTextBoxTarget
                 {
@@ -53,7 +66,8 @@ namespace Bots.Terminal.App.View
                 LogManager.Configuration.AddTarget(asyncWrapper.Name, asyncWrapper);
                 // Index 0 puts this rule ahead of existing ones, and it sends Info and above from
                 // every logger here.
-                LogManager.Configuration.LoggingRules.Insert(0, new LoggingRule("*", LogLevel.FromString("Info"), asyncWrapper));
+                _logRule = new LoggingRule("*", LogLevel.FromString("Info"), asyncWrapper);
+                LogManager.Configuration.LoggingRules.Insert(0, _logRule);
                 // Without this, loggers created before this point would not use the new rule.
                 LogManager.ReconfigExistingLoggers();
             });
