@@ -86,7 +86,7 @@ namespace Bots.Terminal.App.ViweModel
             // IndexOf gives -1 for an item not in the list. Moving up is offered only from
             // position 1 onward, and moving down only below the last position.
             PriorityUpCommand = new DelegateCommand<CommunicationSetting>(PriorityUp,setting=> { return CommunicationSettings.IndexOf(setting) > 0; });
-            PriorityDownCommand = new DelegateCommand<CommunicationSetting>(PriorityDown, setting => { return CommunicationSettings.IndexOf(setting) < CommunicationSettings.Count - 1; });
+            PriorityDownCommand = new DelegateCommand<CommunicationSetting>(PriorityDown, setting => { int index = CommunicationSettings.IndexOf(setting); return index >= 0 && index < CommunicationSettings.Count - 1; });
             DataGridMouseDoubleClickCommand = new DelegateCommand(OnEdit);
             OKCommand = new DelegateCommand(OnOK);
         }
