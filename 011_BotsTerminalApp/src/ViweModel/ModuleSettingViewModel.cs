@@ -100,7 +100,7 @@ namespace Bots.Terminal.App.ViweModel
         private void PriorityDown()
         {
             int index = ModuleUpgradeSettings.IndexOf(SelectedModuleUpgradeSettings);
-            if (index < ModuleUpgradeSettings.Count - 1)
+            if (index >= 0 && index < ModuleUpgradeSettings.Count - 1)
             {
                 int priority = ModuleUpgradeSettings[index + 1].Priority;
                 ModuleUpgradeSettings[index + 1].Priority = SelectedModuleUpgradeSettings.Priority;
