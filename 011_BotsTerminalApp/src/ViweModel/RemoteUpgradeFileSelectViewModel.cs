@@ -111,8 +111,18 @@ namespace Bots.Terminal.App.ViweModel
             IsLoadding = true;
             // The listing is fetched on a thread-pool thread so the UI stays responsive. The
             // properties LoadData sets raise their change notifications from that thread.
-            int res = await Task.Run(() => LoadData());
-            IsLoadding = false;
+            try
+            {
+                int res = await Task.Run(() => LoadData());
+            }
+            catch (Exception)
+            {
+                // A failed listing leaves the rows already shown as they are.
+            }
+            finally
+            {
+                IsLoadding = false;
+            }
         }
         private int LoadData()
         {
