@@ -140,14 +140,14 @@ namespace VALBERA.App.DataLogger
 
 		public double GetX1Time()
 		{
-			// This uses the label's absolute X, which includes Margins.Left, while the move
-			// methods add that margin. The same conversion is also used by GetX2Time.
-			return lblX1.Location.X * XAxis.Scale + XAxis.Lower;
+			// The label's absolute X includes Margins.Left, which the move methods add, so it is
+			// subtracted here. The same conversion is also used by GetX2Time.
+			return (lblX1.Location.X - this.Margins.Left) * XAxis.Scale + XAxis.Lower;
 		}
 
 		public double GetX2Time()
 		{
-			return lblX2.Location.X * XAxis.Scale + XAxis.Lower;
+			return (lblX2.Location.X - this.Margins.Left) * XAxis.Scale + XAxis.Lower;
 		}
 
         public int YAxisGridCount
@@ -254,9 +254,9 @@ namespace VALBERA.App.DataLogger
 
 		public DataLoggerChart()
 		{
-			// GridArea is still empty when this runs, so the axis gets a width of 0 here.
-			XAxis = new DAxis("Time", GridArea.Width, 5, 0, 600, 1);
+			// GridArea is computed first so the axis gets its pixel width.
 			GridArea = new Size(this.Width - Margins.Left - Margins.Right, this.Height - Margins.Top - Margins.Bottom);
+			XAxis = new DAxis("Time", GridArea.Width, 5, 0, 600, 1);
 			
 			lblX1.Name = "lblX1";
 			lblX2.Name = "lblX2";
@@ -610,13 +610,13 @@ namespace VALBERA.App.DataLogger
                 // Multiple is the power of ten at or above width. An exact power such as 10 keeps
                 // itself; otherwise the exponent is raised by one, so result = width / Multiple
                 // falls in (0.1, 1].
-                if (Math.Pow(10, (int)(Math.Log(width) / Math.Log(10))) == width)
+                if (Math.Pow(10, Math.Floor(Math.Log(width) / Math.Log(10))) == width)
                 {
-                    Multiple = Math.Pow(10, (int)(Math.Log(width) / Math.Log(10)));
+                    Multiple = Math.Pow(10, Math.Floor(Math.Log(width) / Math.Log(10)));
                 }
                 else
                 {
-                    Multiple = Math.Pow(10, (int)(Math.Log(width) / Math.Log(10)) + 1);
+                    Multiple = Math.Pow(10, Math.Floor(Math.Log(width) / Math.Log(10)) + 1);
                 }
 
                 double result = width / Multiple;
