@@ -235,6 +235,7 @@ namespace VALBERA.App.Airtightness
 			if (double.IsNaN(_min) && double.IsNaN(_max) && point.PointType == DPointType.Normal)
 			{
 				this._max = this._min = point.Y;
+				this._maxText = this._minText = point.Text;
 				this._standardDeviation = this._peakToPeak = this._average = 0;
 			}
 
