@@ -363,6 +363,7 @@ namespace VALBERA.App.Airtightness
             // start. The Guid later names the saved files.
             _manualCollectCount =0;
             _loggedCount = 0;
+            airCalc = null;
             _loggerConfig = config;
             _startTime = startTime;
             _suspendRunningEvent = null;
@@ -554,7 +555,7 @@ namespace VALBERA.App.Airtightness
                     string str_airTightness = "0";
                     // The first sample sets the baseline for all later samples, and its leaked
                     // volume is recorded as 0.
-                    if (LoggedCount == 0)
+                    if (LoggedCount == 0 || airCalc == null)
                     {
                         airCalc = new AirTightnessCalc();
                         airCalc.SetStartValue(_loggerConfig.AirContainerVolume, pressure_value, temperature_value, atm_value);
