@@ -263,7 +263,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                 SegmentStatisticInfo segmentInfo = _moveChart.GetStatisticInfo(0).StatisticInfoList[currentStartSegment];
                 // A start in an earlier segment takes points up to that segment's end:
                 // NominalStartIndex 2000 + 1000 - 2350 gives 650. In the last segment the read
-                // stops at dataCount, so start 4350 with dataCount 4999 gives 649.
+                // runs through dataCount, so start 4350 with dataCount 4999 gives 650.
                 if (currentStartSegment < maxSegment)
                 {
                     int drawingCount;
@@ -280,7 +280,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                     for (int i = 0; i < Channels.Count; i++)
                     {
                         //开始段取其统计区间内的数据
-                        int drawingCount = _moveChart.GetDrawingDataManager(i).GetDrawingDatas(startPointIndex, dataCount - startPointIndex, out drawingPoints);
+                        int drawingCount = _moveChart.GetDrawingDataManager(i).GetDrawingDatas(startPointIndex, dataCount - startPointIndex + 1, out drawingPoints);
                         _moveChart.GetStatisticInfo(i).SetStartStatistic(startPointIndex, currentStartSegment, new List<DPoint>(drawingPoints));
                     }
                 }
