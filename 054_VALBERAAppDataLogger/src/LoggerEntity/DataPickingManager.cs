@@ -794,8 +794,8 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                     _statisticXAixDiv = (int)Math.Ceiling(tim / XAixCount);
 
                     _pointStatisticIndex = 0;
-                    // Passes the move start index, not the statistic one.
-                    DataLoggerManager.Entity.UpdateStatisticDrawInterVal(_pointMoveIndex, Samples);
+                    // Passes the statistic start index.
+                    DataLoggerManager.Entity.UpdateStatisticDrawInterVal(_pointStatisticIndex, Samples);
 
                     _xAixDivStr = GlobalUtil.GetXDivTimeStr(_statisticXAixDiv);
                     _statisticShrinkEnable = true;
@@ -883,6 +883,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                             _statisticStartTime = (int)(Interval * Samples - _statisticXAixDiv * XAixCount);
                             _statisticStartTime = _statisticStartTime < 0 ? 0 : _statisticStartTime;
                         }
+                        _pointStatisticIndex = (int)Math.Ceiling(_statisticStartTime / _interval);
 
                         _xAixDivStr = GlobalUtil.GetXDivTimeStr(_statisticXAixDiv);
                         if (_currentStatisticZoomRate > 0)
@@ -1127,10 +1128,10 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                         break;
                 }
                 per = pikk * Math.Pow(10, digit);
-                // Centres the range of maxScale steps on the data: (per*5 + min - max)/2 is half
-                // the slack between five steps and the data span, taken off minValue, then floored
+                // Centres the range of maxScale steps on the data: (per*maxScale + min - max)/2 is half
+                // the slack between maxScale steps and the data span, taken off minValue, then floored
                 // at the precision of the digit before any carry.
-                startDim = VALBERA.Core.Helper.Floor(minValue - (per * 5 + minValue - maxValue) / 2, -oldhhh);
+                startDim = VALBERA.Core.Helper.Floor(minValue - (per * maxScale + minValue - maxValue) / 2, -oldhhh);
 
                 // Snaps the start down to a whole multiple of 10^digit so the grid labels land on
                 // round values; with a negative start the remainder is negative and the value
