@@ -163,6 +163,7 @@ namespace VALBERA.App.AirtightnessTest
             // list.
             if (loop > total) return null;
             reval = new List<string>();
+            if (!Directory.Exists(FilePath.AirTightnessHeader)) return reval;
             DirectoryInfo di = new DirectoryInfo(FilePath.AirTightnessHeader);
             FileInfo[] fi = di.GetFiles();
             for (; count >0;count--)
