@@ -136,8 +136,14 @@ namespace VALBERA.App.AirtightnessTest.Form
                     using (AirTightnessRunnigForm runningForm = new AirTightnessRunnigForm(temperatureMeasure.CurrentChannel, pressureMeasure.CurrentChannel, _loggerConfig))
                     {
                         VALBERA.Windows.ScreenLocker.Entity.Enabled = true;
-                        runningForm.ShowDialog();
-                        VALBERA.Windows.ScreenLocker.Entity.Enabled = false;
+                        try
+                        {
+                            runningForm.ShowDialog();
+                        }
+                        finally
+                        {
+                            VALBERA.Windows.ScreenLocker.Entity.Enabled = false;
+                        }
                         // When the running form returns, this setup form also closes.
                         Close();
                     }
