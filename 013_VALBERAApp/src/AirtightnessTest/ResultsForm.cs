@@ -259,11 +259,21 @@ namespace VALBERA.App.AirtightnessTest
             {
                 // The base name links the details form to the matching data and image files.
                 string fileName = Path.GetFileNameWithoutExtension(info.FullName);
-                StreamReader stream = new StreamReader(info.FullName);
-                string text = stream.ReadToEnd();
-                stream.Close();
-                stream.Dispose();
-                LoggerHeader finalHeader = JsonConvert.DeserializeObject<LoggerHeader>(text);
+                LoggerHeader finalHeader = null;
+                try
+                {
+                    StreamReader stream = new StreamReader(info.FullName);
+                    string text = stream.ReadToEnd();
+                    stream.Close();
+                    stream.Dispose();
+                    finalHeader = JsonConvert.DeserializeObject<LoggerHeader>(text);
+                }
+                catch (Exception e)
+                {
+                    // An unreadable header is logged and the details form is not opened.
+                    SelreFen.IO.Log.LogHelper.WriteInfo(typeof(ResultsForm), e.StackTrace);
+                    return;
+                }
                 
                 try
                 {
