@@ -319,6 +319,8 @@ namespace VALBERA.App.AirtightnessTest.UI
             // The count is given to the grid before the page is refreshed, so the refresh sees the
             // new item.
             _dataPageList.TotalItemCount = airTightnessList.Count;
+            pageIndicator.Visible = _dataPageList.TotalPageCount > 1;
+            pageIndicator.TotalPageNo = _dataPageList.TotalPageCount;
             _dataPageList.UpdateCurrentPage();
         }
     }
