@@ -115,6 +115,7 @@ namespace VALBERA.App.AirtightnessTest.UI
             UIHelper.UIThread(this, () => {
                 
                 //添加数据
+                _dataCollector = new DataCollector();
                 foreach (AirTightnessItem item in airTightnessList)
                 {
                     // double.Parse uses the current culture and throws if AirTightnessText is not
