@@ -247,7 +247,10 @@ namespace VALBERA.App.AirtightnessTest.UI
             airTightnessList.Clear();
             airTightnessList.AddRange(items);
             this._dataPageList.TotalItemCount = this.airTightnessList.Count;
+            this.pageIndicator.Visible = _dataPageList.TotalPageCount > 1;
+            this.pageIndicator.TotalPageNo = this._dataPageList.TotalPageCount;
             this._dataPageList.UpdateCurrentPage();
+            this.pnlList_PageIndexChanged(this._dataPageList.CurrentPageIndex, this._dataPageList.TotalPageCount);
         }
 
         #endregion
