@@ -310,8 +310,7 @@ namespace VALBERA.App.MultiChannelController.Form
                 () =>
                 {
                     //取消注册压力模块状态改变事件
-                    VALBERA.Module.Pressure.ExternalModules.Entity.ExtPA.OnModuleStatusChanged -= ExtP_OnModuleStatusChanged;
-                    VALBERA.Module.Pressure.ExternalModules.Entity.ExtPB.OnModuleStatusChanged -= ExtP_OnModuleStatusChanged;
+                    RegisterPEvent(false);
                 }
                 );
         }
