@@ -101,6 +101,7 @@ namespace VALBERA.App.MultiChannelController.Form
         }
         public ClockSetForm()
         {
+            InitializeComponent();
         }
     }
 }
