@@ -34,8 +34,7 @@ namespace VALBERA.App.MultiChannelController.Form {
         /// </summary>
         private int maxCount = 7;
         /// <summary>
-        /// True once a clock row exists; this changes where AddLogChannel inserts new rows and how
-        /// it numbers them.
+        /// True once a clock row exists; this changes how AddLogChannel numbers new rows.
         /// </summary>
         private bool isHaveClock = false;
 
@@ -145,8 +144,8 @@ namespace VALBERA.App.MultiChannelController.Form {
                 // otherwise an error sound plays.
                 if (ChannelManager.Entity.MutilChannelControllerRemoveChannel(index)) {
                     ucTestChannel ucTestCh = this._ucTestChs[index];
-                    // Removing the clock channel restores the 7-row limit and the plain append
-                    // order in AddLogChannel.
+                    // Removing the clock channel restores the 7-row limit and the plain numbering
+                    // in AddLogChannel.
                     if (ucTestCh.Channel.FunctionType == FunctionType.Clock) {
                         maxCount = 7;
                         isHaveClock = false;
@@ -193,7 +192,10 @@ namespace VALBERA.App.MultiChannelController.Form {
                         if (this.AddLogChannel(freeChannels[channelSelectForm.SelectedIndex])) {
                             this.RefreshChannelPnl();
                         }
-                        else Sound.Error();
+                        else {
+                            this._channels.RemoveAt(this._channels.Count - 1);
+                            Sound.Error();
+                        }
                     }
                 }
             }
@@ -260,10 +262,9 @@ namespace VALBERA.App.MultiChannelController.Form {
         }
 
         /// <summary>
-        /// Loads the channel into the manager and adds a row for it. While a clock channel is
-        /// present, the new row goes before the last two rows, and its index is the manager's count
-        /// minus 2 instead of minus 1. For example, with 5 loaded channels after loading, the index
-        /// is 3 rather than 4. Returns false for null or when loading fails.
+        /// Loads the channel into the manager and appends a row for it. While a clock channel is
+        /// present, its index is the current row count instead of the manager's count minus 1.
+        /// Returns false for null or when loading fails.
         /// </summary>
         private bool AddLogChannel(BaseChannel channel) {
             bool isSuccessful = false;
@@ -272,7 +273,7 @@ namespace VALBERA.App.MultiChannelController.Form {
                     ucTestChannel ucTestCh = new ucTestChannel();
                     int index = 0;
                     if (isHaveClock) {
-                        index = ChannelManager.Entity.CurrentChannels.Count - 2;
+                        index = this._ucTestChs.Count;
                     }
                     else {
                         index = ChannelManager.Entity.CurrentChannels.Count - 1;
@@ -284,14 +285,9 @@ namespace VALBERA.App.MultiChannelController.Form {
                     ucTestCh.Mode = 0;
                     ucTestCh.Tag = index;
 
-                    if (isHaveClock) {
-                        this._ucTestChs.Insert(this._ucTestChs.Count - 2, ucTestCh);
-                    }
-                    else {
-                        this._ucTestChs.Add(ucTestCh);
-                    }
+                    this._ucTestChs.Add(ucTestCh);
                     // This flag is set only after the row is placed, so the clock row itself is
-                    // appended at the end.
+                    // numbered like the rows before it.
                     if (channel.FunctionType == FunctionType.Clock) {
                         isHaveClock = true;
                     }
@@ -369,6 +365,7 @@ namespace VALBERA.App.MultiChannelController.Form {
                     if ((form.ShowDialog() == DialogResult.OK)) {
                         name = form.ConfigName;
                     }
+                    else return;
                 }
 
                 MultiChannelHeader channelHeader = new MultiChannelHeader();
