@@ -120,6 +120,7 @@ namespace VALBERA.App.MultiChannelController.Form
                         // Dropping the AtmosphereCorrection channel lifts the cap back from 4 to 7
                         // rows.
                         maxCount = 7;
+                        isHaveClock = false;
                     }
                     _ucTestChs.RemoveAt(chIndex);
                     delCh.Parent = null;
@@ -220,7 +221,10 @@ namespace VALBERA.App.MultiChannelController.Form
                     {
                         if (frm.SelectedIndex >= 0 && frm.SelectedIndex <= channels.Count)
                         {
-                            this.channels.Add(channels[frm.SelectedIndex]);
+                            if (isHaveClock)
+                                this.channels.Insert(this.channels.Count - 1, channels[frm.SelectedIndex]);
+                            else
+                                this.channels.Add(channels[frm.SelectedIndex]);
                             if (channels[frm.SelectedIndex].FunctionType == FunctionType.AtmosphereCorrection)
                             {
                                 maxCount = 4;
@@ -246,7 +250,12 @@ namespace VALBERA.App.MultiChannelController.Form
 
         private void btnStart_Tapped(object sender, EventArgs e)
         {
-            // At least one channel is required; with an empty list, channels[0] throws.
+            // At least one channel is required; an empty list is refused with an error sound.
+            if (this.channels.Count == 0)
+            {
+                Sound.Error();
+                return;
+            }
             string cnns = this.channels[0].FunctionType.ToString();
             for (int i = 1; i < channels.Count; i++)
             {
@@ -357,6 +366,8 @@ namespace VALBERA.App.MultiChannelController.Form
                     if (isHaveClock)
                     {
                         _ucTestChs.Insert(_ucTestChs.Count - 1, ucTestChannel);
+                        _ucTestChs[_ucTestChs.Count - 1].Tag = _ucTestChs.Count - 1;
+                        _ucTestChs[_ucTestChs.Count - 1].btnClose.Tag = _ucTestChs.Count - 1;
                     }
                     else
                     {
