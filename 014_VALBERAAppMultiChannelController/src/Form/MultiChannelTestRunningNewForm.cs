@@ -282,9 +282,8 @@ namespace VALBERA.App.MultiChannelController.Form
                 {
                     // Returns early only when no name is given and the run flag is off or the
                     // channel list is empty; with a name, work goes on even if channels is null.
-                    // The && binds tighter than ||, so channels.Count is read only after channels
-                    // == null has been found true.
-                    if (string.IsNullOrEmpty(name) && (channels == null && channels.Count <= 0 || !isRun))
+                    // channels.Count is read only after channels == null has been found false.
+                    if (string.IsNullOrEmpty(name) && (channels == null || channels.Count <= 0 || !isRun))
                     {
                         return;
                     }
@@ -498,8 +497,7 @@ namespace VALBERA.App.MultiChannelController.Form
 
                 // The panels are built through Invoke because this method runs on a worker thread,
                 // and the controls must be created on the form's UI thread. isLoading is cleared
-                // in here, so a failure before this point leaves it set and LoadChannel will not
-                // start another load.
+                // in here, or in the catch below when a failure happens before this point.
                 this.Invoke(new Action(() =>
                 {
                     this.panel.Controls.Clear();
@@ -511,6 +509,14 @@ namespace VALBERA.App.MultiChannelController.Form
             catch (Exception ex)
             {
                 LogHelper.WriteDebug(typeof(MultiChannelTestRunningNewForm), ex.Message + ex.StackTrace);
+                this.isLoading = false;
+                try
+                {
+                    this.Invoke(new Action(() => GlobalPopupManager.CloseSplashingPopup(waitGuid)));
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -522,6 +528,8 @@ namespace VALBERA.App.MultiChannelController.Form
                 // ChannelLayoutStyle value is expected to match a number of channels; a count with
                 // no matching member still casts but names no defined layout.
                 ChannelLayoutStyle layout = (ChannelLayoutStyle)this._channels.Count;
+                sources.Clear();
+                measures.Clear();
                 MultiChannelManager.Entity.SetChannels(this._channels);
                 if (this._channels != null && _channels.Count > 0)
                 {
