@@ -297,7 +297,15 @@ namespace VALBERA.App.MultiChannelController.Result
                 string text = sr.ReadToEnd();
                 sr.Close();
                 sr.Dispose();
-                MultiChannelHeader header = Newtonsoft.Json.JsonConvert.DeserializeObject<MultiChannelHeader>(text);// 反序列化函数
+                MultiChannelHeader header = null;
+                try
+                {
+                    header = Newtonsoft.Json.JsonConvert.DeserializeObject<MultiChannelHeader>(text);// 反序列化函数
+                }
+                catch (Newtonsoft.Json.JsonException ex)
+                {
+                    LogHelper.WriteDebug(typeof(ResultsNewForm), ex.StackTrace);
+                }
                 // When the JSON yields no header, nothing is loaded and the form stays open.
                 if (header != null)
                 {
