@@ -321,6 +321,7 @@ namespace VALBERA.App.MultiChannelController.View
                     }
 
                 }
+                else _ManualPointsList.AddRange(_valveManualsPoints);
             }
             else _ManualPointsList.AddRange(_valveManualsPoints);
 
@@ -607,9 +608,9 @@ namespace VALBERA.App.MultiChannelController.View
                     // FindIndex returns the first point above value, so minus one gives the last
                     // point at or below it. For example, points 4, 8, 12, 16, 20 and value 10 give
                     // i = 1. When no point is above, FindIndex returns -1, so i becomes -2, which
-                    // is mapped to Count.
+                    // is mapped to the last index.
                     i = _ManualPointsList.FindIndex(v => (v > value)) - 1;
-                    if (i == -2) i = _ManualPointsList.Count;
+                    if (i == -2) i = _ManualPointsList.Count - 1;
                 }
             }
             else
@@ -618,7 +619,7 @@ namespace VALBERA.App.MultiChannelController.View
                 else
                 {
                     i = _ManualPointsList.FindIndex(v => (v < value)) - 1;
-                    if (i == -2) i = _ManualPointsList.Count;
+                    if (i == -2) i = _ManualPointsList.Count - 1;
                 }
             }
 
@@ -911,7 +912,8 @@ namespace VALBERA.App.MultiChannelController.View
 
                 // A saved range lying wholly outside the channel range is replaced by the channel
                 // range.
-                if (new TRange(Range).LRV > new TRange(rangeFromParam).URV || new TRange(Range).URV < new TRange(rangeFromParam).LRV)
+                double channelLow = Math.Min(rangeFromParam.LRV, rangeFromParam.URV), channelHigh = Math.Max(rangeFromParam.LRV, rangeFromParam.URV);
+                if (Math.Min(Range.LRV, Range.URV) > channelHigh || Math.Max(Range.LRV, Range.URV) < channelLow)
                 {
                     Range = rangeFromParam;
                 }
@@ -920,11 +922,11 @@ namespace VALBERA.App.MultiChannelController.View
                 // 0~50.0.
                 if (Range.LRV < Range.URV)
                 {
-                    TRange.SetLrvUrv(Range, Helper.Ceiling(Math.Max(Range.LRV, rangeFromParam.LRV), Range.Decimals), Helper.Floor(Math.Min(Range.URV, rangeFromParam.URV), Range.Decimals));
+                    TRange.SetLrvUrv(Range, Helper.Ceiling(Math.Max(Range.LRV, channelLow), Range.Decimals), Helper.Floor(Math.Min(Range.URV, channelHigh), Range.Decimals));
                 }
                 else
                 {
-                    TRange.SetLrvUrv(Range, Helper.Floor(Math.Min(Range.LRV, rangeFromParam.URV), Range.Decimals), Helper.Ceiling(Math.Max(Range.URV, rangeFromParam.LRV), Range.Decimals));
+                    TRange.SetLrvUrv(Range, Helper.Floor(Math.Min(Range.LRV, channelHigh), Range.Decimals), Helper.Ceiling(Math.Max(Range.URV, channelLow), Range.Decimals));
                 }
 
                 double v;
