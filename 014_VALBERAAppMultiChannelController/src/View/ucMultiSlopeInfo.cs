@@ -27,6 +27,7 @@ namespace VALBERA.App.MultiChannelController.View
         private BaseChannel _currentChannel;
         private OutputManagerWithSlope slopeOutputManager;
         private int count = 0;
+        private VALBERA.Module.Base.IOutputable slopeChannel;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -97,6 +98,8 @@ namespace VALBERA.App.MultiChannelController.View
         {
             // A single button toggles between the two states: it pauses while the ramp runs and
             // resumes while it is held. In any other output type a tap does nothing.
+            if (slopeOutputManager == null)
+                return;
             if (slopeOutputManager.Type == OutputType.Slope)
             {
                 if (!slopeOutputManager.PauseSlope())//暂停
@@ -117,7 +120,7 @@ namespace VALBERA.App.MultiChannelController.View
         {
             // A false result from the output manager means the request was refused, and the user
             // hears an error sound.
-            if (!slopeOutputManager.StopSlope())//停止
+            if (slopeOutputManager == null || !slopeOutputManager.StopSlope())//停止
             {
                 Sound.Error();
             }
@@ -162,6 +165,7 @@ namespace VALBERA.App.MultiChannelController.View
                     //item select changed
                     electricity.CurrentChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
                     electricity.CurrentChannel.OnSlopeStatusChanged += CurrentChannel_OnSlopeStatusChanged;
+                    slopeChannel = electricity.CurrentChannel;
                     Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
                     Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged += CurrentChannel_OnSlopeStatusChanged;
                     ElectricityS.Entity.OnChannelChanged += Entity_OnChannelChanged;
@@ -188,6 +192,9 @@ namespace VALBERA.App.MultiChannelController.View
         {
             // The new channel can have a different output manager, so both are swapped before the
             // events are registered again on it.
+            if (slopeChannel != null)
+                slopeChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
+            RegisterEvent(false);
             _currentChannel = electricity.CurrentChannel;
             slopeOutputManager = electricity.CurrentChannel.OutputManagerEntity as VALBERA.Module.Output.OutputManagerWithSlope;
             RegisterEvent(true);
