@@ -346,8 +346,12 @@ namespace VALBERA.App.Task.Creation
 
                 lbAccuracy.TailText = string.Format("{0}%", TextFormat.Format(_accuracy, 3, true));
                 // update resolution
-                if(DialPressureGaugeResolutionHelper.Instance.GetDefaultResolution(_range.Span, _accuracy, out _resolution))
+                double resolution;
+                if(DialPressureGaugeResolutionHelper.Instance.GetDefaultResolution(_range.Span, _accuracy, out resolution))
+                {
+                    _resolution = resolution;
                     lbScaleDivision.TailText = string.Format("{0:0.######}{1}", _resolution, _range.Unit.Name);
+                }
             }
         }
         void lbRange_Tapped(object sender, EventArgs e)
