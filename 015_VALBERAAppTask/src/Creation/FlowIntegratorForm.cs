@@ -350,9 +350,8 @@ namespace VALBERA.App.Task.Creation
             _outputRange = new TNoLimitRange(6, 0, 99999, _volumeUnit, string.Empty);
             // K param is volume per pulse ("/P"), so total flow divided by K param gives the pulse
             // count, capped at 99999. For example, 1000 / 0.5 gives 2000, and 1000000 / 1 gives
-            // 99999. With K param 0 and total flow above 0 the quotient is infinite, and the cap
-            // gives 99999. With both at 0 the result is NaN.
-            this._inputRange.SetLrvUrv(0, Math.Min(99999, _totalFlow / _kParam));
+            // 99999. With K param 0 the upper value is 99999.
+            this._inputRange.SetLrvUrv(0, _kParam == 0 ? 99999 : Math.Min(99999, _totalFlow / _kParam));
             // The search key holds only the descriptive text fields. Numeric settings are not part
             // of it.
             TaskFuzzySearchKey instrumentSearchKeyInfo = new TaskFuzzySearchKey(this.lbName.TailText, this.lbSN.TailText, this.lbOwner.TailText, this.lbLocation.TailText, this.lbNote.TailText, this.lbManufacturer.TailText);
@@ -453,9 +452,9 @@ namespace VALBERA.App.Task.Creation
                 if (nb.ShowDialog() == DialogResult.OK)
                 {
                     lbKParam.TailText = string.Format("{0} {1}/P", TextFormat.Format(nb.Value, _decimals, true), _volumeUnit.Name);
-                    // With 0 decimals, an entry of 0.4 is stored as 0, and the pulse count in
-                    // NewAndEdit then uses a K param of 0.
-                    _kParam = Math.Round(nb.Value, _decimals);
+                    // The value is stored as entered, so the pulse count in NewAndEdit uses the
+                    // entered K param whatever the decimal count.
+                    _kParam = nb.Value;
                 }
             }
         }
