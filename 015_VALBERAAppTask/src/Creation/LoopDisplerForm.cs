@@ -619,6 +619,11 @@ namespace VALBERA.App.Task.Creation
                 if (scaleConfig != null)
                     scaleConfig.ScaleEnable = false;
                 this.lbRange.TailText = _range.RangeText;
+                if (CreationMode == VALBERA.App.Task.Creation.CreationMode.VIEW)
+                {
+                    lbRange.Enabled = false;
+                    lbRange.ItemStyle = VALBERA.Windows.Forms.ListItemStyle.LabelOnly;
+                }
             }
         }
     }
