@@ -249,7 +249,7 @@ namespace VALBERA.App.Task.Creation
                 lbName.Enabled = lbSN.Enabled = lbOwner.Enabled = lbManufacturer.Enabled
                     = lbLocation.Enabled = lbModel.Enabled = lbNote.Enabled = false;
 
-                lbAccuracy.Enabled = lbInPut.Enabled = lbOutPut.Enabled = lcXferFunTypes.Enabled = false;
+                lbAccuracy.Enabled = lbInPut.Enabled = lbOutPut.Enabled = lcXferFunTypes.Enabled = lcPType.Enabled = false;
 
                 btnSave.Visible = false;
                 btnMenu.Visible = btnExecute.Visible = true;
@@ -265,7 +265,7 @@ namespace VALBERA.App.Task.Creation
                 // function are locked, because the stored results depend on them.
                 if (RefTask.Instrument.ResultCount > 0)
                 {
-                    lbAccuracy.Enabled = lbInPut.Enabled = lbOutPut.Enabled = lcXferFunTypes.Enabled = false;
+                    lbAccuracy.Enabled = lbInPut.Enabled = lbOutPut.Enabled = lcXferFunTypes.Enabled = lcPType.Enabled = false;
                     lbOutPut.ItemStyle = lbAccuracy.ItemStyle = ListItemStyle.Form;
                     lbInPut.ItemStyle = ListItemStyle.Form;
                     lcXferFunTypes.TailImageVisible = false;
