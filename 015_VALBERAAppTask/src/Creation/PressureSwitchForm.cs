@@ -288,7 +288,6 @@ namespace VALBERA.App.Task.Creation
             else
             {
                 _pressureType = PSProfile.PType;               
-                _pressureType = PressureType.Gauge;
                 // The new instrument's range is taken from the saved profile, expressed in kPa.
                 var inputRangeKPa = GetInputRange(PSProfile, PressureUnit.kPa);
                 inPutRange = new TPressureRange("", inputRangeKPa.LRV, inputRangeKPa.URV, (PressureUnit)inputRangeKPa.Unit, _pressureType, inputRangeKPa.Digits);
