@@ -296,7 +296,7 @@ namespace VALBERA.App.Task.Creation
         {
             using (NumericBox box = new NumericBox())
             {
-                box.Value = this._CjcFixed;
+                box.Value = (double) Unit.Convert(this._CjcFixed, (Unit) TemperatureUnit.C, this._InputRange.Unit);
                 box.Decimals = this._InputRange.Decimals;
                 // The fixed CJC temperature is limited to -80..300 °C, expressed in the input
                 // unit. For a °F range the box allows -112..572.
@@ -441,9 +441,10 @@ namespace VALBERA.App.Task.Creation
             }
             catch (Exception exception)
             {
-                // Any exception is only logged with its stack trace, and the method then returns
-                // true.
+                // Any exception is logged with its stack trace, and the method then returns
+                // false.
                 SelreFen.IO.Log.LogHelper.WriteDebug(typeof(TemperatureIndicator), exception.StackTrace);
+                return false;
             }
             return true;
         }
@@ -518,9 +519,9 @@ namespace VALBERA.App.Task.Creation
             // The optional rows start hidden, so a CJC type outside the four cases below leaves
             // all three hidden.
             this.liCjcValue.Visible = this.liCjcSensor.Visible = this.liWires.Visible = false;
-            // Only NEW re-enables Wires here, undoing the lock set by the ExternalAdapter case. In
-            // EDIT and VIEW the enabled state set in InitTabControl is kept.
-            if (base.CreationMode == CreationMode.NEW)
+            // NEW, and EDIT without results, re-enable Wires here, undoing the lock set by the
+            // ExternalAdapter case. Otherwise the enabled state set in InitTabControl is kept.
+            if ((base.CreationMode == CreationMode.NEW) || ((base.CreationMode == CreationMode.EDIT) && (base.RefTask.Instrument.ResultCount == 0)))
             {
                 this.liWires.Enabled = true;
                 this.liWires.TailImageVisible = true;
@@ -566,7 +567,7 @@ namespace VALBERA.App.Task.Creation
                         this.liCjcSensor.TailText = RTD.Pt100_385.Name;
                         this.liCjcSensor.ItemStyle = ListItemStyle.Normal;
                         this._CjcSensor = RTD.Pt100_385;
-                        this.liWires.SelectedIndex = 0;
+                        this.liWires.SelectedIndex = ((int) VALBERA.Module.Common.Wires.Three) - 2;
                         this.liWires.Enabled = false;
                         this.liWires.TailImageVisible = false;
                         this._wire = VALBERA.Module.Common.Wires.Three;
