@@ -739,7 +739,7 @@ namespace VALBERA.App.Task.Creation
         {
             using (VALBERA.UI.Components.NumericBox ibox = new VALBERA.UI.Components.NumericBox())
             {
-                ibox.Value = this._CjcFixed;
+                ibox.Value = Unit.Convert(this._CjcFixed, TemperatureUnit.C, this._InputRange.Unit);
                 ibox.Decimals = this._InputRange.Decimals;
                 ibox.LowLimit = Unit.Convert(-80.0f, TemperatureUnit.C, this._InputRange.Unit);
                 ibox.HighLimit = Unit.Convert(300.0f, TemperatureUnit.C, this._InputRange.Unit);
