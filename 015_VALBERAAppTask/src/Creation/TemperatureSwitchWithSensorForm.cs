@@ -271,7 +271,7 @@ namespace VALBERA.App.Task.Creation
             if (CreationMode == CreationMode.VIEW)
             {
                 liNote.Enabled = liModel.Enabled = liLocation.Enabled = lbManufacturer.Enabled = liOwner.Enabled = liSN.Enabled = liName.Enabled = false;
-                liWires.Enabled = liCjcType.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
+                liWires.Enabled = liCjcType.Enabled = liCjcSensor.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
                 btnSave.Visible = false;
                 btnMenu.Visible = btnExecute.Visible = true;
                 liName.ItemStyle = liSN.ItemStyle = liOwner.ItemStyle = lbManufacturer.ItemStyle= liLocation.ItemStyle = liModel.ItemStyle= liNote.ItemStyle=ListItemStyle.TransparentBack;;
@@ -284,7 +284,7 @@ namespace VALBERA.App.Task.Creation
                 // fields such as name, serial number and location stay editable.
                 if (RefTask.Instrument.ResultCount > 0)
                 {
-                    liWires.Enabled = liCjcType.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
+                    liWires.Enabled = liCjcType.Enabled = liCjcSensor.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
                     liSensor.ItemStyle = liCjcValue.ItemStyle = liInPut.ItemStyle = liAccuracy.ItemStyle = lbSetPoint.ItemStyle = lbDeadband.ItemStyle = ListItemStyle.TransparentBack;
                     liWires.TailImageVisible = liCjcType.TailImageVisible = false;
                 }
