@@ -401,6 +401,7 @@ namespace VALBERA.App.Task.Creation
                     // corresponds to W2, and the picker is locked so the two cannot diverge.
                     case VALBERA.Module.ChannelConfigs.CJCType.InternelAdapter:
                         this.liCjcSensor.Visible = true;
+                        this.liOutPut.Parent = this._secondTabPage;
                         this.liWires.Visible = true;
                         liWires.Parent = _secondTabPage;
                         liWires.Location = new Point(0, 0);
@@ -660,7 +661,7 @@ namespace VALBERA.App.Task.Creation
         {
             using (NumericBox box = new NumericBox())
             {
-                box.Value = this._CjcFixed;
+                box.Value = (double)SelreFen.Application.Core.Unit.Convert(this._CjcFixed, TemperatureUnit.C, _InputRange.Unit);
                 box.Decimals = _InputRange.Decimals;
                 // The fixed CJC value is limited to -80..300 °C, expressed in the input unit. In
                 // °F, for example, the box allows -112..572.
