@@ -316,6 +316,7 @@ namespace VALBERA.App.Task.Creation
                     {
                         this.liCjcType.Enabled = this.liWires.Enabled = liCjcValue.Enabled = this.liInPut.Enabled =
                         this.liOutPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
+                        this.lcXferFunTypes.Enabled = this.liCjcSensor.Enabled = this.lbOutPutRange.Enabled = false;
                         this.liSensor.ItemStyle = liCjcValue.ItemStyle = this.liInPut.ItemStyle = this.liOutPut.ItemStyle =
                         this.lbOutPutRange.ItemStyle = this.liAccuracy.ItemStyle = ListItemStyle.Plain;
                         this.liWires.TailImageVisible = this.liCjcType.TailImageVisible = false;
@@ -601,6 +602,7 @@ namespace VALBERA.App.Task.Creation
                         this.liWires.Enabled = false;
                         this.liWires.TailImageVisible = false;
                         this._wire = Wires.Two;
+                        this.liOutPut.Parent = this._secondTabPage;
                         this.liOutPut.Location = new Point(0, 75);
                         this.liAccuracy.Location = new Point(0, 150);
                         i += 3;
@@ -859,7 +861,7 @@ namespace VALBERA.App.Task.Creation
 		}
         private void lbCjcValue_Tapped(object sender, EventArgs e) {
             using (NumericBox _numberbox = new NumericBox()) {
-                _numberbox.Value = this._CjcFixed;
+                _numberbox.Value = Convert.ToSingle(SelreFen.Application.Core.Unit.Convert(this._CjcFixed, SelreFen.Application.Core.TemperatureUnit.C, this._InputRange.Unit));
                 _numberbox.Decimals = _InputRange.Decimals;
                 // The limits are -80 °C and 300 °C converted to the input unit; with a °F input
                 // they become -112 and 572.
@@ -1387,7 +1389,8 @@ namespace VALBERA.App.Task.Creation
 						return false;
 					}
 					FieldbusFormManager.ShowFieldbusForms(fldType, FieldbusFormType.ProcessVariable);
-					hartProcessType = GetProcessType(FieldbusService.Entity.GetProcessVariable().Name);
+					paramName = FieldbusService.Entity.GetProcessVariable().Name;
+					hartProcessType = GetProcessType(paramName);
                 }
 				System.Threading.Thread.Sleep(500);
 				FieldbusService.Entity.DeviceOnlineEvent -= Entity_OnFFPADeviceConnected;
