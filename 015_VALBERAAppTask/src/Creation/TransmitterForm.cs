@@ -239,9 +239,10 @@ namespace VALBERA.App.Task.Creation
                     this.lbAccuracy.Parent = _firstTabPage;
                     this.lbAccuracy.Location = new Point(0, 450);
                     this.lcXferFunTypes.Location = new Point(0, 0);
-                    this.lbOwner.Location = new Point(0, 0 + 75);
-                    this.lbLocation.Location = new Point(0, 0 + 150);
-                    this.lbNote.Location = new Point(0, 0 + 225);
+                    this.lbManufacturer.Location = new Point(0, 0 + 75);
+                    this.lbOwner.Location = new Point(0, 0 + 150);
+                    this.lbLocation.Location = new Point(0, 0 + 225);
+                    this.lbNote.Location = new Point(0, 0 + 300);
                 }
                 else
                 {
@@ -250,18 +251,20 @@ namespace VALBERA.App.Task.Creation
                     this.lbAccuracy.Parent = _secondTabPage;
                     this.lbAccuracy.Location = new Point(0, 0);
                     this.lcXferFunTypes.Location = new Point(0, 0 + 75);
-                    this.lbOwner.Location = new Point(0, 0 + 150);
-                    this.lbLocation.Location = new Point(0, 0 + 225);
-                    this.lbNote.Location = new Point(0, 0 + 300);
+                    this.lbManufacturer.Location = new Point(0, 0 + 150);
+                    this.lbOwner.Location = new Point(0, 0 + 225);
+                    this.lbLocation.Location = new Point(0, 0 + 300);
+                    this.lbNote.Location = new Point(0, 0 + 375);
                 }
             }
             else if (transmitterType == VALBERA.Documenting.Common.TransmitterType.PA || transmitterType == VALBERA.Documenting.Common.TransmitterType.FF)
             {
                 this.xferFunType = XferFunType.Linear;
                 this.lcXferFunTypes.Visible = false;
-                this.lbOwner.Location = new Point(0, 0 + 0);
-                this.lbLocation.Location = new Point(0, 0 + 75);
-                this.lbNote.Location = new Point(0, 0 + 150);
+                this.lbManufacturer.Location = new Point(0, 0 + 0);
+                this.lbOwner.Location = new Point(0, 0 + 75);
+                this.lbLocation.Location = new Point(0, 0 + 150);
+                this.lbNote.Location = new Point(0, 0 + 225);
                 if (transmitterType == VALBERA.Documenting.Common.TransmitterType.PA)
                 {
                     this.lbOutPut.TailText = string.Format("PA-{0}", Resources.StringsManager.GetString(EnumDescription.GetEnumDescription(this.hartProcessType)));
