@@ -234,6 +234,7 @@ namespace VALBERA.App.Task.Creation
                 lbName.ItemStyle = lbSN.ItemStyle = lbOwner.ItemStyle = lbManufacturer.ItemStyle = lbLocation.ItemStyle = lbModel.ItemStyle = lbNote.ItemStyle = lbOutPutRange.ItemStyle =ListItemStyle.NORMAL;
                 lbAccuracy.ItemStyle = lbInPut.ItemStyle = lbOutPut.ItemStyle = ListItemStyle.NORMAL;
 
+                transmitterType = (RefTask != null && RefTask.Instrument is ValveOpening) ? (RefTask.Instrument as ValveOpening).TransmitterType : PTProfile.TmType;
                 if (VALBERA.Core.Settings.VALBERAHost.HARTEnable && transmitterType != TransmitterType.ANALOG)
                     IsHartSupport = true;
                 ReFreshBtnLocation();
