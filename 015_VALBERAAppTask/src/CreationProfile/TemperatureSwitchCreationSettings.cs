@@ -326,7 +326,7 @@ namespace VALBERA.App.Task.CreationProfile {
         /// </summary>
         public static TemperatureSwitchCreationSettings TIProfile = new TemperatureSwitchCreationSettings(
             "TSW-000", 0.0D, 10.0D, 6, TemperatureUnit.C.Id, 5.0D, SwitchSetActionType.Increasing, 0, 0.1F, 0.5,
-            false, RTD.Pt10_385.Name, RTD.Pt100_385.Sn, 0,VALBERA.Module.ChannelConfigs.CJCType.Fixed, "","");
+            false, RTD.Pt100_385.Name, RTD.Pt100_385.Sn, 0,VALBERA.Module.ChannelConfigs.CJCType.Fixed, "","");
 
     
     }
