@@ -156,7 +156,7 @@ namespace VALBERA.App.Task
                         dataTable.MergeCells(row[3], data.ReadingCount, 1);
                     }
                     else 
-                        row = dataTable.AddRow(ROW_HEIGHT_H, (processIndex + 1).ToString(), data.InputProcessValue[0].ToString(), data.OutputValue.ToString());
+                        row = dataTable.AddRow(ROW_HEIGHT_H, (processIndex + 1).ToString(), data.InputProcessValue != null ? data.InputProcessValue[0].ToString() : string.Empty, data.OutputValue.ToString());
                     ErrorResult   result = TErrorCalculation.CalculateSwitchSetPointDiviationError(_uut, SetpointInFlow, data.OutputValue);
                     // For example, with a set point of 100.000 and an output of 100.250, the error
                     // is 0.250. Against a tolerance of 0.2 that is 0.05 over, so it is shown as an
