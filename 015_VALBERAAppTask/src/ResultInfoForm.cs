@@ -282,7 +282,7 @@ namespace VALBERA.App.Task
             _dataPnl.Visible = !isSwitch;
             _switchPnl.Visible = isSwitch;
             _graphPnl.Visible = false;
-            _contactPnl.Visible = false;
+            _contactPnl.Visible = !isSwitch;
 
             btnData.BackColor = btnSelectedClr;
             btnChart.BackColor = btnDevice.BackColor = btnDefaultClr;
@@ -868,12 +868,12 @@ namespace VALBERA.App.Task
             table1.ColumnHeadHeight = 0;
             table1.ColumnHeadAlwaysVisible = false;
 
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
+            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
+            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
+            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
+            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
+            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
+            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
 
             table1.AddRow(50, string.Format("{0}\n{1}", StringsManager.GetString("Setpoint"), _uut.InputRange.UnitName),
                string.Format("{0}\n{1}", StringsManager.GetString("Task_Input"), _uut.InputRange.UnitName),
