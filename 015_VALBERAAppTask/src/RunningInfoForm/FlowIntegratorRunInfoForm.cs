@@ -224,10 +224,10 @@ namespace VALBERA.App.Task.RunningInfoForm
             }
             catch (Exception ex)
             {
-                // Exceptions are logged, and the method still returns OK.
+                // Exceptions are logged, and the method returns Cancel.
                 LogHelper.WriteInfo(typeof(int), "FI:" + ex.Message + ex.StackTrace);
             }
-            return DialogResult.OK;
+            return DialogResult.Cancel;
         }
 	}
 	
