@@ -180,7 +180,7 @@ namespace VALBERA.App.Task.RunningInfoForm
                 // Loop power is set from the user's choice before the channel is loaded.
                 ElectricityM.Entity.SetLoopPower(_loopCurrent);
             }
-            else if (UUT.InputRange.Unit == ElectricUnit.V)
+            else if (UUT.OutputRange.Unit == ElectricUnit.V)
                 outputCh = ElectricityM.ChannelDic[FunctionType.ACV];
             else
                 return false;
