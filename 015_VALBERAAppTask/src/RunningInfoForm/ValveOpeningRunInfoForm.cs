@@ -422,9 +422,9 @@ namespace VALBERA.App.Task.RunningInfoForm
                         GlobalPopupManager.ShowMessagePopup(StringsManager.GetString("Calibration_ChannelLoadFailed"), StringsManager.GetString("Task_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         result = false;
                     }
-                    // This overwrites the result of LoadHARTChannel, so only the ConfigHART
-                    // outcome decides whether the HART branch succeeds.
-                    if (ConfigHART()) result = true;
+                    // ConfigHART runs only when the HART channel loaded, and both must succeed
+                    // for the HART branch to succeed.
+                    if (result && ConfigHART()) result = true;
                     else result =  false;
 
                     this._output = refOut;
