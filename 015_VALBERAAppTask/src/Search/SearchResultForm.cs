@@ -275,6 +275,7 @@ namespace VALBERA.App.Task.Search
                         _childCount += GroupTableManager.GetSearchGroupCount(_settings);
                     lblCondition.Text = GetStrSearchCondition(_settings);
                     InitialPageList(true);
+                    DeleteMode = false;
                     this.Refresh();
                 }
             }
@@ -450,8 +451,9 @@ namespace VALBERA.App.Task.Search
         {
             if (DeleteMode)
             {
-                if (_selectedInfos.Exists(delegate(IDocumentItem x) { return x.ItemID == info.ItemID; }))
-                    _selectedInfos.Remove(info);
+                int index = _selectedInfos.FindIndex(delegate(IDocumentItem x) { return x.ItemID == info.ItemID; });
+                if (index != -1)
+                    _selectedInfos.RemoveAt(index);
                 else
                     _selectedInfos.Add(info);
                 CheckAllSelected();
