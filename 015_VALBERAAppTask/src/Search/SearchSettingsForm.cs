@@ -159,9 +159,14 @@ namespace VALBERA.App.Task.Search
                 UI.Components.Components.RadioListForm.RadioListItem matchItem = instrumensStr[0];
                 for (int i = 0; i < instrumensStr.Length; i++)
                 {
-                    // Compares each item's Value with the stored category number. If none is
-                    // equal, the category filter is switched off and the "all" text is shown.
-                    if (instrumensStr[i].Value == (int)_category)
+                    // Converts each item's Value into its category number, as lbTaskCategoryItem_Tapped
+                    // does, and compares it with the stored one. If none is equal, the category
+                    // filter is switched off and the "all" text is shown.
+                    int v = instrumensStr[i].Value;
+                    if (v >= 17) v -= 7;
+                    else if (v >= 13) v += 17;
+                    else if (v >= 7) v += 13;
+                    if (v == (int)_category)
                     {
                         match = true;
                         matchItem = instrumensStr[i];
