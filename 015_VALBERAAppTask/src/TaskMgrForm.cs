@@ -413,6 +413,9 @@ namespace VALBERA.App.Task
                             _group = GroupTableManager.Load(parentGUID);
                         }
                         InstrumentTableManager.DeleteByGroupId(_group.ID);
+                        _group.ChildGroupCount = 0;
+                        _group.ChildTaskCount = 0;
+                        _childCount = 0;
                     }
                     else
                     {
