@@ -159,9 +159,9 @@ namespace VALBERA.App.Task.TestForm.Components
 				// The offset is clamped into [OffsetValueLower, OffsetValeUpper]. Subclasses can
 				// narrow this by overriding the bounds.
 				if (value < this.OffsetValueLower )
-					offsetValue = this.offsetValueLower;
+					offsetValue = this.OffsetValueLower;
 				else if (value > this.OffsetValeUpper)
-					offsetValue = this.offsetValeUpper;
+					offsetValue = this.OffsetValeUpper;
 				else
 					offsetValue = value;
 			}
