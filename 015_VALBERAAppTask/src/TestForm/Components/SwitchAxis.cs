@@ -70,7 +70,7 @@ namespace VALBERA.App.Task.TestForm.Components
 							break;
 						// For example, an area 10..20 at scale 0.5 hides 5.
 						double tempvalue = (ha.Upper - ha.Lower) * (1 - ha.Scale);
-						if (ha.Upper - havalue <= base.Lower)
+						if (ha.Upper - havalue - tempvalue <= base.Lower)
 							havalue += tempvalue;
 						else
 							havalue += (base.Lower - (ha.Lower - havalue)) * (1 - ha.Scale);
