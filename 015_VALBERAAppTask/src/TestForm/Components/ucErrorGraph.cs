@@ -104,11 +104,11 @@ namespace VALBERA.App.Task.TestForm.Components
             private set
             {
                 // NaN marks "no points yet". The first real value is taken as it is, and NaN
-                // pushes 0.01 into ErrorLimit.
+                // resets the limit to 0.01.
                 if (double.IsNaN(value) || double.IsNaN(_maxError))
                 {
                     _maxError = value;
-                    if (double.IsNaN(value)) ErrorLimit = 0.01; else ErrorLimit = _maxError;
+                    if (double.IsNaN(value)) _errorLimit = 0.01; else ErrorLimit = _maxError;
                 }
                 else if (Math.Abs(_maxError) < Math.Abs(value))
                 {
@@ -242,7 +242,7 @@ namespace VALBERA.App.Task.TestForm.Components
         }
         public void ClearErrorGraphPoints()
         {
-            // The maximum is reset before clearing, which feeds 0.01 to ErrorLimit through the
+            // The maximum is reset before clearing, which resets the limit to 0.01 through the
             // setter.
             MaxError = double.NaN;
 
@@ -777,6 +777,21 @@ namespace VALBERA.App.Task.TestForm.Components
 
             e.Graphics.DrawImage(bufferedFrame, 0, 0);
             gImage.Dispose();
+        }
+        protected override void OnResize(EventArgs e)
+        {
+            if (bufferedFrame != null)
+            {
+                bufferedFrame.Dispose();
+                bufferedFrame = null;
+            }
+            if (backgroundFrame != null)
+            {
+                backgroundFrame.Dispose();
+                backgroundFrame = null;
+            }
+            base.OnResize(e);
+            Invalidate();
         }
         /// <summary>
         /// The whole area is painted from the buffered frame, so skipping the background erase
