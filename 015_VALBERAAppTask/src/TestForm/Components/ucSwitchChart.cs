@@ -160,7 +160,7 @@ namespace VALBERA.App.Task.TestForm.Components {
                             // Bounds are exclusive here, while markers below accept values on the
                             // bounds.
                             if (hLine.Value <= yLower || hLine.Value >= yUpper) continue;
-                            int y = (int)((hLine.Value - yLower) / AxisY.Scale);
+                            int y = GridArea.Height - (int)((hLine.Value - yLower) / AxisY.Scale);
                             int x1 = 0;
                             int x2 = AxisX.PixelLength;
                             if (!hLine.IsBroken) {
@@ -404,7 +404,7 @@ namespace VALBERA.App.Task.TestForm.Components {
         /// ¡ä¨®¨®??¡À?¨°a?¨°¡Á?¨°¨¨???¨¢
         /// </summary>
         private void IsNeedSplitLine(string lineName, DataPoint point) {
-            if (needSplitLine) {
+            if (needSplitLine && ((DataLine)Series[lineName]).Count > 0) {
                 double splitLinePos = double.NaN;
                 DataPoint last = ((DataLine)Series[lineName]).Last();
                 // Checks whether the segment from the previous point to the new one touches a Y
