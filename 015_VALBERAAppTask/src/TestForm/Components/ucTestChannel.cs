@@ -425,7 +425,7 @@ namespace VALBERA.App.Task.TestForm.Components
             set 
             {
                 this.isShowTransmitterValue = value;
-                this.tmTransmitterValue.Visible = true;
+                this.tmTransmitterValue.Visible = value;
             }
             get { return isShowTransmitterValue; }
         }
