@@ -155,6 +155,7 @@ namespace VALBERA.App.Task.TestForm.Components
                         this._runningPointList.OnRunningPointChanged -= new RunningPointChangedHandler(this._RunningPointList_OnRunningPointChanged);
 
                     this._runningPointList = value;
+                    this.CurrentPoint = null;
                     if (this._runningPointList != null)
                     {
                         // Remove-then-add guarantees exactly one handler on the new list.
