@@ -315,8 +315,8 @@ namespace VALBERA.App.Task.TestForm
                             {
                                 rp = RunningInfo.ProcessRunningResultPointList[curPoint];
                                 // The error and pass flag computed here come from curPoint's
-                                // result. The same values are then used in the loop below for the
-                                // row of prePoint.
+                                // result. The row of prePoint in the loop below uses its own
+                                // result.
                                 errorValue = rp.ProcessResultPoint.OutputValue.Value - SetpointInFlow.Value;
                                 // A reading fails when |error| exceeds the tolerance by more than
                                 // 0.0001. With tolerance 0.5, an error of -0.6 gives 0.1 and
@@ -356,7 +356,11 @@ namespace VALBERA.App.Task.TestForm
                                 {
                                     var prePointResult = RunningInfo.ProcessRunningResultPointList[prePoint];
                                     if (prePointResult != null)
+                                    {
+                                        errorValue = prePointResult.ProcessResultPoint.OutputValue.Value - SetpointInFlow.Value;
+                                        isOverError = Math.Abs(errorValue) - (UUT as FlowIntegrator).PermissibleeError > 0.0001;
                                         UpdateRowText(row, null, errorValue, isOverError, prePointResult.ProcessResultPoint.ToValueTexts(row.Flag & 0xFF), false);
+                                    }
 
                                     if (_outputCH.IsIndication)
                                         row[2].OnTableCellClick -= OutputTextBoxTapped;
@@ -516,10 +520,10 @@ namespace VALBERA.App.Task.TestForm
                             TableRow parentRow = processRunningPoint.BindingObject as TableRow;
                             if (parentRow != null)
                             {
-                                // The row for reading k is taken as the parent row's number plus
-                                // k. A null result from the indexer leaves the highlight
+                                // Each point has a single row, so every reading uses the parent
+                                // row. A null result from the indexer leaves the highlight
                                 // unchanged.
-                                TableRow curRow = normalDataTable[parentRow.Number + readingIndex];
+                                TableRow curRow = normalDataTable[parentRow.Number];
                                 if (curRow != null)
                                 {
                                     CurrentRow = curRow;
@@ -533,7 +537,7 @@ namespace VALBERA.App.Task.TestForm
 
                                 normalDataTable.SuspendLayout();
 
-                                TableRow preRow = normalDataTable[parentRow.Number + readingIndex - 1];
+                                TableRow preRow = normalDataTable[parentRow.Number];
                                 if (preRow != null)
                                 {
                                     if (rp != null)
