@@ -1016,6 +1016,8 @@ namespace VALBERA.App.Task.TestForm
             {
                 // Clearing the flag lets the PV handler start the next cycle once PV is back in
                 // the zero band.
+                this._openValues.AddRange(this._eachOpenValues);
+                this._closeValues.AddRange(this._eachCloseValues);
                 _switchTestRunning = false;
 
                 //added fig -> chart
