@@ -162,10 +162,9 @@ namespace VALBERA.App.Task.TestForm
             else
             {
                 _Range = ((LimitSwitch)(UUT as LoopInstrument)).InputRange;
-                // Convert.ToUInt32 throws for negative values or values above uint.MaxValue, and
-                // rounds fractions to the nearest even integer. LRV and URV must therefore lie
-                // within uint range.
-                SlopeConfig = new SlopeConfig(0, _Range, (uint)Convert.ToUInt32(_Range.LRV), (uint)Convert.ToUInt32(_Range.URV), ((LimitSwitch)(UUT as LoopInstrument)).TestTime, ((LimitSwitch)(UUT as LoopInstrument)).TestTime);
+                // Convert.ToInt32 rounds fractions to the nearest even integer, and a negative
+                // bound gives no dwell time (0). LRV and URV must lie within int range.
+                SlopeConfig = new SlopeConfig(0, _Range, (uint)Math.Max(0, Convert.ToInt32(_Range.LRV)), (uint)Math.Max(0, Convert.ToInt32(_Range.URV)), ((LimitSwitch)(UUT as LoopInstrument)).TestTime, ((LimitSwitch)(UUT as LoopInstrument)).TestTime);
                 testTime = ((LimitSwitch)(UUT as LoopInstrument)).TestTime;
             }
 
@@ -595,7 +594,7 @@ namespace VALBERA.App.Task.TestForm
                     case RunningState.Testing:
 
                         //检查是否需要启动测试;
-                        if (_swTestState == SWTestState.Start)
+                        if (_swTestState == SWTestState.Start || SlopeState == (int)OutputStatus.PAUSED)
                         {
                             //Slope State 
                             if (SlopeState == (int)OutputStatus.PAUSED)
