@@ -55,7 +55,8 @@ namespace VALBERA.Core.Platform
         {
             // Inverse of SetBackLightPercent. Integer division truncates, e.g. raw 33767 gives
             // (31767*100)/63535 = 49, not 50.
-            uint p = (GetBackLightRawValue() - 2000) * 100 / 63535;
+            uint raw = GetBackLightRawValue();
+            uint p = (raw < 2000) ? 0 : (raw - 2000) * 100 / 63535;
             return (p > 100) ? 100 : p;
         }
 
