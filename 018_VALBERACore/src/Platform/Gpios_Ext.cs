@@ -58,6 +58,7 @@ namespace VALBERA.Core.Platform
         {
             AD5700_RST.type = gpio.uIo.IoType.Gpio;
             AD5700_RST.number = 104;
+            ConfigOutputIO(AD5700_RST, CONFIG_PARAM_PULLUP100K, SelreFen.OS.Platform.GPIOLevel.High);
 
             _IO_OUT_EM_POWER.type = gpio.uIo.IoType.Gpio;
             _IO_OUT_EM_POWER.number = 81;
@@ -160,7 +161,7 @@ namespace VALBERA.Core.Platform
         /// applies, so they must run only after Initialize (and InitializeBoardCard for the status
         /// pins).
         /// </summary>
-        public static bool IsPressButton { get { return gpio.Gpio_GetLevel(GpioHandle, _IO_BUTTON) == gpio.tIoLevel.ioHigh; } }
+        public static bool IsPressButton { get { return gpio.Gpio_GetLevel(GpioHandle, _IO_BUTTON) == gpio.tIoLevel.ioLow; } }
         /// <summary>
         /// Active low: WillOFF low means power-off is pending.
         /// </summary>
