@@ -183,8 +183,8 @@ namespace VALBERA.Core.Settings
 
                 // The serials are assigned without a parse check, so they take whatever GetValue
                 // returns.
-                _PASN = Profile.GetValue("PASN", "");
-                _PBSN = Profile.GetValue("PBSN", "");
+                _PASN = Profile.GetValue(GeneralSection, "PASN");
+                _PBSN = Profile.GetValue(GeneralSection, "PBSN");
             }
         }
     }
