@@ -270,9 +270,8 @@ namespace VALBERA.Diagnosis
                 DiagnosisItem diagBmp388Item = new DiagnosisItem(BoardType.MainBoard, 104, 10000,
                     (item) =>
                     {
-                        // Only absence of the chip is handled. It raises 104 and clears 105 and
-                        // 106, which depend on the chip. When the chip is present, no result is
-                        // assigned here.
+                        // Absence of the chip raises 104 and clears 105 and 106, which depend on
+                        // the chip. When the chip is present, 104 is cleared.
                         bool isSuccess = false;
                         if (!_liveData.Bmp388Exist)
                         {
@@ -286,7 +285,12 @@ namespace VALBERA.Diagnosis
                                 new TException(106, "", "","")
                                 }
                                 );
-                        }                     
+                        }
+                        else
+                        {
+                            isSuccess = true;
+                            item.DiagResult = new SingleDiagnosisResult(new TException(104, "", "", ""));
+                        }
                         return isSuccess;
                     }
                         );
@@ -383,8 +387,11 @@ namespace VALBERA.Diagnosis
         {
             //源文件的字节流
             FileStream fsRead = new FileStream(srcPath, FileMode.Open, FileAccess.Read);
+            FileStream fsWrite = null;
+            try
+            {
             //目标文件的字节流
-            FileStream fsWrite = new FileStream(destPath, FileMode.OpenOrCreate, FileAccess.Write);
+            fsWrite = new FileStream(destPath, FileMode.OpenOrCreate, FileAccess.Write);
             int num = 0;//记录每次读取字节流的长度
             if (eachReadLength < fsRead.Length)//判断文件大小是否大于每块的大小
             {
@@ -412,8 +419,12 @@ namespace VALBERA.Diagnosis
                 fsWrite.Write(buffer, 0, buffer.Length);
                 fsWrite.Flush();
             }
-            fsRead.Close();//关闭源文件的字节流
-            fsWrite.Close();//关闭目标文件的字节流
+            }
+            finally
+            {
+                fsRead.Close();//关闭源文件的字节流
+                if (fsWrite != null) fsWrite.Close();//关闭目标文件的字节流
+            }
         }
 
         private static bool IsWifiNormal(string version)
@@ -465,6 +476,8 @@ namespace VALBERA.Diagnosis
                 catch 
                 {
                     ret1 = false;
+                    if (File.Exists(path)) File.Delete(path);
+                    return false;
                 }
                 
                 //计算备份文件的MD5信息
