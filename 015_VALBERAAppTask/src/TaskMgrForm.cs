@@ -540,8 +540,16 @@ namespace VALBERA.App.Task
                     {
                         if (info.ItemCategory == InstrumentCategory.C_Folder)
                         {
-                            GroupTableManager.Delete(info.ItemID);
-                            _group.ChildGroupCount -= 1;
+                            try
+                            {
+                                GroupTableManager.Delete(info.ItemID);
+                                _group.ChildGroupCount -= 1;
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failed deletion is rolled back and leaves the count as it is.
+                                LogHelper.WriteInfo(typeof(TaskMgrForm), ex.StackTrace);
+                            }
                         }
                         else
                         {

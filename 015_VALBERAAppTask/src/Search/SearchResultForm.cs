@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
+using SelreFen.IO.Log;
 using VALBERA.Windows.Forms;
 using VALBERA.UI.Components;
 using VALBERA.Documenting.Search;
@@ -205,8 +206,16 @@ namespace VALBERA.App.Task.Search
                         {
                             if (info != null && info.ItemCategory == InstrumentCategory.Group)
                             {
-                                GroupTableManager.Delete(info.ItemID);
-                                _childCount--;
+                                try
+                                {
+                                    GroupTableManager.Delete(info.ItemID);
+                                    _childCount--;
+                                }
+                                catch (Exception ex)
+                                {
+                                    // A failed deletion is rolled back and leaves the count as it is.
+                                    LogHelper.WriteInfo(typeof(SearchResultForm), ex.StackTrace);
+                                }
                             }
                         }
                         // The reduced count must reach the grid before delete mode is left,

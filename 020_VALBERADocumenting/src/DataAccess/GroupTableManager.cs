@@ -77,8 +77,7 @@ namespace VALBERA.Documenting.DataAccess
         public static void Delete(Guid groupID)
         {
             // Tasks, child groups, the parent count change and this row are removed under one
-            // transaction; any exception rolls all of it back and is not rethrown, so callers get
-            // no signal of failure.
+            // transaction; any exception rolls all of it back and is rethrown to the caller.
             using (SQLiteTransaction transaction = TSQLiteHelper.Connection.BeginTransaction())
             {
                 SQLiteCommand command = new SQLiteCommand(TSQLiteHelper.Connection);
@@ -117,6 +116,7 @@ namespace VALBERA.Documenting.DataAccess
                 catch
                 {
                     transaction.Rollback();
+                    throw;
                 }   
             }        
         }
