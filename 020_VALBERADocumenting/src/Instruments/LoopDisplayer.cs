@@ -79,9 +79,9 @@ namespace VALBERA.Documenting.Instruments
                     scaleConfig.OutputLrv, scaleConfig.OutputUrv,
                     scaleConfig.OutputUnitID == 2000 ? new TextualUnit(scaleConfig.OutputUnitName) : Units.GetUnitById(scaleConfig.OutputUnitID), "");
                 this.OutputRange = range;
-                // Both ends of this linear function are the new output range. It replaces the
+                // This linear function maps the input range to the new output range. It replaces the
                 // input-to-input function given to the base constructor.
-                this.XferFunction = new TStandardXferFunction(XferFunType.Linear, range, range);
+                this.XferFunction = new TStandardXferFunction(XferFunType.Linear, input, range);
             }
         }
 
