@@ -29,6 +29,8 @@ namespace VALBERA.Module.ChannelConfigs
         /// </summary>
         public static bool operator ==(ESVUnitConfig config1, ESVUnitConfig config2)
         {
+            if (ReferenceEquals(config1, config2)) return true;
+            if (ReferenceEquals(config1, null) || ReferenceEquals(config2, null)) return false;
             return (config1.Unit == config2.Unit);
         }
 
@@ -37,7 +39,7 @@ namespace VALBERA.Module.ChannelConfigs
         /// </summary>
         public static bool operator !=(ESVUnitConfig config1, ESVUnitConfig config2)
         {
-            return (config1.Unit != config2.Unit);
+            return !(config1 == config2);
         }
     }
 
