@@ -94,6 +94,7 @@ namespace VALBERA.Module.ChannelConfigs
                         Directory.CreateDirectory(path);
 
                     File.Create(moudle_path).Close();
+                    config = new CurrentClampMSettings(channel);
                     SaveProfile(config);
                     return true;
                 }
