@@ -102,7 +102,8 @@ namespace VALBERA.Module.ChannelConfigs
         public CurrentOutputChannelSettings(BaseChannel channel) : base(channel.Digits)
         {
             // Only the features the channel supports are created, so unsupported configs stay
-            // null.
+            // null. The manual-step config is always created.
+            ManualStepConfig = new ManualStepConfig(channel.Range);
             if (channel.StepSupport)
                 StepConfig = new StepConfig(channel.Range);
             if (channel.SlopeSupport)
