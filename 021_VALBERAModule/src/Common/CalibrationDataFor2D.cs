@@ -412,9 +412,9 @@ namespace VALBERA.Module.Common
         /// <returns>拟合好的参数，计算失败则返回null</returns>
         public static double[] CalculateParam(CalibrationDataFor2D data)
         {
-            // Stored parameters are reused only when their length equals the voltage count alone,
-            // not the product of the two counts.
-            if (data.ParamPoints != null && data.ParamPoints.Length == data.PointCountVoltage)
+            // Stored parameters are reused only when their length equals the product of the two
+            // counts.
+            if (data.ParamPoints != null && data.ParamPoints.Length == data.PointCountVoltage * data.PointCountFrequency)
                 return data.ParamPoints;
             // A zero count in either dimension gives an empty system, so null is returned.
             var count = data.PointCountVoltage * data.PointCountFrequency;
@@ -621,19 +621,29 @@ namespace VALBERA.Module.Common
             for (var i = 0; i < r; i++)
                 B[i] = b[i];
 
-            // 是否有0参数
-            for (var i = 0; i < r; i++)
-            {
-                if (A[i, i] == 0.0)
-                {
-                    return false;
-                }
-            }
-
             // 计算
             var multiple = new double[r];
             for (var k = 0; k < r - 1; k++)
             {
+                // 选主元
+                var p = k;
+                for (var i = k + 1; i < r; i++)
+                    if (Math.Abs(A[i, k]) > Math.Abs(A[p, k])) p = i;
+                // 是否有0参数
+                if (A[p, k] == 0.0)
+                    return false;
+                if (p != k)
+                {
+                    for (var j = 0; j < c; j++)
+                    {
+                        var t = A[k, j];
+                        A[k, j] = A[p, j];
+                        A[p, j] = t;
+                    }
+                    var tb = B[k];
+                    B[k] = B[p];
+                    B[p] = tb;
+                }
                 for (var i = k + 1; i < r; i++)
                 {
                     multiple[i] = A[i, k]/A[k, k];
@@ -651,6 +661,8 @@ namespace VALBERA.Module.Common
             }
 
             // Back substitution starts at the last row of the upper-triangular matrix.
+            if (A[r - 1, r - 1] == 0.0)
+                return false;
             X = new double[r];
             X[r - 1] = B[r - 1] / A[r - 1, r - 1];
             for (var i = r - 2; i >= 0; i--)
