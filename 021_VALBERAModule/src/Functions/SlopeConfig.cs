@@ -224,10 +224,13 @@ namespace VALBERA.Module.Functions
         {
             if (Check(config, range)) return;
             SlopeConfig defConfig = new SlopeConfig(range);
-            defConfig.ScaleLower = config.ScaleLower;
-            defConfig.ScaleUpper = config.ScaleUpper;
-            defConfig.ScaleUnitID = config.ScaleUnitID;
-            defConfig.ScaleUnitName = config.ScaleUnitName;
+            if (config != null)
+            {
+                defConfig.ScaleLower = config.ScaleLower;
+                defConfig.ScaleUpper = config.ScaleUpper;
+                defConfig.ScaleUnitID = config.ScaleUnitID;
+                defConfig.ScaleUnitName = config.ScaleUnitName;
+            }
             config = defConfig;
         }
 
@@ -240,9 +243,12 @@ namespace VALBERA.Module.Functions
         {
             if (CheckScale(config, range)) return;
             SlopeConfig defConfig = new SlopeConfig(range, true);
-            defConfig.Lower = config.Lower;
-            defConfig.Upper = config.Upper;
-            defConfig.UnitID = config.UnitID;
+            if (config != null)
+            {
+                defConfig.Lower = config.Lower;
+                defConfig.Upper = config.Upper;
+                defConfig.UnitID = config.UnitID;
+            }
             config = defConfig;
         }
 
