@@ -209,7 +209,7 @@ namespace VALBERA.Module.Functions
 			RangeUpper = config.RangeUpper;
 			ScaleRangeLower = config.ScaleRangeLower;
 			ScaleRangeUpper = config.ScaleRangeUpper;
-			ScaleStepPointList = config.ScaleStepPointList;
+			ScaleStepPointList = new List<double>(config.ScaleStepPointList);
 			ScaleUnitID = config.ScaleUnitID;
 			ScaleUnitName = config.ScaleUnitName;
 			UnitID = config.UnitID;
