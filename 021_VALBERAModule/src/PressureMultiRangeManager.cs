@@ -559,6 +559,8 @@ namespace VALBERA.Module
 
                 foreach (List<TPressureRange> rs in splitRangesList)
                 {
+                    if (rs.Count == 0)
+                        continue;
                     TPressureRange minRange = rs[0];
                     // Each range is scored by its absolute error, span times accuracy, and the
                     // smallest score wins. For example, span 100 at 0.001 gives 0.1 and span 1000
@@ -603,12 +605,13 @@ namespace VALBERA.Module
                     if (standRangesList[i] == standRangesList[i + 1])
                     {
                         i++;
-                        mergedList.RemoveAt(i);
+                        mergedList.RemoveAt(standList.Count);
                     }
                 }
                 // The last band is added outside the loop because the loop stops one short so it
-                // can compare each band with the next.
-                standList.Add(standRangesList[standRangesList.Count - 1]);
+                // can compare each band with the next, unless it was already merged into the band before it.
+                if (standList.Count < mergedList.Count - 1)
+                    standList.Add(standRangesList[standRangesList.Count - 1]);
 
                 // From here, band i lies between merged points i and i+1, and
                 // StandSplitRangesInFinalPUnit[i] is the range used for it.
@@ -986,7 +989,7 @@ namespace VALBERA.Module
             }
             else
             {
-                cRange = StandSplitRangesInFinalPUnit[SelectIndex];
+                cRange = new TPressureRange(StandSplitRangesInFinalPUnit[SelectIndex]);
 
                 TPressureRange.SetPUnitAndPType(cRange, PressureUnit.kPa, PressureType.Abs, cRange);
             }
