@@ -205,9 +205,8 @@ namespace VALBERA.Module.ElectricM
                 // The device reports 0x00 for on, the inverse of what a naive reading suggests;
                 // Set24VState sends 0x00 for open to match.
                 open = resp.Block[0] == 0x00;
-                // Returns the power state itself, so a successful read of "off" looks the same as
-                // a failed read; callers cannot tell them apart from the return value.
-                return open;
+                // Returns true for a successful read; the power state itself is given through open.
+                return true;
             }
             else
             {
