@@ -146,9 +146,9 @@ namespace VALBERA.Module.ElectricM.Hart
             choicesList = new Dictionary<int, uint>();
             selectedIndex = -1;
 
-            // The counter advances in table order. In the default branch it also advances for
-            // deferred and null entries, so keys A(kept), B(deferred), C(kept) give labels A, C, B
-            // with counter keys 0, 2, 1.
+            // The counter advances in table order. In the default branch the keys are the label
+            // positions instead, so keys A(kept), B(deferred), C(kept) give labels A, C, B
+            // with keys 0, 1, 2.
             int selectedIndexTemp = 0;//选择上限值的位置索引（下限值index 肯定比上限值index小）;
 
             if (device != null && pvUnitParam != null && pvUnitParam.Tables != null && pvUnitParam.Tables.Count != 0)
@@ -224,6 +224,7 @@ namespace VALBERA.Module.ElectricM.Hart
                     default:
                         List<string> temp = new List<string>();
                         Dictionary<int, uint> tempHash = new Dictionary<int, uint>();
+                        int deferredSelected = -1;
                         foreach (uint item in pvUnitParam.Tables.Keys)
                         {
                             HUnitMaps.GetSystemUnitId((ushort)item, out sid);
@@ -233,17 +234,17 @@ namespace VALBERA.Module.ElectricM.Hart
                                 if (u is PressureUnit)
                                 {
                                     choiceStrings.Add(HartUtils.GetDDLabel(pvUnitParam.Tables[item]));
-                                    choicesList.Add(selectedIndexTemp, item);
+                                    choicesList.Add(choiceStrings.Count - 1, item);
                                     if (item == (uint)pvUnitParam.Value) 
                                     { 
-                                        selectedIndex = selectedIndexTemp; 
+                                        selectedIndex = choiceStrings.Count - 1; 
                                     }
                                 }
                                 else if (u != null)
                                 {
                                     temp.Add(HartUtils.GetDDLabel(pvUnitParam.Tables[item]));
-                                    tempHash.Add(selectedIndexTemp, item);
-                                    if (item == (uint)pvUnitParam.Value) { selectedIndex = selectedIndexTemp; }
+                                    tempHash.Add(temp.Count - 1, item);
+                                    if (item == (uint)pvUnitParam.Value) { deferredSelected = temp.Count - 1; }
                                 }
                                 selectedIndexTemp++;
                             }
@@ -253,27 +254,29 @@ namespace VALBERA.Module.ElectricM.Hart
                                     u is TemperatureUnit)
                                 {
                                     choiceStrings.Add(HartUtils.GetDDLabel(pvUnitParam.Tables[item]));
-                                    choicesList.Add(selectedIndexTemp, item);
-                                    if (item == (uint)pvUnitParam.Value) { selectedIndex = selectedIndexTemp; }
+                                    choicesList.Add(choiceStrings.Count - 1, item);
+                                    if (item == (uint)pvUnitParam.Value) { selectedIndex = choiceStrings.Count - 1; }
                                 }
                                 else if (u != null)
                                 {
                                     temp.Add(HartUtils.GetDDLabel(pvUnitParam.Tables[item]));
-                                    tempHash.Add(selectedIndexTemp, item);
-                                    if (item == (uint)pvUnitParam.Value) { selectedIndex = selectedIndexTemp; }
+                                    tempHash.Add(temp.Count - 1, item);
+                                    if (item == (uint)pvUnitParam.Value) { deferredSelected = temp.Count - 1; }
                                 }
                                 selectedIndexTemp++;
                             }
                             u = null;
                             sid = -1;
                         }
-                        // Deferred labels go after the preferred ones. Their counter keys keep
-                        // their table-order values.
+                        // Deferred labels go after the preferred ones. Their keys are offset
+                        // to follow the preferred labels.
+                        int offset = choiceStrings.Count;
                         choiceStrings.AddRange(temp.ToArray());
                         foreach (int item in tempHash.Keys)
                         {
-                            choicesList.Add(item, tempHash[item]);
+                            choicesList.Add(offset + item, tempHash[item]);
                         }
+                        if (deferredSelected >= 0) { selectedIndex = offset + deferredSelected; }
                         break;
                 }
             }
