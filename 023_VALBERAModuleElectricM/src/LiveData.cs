@@ -90,8 +90,8 @@ namespace VALBERA.Module.ElectricM
                             }
                         }
                         // Duty cycle is read at whatever offset was reached, but only when the
-                        // frame has at least 14 bytes; shorter frames leave it at zero.
-                        if (bytes.Count() >= 14)
+                        // frame has at least 14 bytes and four remain; otherwise it stays at zero.
+                        if (bytes.Count() >= 14 && bytes.Count() >= startIndex + 4)
                         {
                             liveData.FrequencyDutyCycle = IBitConverter.ToSingle(bytes, startIndex, false);
                         }
