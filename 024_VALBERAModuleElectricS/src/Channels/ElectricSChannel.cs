@@ -806,14 +806,14 @@ namespace VALBERA.Module.ElectricS.Channels
             // Works on a copy, so converting scaled limits does not change the stored slope
             // settings.
             SlopeConfig tempSlopeConfig = new SlopeConfig(slopeConfig);
-            if (ChannelSettings.ScaleConfig != null && ChannelSettings.ScaleConfig.ScaleEnable)
+            if (this.TxferFunc != null)
             {
                 //The setting is given in display unit.convert it to NominalInput
                 double lower = this.TxferFunc.GetNominalInput(slopeConfig.ScaleLower);
                 double upper = this.TxferFunc.GetNominalInput(slopeConfig.ScaleUpper);
                 tempSlopeConfig.Lower = lower;
                 tempSlopeConfig.Upper = upper;
-                tempSlopeConfig.UnitID = Unit.Id;
+                tempSlopeConfig.UnitID = (this.TxferFunc as TStandardXferFunction).InputUnit.Id;
             }
             return ElectricityS.Commands.StartSlope(tempSlopeConfig);
         }
