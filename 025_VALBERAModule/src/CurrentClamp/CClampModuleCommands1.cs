@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using SelreFen.Comm.Core;
 using SelreFen.Comm.Dispatcher;
 using SelreFen.Conversion;
@@ -184,7 +185,7 @@ namespace VALBERA.Module.CurrentClamp
                 {
                     // A non-numeric first field still returns true with NaN. Callers must test for
                     // NaN, not only the return value. For example, "12.5:x" gives 12.5.
-                    if (TextConverter.IsNumber(words[0])) value = float.Parse(words[0]);
+                    if (TextConverter.IsNumber(words[0])) value = float.Parse(words[0], CultureInfo.InvariantCulture);
                     else value = float.NaN;
                     return true;
                 }
@@ -202,7 +203,7 @@ namespace VALBERA.Module.CurrentClamp
                 if (words.Length >= 1)
                 {
                     // Same rule as ReadPV: true with NaN when the first field is not a number.
-                    if (TextConverter.IsNumber(words[0])) value = float.Parse(words[0]);
+                    if (TextConverter.IsNumber(words[0])) value = float.Parse(words[0], CultureInfo.InvariantCulture);
                     else value = float.NaN;
                     return true;
                 }
