@@ -708,13 +708,14 @@ namespace VALBERA.Module.CurrentClamp
             _retryCount = 35;
             _runnigPollingInterval = 100;
             // If the clamp refuses auto-upload, the module falls back to slower polling with fewer
-            // allowed failures. IsBurst is still set to true afterwards regardless of the result.
+            // allowed failures and reads live data by request instead of burst.
+            IsBurst = true;
             if (!CClampCommands.SetAutoUpload(true, true, false, 100))
             {
                 _retryCount = 3;
                 _runnigPollingInterval = 330;
+                IsBurst = false;
             }
-            IsBurst = true;
             Start();
             // The profile config is applied after Start, so the stability task already exists when
             // the settings are pushed.
@@ -848,11 +849,11 @@ namespace VALBERA.Module.CurrentClamp
                 else
                     ScaledVar.SetValue(d, InnerRange.Unit);
 
-                // Statistics collect the tared value, not the scaled one. With scaling enabled,
-                // the Max, Min and Average shown in the SV/TV/FV/Fifth slots are still in tared
-                // units, even though TVText and FVText format them with ScaledVar.Decimals.
+                // Statistics collect the scaled value, which equals the tared value when scaling
+                // is off, so the Max, Min and Average shown in the SV/TV/FV/Fifth slots are in
+                // the displayed units.
                 if (DataStatisticFunc.IsRunning)
-                    DataStatisticFunc.AddNewValue(TaredVar.Value);
+                    DataStatisticFunc.AddNewValue(ScaledVar.Value);
             }
 
             TriggerOnTaredVarChanged(FilterVar);
