@@ -509,6 +509,7 @@ namespace VALBERA.Module.CurrentOutput
         // Target is cleared before the zero command is sent, so it reads 0 even when the command
         // fails; the status event fires only on success.
         Target = 0;
+        TargetInDisplayUnit = 0;
         bool bRet = Commands.SetSourceItem((byte)0, this.SourceMode, 0);
         if (bRet)
         {
@@ -948,8 +949,8 @@ namespace VALBERA.Module.CurrentOutput
 
     /// <summary>
     /// Tries a 100 ms auto-upload first. If that is refused, the unit is treated as lacking
-    /// auto-upload, so fewer retries and slower polling are used. IsBurst is still set to true even
-    /// in that case.
+    /// auto-upload, so fewer retries and slower polling are used. IsBurst is set to false in that
+    /// case, so live data is requested by polling.
     /// </summary>
     bool IExternalChannel.DoConnect()
     {
@@ -957,14 +958,15 @@ namespace VALBERA.Module.CurrentOutput
       this._runnigPollingInterval = 100;
 
       // 设置设备为自动传送模式 AND 更新传送时间间隔
-      if (!Commands.SetAutoUpload(true, true, 100))
+      bool autoUpload = Commands.SetAutoUpload(true, true, 100);
+      if (!autoUpload)
       {
         //如果一开始就没有设置成自动传送，说明老的模块不支持自动传送，这时再试就毫无意义
         _retryCount = 3;
         _runnigPollingInterval = 330;
       }
 
-      IsBurst = true;
+      IsBurst = autoUpload;
 
       SetConfig(ProfileConfig);
       return true;
