@@ -200,8 +200,9 @@ namespace VALBERA.Module.ExternalModules.CurrentClamp
             iCppiV2Telegram rcv = this.Dispatcher.Execute(
                 condition,
                 new iCppiV2Policy(1000)) as iCppiV2Telegram;
-            // The reply telegram is logged before the status check, so rcv must be non-null here.
-            LogHelper.WriteDebug(typeof(CClampModuleCommands), BitConverter.ToString(rcv.Telegram));
+            // The reply telegram, when one was received, is logged before the status check.
+            if (rcv != null)
+                LogHelper.WriteDebug(typeof(CClampModuleCommands), BitConverter.ToString(rcv.Telegram));
             if (iCppiV2Telegram.IsStatusOk(rcv))
                 return true;
             return false;
