@@ -62,6 +62,7 @@ namespace VALBERA.Module.Pressure
 			// Repeated calls are ignored while a polling thread exists.
 			if (tRunning == null)
 			{
+				bExitRunningThread = false;
 				tRunning = new Thread(OnLiveDataRunning);
 				tRunning.IsBackground = true;
 				tRunning.Priority = ThreadPriority.AboveNormal;
@@ -89,8 +90,8 @@ namespace VALBERA.Module.Pressure
 			catch { ;}
 			finally
 			{
-				// Clearing the reference lets a later Start create a new thread, but
-				// bExitRunningThread stays true, so that thread's loop exits on its first check.
+				// Clearing the reference lets a later Start create a new thread; Start clears
+				// bExitRunningThread before that thread runs.
 				tRunning = null;
 			}
 		}
