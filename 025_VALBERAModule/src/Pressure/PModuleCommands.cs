@@ -1096,7 +1096,7 @@ namespace VALBERA.Module.Pressure
                     T_knull = BitConverter.ToInt32(output1, 4);
                     P_krough = BitConverter.ToInt32(output1, 8);
                     P_knull = BitConverter.ToInt32(output1, 12);
-                    A_D_full_scale = BitConverter.ToInt32(output1, 12);
+                    A_D_full_scale = BitConverter.ToInt32(output1, 16);
                     return true;
                 }
             }
