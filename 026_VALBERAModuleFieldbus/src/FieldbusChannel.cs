@@ -234,7 +234,7 @@ namespace VALBERA.Module.Fieldbus
                 variable.decimals = (byte)_Decimals;
                 // Updates only a resolution entry that already exists for this variable name; no
                 // new entry is added.
-                if(FieldbusService.Entity.dictProcessVariableResolution.ContainsKey(variable.Name))
+                if(variable.Name != null && FieldbusService.Entity.dictProcessVariableResolution.ContainsKey(variable.Name))
                 {
                 	FieldbusService.Entity.dictProcessVariableResolution[variable.Name]=variable.decimals;
                 }
