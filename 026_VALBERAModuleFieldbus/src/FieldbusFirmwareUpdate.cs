@@ -80,9 +80,10 @@ namespace VALBERA.Module.Fieldbus
                     if (vByte > 0)
                     {
                         string version = Encoding.UTF8.GetString(v, 0, vByte);
-                        // Two files with the same version text make Add throw a duplicate key
-                        // exception, and it is not caught here.
-                        firmwaveList.Add(version, item);
+                        // When two files carry the same version text, the first file found
+                        // is kept.
+                        if (!firmwaveList.ContainsKey(version))
+                            firmwaveList.Add(version, item);
                     }
                 }
                 return firmwaveList;
