@@ -1307,8 +1307,9 @@ namespace VALBERA.Module.Fieldbus
             }
             catch (System.Exception e)
             {                
-                // The exception is logged and the method then falls through to return true.
+                // The exception is logged and the method then returns false.
                 LogHelper.WriteDebug(typeof(FieldbusIpcApi), "Fieldbus IPC GetDeviceMenu Failed:" + e.Message);
+                return false;
             }
             return true;
         }
@@ -1404,6 +1405,7 @@ namespace VALBERA.Module.Fieldbus
                 if (0 == FieldbusIpcDrawMenu.GetParamRelationsArray(nodeAddr, paramFullName, ref paramRelationsArray))
                 {
                     param.Relations.AddRange(paramRelationsArray);
+                    return true;
                 }
             }
 
