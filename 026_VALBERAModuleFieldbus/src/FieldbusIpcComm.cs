@@ -289,6 +289,7 @@ namespace VALBERA.Module.Fieldbus
             UInt32 p_dwError = 0;
             UInt32 p_dwRecvSize = 0;//接收数据长度
             byte[] p_recvBuf = new byte[MAX_QUEUE_SIZE];
+            T_FIELDBUS_SERVICE_HEADER p_stReqFSH = p_stFSH;
             DateTime runTm = DateTime.Now, finishTm;            
             try
             {
@@ -409,12 +410,17 @@ namespace VALBERA.Module.Fieldbus
             }
             
             // Reached after an exception or after both reads gave unmatched replies; the last
-            // received header is then used even though its ids did not match.
+            // received header is then used only if its ids match the request.
             if (p_dwRecvSize >= p_byHeader.Length)
             {
                 finishTm = DateTime.Now;
                 p_stFSH.Reset();
                 p_stFSH = (T_FIELDBUS_SERVICE_HEADER)BytesToStuct(p_recvBuf, p_stFSH.GetType());
+                if (p_stFSH.m_unServiceId != p_stReqFSH.m_unServiceId || p_stFSH.m_unInvokeId != p_stReqFSH.m_unInvokeId)
+                {
+                    p_stFSH = p_stReqFSH;
+                    return null;
+                }
                 if (p_stFSH.m_unPrimitive == 1 && p_stFSH.m_nResult == 0)//=1为存在返回,0为正常执行
                 {
 
