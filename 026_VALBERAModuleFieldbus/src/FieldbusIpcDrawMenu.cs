@@ -106,11 +106,11 @@ namespace VALBERA.Module.Fieldbus
             // The reply must hold a full record for every array slot; a shorter reply returns -1
             // and leaves the array unchanged.
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPROCESSSUBMENUARRAY) && (ipcHeader.m_unInvokeId == invokeId)
-                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0]) * processMenu.Length))
+                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc)) * processMenu.Length))
             {
                 // Records sit back to back in retData; record i starts at i * record size, so with
                 // 100-byte records the third starts at byte 200.
-                byte[] processMenuBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0])];
+                byte[] processMenuBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc))];
                 for (int i = 0; i < processMenu.Length; i++)
                 {
                     Array.Copy(retData, (System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0]) * i), processMenuBytes, 0, processMenuBytes.Length);
@@ -190,9 +190,9 @@ namespace VALBERA.Module.Fieldbus
             byte invokeId = ipcHeader.m_unInvokeId;
             byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(subMenuArrayIpc));
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSETUPMENUSUBMENUARRAY) && (ipcHeader.m_unInvokeId == invokeId)
-                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0]) * processMenu.Length))
+                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc)) * processMenu.Length))
             {
-                byte[] processMenuBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0])];
+                byte[] processMenuBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc))];
                 for (int i = 0; i < processMenu.Length; i++)
                 {
                     Array.Copy(retData, (System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0]) * i), processMenuBytes, 0, processMenuBytes.Length);
@@ -265,15 +265,20 @@ namespace VALBERA.Module.Fieldbus
             byte[] byteName = System.Text.Encoding.UTF8.GetBytes(paramName);
             getParamIpc.m_strName = new byte[FieldbusIpcComm.defIpcStrNameLength];
             Array.Copy(byteName, getParamIpc.m_strName, byteName.Length <= getParamIpc.m_strName.Length ? byteName.Length : getParamIpc.m_strName.Length);       
+            for (int i = 0; i < enumItemArray.Length; i++)
+            {
+                if (enumItemArray[i].strLabel == null)
+                    enumItemArray[i].strLabel = new byte[FieldbusIpcComm.defIpcStrLabelLength];
+            }
             ipcHeader.m_unServiceId = IpcServiceId.FIELDBUS_IPC_GETPARAMSUBENUMPARAMARRAY;
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
             byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPARAMSUBENUMPARAMARRAY) && (ipcHeader.m_unInvokeId == invokeId)
-                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(enumItemArray[0]) * enumItemArray.Length))
+                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(EnumParamIpc)) * enumItemArray.Length))
             {
-                byte[] paramIpcBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(enumItemArray[0])];
+                byte[] paramIpcBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(EnumParamIpc))];
                 for (int i = 0; i < enumItemArray.Length; i++)
                 {
                     Array.Copy(retData, (System.Runtime.InteropServices.Marshal.SizeOf(enumItemArray[0]) * i), paramIpcBytes, 0, paramIpcBytes.Length);
@@ -295,6 +300,15 @@ namespace VALBERA.Module.Fieldbus
             getParamIpc.m_strName = new byte[FieldbusIpcComm.defIpcStrNameLength];
             Array.Copy(byteName, getParamIpc.m_strName, byteName.Length <= getParamIpc.m_strName.Length ? byteName.Length : getParamIpc.m_strName.Length);
             
+            for (int i = 0; i < paramArray.Length; i++)
+            {
+                if (paramArray[i].strName == null)
+                    paramArray[i].strName = new byte[FieldbusIpcComm.defIpcStrNameLength];
+                if (paramArray[i].strLabel == null)
+                    paramArray[i].strLabel = new byte[FieldbusIpcComm.defIpcStrNameLength];
+                if (paramArray[i].strUnit == null)
+                    paramArray[i].strUnit = new byte[FieldbusIpcComm.defIpcStrNameLength];
+            }
             ipcHeader.m_unServiceId = IpcServiceId.FIELDBUS_IPC_GETSTRUCTPARAMSUBPARAMARRAY;
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
@@ -346,15 +360,20 @@ namespace VALBERA.Module.Fieldbus
             byte[] byteName = System.Text.Encoding.UTF8.GetBytes(paramName);
             getParamIpc.m_strName = new byte[FieldbusIpcComm.defIpcStrNameLength];
             Array.Copy(byteName, getParamIpc.m_strName, byteName.Length <= getParamIpc.m_strName.Length ? byteName.Length : getParamIpc.m_strName.Length);           
+            for (int i = 0; i < enumItemArray.Length; i++)
+            {
+                if (enumItemArray[i].strLabel == null)
+                    enumItemArray[i].strLabel = new byte[FieldbusIpcComm.defIpcStrLabelLength];
+            }
             ipcHeader.m_unServiceId = IpcServiceId.FIELDBUS_IPC_GETSTRUCTPARAMSUBENUMPARAMARRAY;
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
             byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSTRUCTPARAMSUBENUMPARAMARRAY) && (ipcHeader.m_unInvokeId == invokeId)
-                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(enumItemArray[0]) * enumItemArray.Length))
+                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(EnumParamIpc)) * enumItemArray.Length))
             {
-                byte[] enumParamIpcBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(enumItemArray[0])];
+                byte[] enumParamIpcBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(EnumParamIpc))];
                 for (int i = 0; i < enumItemArray.Length; i++)
                 {
                     Array.Copy(retData, (System.Runtime.InteropServices.Marshal.SizeOf(enumItemArray[0]) * i), enumParamIpcBytes, 0, enumParamIpcBytes.Length);
@@ -656,9 +675,9 @@ namespace VALBERA.Module.Fieldbus
                         // sub-parameter is added.
                         if (subParam.emParmCode == FFParmCode.FF_BITSTRING || subParam.emParmCode == FFParmCode.FF_ENUMERTOR)
                         {
-                            // j is the position of this entry within the current chunk, and it is
-                            // sent as the sub-parameter offset.
-                            short EnumItemNum = FieldbusIpcDrawMenu.GetStructParamSubEnumParamNum(deviceAddr, paramName, (byte)j);
+                            // The chunk start plus j gives the position of this entry in the whole
+                            // list, and it is sent as the sub-parameter offset.
+                            short EnumItemNum = FieldbusIpcDrawMenu.GetStructParamSubEnumParamNum(deviceAddr, paramName, (byte)(maxArraySize * i + j));
                             // A failed count stops the whole build and returns the parameters
                             // collected so far; the current entry is not added.
                             if (EnumItemNum < 0)
@@ -682,7 +701,7 @@ namespace VALBERA.Module.Fieldbus
                                 {
                                     SubEnumParamArray = new EnumParamIpc[EnumItemNum];
                                 }
-                                FieldbusIpcDrawMenu.GetStructParamSubEnumParamArray(deviceAddr, paramName, (byte)j, ref SubEnumParamArray, (ushort)(enumMaxArraySize * enumIndex));
+                                FieldbusIpcDrawMenu.GetStructParamSubEnumParamArray(deviceAddr, paramName, (byte)(maxArraySize * i + j), ref SubEnumParamArray, (ushort)(enumMaxArraySize * enumIndex));
                                 for (byte k = 0; k < SubEnumParamArray.Length; k++)
                                 {
                                     // Enum labels use the label length, while parameter fields
