@@ -660,7 +660,8 @@ namespace VALBERA.Module.Fieldbus
 
                     if (trimZeroFlag)
                     {
-                        return TextFormat.Format(v, FLOAT_TEXT_MAX_LENGTH, decimals).TrimEnd('0').TrimEnd('.');
+                        string text = TextFormat.Format(v, FLOAT_TEXT_MAX_LENGTH, decimals);
+                        return text.Contains(".") ? text.TrimEnd('0').TrimEnd('.') : text;
                     }
                     else
                     {
@@ -893,6 +894,10 @@ namespace VALBERA.Module.Fieldbus
                     }
 
                     GetProcessValueFailedCnt = 0;
+                    if (nRet == 0)
+                    {
+                        ipcCommErrorCnt = 0;
+                    }
 
                     if (!string.IsNullOrEmpty(value))
                     {
