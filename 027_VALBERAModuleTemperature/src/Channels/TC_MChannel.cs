@@ -447,12 +447,11 @@ namespace VALBERA.Module.Temperature.Channels {
                     val = SensorTrimmedVar.Value > InnerRange.UrvLimit ? double.PositiveInfinity : double.NegativeInfinity;
                 }
 
-                // IsOverRangeAlarm is cleared here and the over-range event is raised with true,
-                // so the event fires only on the first out-of-range sample after an in-range one
-                // that set the alarm.
-                if(IsOverRangeAlarm) {
-                    IsOverRangeAlarm = false;
-                    TriggerOnOverrangeChanged(true);
+                // IsOverRangeAlarm and IsOverRange are set here, so the events fire only on the
+                // first out-of-range sample after an in-range one that cleared them.
+                if(!IsOverRangeAlarm) {
+                    IsOverRangeAlarm = true;
+                    IsOverRange = true;
                 }
 
                 // Records which side the reading left the range on: 2 means above UrvLimit and 1
