@@ -796,9 +796,9 @@ namespace VALBERA.Module.Temperature.Channels
                 {
                     // Target stores the electrical value, not the display value.
                     Target = newValue;
-                    // Assigning the property to itself raises OnTargetChanged so listeners
+                    // Assigning the default display value raises OnTargetChanged so listeners
                     // refresh.
-                    TargetInDisplayUnit = TargetInDisplayUnit;
+                    TargetInDisplayUnit = ret;
                     if (_OnProcessOutputStatusChanged != null)
                     {
                         _OnProcessOutputStatusChanged(this, false);
