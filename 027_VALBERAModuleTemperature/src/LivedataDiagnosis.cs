@@ -60,9 +60,9 @@ namespace VALBERA.Module.Temperature
             int diagnosis1Bytes = 8;
             int float4param = 4;
             _diagnosisBytes = new byte[diagnosis1Bytes];
-            // Needs more than startIndex + 24 bytes, so a buffer of exactly 24 bytes after
-            // startIndex is rejected; on rejection all flags stay clear and all values stay NaN.
-            if (bytes != null && bytes.Length > startIndex + diagnosis1Bytes + float4param * 4)
+            // Needs at least startIndex + 24 bytes; on rejection all flags stay clear and all
+            // values stay NaN.
+            if (bytes != null && bytes.Length >= startIndex + diagnosis1Bytes + float4param * 4)
             {
                 for (int i = 0, j = startIndex; i >= 0 && i < diagnosis1Bytes; i++, j++)
                 {
