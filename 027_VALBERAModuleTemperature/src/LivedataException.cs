@@ -103,14 +103,13 @@ namespace VALBERA.Module.Temperature
 
 		public override int GetHashCode()
 		{
-			// Hash is based on the array reference, so two instances with equal bytes usually hash
-			// differently.
-			return this.ExceptionBytes.GetHashCode();
+			// Hash is based on the four bytes, so two instances with equal bytes hash the same.
+			return BitConverter.ToInt32(this.ExceptionBytes, 0);
 		}
 
 		public override bool Equals(object obj)
 		{
-			return base.Equals(obj);
+			return obj is LivedataException && this == (LivedataException)obj;
 		}
 
 
