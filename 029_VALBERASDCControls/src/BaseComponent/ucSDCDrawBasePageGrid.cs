@@ -153,20 +153,20 @@ namespace VALBERA.SDCControls.BaseComponent
                 item.OnUpdatePageGrid -= item_OnUpdatePageGrid;
                 UnRegisterDDDrawDataEvents(item.ddDrawData);
                 this.SDCDrawBaseDic.Remove(item.ddDrawData.SymbolID);
-                // After a removal every entry at or past the removed index is shifted, so the
-                // stored positions are rewritten from the list.
+                // After a removal every entry past the removed index is shifted, so the
+                // stored positions past it are moved down by one.
                 List<uint> tmp = SDCDrawBaseDic.Keys.ToList();
                 if (tmp.Count != SDCItemList.Count)
                     LogHelper.WriteFatal(this.GetType(), "SDCListItem count inconsist with Dic Count!!");
-                // This relies on the keys coming back in the order they were added, matching the
-                // list order; with 5 items and index 2 removed, keys 2 and 3 take the Index of
-                // list items 2 and 3.
-                for (int i = index; i < tmp.Count; i++)
+                // Key order does not matter here; each stored position is checked on its own,
+                // so with index 2 removed, positions 3 and 4 become 2 and 3.
+                for (int i = 0; i < tmp.Count; i++)
                 {
                     uint Key = tmp[i];
                     if (SDCDrawBaseDic.ContainsKey(Key))
                     {
-                        SDCDrawBaseDic[Key] = (uint)SDCItemList[i].Index;
+                        if (SDCDrawBaseDic[Key] > (uint)index)
+                            SDCDrawBaseDic[Key] = SDCDrawBaseDic[Key] - 1;
                     }
                     else
                         LogHelper.WriteFatal(this.GetType(),"Dic Miss SDCListItem Key!!");
