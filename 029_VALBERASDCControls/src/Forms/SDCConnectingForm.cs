@@ -325,6 +325,10 @@ namespace VALBERA.SDCControls.Forms
         public void UpdateSDCStartingUpInfo(uint errorCode, uint warningCode, uint progress, ref bool isUserCancel, SDCModuleOperatingState state)
         {
             isUserCancel = IsUserCancel;
+            if (this.IsDisposed || !this.IsHandleCreated)
+                return;
+            try
+            {
             this.Invoke(new MethodInvoker(
                 delegate
                 {
@@ -387,6 +391,11 @@ namespace VALBERA.SDCControls.Forms
                     }
 
                 }));
+            }
+            catch (ObjectDisposedException)
+            {
+                // The form was disposed while the report was being marshalled.
+            }
         }
         protected override void OnClosing(CancelEventArgs e)
         {
