@@ -122,7 +122,11 @@ namespace VALBERA.SDCControls.Forms
                     {
                         using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imageData))
                         {
-                            Image image = new Bitmap(ms);
+                            Image image;
+                            using (Bitmap loaded = new Bitmap(ms))
+                            {
+                                image = new Bitmap(loaded);
+                            }
                             sdcPictureBox.Image = image;
                             double ratioX = (double)image.Width / this.panel.Width;
                             double ratioY = (double)image.Height / this.panel.Height;
