@@ -106,9 +106,9 @@ namespace VALBERA.SDCControls.Forms
                                 }
                                 else if (this.comboType == SDCModule.COMBO_BOX_TYPE.COMBO_BOX_ENUM)
                                 {
-                                    // This guards only the upper bound. A selection of -1 passes
-                                    // the check and indexes the list.
-                                    if (this.CurrentSelection < this.selectionLabels.Count)
+                                    // This guards both bounds. A selection of -1 leaves HeadText
+                                    // unset.
+                                    if (this.CurrentSelection >= 0 && this.CurrentSelection < this.selectionLabels.Count)
                                         this.HeadText = this.selectionLabels[this.CurrentSelection];
 
                                     this.ItemStyle = VALBERA.Windows.Forms.ListItemStyle.SelectSingle;
@@ -229,7 +229,7 @@ namespace VALBERA.SDCControls.Forms
                                         {
                                             this.CurrentSelection = (int)comboForm.CurrentSelection;
                                             // 更新组合选择框的进度显示
-                                            this.HeadText = Convert.ToUInt32(this.CurrentSelection).ToString("X02");
+                                            this.HeadText = unchecked((uint)this.CurrentSelection).ToString("X02");
                                         }
                                     }
                                 }
