@@ -59,13 +59,13 @@ namespace VALBERA.SDCControls.Forms
             {
                 // Keeps about the share of characters that fits, then drops 10 more to leave room
                 // for "...". For example, 40 chars measuring 400 px with a 240 px limit keeps
-                // 24-10 = 14. If the result is negative, Substring throws. HeadText is
+                // 24-10 = 14. A negative result is raised to zero. HeadText is
                 // overwritten, so later paints measure the shortened text.
-                this.HeadText = this.HeadText.Substring(0, (int)System.Math.Round(this.HeadText.Length * headTextMaxWidth / headSize.Width) - 10) + "...";
+                this.HeadText = this.HeadText.Substring(0, System.Math.Max(0, (int)System.Math.Round(this.HeadText.Length * headTextMaxWidth / headSize.Width) - 10)) + "...";
             }
             if (!string.IsNullOrEmpty(this.TailText) && tailSize.Width > tailTextMaxWidth)
             {
-                this.TailText = this.TailText.Substring(0, (int)System.Math.Round(this.TailText.Length * tailTextMaxWidth / tailSize.Width) - 10) + "...";
+                this.TailText = this.TailText.Substring(0, System.Math.Max(0, (int)System.Math.Round(this.TailText.Length * tailTextMaxWidth / tailSize.Width) - 10)) + "...";
             }
             this.OnDrawListHead(g);
             this.DrawListTail(g);
