@@ -124,9 +124,9 @@ namespace VALBERA.SDCControls.Forms
                             item = new SDCListItemData();
                             if (item != null)
                             {
-                                // Tags are offset by one: 0 for the first option, 1 for the
-                                // second, up to 2 for the fourth.
-                                item.Tag = index -1;
+                                // Tags match the option index: 0 for the first option, 1 for the
+                                // second, up to 3 for the fourth.
+                                item.Tag = index;
                                 item.HeadText = comboList[index];
                                 item.ItemStyle = ListItemStyle.RadioButtonOn;
                                 menuBox.AddItem(item);
