@@ -106,6 +106,12 @@ namespace VALBERA.SDCControls.Forms
 		#region 控件事件处理
 		protected override void ButtonOK_Tapped(object sender, EventArgs e)
 		{
+			if (isReadOnly)
+			{
+				this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+				return;
+			}
+
 			if (LoopWarningConfirm())
 			{
 				var value = comboBox.GetRadioItemsValue();
