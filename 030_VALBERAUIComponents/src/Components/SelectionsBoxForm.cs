@@ -184,8 +184,8 @@ namespace VALBERA.UI.Components.Components
         }
         /// <summary>
         /// Rewrites the existing buttons in enumeration order without adding or removing any. A
-        /// source with more entries than Buttons indexes past the list; with fewer, the remaining
-        /// buttons keep their old text.
+        /// source with more entries than Buttons fills only the existing buttons; with fewer, the
+        /// remaining buttons keep their old text.
         /// </summary>
         public void RefreshUnit(Dictionary<Unit, bool> source)
         {
@@ -194,6 +194,7 @@ namespace VALBERA.UI.Components.Components
                 int temp = 0;
                 foreach (var kv in source)
                 {
+                    if (temp >= Buttons.Count) break;
                     Buttons[temp].Text = kv.Key.ToString();
                     Buttons[temp].BindingObject = kv.Key;
                     Buttons[temp].Enabled = kv.Value;
