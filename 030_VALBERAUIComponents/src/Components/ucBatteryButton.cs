@@ -68,6 +68,7 @@ namespace VALBERA.UI.Components.Components
                 // The handler is attached to a static event, so the power manager keeps this
                 // button referenced for as long as the subscription exists.
                 PowerManager.OnBatteryStatusInfoChanged += new OnBatteryStatusInfoChangedHandler(PowerManager_OnBatteryStatusInfoChanged);
+                Disposed += (s, e) => { PowerManager.OnBatteryStatusInfoChanged -= new OnBatteryStatusInfoChangedHandler(PowerManager_OnBatteryStatusInfoChanged); };
 
                 // Called once directly with the current status so the indicator is filled before
                 // the first change event arrives.
