@@ -79,11 +79,10 @@ namespace VALBERA.UI.Diagnosis
             // backup, so every entry in log.txt comes before every backup entry.
             logTxts.Reverse();
             // The backup is read only when the roll index is above zero. When the index is zero,
-            // logIndexs keeps whatever the last read left in it, so old backup entries stay in the
-            // list.
+            // the backup list stays empty.
+            logIndexs.Clear();
             if (DiagnosisParams.NotificationRollBackupIndex > 0)
             {
-                logIndexs.Clear();
                 logIndexs = GetLogs(String.Format("{0}\\log{1}.txt", RunningDiagnosisManager.LogDirectoryPath, DiagnosisParams.NotificationRollBackupIndex));
                 logIndexs.Reverse();
             }
@@ -160,9 +159,9 @@ namespace VALBERA.UI.Diagnosis
 
             // Each entry is split on the no-break character into exactly three fields: text drawn
             // top-right, text drawn in a 50-pixel box at top-left, and the body. A line with fewer
-            // than two separators throws here, and one unreadable line stops the whole page from
-            // drawing.
+            // than two separators is drawn whole as the body.
             string[] strs = obj.Split('\u00A0');
+            if (strs.Length < 3) strs = new string[] { "", "", obj };
             g.DrawString(strs[0],
                 titleFont,
                 textBrush,
