@@ -635,6 +635,7 @@ namespace VALBERA.UI.Fieldbus.FieldbusUI.MethodUI
 
         private void btnMenu_Tapped(object sender, EventArgs e)
         {
+            if (manualStepMenu == null) return;
             manualStepMenu.Show(btnMenu, MenuPopupDirection.RightDown);
         }
 
@@ -646,6 +647,7 @@ namespace VALBERA.UI.Fieldbus.FieldbusUI.MethodUI
             // A zero step means there is no point list, so the tap does nothing.
             if (this._StepPercent == 0) return;
             // The shown set point is the starting position and must parse as a number.
+            if (string.IsNullOrEmpty(this.lblValue.Text)) return;
             var currentValue = double.Parse(this.lblValue.Text);
             //get next point
             var next = this.URV;
@@ -705,6 +707,7 @@ namespace VALBERA.UI.Fieldbus.FieldbusUI.MethodUI
         {
             // A zero step means there is no point list, so the tap does nothing.
             if (this._StepPercent == 0) return;
+            if (string.IsNullOrEmpty(this.lblValue.Text)) return;
             var currentValue = double.Parse(this.lblValue.Text);
             //get next point
             var next = this.LRV;
@@ -753,6 +756,7 @@ namespace VALBERA.UI.Fieldbus.FieldbusUI.MethodUI
         /// </summary>
         private void lblRange_Tapped(object sender, EventArgs e)
         {
+            if (this.FFStandardChannel == null) return;
             var decimals = _SPDecimals;
             // The box limits each end of the range to -25..125. LRV may end up above URV, which
             // the step handlers treat as a reversed range.
