@@ -113,7 +113,7 @@ namespace VALBERA.UI.Fieldbus
             // or get an ellipsis.
             DrawText(g, address, _MainFont, _AddressBrush, new Rectangle(itemRect.Left + _MarginOfLineInfo, itemRect.Top, _AddressWidth, itemRect.Height), VALBERA.Windows.Forms.Alignment.MiddleLeft);
 
-            DrawText(g, deviceType, _MainFont, _MainHeaderBrush, new Rectangle(itemRect.Left + _MarginOfLineInfo + _MarginOfAddrAndType + _AddressWidth, itemRect.Top, itemRect.Width / 2 - _MarginOfAddrAndType - _MarginOfLineInfo, itemRect.Height), VALBERA.Windows.Forms.Alignment.MiddleLeft);
+            DrawText(g, deviceType, _MainFont, _MainHeaderBrush, new Rectangle(itemRect.Left + _MarginOfLineInfo + _MarginOfAddrAndType + _AddressWidth, itemRect.Top, itemRect.Width / 2 - _MarginOfAddrAndType - _MarginOfLineInfo - _AddressWidth, itemRect.Height), VALBERA.Windows.Forms.Alignment.MiddleLeft);
 
             // With no tag, the maker uses the full row height. With a tag, the maker takes the top
             // half and the tag the bottom half.
