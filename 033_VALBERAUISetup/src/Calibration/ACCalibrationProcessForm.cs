@@ -501,7 +501,7 @@ namespace VALBERA.UI.Setup.Calibration
                     cell = tbProcess[CurrentCalIndex_Row * 2 + 1][currentCalIndex_Col + 2];
                     tbProcess.SetCellText(cell, cell.Text, cell.Font, TableCell.ActiveForeColor, TableCell.ActiveBackColor, true);
                 }
-                refreshProcessValue = true;
+                refreshProcessValue = CurrentCalIndex_Row * ColCount + currentCalIndex_Col < ColCount * RowCount;
             }
             IsEditByFrequency();
         }
