@@ -287,8 +287,8 @@ namespace VALBERA.UI.Setup.Calibration
                 }
                 return;
             }
-            // Live refresh is paused while the highlight moves and turned back on at the end.
-            // After a save it stays off.
+            // Live refresh is paused while the highlight moves and turned back on at the end,
+            // unless every point is recorded. After a save it stays off.
             refreshProcessValue = false;
             // Already past the last point, where the button shows Save: each tap retries the save.
             // This covers a save the user declined or one that failed.
@@ -339,7 +339,7 @@ namespace VALBERA.UI.Setup.Calibration
                     , TableCell.ActiveBackColor);
             }
             SetScrollPos_tbProcess();
-            refreshProcessValue = true;
+            refreshProcessValue = currentCalIndex_Row * ColCount + currentCalIndex_Col < ColCount * RowCount;
         }
 
         /// <summary>
@@ -464,7 +464,7 @@ namespace VALBERA.UI.Setup.Calibration
             }
 
             #region
-            for (int i = 0; i < RowCount; i++)
+            for (int i = 0; i < RowCount * 2; i++)
             {
                 var cell = tbProcess[i][0];
                 cell.OnTableCellClick += cell_OnCalVTableCellClick;
