@@ -237,6 +237,8 @@ namespace VALBERA.UI.Setup.Calibration.Calibration.ACM
                             {
                                 ColCount = historyCalDic[gearsText[0]].PointCountFrequency;
                                 RowCount = 0;
+                                CalVPoints.Clear();
+                                CalFPoints.Clear();
                                 for (int i = 0; i < gearsText.Count; i++)
                                 {
                                     CalibrationDataFor2D data = historyCalDic[gearsText[i]];
@@ -446,7 +448,7 @@ namespace VALBERA.UI.Setup.Calibration.Calibration.ACM
                         if (currentCalIndex_Row < 0)
                         {
                             currentGears--;
-                            currentCalIndex_Row = 1;
+                            CurrentCalIndex_Row = 1;
                         }
                         currentCalIndex_Col = ColCount - 1;
                     }
@@ -623,7 +625,7 @@ namespace VALBERA.UI.Setup.Calibration.Calibration.ACM
             else
             {
                 // Live updates stop while the cursor moves and are switched back on only after the
-                // next point is highlighted. On the save path they are not switched back on here.
+                // next point is highlighted. On the save path they are switched back on after the prompt.
                 refreshProcessValue = false;
                 //向校准数据添加数据
                 string gears = gearsText[currentGears];
@@ -641,6 +643,7 @@ namespace VALBERA.UI.Setup.Calibration.Calibration.ACM
                     {
                         Save();
                     }
+                    refreshProcessValue = true;
                     return;
                 }
                 else
@@ -666,8 +669,8 @@ namespace VALBERA.UI.Setup.Calibration.Calibration.ACM
                         if (currentCalIndex_Row >= 2)
                         {
                             //转下一做校准索引值
-                            currentCalIndex_Row = 0;
                             currentGears++;
+                            CurrentCalIndex_Row = 0;
                         }
                         currentCalIndex_Col = 0; ;
                     }
