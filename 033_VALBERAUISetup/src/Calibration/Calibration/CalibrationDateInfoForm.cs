@@ -277,9 +277,9 @@ namespace VALBERA.UI.Setup.Calibration.Calibration
                     }
                     CalibrationDataFor2D pdata_AC = null;
                     ADCurrent.Commands.GetCalibrationDataAC(this.Role, ADCurrent.GetACCalItemId, out pdata_AC);
-                    if (pdata_AC != null)
+                    if (pdata_AC != null && (pdata_AC.DataType == 0x4f || (pdata_AC.DataType == 0x46 && this.Role == CalibrationRole.Factory) || (pdata_AC.DataType == 0x55 && (this.Role == CalibrationRole.Customer || this.Role == CalibrationRole.Domestic))))
                     {
-                        UpdateRecord("AC", calData.CalibrationDate.ToString(DateTimeEx.FinalDateFormat));
+                        UpdateRecord("AC", pdata_AC.CalibrationDate.ToString(DateTimeEx.FinalDateFormat));
                     }
                     calData = null;
                     ADCurrent.Commands.GetCalibrationDataHz(this.Role, ADCurrent.GetHzCalItemInfo.ItemId, out calData);
