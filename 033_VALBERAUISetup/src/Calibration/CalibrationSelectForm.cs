@@ -77,7 +77,7 @@ namespace VALBERA.UI.Setup.Calibration
                 liCalibration.Top = liCancelZero.Top;
 			}
             // 电流高速单独处理清除按键
-            if (channel.ModuleType == ModuleType.AD_CURRENT && role !=  SelreFen.Application.Core.CalibrationRole.Service) 
+            if (channel != null && channel.ModuleType == ModuleType.AD_CURRENT && role !=  SelreFen.Application.Core.CalibrationRole.Service) 
             {
                 liRestore.Visible = false;
             }
@@ -100,7 +100,8 @@ namespace VALBERA.UI.Setup.Calibration
             }
 
             
-            this.SetPicture(channel);
+            if (channel != null)
+                this.SetPicture(channel);
 
             this.ResumeLayout(false);
         }
