@@ -616,7 +616,7 @@ namespace VALBERA.UI.Setup.Calibration
                             tbProcess.SetCellText(c, c.Text, c.Font, TableCell.ActiveForeColor, TableCell.ActiveBackColor, true);
                         }
                     }
-                    refreshProcessValue = true;
+                    refreshProcessValue = CurrentCalIndex < pointsCount;
                 }
             }
         }
