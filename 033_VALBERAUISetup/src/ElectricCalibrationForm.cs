@@ -1348,6 +1348,8 @@ namespace VALBERA.UI.Setup
                 if (currentCalIndex == pointsCount)
                 {
                     btnright.Image = ImagesManager.BottomWhiteButton.NextStep;
+                    ADCurrent.Entity.CurrentChannel.OnProcessValueChanged -= CurrentChannel_OnProcessValueChanged;
+                    ADCurrent.Entity.CurrentChannel.OnProcessValueChanged += CurrentChannel_OnProcessValueChanged;
                 }
                 else
                 {
@@ -1415,6 +1417,7 @@ namespace VALBERA.UI.Setup
                     {
                         Save();
                     }
+                    ADCurrent.Entity.CurrentChannel.OnProcessValueChanged -= CurrentChannel_OnProcessValueChanged;
                     btnright.Image = ImagesManager.BottomWhiteButton.Save;
                 }
                 else
