@@ -64,7 +64,7 @@ namespace VALBERA.UI.Setup.Service.Update
                     ZipHelper zipHelper = new ZipHelper();
                     bool updated = false;
                     if (string.Compare(System.IO.Path.GetExtension(SoureServicePack), DDLibraryExtension, true) == 0)
-                        updated = true;
+                        updated = zipHelper.Extract(FilePackage, "<package-password>", servicePath);
                     else
                     {
                         updated = zipHelper.Extract(FilePackage, "<package-password>", servicePath);
