@@ -545,6 +545,10 @@ namespace VALBERA.Windows.Forms.ListView
         /// <returns></returns>
         private ListViewItem GetLVItemFromClientPoint(int y)
         {
+            if (ColumnHeadAlwaysVisible && y < PaddingTop + ColumnHeight)
+            {
+                return null;
+            }
             var ptFrame = ClientPointToFrame(new Point(0, y));
             return GetLVItemFromFramePoint(ptFrame.Y);
         }
