@@ -419,6 +419,7 @@ namespace VALBERA.Windows.Forms.ListView
             // SetHScrollPos and SetVScrollPos.
             this.HScroller.Pos = 0;
             this.VScroller.Pos = 0;
+            modifiedNumber++;
         }
     }
 }
