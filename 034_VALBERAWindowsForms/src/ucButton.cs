@@ -74,9 +74,9 @@ namespace VALBERA.Windows.Forms {
 		}
 
 		private bool ShouldSerializeFont() {
-			// The font is only persisted when it differs from the constructor default in name,
-			// size and style all at once; changing just one of them is not written out.
-			return !Font.Name.Equals( "Lucida Sans Unicode" ) && Font.Size != 18.0f && Font.Style != FontStyle.Bold;
+			// The font is persisted when it differs from the constructor default in name,
+			// size or style.
+			return !Font.Name.Equals( "Lucida Sans Unicode" ) || Font.Size != 18.0f || Font.Style != FontStyle.Bold;
 		}
 
 		private int textMarin = 0;
@@ -490,8 +490,10 @@ namespace VALBERA.Windows.Forms {
 		}
 
 		protected override void OnMouseUp( System.Windows.Forms.MouseEventArgs e ) {
+			if( holdTimer != null )
+				this.holdTimer.Enabled = false;
 			if( this.Enabled && !this.Locked ) {
-				// Active is cleared before the timer stops, so the pressed colour disappears as
+				// Active is cleared here, so the pressed colour disappears as
 				// soon as the finger lifts.
 				this.Active = false;
 				if( HoldEnable ) {
