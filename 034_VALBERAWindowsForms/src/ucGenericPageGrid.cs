@@ -62,7 +62,7 @@ namespace VALBERA.Windows.Forms
         /// <summary>
         /// Switching to Check clears every existing check, because the ItemStyle setter empties
         /// _checkedItems on any style change. Only values found on the current page are marked; the
-        /// key used is the value's position within that page.
+        /// key used is the value's absolute index (page start plus position within that page).
         /// </summary>
         public void SetDefaultCheckd(List<TValue> values)
         {
@@ -80,7 +80,7 @@ namespace VALBERA.Windows.Forms
                     });
                     if (index > -1)
                     {
-                        _checkedItems[index] = GetCheckedDictionaryValue(values[i]);
+                        _checkedItems[CurrentPageIndex * ItemsPerPage + index] = GetCheckedDictionaryValue(values[i]);
                     }
                 }
             }
