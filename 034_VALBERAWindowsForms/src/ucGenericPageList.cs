@@ -547,6 +547,7 @@ namespace VALBERA.Windows.Forms
                         if (SelectedIndex >= 0 && SelectedIndex < RowsPerPage)
                         {
                             e.Handled = true;
+                            bool bRowPicked = false;
 
                             #region down
                             if (this.GetPageData != null)
@@ -561,18 +562,18 @@ namespace VALBERA.Windows.Forms
                                     Utils.TouchingSound();
 
                                     _SelectedItemBindObj = dataList[_SelectedRowIndex];
+                                    bRowPicked = true;
                                     DrawActiveItem(_SelectedRowIndex, _SelectedItemBindObj, true);
                                 }
                             }
                             #endregion
 
                             #region Up
-                            // The click only fires when a row was actually picked above. A
-                            // value-type TValue is never null, so this test passes even when no
-                            // row was picked.
-                            if (_SelectedItemBindObj != null && this.OnItemClicked != null)
+                            // The click only fires when a row was actually picked above.
+                            if (bRowPicked)
                             {
-                                OnItemClicked(_SelectedItemBindObj);
+                                if (this.OnItemClicked != null)
+                                    OnItemClicked(_SelectedItemBindObj);
 
                                 if (ItemStyle == ListItemStyle.Check)
                                 {
@@ -739,13 +740,13 @@ namespace VALBERA.Windows.Forms
                 case 10:
                 case 11:
                     {
-                        if (_SelectedItemBindObj == null)
+                        if (!_IsListItemDown || _SelectedItemBindObj == null)
                         {
                             Point pt = this.PointToClient(new Point((int)gi.ptsLocation.X, (int)gi.ptsLocation.Y));
                             this.OnLButtonDown(pt);
                         }
 
-                        if (_SelectedItemBindObj != null && this.OnItemClicked != null)
+                        if (_IsListItemDown && _SelectedItemBindObj != null && this.OnItemClicked != null)
                         {
                             // Touch taps fire OnItemClicked only through this gesture path;
                             // OnLButtonUp itself does not raise it.
