@@ -44,9 +44,9 @@ namespace VALBERA.Windows.Forms
             int nMinMax = this.Scroller.ScrollInfo.nMax - this.Scroller.ScrollInfo.nMin;
             // A zero range is treated as 1 so the divisions below cannot divide by zero.
             nMinMax = (0 == nMinMax) ? 1 : nMinMax;
-            int width = this.Scroller.ScrollInfo.nPage;
-            // Position and page are scaled into a length equal to the page size. For example, with
-            // range 0 to 1000, page 250 and position 500, the thumb gets left 125 and width 62.
+            int width = this.Width;
+            // Position and page are scaled into the bar's pixel width. For example, with range 0 to
+            // 1000, page 250, position 500 and a 236 px bar, the thumb gets left 118 and width 59.
             int nThumbLeft = this.Scroller.ScrollInfo.nPos * width / nMinMax;
             int nThumbWidth = this.Scroller.ScrollInfo.nPage * width / nMinMax;
             g.FillRectangle(sbThumbBrush, new Rectangle(nThumbLeft, (this.Scroller.SBWidth - this.Scroller.SBThumbWidth) / 2,
