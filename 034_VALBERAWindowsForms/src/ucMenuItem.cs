@@ -134,10 +134,10 @@ namespace VALBERA.Windows.Forms
         /// </summary>
         private bool autoAdjustmentFont = true;
         /// <summary>
-        /// The field starts as true but the attribute says false, and
-        /// ShouldSerializeAutoAdjustmentFont decides serialization on its own.
+        /// The field starts as true and the attribute says true, and
+        /// ShouldSerializeAutoAdjustmentFont writes the value only when it is false.
         /// </summary>
-        [System.ComponentModel.DefaultValue(false)]
+        [System.ComponentModel.DefaultValue(true)]
         public bool AutoAdjustmentFont
         {
             get { return autoAdjustmentFont; }
@@ -145,7 +145,7 @@ namespace VALBERA.Windows.Forms
         }
         private bool ShouldSerializeAutoAdjustmentFont()
         {
-            return autoAdjustmentFont;
+            return !autoAdjustmentFont;
         }
 
         private bool focused = false;
@@ -280,12 +280,12 @@ namespace VALBERA.Windows.Forms
             }
         }
         /// <summary>
-        /// These corner serializers return the inverse of the flag, so a corner is written only
-        /// when it is false, which is also its default.
+        /// These corner serializers return the flag, so a corner is written only
+        /// when it is true, which differs from its default.
         /// </summary>
         private bool ShouldSerializeTopLeftRound()
         {
-            return !topLeftRound;
+            return topLeftRound;
         }
 
         private bool topRightRound = false;
@@ -302,7 +302,7 @@ namespace VALBERA.Windows.Forms
         }
         private bool ShouldSerializeTopRightRound()
         {
-            return !topRightRound;
+            return topRightRound;
         }
 
         private bool bottomLeftRound = false;
@@ -319,7 +319,7 @@ namespace VALBERA.Windows.Forms
         }
         private bool ShouldSerializeBottomLeftRound()
         {
-            return !bottomLeftRound;
+            return bottomLeftRound;
         }
 
         private bool bottomRightRound = false;
@@ -336,7 +336,7 @@ namespace VALBERA.Windows.Forms
         }
         private bool ShouldSerializeBottomRightRound()
         {
-            return !bottomRightRound;
+            return bottomRightRound;
         }
         #endregion
         /// <summary>
@@ -714,7 +714,7 @@ namespace VALBERA.Windows.Forms
                         SizeF size = e.Graphics.MeasureString(t, font);
                         if (this.AutoAdjustmentFont)
                         {
-                            while (size.Width > cb * 0.95f)
+                            while (size.Width > cb * 0.95f && font.Size > 1)
                             {
                                 Font oldFont = font;
                                 font = new Font(font.Name, font.Size - 1, font.Style);
@@ -743,8 +743,8 @@ namespace VALBERA.Windows.Forms
                     };
                     break;
                 case TextImageLayout.ImageTopText:
-                    // The text area starts 2 px below the icon height. Shrinking stops only when
-                    // the caption fits both the remaining height and the width.
+                    // The text area starts 2 px below the icon height. Shrinking stops when
+                    // the caption fits both the remaining height and the width, or at 1 pt.
                     int yb = 2 + (image == null ? 0 : image.Height);
                     int cc = Height - yb;
                     if (!string.IsNullOrEmpty(t))
@@ -756,7 +756,7 @@ namespace VALBERA.Windows.Forms
                         SizeF size = e.Graphics.MeasureString(t, font);
                         if (this.AutoAdjustmentFont)
                         {
-                            while (size.Height > cc * 0.95f || size.Width > this.Width * 0.95f)
+                            while ((size.Height > cc * 0.95f || size.Width > this.Width * 0.95f) && font.Size > 1)
                             {
                                 Font oldFont = font;
                                 font = new Font(font.Name, font.Size - 1, font.Style);
