@@ -437,6 +437,8 @@ namespace VALBERA.Windows.Forms
             public void Insert(int index, ucTabPage tabPage)
             {
                 pages.Insert(index, tabPage);
+                Owner.Controls.Add(tabPage);
+                Owner.Refresh();
             }
 
             /// <summary>
@@ -449,9 +451,14 @@ namespace VALBERA.Windows.Forms
                     return;
                 // Selection moves back one before the removal. At index 0, -1 is clamped back to
                 // 0, so the setter changes nothing.
+                ucTabPage removed = pages[index];
                 if (index == Owner.SelectedIndex)
                     Owner.SelectedIndex -= 1;
                 pages.RemoveAt(index);
+                Owner.Controls.Remove(removed);
+                for (int i = 0; i < pages.Count; i++)
+                    pages[i].Visible = (i == Owner.SelectedIndex);
+                Owner.Refresh();
             }
 
             void ICollection.CopyTo(Array dest, int index)
