@@ -216,16 +216,15 @@ namespace VALBERA.Windows.Forms
         /// <returns></returns>
         private bool ShouldSerializeWidthInImageText()
         {
-            // This always returns false, so a designer value is never written out and each load
-            // starts at 4.
-            return false;
+            // Only a value other than the default of 4 is written out.
+            return WidthInImageText != 4;
         }
 
         // Events ==========================================================//
         private EventHandler _Click = null;
         /// <summary>
-        /// Handlers are stored here and not in the base Click event. In the shown code they are
-        /// only used as a flag: with none attached, the mouse handlers below do nothing.
+        /// Handlers are stored here and not in the base Click event. They are raised on a release
+        /// inside the control; with none attached, the mouse handlers below do nothing.
         /// </summary>
         public event EventHandler Click
         {
@@ -280,7 +279,7 @@ namespace VALBERA.Windows.Forms
         /// <returns></returns>
         private bool ShouldSerializeFont()
         {
-            return !Font.Name.Equals("Lucida Sans Unicode") && Font.Size != 12 && Font.Style != FontStyle.Regular;
+            return !Font.Name.Equals("Lucida Sans Unicode") || Font.Size != 16 || Font.Style != FontStyle.Regular;
         }
         /// <summary>
         /// 确定是否有必要序列化 ForeColor 属性
@@ -348,6 +347,7 @@ namespace VALBERA.Windows.Forms
                 // Release always clears Active, inside or outside the control.
                 Active = false;
                 base.OnMouseUp(e);
+                if (ClientRectangle.Contains(e.X, e.Y)) _Click(this, EventArgs.Empty);
             }
         }
 
