@@ -91,9 +91,9 @@ namespace App.Updater
         {
             v = new iVersion();
             // Telegram (1, 6) is sent through the CPPI dispatcher with a 1000 ms policy; the reply
-            // is cast with "as", so a reply of another type gives null and Status then throws.
+            // is cast with "as", so a missing reply or one of another type gives false.
             iCppiV2Telegram telegram = Dispatcher.Execute(new iCppiV2Telegram(1, 6), new iCppiV2Policy(1000)) as iCppiV2Telegram;
-            if (telegram.Status == iCppiV2TelegramStatus.Ok)
+            if (telegram != null && telegram.Status == iCppiV2TelegramStatus.Ok)
             {
                 string text = Encoding.ASCII.GetString(telegram.Block, 0, (int)telegram.Length);
                 // Trailing NULs and line endings in the reply block are removed so the text holds
