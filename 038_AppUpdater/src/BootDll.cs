@@ -74,6 +74,8 @@ namespace App.Updater
 		public static bool SetCurrentSlot(uint index)
 		{
 			Int32 ret = BootDll._LoadBootData(FilePathHelper.Boot_Data);
+			if (ret != 0)
+				return false;
 			// The native call returns 0 on success, and any other value becomes false.
 			return BootDll._SetActiveBootSlot(index) == 0;
 		}
