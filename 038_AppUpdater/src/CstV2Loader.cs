@@ -895,7 +895,6 @@ namespace App.Updater
         {
             try
             {
-                version = "TMS-EX V0.3";
                 // Only the last character of the version is parsed, so a single digit is compared;
                 // above 4 no action is taken.
                 string endStr = version.Substring(version.Length - 1, 1);
