@@ -37,8 +37,8 @@ namespace App.Updater
                 //If file
                 else
                 {
-					// A failure on one file is swallowed. The loop moves on to the remaining
-					// entries, and the caller gets no error.
+					// A failure on one file is passed on to the caller, and the remaining
+					// entries are not copied.
 					try
 					{
 						FileInfo thisFile = new FileInfo(file);
@@ -51,7 +51,10 @@ namespace App.Updater
 						}
 						File.Copy(file, destPath + Path.GetFileName(file), true); 
 					}
-					catch {}
+					catch
+					{
+						throw;
+					}
                 }
             }
         }
