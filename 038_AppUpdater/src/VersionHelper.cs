@@ -696,9 +696,8 @@ namespace App.Updater
 
                         if (!string.IsNullOrEmpty(extcoFilePath))
                         {
-                            // The B flag is set whenever a file was chosen, even when no B
-                            // hardware version is installed.
-                            serviceVersionInfo.IsExtCOBModuleUpdate = true;
+                            // The B flag is set only when a B hardware version is installed.
+                            serviceVersionInfo.IsExtCOBModuleUpdate = localExtCOBHWVer != null;
 
                             if (localExtCOAHWVer != null)
                             {
@@ -723,17 +722,16 @@ namespace App.Updater
                     {
                         if (extcoCSTArray.Length == 1)
                         {
-                            // Without comparison the ExtCO package writes into the ExtCC version
-                            // fields and path, overwriting what the ExtCC section stored, while
-                            // flagging ExtCO for both sides.
-                            serviceVersionInfo.ExtCCAModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(extcoCSTArray[0]);
-                            serviceVersionInfo.ExtCCAModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(extcoCSTArray[0]);
+                            // Without comparison the ExtCO package fills the ExtCO version
+                            // fields and path, while flagging ExtCO for both sides.
+                            serviceVersionInfo.ExtCOAModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(extcoCSTArray[0]);
+                            serviceVersionInfo.ExtCOAModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(extcoCSTArray[0]);
                             serviceVersionInfo.IsExtCCAModuleUpdate = false;
                             serviceVersionInfo.IsExtCOAModuleUpdate = true;
 
-                            serviceVersionInfo.ExtCCBModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(extcoCSTArray[0]);
-                            serviceVersionInfo.ExtCCBModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(extcoCSTArray[0]);
-                            serviceVersionInfo.ExtCCModuleFilePath = extcoCSTArray[0];
+                            serviceVersionInfo.ExtCOBModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(extcoCSTArray[0]);
+                            serviceVersionInfo.ExtCOBModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(extcoCSTArray[0]);
+                            serviceVersionInfo.ExtCOModuleFilePath = extcoCSTArray[0];
                             serviceVersionInfo.IsExtCCBModuleUpdate = false;
                             serviceVersionInfo.IsExtCOBModuleUpdate = true;
                         }
