@@ -275,7 +275,14 @@ namespace VALBERA.UI.HART.Service
 
         void RightButton_Tapped(object sender, EventArgs e)
         {
-            ProceedReRange(this.ucInputBox.Value);
+            double d = this.Value;
+
+            if (double.IsNaN(d))
+            {
+                Sound.Error();
+            }
+            else
+                ProceedReRange(d);
         }
 
         void ucInputBox_OnBtnFetchTapped(object sender, EventArgs e)
@@ -411,7 +418,7 @@ namespace VALBERA.UI.HART.Service
 
             if (targetDevice.IsTemperatureHart == false)
             {
-                if (this.RefModule != null)
+                if (this.RefModule != null && refChannel != null)
                 {
                     // Both controls are removed before they are resized and placed, then added
                     // again in this order, which sets their order in Controls.
