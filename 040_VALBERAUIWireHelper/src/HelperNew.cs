@@ -274,8 +274,8 @@ namespace VALBERA.UI.WireHelper
                         confingedChannelWires.Remove(HelperType.Fieldbus_EPower);
                         confingedChannelWires.Remove(HelperType.Fieldbus_IPower);
                         // Same shift for the two fieldbus entries. It applies only when startIndex
-                        // lands at or past the count left after both removals.
-                        if (startIndex >= confingedChannelWires.Count)
+                        // lands at or past one less than the count left after both removals.
+                        if (startIndex >= confingedChannelWires.Count - 1)
                         {
                             startIndex -= 2;
                         }
