@@ -184,10 +184,10 @@ namespace RecoveryMonitor
                         PlatformHelper.Reboot(500);
                     }
 
-                    // The count drops only when the write reports success, so a failed write keeps
-                    // the same number of attempts for the next boot.
-                    if (PlatformHelper.UpdateSystem(RecoveryMonitorConfig.BinPath))
-                        RecoveryMonitorConfig.RebootCount--;
+                    // The count drops before every write attempt, so a failing write stops once
+                    // the allowed attempts are used.
+                    RecoveryMonitorConfig.RebootCount--;
+                    PlatformHelper.UpdateSystem(RecoveryMonitorConfig.BinPath);
                     PlatformHelper.ReBoot();
                 }
             }
