@@ -438,6 +438,7 @@ namespace SelreFen.IO.Profile
         /// </summary>
         public void DeleteSections(string[] sections)
         {
+            Open();
             if (sections != null)
             { 
             
@@ -464,12 +465,11 @@ namespace SelreFen.IO.Profile
                     if (text.Equals(string.Format("[{0}]", section),
                         StringComparison.InvariantCultureIgnoreCase))
                     {
-                        for (int j = i + 1; j < items.Length; j++)
+                        for (int j = i + 1; j <= iLength; j++)
                         {
-                            text = items[j].Replace("\t", string.Empty);
-                            // The section ends at the next header or at the last line. In the
-                            // last-line case, that final line is kept.
-                            if (j == iLength - 1 || (text.StartsWith("[") && text.EndsWith("]")))
+                            text = j < iLength ? items[j].Replace("\t", string.Empty) : string.Empty;
+                            // The section ends at the next header or at the end of the file.
+                            if (j == iLength || (text.StartsWith("[") && text.EndsWith("]")))
                             {
                                 // Lines before the header are kept, and everything from line j
                                 // onward is appended. The header through line j-1 is removed.
