@@ -108,6 +108,7 @@ namespace VALBERA.App.PSVTest
             this.ClientSize = new System.Drawing.Size(480, 800);
             this.ControlBox = false;
             this.Controls.Add(this.titleBar);
+            this.Controls.Add(this.btnBack);
             this.Controls.Add(this.panel);
             this.Controls.Add(this.btnEXTA);
             this.Controls.Add(this.btnEXTB);
