@@ -90,6 +90,7 @@ namespace VALBERA.App.PSVTest
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(480, 800);
             this.Controls.Add(this.pageIndicator);
+            this.Controls.Add(this.btnBack);
             this.Controls.Add(this.titleBar);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "ResultDetailForm";
