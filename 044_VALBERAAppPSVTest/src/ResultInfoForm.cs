@@ -96,7 +96,10 @@ namespace VALBERA.App.PSVTest
             this.InitDataHeader();
 
             // A Bitmap built from a path keeps that file open until the bitmap is disposed.
-            this.pictureBox.Image = new Bitmap(String.Format("{0}\\{1}.png", ResultMgrForm.ImagePath, this._name));
+            using (Bitmap fileBitmap = new Bitmap(String.Format("{0}\\{1}.png", ResultMgrForm.ImagePath, this._name)))
+            {
+                this.pictureBox.Image = new Bitmap(fileBitmap);
+            }
             this.pictureBox.Visible = true;
             // The screen opens on the chart and summary. The data panel stays hidden until
             // btnViewData is tapped.
@@ -224,6 +227,7 @@ namespace VALBERA.App.PSVTest
             {
                 this._csvReader.Close();
                 this._csvReader.Dispose();
+                this._csvReader = null;
                 this.DialogResult = DialogResult.No;
             }
         }
@@ -410,6 +414,18 @@ namespace VALBERA.App.PSVTest
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
+            }
+            if (disposing && this._csvReader != null)
+            {
+                this._csvReader.Close();
+                this._csvReader.Dispose();
+                this._csvReader = null;
+            }
+            if (disposing && this.pictureBox != null && this.pictureBox.Image != null)
+            {
+                Image chart = this.pictureBox.Image;
+                this.pictureBox.Image = null;
+                chart.Dispose();
             }
             base.Dispose(disposing);
         }
