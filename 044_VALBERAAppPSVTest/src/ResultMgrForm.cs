@@ -459,6 +459,7 @@ namespace VALBERA.App.PSVTest
                 pageIndicator.Refresh();
 
                 DeleteMode = false;
+                btnRight.Enabled = true;
                 this.ResumeLayout();
             }
         }
