@@ -687,7 +687,8 @@ namespace SelreFen.Protocols.SCPI
                     {
                         try
                         {
-                            CommandBuffer cmdBuffer = commandBuffer[0];
+                            CommandBuffer cmdBuffer;
+                            lock (syncObj) cmdBuffer = commandBuffer[0];
                             if (cmdBuffer == null || cmdBuffer.Command == null || cmdBuffer.Client == null)
                             {
                                 string error = string.Empty;
@@ -730,7 +731,7 @@ namespace SelreFen.Protocols.SCPI
                     {
                         // Removed even when processing throws, so a failing command cannot block
                         // the queue.
-                        commandBuffer.RemoveAt(0);
+                        lock (syncObj) commandBuffer.RemoveAt(0);
                     }
                     Thread.Sleep(10);
                 }
