@@ -237,7 +237,7 @@ namespace boot_serialport_recovery
                 SelreFen.OS.PlatformHelper.GetVIDPID(out vendorId, out productId);
                 if (vendorId != boot_serialport_recovery.Config.RecoveryConfig.Vid || productId != boot_serialport_recovery.Config.RecoveryConfig.Pid)
                 {
-                    SelreFen.OS.PlatformHelper.SetVIDPID(11801, boot_serialport_recovery.Config.RecoveryConfig.Pid);
+                    SelreFen.OS.PlatformHelper.SetVIDPID(boot_serialport_recovery.Config.RecoveryConfig.Vid, boot_serialport_recovery.Config.RecoveryConfig.Pid);
                     boot_serialport_recovery.UFNControlUpdater.USBFn.UpdateUFNController();
                 }
                 Thread.Sleep(2000);
@@ -671,6 +671,7 @@ namespace boot_serialport_recovery
             this.Controls.Add(this.btn_Native);
             this.Controls.Add(this.progressBar1);
             this.Controls.Add(this.btn_USB);
+            this.Controls.Add(this.btn_SerialPort);
             this.Controls.Add(this.lblNative);
             this.Controls.Add(this._flipTabControl);
             this.Controls.Add(this.titleBar);
