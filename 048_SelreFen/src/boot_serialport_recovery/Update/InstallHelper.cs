@@ -35,6 +35,11 @@ namespace boot_serialport_recovery.Update
                     });
                     successed = zh.Extract(sourceFile, "<archive-password>", RecoveryConfig.AppInstallPath);
                     Application.DoEvents();
+                    if (!successed)
+                    {
+                        ShowInstallMessage(null);
+                        return;
+                    }
 
                     string backUpDataPath = "\\SD Card\\BackUp\\data";
                     if (Directory.Exists(backUpDataPath))
