@@ -52,6 +52,7 @@ namespace VALBERA.BGM111V2.Common
         public static extern StatusCode PopEvent(ref BlueToothApiMessage blueToothApiMessage);
 
         [DllImport(PATH, EntryPoint = "sl_bt_event_pending")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool EventPending();
 
         [DllImport(PATH, EntryPoint = "sl_bt_system_hello")]
