@@ -31,7 +31,7 @@ namespace VALBERA.BGM111V2.Gatt
         //Read an attribute's UUID and type in the local GATT database.
         [DllImport("Lib/SiliconLabsBleSDKCED.dll", EntryPoint = "sl_bt_gatt_server_read_attribute_type")]
         public static extern StatusCode ReadAttributeType([MarshalAs(UnmanagedType.I2)]UInt16 attribute, [MarshalAs(UnmanagedType.I4)]UInt32 maxTypeSize,
-            [In, Out][MarshalAs(UnmanagedType.I4)] ref UInt32 TypeLen, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)]byte[] type);
+            [In, Out][MarshalAs(UnmanagedType.I4)] ref UInt32 TypeLen, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)]byte[] type);
 
         //Write an attribute's value in the local GATT database.
         [DllImport("Lib/SiliconLabsBleSDKCED.dll", EntryPoint = "sl_bt_gatt_server_write_attribute_value")]
