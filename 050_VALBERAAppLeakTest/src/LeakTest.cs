@@ -742,7 +742,8 @@ namespace VALBERA.App.LeakTest
                 }
                 else
                 {
-                    this.EndT = temperature;
+                    this.EndT = (float)Unit.Convert(BMP.Entity.TemperatureVar.Value, BMP.Entity.TemperatureVar.Unit,
+                                                   TemperatureUnit.C);
                 }
                 this.CurrentPressure = (float)Math.Round(this.TestConfig.PressureModule.PV.Value, this.TestConfig.PressureModule.Decimals);
                 this.EndPressure = this.CurrentPressure;
