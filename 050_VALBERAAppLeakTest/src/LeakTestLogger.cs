@@ -104,6 +104,7 @@ namespace VALBERA.App.LeakTest
             // The data file is named after Name with a .temp extension. Any older file of that
             // name is deleted first, so every test starts with an empty file.
             string FileName = String.Format("{0}\\{1}.temp", _loggerFileFolder, this.Name);
+            CloseStreamWriter();
             if (File.Exists(FileName)) File.Delete(FileName);
             // With a dot decimal symbol the file is UTF-8, with a BOM only if
             // SystemSettings.CSVWithBOM is set. Any other decimal symbol switches the file to
