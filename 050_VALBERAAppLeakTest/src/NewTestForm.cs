@@ -206,7 +206,7 @@ namespace VALBERA.App.LeakTest
         protected override void SetKeyboardFunctions()
         {
             this.lblName.SetSelectedFeatures(
-                VALBERA.UI.Components.SelectedFeatures.None,
+                VALBERA.UI.Components.SelectedFeatures.Tap,
                 VALBERA.UI.Components.UnSelectedFeatures.None);
             this.lblOperator.SetSelectedFeatures(
                 VALBERA.UI.Components.SelectedFeatures.Tap,
