@@ -32,8 +32,6 @@ namespace VALBERA.App.LeakTest.Result
             this.dataPanel.Location = new System.Drawing.Point(0, 120);
             this.dataPanel.Size = new System.Drawing.Size(480, 620);
             this.dataPanel.AutoScroll = false;
-            this.dataPanel.Controls.Add(this.liDataHeader);
-            this.dataPanel.Controls.Add(this.lblDataNotExit);
             // 
             // liDataHeader
             // 
@@ -68,6 +66,8 @@ namespace VALBERA.App.LeakTest.Result
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(480, 800);
+            this.Controls.Add(this.liDataHeader);
+            this.Controls.Add(this.lblDataNotExit);
             this.Controls.Add(this.pageIndicator);
             this.Controls.Add(this.titleBar);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
