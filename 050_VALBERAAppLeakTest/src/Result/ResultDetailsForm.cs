@@ -17,6 +17,7 @@ namespace VALBERA.App.LeakTest.Result
         private string _loggerName;
         private ucPageList<string> _dataPageList = null;
         private CSVReader _csvReader;
+        private FileStream _fileStream;
         private string _titleLine = string.Empty;
         private int _filedCount = 0;
         private int _loggerCount = 0;
@@ -45,6 +46,7 @@ namespace VALBERA.App.LeakTest.Result
             {
                 lblDataNotExit.Visible = true;
                 liDataHeader.Visible = false;
+                pageIndicator.Visible = false;
                 if (_dataPageList != null)
                     _dataPageList.Visible = false;
 
@@ -56,13 +58,24 @@ namespace VALBERA.App.LeakTest.Result
                 liDataHeader.OnDrawItem += new ucListItem.OnDrawItemHandler(liDataHeader_OnDrawItem);
                 // The reader is kept in a field because each page is read from the file when it is
                 // shown.
-                _csvReader = new CSVReader(new FileStream(filePath, FileMode.Open, FileAccess.Read));
+                _fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                _csvReader = new CSVReader(_fileStream);
+                this.Disposed += new EventHandler(ResultDetailsForm_Disposed);
                 _titleLine = _csvReader.GetRecords(0, 1)[0];
                 // The first header field is the timestamp column, so "Time,P1,P2" gives 2 value
                 // columns. The header needs at least two fields, since the column width divides by
                 // this count.
                 _filedCount = _titleLine.Split(',').Length - 1;
                 InitialPageList();
+            }
+        }
+
+        private void ResultDetailsForm_Disposed(object sender, EventArgs e)
+        {
+            if (_fileStream != null)
+            {
+                _fileStream.Close();
+                _fileStream = null;
             }
         }
 
