@@ -351,7 +351,10 @@ namespace VALBERA.App.LeakTest.Result
                 // The reader holds the .txt file open, so it is closed before that file is
                 // deleted.
                 if (_csvReader != null)
+                {
                     _csvReader.Close();
+                    _csvReader = null;
+                }
                 // File.Delete does not throw when the file itself is missing, so a result with
                 // only some of its files can still be removed.
                 File.Delete(string.Format("{0}\\{1}.png", LeakTestLogger.Entity._loggerImageFolder, this._loggerName));
@@ -376,6 +379,7 @@ namespace VALBERA.App.LeakTest.Result
             if (!File.Exists(filename))
             {
                 lblDataNotExit.Visible = true;
+                this.pageIndicator.Visible = false;
             }
             else
             {
@@ -594,6 +598,11 @@ namespace VALBERA.App.LeakTest.Result
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && _csvReader != null)
+            {
+                _csvReader.Close();
+                _csvReader = null;
             }
             base.Dispose(disposing);
         }
