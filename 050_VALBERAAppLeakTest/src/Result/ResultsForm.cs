@@ -320,6 +320,7 @@ namespace VALBERA.App.LeakTest.Result
                     }
                     btnRight.Location = new Point(240, 740);
                     btnRight.Size = new Size(240, 60);
+                    btnRight.Enabled = true;
                     _selectedInfos.Clear();
                     _selectedAll = false;
                     btnDeleteAll.Visible = false;
