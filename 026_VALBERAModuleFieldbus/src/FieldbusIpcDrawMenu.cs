@@ -138,9 +138,9 @@ namespace VALBERA.Module.Fieldbus
             byte invokeId = ipcHeader.m_unInvokeId;
             byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(menuArrayIpc));
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSETUPSUBMENUARRAY) && (ipcHeader.m_unInvokeId == invokeId)
-                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0]) * processMenu.Length))
+                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc)) * processMenu.Length))
             {
-                byte[] processMenuBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0])];
+                byte[] processMenuBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc))];
                 for (int i = 0; i < processMenu.Length; i++)
                 {
                     Array.Copy(retData, (System.Runtime.InteropServices.Marshal.SizeOf(processMenu[0]) * i), processMenuBytes, 0, processMenuBytes.Length);
@@ -315,9 +315,9 @@ namespace VALBERA.Module.Fieldbus
             byte invokeId = ipcHeader.m_unInvokeId;
             byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSTRUCTPARAMSUBPARAMARRAY) && (ipcHeader.m_unInvokeId == invokeId)
-                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(paramArray[0]) * paramArray.Length))
+                && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(ParamIpc)) * paramArray.Length))
             {
-                byte[] paramIpcBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(paramArray[0])];
+                byte[] paramIpcBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(ParamIpc))];
                 for (int i = 0; i < paramArray.Length; i++)
                 {
                     Array.Copy(retData, (System.Runtime.InteropServices.Marshal.SizeOf(paramArray[0]) * i), paramIpcBytes, 0, paramIpcBytes.Length);
