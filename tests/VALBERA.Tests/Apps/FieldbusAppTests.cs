@@ -33,5 +33,11 @@ namespace VALBERA.Tests.Apps
             Assert.Empty(Application.OpenForms.OfType<SearchingForm>());
             Assert.Equal(mode, ChannelManager.Entity.Mode);
         }
+
+        [Fact]
+        public void AValueShownWithoutDecimalsKeepsItsIntegerZeros()
+        {
+            Assert.Equal("100", FieldbusService.ParamRound("100", 0, true));
+        }
     }
 }
