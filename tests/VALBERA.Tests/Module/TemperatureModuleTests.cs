@@ -57,5 +57,21 @@ namespace VALBERA.Tests.Module
             Assert.Contains("RTD 100.00 °C", printed);
             Assert.Contains("back to V", printed);
         }
+
+        [Fact]
+        public void ASelfDiagnosisFrameOfExactlyItsBlockIsRead()
+        {
+            // Flags (bit 2: self-diagnosis), 8 diagnosis bytes, then four big-endian floats.
+            byte[] frame = new byte[25];
+            frame[0] = 0x04;
+            frame[3] = 0x10;
+            byte[] tmp = BitConverter.GetBytes(36.5f);
+            Array.Reverse(tmp);
+            tmp.CopyTo(frame, 9);
+            VALBERA.Module.Temperature.LiveData live;
+            Assert.True(VALBERA.Module.Temperature.LiveData.Parse(frame, out live));
+            Assert.True(live.Diagnosis.AD1_SPI_CRC_ERR);
+            Assert.Equal(36.5f, live.Diagnosis.STM32_TMP);
+        }
     }
 }
