@@ -1,13 +1,18 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using SelreFen.Application.ExceptionV2;
 using VALBERA.Diagnosis;
 using VALBERA.Diagnosis.Log;
 using VALBERA.Diagnosis.Type;
+using VALBERA.Tests.Apps;
+using VALBERA.UI.Diagnosis;
 using Xunit;
 
 namespace VALBERA.Tests.Diagnosis
 {
+    [Collection("UI")]
     public class DiagnosisManagerTests
     {
         [Fact]
@@ -54,6 +59,28 @@ namespace VALBERA.Tests.Diagnosis
             Assert.Equal("9001", fields[1]);
             Assert.Equal("3V3 out of range", fields[2]);
             Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void TheLogViewDrawsAnEntryBesideABlankLine()
+        {
+            string path = RunningDiagnosisManager.LogDirectoryPath + "\\log.txt";
+            Directory.CreateDirectory(RunningDiagnosisManager.LogDirectoryPath);
+            string kept = File.Exists(path) ? File.ReadAllText(path) : null;
+            File.WriteAllText(path, "12:00\u00A09001\u00A03V3 out of range\n\n12:01\u00A09002\u00A05V out of range\n");
+            try
+            {
+                using (var form = new ViewLogForm())
+                using (var bitmap = new Bitmap(480, 585))
+                {
+                    var grid = (Control)AppUi.Field(form, "_pnlList");
+                    Assert.Null(Record.Exception(() => grid.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size))));
+                }
+            }
+            finally
+            {
+                if (kept == null) File.Delete(path); else File.WriteAllText(path, kept);
+            }
         }
     }
 }
