@@ -73,5 +73,18 @@ namespace VALBERA.Tests.Module
             Assert.True(live.Diagnosis.AD1_SPI_CRC_ERR);
             Assert.Equal(36.5f, live.Diagnosis.STM32_TMP);
         }
+
+        [Fact]
+        public void ATCReadingOutsideItsMillivoltRangeRaisesTheOverRangeAndClearsItBack()
+        {
+            var tc = new VALBERA.Module.Temperature.Channels.TC_MChannel();
+            bool alarm = false, over = false;
+            tc.OnOverrangeAlarmChanged += (s, on) => alarm = on;
+            tc.OnOverrangeChanged += (s, on) => over = on;
+            tc.SetProcessValues(1000, 1000);
+            Assert.True(alarm && over);
+            tc.SetProcessValues(1, 1);
+            Assert.False(alarm || over);
+        }
     }
 }
