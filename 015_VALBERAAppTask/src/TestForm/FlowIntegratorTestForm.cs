@@ -575,7 +575,7 @@ namespace VALBERA.App.Task.TestForm
                             TableRow parentRow = processRunningPoint.BindingObject as TableRow;
                             if (parentRow != null)
                             {
-                                TableRow curRow = normalDataTable[parentRow.Number + readingIndex];
+                                TableRow curRow = normalDataTable[parentRow.Number];
                                 if (curRow != null)
                                 {
                                     CurrentRow = curRow;
@@ -590,7 +590,7 @@ namespace VALBERA.App.Task.TestForm
 
                                 normalDataTable.SuspendLayout();
 
-                                TableRow preRow = normalDataTable[parentRow.Number + readingIndex + 1];
+                                TableRow preRow = normalDataTable[parentRow.Number];
                                 if (preRow != null)
                                 {
                                     if (rp != null)
