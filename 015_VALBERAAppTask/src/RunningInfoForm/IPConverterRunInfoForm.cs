@@ -331,7 +331,7 @@ namespace VALBERA.App.Task.RunningInfoForm
             catch (Exception ex)
             {
                 LogHelper.WriteInfo(typeof(int), "IPCONVERTER__  " + ex.Message + ex.StackTrace);
-                return System.Windows.Forms.DialogResult.OK;
+                return System.Windows.Forms.DialogResult.Cancel;
             }
         }
 
