@@ -354,7 +354,7 @@ namespace VALBERA.App.Task.RunningInfoForm
             catch (System.Exception ex)
             {
                 LogHelper.WriteInfo(typeof(int),"PRESSURESENSOR_  "+ex.Message+ex.StackTrace);
-                return System.Windows.Forms.DialogResult.OK;
+                return System.Windows.Forms.DialogResult.Cancel;
             }
         }
         #endregion
