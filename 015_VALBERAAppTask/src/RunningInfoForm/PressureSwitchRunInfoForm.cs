@@ -342,9 +342,9 @@ namespace VALBERA.App.Task.RunningInfoForm
             catch (Exception ex)
             {
                 // An exception from the test form is logged and not rethrown. The caller receives
-                // OK in that case.
+                // Cancel in that case.
                 LogHelper.WriteInfo(typeof(int), "PSWITCH___ " + ex.Message + ex.StackTrace);
-                return System.Windows.Forms.DialogResult.OK;
+                return System.Windows.Forms.DialogResult.Cancel;
             }
         }
         #endregion
