@@ -284,9 +284,9 @@ namespace VALBERA.App.Task.RunningInfoForm
             catch (Exception e)
             {
                 // Any failure while building or showing the test form is logged and reported to
-                // the caller as OK.
+                // the caller as Cancel.
                 LogHelper.WriteInfo(typeof(int), "test:--" + e.Message + e.StackTrace);
-                return DialogResult.OK;
+                return DialogResult.Cancel;
             }
         }
 
