@@ -214,6 +214,44 @@ namespace VALBERA.Tests.Apps
         }
 
         [Fact]
+        public void TheSearchSettingsOpenAgainOnTheTemperatureCategoryTheyKept()
+        {
+            var stored = VALBERA.App.Task.Search.TaskSearchSettings.SearchSettings;
+            stored.Load();
+            bool enabled = stored.IsCategoryEnable;
+            InstrumentCategory category = stored.Category;
+            try
+            {
+                stored.IsCategoryEnable = true;
+                stored.Category = InstrumentCategory.TemperatureTransmitter;
+                stored.Save();
+                using (var form = new VALBERA.App.Task.Search.SearchSettingsForm())
+                {
+                    Assert.True((bool)AppUi.Field(form, "_isCategoryEnable"));
+                    Assert.Equal(VALBERA.Resources.StringsManager.GetString("TemperatureTransmitter"), ((ucListItem)AppUi.Field(form, "lbTaskCategoryItem")).TailText);
+                }
+            }
+            finally
+            {
+                stored.IsCategoryEnable = enabled;
+                stored.Category = category;
+                stored.Save();
+            }
+        }
+
+        [Fact]
+        public void ClearingTheErrorGraphForANewRunBringsItsScaleBackToTheDefault()
+        {
+            using (var graph = new VALBERA.App.Task.TestForm.Components.ucErrorGraph())
+            {
+                graph.AddErrorGraphPoint(0.37, 50, true, ProcessDirection.UP);
+                Assert.Equal(0.37, graph.ErrorLimit, 6);
+                graph.ClearErrorGraphPoints();
+                Assert.Equal(0.01, graph.ErrorLimit, 6);
+            }
+        }
+
+        [Fact]
         public void AnErrorDividedInPercentOfTheRangeTakesTheToleranceOfTheSegmentItsInputFallsIn()
         {
             TRange input = new TRange("", 5, 3, 0, 200, PressureUnit.kPa);
