@@ -252,6 +252,47 @@ namespace VALBERA.Tests.Apps
         }
 
         [Fact]
+        public void InTheSearchResultsDeleteModeATapUnselectsATaskThatSelectAllPicked()
+        {
+            WithTaskData(() =>
+            {
+                TRange range = new TRange("", 5, 4, 0, 10, PressureUnit.kPa);
+                foreach (string name in new[] { "Kept", "Gone" })
+                    InstrumentTableManager.Add(new PressureDialGauge(name, name, "", "", "", "", "", CreationFlag.Created, range, Accuracy(range, 0.1),
+                        null, TGroup.RootGroup.ID, 0, new TaskFuzzySearchKey(name, name, "", "", "", ""), PressureType.Gauge, 0.01));
+                var stored = VALBERA.App.Task.Search.TaskSearchSettings.SearchSettings;
+                stored.Load();
+                var saved = new { stored.SearchKey, stored.IsCategoryEnable, stored.IsExtcuteEnable, stored.CreationDateTime, stored.UpdateTime };
+                try
+                {
+                    stored.SearchKey = "";
+                    stored.IsCategoryEnable = stored.IsExtcuteEnable = false;
+                    stored.CreationDateTime = stored.UpdateTime = DateTimeInternal._All;
+                    stored.Save();
+                    VALBERA.App.Task.Search.SearchResultForm form = null;
+                    Thread ui = AppUi.Open(() => { form = new VALBERA.App.Task.Search.SearchResultForm(); form.ShowDialog(); });
+                    AppUi.WaitFor<VALBERA.App.Task.Search.SearchResultForm>();
+                    AppUi.Tap((Control)AppUi.Field(form, "btnDeleteMgr"));
+                    AppUi.Tap((Control)AppUi.Field(form, "btnSelectAll"));
+                    AppUi.TapItem((ucPageGrid<IDocumentItem>)AppUi.Field(form, "_pnlList"), 0);
+                    form.Invoke(new MethodInvoker(() => { }));
+                    Assert.Single((List<IDocumentItem>)AppUi.Field(form, "_selectedInfos"));
+                    AppUi.Close(form);
+                    Assert.True(ui.Join(20000));
+                }
+                finally
+                {
+                    stored.SearchKey = saved.SearchKey;
+                    stored.IsCategoryEnable = saved.IsCategoryEnable;
+                    stored.IsExtcuteEnable = saved.IsExtcuteEnable;
+                    stored.CreationDateTime = saved.CreationDateTime;
+                    stored.UpdateTime = saved.UpdateTime;
+                    stored.Save();
+                }
+            });
+        }
+
+        [Fact]
         public void AnErrorDividedInPercentOfTheRangeTakesTheToleranceOfTheSegmentItsInputFallsIn()
         {
             TRange input = new TRange("", 5, 3, 0, 200, PressureUnit.kPa);
