@@ -202,7 +202,7 @@ namespace VALBERA.App.Task.Creation
             }
             else
             {
-                this._pressureType = PTProfile.PType; this._pressureType = PressureType.Gauge;
+                this._pressureType = PTProfile.PType;
 
                 TRange inr = GetInputRange(PTProfile, PressureUnit.kPa);
                 this.inPutRange = new TPressureRange(string.Empty, inr.LRV, inr.URV, (PressureUnit)inr.Unit, _pressureType, inr.Digits);
