@@ -803,7 +803,8 @@ namespace VALBERA.App.Task.Creation
                         return false;
                     }
                     FieldbusFormManager.ShowFieldbusForms(ffpaType, FieldbusFormType.MeasurementSettingProcessParam);
-                    hartProcessType = GetProcessType(FieldbusService.Entity.GetProcessVariable().Name);
+                    processName = FieldbusService.Entity.GetProcessVariable().Name;
+                    hartProcessType = GetProcessType(processName);
 
                 }
                 Thread.Sleep(500);
