@@ -1426,7 +1426,8 @@ namespace VALBERA.App.Task.Creation
                         return false;
                     }
                     FieldbusFormManager.ShowFieldbusForms(fieldbusType, FieldbusFormType.ProcessInfo);
-                    hartProcessType = GetProcessType(FieldbusService.Entity.GetProcessVariable().Name);
+                    processName = FieldbusService.Entity.GetProcessVariable().Name;
+                    hartProcessType = GetProcessType(processName);
                 }
                 System.Threading.Thread.Sleep(500);
 
