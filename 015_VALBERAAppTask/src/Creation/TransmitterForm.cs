@@ -148,7 +148,7 @@ namespace VALBERA.App.Task.Creation
             {
                 if (RefTask.Instrument.ResultCount > 0)
                 {
-                    lcPType.Enabled = lbAccuracy.Enabled = lbInPut.Enabled = lbOutPut.Enabled = lcXferFunTypes.Enabled = false;
+                    lcPType.Enabled = lbAccuracy.Enabled = lbInPut.Enabled = lbOutPut.Enabled = lcXferFunTypes.Enabled = lbOutPutRange.Enabled = false;
                     lbAccuracy.ItemStyle = lbInPut.ItemStyle = lbOutPut.ItemStyle = ListItemStyle.Highlighted;
                     lcPType.TailImageVisible = lcXferFunTypes.TailImageVisible = false;
                 }
