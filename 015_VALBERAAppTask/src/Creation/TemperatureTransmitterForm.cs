@@ -314,7 +314,7 @@ namespace VALBERA.App.Task.Creation
                 // Descriptive fields stay editable.
                 if (this.RefTask.Instrument.ResultCount > 0)
                 {
-                    this.lcXferFunTypes.Enabled = this.liCjcType.Enabled = this.liWires.Enabled = this.liCjcValue.Enabled = this.liInPut.Enabled = this.liOutPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
+                    this.lcXferFunTypes.Enabled = this.liCjcType.Enabled = this.liCjcSensor.Enabled = this.liWires.Enabled = this.liCjcValue.Enabled = this.liInPut.Enabled = this.liOutPut.Enabled = this.lbOutPutRange.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
                     this.liSensor.ItemStyle = this.liCjcValue.ItemStyle = this.liInPut.ItemStyle = this.liOutPut.ItemStyle = this.lbOutPutRange.ItemStyle = this.liAccuracy.ItemStyle = ListItemStyle.Readonly;
                     this.liWires.TailImageVisible = this.liCjcType.TailImageVisible = this.lcXferFunTypes.TailImageVisible = false;
                 }
