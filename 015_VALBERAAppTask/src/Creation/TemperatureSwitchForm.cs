@@ -311,7 +311,7 @@ namespace VALBERA.App.Task.Creation
             {
                 this.liName.Enabled = this.liSN.Enabled = this.liOwner.Enabled =
                     this.lbManufacturer.Enabled = this.liLocation.Enabled = this.liModel.Enabled = this.liNote.Enabled = false;
-                this.liWires.Enabled = this.liCjcType.Enabled= this.liCjcValue.Enabled =
+                this.liWires.Enabled = this.liCjcType.Enabled= this.liCjcSensor.Enabled = this.liCjcValue.Enabled =
                 this.liInPut.Enabled  = this.liSensor.Enabled = this.liAccuracy.Enabled = 
                 this.lcSwitchType.Enabled = this.lbSetPoint.Enabled= this.lbDeadband.Enabled = false;
                
@@ -340,7 +340,7 @@ namespace VALBERA.App.Task.Creation
                 // below stay editable.
                 if (RefTask.Instrument.ResultCount > 0)
                 {
-                    this.liWires.Enabled = this.liCjcType.Enabled = this.liCjcValue.Enabled =
+                    this.liWires.Enabled = this.liCjcType.Enabled = this.liCjcSensor.Enabled = this.liCjcValue.Enabled =
                    this.liInPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled =
                    this.lcSwitchType.Enabled = this.lbSetPoint.Enabled = this.lbDeadband.Enabled = false;
                     this.liSensor.ItemStyle = this.liCjcValue.ItemStyle =
