@@ -244,7 +244,7 @@ namespace VALBERA.App.Task.Creation
                 this.liNote.ItemStyle = this.liModel.ItemStyle = this.liLocation.ItemStyle = this.lbManufacturer.ItemStyle = this.liOwner.ItemStyle = this.liSN.ItemStyle = this.liName.ItemStyle = ListItemStyle.Normal;
                 this.liSensor.ItemStyle = this.liCjcSensor.ItemStyle = this.liCjcValue.ItemStyle = this.liInPut.ItemStyle = this.liAccuracy.ItemStyle = ListItemStyle.Normal;
                 this.liNote.Enabled = this.liModel.Enabled = this.liLocation.Enabled = this.lbManufacturer.Enabled = this.liOwner.Enabled = this.liSN.Enabled = this.liName.Enabled = false;
-                this.liWires.Enabled = this.liCjcType.Enabled = this.liCjcValue.Enabled = this.liInPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
+                this.liWires.Enabled = this.liCjcType.Enabled = this.liCjcSensor.Enabled = this.liCjcValue.Enabled = this.liInPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
                 this.btnSave.Visible = false;
                 this.btnMenu.Visible = this.btnExecute.Visible = true;
                 this.liWires.TailImageVisible = this.liCjcType.TailImageVisible = false;
@@ -257,7 +257,7 @@ namespace VALBERA.App.Task.Creation
                 {
                     this.liAccuracy.ItemStyle = ListItemStyle.Normal;
                     this.liSensor.ItemStyle = this.liCjcValue.ItemStyle = this.liInPut.ItemStyle = ListItemStyle.Normal;
-                    this.liAccuracy.Enabled = this.liCjcType.Enabled = this.liInPut.Enabled = this.liCjcValue.Enabled = this.liCjcType.Enabled = this.liWires.Enabled = this.liSensor.Enabled = false;
+                    this.liAccuracy.Enabled = this.liCjcType.Enabled = this.liInPut.Enabled = this.liCjcValue.Enabled = this.liCjcSensor.Enabled = this.liWires.Enabled = this.liSensor.Enabled = false;
                     this.liWires.TailImageVisible = this.liCjcType.TailImageVisible = false;
                 }
                 else
