@@ -296,7 +296,7 @@ namespace VALBERA.App.Task.Creation
 					this.liName.Enabled = this.liSN.Enabled = this.liOwner.Enabled =
 					this.lbManufacturer.Enabled = this.liLocation.Enabled = this.liModel.Enabled = this.liNote.Enabled = false;
 					this.liWires.Enabled = this.liCjcType.Enabled = liCjcValue.Enabled = this.liInPut.Enabled =
-					this.liOutPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
+					this.liOutPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = this.liCjcSensor.Enabled = false;
 					this.btnSave.Visible = false;
 					this.btnExecute.Visible = this.btnMenu.Visible = true;
 					this.liName.ItemStyle = this.liSN.ItemStyle = this.liOwner.ItemStyle =
