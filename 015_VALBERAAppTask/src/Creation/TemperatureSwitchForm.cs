@@ -555,9 +555,9 @@ namespace VALBERA.App.Task.Creation
             this.liCjcSensor.Visible = false;
             this.liWires.Visible = false;
             this._tabControl.FooterHeight = 35;
-            // Only NEW mode re-enables the wires row here, undoing a lock left by an earlier
-            // InnerRtd choice. In the other modes nothing here enables it again.
-            if (this.CreationMode == CreationMode.NEW)
+            // NEW mode, and EDIT without results, re-enable the wires row here, undoing a lock
+            // left by an earlier InnerRtd choice. In the other modes nothing here enables it again.
+            if (this.CreationMode == CreationMode.NEW || (this.CreationMode == CreationMode.EDIT && RefTask.Instrument.ResultCount == 0))
             {
                 this.liWires.Enabled = true;
                 this.liWires.TailImageVisible = true;
