@@ -460,10 +460,10 @@ namespace VALBERA.App.Task.Creation
             liWires.Visible = false;
             _tabControl.FooterHeight = 35;
 
-            // Only a new instrument gets the wires row unlocked again here, after an adapter
-            // choice locked it. In the other modes the enabled state set in InitialTabControl is
-            // kept.
-            if (CreationMode == CreationMode.NEW)
+            // A new instrument, or one edited without results, gets the wires row unlocked again
+            // here, after an adapter choice locked it. Otherwise the enabled state set in
+            // InitialTabControl is kept.
+            if (CreationMode == CreationMode.NEW || (CreationMode == CreationMode.EDIT && RefTask.Instrument.ResultCount == 0))
             {
                 liWires.Enabled = true;
                 liWires.TailImageVisible = true;
