@@ -353,10 +353,10 @@ namespace VALBERA.App.Task.Creation
             this.liCjcSensor.Visible = false;
             this.liWires.Visible = false;
 
-            // Only NEW mode re-enables the wires picker here, which undoes the lock the adapter
-            // branch applies when the user switches away from it. In EDIT and VIEW the enablement
-            // set by InitTabControl stays.
-            if (this.CreationMode == VALBERA.App.Task.Creation.CreationMode.NEW)
+            // NEW mode, and EDIT without results, re-enable the wires picker here, which undoes
+            // the lock the adapter branch applies when the user switches away from it. Otherwise
+            // the enablement set by InitTabControl stays.
+            if (this.CreationMode == VALBERA.App.Task.Creation.CreationMode.NEW || (this.CreationMode == VALBERA.App.Task.Creation.CreationMode.EDIT && this.RefTask.Instrument.ResultCount == 0))
             {
                 this.liWires.Enabled = true;
                 this.liWires.TailImageVisible = true;
