@@ -543,9 +543,9 @@ namespace VALBERA.App.Task.Creation
             this.liCjcValue.Visible = false;
             this.liCjcSensor.Visible = false;
 			this.liWires.Visible = false;
-            // Only NEW mode re-enables the wires row here, undoing the lock the Internal branch
-            // applies. In EDIT and VIEW the state set in InitTabControl is kept.
-            if (CreationMode == CreationMode.NEW)
+            // NEW mode, and EDIT without results, re-enable the wires row here, undoing the lock
+            // the Internal branch applies. Otherwise the state set in InitTabControl is kept.
+            if (CreationMode == CreationMode.NEW || (CreationMode == CreationMode.EDIT && RefTask.Instrument.ResultCount == 0))
             {
                 this.liWires.Enabled = true;
                 liWires.TailImageVisible = true;
