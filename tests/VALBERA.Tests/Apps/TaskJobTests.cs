@@ -213,6 +213,66 @@ namespace VALBERA.Tests.Apps
             Assert.Equal(6, (int)DateTimeInternal._All);
         }
 
+        /// <summary>
+        /// Taps a creation form's row and takes its number box with the number typed over the one
+        /// it opened with.
+        /// </summary>
+        private static void EnterNumber(Form form, string row, Func<double, double> typed)
+        {
+            AppUi.Tap((Control)AppUi.Field(form, row));
+            VALBERA.UI.Components.NewNumericBox box = AppUi.WaitFor<VALBERA.UI.Components.NewNumericBox>();
+            box.Invoke(new MethodInvoker(() => { box.Value = typed(box.Value); box.DialogResult = DialogResult.OK; }));
+            for (int i = 0; i < 100 && !box.IsDisposed && box.Visible; i++) Thread.Sleep(100);
+        }
+
+        [Fact]
+        public void AFlowIntegratorSavedWithZeroTotalFlowAndKParamKeepsADefinedRange()
+        {
+            WithTaskData(() =>
+            {
+                VALBERA.App.Task.Creation.FlowIntegratorForm form = null;
+                Thread ui = AppUi.Open(() =>
+                {
+                    form = new VALBERA.App.Task.Creation.FlowIntegratorForm("Task_FlowIntegrator",
+                        VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID);
+                    form.ShowDialog();
+                });
+                AppUi.WaitFor<VALBERA.App.Task.Creation.FlowIntegratorForm>();
+                EnterNumber(form, "lbTotalFlow", shown => 0);
+                EnterNumber(form, "lbKParam", shown => 0);
+                form.Invoke(new MethodInvoker(() => ((ucListItem)AppUi.Field(form, "lbSN")).TailText = "F1"));
+                AppUi.Tap((Control)AppUi.Field(form, "btnSave"));
+                Assert.True(ui.Join(20000));
+
+                // The error segment spans the input range; 0 / 0 pulses must not make it NaN.
+                Instrument saved = InstrumentTableManager.Load(form.RefTask.Instrument.ID);
+                Assert.Equal(99999, saved.TError.Errors[0].SegmentInfo.Upper.Value);
+            });
+        }
+
+        [Fact]
+        public void ATemperatureSwitchsFixedCjcValueTakenUnchangedInAFahrenheitRangeStaysTheSame()
+        {
+            TRange range = new TRange("", 5, 1, 32, 212, TemperatureUnit.F);
+            TemperatureSwitch ts = new TemperatureSwitch("TS-1", "S1", "", "", "", "", "", CreationFlag.Created, range, Accuracy(range, 0.5),
+                null, TGroup.RootGroup.ID, 0, null, true, "K", "", false, VALBERA.Module.ChannelConfigs.CJCType.Fixed, "", "", 25f,
+                Wires.Two, new TValue(100, 1), SwitchSetActionType.Closed, SwitchCategory.NPN, 0, 1, 0u);
+            VALBERA.App.Task.Creation.TemperatureSwitchForm form = null;
+            Thread ui = AppUi.Open(() =>
+            {
+                form = new VALBERA.App.Task.Creation.TemperatureSwitchForm("TemperatureSwitch",
+                    VALBERA.App.Task.Creation.CreationMode.EDIT, new TTask(ts), TGroup.RootGroup.ID);
+                form.ShowDialog();
+            });
+            AppUi.WaitFor<VALBERA.App.Task.Creation.TemperatureSwitchForm>();
+
+            // 25 °C opens as 77 °F, and OK on what the box shows keeps 25 °C.
+            EnterNumber(form, "liCjcValue", shown => shown);
+            Assert.Equal(25, (float)AppUi.Field(form, "_CjcFixed"), 3);
+            AppUi.Close(form);
+            Assert.True(ui.Join(20000));
+        }
+
         [Fact]
         public void TheSearchSettingsOpenAgainOnTheTemperatureCategoryTheyKept()
         {
