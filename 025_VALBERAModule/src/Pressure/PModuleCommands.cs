@@ -2,6 +2,7 @@ using VALBERA.Core;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -268,8 +269,8 @@ namespace VALBERA.Module.Pressure
                             pressureUnitId = unit.Id;
                             // The unit text is removed from both fields before parsing; both
                             // bounds must carry the same unit text as the lower bound.
-                            lower = float.Parse(values[0].Trim().Replace(strUnit, string.Empty));
-                            upper = float.Parse(values[1].Trim().Replace(strUnit, string.Empty));
+                            lower = float.Parse(values[0].Trim().Replace(strUnit, string.Empty), CultureInfo.InvariantCulture);
+                            upper = float.Parse(values[1].Trim().Replace(strUnit, string.Empty), CultureInfo.InvariantCulture);
                             if (values.Length >= 3)
                                 type = PressureTypeConverter.Convert(values[2].Trim());
                             if (values.Length >= 4)
@@ -508,7 +509,7 @@ namespace VALBERA.Module.Pressure
                     if (values.Length >= 2)
                     {
                         if (TextConverter.IsNumber(values[0]))
-                            value = float.Parse(values[0]);
+                            value = float.Parse(values[0], CultureInfo.InvariantCulture);
                         else
                             value = float.NaN;
                         unit = values[1];
@@ -539,7 +540,7 @@ namespace VALBERA.Module.Pressure
                     if (values.Length >= 2)
                     {
                         if (TextConverter.IsNumber(values[0]))
-                            value = float.Parse(values[0]);
+                            value = float.Parse(values[0], CultureInfo.InvariantCulture);
                         else
                             value = float.NaN;
                         unit = values[1];
@@ -567,7 +568,7 @@ namespace VALBERA.Module.Pressure
             {
                 // The last three characters of the reply are a unit suffix and are stripped before
                 // parsing.
-                value = float.Parse(rsp.DataStr.Substring(0, rsp.DataStr.Length - 3));
+                value = float.Parse(rsp.DataStr.Substring(0, rsp.DataStr.Length - 3), CultureInfo.InvariantCulture);
                 return true;
             }
             return false;
@@ -609,7 +610,7 @@ namespace VALBERA.Module.Pressure
                     int index = rsp.DataStr.LastIndexOf(' ');
                     // The upper bound is the last space-separated token of the reply; the leading
                     // space left by Substring is accepted by float.Parse.
-                    upper = float.Parse(rsp.DataStr.Substring(index, rsp.DataStr.Length - index));
+                    upper = float.Parse(rsp.DataStr.Substring(index, rsp.DataStr.Length - index), CultureInfo.InvariantCulture);
                 }
                 else
                     return false;
@@ -617,7 +618,7 @@ namespace VALBERA.Module.Pressure
                 rsp = new iUniversalDispatcher(this.ComClient).Execute(new iUniversalCommand("SELMETRA_PSI_MIN?", "\r\n"), new iUniversalPolicy(iUniversalTextStyle.Ascii)) as iUniversalResponse;
                 if (iUniversalResponse.IsStatusOk(rsp))
                 {
-                    lower = float.Parse(rsp.DataStr);
+                    lower = float.Parse(rsp.DataStr, CultureInfo.InvariantCulture);
                 }
                 else
                     return false;
@@ -1983,8 +1984,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        ref_value = float.Parse(values[1]);
-                        cal_value = float.Parse(values[2]);
+                        ref_value = float.Parse(values[1], CultureInfo.InvariantCulture);
+                        cal_value = float.Parse(values[2], CultureInfo.InvariantCulture);
                         return true;
                     }
                     catch (Exception)
@@ -2887,8 +2888,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        ref_kPa = float.Parse(values[1].Trim());
-                        cal_kPa = float.Parse(values[2].Trim());
+                        ref_kPa = float.Parse(values[1].Trim(), CultureInfo.InvariantCulture);
+                        cal_kPa = float.Parse(values[2].Trim(), CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -2930,8 +2931,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        ref_kPa = float.Parse(values[1].Trim());
-                        cal_kPa = float.Parse(values[2].Trim());
+                        ref_kPa = float.Parse(values[1].Trim(), CultureInfo.InvariantCulture);
+                        cal_kPa = float.Parse(values[2].Trim(), CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -2973,8 +2974,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        ref_kPa = float.Parse(values[1].Trim());
-                        cal_kPa = float.Parse(values[2].Trim());
+                        ref_kPa = float.Parse(values[1].Trim(), CultureInfo.InvariantCulture);
+                        cal_kPa = float.Parse(values[2].Trim(), CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -3302,7 +3303,7 @@ namespace VALBERA.Module.Pressure
                     {
                         try
                         {
-                            float maxValue = float.Parse(split2[0]);
+                            float maxValue = float.Parse(split2[0], CultureInfo.InvariantCulture);
                             int year = int.Parse(split2[1].Substring(0, 4));
                             int month = int.Parse(split2[1].Substring(4, 2));
                             int day = int.Parse(split2[1].Substring(6, 2));
@@ -3426,8 +3427,8 @@ namespace VALBERA.Module.Pressure
                         // fields of any count are ignored.
                         if (total > 3)
                         {
-                            lower = double.Parse(splits[total - 3]);
-                            upper = double.Parse(splits[total - 2]);
+                            lower = double.Parse(splits[total - 3], CultureInfo.InvariantCulture);
+                            upper = double.Parse(splits[total - 2], CultureInfo.InvariantCulture);
                             unit = (PressureUnit)Units.GetUnitByName(splits[total - 1]);
                             return true;
                         }
@@ -3480,8 +3481,8 @@ namespace VALBERA.Module.Pressure
                 if (splits.Length < 6) return false;
                 try
                 {
-                    lrv = double.Parse(splits[1]);
-                    urv = double.Parse(splits[2]);
+                    lrv = double.Parse(splits[1], CultureInfo.InvariantCulture);
+                    urv = double.Parse(splits[2], CultureInfo.InvariantCulture);
                     unit = Units.GetUnitByName(splits[3]) as PressureUnit;
                     if (unit == null)
                     {
