@@ -71,5 +71,15 @@ namespace VALBERA.Tests.Documenting
             Assert.Equal(0.1, zeroSpan[0].AbsoluteError.Value, 6);
             Assert.Equal(-0.1, zeroSpan[1].AbsoluteError.Value, 6);
         }
+
+        [Fact]
+        public void AScaledLoopDisplayerIsJudgedOnItsInputMappedOntoTheScale()
+        {
+            TRange input = new TRange("", 5, 3, 4, 20, ElectricUnit.mA);
+            ScaleConfig scale = new ScaleConfig(true, XferFunType.Linear, input, new TRange("", 5, 2, 0, 100, PressureUnit.kPa));
+            LoopDisplayer displayer = new LoopDisplayer("", "", "", "", "", "", "", CreationFlag.Local, input,
+                Isolator(ErrorCalType.Output).TError, null, Guid.Empty, 0, null, scale);
+            Assert.Equal(0.2, Point(12, 50.2).GetErrorResult(displayer).AbsoluteError.Value, 6);
+        }
     }
 }
