@@ -45,5 +45,31 @@ namespace VALBERA.Tests.Module
             manager.UpdateCurrentRange(20);
             Assert.Equal(100, manager.CurrentRange.URV, 6);
         }
+
+        [Fact]
+        public void MultiRangeModuleSkipsAGapAndMergesEachPairOfBandsThatShareARange()
+        {
+            var gap = PressureMultiRangeManager.CreateManager(false, new[]
+            {
+                new TPressureRange("low", 0, 100, PressureUnit.kPa, PressureType.Gauge, 6),
+                new TPressureRange("high", 200, 1000, PressureUnit.kPa, PressureType.Gauge, 6),
+            }, PressureUnit.kPa);
+            Assert.NotNull(gap);
+            gap.UpdateCurrentRange(500);
+            Assert.Equal(1000, gap.CurrentRange.URV, 6);
+
+            // Bands 0-50 and 50-100 both take A, 1000-1500 and 1500-2000 both take D.
+            var merged = PressureMultiRangeManager.CreateManager(false, new[]
+            {
+                new TPressureRange("A", 0, 100, PressureUnit.kPa, PressureType.Gauge, 6),
+                new TPressureRange("B", 0, 1000, PressureUnit.kPa, PressureType.Gauge, 6),
+                new TPressureRange("D", 50, 2000, PressureUnit.kPa, PressureType.Gauge, 6),
+                new TPressureRange("E", 1500, 5000, PressureUnit.kPa, PressureType.Gauge, 6),
+            }, PressureUnit.kPa);
+            merged.UpdateCurrentRange(1800);
+            Assert.Equal(2000, merged.CurrentRange.URV, 6);
+            merged.UpdateCurrentRange(4000);
+            Assert.Equal(5000, merged.CurrentRange.URV, 6);
+        }
     }
 }
