@@ -667,12 +667,12 @@ namespace VALBERA.Windows.Forms
                         brush = null;
 
                         // Font auto-fit: the size drops by 1 pt until the caption fits within 95%
-                        // of the available width. Each intermediate font is disposed, but never
-                        // this.Font. The loop has no lower size limit.
+                        // of the available width, or down to 1 pt. Each intermediate font is
+                        // disposed, but never this.Font.
                         SizeF size = e.Graphics.MeasureString(t, font);
                         if (this.AutoAdjustmentFont)
                         {
-                            while (size.Width > this.ClientRectangle.Width * 0.95f)
+                            while (size.Width > this.ClientRectangle.Width * 0.95f && font.Size > 1)
                             {
                                 Font oldFont = font;
                                 font = new Font(font.Name, font.Size - 1, font.Style);
