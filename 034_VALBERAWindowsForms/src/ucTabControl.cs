@@ -499,14 +499,14 @@ namespace VALBERA.Windows.Forms
             {
                 ucTabPage page = value as ucTabPage;
                 if (page != null)
-                    pages.Insert(index, page);
+                    Insert(index, page);
             }
 
             void IList.Remove(object value)
             {
                 ucTabPage page = value as ucTabPage;
                 if (page != null)
-                    pages.Remove(page);
+                    RemoveAt(pages.IndexOf(page));
             }
 
             /// <summary>
@@ -590,7 +590,7 @@ namespace VALBERA.Windows.Forms
             /// </summary>
             void IList.Clear()
             {
-                pages.Clear();
+                Clear();
             }
 
             bool IList.IsReadOnly
@@ -603,7 +603,7 @@ namespace VALBERA.Windows.Forms
 
             void IList.RemoveAt(int index)
             {
-                pages.RemoveAt(index);
+                RemoveAt(index);
             }
 
             int ICollection.Count
