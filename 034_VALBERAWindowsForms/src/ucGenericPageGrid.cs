@@ -769,7 +769,7 @@ namespace VALBERA.Windows.Forms
                 case GestureDoubleSelect:
 
                     Point pt;
-                    if (_selectedItemBindObj == null)
+                    if (!_IsListItemDown || _selectedItemBindObj == null)
                     {
                         // PointToClient converts the screen position to control coordinates, which
                         // the hit test needs.
@@ -777,7 +777,7 @@ namespace VALBERA.Windows.Forms
 
                         OnLButtonDown(pt);
                     }
-                    if (_selectedItemBindObj != null && OnItemClicked != null)
+                    if (_IsListItemDown && _selectedItemBindObj != null && OnItemClicked != null)
                     {
                         pt = base.PointToClient(new System.Drawing.Point((int)gi.ptsLocation.X, (int)gi.ptsLocation.Y));
                         OnLButtonUp(pt);
@@ -1311,6 +1311,7 @@ namespace VALBERA.Windows.Forms
                     if (SelectedIndex >= 0 && SelectedIndex < ItemsPerPage)
                     {
                         e.Handled = true;
+                        bool picked = false;
                         if (GetPageData != null)
                         {
                             _selectedIndexInPage = SelectedIndex;
@@ -1319,12 +1320,12 @@ namespace VALBERA.Windows.Forms
                             {
                                 Utils.TouchingSound();
                                 _selectedItemBindObj = itemsValue[_selectedIndexInPage];
+                                picked = true;
                                 DrawActiveItem(_selectedIndexInPage, _selectedItemBindObj, true);
                             }
                         }
-                        // Also guards against a cell without data: the bound object stays default,
-                        // so nothing is clicked.
-                        if (_selectedItemBindObj != null)
+                        // Also guards against a cell without data: nothing is clicked.
+                        if (picked)
                         {
                             if (OnItemClicked != null)
                                 OnItemClicked(_selectedItemBindObj);
