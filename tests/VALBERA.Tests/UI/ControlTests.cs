@@ -180,6 +180,27 @@ namespace VALBERA.Tests.UI
         }
 
         [Fact]
+        public void AMenuItemNarrowerThanItsCaptionStillPaints()
+        {
+            // The caption's room (30 px less the icon and margins) is below zero at any font size.
+            using (var item = new ucMenuItem { Size = new Size(30, 60), Layout = TextImageLayout.ImageRightText, Text = "Calibration" })
+            using (var bmp = new Bitmap(30, 60))
+                item.DrawToBitmap(bmp, new Rectangle(0, 0, 30, 60));
+        }
+
+        [Fact]
+        public void EnterChecksTheHighlightedRowOfACheckListWithNoClickHandler()
+        {
+            using (var list = new ucPageList<string> { Size = new Size(480, 420), TotalItemCount = 2 })
+            {
+                list.GetPageData = page => new List<string> { "PT100", "PT1000" };
+                list.ItemStyle = ListItemStyle.Check;
+                Assert.True(list.ProcessKeyUp(new XKeyEventArgs(Keys.Enter)));
+                Assert.Single(list.GetCheckedValues());
+            }
+        }
+
+        [Fact]
         public void ALogChartDrawsALineWhereItsAxesPlaceThePoints()
         {
             using (var chart = new VALBERA.UI.Components.Chart.ucLogChart { Size = new Size(200, 150), BackColor = Color.Black })
