@@ -235,6 +235,7 @@ namespace VALBERA.App.MultiChannelController.Form
                             }
                             else
                             {
+                                this.channels.RemoveAt(isHaveClock ? this.channels.Count - 2 : this.channels.Count - 1);
                                 Sound.Error();
                             }
                         }
