@@ -213,8 +213,12 @@ namespace VALBERA.App.MultiChannelController.Form {
                 }
                 using (MultiChannelTestRunningForm form = new MultiChannelTestRunningForm(this._channels)) {
                     ScreenLocker.Entity.Enabled = true;
-                    form.ShowDialog();
-                    ScreenLocker.Entity.Enabled = false;
+                    try {
+                        form.ShowDialog();
+                    }
+                    finally {
+                        ScreenLocker.Entity.Enabled = false;
+                    }
                     this.Close();
                 }
             }
