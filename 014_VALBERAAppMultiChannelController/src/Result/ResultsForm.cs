@@ -614,8 +614,14 @@ namespace VALBERA.App.MultiChannelController.Result
                     form = new MultiChannelTestRunningForm(channels);
                     // The screen locker is enabled only while the running screen is shown.
                     ScreenLocker.Entity.Enabled = true;
-                    form.ShowDialog();
-                    ScreenLocker.Entity.Enabled = false;
+                    try
+                    {
+                        form.ShowDialog();
+                    }
+                    finally
+                    {
+                        ScreenLocker.Entity.Enabled = false;
+                    }
                     // Clearing the reference after the dialog returns lets the next run request
                     // open a new running screen.
                     form = null;
