@@ -62,14 +62,17 @@ namespace VALBERA.App.MultiChannelController
                 // Restores the mode saved before switching to the multi-channel mode, so the saved
                 // value must be read before the switch.
                 ChannelManager.Entity.Mode = mManagerMode;
-                ScreenLocker.Entity.Enabled = false;
             }
             catch (Exception e)
             {
                 // If any step throws, the steps after it are skipped, so the mode may stay
-                // in the multi-channel mode and the screen may stay locked.
+                // in the multi-channel mode.
                 LogHelper.WriteDebug(typeof(MultiChannelControllerApp), e.StackTrace);
 
+            }
+            finally
+            {
+                ScreenLocker.Entity.Enabled = false;
             }
         }
     }
