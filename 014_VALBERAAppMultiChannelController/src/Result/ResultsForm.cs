@@ -507,7 +507,15 @@ namespace VALBERA.App.MultiChannelController.Result
                 string oStr = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
-                MultiChannelHeader header = Newtonsoft.Json.JsonConvert.DeserializeObject<MultiChannelHeader>(oStr);
+                MultiChannelHeader header = null;
+                try
+                {
+                    header = Newtonsoft.Json.JsonConvert.DeserializeObject<MultiChannelHeader>(oStr);
+                }
+                catch (Newtonsoft.Json.JsonException ex)
+                {
+                    SelreFen.IO.Log.LogHelper.WriteDebug(typeof(ResultsForm), ex.StackTrace);
+                }
                 List<BaseChannels.BaseChannel> selectChannels = new List<BaseChannels.BaseChannel>();
                 if (header != null)
                 {
