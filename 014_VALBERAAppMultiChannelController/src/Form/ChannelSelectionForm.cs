@@ -347,11 +347,7 @@ namespace VALBERA.App.MultiChannelController.Form
                 // UI thread, and controls must only be touched on it.
                 LoadChannels();
             }, delegate() {
-                VALBERA.Module.Pressure.ExternalModules.Entity.ExtPA.OnModuleStatusChanged -=
-               new OnModuleStatusChangedEventHandler( ExtP_OnModuleStatusChanged );
-
-                VALBERA.Module.Pressure.ExternalModules.Entity.ExtPB.OnModuleStatusChanged -=
-                    new OnModuleStatusChangedEventHandler( ExtP_OnModuleStatusChanged );
+                RegisterPEvent( false );
             } );
 
         }
