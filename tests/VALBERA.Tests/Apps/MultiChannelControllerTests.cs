@@ -128,6 +128,37 @@ namespace VALBERA.Tests.Apps
         }
 
         /// <summary>
+        /// A saved channel list naming a function no module has still opens the screen: its
+        /// loading message closes and the screen takes the next load.
+        /// </summary>
+        [Fact]
+        public void AnUnknownSavedChannelLeavesNoLoadingMessage()
+        {
+            ManagerMode mode = ChannelManager.Entity.Mode;
+            string channels = Config.Channels, name = Config.Name, guid = Config.Guid;
+            System.Collections.IDictionary splashings = (System.Collections.IDictionary)typeof(GlobalPopupManager).GetField("splashings", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            try
+            {
+                Config.Channels = FunctionType.FF.ToString();
+                Config.Name = "";
+                Config.Guid = "";
+                Thread ui = AppUi.Open(() => new MultiChannelControllerApp().Open());
+                MultiChannelTestRunningNewForm form = AppUi.WaitFor<MultiChannelTestRunningNewForm>();
+                SpinWait.SpinUntil(() => splashings.Count == 0 && !(bool)AppUi.Field(form, "isLoading"), 10000);
+                Assert.Empty(splashings);
+                Assert.False((bool)AppUi.Field(form, "isLoading"));
+                Leave(form, ui);
+            }
+            finally
+            {
+                Config.Channels = channels;
+                Config.Name = name;
+                Config.Guid = guid;
+                ChannelManager.Entity.Mode = mode;
+            }
+        }
+
+        /// <summary>
         /// Each channel the channel picker can offer comes back from its module by its saved name,
         /// also with one stray character at its end, and so do the external modules' and the
         /// other product's names for them; a function the switch does not list comes back as none.
