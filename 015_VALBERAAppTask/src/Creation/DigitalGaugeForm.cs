@@ -262,7 +262,6 @@ namespace VALBERA.App.Task.Creation
 			else
 			{
 				_pressureType = DPGProfile.PType;
-				_pressureType = SelreFen.Application.Core.PressureType.Gauge;
 				// With no profile-driven unit, the default range is taken in kPa.
 				var tmpRange = GetInputRange(DPGProfile, SelreFen.Application.Core.PressureUnit.kPa);
 				_range = new VALBERA.Module.Common.TPressureRange("", tmpRange.LRV, tmpRange.URV, (SelreFen.Application.Core.PressureUnit)tmpRange.Unit, _pressureType, tmpRange.Digits);
