@@ -296,7 +296,6 @@ namespace VALBERA.App.Task.Creation
             else
             {
                 _pressureType = IPProfile.PType;
-                _pressureType = PressureType.Gauge;
                 // Defaults are read from the profile, with mA and kPa passed as units.
                 inPutRange = GetInputRange(IPProfile, ElectricUnit.mA);
                 TRange tempRange = GetOutputRange(IPProfile, PressureUnit.kPa);
