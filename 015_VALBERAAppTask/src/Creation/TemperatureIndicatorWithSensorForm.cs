@@ -205,7 +205,7 @@ namespace VALBERA.App.Task.Creation
             if (this.CreationMode == CreationMode.VIEW)
             {
                 liName.Enabled = liSN.Enabled = liOwner.Enabled = lbManufacturer.Enabled = liLocation.Enabled = liModel.Enabled = liNote.Enabled
-                 = liInPut.Enabled = liSensor.Enabled = liWires.Enabled = liCjcType.Enabled = liCjcValue.Enabled = liAccuracy.Enabled = false;
+                 = liInPut.Enabled = liSensor.Enabled = liWires.Enabled = liCjcType.Enabled = liCjcSensor.Enabled = liCjcValue.Enabled = liAccuracy.Enabled = false;
                 btnSave.Visible = false;
                 btnMenu.Visible = btnExecute.Visible = true;
                 liName.ItemStyle = liSN.ItemStyle = liOwner.ItemStyle = lbManufacturer.ItemStyle = liLocation.ItemStyle = liModel.ItemStyle = liNote.ItemStyle
@@ -218,7 +218,7 @@ namespace VALBERA.App.Task.Creation
                 // descriptive text fields stay editable.
                 if (RefTask.Instrument.ResultCount > 0)
                 {
-                    liInPut.Enabled = liSensor.Enabled = liWires.Enabled = liCjcType.Enabled = liCjcValue.Enabled = liAccuracy.Enabled = false;
+                    liInPut.Enabled = liSensor.Enabled = liWires.Enabled = liCjcType.Enabled = liCjcSensor.Enabled = liCjcValue.Enabled = liAccuracy.Enabled = false;
 
                     liInPut.ItemStyle = liSensor.ItemStyle = liCjcValue.ItemStyle = liAccuracy.ItemStyle = ListItemStyle.EDITABLE;
 
@@ -328,9 +328,9 @@ namespace VALBERA.App.Task.Creation
             liCjcSensor.Visible = false;
             liWires.Visible = false;
 
-            // Only in NEW mode is the wires combo unlocked again here. In other modes a lock set
-            // by the default branch or by InitTabControl stays.
-            if (CreationMode == CreationMode.NEW)
+            // In NEW mode, and in EDIT without results, the wires combo is unlocked again here.
+            // Otherwise a lock set by the default branch or by InitTabControl stays.
+            if (CreationMode == CreationMode.NEW || (CreationMode == CreationMode.EDIT && RefTask.Instrument.ResultCount == 0))
             {
                 liWires.Enabled = true;
                 liWires.TailImageVisible = true;
@@ -499,7 +499,7 @@ namespace VALBERA.App.Task.Creation
         {
             using (VALBERA.UI.Components.NumericBox numberBox = new VALBERA.UI.Components.NumericBox())
             {
-                numberBox.Value = (double)_CjcFixed;
+                numberBox.Value = (double)SelreFen.Application.Core.Unit.Convert(_CjcFixed, TemperatureUnit.C, _InputRange.Unit);
                 numberBox.Decimals = _InputRange.Decimals;
                 // Allowed fixed CJC range is -80 to 300 °C, converted into the input range unit
                 // for display and entry.
@@ -599,9 +599,9 @@ namespace VALBERA.App.Task.Creation
             }
             catch (System.Exception ex)
             {
-                // Any failure while building or storing is only logged. The method still returns
-                // true; false comes only from an empty name or serial number.
+                // Any failure while building or storing is logged, and the method returns false.
                 SelreFen.IO.Log.LogHelper.WriteDebug(typeof(VALBERA.Documenting.Instruments.Temperature.TemperatureIndicatorWithSensor), ex.StackTrace);
+                return false;
             }
             return true;
         }
