@@ -369,7 +369,7 @@ namespace VALBERA.App.Task.CreationProfile
         public static TemperatureSwitchWithSensorCreationSettings TIProfile = new TemperatureSwitchWithSensorCreationSettings(
             "TSWS-000", 0, 10, 6, TemperatureUnit.C.Id,
             5, SwitchSetActionType.DeadbandInRange, 0.0, 0.1f, 0.5,
-            false, RTD.Pt10_385.Name, RTD.Pt100_385.Sn, 0, CJCType.EnableInner, "", "");
+            false, RTD.Pt100_385.Name, RTD.Pt100_385.Sn, 0, CJCType.EnableInner, "", "");
         #endregion
     }
 }
