@@ -178,10 +178,9 @@ namespace VALBERA.Documenting.Instruments
                 this.KParam = flow.KParam;
                 this.PermissibleeError = flow.PermissibleeError;
                 // The Hz input range comes from TotalFlow / KParam, capped at 99999. TotalFlow 500
-                // with KParam 0.1 gives 5000, while 20000 / 0.1 = 200000 is capped. With KParam 0,
-                // a positive TotalFlow gives infinity, which is capped. A TotalFlow of 0 as well
-                // gives NaN, which Math.Min passes through.
-                InputRange = new TRange("", 3, 0, Math.Min(99999, TotalFlow / KParam), ElectricUnit.Hz, "", 0, 99999);
+                // with KParam 0.1 gives 5000, while 20000 / 0.1 = 200000 is capped. With KParam 0
+                // the upper value is 99999.
+                InputRange = new TRange("", 3, 0, KParam == 0 ? 99999 : Math.Min(99999, TotalFlow / KParam), ElectricUnit.Hz, "", 0, 99999);
                 // The output range always uses the fixed 99999 with the current FlowUnit.
                 OutputRange = new TRange("", 6, 0, 99999, this.FlowUnit, "", 0, 99999);
 
@@ -235,7 +234,7 @@ namespace VALBERA.Documenting.Instruments
             this.KParam = diInstrument.KParam;
             this.PermissibleeError = diInstrument.PermissibleeError;
             // Uses the same derived ranges as Edit, so a loaded integrator matches an edited one.
-            InputRange = new TRange("", 3, 0, Math.Min(99999, TotalFlow / KParam), ElectricUnit.Hz, "", 0, 99999);
+            InputRange = new TRange("", 3, 0, KParam == 0 ? 99999 : Math.Min(99999, TotalFlow / KParam), ElectricUnit.Hz, "", 0, 99999);
             OutputRange = new TRange("", 6, 0, 99999, this.FlowUnit, "", 0, 99999);
         }
 
