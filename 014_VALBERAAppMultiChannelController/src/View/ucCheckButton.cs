@@ -783,14 +783,11 @@ namespace VALBERA.App.MultiChannelController.View
         /// <param name="e">用于事件数据的 MouseEventArgs</param>
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            if (holdTimer != null)
+                holdTimer.Enabled = false;
             if (Enabled && !Locked)
             {
                 Active = false;
-                if (HoldEnable)
-                {
-                    if (holdTimer != null)
-                        holdTimer.Enabled = false;
-                }
                 base.OnMouseUp(e);
             }
         }
