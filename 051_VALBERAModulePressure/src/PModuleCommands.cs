@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using VALBERA.Module.Base;
@@ -241,8 +242,8 @@ namespace VALBERA.Module.Pressure
                             // The alias is removed from both bounds, so the upper bound must use
                             // the same unit as the lower one. An unknown alias returns false and
                             // leaves the outputs at NaN and 0.
-                            lower = float.Parse(items[0].Trim().Replace(unitAlias, string.Empty));
-                            upper = float.Parse(items[1].Trim().Replace(unitAlias, string.Empty));
+                            lower = float.Parse(items[0].Trim().Replace(unitAlias, string.Empty), CultureInfo.InvariantCulture);
+                            upper = float.Parse(items[1].Trim().Replace(unitAlias, string.Empty), CultureInfo.InvariantCulture);
                             if (items.Length >= 3)
                                 type = items[2].Trim().Convert();
                             // accuracy stays empty when the fourth field is missing or not
@@ -397,7 +398,7 @@ namespace VALBERA.Module.Pressure
                 {
                     // A non-numeric value still returns true, with NaN and the unit text.
                     if (items[0].IsNumber())
-                        value = float.Parse(items[0]);
+                        value = float.Parse(items[0], CultureInfo.InvariantCulture);
                     else
                         value = float.NaN;
                     unit = items[1];
@@ -423,7 +424,7 @@ namespace VALBERA.Module.Pressure
                     if (items.Length >= 2)
                     {
                         if (items[0].IsNumber())
-                            value = float.Parse(items[0]);
+                            value = float.Parse(items[0], CultureInfo.InvariantCulture);
                         else
                             value = float.NaN;
                         unit = items[1];
@@ -448,7 +449,7 @@ namespace VALBERA.Module.Pressure
             {
                 // The last three characters are dropped before parsing. Parse errors are not
                 // caught here and reach the caller.
-                value = float.Parse(response.DataStr.Substring(0, response.DataStr.Length - 3));
+                value = float.Parse(response.DataStr.Substring(0, response.DataStr.Length - 3), CultureInfo.InvariantCulture);
                 return true;
             }
             return false;
@@ -485,7 +486,7 @@ namespace VALBERA.Module.Pressure
                     // that space, which float.Parse skips. With no space the index is -1,
                     // Substring throws, and the catch handles it.
                     int index = response.DataStr.LastIndexOf(' ');
-                    upper = float.Parse(response.DataStr.Substring(index, response.DataStr.Length - index));
+                    upper = float.Parse(response.DataStr.Substring(index, response.DataStr.Length - index), CultureInfo.InvariantCulture);
                 }
                 else
                     return false;
@@ -493,7 +494,7 @@ namespace VALBERA.Module.Pressure
                      new iUniversalPolicy(iUniversalTextStyle.rstrip)) as iUniversalResponse;
                 if (iUniversalResponse.IsStatusOk(response))
                 {
-                    lower = float.Parse(response.DataStr);
+                    lower = float.Parse(response.DataStr, CultureInfo.InvariantCulture);
                 }
                 else
                     return false;
@@ -833,7 +834,7 @@ namespace VALBERA.Module.Pressure
                     T_knull = BitConverter.ToInt32(resultBytes, 4);
                     P_krough = BitConverter.ToInt32(resultBytes, 8);
                     P_knull = BitConverter.ToInt32(resultBytes, 12);
-                    A_D_full_scale = BitConverter.ToInt32(resultBytes, 12);
+                    A_D_full_scale = BitConverter.ToInt32(resultBytes, 16);
                     return true;
                 }
             }
@@ -2178,8 +2179,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        ref_kPa = float.Parse(items[1].Trim());
-                        cal_kPa = float.Parse(items[2].Trim());
+                        ref_kPa = float.Parse(items[1].Trim(), CultureInfo.InvariantCulture);
+                        cal_kPa = float.Parse(items[2].Trim(), CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -2213,8 +2214,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        ref_kPa = float.Parse(items[1].Trim());
-                        cal_kPa = float.Parse(items[2].Trim());
+                        ref_kPa = float.Parse(items[1].Trim(), CultureInfo.InvariantCulture);
+                        cal_kPa = float.Parse(items[2].Trim(), CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -2248,8 +2249,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        ref_kPa = float.Parse(items[1].Trim());
-                        cal_kPa = float.Parse(items[2].Trim());
+                        ref_kPa = float.Parse(items[1].Trim(), CultureInfo.InvariantCulture);
+                        cal_kPa = float.Parse(items[2].Trim(), CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -2548,7 +2549,7 @@ namespace VALBERA.Module.Pressure
                     {
                         try
                         {
-                            float fPressure = float.Parse(infooneitem[0]);
+                            float fPressure = float.Parse(infooneitem[0], CultureInfo.InvariantCulture);
                             int year = int.Parse(infooneitem[1].Substring(0, 4));
                             int month = int.Parse(infooneitem[1].Substring(4, 2));
                             int day = int.Parse(infooneitem[1].Substring(6, 2));
@@ -2610,8 +2611,8 @@ namespace VALBERA.Module.Pressure
                 {
                     try
                     {
-                        lrv = Double.Parse(items[1]);
-                        urv = Double.Parse(items[2]);
+                        lrv = Double.Parse(items[1], CultureInfo.InvariantCulture);
+                        urv = Double.Parse(items[2], CultureInfo.InvariantCulture);
                         unit = Units.GetUnitByName(items[3]) as PressureUnit;
                         if (unit == null)
                         {
