@@ -247,6 +247,8 @@ namespace VALBERA.Tests.Apps
                 // The error segment spans the input range; 0 / 0 pulses must not make it NaN.
                 Instrument saved = InstrumentTableManager.Load(form.RefTask.Instrument.ID);
                 Assert.Equal(99999, saved.TError.Errors[0].SegmentInfo.Upper.Value);
+                // The loaded integrator works its input range out again from the same values.
+                Assert.Equal(99999, ((FlowIntegrator)saved).InputRange.URV);
             });
         }
 
