@@ -138,6 +138,7 @@ namespace VALBERA.App.DataLogger
             if ((double.IsNaN(_min)) && (double.IsNaN(_max)) && point.PointType == DPointType.Normal)
             {
                 _max = _min = point.Y;
+                _maxText = _minText = point.Text;
                 _standardDeviation = _peakToPeak = _average = 0;
             }
 
