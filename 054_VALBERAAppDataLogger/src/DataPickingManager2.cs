@@ -528,7 +528,7 @@ namespace VALBERA.App.DataLogger
                     }
 
                     dimInterval = (scale) * Math.Pow(10, timeLevel);
-                    startDim = VALBERA.Core.Helper.Floor(minValue - (((dimInterval * 5) + minValue - maxValue) / 2), -orig);
+                    startDim = VALBERA.Core.Helper.Floor(minValue - (((dimInterval * maxScale) + minValue - maxValue) / 2), -orig);
                     startDim = startDim - startDim % Math.Pow(10, timeLevel);
                     endDim = startDim + maxScale * dimInterval;
 
