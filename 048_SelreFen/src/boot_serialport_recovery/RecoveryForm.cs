@@ -372,7 +372,8 @@ namespace boot_serialport_recovery
                     }
 
 
-                    zip.Extract(_backupPath, "ZIP_PASSWORD_PLACEHOLDER", _targetPath);
+                    if (!zip.Extract(_backupPath, "ZIP_PASSWORD_PLACEHOLDER", _targetPath))
+                        throw new IOException("Extract failed: " + _backupPath);
 
                     #region 
                     var localDataBackUpFeildPath = "\\SD Card\\BackUp\\data";
