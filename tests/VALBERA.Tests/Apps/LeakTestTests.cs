@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using VALBERA.App.LeakTest;
+using VALBERA.App.LeakTest.Result;
+using VALBERA.Core;
 using VALBERA.Module.Pressure;
 using VALBERA.UI.Components.Chart;
 using VALBERA.Windows.Forms;
@@ -59,6 +62,42 @@ namespace VALBERA.Tests.Apps
             // The start's reading, then one a second of the wait and the test: 4 in all.
             Assert.Contains("running True", printed);
             Assert.Contains("complete True 4", printed);
+        }
+
+        // A saved result whose data file is gone, on the results screens.
+        [Fact]
+        public void TheResultsScreensStayUsable()
+        {
+            string header = FilePath.LeakTestHeader + "\\results.json";
+            Directory.CreateDirectory(FilePath.LeakTestHeader);
+            ResultInfo.SaveProfile(header, new ResultInfo { Name = "results", StartTime = DateTime.Now, UnitID = global::SelreFen.Application.Core.PressureUnit.kPa.Id, TUnitId = 1001 });
+            try
+            {
+                // Delete mode, all of the page chosen and then none, then back: Run starts a test again.
+                using (ResultsForm list = new ResultsForm(true))
+                {
+                    list.Show();
+                    Control left = (Control)AppUi.Field(list, "btnLeft"), run = (Control)AppUi.Field(list, "btnRight");
+                    foreach (Control button in new[] { left, left, left, ((VALBERA.UI.Components.ucTitleBar)AppUi.Field(list, "titleBar")).LeftButton })
+                    {
+                        AppUi.Tap(button);
+                        Application.DoEvents();
+                    }
+                    Assert.True(run.Enabled);
+                }
+                // With no data to page through, the data view shows no page indicator to tap.
+                using (ResultInfosForm info = new ResultInfosForm("results"))
+                {
+                    info.Show();
+                    AppUi.Tap((Control)AppUi.Field(info, "btnResultDetails"));
+                    Application.DoEvents();
+                    Assert.False(((Control)AppUi.Field(info, "pageIndicator")).Visible);
+                }
+            }
+            finally
+            {
+                File.Delete(header);
+            }
         }
     }
 }
