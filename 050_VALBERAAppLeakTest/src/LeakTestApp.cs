@@ -177,6 +177,7 @@ namespace VALBERA.App.LeakTest
             if (iEnd > dataCount) return null;
 
             List<string> infos = new List<string>();
+            if (!Directory.Exists(FilePath.LeakTestHeader)) return infos;
             DirectoryInfo diHeaders = new DirectoryInfo(FilePath.LeakTestHeader);
             FileInfo[] diINFO = diHeaders.GetFiles();
             string headerResult = string.Empty;
