@@ -404,15 +404,21 @@ namespace VALBERA.App.PSVTest
                 {
                     // The screen lock is on only while configuration and the test run are shown.
                     ScreenLocker.Entity.Enabled = true;
-                    if (setup.ShowDialog() == DialogResult.OK)
+                    try
                     {
-                        VALBERA.Module.Pressure.PressureModule module = setup._currentModule;
-                        module.PUnit = setup._unit;
-                        module.PType = setup._pType;
-                        RunningForm runningForm = new RunningForm(module);
-                        runningForm.ShowDialog();
+                        if (setup.ShowDialog() == DialogResult.OK)
+                        {
+                            VALBERA.Module.Pressure.PressureModule module = setup._currentModule;
+                            module.PUnit = setup._unit;
+                            module.PType = setup._pType;
+                            RunningForm runningForm = new RunningForm(module);
+                            runningForm.ShowDialog();
+                        }
                     }
-                    ScreenLocker.Entity.Enabled = false;
+                    finally
+                    {
+                        ScreenLocker.Entity.Enabled = false;
+                    }
                 }
                 // The list is reloaded because a finished run may have saved a new header file.
                 GetAllInfos();

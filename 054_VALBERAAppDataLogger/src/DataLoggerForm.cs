@@ -334,9 +334,15 @@ namespace VALBERA.App.DataLogger
                             // this form closes.
                             ScreenLocker.Entity.Enabled = true;
                             PowerManager.SetAutoSleepEnable(false);
-                            runningForm.ShowDialog();
-                            ScreenLocker.Entity.Enabled = false;
-                            PowerManager.SetAutoSleepEnable(true);
+                            try
+                            {
+                                runningForm.ShowDialog();
+                            }
+                            finally
+                            {
+                                ScreenLocker.Entity.Enabled = false;
+                                PowerManager.SetAutoSleepEnable(true);
+                            }
                             this.Close();
                         }
                     }

@@ -30,8 +30,14 @@ namespace VALBERA.App.AnologTransmitter
                 {
                     // Screen locking is enabled only while the modal dialog blocks.
                     ScreenLocker.Entity.Enabled = true;
-                    form.ShowDialog();
-                    ScreenLocker.Entity.Enabled = false;
+                    try
+                    {
+                        form.ShowDialog();
+                    }
+                    finally
+                    {
+                        ScreenLocker.Entity.Enabled = false;
+                    }
                 }
             }
             catch (Exception ex)

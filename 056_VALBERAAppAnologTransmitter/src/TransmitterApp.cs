@@ -27,8 +27,14 @@ namespace VALBERA.App.AnologTransmitter
                 ScreenLocker.Entity.Enabled = true;
                 // ShowDialog blocks until the form closes, so the screen stays locked only while
                 // the dialog is open.
-                configForm.ShowDialog();
-                ScreenLocker.Entity.Enabled = false;
+                try
+                {
+                    configForm.ShowDialog();
+                }
+                finally
+                {
+                    ScreenLocker.Entity.Enabled = false;
+                }
             }
             ChannelManager.Entity.Mode = mode;
         }

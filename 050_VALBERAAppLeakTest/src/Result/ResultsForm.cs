@@ -470,9 +470,15 @@ namespace VALBERA.App.LeakTest.Result
                         ScreenLocker.Entity.Enabled = true;
                         // 啟動 --> 開始測試
                         LeakTest.Entity.TestConfig = form.Config;
-                        using (var test = new MainForm())
-                            test.ShowDialog();
-                        ScreenLocker.Entity.Enabled = false;
+                        try
+                        {
+                            using (var test = new MainForm())
+                                test.ShowDialog();
+                        }
+                        finally
+                        {
+                            ScreenLocker.Entity.Enabled = false;
+                        }
                         // The new test adds a header file, so the list, the grid count and the
                         // page indicator are rebuilt from disk.
                         _fileInfos.Clear();

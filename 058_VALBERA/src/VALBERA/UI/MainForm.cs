@@ -247,8 +247,14 @@ namespace VALBERA.UI
                 // measure menu uses them from inside the dialog.
                 ucMeasureMenu.ShowHartForms = HartFormManager.ShowHartForms;
                 ucMeasureMenu.ShowFFPAForms = FieldbusFormManager.ShowFieldbusForms;
-                frm.ShowDialog();
-                ScreenLocker.Entity.Enabled = false;
+                try
+                {
+                    frm.ShowDialog();
+                }
+                finally
+                {
+                    ScreenLocker.Entity.Enabled = false;
+                }
                 this.CalibratorForm = null;
             }
             ChannelManager.Entity.Mode = ManagerMode.NormalMode;
