@@ -743,14 +743,14 @@ namespace App.Updater
                                 dlg.ShowDialog();
                                 if (!string.IsNullOrEmpty(dlg.SelectedItem))
                                 {
-                                    serviceVersionInfo.ExtCCAModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(dlg.SelectedItem);
-                                    serviceVersionInfo.ExtCCAModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(dlg.SelectedItem);
+                                    serviceVersionInfo.ExtCOAModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(dlg.SelectedItem);
+                                    serviceVersionInfo.ExtCOAModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(dlg.SelectedItem);
                                     serviceVersionInfo.IsExtCCAModuleUpdate = false;
                                     serviceVersionInfo.IsExtCOAModuleUpdate = true;
 
-                                    serviceVersionInfo.ExtCCBModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(dlg.SelectedItem);
-                                    serviceVersionInfo.ExtCCBModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(dlg.SelectedItem);
-                                    serviceVersionInfo.ExtCCModuleFilePath = dlg.SelectedItem;
+                                    serviceVersionInfo.ExtCOBModuleFWVersion = ExtCO_CSTLoader.GetFWVersion(dlg.SelectedItem);
+                                    serviceVersionInfo.ExtCOBModuleHWVersion = ExtCO_CSTLoader.GetHWVersion(dlg.SelectedItem);
+                                    serviceVersionInfo.ExtCOModuleFilePath = dlg.SelectedItem;
                                     serviceVersionInfo.IsExtCCBModuleUpdate = false;
                                     serviceVersionInfo.IsExtCOBModuleUpdate = true;
                                 }
