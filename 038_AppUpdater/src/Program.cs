@@ -90,10 +90,8 @@ namespace App.Updater
             ServiceVersionInfo v = info.VersionInfo;
             info.FullFileNameFirmwareExtCCAMoule = v.IsExtCCAModuleUpdate ? v.ExtCCModuleFilePath : string.Empty;
             info.FullFileNameFirmwareExtCCBMoule = v.IsExtCCBModuleUpdate ? v.ExtCCModuleFilePath : string.Empty;
-            // Without version matching GetVersions leaves the ExtCO package in the ExtCC path.
-            string extCOFile = string.IsNullOrEmpty(v.ExtCOModuleFilePath) ? v.ExtCCModuleFilePath : v.ExtCOModuleFilePath;
-            info.FullFileNameFirmwareExtCOAMoule = v.IsExtCOAModuleUpdate ? extCOFile : string.Empty;
-            info.FullFileNameFirmwareExtCOBMoule = v.IsExtCOBModuleUpdate ? extCOFile : string.Empty;
+            info.FullFileNameFirmwareExtCOAMoule = v.IsExtCOAModuleUpdate ? v.ExtCOModuleFilePath : string.Empty;
+            info.FullFileNameFirmwareExtCOBMoule = v.IsExtCOBModuleUpdate ? v.ExtCOModuleFilePath : string.Empty;
 
             if (v.IsEMModuleUpdate)
                 info.EMModuleResult = Upgrade("AppUpdate_Electricity_Measure", EM_CSTLoader.Entity, v.EMModuleFilePath, info.EMModuleResetType);
