@@ -69,7 +69,7 @@ namespace App.DDLibraryUpdater
 
 		/// <summary>
 		/// Every public method reloads boot.data before its native call, so each reads the file's
-		/// current state rather than one cached at startup. The load result is not checked.
+		/// current state rather than one cached at startup. Only a slot change checks the load result.
 		/// </summary>
 		public static String GetSlotName(uint index)
 		{
@@ -95,12 +95,14 @@ namespace App.DDLibraryUpdater
 			return _GetBackupSlot();
 		}
 		/// <summary>
-		/// Returns true only when the native call returns 0. Any other value means the active slot
-		/// was not set.
+		/// Returns true only when the boot data loads and the native call returns 0. Any other
+		/// value means the active slot was not set.
 		/// </summary>
 		public static bool SetCurrentSlot(uint index)
 		{
 			int result = _LoadBootData(Boot_Data);
+			if (result != 0)
+				return false;
 
 			return (_SetActiveBootSlot(index) == 0);
 		}
