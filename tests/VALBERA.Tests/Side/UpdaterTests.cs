@@ -83,6 +83,7 @@ namespace VALBERA.Tests.Side
                 File.WriteAllBytes(Path.Combine(service, "EM", "EM.bin"), image);
                 Directory.CreateDirectory(Path.Combine(device, "boot_a"));
                 File.WriteAllText(Path.Combine(device, "boot_a", "VALBERA.exe"), "old");
+                File.WriteAllText(Path.Combine(device, "boot.data"), "0");
 
                 // This process keeps a display connection open while the updater runs: Xvfb resets,
                 // dropping new connections for a moment, when its last client goes.
