@@ -118,6 +118,43 @@ namespace VALBERA.Tests.FieldBus
             Assert.Equal(typeof(HartDDDevice), classOf(0x26, 0x12, 1));
         }
 
+        /// <summary>A device on the loop that answers each request with the request's own data.</summary>
+        private class EchoingDevice : MemoryStream
+        {
+            public byte[] Sent;
+
+            public override void Write(byte[] buffer, int offset, int count)
+            {
+                int d = Array.IndexOf(buffer, (byte)0x82, offset);
+                Sent = buffer.Skip(d + 8).Take(buffer[d + 7]).ToArray();
+                var reply = new System.Collections.Generic.List<byte> { 0x86 };
+                reply.AddRange(buffer.Skip(d + 1).Take(6));
+                reply.AddRange(new byte[] { (byte)(Sent.Length + 2), 0, 0 });
+                reply.AddRange(Sent);
+                reply.Add(reply.Aggregate((byte)0, (x, y) => (byte)(x ^ y)));
+                SetLength(0);
+                base.Write(new byte[] { 0xFF, 0xFF }.Concat(reply).ToArray(), 0, reply.Count + 2);
+                Position = 0;
+            }
+        }
+
+        // A temperature transmitter's sensor types go out as class and index in that class
+        // (191); the sensor 1 type that its reply echoes is resent as it was with sensor 2's.
+        [Fact]
+        public void ASensorTypeWrittenIsResentWithTheOtherSensor()
+        {
+            var hart = new Hart();
+            var device = (HartTemperatureTransmitterDevice)HartService.CreateDevice(hart, new UniqueIdentifier(0, new byte[] { 254, 0x17, 0x22, 5, 5, 5, 1, 8, 0, 0, 0, 1 }));
+            hart.Devices.Add(device);
+            var loop = new EchoingDevice();
+            hart.DataLink.Port = loop;
+
+            device.SensorType01 = 11;
+            Assert.Equal(new byte[] { 2, 1, 4, 0 }, loop.Sent);
+            device.SensorType02 = 31;
+            Assert.Equal(new byte[] { 2, 1, 4, 0 }, loop.Sent);
+        }
+
         [Fact]
         public void PackedTextAndDatesAreHartEncodings()
         {
