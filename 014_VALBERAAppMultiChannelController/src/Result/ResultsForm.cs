@@ -507,7 +507,15 @@ namespace VALBERA.App.MultiChannelController.Result
                 string oStr = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
-                MultiChannelHeader header = Newtonsoft.Json.JsonConvert.DeserializeObject<MultiChannelHeader>(oStr);
+                MultiChannelHeader header = null;
+                try
+                {
+                    header = Newtonsoft.Json.JsonConvert.DeserializeObject<MultiChannelHeader>(oStr);
+                }
+                catch (Newtonsoft.Json.JsonException ex)
+                {
+                    SelreFen.IO.Log.LogHelper.WriteDebug(typeof(ResultsForm), ex.StackTrace);
+                }
                 List<BaseChannels.BaseChannel> selectChannels = new List<BaseChannels.BaseChannel>();
                 if (header != null)
                 {
@@ -614,8 +622,14 @@ namespace VALBERA.App.MultiChannelController.Result
                     form = new MultiChannelTestRunningForm(channels);
                     // The screen locker is enabled only while the running screen is shown.
                     ScreenLocker.Entity.Enabled = true;
-                    form.ShowDialog();
-                    ScreenLocker.Entity.Enabled = false;
+                    try
+                    {
+                        form.ShowDialog();
+                    }
+                    finally
+                    {
+                        ScreenLocker.Entity.Enabled = false;
+                    }
                     // Clearing the reference after the dialog returns lets the next run request
                     // open a new running screen.
                     form = null;

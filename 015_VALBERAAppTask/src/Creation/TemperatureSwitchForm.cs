@@ -311,7 +311,7 @@ namespace VALBERA.App.Task.Creation
             {
                 this.liName.Enabled = this.liSN.Enabled = this.liOwner.Enabled =
                     this.lbManufacturer.Enabled = this.liLocation.Enabled = this.liModel.Enabled = this.liNote.Enabled = false;
-                this.liWires.Enabled = this.liCjcType.Enabled= this.liCjcValue.Enabled =
+                this.liWires.Enabled = this.liCjcType.Enabled= this.liCjcSensor.Enabled = this.liCjcValue.Enabled =
                 this.liInPut.Enabled  = this.liSensor.Enabled = this.liAccuracy.Enabled = 
                 this.lcSwitchType.Enabled = this.lbSetPoint.Enabled= this.lbDeadband.Enabled = false;
                
@@ -340,7 +340,7 @@ namespace VALBERA.App.Task.Creation
                 // below stay editable.
                 if (RefTask.Instrument.ResultCount > 0)
                 {
-                    this.liWires.Enabled = this.liCjcType.Enabled = this.liCjcValue.Enabled =
+                    this.liWires.Enabled = this.liCjcType.Enabled = this.liCjcSensor.Enabled = this.liCjcValue.Enabled =
                    this.liInPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled =
                    this.lcSwitchType.Enabled = this.lbSetPoint.Enabled = this.lbDeadband.Enabled = false;
                     this.liSensor.ItemStyle = this.liCjcValue.ItemStyle =
@@ -555,9 +555,9 @@ namespace VALBERA.App.Task.Creation
             this.liCjcSensor.Visible = false;
             this.liWires.Visible = false;
             this._tabControl.FooterHeight = 35;
-            // Only NEW mode re-enables the wires row here, undoing a lock left by an earlier
-            // InnerRtd choice. In the other modes nothing here enables it again.
-            if (this.CreationMode == CreationMode.NEW)
+            // NEW mode, and EDIT without results, re-enable the wires row here, undoing a lock
+            // left by an earlier InnerRtd choice. In the other modes nothing here enables it again.
+            if (this.CreationMode == CreationMode.NEW || (this.CreationMode == CreationMode.EDIT && RefTask.Instrument.ResultCount == 0))
             {
                 this.liWires.Enabled = true;
                 this.liWires.TailImageVisible = true;
@@ -739,7 +739,7 @@ namespace VALBERA.App.Task.Creation
         {
             using (VALBERA.UI.Components.NumericBox ibox = new VALBERA.UI.Components.NumericBox())
             {
-                ibox.Value = this._CjcFixed;
+                ibox.Value = Unit.Convert(this._CjcFixed, TemperatureUnit.C, this._InputRange.Unit);
                 ibox.Decimals = this._InputRange.Decimals;
                 ibox.LowLimit = Unit.Convert(-80.0f, TemperatureUnit.C, this._InputRange.Unit);
                 ibox.HighLimit = Unit.Convert(300.0f, TemperatureUnit.C, this._InputRange.Unit);

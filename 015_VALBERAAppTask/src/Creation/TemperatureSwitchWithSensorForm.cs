@@ -271,7 +271,7 @@ namespace VALBERA.App.Task.Creation
             if (CreationMode == CreationMode.VIEW)
             {
                 liNote.Enabled = liModel.Enabled = liLocation.Enabled = lbManufacturer.Enabled = liOwner.Enabled = liSN.Enabled = liName.Enabled = false;
-                liWires.Enabled = liCjcType.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
+                liWires.Enabled = liCjcType.Enabled = liCjcSensor.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
                 btnSave.Visible = false;
                 btnMenu.Visible = btnExecute.Visible = true;
                 liName.ItemStyle = liSN.ItemStyle = liOwner.ItemStyle = lbManufacturer.ItemStyle= liLocation.ItemStyle = liModel.ItemStyle= liNote.ItemStyle=ListItemStyle.TransparentBack;;
@@ -284,7 +284,7 @@ namespace VALBERA.App.Task.Creation
                 // fields such as name, serial number and location stay editable.
                 if (RefTask.Instrument.ResultCount > 0)
                 {
-                    liWires.Enabled = liCjcType.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
+                    liWires.Enabled = liCjcType.Enabled = liCjcSensor.Enabled = liCjcValue.Enabled = liInPut.Enabled = liSensor.Enabled = liAccuracy.Enabled = lcSwitchType.Enabled = lbSetPoint.Enabled = lbDeadband.Enabled = false;
                     liSensor.ItemStyle = liCjcValue.ItemStyle = liInPut.ItemStyle = liAccuracy.ItemStyle = lbSetPoint.ItemStyle = lbDeadband.ItemStyle = ListItemStyle.TransparentBack;
                     liWires.TailImageVisible = liCjcType.TailImageVisible = false;
                 }
@@ -460,10 +460,10 @@ namespace VALBERA.App.Task.Creation
             liWires.Visible = false;
             _tabControl.FooterHeight = 35;
 
-            // Only a new instrument gets the wires row unlocked again here, after an adapter
-            // choice locked it. In the other modes the enabled state set in InitialTabControl is
-            // kept.
-            if (CreationMode == CreationMode.NEW)
+            // A new instrument, or one edited without results, gets the wires row unlocked again
+            // here, after an adapter choice locked it. Otherwise the enabled state set in
+            // InitialTabControl is kept.
+            if (CreationMode == CreationMode.NEW || (CreationMode == CreationMode.EDIT && RefTask.Instrument.ResultCount == 0))
             {
                 liWires.Enabled = true;
                 liWires.TailImageVisible = true;

@@ -314,7 +314,7 @@ namespace VALBERA.App.Task.Creation
                 // Descriptive fields stay editable.
                 if (this.RefTask.Instrument.ResultCount > 0)
                 {
-                    this.lcXferFunTypes.Enabled = this.liCjcType.Enabled = this.liWires.Enabled = this.liCjcValue.Enabled = this.liInPut.Enabled = this.liOutPut.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
+                    this.lcXferFunTypes.Enabled = this.liCjcType.Enabled = this.liCjcSensor.Enabled = this.liWires.Enabled = this.liCjcValue.Enabled = this.liInPut.Enabled = this.liOutPut.Enabled = this.lbOutPutRange.Enabled = this.liSensor.Enabled = this.liAccuracy.Enabled = false;
                     this.liSensor.ItemStyle = this.liCjcValue.ItemStyle = this.liInPut.ItemStyle = this.liOutPut.ItemStyle = this.lbOutPutRange.ItemStyle = this.liAccuracy.ItemStyle = ListItemStyle.Readonly;
                     this.liWires.TailImageVisible = this.liCjcType.TailImageVisible = this.lcXferFunTypes.TailImageVisible = false;
                 }
@@ -353,10 +353,10 @@ namespace VALBERA.App.Task.Creation
             this.liCjcSensor.Visible = false;
             this.liWires.Visible = false;
 
-            // Only NEW mode re-enables the wires picker here, which undoes the lock the adapter
-            // branch applies when the user switches away from it. In EDIT and VIEW the enablement
-            // set by InitTabControl stays.
-            if (this.CreationMode == VALBERA.App.Task.Creation.CreationMode.NEW)
+            // NEW mode, and EDIT without results, re-enable the wires picker here, which undoes
+            // the lock the adapter branch applies when the user switches away from it. Otherwise
+            // the enablement set by InitTabControl stays.
+            if (this.CreationMode == VALBERA.App.Task.Creation.CreationMode.NEW || (this.CreationMode == VALBERA.App.Task.Creation.CreationMode.EDIT && this.RefTask.Instrument.ResultCount == 0))
             {
                 this.liWires.Enabled = true;
                 this.liWires.TailImageVisible = true;
@@ -401,6 +401,7 @@ namespace VALBERA.App.Task.Creation
                     // corresponds to W2, and the picker is locked so the two cannot diverge.
                     case VALBERA.Module.ChannelConfigs.CJCType.InternelAdapter:
                         this.liCjcSensor.Visible = true;
+                        this.liOutPut.Parent = this._secondTabPage;
                         this.liWires.Visible = true;
                         liWires.Parent = _secondTabPage;
                         liWires.Location = new Point(0, 0);
@@ -660,7 +661,7 @@ namespace VALBERA.App.Task.Creation
         {
             using (NumericBox box = new NumericBox())
             {
-                box.Value = this._CjcFixed;
+                box.Value = (double)SelreFen.Application.Core.Unit.Convert(this._CjcFixed, TemperatureUnit.C, _InputRange.Unit);
                 box.Decimals = _InputRange.Decimals;
                 // The fixed CJC value is limited to -80..300 °C, expressed in the input unit. In
                 // °F, for example, the box allows -112..572.
@@ -1425,7 +1426,8 @@ namespace VALBERA.App.Task.Creation
                         return false;
                     }
                     FieldbusFormManager.ShowFieldbusForms(fieldbusType, FieldbusFormType.ProcessInfo);
-                    hartProcessType = GetProcessType(FieldbusService.Entity.GetProcessVariable().Name);
+                    processName = FieldbusService.Entity.GetProcessVariable().Name;
+                    hartProcessType = GetProcessType(processName);
                 }
                 System.Threading.Thread.Sleep(500);
 

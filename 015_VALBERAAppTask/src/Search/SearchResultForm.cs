@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
+using SelreFen.IO.Log;
 using VALBERA.Windows.Forms;
 using VALBERA.UI.Components;
 using VALBERA.Documenting.Search;
@@ -205,8 +206,16 @@ namespace VALBERA.App.Task.Search
                         {
                             if (info != null && info.ItemCategory == InstrumentCategory.Group)
                             {
-                                GroupTableManager.Delete(info.ItemID);
-                                _childCount--;
+                                try
+                                {
+                                    GroupTableManager.Delete(info.ItemID);
+                                    _childCount--;
+                                }
+                                catch (Exception ex)
+                                {
+                                    // A failed deletion is rolled back and leaves the count as it is.
+                                    LogHelper.WriteInfo(typeof(SearchResultForm), ex.StackTrace);
+                                }
                             }
                         }
                         // The reduced count must reach the grid before delete mode is left,
@@ -275,6 +284,7 @@ namespace VALBERA.App.Task.Search
                         _childCount += GroupTableManager.GetSearchGroupCount(_settings);
                     lblCondition.Text = GetStrSearchCondition(_settings);
                     InitialPageList(true);
+                    DeleteMode = false;
                     this.Refresh();
                 }
             }
@@ -450,8 +460,9 @@ namespace VALBERA.App.Task.Search
         {
             if (DeleteMode)
             {
-                if (_selectedInfos.Exists(delegate(IDocumentItem x) { return x.ItemID == info.ItemID; }))
-                    _selectedInfos.Remove(info);
+                int index = _selectedInfos.FindIndex(delegate(IDocumentItem x) { return x.ItemID == info.ItemID; });
+                if (index != -1)
+                    _selectedInfos.RemoveAt(index);
                 else
                     _selectedInfos.Add(info);
                 CheckAllSelected();

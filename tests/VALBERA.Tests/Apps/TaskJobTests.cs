@@ -213,6 +213,147 @@ namespace VALBERA.Tests.Apps
             Assert.Equal(6, (int)DateTimeInternal._All);
         }
 
+        /// <summary>
+        /// Taps a creation form's row and takes its number box with the number typed over the one
+        /// it opened with.
+        /// </summary>
+        private static void EnterNumber(Form form, string row, Func<double, double> typed)
+        {
+            AppUi.Tap((Control)AppUi.Field(form, row));
+            VALBERA.UI.Components.NewNumericBox box = AppUi.WaitFor<VALBERA.UI.Components.NewNumericBox>();
+            box.Invoke(new MethodInvoker(() => { box.Value = typed(box.Value); box.DialogResult = DialogResult.OK; }));
+            for (int i = 0; i < 100 && !box.IsDisposed && box.Visible; i++) Thread.Sleep(100);
+        }
+
+        [Fact]
+        public void AFlowIntegratorSavedWithZeroTotalFlowAndKParamKeepsADefinedRange()
+        {
+            WithTaskData(() =>
+            {
+                VALBERA.App.Task.Creation.FlowIntegratorForm form = null;
+                Thread ui = AppUi.Open(() =>
+                {
+                    form = new VALBERA.App.Task.Creation.FlowIntegratorForm("Task_FlowIntegrator",
+                        VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID);
+                    form.ShowDialog();
+                });
+                AppUi.WaitFor<VALBERA.App.Task.Creation.FlowIntegratorForm>();
+                EnterNumber(form, "lbTotalFlow", shown => 0);
+                EnterNumber(form, "lbKParam", shown => 0);
+                form.Invoke(new MethodInvoker(() => ((ucListItem)AppUi.Field(form, "lbSN")).TailText = "F1"));
+                AppUi.Tap((Control)AppUi.Field(form, "btnSave"));
+                Assert.True(ui.Join(20000));
+
+                // The error segment spans the input range; 0 / 0 pulses must not make it NaN.
+                Instrument saved = InstrumentTableManager.Load(form.RefTask.Instrument.ID);
+                Assert.Equal(99999, saved.TError.Errors[0].SegmentInfo.Upper.Value);
+                // The loaded integrator works its input range out again from the same values.
+                Assert.Equal(99999, ((FlowIntegrator)saved).InputRange.URV);
+            });
+        }
+
+        [Fact]
+        public void ATemperatureSwitchsFixedCjcValueTakenUnchangedInAFahrenheitRangeStaysTheSame()
+        {
+            TRange range = new TRange("", 5, 1, 32, 212, TemperatureUnit.F);
+            TemperatureSwitch ts = new TemperatureSwitch("TS-1", "S1", "", "", "", "", "", CreationFlag.Created, range, Accuracy(range, 0.5),
+                null, TGroup.RootGroup.ID, 0, null, true, "K", "", false, VALBERA.Module.ChannelConfigs.CJCType.Fixed, "", "", 25f,
+                Wires.Two, new TValue(100, 1), SwitchSetActionType.Closed, SwitchCategory.NPN, 0, 1, 0u);
+            VALBERA.App.Task.Creation.TemperatureSwitchForm form = null;
+            Thread ui = AppUi.Open(() =>
+            {
+                form = new VALBERA.App.Task.Creation.TemperatureSwitchForm("TemperatureSwitch",
+                    VALBERA.App.Task.Creation.CreationMode.EDIT, new TTask(ts), TGroup.RootGroup.ID);
+                form.ShowDialog();
+            });
+            AppUi.WaitFor<VALBERA.App.Task.Creation.TemperatureSwitchForm>();
+
+            // 25 °C opens as 77 °F, and OK on what the box shows keeps 25 °C.
+            EnterNumber(form, "liCjcValue", shown => shown);
+            Assert.Equal(25, (float)AppUi.Field(form, "_CjcFixed"), 3);
+            AppUi.Close(form);
+            Assert.True(ui.Join(20000));
+        }
+
+        [Fact]
+        public void TheSearchSettingsOpenAgainOnTheTemperatureCategoryTheyKept()
+        {
+            var stored = VALBERA.App.Task.Search.TaskSearchSettings.SearchSettings;
+            stored.Load();
+            bool enabled = stored.IsCategoryEnable;
+            InstrumentCategory category = stored.Category;
+            try
+            {
+                stored.IsCategoryEnable = true;
+                stored.Category = InstrumentCategory.TemperatureTransmitter;
+                stored.Save();
+                using (var form = new VALBERA.App.Task.Search.SearchSettingsForm())
+                {
+                    Assert.True((bool)AppUi.Field(form, "_isCategoryEnable"));
+                    Assert.Equal(VALBERA.Resources.StringsManager.GetString("TemperatureTransmitter"), ((ucListItem)AppUi.Field(form, "lbTaskCategoryItem")).TailText);
+                }
+            }
+            finally
+            {
+                stored.IsCategoryEnable = enabled;
+                stored.Category = category;
+                stored.Save();
+            }
+        }
+
+        [Fact]
+        public void ClearingTheErrorGraphForANewRunBringsItsScaleBackToTheDefault()
+        {
+            using (var graph = new VALBERA.App.Task.TestForm.Components.ucErrorGraph())
+            {
+                graph.AddErrorGraphPoint(0.37, 50, true, ProcessDirection.UP);
+                Assert.Equal(0.37, graph.ErrorLimit, 6);
+                graph.ClearErrorGraphPoints();
+                Assert.Equal(0.01, graph.ErrorLimit, 6);
+            }
+        }
+
+        [Fact]
+        public void InTheSearchResultsDeleteModeATapUnselectsATaskThatSelectAllPicked()
+        {
+            WithTaskData(() =>
+            {
+                TRange range = new TRange("", 5, 4, 0, 10, PressureUnit.kPa);
+                foreach (string name in new[] { "Kept", "Gone" })
+                    InstrumentTableManager.Add(new PressureDialGauge(name, name, "", "", "", "", "", CreationFlag.Created, range, Accuracy(range, 0.1),
+                        null, TGroup.RootGroup.ID, 0, new TaskFuzzySearchKey(name, name, "", "", "", ""), PressureType.Gauge, 0.01));
+                var stored = VALBERA.App.Task.Search.TaskSearchSettings.SearchSettings;
+                stored.Load();
+                var saved = new { stored.SearchKey, stored.IsCategoryEnable, stored.IsExtcuteEnable, stored.CreationDateTime, stored.UpdateTime };
+                try
+                {
+                    stored.SearchKey = "";
+                    stored.IsCategoryEnable = stored.IsExtcuteEnable = false;
+                    stored.CreationDateTime = stored.UpdateTime = DateTimeInternal._All;
+                    stored.Save();
+                    VALBERA.App.Task.Search.SearchResultForm form = null;
+                    Thread ui = AppUi.Open(() => { form = new VALBERA.App.Task.Search.SearchResultForm(); form.ShowDialog(); });
+                    AppUi.WaitFor<VALBERA.App.Task.Search.SearchResultForm>();
+                    AppUi.Tap((Control)AppUi.Field(form, "btnDeleteMgr"));
+                    AppUi.Tap((Control)AppUi.Field(form, "btnSelectAll"));
+                    AppUi.TapItem((ucPageGrid<IDocumentItem>)AppUi.Field(form, "_pnlList"), 0);
+                    form.Invoke(new MethodInvoker(() => { }));
+                    Assert.Single((List<IDocumentItem>)AppUi.Field(form, "_selectedInfos"));
+                    AppUi.Close(form);
+                    Assert.True(ui.Join(20000));
+                }
+                finally
+                {
+                    stored.SearchKey = saved.SearchKey;
+                    stored.IsCategoryEnable = saved.IsCategoryEnable;
+                    stored.IsExtcuteEnable = saved.IsExtcuteEnable;
+                    stored.CreationDateTime = saved.CreationDateTime;
+                    stored.UpdateTime = saved.UpdateTime;
+                    stored.Save();
+                }
+            });
+        }
+
         [Fact]
         public void AnErrorDividedInPercentOfTheRangeTakesTheToleranceOfTheSegmentItsInputFallsIn()
         {
