@@ -127,6 +127,10 @@ namespace VALBERA.Module.Pressure
             }
 
 
+            this._moduleAThreadExit = false;
+            this._moduleBThreadExit = false;
+            this._moduleDiffThreadExit = false;
+
             #region MODULE A
             this._moduleAThread = new Thread(new ThreadStart(this.OnModuleAPolling));
             this._moduleAThread.IsBackground = true;
@@ -269,6 +273,8 @@ namespace VALBERA.Module.Pressure
                 {
                     //Handshaking
                     case ModuleStatus.Disconnected:
+                        if (!commClients[1].IsOpen) commClients[1].Open();
+
                         if (ExtPB.Handshake())
                         {
                             ExtPB.StopBurst();
