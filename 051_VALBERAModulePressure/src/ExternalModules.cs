@@ -1035,7 +1035,25 @@ namespace VALBERA.Module.Pressure
             // Polling resumes only 1 s after power-on.
             Thread.Sleep(1000);
 
-            Entity.Resume();
+            // A port handed to SCPI stays parked; only the other channels resume.
+            if (ExternSCPIEnable && Entity.ScpiUseCom == "A")
+            {
+                Entity.IntervalB = Entity._preIntervalB;
+                Entity.IntervalDiff = Entity._preIntervalDiff;
+                Entity._moduleBSuspendRunningEvent.Set();
+                Entity._moduleDiffSuspendRunningEvent.Set();
+            }
+            else if (ExternSCPIEnable && Entity.ScpiUseCom == "B")
+            {
+                Entity.IntervalA = Entity._preIntervalA;
+                Entity.IntervalDiff = Entity._preIntervalDiff;
+                Entity._moduleASuspendRunningEvent.Set();
+                Entity._moduleDiffSuspendRunningEvent.Set();
+            }
+            else
+            {
+                Entity.Resume();
+            }
         }
 
         public void Dispose()
