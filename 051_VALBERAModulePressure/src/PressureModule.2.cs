@@ -1075,9 +1075,9 @@ namespace VALBERA.Module.Pressure
         {
             if (InnerRange.PType == PressureType.Absolute)
             {
-                double value = Unit.Convert(BMP.Entity.PV.Value, PRange.Unit, PressureUnit.kPa);
+                double value = Unit.Convert(BMP.Entity.PV.Value, BMP.Entity.PUnit, PressureUnit.kPa);
                 value += delta_kPa;
-                return Unit.Convert(value, BMP.Entity.PUnit, PUnit);
+                return Unit.Convert(value, PressureUnit.kPa, PUnit);
             }
             else
             {
