@@ -680,6 +680,7 @@ namespace VALBERA.Module.Pressure
                 if ((PMCommands.SetBaudRate(baudrate)))
                 {
                     SetCommClientBaudRate(Dispatcher, baudrate);
+                    return true;
                 }
                 return false;
             }
@@ -783,9 +784,9 @@ namespace VALBERA.Module.Pressure
         {
             if (InnerRange.PType == PressureType.Absolute)
             {
-                double delta_abs_kPa = Unit.Convert(BMP.Entity.PV.Value, PRange.Unit, PressureUnit.kPa);
+                double delta_abs_kPa = Unit.Convert(BMP.Entity.PV.Value, BMP.Entity.PUnit, PressureUnit.kPa);
                 delta_abs_kPa += delta_kPa;
-                return Unit.Convert(delta_abs_kPa, BMP.Entity.PUnit, PUnit);
+                return Unit.Convert(delta_abs_kPa, PressureUnit.kPa, PUnit);
             }
             return Unit.Convert(BMP.Entity.PV.Value, BMP.Entity.PUnit, PUnit);
         }
@@ -956,6 +957,7 @@ namespace VALBERA.Module.Pressure
                                 string matrixTxt;
                                 int Hl_flag;
                                 taskPath = PMCommands.Step10(out matrixRows, out matrixColumns, out matrixTxt, out Hl_flag) ? 11 : 100;
+                                if (taskPath == 100) break;
                                 this.selmetra700PHelper.matrixRows = matrixRows;
                                 this.selmetra700PHelper.matrixColumns = matrixColumns;
 
