@@ -10,7 +10,7 @@ namespace VALBERA.FieldBus.HART
         /// The bytes length of hart frame min.
         public static readonly int MIN_FRAME_LEN = 5;
 
-        private static bool sdcFrameFlag = false;
+        private bool sdcFrameFlag = false;
         /// The mask of delimiter indcate the address type field.
         private static readonly byte DELIMITER_ADDRTYPE_BIT = 0x80;
         /// The mask of delimiter indcate the bytes length of expand bytes field.
@@ -526,7 +526,7 @@ namespace VALBERA.FieldBus.HART
                     case RCVState.RCV_DATA:
                         if (hartFrame.Data == null)
                             hartFrame.Data = new byte[hartFrame.DataCount];
-                        if (hartFrame.Command == 31 && (!sdcFrameFlag))
+                        if (hartFrame.Command == 31 && (!hart_frame_send.sdcFrameFlag))
                         {
                             if (tmpIdx > 1)
                             {
