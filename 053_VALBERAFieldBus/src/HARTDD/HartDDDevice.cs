@@ -348,14 +348,18 @@ namespace VALBERA.FieldBus.HARTDD
                                 }
                                 // After reading or writing, the matching DD parameter is given the
                                 // same value, both directly and as big-endian bytes.
-                                param.SetValue(propCommand.PropertyParam.Value);
-                                Param.SetValue(param, param.ToBigEndianBytes(propCommand.PropertyParam.Value), 0);
+                                if (param != null)
+                                {
+                                    param.SetValue(propCommand.PropertyParam.Value);
+                                    Param.SetValue(param, param.ToBigEndianBytes(propCommand.PropertyParam.Value), 0);
+                                }
                             }
                             catch (Exception ex)
                             {
                                 // On failure the DD parameter is marked Bad before the exception
                                 // is rethrown to the outer handler.
-                                param.Status = ParamStatus.Bad;
+                                if (param != null)
+                                    param.Status = ParamStatus.Bad;
                                 throw ex;
                             }
                             error = HartError.NoError;
@@ -420,8 +424,7 @@ namespace VALBERA.FieldBus.HARTDD
             {
                 // A HartException wrapped by a reflection invoke arrives as the inner exception,
                 // so it is unwrapped and its error returned; a direct HartException is returned
-                // the same way. Any other exception is swallowed and the error gathered so far is
-                // returned, which may be null.
+                // the same way. Any other exception is returned as a command parse error.
                 if (ee.InnerException is HartException)
                 {
                     HartException hex = (ee.InnerException as HartException);
@@ -429,6 +432,7 @@ namespace VALBERA.FieldBus.HARTDD
                 }
                 else if (ee is HartException)
                     return (ee as HartException).Error;
+                return new HartError(HartErrorCode.CommandParse, ee.Message, 0);
             }
             return error;
         }
@@ -497,8 +501,9 @@ namespace VALBERA.FieldBus.HARTDD
             {
                 SelreFen.IO.Log.LogHelper.WriteDebug(typeof(HartDDDevice), "***SendCommandForSDC() Excute Err: Cmd = " + commandNo.ToString());
 
-                // Only a wrapped HartException returns -1 explicitly; any other exception leaves
-                // the result at its current value.
+                // Every exception sets the result to -1; a wrapped HartException returns it
+                // explicitly.
+                nResult = -1;
                 if (ee.InnerException is HartException)
                 {
                     HartException hex = (ee.InnerException as HartException);
