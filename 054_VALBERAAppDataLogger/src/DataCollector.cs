@@ -172,7 +172,7 @@ namespace VALBERA.App.DataLogger
                 _datas.Add(new DataCollectorItem(p));
                 _currentCollectorIndex++;
             }
-            rebuilding = _datas[_currentCollectorIndex].AddPoint(point, sample);
+            rebuilding = _datas[_currentCollectorIndex].AddPoint(point, sample) || rebuilding;
             _currentValue = point.Y;
             _currentValueText = point.Text;
 
@@ -198,7 +198,7 @@ namespace VALBERA.App.DataLogger
                 _peakToPeak = _max - _min;
                 // Population standard deviation, computed as sqrt(mean of squares minus square of
                 // mean). For 2 and 4: mean 3, mean of squares 10, sqrt(10 - 9) = 1.
-                _standardDeviation = Math.Pow(((YSquareSum / _totalCount) - (Math.Pow(_average, 2))), 0.5);
+                _standardDeviation = Math.Pow(Math.Max(0, (YSquareSum / _totalCount) - (Math.Pow(_average, 2))), 0.5);
             }
             return rebuilding;
         }
