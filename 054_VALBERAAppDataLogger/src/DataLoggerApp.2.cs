@@ -186,7 +186,7 @@ namespace VALBERA.App.DataLogger
             }
             infos = new List<string>();
             DirectoryInfo di = new DirectoryInfo(FilePath.DataLoggerHeader);
-            FileInfo[] Files = di.GetFiles();
+            FileInfo[] Files = di.Exists ? di.GetFiles() : new FileInfo[0];
             string s = string.Empty;
             // Slots past the end are skipped but still use up count, so the list can be shorter
             // than requested. For example, with 5 recordings, start 3 and count 4 give 2 entries.
