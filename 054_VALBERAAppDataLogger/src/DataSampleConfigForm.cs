@@ -130,6 +130,11 @@ namespace VALBERA.App.DataLogger
                             loggerConfig.TotalSeconds = (int)(((double)loggerConfig.IntervalMilliSeconds / 1000) * (double)loggerConfig.Samples);
                             this.liShowValue.TailText = Helper.GetTimeStr(loggerConfig.TotalSeconds);
                         }
+                        else if (sample < 2)
+                        {
+                            loggerConfig.TotalSeconds = loggerConfig.IntervalMilliSeconds * 2 / 1000;
+                            loggerConfig.Samples = 2;
+                        }
                         else
                         {
                             loggerConfig.Samples = sample;
