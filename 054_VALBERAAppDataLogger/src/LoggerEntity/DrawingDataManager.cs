@@ -176,6 +176,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                 {
                     drawingDataManagers=null;
                     UninitializeDrawingDataManagersNative(cDrawingDataMangers, managerCount);
+                    _CDrawingDataManagers=null;
                 }
                 // On failure this sets DrawingDataManagers to null. On success it holds one
                 // wrapper per channel.
