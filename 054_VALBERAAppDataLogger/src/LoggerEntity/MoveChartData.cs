@@ -49,13 +49,14 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                 {
                     _channels.Clear();
                     _channels.AddRange(value);
+                    _statisticManagers.Clear();
                     DrawingDataManager.InitializeDrawingDataManagers(_channels.Count, _samples, out _dataCollectors);
                     foreach (var item in _channels)
                     {
                         StatisticDataManager manager = new StatisticDataManager();
                         // Each channel gets a statistics manager sized by Samples with the fixed
-                        // arguments 0 and 100; managers are appended to the list, so the index
-                        // stays aligned with the channel only while the list starts empty.
+                        // arguments 0 and 100; the list is emptied first, so the index stays
+                        // aligned with the channel.
                         manager.Initialize(Samples, 0, 100);
                         _statisticManagers.Add(manager);
 
