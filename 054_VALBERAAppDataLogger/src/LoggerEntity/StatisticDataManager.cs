@@ -174,7 +174,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                 return ret;
             }
 
-            if (startIndex == 0 && dataCount > this.DataCount)
+            if (startIndex == 0 && dataCount >= this.DataCount)
             {
                 // Returns the shared all-data object itself, not a new merge.
                 return this.StatisticInfoForAllDatas;
