@@ -71,21 +71,21 @@ namespace VALBERA.App.DataLogger.Result
             // 
             this._lsInfoPage.Location = new System.Drawing.Point(0, 120);
             this._lsInfoPage.Name = "_lsInfoPage";
-            this.Visible = false;
+            this._lsInfoPage.Visible = true;
             this._lsInfoPage.TabIndex = 4;
             // 
             // _lsChartPage
             // 
             this._lsChartPage.Location = new System.Drawing.Point(0, 120);
             this._lsChartPage.Name = "_lsChartPage";
-            this.Visible = false;
+            this._lsChartPage.Visible = false;
             this._lsChartPage.TabIndex = 5;
             // 
             // _lsRecordPage
             // 
             this._lsRecordPage.Location = new System.Drawing.Point(0, 120);
             this._lsRecordPage.Name = "_lsRecordPage";
-            this.Visible = false;
+            this._lsRecordPage.Visible = false;
             this._lsRecordPage.TabIndex = 3;
             // 
             // ResultForm
