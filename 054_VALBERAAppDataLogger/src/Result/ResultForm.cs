@@ -165,6 +165,7 @@ namespace VALBERA.App.DataLogger.Result
                     titleBar.Style = TitleBarStyle.TitleRightImageButton;
                     titleBar.Title = StringsManager.GetString(StringResources.LeakTest_ResultsDetail);
                     titleBar.RightButton.Image = ImagesManager.File.SelectAll;
+                    titleBar.RightButton.Tapped -= RightButton_Tapped;
                     titleBar.RightButton.Tapped += RightButton_Tapped;
                     break;
 
