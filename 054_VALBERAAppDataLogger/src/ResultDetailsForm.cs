@@ -72,6 +72,7 @@ namespace VALBERA.App.DataLogger
             if (!File.Exists(dataPath))
             {
                 this.lblDataNotExit.Visible = true;
+                this.pageIndicator.Visible = false;
             }
             else
             {
@@ -291,8 +292,10 @@ namespace VALBERA.App.DataLogger
                     // The dialog's list replaces the selection. Both grids redraw, since column
                     // widths depend on the selection count.
                     this._selectColumnList = form.SelectColumnList;
-                    this._dataHeader.Update();
-                    this._dataPageList.Update();
+                    if (this._dataHeader != null)
+                        this._dataHeader.Update();
+                    if (this._dataPageList != null)
+                        this._dataPageList.Update();
                 }
             }
         }
@@ -324,6 +327,12 @@ namespace VALBERA.App.DataLogger
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (_csvReader != null))
+            {
+                // Closing the reader closes the data file it holds.
+                _csvReader.Close();
+                _csvReader = null;
             }
             base.Dispose(disposing);
         }
