@@ -492,13 +492,13 @@ namespace VALBERA.App.DataLogger.UI
 
                     }
 
-                    // A min or max that is missing or out of 0.9×low…1.1×high is replaced by the
+                    // A min or max that is missing or out of (low − 0.1×|low|)…1.1×high is replaced by the
                     // range bound. For range (0~100), a NaN min becomes 0 and a max of 150 becomes
                     // 110.
-                    if (miny < low * 0.9||double.IsNaN(miny)|| miny > high * 1.1)
-                        miny = low * 0.9;
+                    if (miny < low - Math.Abs(low) * 0.1||double.IsNaN(miny)|| miny > high * 1.1)
+                        miny = low - Math.Abs(low) * 0.1;
 
-                    if (maxy > high * 1.1 || double.IsNaN(maxy) || maxy < low * 0.9)
+                    if (maxy > high * 1.1 || double.IsNaN(maxy) || maxy < low - Math.Abs(low) * 0.1)
                         maxy = high * 1.1;
 
                     // The line key depends only on the channel index.
