@@ -410,7 +410,8 @@ namespace VALBERA.App.DataLogger.UI
 						maxValue =high * 1.1;
 					}
 					string lineId = string.Format("ch{0}",i);
-					points = this.dpoints[i];
+					lock(this.dpoints)
+						points = new List<DPoint>(this.dpoints[i]);
 					BaseChannel entity=currentChannels[i];
 					double sMin = minValue;
 					double sMax = maxValue;
@@ -537,6 +538,7 @@ namespace VALBERA.App.DataLogger.UI
 							filePosition =this._positionDic[recordNo];
 							records = DataLoggerRecordReader.Entity.
 								GetRecords(recordNo, ref filePosition,recordIndex,1);
+							recordNo=recordIndex+1;
 
 						}
 						else
@@ -558,6 +560,8 @@ namespace VALBERA.App.DataLogger.UI
 							continue;
 						
 						}
+						lock(this.dpoints)
+						{
 	                    for (int fieldIndex = 1; fieldIndex < fieldValues.Length; fieldIndex++)
 	                    {
 	                        string fieldValue = fieldValues[fieldIndex];
@@ -600,6 +604,7 @@ namespace VALBERA.App.DataLogger.UI
 					
 	                    }
 
+						}
 						recordIndex += this.sampleRate;
 						this.UpdateChart();
 	                }
