@@ -238,6 +238,7 @@ namespace VALBERA.App.DataLogger.UI
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.Controls.Add(this._resultChartBox);
             this.Controls.Add(this._flipTabControl);
+            this.Controls.Add(this.lblImageNotExist);
             this.Name = "ucLogResultChart";
             this.Size = new System.Drawing.Size(480, 620);
             this.ResumeLayout(false);
