@@ -332,13 +332,15 @@ namespace VALBERA.App.AnologTransmitter
                     case ConfigForm.TransType.TCTransmitter:
                         config.InConfig = new TCConfig();
                         TemperatureSensor tcSensor = TC.S;
-                        // Built-in thermocouple names are tried first, then the library. There is
-                        // no default after the library search, so the sensor stays as
-                        // FindCustemSensor leaves it.
+                        // Built-in thermocouple names are tried first, then the library. Type S
+                        // is the fallback when neither knows the name.
                         tcSensor = TC.GetTCByName(Profile.GetValue(TCSection, "Sensor"));
                         if (tcSensor == null)
                         {
-                            FindCustemSensor(ref tcSensor, Profile.GetValue(TCSection, "Sensor"));
+                            if (!FindCustemSensor(ref tcSensor, Profile.GetValue(TCSection, "Sensor")))
+                            {
+                                tcSensor = TC.S;
+                            }
                         }
                         (config.InConfig as TCConfig).Sensor = tcSensor;
                         (config.InConfig as TCConfig).CjcType = getCJCType(Profile.GetValue(TCSection, "CJCType"));
