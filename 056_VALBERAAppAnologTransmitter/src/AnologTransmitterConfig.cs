@@ -291,8 +291,13 @@ namespace VALBERA.App.AnologTransmitter
                                 Profile.SetValue(OtherSection, "Sensor", (transConfig.OutConfig as VALBERA.Module.ChannelConfigs.RTDConfig).Sensor.Name);
                                 Profile.SetValue(OtherSection, "Wires", (int)(transConfig.OutConfig as VALBERA.Module.ChannelConfigs.RTDConfig).Wire);
                             }
-                            section = OtherSection;
                         }
+                        else
+                        {
+                            // An electric output: no sensor settings to reload.
+                            Profile.SetValue(OtherSection, "OutType", string.Empty);
+                        }
+                        section = OtherSection;
                         break;
                     default:
                         break;
@@ -363,7 +368,8 @@ namespace VALBERA.App.AnologTransmitter
                         // the sensor library.
                         if (null == tcSensor)
                         {
-                            FindCustemSensor(ref tcSensor, Profile.GetValue(TCSection, "Sensor"));
+                            if (!FindCustemSensor(ref tcSensor, Profile.GetValue(TCSection, "Sensor")))
+                                tcSensor = SelreFen.Formulae.Temperature.TCS.TC.S;
                         }
                         (analogTransmitterConfig.InConfig as VALBERA.Module.ChannelConfigs.TCConfig).Sensor = tcSensor;
                         (analogTransmitterConfig.InConfig as VALBERA.Module.ChannelConfigs.TCConfig).CjcType = bool.Parse(Profile.GetValue(TCSection, "CJCType")) ? VALBERA.Module.ChannelConfigs.CJCType.FixedValue_Celsius : VALBERA.Module.ChannelConfigs.CJCType.ExternalSensor;
