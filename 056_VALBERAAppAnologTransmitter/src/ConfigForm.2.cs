@@ -1778,7 +1778,7 @@ namespace VALBERA.App.AnologTransmitter
                 // to its pressure range, and only while the module is online.
                 if (InputChannel.FunctionType == FunctionType.PressureConfigurable ||
                     InputChannel.FunctionType == FunctionType.PressureDP ||
-                    DifferentialPressureModuleConfig.Enable)
+                    (DifferentialPressureModuleConfig.Enable && InputChannel is PressureChannel))
                 {
                     if (InputChannel.IsOnline)
                     {
@@ -2005,7 +2005,10 @@ namespace VALBERA.App.AnologTransmitter
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void liWire_OptionSelectChange(object sender, EventArgs e)
         {
-            this.rtdConfig.Wire = (Wires)(liWire.SelectedIndex + 2);
+            if (TransmitterType == TransType.TCTransmitter || (TransmitterType == TransType.other && OutputChannel != null && OutputChannel.FunctionType == FunctionType.ElectricSUT_STemperature))
+                this.tcConfig.CjcWire = (Wires)(liWire.SelectedIndex + 2);
+            else
+                this.rtdConfig.Wire = (Wires)(liWire.SelectedIndex + 2);
         }
 
         /// <summary>
