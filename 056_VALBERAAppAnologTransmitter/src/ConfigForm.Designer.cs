@@ -157,8 +157,8 @@ namespace VALBERA.App.AnologTransmitter
             this.liXferfunction.Name = "liXferfunction";
             this.liXferfunction.OptionsTexts = new string[] {
         "Scale_Linear",
-        "Scale_Square",
-        "Scale_SquareRoot"};
+        "Scale_SquareRoot",
+        "Scale_Square"};
             this.liXferfunction.Size = new System.Drawing.Size(480, 75);
             this.liXferfunction.TabIndex = 2;
             this.liXferfunction.OnOptionsSelectedChanged += new VALBERA.Windows.Forms.OnOptionsSelectedChangedHandler(this.liXferfunction_OptionSelectChange);
