@@ -846,7 +846,7 @@ namespace VALBERA.App.AnologTransmitter
                     tcConfig.TUnit = (InputChannel.CurrentConfig as TCConfig).TUnit;
                     tcConfig.DecimalsForSensor = (InputChannel.CurrentConfig as TCConfig).DecimalsForSensor;
                     liSensor.TailText = tcConfig.Sensor.Name;
-                    liCJCtype.SelectedIndex = tcConfig.CjcType == CJCType.Fixed ? 1 : 0;
+                    liCJCtype.SelectedIndex = tcConfig.CjcType == CJCType.Fixed ? 0 : 1;
                     liCJCValue.TailText = Math.Round(SelreFen.Application.Core.Unit.Convert(tcConfig.FixedCJCValue_Celsius, TemperatureUnit.C, inputUnit), 2).ToString();
                     break;
                 case TransType.other:
@@ -899,7 +899,7 @@ namespace VALBERA.App.AnologTransmitter
             if (transmitterType != TransType.other)
             {
                 if (InputChannel.FunctionType == FunctionType.Pressure
-                    || InputChannel.FunctionType == FunctionType.AbsoluteP || Settings.DifferentialPressureModuleConfig.Enable) //外部P
+                    || InputChannel.FunctionType == FunctionType.AbsoluteP || InputChannel.FunctionType == FunctionType.DifferentialP) //外部P
                 {
                     if (InputChannel.IsOnline)
                     {
