@@ -1537,9 +1537,9 @@ namespace VALBERA.UI.Base
                     }
                     break;
                 case FunctionType.M_V_Ext:
-                    // The ADC load never skips saving: noSave is passed as false whatever the
-                    // caller asked.
-                    if (Module.ADCurrent.ADCurrent.Entity.LoadChannel(isOriginal, false, config))
+                    // The ADC load passes the caller's noSave through, so it saves only when
+                    // asked to.
+                    if (Module.ADCurrent.ADCurrent.Entity.LoadChannel(isOriginal, noSave, config))
                     {
                         targetChannel = Module.ADCurrent.ADCurrent.Entity.CurrentChannel;
                         return true;
