@@ -150,8 +150,9 @@ namespace VALBERA.UI.Base
                         preMode = _Mode;
 
                         // For Home and AirTightness, _Mode is assigned directly here and
-                        // _CurrentChannels keeps whatever the previous mode left in it. The other
-                        // targets assign _Mode inside their Initialize method.
+                        // _CurrentChannels keeps whatever the previous mode left in it. The
+                        // fieldbus communicators get theirs here too, as their Initialize method
+                        // picks slot 0 by it; the other targets assign _Mode inside theirs.
                         switch (value)
                         {
                             case ManagerMode.Home:
@@ -180,6 +181,7 @@ namespace VALBERA.UI.Base
                                 break;
                             case ManagerMode.PACommunicator:
                             case ManagerMode.FFCommunicator:
+                                _Mode = value;
                                 InitializeFieldbusCommunicator();
                                 break;
                             case ManagerMode.HARTCommunicator:
@@ -1052,7 +1054,7 @@ namespace VALBERA.UI.Base
                     ElectricityS.Entity.CurrentChannel
                 };
 
-                _Mode = ManagerMode.FFCommunicator;
+                _Mode = _Mode == ManagerMode.PACommunicator ? ManagerMode.PACommunicator : ManagerMode.FFCommunicator;
 
                 // The saved source type is restored with forceLoad. If that fails, slot 1 is still
                 // registered through the start helper, which also rewrites the saved type.
