@@ -395,8 +395,8 @@ namespace VALBERA.UI.Base.MutilChannel
         /// <param name="status">状态</param>
         public void RecordThread(Object status)
         {
-            // With no setpoints, automatic recording stops at once and reports the stop.
-            if (this.setPoints.Count <= 0)
+            // With no setpoints or no clock channel, automatic recording stops at once and reports the stop.
+            if (this.setPoints.Count <= 0 || this.clockChannel == null)
             {
                 this.isRunning = false;
                 if (this.stopRecordHandler != null)
@@ -443,7 +443,7 @@ namespace VALBERA.UI.Base.MutilChannel
                     // second is seen many times. Moving on to the next setpoint right after saving
                     // keeps that second from being recorded twice. For example, with setpoints 5
                     // and 10, a reading is saved at clock 5.x and the next one waits for 10.x.
-                    if (Math.Floor(setValue) == Math.Floor(val))
+                    if (Math.Floor(setValue) <= Math.Floor(val))
                     {
                         this.SaveTimeData();
 
