@@ -614,8 +614,8 @@ namespace VALBERA.UI.Base.SensorLibrary
             }
             catch (Exception ex)
             {
-                // Only errors whose message mentions "name" get feedback. Which row is marked
-                // depends on whether sensors are displayed by name or by SN.
+                // An error whose message mentions "name" marks the name or SN row, as sensors are
+                // displayed; any other error is told in a message.
                 if (ex.Message.ToLower().Contains("name"))
                 {
                     if (VALBERA.Core.Settings.SystemSettings.SPRTDisplay == VALBERA.Core.Settings.SensorDisplay.Name)
@@ -627,6 +627,12 @@ namespace VALBERA.UI.Base.SensorLibrary
                     {
                         this.liSN.Refresh();
                     }
+                }
+                else
+                {
+                    VALBERA.Core.Sound.Error();
+                    VALBERA.UI.Components.PopupForms.GlobalPopupManager.ShowMessagePopup(ex.Message, VALBERA.Resources.StringsManager.GetString("Sensor_MsgSaveError"),
+                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }
         }
