@@ -74,7 +74,7 @@ namespace VALBERA.UI.Base.SensorLibrary
         /// </summary>
         private void OpenSensorMgrForm(SensorsCheck sc, string title)
         {
-            using (SensorMgrForm frm = new SensorMgrForm(sc, false))
+            using (SensorMgrForm frm = new SensorMgrForm(sc, isReadOnly))
             {
                 frm.Title = title;
                 if (frm.ShowDialog() == DialogResult.OK)
