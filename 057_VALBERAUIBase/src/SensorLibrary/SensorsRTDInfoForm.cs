@@ -235,7 +235,7 @@ namespace VALBERA.UI.Base.SensorLibrary
 
                 if (!CheckNoErrorParams(out errorItems)) { ErrorMessage(errorItems.ToArray()); return; }
 
-                // This RTD carries the entered R0. The edit branch uses it to convert the
+                // This RTD carries the entered R0. Both branches use it to convert the
                 // temperature limits to electrical values.
                 RTDS.RTD rtd = new RTDS.RTD(baseSensor, double.Parse(liR0.TailText), liName.TailText.Replace("'", "''"), Guid.NewGuid().ToString(), liSN.TailText.Replace("'", "''"));
                 
@@ -254,6 +254,11 @@ namespace VALBERA.UI.Base.SensorLibrary
                         liNote.TailText.Replace("'", "''"),
                         double.Parse(liR0.TailText),
                         baseSensor);
+
+                    temperatureSensorInfo.TMin = tMin;
+                    temperatureSensorInfo.TMax = tMax;
+                    temperatureSensorInfo.eMin = rtd.ConvertToElectrical(tMin);
+                    temperatureSensorInfo.eMax = rtd.ConvertToElectrical(tMax);
 
                     temperatureSensorInfo.TemperatureUnitId = unit.Id;
                     
