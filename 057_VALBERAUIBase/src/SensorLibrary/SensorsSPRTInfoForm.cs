@@ -573,6 +573,10 @@ namespace VALBERA.UI.Base.SensorLibrary
             if (isEdit && !isNew)
             {
                 SetItemsEditEnable(false);
+                LRType = sensorInfo.LRType;
+                HRType = sensorInfo.HRType;
+                liLRType.SelectedIndex = LRType;
+                liHRType.SelectedIndex = HRType;
                 ReShowListItems(LRType, HRType);
                 SetSensorInfo(sensorInfo);
             }
