@@ -472,6 +472,7 @@ namespace VALBERA.UI.Base.SettingForms
 								}
 							}
 							Config.ScaleStepPointList = Config.GetScalePointList();
+							Config.StepPointList = Config.GetScalePointList();
 						}
 						else
 						{
