@@ -102,7 +102,7 @@ namespace VALBERA.UI.Base.SettingForms
                     TextConverter.Format(this._LRV, this._LRVDisplayDecimals),
                     TextConverter.Format(this._URV, this._URVDisplayDecimals),
                     this.InputRange.LRV, this.InputRange.URV,
-                    this.InputRange.Decimals, this.InputRange.Decimals,
+                    this._LRVDisplayDecimals, this._URVDisplayDecimals,
                     false, this.InputRange.Unit, false, null)
                     )
                 {
