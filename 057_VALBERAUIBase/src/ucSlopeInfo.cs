@@ -42,6 +42,7 @@ namespace VALBERA.UI.Base
         private ucToolButton btnBreak = new ucToolButton();
         private ucToolButton btnPause = new ucToolButton();
         private ucSource sourceForm;
+        private Action unhookSlope;
 
         public ucSlopeInfo(BaseChannel currentChannel, ucSource sourceForm)
         {
@@ -100,6 +101,10 @@ namespace VALBERA.UI.Base
         /// </summary>
         private void btnPause_Tapped(object sender, EventArgs e)
         {
+            if (slopeOutputManager == null)
+            {
+                return;
+            }
             if (slopeOutputManager.Type == OutputType.Slope)//运行状态
             {
                 if (!slopeOutputManager.PauseSlope())
@@ -118,7 +123,7 @@ namespace VALBERA.UI.Base
 
         private void btnBreak_Tapped(object sender, EventArgs e)
         {
-            if (!slopeOutputManager.StopSlope())
+            if (slopeOutputManager == null || !slopeOutputManager.StopSlope())
             {
                 Sound.Error();
             }
@@ -165,6 +170,11 @@ namespace VALBERA.UI.Base
             // At design time the electricity entity is null, so nothing is hooked.
             if (!Utility.IsDesignTime)
             {
+                if (unhookSlope != null)
+                {
+                    unhookSlope();
+                    unhookSlope = null;
+                }
                 electricity.CurrentChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
                 Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
                 Temperature.Entity.OnSChannelOutputTypeChanged -= Entity_OnSChannelOutputTypeChanged;
@@ -184,6 +194,14 @@ namespace VALBERA.UI.Base
 
                     Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
                     Temperature.Entity.CurrentSChannel.OnSlopeStatusChanged += CurrentChannel_OnSlopeStatusChanged;
+
+                    var eChannel = electricity.CurrentChannel;
+                    var tChannel = Temperature.Entity.CurrentSChannel;
+                    unhookSlope = () =>
+                    {
+                        eChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
+                        tChannel.OnSlopeStatusChanged -= CurrentChannel_OnSlopeStatusChanged;
+                    };
 
                     temperature.OnSChannelChanged += temperature_OnSChannelChanged;
 
