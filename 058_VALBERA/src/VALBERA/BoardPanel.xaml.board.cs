@@ -543,7 +543,7 @@ public sealed partial class BoardPanel
         };
         // The button's accessible name combines the title and the caption parts.
         AutomationProperties.SetName(cardButton, titleText.Text + ", " + string.Join(", ", caption));
-        cardButton.Click += (_, _) => currentBoard.OpenThread(post.Id);
+        cardButton.Click += (_, _) => OpenThread(post.Id);
         card.Child = cardButton;
 
         return card;
