@@ -156,6 +156,10 @@ internal sealed class CallVideoBridge : IDisposable, CallVideoSink, CallVideoCod
             // leftover thread and wipes state before the fresh start.
             if (decodeThread is not null && Volatile.Read(ref decodeStop) == 0) return true;
             StopLocked();
+            // StopLocked lets go of stateLock while it joins the old thread, so a Dispose or a
+            // start made meanwhile stands: no second decode thread is started.
+            if (disposed) return false;
+            if (decodeThread is not null) return true;
             lock (decodeLock)
             {
                 WipeDecodeStateLocked();
@@ -443,7 +447,14 @@ internal sealed class CallVideoBridge : IDisposable, CallVideoSink, CallVideoCod
         // wait on itself, so it is skipped and the loop leaves on its own because decodeStop is
         // already set.
         if (worker is not null && worker != Thread.CurrentThread)
-            worker.Join();
+        {
+            // stateLock is released for the join, since the update callback may need it.
+            Monitor.Exit(stateLock);
+            try { worker.Join(); }
+            finally { Monitor.Enter(stateLock); }
+            // A restart during the join owns the decode state now.
+            if (decodeThread is not null) return false;
+        }
         bool changedRemote;
         lock (decodeLock)
         {
