@@ -143,10 +143,10 @@ namespace Valbera
             root.Children.Add(reactions);
             root.Children.Add(sendAgainButton);
             root.Children.Add(bubble);
-            root.Children.Add(authorText);
-            root.Children.Add(timeText);
-            root.Children.Add(editedText);
-            root.Children.Add(mentionedYouText);
+            firstLine.Children.Add(authorText);
+            firstLine.Children.Add(timeText);
+            secondLine.Children.Add(editedText);
+            secondLine.Children.Add(mentionedYouText);
             root.Children.Add(hideLink);
             return root;
         }
