@@ -17,6 +17,7 @@ internal sealed class EventHandover<T>
     /// </summary>
     private readonly Queue<T> early = new Queue<T>();
 
+    private readonly object gate = new object();
     private Action<T>? receiver;
     private bool ended;
 
@@ -25,22 +26,25 @@ internal sealed class EventHandover<T>
     /// </summary>
     public void Post(T item)
     {
-        // After Detach, posts are dropped and never queued.
-        if (ended)
+        lock (gate)
         {
-            return;
-        }
+            // After Detach, posts are dropped and never queued.
+            if (ended)
+            {
+                return;
+            }
 
-        // The field is read once, so the null check and the call use the same handler even if
-        // Detach clears the field in between.
-        Action<T>? to = receiver;
-        if (to is not null)
-        {
-            to(item);
-            return;
-        }
+            // The field is read once, so the null check and the call use the same handler even if
+            // Detach clears the field in between.
+            Action<T>? to = receiver;
+            if (to is not null)
+            {
+                to(item);
+                return;
+            }
 
-        early.Enqueue(item);
+            early.Enqueue(item);
+        }
     }
 
     /// <summary>
@@ -51,17 +55,20 @@ internal sealed class EventHandover<T>
     {
         // Attaching after Detach, or while a handler is attached, does nothing. The first handler
         // stays.
-        if (ended || receiver is not null)
+        lock (gate)
         {
-            return;
-        }
+            if (ended || receiver is not null)
+            {
+                return;
+            }
 
-        // The handler is stored before the queue is drained, so posts made after this point go to
-        // it directly.
-        receiver = receive;
-        while (early.TryDequeue(out T? next))
-        {
-            receive(next!);
+            // The handler is stored before the queue is drained, so posts made after this point go to
+            // it directly.
+            receiver = receive;
+            while (early.TryDequeue(out T? next))
+            {
+                receive(next!);
+            }
         }
     }
 
@@ -71,9 +78,12 @@ internal sealed class EventHandover<T>
     public void Detach()
     {
         // This is permanent: no later Attach or Post takes effect on this instance.
-        ended = true;
-        receiver = null;
-        // Values that were queued and never delivered are discarded.
-        early.Clear();
+        lock (gate)
+        {
+            ended = true;
+            receiver = null;
+            // Values that were queued and never delivered are discarded.
+            early.Clear();
+        }
     }
 }
