@@ -445,10 +445,10 @@ namespace VALBERA.SCPI
                                     && !string.IsNullOrEmpty(commandInfo.ParamInfo[6].Value))
                                 {
                                     RTD rtdSensor = GetRTDSensorBySensorName(commandInfo.ParamInfo[5].Value);
-                                    // The RTD lookup result is assigned whenever the thermocouple
-                                    // is non-null, so a null from the lookup replaces the current
-                                    // external compensation sensor.
-                                    if (tc != null)
+                                    // The RTD lookup result is assigned only when it is non-null,
+                                    // so an unrecognized name keeps the current external
+                                    // compensation sensor.
+                                    if (rtdSensor != null)
                                     {
                                         extCjcSensor = rtdSensor;
                                     }
