@@ -270,10 +270,9 @@ namespace VALBERA.SCPI
                     bool status;
                     status = VALBERA.Module.ADCurrent.ADCurrent.Commands.SetCalibrationCorrectDataAC(calInfo);
                     
-                    // When both writes run, only the parameter write's result decides the return
-                    // value; a failed correction write is not reported if the parameter write
-                    // succeeds.
-                    if (isAllofRange)
+                    // The parameter write runs only after a successful correction write, and its
+                    // result then decides the return value.
+                    if (status && isAllofRange)
                     {
                         status = VALBERA.Module.ADCurrent.ADCurrent.Commands.SetCalibrationDataACParam(calInfo);
                     }
