@@ -19,9 +19,9 @@ public sealed partial class SettingsPanel : UserControl
     private void ShowServers()
     {
         var server = client;
-        // Both are needed. With either missing, nothing on this part of the screen is updated,
+        // The client is needed. Without it, nothing on this part of the screen is updated,
         // including the entries list and the status lines.
-        if (server is null || dropboxPush is null)
+        if (server is null)
         {
             return;
         }
@@ -49,11 +49,14 @@ public sealed partial class SettingsPanel : UserControl
         hasActiveConstructServer = ServerWording.HasActiveConstructServer(directory, construct, entries);
         // Reload the shared preference after returning from another page,
         // so the Networks page and Settings page cannot disagree.
-        dropboxPush.RefreshEphemeralDropbox();
-        EphemeralDropboxSwitch.IsOn = dropboxPush.EphemeralDropboxEnabled;
-        EphemeralDropboxSwitch.IsEnabled =
-            !changing && DropboxPushRules.CanToggleEphemeralDropbox(
-                dropboxPush.EphemeralDropboxEnabled, hasActiveConstructServer);
+        if (dropboxPush is not null)
+        {
+            dropboxPush.RefreshEphemeralDropbox();
+            EphemeralDropboxSwitch.IsOn = dropboxPush.EphemeralDropboxEnabled;
+            EphemeralDropboxSwitch.IsEnabled =
+                !changing && DropboxPushRules.CanToggleEphemeralDropbox(
+                    dropboxPush.EphemeralDropboxEnabled, hasActiveConstructServer);
+        }
         EntriesList.ItemsSource = entries;
         EntriesNone.Visibility = entries.Length == 0 ? Visibility.Visible : Visibility.Collapsed;
         ShowDirectoryProxy();
