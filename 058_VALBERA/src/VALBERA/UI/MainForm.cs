@@ -353,7 +353,7 @@ namespace VALBERA.UI
 					{
 						// Resets both alarm flags together and re-enables the power manager, so a
 						// later low state starts again from the warning.
-						if (isBatterAlarmAlramed && (batteryStatus.IsACOnline || (!flag)))
+						if ((isBatterAlarmAlramed || isShutdownAlarmed) && (batteryStatus.IsACOnline || (!flag)))
 						{
 							this.isBatterAlarmAlramed = false;
 							this.isShutdownAlarmed = false;
