@@ -146,16 +146,16 @@ namespace VALBERA.UI.Managers
         /// </summary>
         public bool Quit(bool forceAfterShown, uint timeoutMs = 0)
         {
-            // Cancellation happens on both paths. The same token also ends both backoff polls
+            // Cancellation happens only on the forced path. The same token also ends both backoff polls
             // started in the constructor. The method returns false when only the banner was shown,
             // and true otherwise.
-            if (!_stop.IsCancellationRequested)
-                _stop.Cancel();
             if (!forceAfterShown)
             {
                 ShowStatus("Finishing a transfer...", StatusAction.Quit);
                 return false;
             }
+            if (!_stop.IsCancellationRequested)
+                _stop.Cancel();
             return true;
         }
 
@@ -179,13 +179,13 @@ namespace VALBERA.UI.Managers
                         while (!_stop.IsCancellationRequested) {
                             var remainingMs = 2_000L -
                                 NativeAppNotification.GetSystemRelativeTick() + start;
-                            // Returning here leaves PullLoop entirely, so the first-pull listener
-                            // start and the StopListener call below are not reached.
+                            // Breaking here ends only this wait; the pull, the first-pull listener
+                            // start and the StopListener call below are still reached.
                             if (remainingMs <= 0 ||
                                 !_core.AwaitIdleConversationDelivered(
                                     idleConversation,
                                     checked((uint)Math.Min(remainingMs, 120_000))))
-                                return;
+                                break;
                             if (!_core.IdleConversationPending(idleConversation))
                                 break;
                         }
