@@ -304,12 +304,13 @@ internal sealed class WindowsH264Decoder : ICallVideoDecoder
         try
         {
             int coded_w = 640, coded_h = 360;
-            // Sizes outside 2..1920 by 2..1080 are ignored and 640x360 is kept, which bounds the
-            // buffer sizes computed later.
+            // Sizes outside 2..1920 by 2..1088 are ignored and 640x360 is kept, which bounds the
+            // buffer sizes computed later. 1088 is a 1080-row picture coded in whole 16-row
+            // macroblocks; its display aperture below gives back the 1080 rows.
             if (MediaFoundationCom.GetUint64(source, MediaFoundationCom.MfMtFrameSize, out ulong frameSize) >= 0)
             {
                 MediaFoundationCom.UnpackUint64(frameSize, out uint w, out uint h);
-                if (w >= 2u && w <= 1920u && h >= 2u && h <= 1080u)
+                if (w >= 2u && w <= 1920u && h >= 2u && h <= 1088u)
                 {
                     coded_w = (int)w;
                     coded_h = (int)h;
