@@ -272,7 +272,7 @@ internal partial class Client: IClient, System.IDisposable {
     
     public FfiCallMediaState CallMediaState() {
         return CallWithPointer(thisPtr =>
-            FfiConverterOptionalTypeFfiCallMediaState.INSTANCE.Lift(
+            FfiConverterTypeFfiCallMediaState.INSTANCE.Lift(
                 _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_method_client_call_media_state(
                     thisPtr,
