@@ -41,7 +41,7 @@ static class ValberaFfiMethods {
 
         
     public static string ProfileScope(string dataDir) =>
-        FfiConverterOptionalString.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
+        FfiConverterString.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
                 _UniFFILib.uniffi_valbera_ffi_fn_func_profile_scope(
                     FfiConverterString.INSTANCE.Lower(dataDir), ref _status)
         ));
