@@ -148,6 +148,7 @@ namespace Bots.TestBench.Util.HMI
                             return 1;
                         }
                     }
+                    return 1;
                 }
                 else
                 {
@@ -481,13 +482,15 @@ namespace Bots.TestBench.Util.HMI
             unsafe
             {
                 byte* p = (byte*)image.imageData.ToPointer();
+                int step = image.imageSize / image.height;
 
 
 
                 if (rotate == Rotate.R0)
                 {
-                    for (int i = 0; i < image.imageSize; i += 3)
+                    for (int k = 0; k < image.width * image.height; k++)
                     {
+                        int i = (k / image.width) * step + (k % image.width) * 3;
                         // Source pixels are 3 bytes in B, G, R order, so red is read from offset 2
                         // and blue from offset 0.
                         r = (byte)(p[i + 2] & 0xf8);
@@ -513,10 +516,10 @@ namespace Bots.TestBench.Util.HMI
                         {
                             // Each output row is one source column read top to bottom, starting
                             // from the rightmost column (width - j - 1). A source row is taken as
-                            // width * 3 bytes.
-                            r = (byte)(p[image.width * 3 * i + (image.width - j - 1) * 3 + 2] & 0xf8);
-                            g = (byte)(p[image.width * 3 * i + (image.width - j - 1) * 3 + 1] & 0xfc);
-                            b = (byte)(p[image.width * 3 * i + (image.width - j - 1) * 3 + 0] & 0xf8);
+                            // imageSize / height bytes, padding included.
+                            r = (byte)(p[step * i + (image.width - j - 1) * 3 + 2] & 0xf8);
+                            g = (byte)(p[step * i + (image.width - j - 1) * 3 + 1] & 0xfc);
+                            b = (byte)(p[step * i + (image.width - j - 1) * 3 + 0] & 0xf8);
 
                             a = (byte)(r + (g >> 5));
                             b1 = (byte)((g << 3) + (b >> 3));
