@@ -676,7 +676,7 @@ namespace SDCModule.SDCDataExchange
                             // Counts the characters after the first '.' in the current text. With
                             // decimalLimit 2 and text "12.34", 5 - 2 - 1 = 2 reaches the limit and
                             // a further digit is refused.
-                            if ((charInNumber >= 48 && charInNumber <= 57) && decimalLimit > 0 && indexOfDecimal > 0 && editText.Length - indexOfDecimal - 1 >= decimalLimit)
+                            if ((charInNumber >= 48 && charInNumber <= 57) && decimalLimit > 0 && indexOfDecimal >= 0 && inputIndex > indexOfDecimal && editText.Length - indexOfDecimal - 1 >= decimalLimit)
                             {
                                 retResult = false;
                             }
