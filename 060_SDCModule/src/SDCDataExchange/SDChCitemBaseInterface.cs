@@ -173,9 +173,13 @@ namespace SDCModule.SDCDataExchange
                 // may allocate it even on failure; a zero holder is skipped.
                 if (holdWstringPtr != IntPtr.Zero)
                 {
-                    // This overwrites the label call's result, so the caller sees the delete
-                    // status rather than whether the label was read.
-                    eRetCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWstringPtr);
+                    // A failed label call keeps its own result; otherwise the caller sees the
+                    // delete status.
+                    RETURNCODE deleteRetCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWstringPtr);
+                    if (eRetCode == RETURNCODE.SUCCESS)
+                    {
+                        eRetCode = deleteRetCode;
+                    }
                 }
             }
             else
@@ -219,8 +223,13 @@ namespace SDCModule.SDCDataExchange
                 }
 
                 // Unlike the label path, the holder is passed to the delete call even when it is
-                // zero, and the delete status replaces the help call's result.
-                eRetCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWstringPtr);
+                // zero, and the delete status replaces the help call's result only when that
+                // call succeeded.
+                RETURNCODE deleteRetCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWstringPtr);
+                if (eRetCode == RETURNCODE.SUCCESS)
+                {
+                    eRetCode = deleteRetCode;
+                }
 
             }
             else
