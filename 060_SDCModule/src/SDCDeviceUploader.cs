@@ -93,9 +93,10 @@ namespace SDCModule
 
             // UTF8Encoding(false) writes no byte-order mark. The false argument overwrites any
             // existing file instead of appending to it.
-            var indexStream = new StreamWriter(xmlFilePath, false, new UTF8Encoding(false));
+            StreamWriter indexStream = null;
             try
             {
+                indexStream = new StreamWriter(xmlFilePath, false, new UTF8Encoding(false));
                 xmlDoc.Save(indexStream);
                 retVal = true;
             }
@@ -107,7 +108,8 @@ namespace SDCModule
             {
                 // The stream is closed in every case, so a failed save does not keep the file
                 // locked. A failed save may leave a partial file behind.
-                indexStream.Close();
+                if (indexStream != null)
+                    indexStream.Close();
             }
 
             return retVal;
