@@ -281,11 +281,11 @@ namespace SDCModule.SDCDrawClass
                     CgridColumnList =
                          SDChCgridInterface.SDChCgridGetGridColumnList(vectorElement);
                     localCellsize = SDChCgridInterface.SDChCgridGetGridColumnListSize(CgridColumnList);
-                    // The largest column count is found here, but ColumnSize is never set from it
-                    // and stays 0.
+                    // The largest column count is found here and stored in ColumnSize.
                     if (localCellsize > MaxColumnSize)
                     {
                         MaxColumnSize = localCellsize;
+                        this.ColumnSize = MaxColumnSize;
                     }
                     unicodePtr =
                         SDChCgridInterface.SDChCgridGetHeaderString(vectorElement);
@@ -443,13 +443,20 @@ namespace SDCModule.SDCDrawClass
                                             constructor.CellEditType = (Int32)needEditControl.DO_NOT_EDIT; // not applicable
                                             gridcells.Add(constructor);
                                             break;
-                                        // Enumerated variables get a child created here, but it is
-                                        // not filled or stored and no cell is added.
+                                        // Enumerated variables get a child created, filled and
+                                        // stored in a new cell.
                                         case variableType.vT_Enumerated:  // no check off
                                             if (newChild == null)
                                             {
                                                 newChild = this.NewDraw(menuItemDrawingStyles.mds_enum);
                                             }
+                                            newChild.FillSelf(symIDLocal,
+                                                              new menuHist(menuItemDrawingStyles.mds_grid),
+                                                              IntPtr.Zero);
+                                            constructor.CellBaseData = newChild;
+                                            constructor.CellText = string.Empty;
+                                            constructor.CellEditType = (Int32)needEditControl.NEEDED_ENTER; // combobox
+                                            gridcells.Add(constructor);
                                             break;
                                         case variableType.vT_Index:
                                             if (newChild == null)
