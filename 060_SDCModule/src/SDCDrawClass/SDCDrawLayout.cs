@@ -591,7 +591,7 @@ namespace SDCModule.SDCDrawClass
                 if (HoldTreePtr != IntPtr.Zero) newTree = HoldTreePtr;//もともと持ってたcopyで木を作る
                 else newTree = StartTreePtr;
 
-                if (item.SDChCmenuAquireTree(item, ref parentHistory, 0))
+                if (item.SDChCmenuAquireTree(newTree, ref parentHistory, 0))
                 {
                     Result = true;
                 }
