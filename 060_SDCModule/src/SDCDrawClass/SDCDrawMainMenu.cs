@@ -242,6 +242,7 @@ namespace SDCModule.SDCDrawClass
             Destroy(1018);
             Destroy(1019);
             Destroy(1020);
+            Destroy(1026);
             Destroy(1009);
         }
 
