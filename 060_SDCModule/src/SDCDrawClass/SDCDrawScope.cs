@@ -246,8 +246,8 @@ namespace SDCModule.SDCDrawClass
         public RETURNCODE Subscribe()
         {
             IntPtr CurrentDevice = SDCInstance.CurrentSDCDLL.CurrentDevice;
-            // This value is never set to success, so the method returns FAILURE even when the
-            // subscription is made; the stored handle is what shows that it succeeded.
+            // This value is set to success only when the subscription is made; the stored handle
+            // also shows that it succeeded.
             RETURNCODE lastOperation = RETURNCODE.FAILURE;
             int subscribeHandleLocal = 0;
             // The graph branch needs a native pub/sub pointer and a non-zero cycle time before it
@@ -265,6 +265,7 @@ namespace SDCModule.SDCDrawClass
                     // A non-zero handle is what Unsubscribe later takes as proof that a
                     // subscription is active.
                     this.SubAndPubHandler.SubAndPubHandle = subscribeHandleLocal;
+                    lastOperation = RETURNCODE.SUCCESS;
                 }
                 else
                 {
@@ -280,6 +281,7 @@ namespace SDCModule.SDCDrawClass
                                       0) == RETURNCODE.SUCCESS)
                 {
                     this.SubAndPubHandler.SubAndPubHandle = subscribeHandleLocal;
+                    lastOperation = RETURNCODE.SUCCESS;
                 }
                 else
                 {
