@@ -162,9 +162,18 @@ namespace SDCModule.SDCDrawClass
                     if (((int)aDrawing.DisplayType) < 6 ||
                         aDrawing.DisplayType == menuItemDrawingStyles.mds_tab)
                     {
-                        // If the entry is not an SDCDrawPage the cast gives null, and the next
-                        // line throws.
+                        // If the entry is not an SDCDrawPage the cast gives null; a nested tab is
+                        // then rebuilt on its own and any other entry is skipped.
                         drawPage = aDrawing as SDCDrawPage;
+                        if (drawPage == null)
+                        {
+                            SDCDrawTab nestedTab = aDrawing as SDCDrawTab;
+                            if (nestedTab != null)
+                            {
+                                returnValue = returnValue || nestedTab.Rebuild(symbolID);
+                            }
+                            continue;
+                        }
                         if (drawPage.IsRebuilding)
                         {
                             // A page marked as rebuilding is torn down and rebuilt from its start
