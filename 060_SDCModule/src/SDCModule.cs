@@ -1143,6 +1143,10 @@ namespace SDCModule
                         moduleRegistered = true;
                     }
                 }
+                else
+                {
+                    startSDCModuleErrorCode |= moduleRet ? SDCError_RegisterCommnucationSupportFailed : SDCError_RegisterModuleSupportFailed;
+                }
             }
             else
             {
@@ -1321,7 +1325,7 @@ namespace SDCModule
             }
             if (MethodSupport != null)
             {
-                isMethodNotReady = IsMethodReadyToClose();
+                isMethodNotReady = CurrentSDCDLL.CurrentDevice != System.IntPtr.Zero && !IsMethodReadyToClose();
                 isReady &= (!isMethodNotReady);
             }
             return isReady;
