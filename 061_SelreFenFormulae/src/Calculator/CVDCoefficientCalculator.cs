@@ -182,9 +182,11 @@ namespace SelreFen.Formulae.Calculator
         /// <returns></returns>
         public static bool CalculationOfCoefficients(PointValue[] r0Points, PointValue[] r100Points, PointValue[] posPoints, PointValue[] negPoints, List<ParamDescription> paramDes, out CVDEquation cvdSensor)
         {
-            // This assigns a new list to a parameter that is not passed by ref or out, so the
-            // caller's list is left untouched.
-            paramDes = new List<ParamDescription>();
+            // The caller's list is cleared and filled with the coefficients; a null list is
+            // replaced by a local one.
+            if (paramDes == null)
+                paramDes = new List<ParamDescription>();
+            paramDes.Clear();
             cvdSensor = null;
 
             PointValue r0PointAvg = GetPointValueAvg(r0Points);
@@ -229,7 +231,18 @@ namespace SelreFen.Formulae.Calculator
                 allPoints.AddRange(r0Points);
                 allPoints.AddRange(r100Points);
                 allPoints.AddRange(posPoints);
-                allPoints.AddRange(negPoints);
+                if (negPoints != null)
+                    allPoints.AddRange(negPoints);
+
+                // Here A, B and C hold alpha, delta and beta, and alpha, sigma and beta hold the
+                // equation's A, B and C, so each value is listed under the name it stands for.
+                paramDes.Add(new ParamDescription("R0", R0));
+                paramDes.Add(new ParamDescription("A", alpha));
+                paramDes.Add(new ParamDescription("B", sigma));
+                paramDes.Add(new ParamDescription("C", beta));
+                paramDes.Add(new ParamDescription("α", A));
+                paramDes.Add(new ParamDescription("δ", B));
+                paramDes.Add(new ParamDescription("β", C));
 
 
                 // The sensor is built from alpha, sigma and beta, not from A, B and C.
