@@ -714,11 +714,15 @@ namespace SDCModule.SDCDataExchange
                     targetString = string.Empty;
                 }
 
-                // The holder is freed on both paths when set, and the returned code is then the
-                // result of this delete.
+                // The holder is freed on both paths when set; a failed string call keeps its own
+                // result, otherwise the returned code is the result of this delete.
                 if (holdWStringPtr != IntPtr.Zero)
                 {
-                    retCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWStringPtr);
+                    RETURNCODE deleteRetCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWStringPtr);
+                    if (retCode == RETURNCODE.SUCCESS)
+                    {
+                        retCode = deleteRetCode;
+                    }
                 }
             }
             else
