@@ -88,6 +88,7 @@ namespace SDCModule.SDCDataExchange
                 }
 
                 // Delete temporary data.
+                RETURNCODE labelRetval = retval;
                 retval = SDCGeneralInterface.SDCDeleteWStringPtr(holdLabel);
                 if (retval != RETURNCODE.SUCCESS)
                 {
@@ -97,9 +98,13 @@ namespace SDCModule.SDCDataExchange
                     return retval;
                 }
 
-                // When both holds are freed, the result is the status of this delete, not the
-                // label call, so a missing label can still come back as SUCCESS.
+                // When both holds are freed, a failed label call keeps its own result;
+                // otherwise the result is the status of this delete.
                 retval = SDCGeneralInterface.SDCDeleteWStringPtr(holdHelp);
+                if (labelRetval != RETURNCODE.SUCCESS)
+                {
+                    retval = labelRetval;
+                }
             }
             else
             {
