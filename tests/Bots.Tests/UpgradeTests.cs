@@ -71,6 +71,43 @@ public class UpgradeTests : IDisposable
         Assert.True(device.IsMatchVersion);
     }
 
+    // A remote package whose download the firmware server answers with an error is not cached: the
+    // error page is no firmware image.
+    [Fact]
+    public void ARemotePackageTheServerFailsToSendIsNotCached()
+    {
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        using var server = new HttpListener();
+        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        server.Start();
+        Task.Run(() =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = server.GetContext(); } catch (HttpListenerException) { return; }
+                string path = context.Request.Url.AbsolutePath;
+                byte[] body = System.Text.Encoding.UTF8.GetBytes(path.Contains("/IsExist/") ? "{\"Flag\":true,\"Data\":true}"
+                    : path.Contains("/GetFileName/") ? "{\"Flag\":true,\"Data\":\"ConST602_V1.1.bin\"}" : "server error");
+                context.Response.StatusCode = path.Contains("/Download/") ? 500 : 200;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }
+        });
+        var file = new UpgradeFile { IsLocal = false, RemoteURL = "ConST602_V1.1", FileExtension = ".bin" };
+        file.LocalCachePath = root;
+        file.RemoteFilePath = "http://127.0.0.1:" + port + "/api/upgradeFile/Download/1";
+
+        file.CacheFile();
+        server.Stop();
+
+        Assert.Equal(Path.Combine(root, "ConST602_V1.1", "ConST602_V1.1.bin"), file.CachePath);
+        Assert.False(File.Exists(file.CachePath));
+    }
+
     // A module that does not answer leaves its device closed (the tile's connect must not throw),
     // and its upgrade fails; a link dropped while the package is written fails the upgrade; a stop
     // asked for ends it after the file being written, with an unknown result.
