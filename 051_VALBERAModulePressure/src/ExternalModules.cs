@@ -366,6 +366,10 @@ namespace VALBERA.Module.Pressure
             // Module power is switched on before any polling thread starts.
             PressureModule.PowerOn();
 
+            _moduleAThreadExit = false;
+            _moduleBThreadExit = false;
+            _moduleDiffThreadExit = false;
+
             #region 外接压力模块A
 
             _moduleAThread = new Thread(OnModuleAPolling);
