@@ -550,6 +550,7 @@ public sealed partial class ChatPanel : UserControl
         if (session != null)
         {
             session.Updated -= OnSessionUpdated;
+            session.SetActive(false);
             if (session.Board is { } oldBoard)
             {
                 oldBoard.Changed -= OnBoardStateChanged;
