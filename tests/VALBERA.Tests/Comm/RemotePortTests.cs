@@ -83,6 +83,45 @@ namespace VALBERA.Tests.Comm
         }
     }
 
+    /// <summary>
+    /// The calibrator's TC source set remotely (run through run.sh, as SimulatedRemoteCalibratorJob):
+    /// an external compensation with a known RTD, then with a name no RTD has; prints each
+    /// command with its reply.
+    /// </summary>
+    public static class SimulatedRemoteTCConfigJob
+    {
+        public static void Run()
+        {
+            if (!VALBERA.Module.Temperature.Temperature.Entity.Initialize() || !ElectricityS.Entity.Initialize() || !ElectricityM.Entity.Initialize())
+            {
+                Console.WriteLine("offline");
+                return;
+            }
+            VALBERA.Module.Temperature.Temperature.Entity.Start();
+            try
+            {
+                VALBERA.SCPI.SCPICommand.InitialApplicationCommands();
+                VALBERA.Communication.SCPI.SCPICommand.InitialSystemCommands();
+                ChannelManager.Entity.Mode = ManagerMode.Calibrator;
+                ChannelManager.Entity.LoadChannel(VALBERA.Module.Base.FunctionType.EM_V, null);
+                ChannelManager.Entity.LoadChannel(VALBERA.Module.Base.FunctionType.TC_Source, null);
+                RemotePortTests.ReplyClient client = new RemotePortTests.ReplyClient();
+                foreach (string line in new[] { "CAL:OUTP:TC:CONF K,1001,2,2,,Pt1000(385),3", "CAL:OUTP:TC:CONF K,1001,2,2,,Pt999,4" })
+                {
+                    ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes(line), client);
+                    Console.WriteLine(line + " -> " + RemotePortTests.Ask(client, "SYST:ERR?"));
+                    Console.WriteLine("CAL:OUTP:TC:CONF? -> " + RemotePortTests.Ask(client, "CAL:OUTP:TC:CONF?"));
+                }
+            }
+            finally
+            {
+                VALBERA.Module.Temperature.Temperature.Entity.Stop();
+                Console.Out.Flush();
+                Environment.Exit(0);
+            }
+        }
+    }
+
     public class RemotePortTests
     {
         /// <summary>A remote peer that keeps the replies it is sent.</summary>
@@ -209,6 +248,21 @@ namespace VALBERA.Tests.Comm
                     "CAL:OUTP:PULS:CONF? -> 5,1240,100,1077",
                 },
                 printed.Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("CAL:") || l.StartsWith("OUTP:") || l.StartsWith("measure ")).ToArray());
+        }
+
+        [Fact]
+        public void AnExternalCompensationRTDThatNoSensorNamesKeepsTheOneSet()
+        {
+            // A name that no RTD has leaves the compensation sensor as it was; the wiring is taken.
+            string[] printed = Simulated.Run(typeof(SimulatedRemoteTCConfigJob), "", 90000).Split('\n');
+            Assert.Equal(new[]
+                {
+                    "CAL:OUTP:TC:CONF K,1001,2,2,,Pt1000(385),3 -> 0,\"No error\"",
+                    "CAL:OUTP:TC:CONF? -> K,1001,2,Ext,Pt1000,3",
+                    "CAL:OUTP:TC:CONF K,1001,2,2,,Pt999,4 -> 0,\"No error\"",
+                    "CAL:OUTP:TC:CONF? -> K,1001,2,Ext,Pt1000,4",
+                },
+                printed.Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("CAL:")).ToArray());
         }
     }
 }
