@@ -18,6 +18,7 @@ using VALBERA.Module.ElectricS;
 using VALBERA.Module.Pressure;
 using VALBERA.Module.Temperature;
 using VALBERA.UI.Base;
+using VALBERA.UI.Base.MutilChannel;
 using VALBERA.UI.Components.PopupForms;
 using Xunit;
 using Config = VALBERA.Core.Settings.MultiChannelConfig;
@@ -156,6 +157,22 @@ namespace VALBERA.Tests.Apps
                 Config.Guid = guid;
                 ChannelManager.Entity.Mode = mode;
             }
+        }
+
+        /// <summary>
+        /// Automatic recording over channels with no clock among them stops at once and reports
+        /// the stop, recording nothing.
+        /// </summary>
+        [Fact]
+        public void AutomaticRecordingWithoutAClockChannelStops()
+        {
+            MultiChannelManager manager = new MultiChannelManager();
+            manager.SetChannels(new List<BaseChannel> { ElectricityM.ChannelDic[FunctionType.EM_mA] });
+            bool stopped = false;
+            manager.onStopRecord += isStop => stopped = isStop;
+            manager.RecordThread(null);
+            Assert.True(stopped);
+            Assert.Empty(manager.GetClockData());
         }
 
         /// <summary>

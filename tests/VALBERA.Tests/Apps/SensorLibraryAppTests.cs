@@ -16,6 +16,7 @@ using VALBERA.Module.ChannelConfigs;
 using VALBERA.Module.Temperature.Channels;
 using VALBERA.UI.Base.SensorLibrary;
 using VALBERA.UI.Components;
+using VALBERA.UI.Components.Components;
 using VALBERA.UI.Components.PopupForms;
 using VALBERA.Windows.Forms;
 using Xunit;
@@ -223,6 +224,40 @@ namespace VALBERA.Tests.Apps
                 RTDSensor stored = Stored().OfType<RTDSensor>().Single(s => s.Name == "Probe 8");
                 Assert.Equal(100.2, stored.R0);
                 Assert.Equal(RTD.Pt100_385.OfficalName, stored.BaseSensorName);
+                AppUi.Close(list);
+                Assert.True(ui.Join(10000));
+            });
+        }
+
+        /// <summary>
+        /// A new RTD saved after its temperature range is entered keeps that range, and its
+        /// resistance limits are those of the range.
+        /// </summary>
+        [Fact]
+        public void ANewRtdKeepsTheTemperatureRangeEntered()
+        {
+            WithLibrary(() =>
+            {
+                TableUUTSensor.AddSensor(new RTDSensor(Guid.NewGuid(), "Probe 7", DateTime.Today, 365, "SN-7", "", 100, RTD.Pt100_385));
+                Thread ui = AppUi.Open(() => { using (var f = new SensorMgrForm(SensorsCheck.RTDs, false)) f.ShowDialog(); });
+                SensorMgrForm list = AppUi.WaitFor<SensorMgrForm>();
+                AppUi.Tap(OkButton(list));
+                SensorsRTDCopySelectForm copy = AppUi.WaitFor<SensorsRTDCopySelectForm>();
+                var names = (ucPageGrid<string>)AppUi.Field(copy, "pageList");
+                copy.BeginInvoke(new MethodInvoker(() => names.OnItemClicked("Probe 7")));
+                SensorsRTDInfoForm info = AppUi.WaitFor<SensorsRTDInfoForm>();
+                Enter(info, "liName", "Probe 8");
+                Enter(info, "liSN", "SN-8");
+                AppUi.Tap((Control)AppUi.Field(info, "liTRange"));
+                NewNumericRangeBox range = AppUi.WaitFor<NewNumericRangeBox>();
+                range.Invoke(new MethodInvoker(() => { range.Lower = 0; range.Upper = 200; range.DialogResult = DialogResult.OK; }));
+                WaitUntil(() => range.IsDisposed || !range.Visible, "the range pad stayed open");
+                AppUi.Tap(OkButton(info));
+                WaitUntil(() => Listed(list).Contains("Probe 8"), "the new RTD is not listed");
+                RTDSensor stored = Stored().OfType<RTDSensor>().Single(s => s.Name == "Probe 8");
+                Assert.Equal(0, stored.TMin, 6);
+                Assert.Equal(200, stored.TMax, 6);
+                Assert.Equal(RTD.Pt100_385.ConvertToElectrical(200), stored.eMax, 3);
                 AppUi.Close(list);
                 Assert.True(ui.Join(10000));
             });
