@@ -183,11 +183,11 @@ namespace VALBERA.App.DataLogger.LoggerEntity
             }
             // Limits fall back to a window widened around the range; with LRV 10 and URV 100 a
             // value below 9, above 110 or NaN becomes 9.
-            if (lower < range.LRV * 0.9 || double.IsNaN(lower) || lower > range.URV * 1.1)
+            if (lower < range.LRV - Math.Abs(range.LRV) * 0.1 || double.IsNaN(lower) || lower > range.URV * 1.1)
             {
-                lower = range.LRV * 0.9;
+                lower = range.LRV - Math.Abs(range.LRV) * 0.1;
             }
-            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV * 0.9)
+            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV - Math.Abs(range.LRV) * 0.1)
             {
                 upper = range.URV * 1.1;
             }
@@ -224,11 +224,11 @@ namespace VALBERA.App.DataLogger.LoggerEntity
             {
                 return;
             }
-            if (lower < range.LRV * 0.9 || double.IsNaN(lower) || lower > range.URV * 1.1)
+            if (lower < range.LRV - Math.Abs(range.LRV) * 0.1 || double.IsNaN(lower) || lower > range.URV * 1.1)
             {
-                lower = range.LRV * 0.9;
+                lower = range.LRV - Math.Abs(range.LRV) * 0.1;
             }
-            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV * 0.9)
+            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV - Math.Abs(range.LRV) * 0.1)
             {
                 upper = range.URV * 1.1;
             }

@@ -399,13 +399,13 @@ namespace VALBERA.App.DataLogger.UI
 					}catch(Exception e)
 					{
 					}
-					// Limits that are missing or outside 0.9*low to 1.1*high snap to that band.
+					// Limits that are missing or outside (low - 0.1*|low|) to 1.1*high snap to that band.
 					// Example: with range 0~10, a NaN min becomes 0 and a max of 15 becomes 11.
-					if(minValue < low*0.9 || double.IsNaN( minValue) || minValue>high*1.1)
+					if(minValue < low - Math.Abs(low) * 0.1 || double.IsNaN( minValue) || minValue>high*1.1)
 					{
-						minValue = low * 0.9;
+						minValue = low - Math.Abs(low) * 0.1;
 					}
-					if(maxValue >high*1.1 || double.IsNaN(maxValue) || maxValue<low*0.9)
+					if(maxValue >high*1.1 || double.IsNaN(maxValue) || maxValue< low - Math.Abs(low) * 0.1)
 					{
 						maxValue =high * 1.1;
 					}
