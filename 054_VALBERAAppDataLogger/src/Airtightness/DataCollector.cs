@@ -267,7 +267,7 @@ namespace VALBERA.App.Airtightness
 				_currentCollectorIndex++;
 			}
 
-			result = _datas[_currentCollectorIndex].AddPoint(point, this.sample);
+			result = _datas[_currentCollectorIndex].AddPoint(point, this.sample) || result;
 
 			this._currentValue = point.Y;
 			this._currentValueText = point.Text;
