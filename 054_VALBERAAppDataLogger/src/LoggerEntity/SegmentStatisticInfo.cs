@@ -366,7 +366,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                         // Peak-to-peak here comes from the doubles, not from the text forms as in
                         // AddPoints.
                         oldInfo._peakToPeak = oldInfo._max - oldInfo._min;
-                        oldInfo._standardDeviation = Math.Pow((oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2), 0.5);
+                        oldInfo._standardDeviation = Math.Pow(Math.Max(0, (oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2)), 0.5);
                     }
                 }
                 ++oldInfo._totalDataCount;
@@ -431,7 +431,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
 
                         oldInfo._average = oldInfo._ySum / oldInfo._validDataCount;
                         oldInfo._peakToPeak = oldInfo._max - oldInfo._min;
-                        oldInfo._standardDeviation = Math.Pow((oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2), 0.5);
+                        oldInfo._standardDeviation = Math.Pow(Math.Max(0, (oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2)), 0.5);
                     }
                 }
                 ++oldInfo._totalDataCount;
@@ -461,7 +461,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                 oldInfo._ySquareSum = info2._ySquareSum;
                 oldInfo._average = oldInfo._ySum / oldInfo._validDataCount;
                 oldInfo._peakToPeak = oldInfo._max - oldInfo._min;
-                oldInfo._standardDeviation = Math.Pow((oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2), 0.5);
+                oldInfo._standardDeviation = Math.Pow(Math.Max(0, (oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2)), 0.5);
                 oldInfo._totalDataCount += info2._totalDataCount;
                 return oldInfo;
             }
@@ -490,7 +490,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
             oldInfo._ySquareSum += info2._ySquareSum;
             oldInfo._average = oldInfo._ySum / oldInfo._validDataCount;
             oldInfo._peakToPeak = oldInfo._max - oldInfo._min;
-            oldInfo._standardDeviation = Math.Pow((oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2), 0.5);
+            oldInfo._standardDeviation = Math.Pow(Math.Max(0, (oldInfo.YSquareSum / oldInfo._validDataCount) - Math.Pow(oldInfo._average, 2)), 0.5);
             // Capacities are summed, so Full on the result compares the combined total with the
             // combined capacity.
             oldInfo._nominalDataTotalCount += info2._nominalDataTotalCount;
