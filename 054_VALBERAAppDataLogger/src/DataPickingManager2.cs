@@ -82,6 +82,9 @@ namespace VALBERA.App.DataLogger
                     {
                         StartTime = 0;
                         GetTimeDim(ref startTime, XAixCount * XAixDiv * 2, XAixCount);
+                        StartTime = 0;
+                        if (XAixIntervalChanged != null)
+                            XAixIntervalChanged(startTime, XAixDiv);
                     }
 
                 }
@@ -348,6 +351,9 @@ namespace VALBERA.App.DataLogger
                 case DataLoggerModel.Eye:
                     StartTime = 0;
                     GetTimeDim(ref startTime, (int)(currentSamplesCount * _interval), XAixCount);
+                    StartTime = 0;
+                    if (XAixIntervalChanged != null)
+                        XAixIntervalChanged(startTime, XAixDiv);
                     break;
                 case DataLoggerModel.Move:
                     StartTime = CaculateNewStartTime(XAixDiv);
@@ -529,7 +535,7 @@ namespace VALBERA.App.DataLogger
 
                     dimInterval = (scale) * Math.Pow(10, timeLevel);
                     startDim = VALBERA.Core.Helper.Floor(minValue - (((dimInterval * maxScale) + minValue - maxValue) / 2), -orig);
-                    startDim = startDim - startDim % Math.Pow(10, timeLevel);
+                    startDim = Math.Floor(startDim / Math.Pow(10, timeLevel)) * Math.Pow(10, timeLevel);
                     endDim = startDim + maxScale * dimInterval;
 
                     scale++;
