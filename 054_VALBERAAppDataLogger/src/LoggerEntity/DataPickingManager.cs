@@ -1134,9 +1134,8 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                 startDim = VALBERA.Core.Helper.Floor(minValue - (per * maxScale + minValue - maxValue) / 2, -oldhhh);
 
                 // Snaps the start down to a whole multiple of 10^digit so the grid labels land on
-                // round values; with a negative start the remainder is negative and the value
-                // moves up instead.
-                startDim = startDim - startDim % Math.Pow(10, digit);
+                // round values, a negative start too.
+                startDim = Math.Floor(startDim / Math.Pow(10, digit)) * Math.Pow(10, digit);
                 d1 = startDim + maxScale * per;
                 pikk++;
             }
