@@ -11,13 +11,17 @@ using VALBERA.App.DataLogger.LoggerEntity;
 using VALBERA.App.DataLogger.UI;
 using VALBERA.Apps.Chart;
 using VALBERA.Core;
+using VALBERA.Module.Base;
+using VALBERA.Module.BaseChannels;
+using VALBERA.Module.ElectricM;
 using Xunit;
 
 namespace VALBERA.Tests.Apps
 {
     /// <summary>
     /// A saved log's chart page, opened as its result screen opens it: the reader on the log's
-    /// file, the chart given the header and the index (record 1's offset, as the logger writes it).
+    /// file, the chart given the header and the index (record 1's offset, as the logger writes it);
+    /// and the bounds the charts take for a range below zero.
     /// </summary>
     public class LogResultChartTests
     {
@@ -60,6 +64,31 @@ namespace VALBERA.Tests.Apps
                 DataLoggerRecordReader.Entity.Close();
                 File.Delete(data);
             }
+        }
+
+        [Fact]
+        public void ANegativeReadingInsideItsRangeStaysOnTheLiveChart()
+        {
+            // The measure module's V channel, (-30 ~ 30) V, logging -29 V.
+            MoveChartData live = new MoveChartData(new List<BaseChannel> { ElectricityM.ChannelDic[FunctionType.EM_V] }, 500, 10);
+            try
+            {
+                double lower = 0, upper = 0;
+                live.GetYMinMax(0, ref lower, ref upper, new[] { new DPoint(0, -29), new DPoint(1, -25) });
+                Assert.True(lower <= -29, lower.ToString());
+            }
+            finally
+            {
+                live.Clear();
+            }
+        }
+
+        [Fact]
+        public void AnAxisOverNegativeValuesStartsBelowTheLowest()
+        {
+            double start;
+            double step = DataPickingManager.GetDimIntervalValue(-22, 15, 5, out start);
+            Assert.True(start <= -22 && start + 5 * step >= 15, start + " " + step);
         }
     }
 }

@@ -46,5 +46,15 @@ namespace VALBERA.Tests.Apps
             segment.AddPoints(new List<DPoint> { new DPoint(0, 0.1), new DPoint(1, 0.1), new DPoint(2, 0.1) }, 0, 3);
             Assert.Equal(0, segment.StandardDeviation);
         }
+
+        [Fact]
+        public void TwoSegmentsOfAConstantChannelCombineWithNoDeviation()
+        {
+            var first = new SegmentStatisticInfo(3, 0);
+            first.AddPoints(new List<DPoint> { new DPoint(0, 0.1), new DPoint(1, 0.1), new DPoint(2, 0.1) }, 0, 3);
+            var second = new SegmentStatisticInfo(3, 3);
+            second.AddPoints(new List<DPoint> { new DPoint(3, 0.1), new DPoint(4, 0.1), new DPoint(5, 0.1) }, 0, 3);
+            Assert.Equal(0, SegmentStatisticInfo.Add(first, second).StandardDeviation);
+        }
     }
 }
