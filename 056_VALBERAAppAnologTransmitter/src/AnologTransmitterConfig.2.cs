@@ -238,8 +238,8 @@ namespace VALBERA.App.AnologTransmitter
                         category = TCSection;
                         break;
                     case ConfigForm.TransType.other:
-                        // With no output config, category stays null. The range and unit writes
-                        // below then run with a null section name.
+                        // Only a TC or RTD output has sensor settings; the ranges and units go
+                        // to OtherSection in every case.
                         if (transConfig.OutConfig != null)
                         {
                             // Any output config that is not a TCConfig is written as an RTD. The
@@ -260,9 +260,13 @@ namespace VALBERA.App.AnologTransmitter
                                 Profile.SetValue(OtherSection, "Sensor", (transConfig.OutConfig as RTDConfig).Sensor.Name);
                                 Profile.SetValue(OtherSection, "Wires", (int)(transConfig.OutConfig as RTDConfig).Wire);
                             }
-
-                            category = OtherSection;
                         }
+                        else
+                        {
+                            // An electric output: no sensor settings to reload.
+                            Profile.SetValue(OtherSection, "OutType", string.Empty);
+                        }
+                        category = OtherSection;
                         break;
                 }
 
