@@ -264,7 +264,7 @@ namespace VALBERA.App.AnologTransmitter
             this.liXferfunction.LocalizeableOptionsTextKeywords = new string[] { "Scale_Linear", "Scale_SquareRoot", "Scale_Square" };
             this.liXferfunction.Location = new System.Drawing.Point(0, 495);
             this.liXferfunction.Name = "liXferfunction";
-            this.liXferfunction.OptionsTexts = new string[] { "Scale_Linear", "Scale_Square", "Scale_SquareRoot" };
+            this.liXferfunction.OptionsTexts = new string[] { "Scale_Linear", "Scale_SquareRoot", "Scale_Square" };
             this.liXferfunction.Size = new System.Drawing.Size(480, 70);
             this.liXferfunction.TabIndex = 2;
             this.liXferfunction.OnOptionsSelectedChanged += new VALBERA.Windows.Forms.OnOptionsSelectedChangedHandler(this.liXferfunction_OptionSelectChange);
