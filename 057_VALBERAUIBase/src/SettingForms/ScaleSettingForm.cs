@@ -118,14 +118,14 @@ namespace VALBERA.UI.Base.SettingForms
             this.lbTransferFunction.LocalizableHeadTextKeyword = "Scale_Type";
             this.lbTransferFunction.LocalizeableOptionsTextKeywords = new string[] {
                  "Scale_Linear",
-                 "Scale_Square",
-                 "Scale_SquareRoot"};
+                 "Scale_SquareRoot",
+                 "Scale_Square"};
             this.lbTransferFunction.Location = new System.Drawing.Point(0, 420);
             this.lbTransferFunction.Name = "lbTransferFunction";
             this.lbTransferFunction.OptionsTexts = new string[] {
                  "Scale_Linear",
-                 "Scale_Square",
-                 "Scale_SquareRoot"};
+                 "Scale_SquareRoot",
+                 "Scale_Square"};
             this.lbTransferFunction.Size = new System.Drawing.Size(480, 75);
             this.lbTransferFunction.TabIndex = 4;
             this.lbTransferFunction.OnOptionsSelectedChanged += new VALBERA.Windows.Forms.OnOptionsSelectedChangedHandler(this.TransferFunctionItem_OnOptionsSelectedChanged);
