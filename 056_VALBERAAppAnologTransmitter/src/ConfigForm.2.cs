@@ -264,7 +264,7 @@ namespace VALBERA.App.AnologTransmitter
             this.liXferfunction.LocalizeableOptionsTextKeywords = new string[] { "Scale_Linear", "Scale_SquareRoot", "Scale_Square" };
             this.liXferfunction.Location = new System.Drawing.Point(0, 495);
             this.liXferfunction.Name = "liXferfunction";
-            this.liXferfunction.OptionsTexts = new string[] { "Scale_Linear", "Scale_Square", "Scale_SquareRoot" };
+            this.liXferfunction.OptionsTexts = new string[] { "Scale_Linear", "Scale_SquareRoot", "Scale_Square" };
             this.liXferfunction.Size = new System.Drawing.Size(480, 70);
             this.liXferfunction.TabIndex = 2;
             this.liXferfunction.OnOptionsSelectedChanged += new VALBERA.Windows.Forms.OnOptionsSelectedChangedHandler(this.liXferfunction_OptionSelectChange);
@@ -1778,7 +1778,7 @@ namespace VALBERA.App.AnologTransmitter
                 // to its pressure range, and only while the module is online.
                 if (InputChannel.FunctionType == FunctionType.PressureConfigurable ||
                     InputChannel.FunctionType == FunctionType.PressureDP ||
-                    DifferentialPressureModuleConfig.Enable)
+                    (DifferentialPressureModuleConfig.Enable && InputChannel is PressureChannel))
                 {
                     if (InputChannel.IsOnline)
                     {
@@ -2005,7 +2005,10 @@ namespace VALBERA.App.AnologTransmitter
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void liWire_OptionSelectChange(object sender, EventArgs e)
         {
-            this.rtdConfig.Wire = (Wires)(liWire.SelectedIndex + 2);
+            if (TransmitterType == TransType.TCTransmitter || (TransmitterType == TransType.other && OutputChannel != null && OutputChannel.FunctionType == FunctionType.ElectricSUT_STemperature))
+                this.tcConfig.CjcWire = (Wires)(liWire.SelectedIndex + 2);
+            else
+                this.rtdConfig.Wire = (Wires)(liWire.SelectedIndex + 2);
         }
 
         /// <summary>

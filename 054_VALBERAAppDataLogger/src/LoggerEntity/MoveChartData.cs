@@ -49,13 +49,14 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                 {
                     _channels.Clear();
                     _channels.AddRange(value);
+                    _statisticManagers.Clear();
                     DrawingDataManager.InitializeDrawingDataManagers(_channels.Count, _samples, out _dataCollectors);
                     foreach (var item in _channels)
                     {
                         StatisticDataManager manager = new StatisticDataManager();
                         // Each channel gets a statistics manager sized by Samples with the fixed
-                        // arguments 0 and 100; managers are appended to the list, so the index
-                        // stays aligned with the channel only while the list starts empty.
+                        // arguments 0 and 100; the list is emptied first, so the index stays
+                        // aligned with the channel.
                         manager.Initialize(Samples, 0, 100);
                         _statisticManagers.Add(manager);
 
@@ -182,11 +183,11 @@ namespace VALBERA.App.DataLogger.LoggerEntity
             }
             // Limits fall back to a window widened around the range; with LRV 10 and URV 100 a
             // value below 9, above 110 or NaN becomes 9.
-            if (lower < range.LRV * 0.9 || double.IsNaN(lower) || lower > range.URV * 1.1)
+            if (lower < range.LRV - Math.Abs(range.LRV) * 0.1 || double.IsNaN(lower) || lower > range.URV * 1.1)
             {
-                lower = range.LRV * 0.9;
+                lower = range.LRV - Math.Abs(range.LRV) * 0.1;
             }
-            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV * 0.9)
+            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV - Math.Abs(range.LRV) * 0.1)
             {
                 upper = range.URV * 1.1;
             }
@@ -223,11 +224,11 @@ namespace VALBERA.App.DataLogger.LoggerEntity
             {
                 return;
             }
-            if (lower < range.LRV * 0.9 || double.IsNaN(lower) || lower > range.URV * 1.1)
+            if (lower < range.LRV - Math.Abs(range.LRV) * 0.1 || double.IsNaN(lower) || lower > range.URV * 1.1)
             {
-                lower = range.LRV * 0.9;
+                lower = range.LRV - Math.Abs(range.LRV) * 0.1;
             }
-            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV * 0.9)
+            if (upper > range.URV * 1.1 || double.IsNaN(upper) || upper < range.LRV - Math.Abs(range.LRV) * 0.1)
             {
                 upper = range.URV * 1.1;
             }

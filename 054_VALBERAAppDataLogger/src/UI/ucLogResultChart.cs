@@ -399,18 +399,19 @@ namespace VALBERA.App.DataLogger.UI
 					}catch(Exception e)
 					{
 					}
-					// Limits that are missing or outside 0.9*low to 1.1*high snap to that band.
+					// Limits that are missing or outside (low - 0.1*|low|) to 1.1*high snap to that band.
 					// Example: with range 0~10, a NaN min becomes 0 and a max of 15 becomes 11.
-					if(minValue < low*0.9 || double.IsNaN( minValue) || minValue>high*1.1)
+					if(minValue < low - Math.Abs(low) * 0.1 || double.IsNaN( minValue) || minValue>high*1.1)
 					{
-						minValue = low * 0.9;
+						minValue = low - Math.Abs(low) * 0.1;
 					}
-					if(maxValue >high*1.1 || double.IsNaN(maxValue) || maxValue<low*0.9)
+					if(maxValue >high*1.1 || double.IsNaN(maxValue) || maxValue< low - Math.Abs(low) * 0.1)
 					{
 						maxValue =high * 1.1;
 					}
 					string lineId = string.Format("ch{0}",i);
-					points = this.dpoints[i];
+					lock(this.dpoints)
+						points = new List<DPoint>(this.dpoints[i]);
 					BaseChannel entity=currentChannels[i];
 					double sMin = minValue;
 					double sMax = maxValue;
@@ -537,6 +538,7 @@ namespace VALBERA.App.DataLogger.UI
 							filePosition =this._positionDic[recordNo];
 							records = DataLoggerRecordReader.Entity.
 								GetRecords(recordNo, ref filePosition,recordIndex,1);
+							recordNo=recordIndex+1;
 
 						}
 						else
@@ -558,6 +560,8 @@ namespace VALBERA.App.DataLogger.UI
 							continue;
 						
 						}
+						lock(this.dpoints)
+						{
 	                    for (int fieldIndex = 1; fieldIndex < fieldValues.Length; fieldIndex++)
 	                    {
 	                        string fieldValue = fieldValues[fieldIndex];
@@ -600,6 +604,7 @@ namespace VALBERA.App.DataLogger.UI
 					
 	                    }
 
+						}
 						recordIndex += this.sampleRate;
 						this.UpdateChart();
 	                }

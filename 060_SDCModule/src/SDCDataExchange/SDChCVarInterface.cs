@@ -676,7 +676,7 @@ namespace SDCModule.SDCDataExchange
                             // Counts the characters after the first '.' in the current text. With
                             // decimalLimit 2 and text "12.34", 5 - 2 - 1 = 2 reaches the limit and
                             // a further digit is refused.
-                            if ((charInNumber >= 48 && charInNumber <= 57) && decimalLimit > 0 && indexOfDecimal > 0 && editText.Length - indexOfDecimal - 1 >= decimalLimit)
+                            if ((charInNumber >= 48 && charInNumber <= 57) && decimalLimit > 0 && indexOfDecimal >= 0 && inputIndex > indexOfDecimal && editText.Length - indexOfDecimal - 1 >= decimalLimit)
                             {
                                 retResult = false;
                             }
@@ -714,11 +714,15 @@ namespace SDCModule.SDCDataExchange
                     targetString = string.Empty;
                 }
 
-                // The holder is freed on both paths when set, and the returned code is then the
-                // result of this delete.
+                // The holder is freed on both paths when set; a failed string call keeps its own
+                // result, otherwise the returned code is the result of this delete.
                 if (holdWStringPtr != IntPtr.Zero)
                 {
-                    retCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWStringPtr);
+                    RETURNCODE deleteRetCode = SDCGeneralInterface.SDCDeleteWStringPtr(holdWStringPtr);
+                    if (retCode == RETURNCODE.SUCCESS)
+                    {
+                        retCode = deleteRetCode;
+                    }
                 }
             }
             else
