@@ -4,7 +4,7 @@ using System.Text;
 namespace Valbera;
 
 /// <summary>
-/// Maximum UTF-8 length VALBERA enforces via the daemon's local-presentation limit (#484).
+/// Maximum UTF-8 length VALBERA enforces via the daemon's local-presentation limit.
 /// </summary>
 internal static class DisplayNameEditRules
 {
@@ -41,7 +41,7 @@ internal static class DisplayNameEditRules
     }
 }
 
-/// <summary>FFI seam for load-and-edit display name (#484).</summary>
+/// <summary>FFI seam for load-and-edit display name.</summary>
 internal sealed class ClientDisplayNameControl : IDisplayNameControl
 {
     private readonly uniffi.valbera_ffi.Client _client;
@@ -54,7 +54,7 @@ internal sealed class ClientDisplayNameControl : IDisplayNameControl
 }
 
 /// <summary>
-/// Load-and-edit model for the settings name card (#476–#478). The daemon's account phrase
+/// Load-and-edit model for the settings name card. The daemon's account phrase
 /// seeds the draft; Save commits via <see cref="IDisplayNameControl.SetDisplayName"/>
 /// and holds a failure on screen rather than reporting success.
 /// </summary>

@@ -48,7 +48,7 @@ internal static class ServerWording
 
     internal const string DPCsServersAndYourOwn = "VALBERA's servers and your own";
 
-    // Wording for networks where VALBERA cannot reach the router (#275).
+    // Wording for networks where VALBERA cannot reach the router.
     internal const string NoRouterToAskOnThisNetwork =
         "No router to ask on this network";
     /// <summary>
@@ -60,7 +60,7 @@ internal static class ServerWording
     internal const string YourRouterIsBehindAnotherOneOften =
         "Your router is behind another one, often your provider's, so it can't forward a port";
 
-    // The line shown once a contact reported back (#293). Plain, and says who checked.
+    // The line shown once a contact reported back. Plain, and says who checked.
     internal const string AContactOnAnotherNetworkCouldntReach =
         "A contact on another network couldn't reach it";
     internal const string YourRouterMayHaveOpenedThePort =
@@ -130,7 +130,7 @@ internal static class ServerWording
     public const string DirectoryExplanation = ServerWording.WhenYourContactsCantBeFoundOn;
     public const string ShareAddressesInfo =
         "Sends your device's direct network addresses, only to your contacts and over the encrypted link, so they can reach you directly. Turning it on takes effect at the next connection or change of address. Turning it off stops future sends, but contacts keep the addresses they already have.";
-    // What the two DHT protocols are, and what is sent to whoever runs the server (#185).
+    // What the two DHT protocols are, and what is sent to whoever runs the server.
     public static readonly string[] MatrixInfo =
     {
         MatrixIsASharedAddressBookHeld,
@@ -144,7 +144,7 @@ internal static class ServerWording
         AConstructServerKeepsEachNoteFor,
     };
 
-    // What the project's own servers can see, spelt out for Matrix and the VALBERA project (#177).
+    // What the project's own servers can see, spelt out for Matrix and the VALBERA project.
     public static readonly string[] ProjectSees =
     {
         TheVALBERAProjectRunsAMatrixServer,
@@ -217,7 +217,7 @@ internal static class ServerWording
     }
 
     /// <summary>
-    /// Server use as the device actually has it (#144). While discovery is off no directory lookup
+    /// Server use as the device actually has it. While discovery is off no directory lookup
     /// is looking anything up, so a listed server is not "in use".
     /// </summary>
     public static string InUse(int projectServicesOn, int ownEntries, bool directoryEnabled) =>
