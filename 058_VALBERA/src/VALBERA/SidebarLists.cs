@@ -160,8 +160,7 @@ internal sealed record SidebarLists(
                 // A contact without a conversation gets a null conversation.
                 chatByContact.TryGetValue(contact.Id, out var conversation);
                 // Contact rows carry no unread count or preview; those belong to the Chats set.
-                var row = ChatRowData.FromContact(contact, conversation) with { UnreadCount = 0, Preview = null };
-                return row;
+                return ChatRowData.FromContact(contact, conversation) with { UnreadCount = 0, Preview = null };
             })
             .ToList();
 
