@@ -890,7 +890,7 @@ internal sealed class ChatSession {
 
         if (loadHistory)
         {
-            HistoryPage page2;
+            HistoryPage fetchedPage;
             try
             {
                 // Refresh from the oldest shown message so the earlier pages already loaded are
@@ -900,18 +900,18 @@ internal sealed class ChatSession {
                 {
                     try
                     {
-                        page2 = client.HistorySince(convId, tailId);
+                        fetchedPage = client.HistorySince(convId, tailId);
                     }
                     catch (FfiException.UnknownMessage)
                     {
                         // The oldest shown message is gone. Fall back to the newest page, which
                         // drops the earlier pages.
-                        page2 = client.History(convId, null, PageSize);
+                        fetchedPage = client.History(convId, null, PageSize);
                     }
                 }
                 else
                 {
-                    page2 = client.History(convId, null, PageSize);
+                    fetchedPage = client.History(convId, null, PageSize);
                 }
             }
             catch (FfiException.UnknownConversation)
@@ -923,10 +923,10 @@ internal sealed class ChatSession {
                 return ChatRefreshSnapshot.ErrorSnapshot(work, ErrorText.For(e));
             }
             ct.ThrowIfCancellationRequested();
-            page = page2;
+            page = fetchedPage;
             // Reveal state is re-read against the new page, so entries whose message left the page
             // or stopped being Hidden are skipped.
-            revealedSnapshot = ReadRevealedSnapshot(convId, page2.Messages, input.RevealedIds);
+            revealedSnapshot = ReadRevealedSnapshot(convId, fetchedPage.Messages, input.RevealedIds);
         }
         else if (sendMarkReadIndividually && input.AtBottom && input.IsActive
             && input.Conversation.UnreadCount > 0)
