@@ -49,10 +49,10 @@ public sealed class QrCodeView : UserControl
 
                 while (x + 1 < modules.Length && modules[y][x + 1]) x++;
 
-                // The +4 shifts each run past the quiet zone, so it has to equal QuietModules.
+                // QuietModules shifts each run past the quiet zone.
                 data.Children.Add(new RectangleGeometry
                 {
-                    Rect = new Rect(start + 4, y + 4, x - start + 1, 1),
+                    Rect = new Rect(start + QrMatrix.QuietModules, y + QrMatrix.QuietModules, x - start + 1, 1),
                 });
             }
         }

@@ -43,9 +43,9 @@ internal sealed class WindowsAv1Decoder : ICallVideoDecoder
     private bool mftProvidesSamples;
 
     // Geometry discovered from the negotiated NV12 output type.
-    private int codedWidth = 640, codedHeight = 360;
-    private int displayWidth = 640, displayHeight = 360;
-    private int yStride = 640;
+    private int codedWidth = DefaultWidth, codedHeight = DefaultHeight;
+    private int displayWidth = DefaultWidth, displayHeight = DefaultHeight;
+    private int yStride = DefaultWidth;
 
     /// <summary>
     /// Starts true, so nothing is decoded until a keyframe arrives; every rebuild sets it true
@@ -424,7 +424,7 @@ internal sealed class WindowsAv1Decoder : ICallVideoDecoder
             // Only a nominal size; the geometry actually used is read back from the NV12 output
             // type.
             MediaFoundationCom.SetUint64(inputType, MediaFoundationCom.MfMtFrameSize,
-                MediaFoundationCom.PackUint64(640, 360));
+                MediaFoundationCom.PackUint64(DefaultWidth, DefaultHeight));
             MediaFoundationCom.SetUint32(inputType, MediaFoundationCom.MfMtInterlaceMode,
                 MediaFoundationCom.MfVideoInterlaceProgressive);
 

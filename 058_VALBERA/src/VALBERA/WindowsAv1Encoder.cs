@@ -9,9 +9,9 @@ internal sealed class WindowsAv1Encoder : ICallVideoEncoder, IDisposable
 {
     private readonly Av1SequenceHeaderCache sequenceHeaders = new();
     /// <summary>Scratch for a 640x360 frame as BGRA (640*360*4 = 921600).</summary>
-    private readonly byte[] resizedBgra = new byte[640 * 360 * 4];
+    private readonly byte[] resizedBgra = new byte[WireWidth * WireHeight * 4];
     /// <summary>NV12 copy of the 640x360 wire frame.</summary>
-    private readonly byte[] nv12Scratch = new byte[(640 * 360 * 3) / 2];
+    private readonly byte[] nv12Scratch = new byte[(WireWidth * WireHeight * 3) / 2];
     private bool mfAcquired;
     private nint activate;
     private nint mft;
