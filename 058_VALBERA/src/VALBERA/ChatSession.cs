@@ -998,18 +998,18 @@ internal sealed class ChatSession {
             {
                 // Any of the three group reads can find the conversation gone, which turns the
                 // whole snapshot into a delete. Otherwise only the first error message is kept.
-                var (votes, deleted, ievt) = TryReadGroupItems(() => client.AdminVotes(convId));
+                var (votes, deleted, votesError) = TryReadGroupItems(() => client.AdminVotes(convId));
                 if (deleted) return ChatRefreshSnapshot.DeletedSnapshot(work);
                 adminVotes = votes;
-                conversationError ??= ievt;
-                var (invites, deletedInv, ienv) = TryReadGroupItems(() => client.GroupInviteProposals(convId));
+                conversationError ??= votesError;
+                var (invites, deletedInv, invitesError) = TryReadGroupItems(() => client.GroupInviteProposals(convId));
                 if (deletedInv) return ChatRefreshSnapshot.DeletedSnapshot(work);
                 inviteProposals = invites;
-                conversationError ??= ienv;
-                var (relays, deletedRel, ienf) = TryReadGroupItems(() => client.GroupRelays(convId));
+                conversationError ??= invitesError;
+                var (relays, deletedRel, relaysError) = TryReadGroupItems(() => client.GroupRelays(convId));
                 if (deletedRel) return ChatRefreshSnapshot.DeletedSnapshot(work);
                 groupRelays = relays;
-                conversationError ??= ienf;
+                conversationError ??= relaysError;
             }
             else
             {
