@@ -10,14 +10,14 @@ internal static class UpdateWording
     /// <summary>
     /// Shown in the shell when a newer version sent something this version can't read.
     /// </summary>
-    internal const string UpdateDPCANewerVersionOfVALBERA =
+    internal const string NewerVersionSentUnreadable =
         "Update VALBERA. A newer version of VALBERA sent something this version can't read, so some conversations may not update until you update the app.";
 
     /// <summary>
     /// Notice is the same text as the internal constant, so editing either changes what the shell
     /// shows.
     /// </summary>
-    public const string Notice = UpdateDPCANewerVersionOfVALBERA;
+    public const string Notice = NewerVersionSentUnreadable;
     public const string Heading = "Updates";
     public const string Button = "Check for updates";
     public const string Checking = "Checking for updates…";
