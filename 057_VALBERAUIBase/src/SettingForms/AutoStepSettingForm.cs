@@ -115,39 +115,39 @@ namespace VALBERA.UI.Base.SettingForms
 				_SourceUnit = Units.GetUnitById(stepConfig.UnitID);
 			}
 			_TargetUnit = inputRange.Unit;
-			double num = 0.0;
-			double num2 = 0.0;
+			double showLower = 0.0;
+			double showUpper = 0.0;
 			if (scaleEnable)
 			{
-				num = stepConfig.ScaleRangeLower;
-				num2 = stepConfig.ScaleRangeUpper;
+				showLower = stepConfig.ScaleRangeLower;
+				showUpper = stepConfig.ScaleRangeUpper;
 			}
 			else
 			{
-				num = Units.Convert(Config.RangeLower, _SourceUnit, _TargetUnit);
-				num2 = Units.Convert(Config.RangeUpper, _SourceUnit, _TargetUnit);
+				showLower = Units.Convert(Config.RangeLower, _SourceUnit, _TargetUnit);
+				showUpper = Units.Convert(Config.RangeUpper, _SourceUnit, _TargetUnit);
 			}
 			// A NaN bound, or one outside the input range, takes the input range's own limit.
-			if (double.IsNaN(num) || num < inputRange.LRV)
+			if (double.IsNaN(showLower) || showLower < inputRange.LRV)
 			{
-				num = inputRange.LRV;
+				showLower = inputRange.LRV;
 			}
-			if (double.IsNaN(num2) || num2 > inputRange.URV)
+			if (double.IsNaN(showUpper) || showUpper > inputRange.URV)
 			{
-				num2 = inputRange.URV;
+				showUpper = inputRange.URV;
 			}
-			num = Math.Round(num, InputRange.Decimals);
-			num2 = Math.Round(num2, inputRange.Decimals);
-			FitDecimal(num, num2);
-			_ShowRange = new TNoLimitRange(inputRange.Digits, num, num2, _TargetUnit);
+			showLower = Math.Round(showLower, InputRange.Decimals);
+			showUpper = Math.Round(showUpper, inputRange.Decimals);
+			FitDecimal(showLower, showUpper);
+			_ShowRange = new TNoLimitRange(inputRange.Digits, showLower, showUpper, _TargetUnit);
 			UpdateDecimals();
 			// The clamped and rounded bounds are written back in the source unit, so the config
 			// matches what is shown. Scale bounds are already held in display terms and are left
 			// as they are.
 			if (!scaleEnable)
 			{
-				Config.RangeLower = Unit.Convert(num, _TargetUnit, _SourceUnit);
-				Config.RangeUpper = Unit.Convert(num2, _TargetUnit, _SourceUnit);
+				Config.RangeLower = Unit.Convert(showLower, _TargetUnit, _SourceUnit);
+				Config.RangeUpper = Unit.Convert(showUpper, _TargetUnit, _SourceUnit);
 			}
 			liRange.TailText = $"({TextConverter.Format(_ShowRange.LRV, _LRVDisplayDecimals)}~{TextConverter.Format(_ShowRange.URV, _URVDisplayDecimals)}){_TargetUnit.Name}";
 			if (scaleEnable)
@@ -188,19 +188,19 @@ namespace VALBERA.UI.Base.SettingForms
 			{
 				liAuxiliary.LocalizableHeadTextKeyword = "AutoStep_Size";
 				liAuxiliary.Text = StringsManager.GetString("AutoStep_Size");
-				double num3 = 0.0;
+				double temperatureShift = 0.0;
 				// StepValue is a difference, not a temperature, so the fixed shift between C and K
 				// must cancel. A step of 10 in C becomes 10 - 273.15, and adding the 273.15 shift
 				// from C to K gives 10 K again.
 				if (_TargetUnit.Equals(TemperatureUnit.K) && _SourceUnit.Equals(TemperatureUnit.C))
 				{
-					num3 = -273.15;
+					temperatureShift = -273.15;
 				}
 				else if (_TargetUnit.Equals(TemperatureUnit.C) && _SourceUnit.Equals(TemperatureUnit.K))
 				{
-					num3 = 273.15;
+					temperatureShift = 273.15;
 				}
-				liAuxiliary.TailText = Math.Round(Units.Convert(Config.StepValue + num3, _SourceUnit, _TargetUnit), _ShowRange.Decimals).ToString();
+				liAuxiliary.TailText = Math.Round(Units.Convert(Config.StepValue + temperatureShift, _SourceUnit, _TargetUnit), _ShowRange.Decimals).ToString();
 				break;
 			}
 			case StepMode.CustomPoint:
@@ -308,16 +308,16 @@ namespace VALBERA.UI.Base.SettingForms
 			{
 				liAuxiliary.LocalizableHeadTextKeyword = "AutoStep_Size";
 				liAuxiliary.Text = StringsManager.GetString("AutoStep_Size");
-				double num = 0.0;
+				double temperatureShift = 0.0;
 				if (_TargetUnit.Equals(TemperatureUnit.K) && _SourceUnit.Equals(TemperatureUnit.C))
 				{
-					num = -273.15;
+					temperatureShift = -273.15;
 				}
 				else if (_TargetUnit.Equals(TemperatureUnit.C) && _SourceUnit.Equals(TemperatureUnit.K))
 				{
-					num = 273.15;
+					temperatureShift = 273.15;
 				}
-				liAuxiliary.TailText = Math.Round(Units.Convert(Config.StepValue + num, _SourceUnit, _TargetUnit), _ShowRange.Decimals).ToString();
+				liAuxiliary.TailText = Math.Round(Units.Convert(Config.StepValue + temperatureShift, _SourceUnit, _TargetUnit), _ShowRange.Decimals).ToString();
 				liAuxiliary.TailAdditionalText = string.Empty;
 				break;
 			}
@@ -372,7 +372,7 @@ namespace VALBERA.UI.Base.SettingForms
 				}
 			case StepMode.StepValue:
 			{
-				double num;
+				double minimum;
 				double maximum;
 				// For a descending range the span is negative, so the full span is the minimum and
 				// span/16 is the maximum. This keeps minimum ≤ maximum. From 100 down to 0 this
@@ -380,15 +380,15 @@ namespace VALBERA.UI.Base.SettingForms
 				// 16 steps.
 				if (_ShowRange.URV < _ShowRange.LRV)
 				{
-					num = Math.Round(_ShowRange.URV - _ShowRange.LRV, _ShowRange.Decimals);
+					minimum = Math.Round(_ShowRange.URV - _ShowRange.LRV, _ShowRange.Decimals);
 					maximum = Math.Round((_ShowRange.URV - _ShowRange.LRV) / 16.0, _ShowRange.Decimals);
 				}
 				else
 				{
 					maximum = Math.Round(_ShowRange.URV - _ShowRange.LRV, _ShowRange.Decimals);
-					num = Math.Round((_ShowRange.URV - _ShowRange.LRV) / 16.0, _ShowRange.Decimals);
+					minimum = Math.Round((_ShowRange.URV - _ShowRange.LRV) / 16.0, _ShowRange.Decimals);
 				}
-				using (NewNumericBox newNumericBox = new NewNumericBox(num, maximum, _ShowRange.Decimals))
+				using (NewNumericBox newNumericBox = new NewNumericBox(minimum, maximum, _ShowRange.Decimals))
 				{
 					newNumericBox.Title = liAuxiliary.Text;
 					newNumericBox.Style = TextStyle.DecimalWithSign;
@@ -399,19 +399,19 @@ namespace VALBERA.UI.Base.SettingForms
 					{
 						// This runs opposite to the display path, so the sign of the offset is
 						// flipped. It keeps the stored step a plain difference in the source unit.
-						double num2 = 0.0;
+						double temperatureShift = 0.0;
 						if (_TargetUnit.Equals(TemperatureUnit.K) && _SourceUnit.Equals(TemperatureUnit.C))
 						{
-							num2 = 273.15;
+							temperatureShift = 273.15;
 						}
 						else if (_TargetUnit.Equals(TemperatureUnit.C) && _SourceUnit.Equals(TemperatureUnit.K))
 						{
-							num2 = -273.15;
+							temperatureShift = -273.15;
 						}
 						// The value is rounded in the display unit to the input decimals before it
 						// is converted back. This keeps the stored step the same as what was
 						// typed.
-						Config.StepValue = Units.Convert(Math.Round(newNumericBox.Value + num2, inputRange.Decimals), _TargetUnit, _SourceUnit);
+						Config.StepValue = Units.Convert(Math.Round(newNumericBox.Value + temperatureShift, inputRange.Decimals), _TargetUnit, _SourceUnit);
 						liAuxiliary.TailText = Math.Round(newNumericBox.Value, _ShowRange.Decimals).ToString();
 						liAuxiliary.TailAdditionalText = string.Empty;
 						Config.StepPointList = GetStepPointList(newNumericBox.Value);
@@ -540,8 +540,8 @@ namespace VALBERA.UI.Base.SettingForms
 		/// </summary>
 		private void FitDecimal(double lrv, double urv)
 		{
-			int num = TextConverter.Integerbits((long)Math.Max(Math.Abs(lrv), Math.Abs(urv)));
-			Decimals = ((num < inputRange.Digits) ? (inputRange.Digits - num) : 0);
+			int integerDigits = TextConverter.Integerbits((long)Math.Max(Math.Abs(lrv), Math.Abs(urv)));
+			Decimals = ((integerDigits < inputRange.Digits) ? (inputRange.Digits - integerDigits) : 0);
 		}
 
 		private int GetDynamicDecimals(double value, Unit unit)
@@ -586,22 +586,22 @@ namespace VALBERA.UI.Base.SettingForms
 			List<double> list = new List<double>();
 			// The whole number of steps that fit. From 0 to 100 with a step of 30 this is 3,
 			// giving 0, 30, 60 and 90.
-			int num = Math.Abs((int)((_ShowRange.URV - _ShowRange.LRV) / stepValue));
-			for (int i = 0; i < num + 1; i++)
+			int stepCount = Math.Abs((int)((_ShowRange.URV - _ShowRange.LRV) / stepValue));
+			for (int i = 0; i < stepCount + 1; i++)
 			{
-				list.Add(_ShowRange.LRV + (double)i * stepValue);
+				list.Add(_ShowRange.LRV + i * stepValue);
 			}
 			// URV is appended when the last whole step falls short of it, so the range end is
 			// always a point. In the example above, 100 follows 90. The descending branch tests
 			// the other way.
 			if (TextConverter.IsGreaterEqual(_ShowRange.URV, _ShowRange.LRV))
 			{
-				if (list[num] < _ShowRange.URV)
+				if (list[stepCount] < _ShowRange.URV)
 				{
 					list.Add(_ShowRange.URV);
 				}
 			}
-			else if (list[num] > _ShowRange.URV)
+			else if (list[stepCount] > _ShowRange.URV)
 			{
 				list.Add(_ShowRange.URV);
 			}
