@@ -153,29 +153,29 @@ namespace VALBERA.UI.Base.SensorLibrary
         /// </summary>
         List<string> PageList_GetPageData(int index)
         {
-            int i = index * pageList.ItemsPerPage;
-            int num = names.Count - i;
-            return names.GetRange(index * pageList.ItemsPerPage, num > pageList.ItemsPerPage ? pageList.ItemsPerPage : num < 0 ? 0 : num);
+            int start = index * pageList.ItemsPerPage;
+            int remaining = names.Count - start;
+            return names.GetRange(index * pageList.ItemsPerPage, remaining > pageList.ItemsPerPage ? pageList.ItemsPerPage : remaining < 0 ? 0 : remaining);
         }
 
-        void PageList_OnDrawItem(Graphics g, string str, Rectangle itemRect, Font textFont, Brush textBrush)
+        void PageList_OnDrawItem(Graphics g, string name, Rectangle itemRect, Font textFont, Brush textBrush)
         {
            
             Font font = new Font("Lucida Sans Unicode", 16f,FontStyle.Regular);
             // The icon sits 11 px inside the item, and the text starts 10 px to its right.
-            int num = itemRect.Left + 11;
-            int num1 = itemRect.Top + 11;
+            int x = itemRect.Left + 11;
+            int y = itemRect.Top + 11;
             Image image = ImagesManager.Application.rtd;
-            VALBERA.Windows.Forms.GraphicsHelper.DrawImageWithDefaultColorKey(g, image, new Rectangle(num, num1, image.Width, image.Height), VALBERA.Windows.Forms.Alignment.VCenter_HCenter);
-            num = num + image.Width + 10;
-            RectangleF rectangleF = new RectangleF((float)num, (float)num1, (float)(itemRect.Left + itemRect.Width - num - 11), (float)(itemRect.Height - 22));
+            VALBERA.Windows.Forms.GraphicsHelper.DrawImageWithDefaultColorKey(g, image, new Rectangle(x, y, image.Width, image.Height), VALBERA.Windows.Forms.Alignment.VCenter_HCenter);
+            x = x + image.Width + 10;
+            RectangleF rectangleF = new RectangleF(x, y, itemRect.Left + itemRect.Width - x - 11, itemRect.Height - 22);
             // The font shrinks by 1 pt from 16 until the text fits or 12 pt is reached. Longer
             // text is drawn at 12 pt.
-            for (Size size = g.MeasureString(str, font).ToSize(); size.Width > ((itemRect.Left + itemRect.Width) - num) - 8 && font.Size > 12f; size = g.MeasureString(str, font).ToSize())
+            for (Size size = g.MeasureString(name, font).ToSize(); size.Width > ((itemRect.Left + itemRect.Width) - x) - 8 && font.Size > 12f; size = g.MeasureString(name, font).ToSize())
             {
                 font = new Font(font.Name, font.Size - 1f, font.Style);
             }
-            g.DrawString(str, font, textBrush, rectangleF, ucGenericPageList<string, string>.MiddleCenterFormat);
+            g.DrawString(name, font, textBrush, rectangleF, ucGenericPageList<string, string>.MiddleCenterFormat);
             font.Dispose();
         }
 
