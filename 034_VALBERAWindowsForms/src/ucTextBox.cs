@@ -1373,7 +1373,7 @@ namespace VALBERA.Windows.Forms
             }
 
             Font font = Font;
-            bool flag = false;
+            bool disposeOldFont = false;
             Font oldFont;
             Graphics graphics = CreateGraphics();
             SizeF size = graphics.MeasureString(Text, font);
@@ -1394,13 +1394,13 @@ namespace VALBERA.Windows.Forms
                     font = new Font(font.Name, font.Size - 1, font.Style);
                     // Only intermediate fonts made in this loop are disposed, never the control's
                     // own Font.
-                    if (flag)
+                    if (disposeOldFont)
                     {
                         oldFont.Dispose();
                         oldFont = null;
                     }
                     size = graphics.MeasureString(Text, font);
-                    flag = true;
+                    disposeOldFont = true;
                 }
             }
             else
@@ -1413,13 +1413,13 @@ namespace VALBERA.Windows.Forms
                     }
                     oldFont = font;
                     font = new Font(font.Name, font.Size + 1, font.Style);
-                    if (flag)
+                    if (disposeOldFont)
                     {
                         oldFont.Dispose();
                         oldFont = null;
                     }
                     size = graphics.MeasureString(Text, font);
-                    flag = true;
+                    disposeOldFont = true;
                 }
             }
             // The control keeps the font object it is given, so the last one made stays undisposed.
