@@ -487,7 +487,7 @@ namespace VALBERA.UI.Components
 			Graphics graphics = Graphics.FromImage(bitmap);
 			Region clip = new Region(base.ClientRectangle);
 			graphics.Clip = clip;
-			bool flag = Style == RuningInfoButtonStyle.Big;
+			bool isBig = Style == RuningInfoButtonStyle.Big;
 			graphics.Clear(BackColor);
 			// Border colour: the control back colour when disabled, the highlight colour while
 			// pressed, otherwise the normal tile colour. DrawValueText() uses the same rule for
@@ -533,19 +533,19 @@ namespace VALBERA.UI.Components
 			layoutRectangle = new Rectangle(64, 2, base.Width - 64 - 30, 30);
 			if (!string.IsNullOrEmpty(HeaderText))
 			{
-				GraphicsHelper.DrawString(graphics, HeaderText, flag ? Big_Header_Font : Small_Header_Font, color2, layoutRectangle, Alignment.Left, needAutoAdjustmentFont: true, isEllipsis: true);
+				GraphicsHelper.DrawString(graphics, HeaderText, isBig ? Big_Header_Font : Small_Header_Font, color2, layoutRectangle, Alignment.Left, needAutoAdjustmentFont: true, isEllipsis: true);
 				// With a caption the unit goes on a second row at y 35. Without one it takes the
 				// caption row at y 2. The width runs to the right edge of the value rectangle of
 				// the current style.
-				layoutRectangle = ((!flag) ? new Rectangle(64, 35, Small_Value_WithoutHeaderText_Rect.Right - 64, 25) : new Rectangle(64, 35, Big_Value_Rect.Right - 64, 25));
+				layoutRectangle = ((!isBig) ? new Rectangle(64, 35, Small_Value_WithoutHeaderText_Rect.Right - 64, 25) : new Rectangle(64, 35, Big_Value_Rect.Right - 64, 25));
 			}
 			else
 			{
-				layoutRectangle = ((!flag) ? new Rectangle(64, 2, Small_Value_WithoutHeaderText_Rect.Right - 64, 30) : new Rectangle(64, 2, Big_Value_Rect.Right - 64, 30));
+				layoutRectangle = ((!isBig) ? new Rectangle(64, 2, Small_Value_WithoutHeaderText_Rect.Right - 64, 30) : new Rectangle(64, 2, Big_Value_Rect.Right - 64, 30));
 			}
 			if (!string.IsNullOrEmpty(UnitText))
 			{
-				GraphicsHelper.DrawString(graphics, UnitText, flag ? Big_Unit_Font : Small_Unit_Font, color2, layoutRectangle, Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: true);
+				GraphicsHelper.DrawString(graphics, UnitText, isBig ? Big_Unit_Font : Small_Unit_Font, color2, layoutRectangle, Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: true);
 			}
 			if (!string.IsNullOrEmpty(ValueText) || _Image != null)
 			{
@@ -573,11 +573,11 @@ namespace VALBERA.UI.Components
 
 		protected void DrawValueText()
 		{
-			bool flag = Style == RuningInfoButtonStyle.Big;
+			bool isBig = Style == RuningInfoButtonStyle.Big;
 			Rectangle rectangle;
 			Color color;
 			Font font;
-			if (flag)
+			if (isBig)
 			{
 				rectangle = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
 				font = Big_Value_Font;
@@ -636,11 +636,11 @@ namespace VALBERA.UI.Components
 		/// </summary>
 		protected void DrawValueText(Graphics g)
 		{
-			bool flag = Style == RuningInfoButtonStyle.Big;
+			bool isBig = Style == RuningInfoButtonStyle.Big;
 			Rectangle rectangle;
 			Color color;
 			Font font;
-			if (flag)
+			if (isBig)
 			{
 				rectangle = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
 				font = Big_Value_Font;
