@@ -165,16 +165,16 @@ namespace VALBERA.SDCControls.Forms
         /// </summary>
         public virtual bool GetCheckItemValue()
         {
-            bool flag = false;
+            bool isChecked = false;
             foreach (SDCListItemData item in this.SDCItemList)
             {
                 if (item.ItemStyle == ListItemStyle.Check)
                 {
-                    flag |= item.Checked;
+                    isChecked |= item.Checked;
                     break;
                 }
             }
-            return flag;
+            return isChecked;
         }
         #endregion
 
