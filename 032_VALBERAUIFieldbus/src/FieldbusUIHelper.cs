@@ -83,19 +83,19 @@ namespace VALBERA.UI.Fieldbus
                 }
 
                 // NOPREFIX keeps '&' in tags and units from turning into an underline marker.
-                int flag = DT_NOPREFIX | DT_END_ELLIPSIS | DT_WORD_ELLIPSIS;
+                int format = DT_NOPREFIX | DT_END_ELLIPSIS | DT_WORD_ELLIPSIS;
                 if (alignment == HorizontalAlignment.Center)
                 {
-                    flag |= DT_CENTER;
+                    format |= DT_CENTER;
                 }
                 else if (alignment == HorizontalAlignment.Right)
                 {
-                    flag |= DT_RIGHT;
+                    format |= DT_RIGHT;
                 }
-                flag |= DT_VCENTER;
+                format |= DT_VCENTER;
                 // The last font created in the loop is still in use here, so it can only be
                 // disposed after this call.
-                Native.DrawText(gImage, text, font, brush.Color, targetRect, flag);
+                Native.DrawText(gImage, text, font, brush.Color, targetRect, format);
                 if (disposeOldFont)
                 {
                     font.Dispose();
