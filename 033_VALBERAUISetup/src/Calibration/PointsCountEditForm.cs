@@ -196,19 +196,19 @@ namespace VALBERA.UI.Setup.Calibration
         /// </summary>
         private string ConvertToText(List<double> pointList)
         {
-            string text = "," + " ";
+            string separator = "," + " ";
             StringBuilder stringBuilder = new StringBuilder();
             int count = pointList.Count;
-            int num = 0;
+            int index = 0;
             foreach (double item in pointList)
             {
                 stringBuilder.Append(TextFormat.Format(item, 3));
-                if (num++ > count - 2)
+                if (index++ > count - 2)
                 {
                     break;
                 }
 
-                stringBuilder.Append(text);
+                stringBuilder.Append(separator);
             }
 
             return stringBuilder.ToString();
