@@ -547,20 +547,20 @@ namespace VALBERA.UI.Setup.Calibration
                 // values.
                 for (int j = 2; j - 2 < CalFPoints.Length; j++)
                 {
-                    string a = string.Empty;
-                    string b = string.Empty;
+                    string voltageText = string.Empty;
+                    string frequencyText = string.Empty;
                     if (historyCal == null)
                     {
-                        a = b = nanStr;
+                        voltageText = frequencyText = nanStr;
                     }
                     else
                     {
-                        a = historyCal.ActualPointsVoltage == null ? nanStr : TextConverter.Format(historyCal.ActualPointsVoltage[index], DecimalForVoltage, true);
-                        b = historyCal.ActualPointsFrequency == null ? nanStr : TextConverter.Format(historyCal.ActualPointsFrequency[index], DecimalForVoltage, true);
+                        voltageText = historyCal.ActualPointsVoltage == null ? nanStr : TextConverter.Format(historyCal.ActualPointsVoltage[index], DecimalForVoltage, true);
+                        frequencyText = historyCal.ActualPointsFrequency == null ? nanStr : TextConverter.Format(historyCal.ActualPointsFrequency[index], DecimalForVoltage, true);
                     }
 
-                    tbResult.SetCellText(i, j, a);
-                    tbResult.SetCellText(i + 1, j, b);
+                    tbResult.SetCellText(i, j, voltageText);
+                    tbResult.SetCellText(i + 1, j, frequencyText);
                     index++;
                 }
                 i++;
