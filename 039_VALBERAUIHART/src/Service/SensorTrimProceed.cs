@@ -681,38 +681,38 @@ namespace VALBERA.UI.HART.Service
                     if (this.writeSensorTrimException is HartException)
                     {
                         HartError error = (this.writeSensorTrimException as HartException).Error;
-                        string s = string.Empty;
+                        string message = string.Empty;
                         if (string.IsNullOrEmpty(error.Message))
                         {
                             // An error with no message of its own is looked up against the write
                             // command; if nothing is found, the response code description is
                             // shown.
                             ResponseCode code = HartService.Entity.HART.OnlineHartDDDevice.GetResponseCode(error, param.WriteCommand);
-                            s = HartUtils.GetErrorMessage(HartService.Entity.HART.OnlineHartDDDevice, error, param.WriteCommand);
-                            s = string.IsNullOrEmpty(s) ? code.Description : s;
-                            GlobalPopupManager.ShowMessagePopup(s, StringsManager.GetString("HART"), MessageBoxButtons.OK, (code.CodeType == ResponseCodeClass.DdPolicy) ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
+                            message = HartUtils.GetErrorMessage(HartService.Entity.HART.OnlineHartDDDevice, error, param.WriteCommand);
+                            message = string.IsNullOrEmpty(message) ? code.Description : message;
+                            GlobalPopupManager.ShowMessagePopup(message, StringsManager.GetString("HART"), MessageBoxButtons.OK, (code.CodeType == ResponseCodeClass.DdPolicy) ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
                         }
                         else
                         {
-                            s = HartUtils.GetErrorMessage(error);
-                            GlobalPopupManager.ShowMessagePopup(s, StringsManager.GetString("HART"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            message = HartUtils.GetErrorMessage(error);
+                            GlobalPopupManager.ShowMessagePopup(message, StringsManager.GetString("HART"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
                     else if (this.writeSensorTrimException.InnerException != null && this.writeSensorTrimException.InnerException is HartException)
                     {
                         HartError error = (this.writeSensorTrimException.InnerException as HartException).Error;
-                        string s = string.Empty;
+                        string message = string.Empty;
                         if (string.IsNullOrEmpty(error.Message))
                         {
                             ResponseCode code = HartService.Entity.HART.OnlineHartDDDevice.GetResponseCode(error, param.WriteCommand);
-                            s = HartUtils.GetErrorMessage(HartService.Entity.HART.OnlineHartDDDevice, error, param.WriteCommand);
-                            s = string.IsNullOrEmpty(s) ? code.Description : s;
-                            GlobalPopupManager.ShowMessagePopup(s, StringsManager.GetString("HART"), MessageBoxButtons.OK, (code.CodeType == ResponseCodeClass.DdPolicy) ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
+                            message = HartUtils.GetErrorMessage(HartService.Entity.HART.OnlineHartDDDevice, error, param.WriteCommand);
+                            message = string.IsNullOrEmpty(message) ? code.Description : message;
+                            GlobalPopupManager.ShowMessagePopup(message, StringsManager.GetString("HART"), MessageBoxButtons.OK, (code.CodeType == ResponseCodeClass.DdPolicy) ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
                         }
                         else
                         {
-                            s = HartUtils.GetErrorMessage(error);
-                            GlobalPopupManager.ShowMessagePopup(s, StringsManager.GetString("HART"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            message = HartUtils.GetErrorMessage(error);
+                            GlobalPopupManager.ShowMessagePopup(message, StringsManager.GetString("HART"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
                     else
@@ -750,8 +750,8 @@ namespace VALBERA.UI.HART.Service
             if (!error.IsNoError)
             {
                 ResponseCode code = HartService.Entity.HART.OnlineHartDDDevice.GetResponseCode(error, this.trimTarget.WriteCommand);
-                string s = HartUtils.GetErrorMessage(HartService.Entity.HART.OnlineHartDDDevice, error, this.trimTarget.WriteCommand);
-                GlobalPopupManager.ShowMessagePopup(string.IsNullOrEmpty(s) ? code.Description : s, StringsManager.GetString("HART"), MessageBoxButtons.OK, (code.CodeType == ResponseCodeClass.DdPolicy) ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
+                string message = HartUtils.GetErrorMessage(HartService.Entity.HART.OnlineHartDDDevice, error, this.trimTarget.WriteCommand);
+                GlobalPopupManager.ShowMessagePopup(string.IsNullOrEmpty(message) ? code.Description : message, StringsManager.GetString("HART"), MessageBoxButtons.OK, (code.CodeType == ResponseCodeClass.DdPolicy) ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
             }
 
         }
