@@ -413,8 +413,8 @@ namespace VALBERA.UI.Setup.Calibration
 
             for (int i = 0; i < pointsCount; i++)
             {
-                string s = TextConverter.Format(CalPoints[i], decimals, false);
-                tbProcess.AddRow(50, new String[] { s, s, s });
+                string pointText = TextConverter.Format(CalPoints[i], decimals, false);
+                tbProcess.AddRow(50, new String[] { pointText, pointText, pointText });
             }
 
             //硬点突出显示
@@ -666,8 +666,8 @@ namespace VALBERA.UI.Setup.Calibration
                         this.hzValue = ADCurrent.Entity.CurrentChannel.HzVar_Raw.Value;
                         //判断是否超过偏差10%
                         bool isExceed = IsExceed(this.hzValue, this.newCalData.CalibrationPoints[cell.RowNumber]);
-                        string s = string.Format("{0} Hz", (TextConverter.Format(this.hzValue, decimals)));
-                        tbProcess.SetCellText(cell, s, isExceed ? ThemesManager.Theme.AlarmTextClr : TableCell.ActiveForeColor);
+                        string hzText = string.Format("{0} Hz", (TextConverter.Format(this.hzValue, decimals)));
+                        tbProcess.SetCellText(cell, hzText, isExceed ? ThemesManager.Theme.AlarmTextClr : TableCell.ActiveForeColor);
                     }
                     catch (Exception ex)
                     {
