@@ -170,7 +170,7 @@ namespace VALBERA.SDCControls.Forms
         {
             if (mainDrawData != null && !mainDrawData.IsDisposed)
             {
-                SDCDrawBase tmp;
+                SDCDrawBase linkItem;
                 SDCDrawImage img = mainDrawData;
                 if (img != null)
                 {
@@ -180,19 +180,19 @@ namespace VALBERA.SDCControls.Forms
                         return;
                     }
 
-                    tmp = img.GetImageLinkItem();
-                    if (tmp != null)
+                    linkItem = img.GetImageLinkItem();
+                    if (linkItem != null)
                     {
-                        switch (tmp.DisplayType)
+                        switch (linkItem.DisplayType)
                         {
                             case menuItemDrawingStyles.eMenuItemDrawAsGroup:
                             case menuItemDrawingStyles.eMenuItemDrawAsMenuItem:
                                 {
                                     // Old contents are destroyed first so the fill below starts
                                     // from an empty list.
-                                    if (tmp.DrawList.Count > 0)
+                                    if (linkItem.DrawList.Count > 0)
                                     {
-                                        tmp.Destroy(tmp.SymbolID);
+                                        linkItem.Destroy(linkItem.SymbolID);
                                     }
 
                                     menuHist _menuHist = new menuHist()
@@ -207,9 +207,9 @@ namespace VALBERA.SDCControls.Forms
                                                              };
 
                                     LogHelper.WriteDebug(this.GetType(), "FillSelfForTable() Excute...");
-                                    (tmp as SDCDrawLayout).FillSelfForTable(tmp.SymbolID, _menuHist);
+                                    (linkItem as SDCDrawLayout).FillSelfForTable(linkItem.SymbolID, _menuHist);
                                     LogHelper.WriteDebug(this.GetType(), "FillSelfForTable() Excute OK");
-                                    SDCDrawItemListForm _SDCDrawItemListForm = new SDCDrawItemListForm(tmp, true);
+                                    SDCDrawItemListForm _SDCDrawItemListForm = new SDCDrawItemListForm(linkItem, true);
                                     using (_SDCDrawItemListForm)
                                     {
                                         if (_SDCDrawItemListForm.InitialForm())
@@ -217,25 +217,25 @@ namespace VALBERA.SDCControls.Forms
                                     }
                                     // The filled contents are destroyed again after the list form
                                     // closes.
-                                    if (tmp != null && !tmp.IsDisposed)
-                                        tmp.Destroy(tmp.SymbolID); 
+                                    if (linkItem != null && !linkItem.IsDisposed)
+                                        linkItem.Destroy(linkItem.SymbolID); 
                                 } break;
                             case menuItemDrawingStyles.eMenuItemDrawAsEditDisplay:
                                 {
-                                    SDCDrawEditDisplay editDisplay = tmp as SDCDrawEditDisplay;
+                                    SDCDrawEditDisplay editDisplay = linkItem as SDCDrawEditDisplay;
                                     if (editDisplay != null)
                                     {
-                                        SDCDrawEditDisplayForm form2 = new SDCDrawEditDisplayForm(editDisplay);
-                                        using (form2)
+                                        SDCDrawEditDisplayForm editDisplayForm = new SDCDrawEditDisplayForm(editDisplay);
+                                        using (editDisplayForm)
                                         {
-                                            if (form2.InitialForm())
-                                                form2.ShowDialog();
+                                            if (editDisplayForm.InitialForm())
+                                                editDisplayForm.ShowDialog();
                                         }
                                     }
                                 } break;
                             case menuItemDrawingStyles.eMenuItemDrawAsMethod:
                                 {
-                                    SDCDrawMethod method = tmp as SDCDrawMethod;
+                                    SDCDrawMethod method = linkItem as SDCDrawMethod;
                                     if (method != null)
                                     {
                                         method.ExecuteMethod();
@@ -245,8 +245,8 @@ namespace VALBERA.SDCControls.Forms
                         }
                         // The linked item is disposed after every branch, including types that
                         // matched no case.
-                        tmp.Dispose();
-                        tmp = null;
+                        linkItem.Dispose();
+                        linkItem = null;
                     }
                 }
             }
