@@ -118,8 +118,7 @@ namespace VALBERA.UI.Setup
             // Clamps the page to the end of the list. For example, with 4 items, index 2 and count
             // 5, only 2 items are returned.
             int tempCount = (index + count) > totalCount ? (totalCount - index) : count;
-            List<object> data = this.Items.GetRange(index, tempCount).ConvertAll(x => (object)x);
-            return data;
+            return this.Items.GetRange(index, tempCount).ConvertAll(x => (object)x);
         }
 
         private void OnDrawItem(Graphics g, LBItem lbItem)

@@ -148,8 +148,7 @@ namespace VALBERA.Windows.Forms.Keyboard
             // empty results instead of exceptions.
             try
             {
-                IntPtr imeContext = _ImeCreateContext();
-                return imeContext;
+                return _ImeCreateContext();
             }
             catch { return IntPtr.Zero; }
         }
