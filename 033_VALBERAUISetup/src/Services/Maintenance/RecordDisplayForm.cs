@@ -82,15 +82,14 @@ namespace VALBERA.UI.Setup.Services.Maintenance
             Brush brush = new SolidBrush(ThemesManager.Theme.LabelBoxValueTextForeClr);
             // The brush colour is read from the current theme on every draw, so the text follows
             // theme changes.
-            g.DrawString(str, this._font, brush, 5f, (float)lbItem.Rect.Top, strFormat);
+            g.DrawString(str, this._font, brush, 5f, lbItem.Rect.Top, strFormat);
             strFormat.Dispose();
             brush.Dispose();
         }
 
         private List<object> GetData(int index, int count)
         {
-            List<object> dataList = this.GetStringList(this._filePath, index, count);
-            return dataList;
+            return this.GetStringList(this._filePath, index, count);
         }
 
         /// <summary>
