@@ -250,7 +250,7 @@ namespace VALBERA.Windows.Forms
             g.FillRectangle(backBrush, r);
             backBrush.Dispose();
 
-            Pen borderPen = new Pen(BorderColor == Color.Empty ? BorderColor : BorderColor, (float)BorderWidth);
+            Pen borderPen = new Pen(BorderColor == Color.Empty ? BorderColor : BorderColor, BorderWidth);
             GraphicsHelper.DrawRectangle(g, borderPen, r);
             borderPen.Dispose();
 

@@ -695,7 +695,7 @@ namespace VALBERA.Windows.Forms {
 				if( AutoAdjustmentFont ) {
 					// Shrinks the font 1 point at a time until the text fits 95% of the width and
 					// the full height, and stops once the size is below 10.
-					while( (float)stringSize.Width > (float)textRect.Width * 0.95f || (float)stringSize.Height > (float)textRect.Height ) {
+					while( stringSize.Width > textRect.Width * 0.95f || stringSize.Height > textRect.Height ) {
 						if( printFont.Size < 10 ) {
 							break;
 						}

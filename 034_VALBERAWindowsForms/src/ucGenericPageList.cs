@@ -802,7 +802,7 @@ namespace VALBERA.Windows.Forms
             gBuffer.Clear(this.BackColor);
 
             Color tempClr = this.BorderColor;
-            Pen borderPen = new Pen(_BorderColor, (float)borderWidth);
+            Pen borderPen = new Pen(_BorderColor, borderWidth);
 
             int restCount = this.TotalItemCount - pageIndex * this._RowsPerPage;
             if (restCount < 0) restCount = 0;
@@ -886,7 +886,7 @@ namespace VALBERA.Windows.Forms
 
             int borderWidthPixels = (borderWidth + 1) / 2;
             int yStart = 0;
-            Pen borderPen = new Pen(_BorderColor, (float)borderWidth);
+            Pen borderPen = new Pen(_BorderColor, borderWidth);
             if (rowIndex == 0 && this._FirstBorder)
             {
                 gItemBuffer.DrawLine(borderPen, 0, borderWidthPixels, _RowWidth, borderWidthPixels);

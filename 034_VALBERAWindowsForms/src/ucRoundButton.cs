@@ -87,10 +87,10 @@ namespace VALBERA.Windows.Forms {
 				if( AutoAdjustmentFont ) {
 					// Only width is checked here; height overflow is not corrected. At sizes below
 					// 10 the text is re-measured with wrapping at 95% width, and the loop ends.
-					while( (float)stringSize.Width > (float)textRect.Width * 0.95f ) {
+					while( stringSize.Width > textRect.Width * 0.95f ) {
 						if( printFont.Size < 10 ) {
-							Size size = Native.MeasureString(this.Handle, text, new Rectangle(textRect.Left, textRect.Top, (int)((float)textRect.Width * 0.95f), textRect.Height), printFont);
-							stringSize = new SizeF((float)size.Width, (float)size.Height);
+							Size size = Native.MeasureString(this.Handle, text, new Rectangle(textRect.Left, textRect.Top, (int)(textRect.Width * 0.95f), textRect.Height), printFont);
+							stringSize = new SizeF(size.Width, size.Height);
 							break;
 						}
 
