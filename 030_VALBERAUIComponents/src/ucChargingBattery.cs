@@ -85,8 +85,8 @@ namespace VALBERA.UI.Components
             float yScale = 1;
             if (null != _BatBackgroundImg)
             {
-                xScale = (float)this.Width / (float)_BatBackgroundImg.Width;
-                yScale = (float)this.Height / (float)_BatBackgroundImg.Height;
+                xScale = (float)this.Width / _BatBackgroundImg.Width;
+                yScale = (float)this.Height / _BatBackgroundImg.Height;
             }
 
             _scaledLeft = (int)(LEFT * xScale);
