@@ -480,8 +480,8 @@ namespace VALBERA.UI.HART.Service
             // 100.004 is shown as "100.00".
             if (HartService.Entity.GetHartRange(out float Min, out float Max, out Unit unit))
             {
-                newURV = Math.Round((double)Max, hartChannel.Decimals);
-                newLRV = Math.Round((double)Min, hartChannel.Decimals);
+                newURV = Math.Round(Max, hartChannel.Decimals);
+                newLRV = Math.Round(Min, hartChannel.Decimals);
                 trimInfo = new string[] { TextConverter.Format(newURV, hartChannel.Decimals, false), TextConverter.Format(newLRV, hartChannel.Decimals, false) };
                 result = DialogResult.OK;
             }
