@@ -152,7 +152,7 @@ namespace VALBERA.UI.Base.SettingForms
 
                 nnb.Title = StringsManager.GetString("Slope_RiseTime");
                 nnb.Style = TextStyle.Blue;
-                nnb.Value = (double)Config.RiseTime;
+                nnb.Value = Config.RiseTime;
                 nnb.ShowDialog();
 
                 // Any result other than OK leaves Config and the tail text unchanged.
@@ -173,7 +173,7 @@ namespace VALBERA.UI.Base.SettingForms
 
                 nnb.Title = StringsManager.GetString("Slope_FallTime");
                 nnb.Style = TextStyle.Blue;
-                nnb.Value = (double)Config.FallTime;
+                nnb.Value = Config.FallTime;
                 nnb.ShowDialog();
 
                 if (nnb.DialogResult == DialogResult.OK)
@@ -195,7 +195,7 @@ namespace VALBERA.UI.Base.SettingForms
 
                 nnb.Title = StringsManager.GetString("Slope_DwellTime_Lower");
                 nnb.Style = TextStyle.Blue;
-                nnb.Value = (double)Config.LowerDwellTime;
+                nnb.Value = Config.LowerDwellTime;
                 nnb.ShowDialog();
 
                 if (nnb.DialogResult == DialogResult.OK)
@@ -214,7 +214,7 @@ namespace VALBERA.UI.Base.SettingForms
 
                 nnb.Title = StringsManager.GetString("Slope_DwellTime_Upper");
                 nnb.Style = TextStyle.Blue;
-                nnb.Value = (double)Config.UpperDwellTime;
+                nnb.Value = Config.UpperDwellTime;
                 nnb.ShowDialog();
 
                 if (nnb.DialogResult == DialogResult.OK)
