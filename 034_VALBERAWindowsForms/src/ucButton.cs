@@ -700,13 +700,13 @@ namespace VALBERA.Windows.Forms {
 							break;
 						}
 
-						Font font2 = printFont;
+						Font oldFont = printFont;
 						printFont = new Font(printFont.Name, printFont.Size - 1, printFont.Style);
 						// The control's own Font is never disposed; only fonts created by this
 						// loop are.
 						if( freeFont ) {
-							font2.Dispose();
-							font2 = null;
+							oldFont.Dispose();
+							oldFont = null;
 						} else {
 							freeFont = true;
 						}

@@ -94,11 +94,11 @@ namespace VALBERA.Windows.Forms {
 							break;
 						}
 
-						Font font2 = printFont;
+						Font oldFont = printFont;
 						printFont = new Font(printFont.Name, printFont.Size - 1f, printFont.Style);
 						if( freeFont ) {
-							font2.Dispose();
-							font2 = null;
+							oldFont.Dispose();
+							oldFont = null;
 						}
 
 						stringSize = e.Graphics.MeasureString(text, printFont);
