@@ -314,13 +314,13 @@ namespace VALBERA.Windows.Forms
                 if (n == selIndex)
                 {
                     txtclr = tabFocusedTextColor;
-                    Brush brush2 = new SolidBrush(tabFocusedBackColor);
+                    Brush focusedBrush = new SolidBrush(tabFocusedBackColor);
                     // Widens the selected fill by 2 px on each side, e.g. 200 px at x 40 becomes
                     // 204 px at x 38. The tab before is already drawn, so the left overhang covers
                     // its right edge. The tab after paints over the right overhang.
                     r2.Inflate(2, 0);
-                    g.FillRectangle(brush2, r2);
-                    brush2.Dispose();
+                    g.FillRectangle(focusedBrush, r2);
+                    focusedBrush.Dispose();
                 }
                 else
                 {
