@@ -411,11 +411,11 @@ namespace VALBERA.UI.Base.MutilChannel
             Thread.Sleep(500);
 
             double setValue = this.setPoints[this.recordIndex];
-            double val1 = clockChannel.PV.Value;
+            double clockValue = clockChannel.PV.Value;
             // If the clock has already reached the first setpoint when recording starts, that
             // point is recorded at once. For example, setpoint 5 and clock 5.7 give 5 <= 5, so it
             // records.
-            if (Math.Floor(setValue) <= Math.Floor(val1))
+            if (Math.Floor(setValue) <= Math.Floor(clockValue))
             {
                 this.SaveTimeData();
 
