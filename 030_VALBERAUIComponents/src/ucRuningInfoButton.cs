@@ -527,13 +527,13 @@ namespace VALBERA.UI.Components
 				graphics.DrawLine(pen, 0, base.Height - 2, base.Width, base.Height - 2);
 				pen.Dispose();
 			}
-			Color color2 = ((!Locked && Enabled) ? Header_Color : ThemesManager.Theme.InfoTextClr);
+			Color textColor = ((!Locked && Enabled) ? Header_Color : ThemesManager.Theme.InfoTextClr);
 			// The caption starts at x 64 and leaves 30 px free on the right. On Big (354 wide)
 			// that gives 354 - 64 - 30 = 260 px.
 			layoutRectangle = new Rectangle(64, 2, base.Width - 64 - 30, 30);
 			if (!string.IsNullOrEmpty(HeaderText))
 			{
-				GraphicsHelper.DrawString(graphics, HeaderText, isBig ? Big_Header_Font : Small_Header_Font, color2, layoutRectangle, Alignment.Left, needAutoAdjustmentFont: true, isEllipsis: true);
+				GraphicsHelper.DrawString(graphics, HeaderText, isBig ? Big_Header_Font : Small_Header_Font, textColor, layoutRectangle, Alignment.Left, needAutoAdjustmentFont: true, isEllipsis: true);
 				// With a caption the unit goes on a second row at y 35. Without one it takes the
 				// caption row at y 2. The width runs to the right edge of the value rectangle of
 				// the current style.
@@ -545,7 +545,7 @@ namespace VALBERA.UI.Components
 			}
 			if (!string.IsNullOrEmpty(UnitText))
 			{
-				GraphicsHelper.DrawString(graphics, UnitText, isBig ? Big_Unit_Font : Small_Unit_Font, color2, layoutRectangle, Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: true);
+				GraphicsHelper.DrawString(graphics, UnitText, isBig ? Big_Unit_Font : Small_Unit_Font, textColor, layoutRectangle, Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: true);
 			}
 			if (!string.IsNullOrEmpty(ValueText) || _Image != null)
 			{
@@ -605,8 +605,8 @@ namespace VALBERA.UI.Components
 			// next full paint redraws it through DrawValueText(Graphics).
 			Bitmap bitmap = new Bitmap(rectangle.Width, rectangle.Height);
 			Graphics graphics = Graphics.FromImage(bitmap);
-			Color color2 = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
-			graphics.Clear(color2);
+			Color backgroundColor = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
+			graphics.Clear(backgroundColor);
 			if (Image != null)
 			{
 				GraphicsHelper.DrawImageWithDefaultColorKey(graphics, Image, new Rectangle((rectangle.Width - Image.Width) / 2, (rectangle.Height - Image.Height) / 2, Image.Width, Image.Height));
@@ -622,9 +622,9 @@ namespace VALBERA.UI.Components
 			{
 				GraphicsHelper.DrawString(graphics, ValueText, font, color, new Rectangle(0, 0, rectangle.Width, rectangle.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
 			}
-			Graphics graphics2 = CreateGraphics();
-			graphics2.DrawImage(bitmap, rectangle.X, rectangle.Y);
-			graphics2.Dispose();
+			Graphics controlGraphics = CreateGraphics();
+			controlGraphics.DrawImage(bitmap, rectangle.X, rectangle.Y);
+			controlGraphics.Dispose();
 			bitmap.Dispose();
 			graphics.Dispose();
 		}
