@@ -33,31 +33,31 @@ namespace VALBERA.UI.Base.Channels
                     break;
 
                 case FunctionType.PulseHigh:
-                    using (EMPulseSettingFrom from2 = new EMPulseSettingFrom(CurrentChannel.CurrentConfig as EMPulseConfig))
+                    using (EMPulseSettingFrom form = new EMPulseSettingFrom(CurrentChannel.CurrentConfig as EMPulseConfig))
                     {
-                        if (from2.ShowDialog() == DialogResult.OK)
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            return CurrentChannel.SetConfig(from2.EMPulseConfig);
+                            return CurrentChannel.SetConfig(form.EMPulseConfig);
                         }
                     }
                     break;
 
                 case FunctionType.Frequency:
-                    using (ESFrequencySettingFrom from3 = new ESFrequencySettingFrom(CurrentChannel.CurrentConfig as ESFrequencyConfig))
+                    using (ESFrequencySettingFrom form = new ESFrequencySettingFrom(CurrentChannel.CurrentConfig as ESFrequencyConfig))
                     {
-                        if (from3.ShowDialog() == DialogResult.OK)
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            return CurrentChannel.SetConfig(from3.ESFrequencyConfig);
+                            return CurrentChannel.SetConfig(form.ESFrequencyConfig);
                         }
                     }
                     break;
 
                 case FunctionType.Event_Counter:
-                    using (ESPulseSettingForm form3 = new ESPulseSettingForm(CurrentChannel.CurrentConfig as ESPulseConfig))
+                    using (ESPulseSettingForm form = new ESPulseSettingForm(CurrentChannel.CurrentConfig as ESPulseConfig))
                     {
-                        if (form3.ShowDialog() == DialogResult.OK)
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            return CurrentChannel.SetConfig(form3.ESPulseConfig);
+                            return CurrentChannel.SetConfig(form.ESPulseConfig);
                         }
                     }
                     break;
@@ -66,16 +66,16 @@ namespace VALBERA.UI.Base.Channels
                 case FunctionType.TC_Raw:
                     // TC and TC_Raw share one form; the flag tells the form whether the channel is
                     // the raw variant.
-                    using (TCSettingForm form4 = new TCSettingForm(CurrentChannel.CurrentConfig as TCConfig, CurrentChannel.FunctionType == FunctionType.TC_Raw))
+                    using (TCSettingForm form = new TCSettingForm(CurrentChannel.CurrentConfig as TCConfig, CurrentChannel.FunctionType == FunctionType.TC_Raw))
                     {
-                        if (form4.ShowDialog() == DialogResult.OK)
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            if (CurrentChannel.SetConfig(form4.Config))
+                            if (CurrentChannel.SetConfig(form.Config))
                             {
                                 // Runs only after SetConfig succeeds, so the external
                                 // cold-junction state is updated only for a configuration the
                                 // channel accepted.
-                                ChannelManager.Entity.SetChannelUnknow_ExtCjcEnabled(CurrentChannel.FunctionType, form4.Config);
+                                ChannelManager.Entity.SetChannelUnknow_ExtCjcEnabled(CurrentChannel.FunctionType, form.Config);
                                 return true;
                             }
                             return false;
@@ -84,11 +84,11 @@ namespace VALBERA.UI.Base.Channels
                     break;
 
                 case FunctionType.RTD_4_Wire:
-                    using (RTDSettingForm form5 = new RTDSettingForm(CurrentChannel.CurrentConfig as RTDConfig, false))
+                    using (RTDSettingForm form = new RTDSettingForm(CurrentChannel.CurrentConfig as RTDConfig, false))
                     {
-                        if (form5.ShowDialog() == DialogResult.OK)
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            return CurrentChannel.SetConfig(form5.Config);
+                            return CurrentChannel.SetConfig(form.Config);
                         }
                     }
                     break;
@@ -97,14 +97,14 @@ namespace VALBERA.UI.Base.Channels
                 case FunctionType.PressureQuanlityMass:
                 case FunctionType.PressureRelative:
                 case FunctionType.PressureSealGauge:
-                    using (PressureSettingFrom from4 = new PressureSettingFrom(CurrentChannel.CurrentConfig as PressureConfig))
+                    using (PressureSettingFrom form = new PressureSettingFrom(CurrentChannel.CurrentConfig as PressureConfig))
                     {
                         // The form gets the live channel as well as its config; the as cast leaves
                         // it null if the channel is not a PressureChannel.
-                        from4.Pressurechannel = CurrentChannel as PressureChannel;
-                        if (from4.ShowDialog() == DialogResult.OK)
+                        form.Pressurechannel = CurrentChannel as PressureChannel;
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            bool flag2 = true;
+                            bool result = true;
                             // The cast to PressureModule throws InvalidCastException if the
                             // channel is not a PressureModule, so this case requires pressure
                             // channels to derive from it.
@@ -113,32 +113,32 @@ namespace VALBERA.UI.Base.Channels
                                 // The rate is sent before the configuration, and the
                                 // non-short-circuit & means SetConfig still runs even when
                                 // SetPMRate fails; the result is false if either step fails.
-                                flag2 = flag2 & ((PressureModule) CurrentChannel).SetPMRate(from4.Config.PMReadingRate);
+                                result = result & ((PressureModule) CurrentChannel).SetPMRate(form.Config.PMReadingRate);
                             }
-                            flag2 = flag2 & CurrentChannel.SetConfig(from4.Config);
-                            return flag2;
+                            result = result & CurrentChannel.SetConfig(form.Config);
+                            return result;
                         }
                     }
                     break;
 
                 case FunctionType.PressureAbsoluteDifferential:
-                    using (DifferentialPressureSettingForm form7 = new DifferentialPressureSettingForm(CurrentChannel.CurrentConfig as PressureConfig))
+                    using (DifferentialPressureSettingForm form = new DifferentialPressureSettingForm(CurrentChannel.CurrentConfig as PressureConfig))
                     {
-                        form7.Pressurechannel = CurrentChannel as PressureChannel;
-                        if (form7.ShowDialog() == DialogResult.OK)
+                        form.Pressurechannel = CurrentChannel as PressureChannel;
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            bool flag3 = true;
-                            return (flag3 & CurrentChannel.SetConfig(form7.Config));
+                            bool result = true;
+                            return (result & CurrentChannel.SetConfig(form.Config));
                         }
                     }
                     break;
 
                 case FunctionType.ADCurrent:
-                    using (ACMSettingForm form8 = new ACMSettingForm(CurrentChannel.CurrentConfig as ACMConfig))
+                    using (ACMSettingForm form = new ACMSettingForm(CurrentChannel.CurrentConfig as ACMConfig))
                     {
-                        if (form8.ShowDialog() == DialogResult.OK)
+                        if (form.ShowDialog() == DialogResult.OK)
                         {
-                            return CurrentChannel.SetConfig(form8.Config);
+                            return CurrentChannel.SetConfig(form.Config);
                         }
                     }
                     break;
