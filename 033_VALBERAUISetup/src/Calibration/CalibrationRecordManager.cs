@@ -95,16 +95,16 @@ namespace VALBERA.UI.Setup.Calibration
         public static bool SaveElectricMCaliRecord(CalibrationRole role, CalibrationItemInfo item, CalibrationData data)
         {
 
-            string s1 = item.DisplayRange;
+            string rangeText = item.DisplayRange;
             // Underscores stand in for colons in the time because Windows file names cannot
             // contain a colon. The same date format is used by every save method here.
-            string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+            string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
             // The name is length-prefixed so it can be split without a separator: two-digit length
             // of the range, the range, two-digit length of the date text, the date text, then
             // "ucal" for a user calibration or "fcal" for any other role. For a range "20V" it
             // starts "0320V19". The date part is always 19 characters, so its prefix is always
             // "19".
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", rangeText.Length.ToString("D2"), rangeText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             string unitName = item.CaliItemUnit.Name;
 
@@ -149,9 +149,9 @@ namespace VALBERA.UI.Setup.Calibration
 
         public static bool SaveElectricSCaliRecord(CalibrationRole role, CalibrationItemInfo item, CalibrationData data)
         {
-            string s1 = item.DisplayRange;
-            string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string rangeText = item.DisplayRange;
+            string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", rangeText.Length.ToString("D2"), rangeText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             string unitName = item.CaliItemUnit.Name;
 
@@ -190,9 +190,9 @@ namespace VALBERA.UI.Setup.Calibration
 
         public static bool SaveTempetureMCaliRecord(CalibrationRole role, CalibrationItemInfo item, CalibrationData data)
         {
-            string s1 = item.DisplayRange;
-            string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string rangeText = item.DisplayRange;
+            string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", rangeText.Length.ToString("D2"), rangeText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             string unitName = item.CaliItemUnit.Name;
 
@@ -232,9 +232,9 @@ namespace VALBERA.UI.Setup.Calibration
 
         public static bool SaveTempetureSCaliRecord(CalibrationRole role, CalibrationItemInfo item, CalibrationData data)
         {
-            string s1 = item.DisplayRange;
-            string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string rangeText = item.DisplayRange;
+            string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", rangeText.Length.ToString("D2"), rangeText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             string unitName = item.CaliItemUnit.Name;
 
@@ -273,9 +273,9 @@ namespace VALBERA.UI.Setup.Calibration
 
         public static bool SaveDCCaliRecord(CalibrationRole role, CalibrationItemInfo item, CalibrationData data)
         {
-            string s1 = item.DisplayRange;
-            string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string rangeText = item.DisplayRange;
+            string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", rangeText.Length.ToString("D2"), rangeText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             string unitName = item.CaliItemUnit.Name;
 
@@ -316,9 +316,9 @@ namespace VALBERA.UI.Setup.Calibration
         {
             try
             {
-                string s1 = "AC";
-                string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-                string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+                string itemText = "AC";
+                string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+                string fileName = string.Format("{0}{1}{2}{3}.{4}", itemText.Length.ToString("D2"), itemText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
                 // AC values are written with 7 decimals. The other tables use 4, except external
                 // pressure, which uses the module's own precision.
                 int decimals = 7;
@@ -382,11 +382,11 @@ namespace VALBERA.UI.Setup.Calibration
         {
             try
             {
-                string s1 = "AC";
+                string itemText = "AC";
                 // The file name takes its date from the first entry in the dictionary. An empty
                 // dictionary throws here, and the catch returns false.
-                string s2 = dataDic.Values.ToList<CalibrationDataFor2D>()[0].CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-                string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+                string dateText = dataDic.Values.ToList<CalibrationDataFor2D>()[0].CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+                string fileName = string.Format("{0}{1}{2}{3}.{4}", itemText.Length.ToString("D2"), itemText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
                 int decimals = 7;
 
                 StringBuilder sb = new StringBuilder();
@@ -432,9 +432,9 @@ namespace VALBERA.UI.Setup.Calibration
         {
             // For the barometric module the name's first field is the localized single-point or
             // two-point text, not a range. The name therefore changes with the UI language.
-            string s1 = (isMulti) ? StringsManager.GetString("Calibration_TwoPoint") : StringsManager.GetString("Calibration_Single");
-            string s2 = date.ToString("yyyy-MM-dd HH_mm_ss");
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s1.Length.ToString("D2"), s1, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string pointsText = (isMulti) ? StringsManager.GetString("Calibration_TwoPoint") : StringsManager.GetString("Calibration_Single");
+            string dateText = date.ToString("yyyy-MM-dd HH_mm_ss");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", pointsText.Length.ToString("D2"), pointsText, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             // Barometric values are always labelled kPa, whatever the user's display unit.
             string unitName = PressureUnit.kPa.Name;
@@ -476,11 +476,11 @@ namespace VALBERA.UI.Setup.Calibration
 
         public static bool SaveExtPMCaliRecord(CalibrationRole role, PressureModule PM, float[] standards, float[] measures, DateTime date)
         {
-            string s1 = date.ToString("yyyy-MM-dd HH_mm_ss");
-            string s2 = PM.SN;
+            string dateText = date.ToString("yyyy-MM-dd HH_mm_ss");
+            string serialNumber = PM.SN;
             // Here the serial number comes first and the date second, the reverse of the
             // range-based names. The date is still 19 characters.
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s2.Length.ToString("D2"), s2, s1.Length.ToString("D2"), s1, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", serialNumber.Length.ToString("D2"), serialNumber, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = PM.Decimals;
             // ".a" is appended to the unit when the module measures absolute pressure, so gauge
             // and absolute records can be told apart.
@@ -523,12 +523,12 @@ namespace VALBERA.UI.Setup.Calibration
 
         public static bool SaveExtCurrentClampCaliRecord(CalibrationRole role, CurrentClampModule CCM, CalibrationItemInfo item, CalibrationData data)
         {
-            string s1 = item.DisplayRange;
-            string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-            string s3 = CCM.SN;
+            string rangeText = item.DisplayRange;
+            string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+            string serialNumber = CCM.SN;
             // The clamp record is named by the module serial number and the date. The range text
-            // in s1 is not part of the name.
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s3.Length.ToString("D2"), s3, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            // in rangeText is not part of the name.
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", serialNumber.Length.ToString("D2"), serialNumber, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             string unitName = item.CaliItemUnit.Name;
 
@@ -567,11 +567,11 @@ namespace VALBERA.UI.Setup.Calibration
 
         public static bool SaveCurrentOutputCaliRecord(CalibrationRole role, CurrentOutputModule COS, CalibrationItemInfo item, CalibrationData data)
         {
-            string s1 = item.DisplayRange;
-            string s2 = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
-            string s3 = COS.SN;
+            string rangeText = item.DisplayRange;
+            string dateText = data.CalibrationDate.ToString("yyyy-MM-dd HH_mm_ss");
+            string serialNumber = COS.SN;
             // The current output record is named by serial number and date, like the clamp record.
-            string fileName = string.Format("{0}{1}{2}{3}.{4}", s3.Length.ToString("D2"), s3, s2.Length.ToString("D2"), s2, (role == CalibrationRole.User) ? "ucal" : "fcal");
+            string fileName = string.Format("{0}{1}{2}{3}.{4}", serialNumber.Length.ToString("D2"), serialNumber, dateText.Length.ToString("D2"), dateText, (role == CalibrationRole.User) ? "ucal" : "fcal");
             int decimals = 4;
             string unitName = item.CaliItemUnit.Name;
 
