@@ -328,9 +328,9 @@ namespace VALBERA.UI.Setup.Calibration
 
             for (int i = 0; i < pointsCount; i++)
             {
-                string s1 = TextConverter.Format(CalPoints[i], decimals, false);
-                string s2 = TextConverter.Format(newCalData.CalibrationPoints[i], decimals, false);
-                tbProcess.AddRow(50, new String[] { s1, s2 });
+                string referenceText = TextConverter.Format(CalPoints[i], decimals, false);
+                string actualText = TextConverter.Format(newCalData.CalibrationPoints[i], decimals, false);
+                tbProcess.AddRow(50, new String[] { referenceText, actualText });
                 tbProcess[i][1].Image = ImagesManager.General.EditSmall;
                 tbProcess[i][1].OnTableCellClick -= Measure_OnTableCellClick;
                 tbProcess[i][1].OnTableCellClick += Measure_OnTableCellClick;
