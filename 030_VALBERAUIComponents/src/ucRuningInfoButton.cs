@@ -492,22 +492,22 @@ namespace VALBERA.UI.Components
 			// Border colour: the control back colour when disabled, the highlight colour while
 			// pressed, otherwise the normal tile colour. DrawValueText() uses the same rule for
 			// its back fill.
-			Color color = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
-			Native.RoundRect(backColor: ThemesManager.Theme.ucRunningInfoBackClr, g: graphics, dashStyle: DashStyle.Solid, borderWidth: 2, borderColor: color, rect: new Rectangle(1, 1, base.Width - 2, base.Height - 2), width: ThemesManager.Theme.Button_Round_Diameter, height: ThemesManager.Theme.Button_Round_Diameter);
+			Color borderColor = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
+			Native.RoundRect(backColor: ThemesManager.Theme.ucRunningInfoBackClr, g: graphics, dashStyle: DashStyle.Solid, borderWidth: 2, borderColor: borderColor, rect: new Rectangle(1, 1, base.Width - 2, base.Height - 2), width: ThemesManager.Theme.Button_Round_Diameter, height: ThemesManager.Theme.Button_Round_Diameter);
 			// Rounded corners are cancelled by painting a square band one round-diameter tall over
 			// the top or bottom edge. That band takes the border colour, so while the tile is
 			// pressed it shows as a highlight strip.
 			if (!IsUpRound)
 			{
-				SolidBrush solidBrush = new SolidBrush(color);
+				SolidBrush solidBrush = new SolidBrush(borderColor);
 				graphics.FillRectangle(solidBrush, new Rectangle(0, 0, base.Width, ThemesManager.Theme.Button_Round_Diameter));
 				solidBrush.Dispose();
 			}
 			if (!IsDownRound)
 			{
-				SolidBrush solidBrush2 = new SolidBrush(color);
-				graphics.FillRectangle(solidBrush2, new Rectangle(0, base.Height - ThemesManager.Theme.Button_Round_Diameter, base.Width, ThemesManager.Theme.Button_Round_Diameter));
-				solidBrush2.Dispose();
+				SolidBrush solidBrush = new SolidBrush(borderColor);
+				graphics.FillRectangle(solidBrush, new Rectangle(0, base.Height - ThemesManager.Theme.Button_Round_Diameter, base.Width, ThemesManager.Theme.Button_Round_Diameter));
+				solidBrush.Dispose();
 			}
 			Rectangle layoutRectangle = new Rectangle(12, 2, base.Width - 12, 30);
 			if (HeaderImage != null)
