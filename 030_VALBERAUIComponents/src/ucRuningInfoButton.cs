@@ -509,16 +509,16 @@ namespace VALBERA.UI.Components
 				graphics.FillRectangle(solidBrush, new Rectangle(0, base.Height - ThemesManager.Theme.Button_Round_Diameter, base.Width, ThemesManager.Theme.Button_Round_Diameter));
 				solidBrush.Dispose();
 			}
-			Rectangle layoutRectangle = new Rectangle(12, 2, base.Width - 12, 30);
+			Rectangle layoutRectangle = new Rectangle(_HeadPadding, 2, base.Width - _HeadPadding, 30);
 			if (HeaderImage != null)
 			{
 				if (IsDefaultColorKey)
 				{
-					GraphicsHelper.DrawImageWithDefaultColorKey(graphics, HeaderImage, new Rectangle(12, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height));
+					GraphicsHelper.DrawImageWithDefaultColorKey(graphics, HeaderImage, new Rectangle(_HeadPadding, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height));
 				}
 				else
 				{
-					GraphicsHelper.DrawImage(graphics, HeaderImage, new Rectangle(12, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height), Alignment.Right);
+					GraphicsHelper.DrawImage(graphics, HeaderImage, new Rectangle(_HeadPadding, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height), Alignment.Right);
 				}
 			}
 			if (BottomBorder)
@@ -530,18 +530,18 @@ namespace VALBERA.UI.Components
 			Color textColor = ((!Locked && Enabled) ? Header_Color : ThemesManager.Theme.InfoTextClr);
 			// The caption starts at x 64 and leaves 30 px free on the right. On Big (354 wide)
 			// that gives 354 - 64 - 30 = 260 px.
-			layoutRectangle = new Rectangle(64, 2, base.Width - 64 - 30, 30);
+			layoutRectangle = new Rectangle(_HeadTextPadding, 2, base.Width - _HeadTextPadding - 30, 30);
 			if (!string.IsNullOrEmpty(HeaderText))
 			{
 				GraphicsHelper.DrawString(graphics, HeaderText, isBig ? Big_Header_Font : Small_Header_Font, textColor, layoutRectangle, Alignment.Left, needAutoAdjustmentFont: true, isEllipsis: true);
 				// With a caption the unit goes on a second row at y 35. Without one it takes the
 				// caption row at y 2. The width runs to the right edge of the value rectangle of
 				// the current style.
-				layoutRectangle = ((!isBig) ? new Rectangle(64, 35, Small_Value_WithoutHeaderText_Rect.Right - 64, 25) : new Rectangle(64, 35, Big_Value_Rect.Right - 64, 25));
+				layoutRectangle = ((!isBig) ? new Rectangle(_HeadTextPadding, 35, Small_Value_WithoutHeaderText_Rect.Right - _HeadTextPadding, 25) : new Rectangle(_HeadTextPadding, 35, Big_Value_Rect.Right - _HeadTextPadding, 25));
 			}
 			else
 			{
-				layoutRectangle = ((!isBig) ? new Rectangle(64, 2, Small_Value_WithoutHeaderText_Rect.Right - 64, 30) : new Rectangle(64, 2, Big_Value_Rect.Right - 64, 30));
+				layoutRectangle = ((!isBig) ? new Rectangle(_HeadTextPadding, 2, Small_Value_WithoutHeaderText_Rect.Right - _HeadTextPadding, 30) : new Rectangle(_HeadTextPadding, 2, Big_Value_Rect.Right - _HeadTextPadding, 30));
 			}
 			if (!string.IsNullOrEmpty(UnitText))
 			{
