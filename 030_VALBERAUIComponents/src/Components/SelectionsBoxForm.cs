@@ -79,7 +79,7 @@ namespace VALBERA.UI.Components.Components
                 for (int j = 0; j < perPageCount && Buttons.Count < source.Count; j++)
                 {
                     ucButton button = new ucButton();
-                    button.Location = new Point(CONTROL_DISTANCE_X + j % 2 * CONTROL_WIDTH, CONTROL_HEIGHT * (j / 2) + 15);
+                    button.Location = new Point(CONTROL_DISTANCE_X + j % 2 * CONTROL_WIDTH, CONTROL_HEIGHT * (j / 2) + CONTROL_DISTANCE_Y);
                     button.Name = source[Buttons.Count].ToString();
                     button.Size = new Size(215, 60);
                     button.Image = ImagesManager.Control.Button;
@@ -138,7 +138,7 @@ namespace VALBERA.UI.Components.Components
             foreach (var kv in source)
             {
                 ucButton button = new ucButton();
-                button.Location = new Point(CONTROL_DISTANCE_X + No % 2 * CONTROL_WIDTH, CONTROL_HEIGHT * (No / 2) + 15);
+                button.Location = new Point(CONTROL_DISTANCE_X + No % 2 * CONTROL_WIDTH, CONTROL_HEIGHT * (No / 2) + CONTROL_DISTANCE_Y);
                 button.Name = kv.Key.ToString();
                 button.Size = new Size(215, 60);
                 button.Image = ImagesManager.Control.Button;
