@@ -381,7 +381,7 @@ namespace VALBERA.UI.Components.Components
         {
             ucButton btn = sender as ucButton;
             int index = (int)btn.Tag;
-            using (NewNumericBox numForm = new NewNumericBox(0.01, 99999999, 8, null))
+            using (NewNumericBox numForm = new NewNumericBox(MIN_VALUE, 99999999, 8, null))
             {
                 numForm.Title = standardUnits[index].Name;
                 // For the standard factor, an " OL" text opens the editor at 0 rather than at the
