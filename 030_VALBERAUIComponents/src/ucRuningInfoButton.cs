@@ -574,42 +574,42 @@ namespace VALBERA.UI.Components
 		protected void DrawValueText()
 		{
 			bool isBig = Style == RuningInfoButtonStyle.Big;
-			Rectangle rectangle;
-			Color color;
-			Font font;
+			Rectangle valueRect;
+			Color textColor;
+			Font valueFont;
 			if (isBig)
 			{
-				rectangle = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
-				font = Big_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueRect = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
+				valueFont = Big_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			else
 			{
 				if (Image != null)
 				{
-					rectangle = Small_Image_Rect;
+					valueRect = Small_Image_Rect;
 				}
 				else
 				{
 					// Small layout choice: no caption and no unit puts the value higher (y 20); a
 					// unit alone uses y 38; a caption uses the lower rectangle at y 65. The unit
 					// test reads the field, while the caption test goes through the property.
-					rectangle = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
+					valueRect = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
 				}
-				font = Small_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueFont = Small_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			// This draws straight onto the control through CreateGraphics, so a value change
 			// repaints only the value area and not the whole tile. The area is cleared first with
 			// the same back colour OnPaint would use, so it blends in. The result is not kept; the
 			// next full paint redraws it through DrawValueText(Graphics).
-			Bitmap bitmap = new Bitmap(rectangle.Width, rectangle.Height);
+			Bitmap bitmap = new Bitmap(valueRect.Width, valueRect.Height);
 			Graphics graphics = Graphics.FromImage(bitmap);
 			Color backgroundColor = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
 			graphics.Clear(backgroundColor);
 			if (Image != null)
 			{
-				GraphicsHelper.DrawImageWithDefaultColorKey(graphics, Image, new Rectangle((rectangle.Width - Image.Width) / 2, (rectangle.Height - Image.Height) / 2, Image.Width, Image.Height));
+				GraphicsHelper.DrawImageWithDefaultColorKey(graphics, Image, new Rectangle((valueRect.Width - Image.Width) / 2, (valueRect.Height - Image.Height) / 2, Image.Width, Image.Height));
 				if (Locked)
 				{
 					// Gray conversion replaces the bitmap with a new one and the old one is not
@@ -620,10 +620,10 @@ namespace VALBERA.UI.Components
 			}
 			else if (!string.IsNullOrEmpty(ValueText))
 			{
-				GraphicsHelper.DrawString(graphics, ValueText, font, color, new Rectangle(0, 0, rectangle.Width, rectangle.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
+				GraphicsHelper.DrawString(graphics, ValueText, valueFont, textColor, new Rectangle(0, 0, valueRect.Width, valueRect.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
 			}
 			Graphics controlGraphics = CreateGraphics();
-			controlGraphics.DrawImage(bitmap, rectangle.X, rectangle.Y);
+			controlGraphics.DrawImage(bitmap, valueRect.X, valueRect.Y);
 			controlGraphics.Dispose();
 			bitmap.Dispose();
 			graphics.Dispose();
@@ -637,35 +637,35 @@ namespace VALBERA.UI.Components
 		protected void DrawValueText(Graphics g)
 		{
 			bool isBig = Style == RuningInfoButtonStyle.Big;
-			Rectangle rectangle;
-			Color color;
-			Font font;
+			Rectangle valueRect;
+			Color textColor;
+			Font valueFont;
 			if (isBig)
 			{
-				rectangle = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
-				font = Big_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueRect = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
+				valueFont = Big_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			else
 			{
 				if (Image != null)
 				{
-					rectangle = Small_Image_Rect;
+					valueRect = Small_Image_Rect;
 				}
 				else
 				{
-					rectangle = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
+					valueRect = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
 				}
-				font = Small_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueFont = Small_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			if (Image != null)
 			{
-				GraphicsHelper.DrawImageWithDefaultColorKey(g, Image, new Rectangle(rectangle.X + (rectangle.Width - Image.Width) / 2, rectangle.Y + (rectangle.Height - Image.Height) / 2, Image.Width, Image.Height));
+				GraphicsHelper.DrawImageWithDefaultColorKey(g, Image, new Rectangle(valueRect.X + (valueRect.Width - Image.Width) / 2, valueRect.Y + (valueRect.Height - Image.Height) / 2, Image.Width, Image.Height));
 			}
 			else if (!string.IsNullOrEmpty(ValueText))
 			{
-				GraphicsHelper.DrawString(g, ValueText, font, color, new Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
+				GraphicsHelper.DrawString(g, ValueText, valueFont, textColor, new Rectangle(valueRect.X, valueRect.Y, valueRect.Width, valueRect.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
 			}
 		}
 
