@@ -933,17 +933,17 @@ namespace VALBERA.Windows.Forms
                 {
                     string leftt = Style == TextStyle.Password ? new string('·', text.Length) : text;
                     int wd = (int)gImage.MeasureString(leftt, font).Width;
-                    SizeF ffff =gImage.MeasureString(right, font);
+                    SizeF rightSize =gImage.MeasureString(right, font);
                     int l;
                     // The caret x is the usable right edge minus the width of the text right of
                     // the caret. With Near alignment and text that fits, it counts from the text
                     // end instead. Example: text width 100, usable 200, right part 30 gives x =
                     // 70.
                     if (Alignment == StringAlignment.Near && wd < hw)
-                        l = (int)(wd - hw - ffff.Width);
+                        l = (int)(wd - hw - rightSize.Width);
                     else
                     {
-                        l = -(int)ffff.Width;
+                        l = -(int)rightSize.Width;
                     }
 
                     SelreFen.OS.Native.CreateCaret(Handle, 0, 1, (int)caretHeght);
