@@ -199,7 +199,7 @@ namespace VALBERA.Windows.Forms
 
             Color foreColor = ForeColor;
 
-            Rectangle rectangle1 = ClientRectangle;
+            Rectangle textRect = ClientRectangle;
             // The normal path needs the control to be enabled and not greyed; otherwise the
             // disabled look is drawn.
             if (Enabled && !isGrayed)
@@ -237,14 +237,14 @@ namespace VALBERA.Windows.Forms
                     // ActiveImage is preferred while active, with Image as the fallback.
                     if (ActiveImage != null)
                     {
-                        // rectangle1 receives the text area. With no image it stays
+                        // textRect receives the text area. With no image it stays
                         // ClientRectangle.
-                        Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, ActiveImage, out rectangle1, TextHeight);
+                        Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, ActiveImage, out textRect, TextHeight);
                         GraphicsHelper.DrawImageWithDefaultColorKey(g, ActiveImage, imageRect, Alignment);
                     }
                     else if (Image != null)
                     {
-                        Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, Image, out rectangle1, TextHeight);
+                        Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, Image, out textRect, TextHeight);
                         GraphicsHelper.DrawImageWithDefaultColorKey(g, Image, imageRect, Alignment);
                     }
                 }
@@ -252,7 +252,7 @@ namespace VALBERA.Windows.Forms
                 {
                     if (Image != null)
                     {
-                        Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, Image, out rectangle1, TextHeight);
+                        Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, Image, out textRect, TextHeight);
                         GraphicsHelper.DrawImageWithDefaultColorKey(g, Image, imageRect, Alignment);
                     }
                 }
@@ -270,7 +270,7 @@ namespace VALBERA.Windows.Forms
                     // A grey copy is created on each paint and disposed at once. Layout uses the
                     // original Image.
                     Image image = VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(Image);
-                    Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, Image, out rectangle1, TextHeight);
+                    Rectangle imageRect = TextImageRelation.CalculateTextImageRelationRectangle(TextImageRelationStyle, ClientRectangle, Image, out textRect, TextHeight);
                     GraphicsHelper.DrawImageWithDefaultColorKey(g, image, imageRect, Alignment);
                     image.Dispose();
                 }
@@ -347,13 +347,13 @@ namespace VALBERA.Windows.Forms
                 {
                     // The font shrinks 1 pt at a time until the text fits 95% of the text area
                     // width; a width of 200 gives a limit of 190.
-                    while (measure.Width > rectangle1.Width * 0.95f)
+                    while (measure.Width > textRect.Width * 0.95f)
                     {
                         // Shrinking stops after the font reaches 9 pt. The native measurement
                         // within the 95% width is then used as is.
                         if (font.Size < 10)
                         {
-                            Size sz = Native.MeasureString(Handle, text, new Rectangle(rectangle1.Left, rectangle1.Top, (int)(rectangle1.Width * 0.95f), rectangle1.Height), font);
+                            Size sz = Native.MeasureString(Handle, text, new Rectangle(textRect.Left, textRect.Top, (int)(textRect.Width * 0.95f), textRect.Height), font);
                             measure = new SizeF(sz.Width, sz.Height);
                             break;
                         }
@@ -380,7 +380,7 @@ namespace VALBERA.Windows.Forms
                 if (ha == HorizontalAlignment.Center)
                 {
                     sf.Alignment = StringAlignment.Center;
-                    startX = (rectangle1.Width - measure.Width) / 2;
+                    startX = (textRect.Width - measure.Width) / 2;
                 }
                 else
                     if (ha == HorizontalAlignment.Left)
@@ -393,7 +393,7 @@ namespace VALBERA.Windows.Forms
                     else
                     {
                         sf.Alignment = StringAlignment.Far;
-                        startX = rectangle1.Width - measure.Width - 2;
+                        startX = textRect.Width - measure.Width - 2;
                     }
                 if (startX < 2) startX = 2;
 
@@ -402,7 +402,7 @@ namespace VALBERA.Windows.Forms
                 VerticalAlignment va = GraphicsHelper.VerticalAlign(Alignment);
                 if (va == VerticalAlignment.Middle)
                 {
-                    startY = (rectangle1.Height - measure.Height) / 2;
+                    startY = (textRect.Height - measure.Height) / 2;
                 }
                 else
                     if (va == VerticalAlignment.Top)
@@ -411,12 +411,12 @@ namespace VALBERA.Windows.Forms
                     }
                     else
                     {
-                        startY = rectangle1.Height - measure.Height - 2;
+                        startY = textRect.Height - measure.Height - 2;
                     }
 
                 Brush brush = new SolidBrush(foreColor);
                 // The width is capped at the area width minus 2 px on each side.
-                RectangleF rect = new RectangleF(rectangle1.Left + startX, rectangle1.Top + startY, rectangle1.Width - 4 > measure.Width ? measure.Width : rectangle1.Width - 4, measure.Height);
+                RectangleF rect = new RectangleF(textRect.Left + startX, textRect.Top + startY, textRect.Width - 4 > measure.Width ? measure.Width : textRect.Width - 4, measure.Height);
                 g.DrawString(text, font, brush, rect, sf);
                 brush.Dispose();
                 if (isChangeFont) font.Dispose();
