@@ -623,32 +623,32 @@ namespace VALBERA.Windows.Forms
             // control's bounds stay visible.
             if (IsDesignMode)
             {
-                Pen pen1 = new Pen(BorderColor);
-                pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-                surface.DrawRectangle(pen1, 0, 0, this.Width - 1, this.Height - 1);
-                pen1.Dispose();
+                Pen dashPen = new Pen(BorderColor);
+                dashPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+                surface.DrawRectangle(dashPen, 0, 0, this.Width - 1, this.Height - 1);
+                dashPen.Dispose();
             }
             else if (Border)
             {
                 Pen pen = new Pen(borderColor, 1);
-                Pen pen1 = new Pen(leftborderColor, 1);
+                Pen leftPen = new Pen(leftborderColor, 1);
                 if (Round)
                 {
                     // With Round, lines stop 4 px short of any rounded corner so they do not cross
                     // the curve. The right and bottom edges sit at Width-1 and Height-1.
                     if (TopBorder) surface.DrawLine(pen, topLeftRound ? 4 : 0, 0, topRightRound ? Width - 0 - 1 - 4 : Width - 0, 0);
-                    if (LeftBorder) surface.DrawLine(pen1, 0, topLeftRound ? 4 : 0, 0, bottomLeftRound ? Height - 0 - 1 - 4 : Height - 0);
+                    if (LeftBorder) surface.DrawLine(leftPen, 0, topLeftRound ? 4 : 0, 0, bottomLeftRound ? Height - 0 - 1 - 4 : Height - 0);
                     if (RightBorder) surface.DrawLine(pen, Width - 0 - 1, topRightRound ? 4 : 0, Width - 0 - 1, bottomRightRound ? Height - 0 - 1 - 4 : Height - 0);
                     if (DownBorder) surface.DrawLine(pen, bottomLeftRound ? 4 : 0, Height - 0 - 1, bottomRightRound ? Width - 0 - 1 - 4 : Width - 0, Height - 0 - 1);
                 }
                 else
                 {
                     if (TopBorder) surface.DrawLine(pen, 0, 0, Width - 0, 0);
-                    if (LeftBorder) surface.DrawLine(pen1, 0, 0, 0, Height - 0);
+                    if (LeftBorder) surface.DrawLine(leftPen, 0, 0, 0, Height - 0);
                     if (RightBorder) surface.DrawLine(pen, Width - 0 - 1, 0, Width - 0 - 1, Height - 0 - 1);
                     if (DownBorder) surface.DrawLine(pen, 0, Height - 0 - 1, Width - 0, Height - 0 - 1);
                 }
-                pen1.Dispose();
+                leftPen.Dispose();
 
                 pen.Dispose();
             }
