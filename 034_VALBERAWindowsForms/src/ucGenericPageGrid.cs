@@ -282,8 +282,8 @@ namespace VALBERA.Windows.Forms
             if (pageIndex < 0 || pageIndex >= TotalPageCount || dataList == null)
                 return;
             Bitmap scrollBitmap = new Bitmap(base.Width + _TransitionAreaWidth * 2, base.Height);
-            Graphics ti2 = System.Drawing.Graphics.FromImage(scrollBitmap);
-            ti2.Clear(this.BackColor);
+            Graphics scrollGraphics = System.Drawing.Graphics.FromImage(scrollBitmap);
+            scrollGraphics.Clear(this.BackColor);
 
             // Number of items left from this page on; the loop also caps it at dataList.Count and
             // ItemsPerPage, so a short last page leaves its trailing cells empty.
@@ -300,18 +300,18 @@ namespace VALBERA.Windows.Forms
                 int left = _TransitionAreaWidth + LeftMargin + i % ColumnCount * (ItemWidth + HorizonGap);
                 int top = TopMargin + i / ColumnCount * (ItemHeight + VerticalGap);
                 Rectangle itemRect = new Rectangle(left, top, ItemWidth, ItemHeight);
-                DrawItem(ti2, iB + i, bindObj, itemRect, _textFont, _textBrush);
+                DrawItem(scrollGraphics, iB + i, bindObj, itemRect, _textFont, _textBrush);
             }
-            GraphicsHelper.DrawImage(ti2, _leftImage, new Rectangle(0, (base.Height - _leftImage.Height) / 2,
+            GraphicsHelper.DrawImage(scrollGraphics, _leftImage, new Rectangle(0, (base.Height - _leftImage.Height) / 2,
                                                    _leftImage.Width, _leftImage.Height), Alignment.MiddleCenter);
-            GraphicsHelper.DrawImage(ti2, _rightImage, new Rectangle(base.Width + _TransitionAreaWidth, (base.Height - _rightImage.Height) / 2,
+            GraphicsHelper.DrawImage(scrollGraphics, _rightImage, new Rectangle(base.Width + _TransitionAreaWidth, (base.Height - _rightImage.Height) / 2,
                                                    _rightImage.Width, _rightImage.Height), Alignment.MiddleCenter);
             if (slowly)
             {
                 if (direction)
                 {
                     //right drag several portion until arriving the original page
-                    GraphicsHelper.DrawImage(ti2, _rightImage, new Rectangle(0, (base.Height - _leftImage.Height) / 2,
+                    GraphicsHelper.DrawImage(scrollGraphics, _rightImage, new Rectangle(0, (base.Height - _leftImage.Height) / 2,
                                                    _leftImage.Width, _leftImage.Height), Alignment.MiddleCenter);
                     // Forward turn: the page starts one control width to the right and moves left
                     // 30 px per frame with a 5 ms pause. A 480 px wide control takes 16 frames.
@@ -328,7 +328,7 @@ namespace VALBERA.Windows.Forms
                 else
                 {
                     //left drag several portion until arriving the original page
-                    GraphicsHelper.DrawImage(ti2, _leftImage, new Rectangle(base.Width + _TransitionAreaWidth, (base.Height - _rightImage.Height) / 2,
+                    GraphicsHelper.DrawImage(scrollGraphics, _leftImage, new Rectangle(base.Width + _TransitionAreaWidth, (base.Height - _rightImage.Height) / 2,
                                                    _rightImage.Width, _rightImage.Height), Alignment.MiddleCenter);
                     // Backward turn: the same slide, starting one width to the left and moving
                     // right.
@@ -343,9 +343,9 @@ namespace VALBERA.Windows.Forms
                 }
                 // The arrows are redrawn in their normal places before the final frame, because
                 // the slide painted a swapped arrow into one side strip.
-                GraphicsHelper.DrawImage(ti2, _leftImage, new Rectangle(0, (base.Height - _leftImage.Height) / 2,
+                GraphicsHelper.DrawImage(scrollGraphics, _leftImage, new Rectangle(0, (base.Height - _leftImage.Height) / 2,
                                                    _leftImage.Width, _leftImage.Height), Alignment.MiddleCenter);
-                GraphicsHelper.DrawImage(ti2, _rightImage, new Rectangle(base.Width + _TransitionAreaWidth, (base.Height - _rightImage.Height) / 2,
+                GraphicsHelper.DrawImage(scrollGraphics, _rightImage, new Rectangle(base.Width + _TransitionAreaWidth, (base.Height - _rightImage.Height) / 2,
                                                    _rightImage.Width, _rightImage.Height), Alignment.MiddleCenter);
                 // The darkened copy replaces scrollBitmap, so the original is disposed here and
                 // the copy is disposed at the end.
@@ -359,7 +359,7 @@ namespace VALBERA.Windows.Forms
                 g.DrawImage(scrollBitmap, -_TransitionAreaWidth, location.Y);
             }
             else g.DrawImage(scrollBitmap, location.X - _TransitionAreaWidth, location.Y);//no slowly show,just drawImage.  
-            ti2.Dispose(); ti2 = null;
+            scrollGraphics.Dispose(); scrollGraphics = null;
             scrollBitmap.Dispose(); scrollBitmap = null;
         }
         /// <summary>
