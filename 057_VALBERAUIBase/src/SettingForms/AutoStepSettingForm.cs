@@ -430,11 +430,11 @@ namespace VALBERA.UI.Base.SettingForms
 				Unit unit = _TargetUnit;
 				// Custom points are edited in the display unit and converted back to the source
 				// unit on OK. PointsCount is then set to the list length.
-				using (StepPointSettingForm stepPointSettingForm = new StepPointSettingForm(lrv, urv, decimals, unit, Config.StepPointList.Select((double i) => Units.Convert(i, _SourceUnit, _TargetUnit)).ToList(), _isFrequencyChannel, _ShowRange.Digits))
+				using (StepPointSettingForm stepPointSettingForm = new StepPointSettingForm(lrv, urv, decimals, unit, Config.StepPointList.Select(point => Units.Convert(point, _SourceUnit, _TargetUnit)).ToList(), _isFrequencyChannel, _ShowRange.Digits))
 				{
 					if (stepPointSettingForm.ShowDialog() == DialogResult.OK)
 					{
-						Config.StepPointList = stepPointSettingForm.PointList.Select((double i) => Units.Convert(i, _TargetUnit, _SourceUnit)).ToList();
+						Config.StepPointList = stepPointSettingForm.PointList.Select(point => Units.Convert(point, _TargetUnit, _SourceUnit)).ToList();
 						Config.PointsCount = Config.StepPointList.Count;
 						liAuxiliary.TailAdditionalText = string.Empty;
 						liAuxiliary.TailText = Config.StepPointList.Count.ToString();
@@ -605,7 +605,7 @@ namespace VALBERA.UI.Base.SettingForms
 			{
 				list.Add(_ShowRange.URV);
 			}
-			list = list.Select((double i) => Units.Convert(Math.Round(i, inputRange.Decimals), _TargetUnit, _SourceUnit)).ToList();
+			list = list.Select(point => Units.Convert(Math.Round(point, inputRange.Decimals), _TargetUnit, _SourceUnit)).ToList();
 			return list;
 		}
 
