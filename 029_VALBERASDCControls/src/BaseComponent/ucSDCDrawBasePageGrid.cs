@@ -205,15 +205,13 @@ namespace VALBERA.SDCControls.BaseComponent
         /// </summary>
         protected bool UpdateListItem(UpdateType updateType,int symbolID)
         {
-            bool res = false;
             SDCDrawBaseListItem item = GetListItem(symbolID);
             if (item == null)
             {
                 return false;
             }
             
-            res = item.Update(updateType,symbolID);
-            return res;
+            return item.Update(updateType,symbolID);
         }
 
         /// <summary>
