@@ -61,13 +61,13 @@ namespace VALBERA.UI.WireHelper
         }
 
         /// <summary>
-        /// An unmatched str reaches no case, so the dialog gets an empty list. startIndex counts
+        /// An unmatched functionKey reaches no case, so the dialog gets an empty list. startIndex counts
         /// within the list handed to the form, not within channelWires.
         /// </summary>
-        public static void show(string str, int startIndex)
+        public static void show(string functionKey, int startIndex)
         {
             List<Pair> wireStats = new List<Pair>();
-            switch (str)
+            switch (functionKey)
             {
                 case "EMV":
                     wireStats.Add(channelWires[0]);
