@@ -73,7 +73,7 @@ namespace VALBERA.UI.Setup.Services.Maintenance
         private void DrawItem(Graphics g, LBItem lbItem)
         {
             Rectangle rect = lbItem.Rect;
-            string str = lbItem.BindingContext as string;
+            string line = lbItem.BindingContext as string;
 
             System.Drawing.StringFormat strFormat = new System.Drawing.StringFormat();
             strFormat.Alignment = System.Drawing.StringAlignment.Near;
@@ -82,7 +82,7 @@ namespace VALBERA.UI.Setup.Services.Maintenance
             Brush brush = new SolidBrush(ThemesManager.Theme.LabelBoxValueTextForeClr);
             // The brush colour is read from the current theme on every draw, so the text follows
             // theme changes.
-            g.DrawString(str, this._font, brush, 5f, lbItem.Rect.Top, strFormat);
+            g.DrawString(line, this._font, brush, 5f, lbItem.Rect.Top, strFormat);
             strFormat.Dispose();
             brush.Dispose();
         }
