@@ -141,9 +141,9 @@ namespace VALBERA.UI.Base.SensorLibrary
         /// Setting DialogResult closes the form when it is shown modally, and SelectedName then
         /// holds the tapped text.
         /// </summary>
-        void PageList_OnItemClicked(string str)
+        void PageList_OnItemClicked(string name)
         {
-            SelectedName = str;
+            SelectedName = name;
             DialogResult = System.Windows.Forms.DialogResult.OK;
         }
 
