@@ -728,7 +728,7 @@ namespace VALBERA.Windows.Forms {
 					stringX = 2f + textMarin;
 				} else {
 					format.Alignment = StringAlignment.Far;
-					stringX = (float)(textRect.Width - stringSize.Width - 2) - textMarin;
+					stringX = textRect.Width - stringSize.Width - 2 - textMarin;
 				}
 				// Text is kept at least 2 px from the left edge even when it is wider than the
 				// rect.
@@ -742,7 +742,7 @@ namespace VALBERA.Windows.Forms {
 				} else if( vAlignment == VerticalAlignment.Top ) {
 					stringY = 2f;
 				} else {
-					stringY = (float)((textRect.Height - stringSize.Height) - 2);
+					stringY = (textRect.Height - stringSize.Height) - 2;
 				}
 
 				SolidBrush fontBrush = new SolidBrush(foreColor);
