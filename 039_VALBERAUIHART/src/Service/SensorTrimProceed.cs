@@ -94,7 +94,7 @@ namespace VALBERA.UI.HART.Service
                 // is assigned; in the constructor it is set just before SensorTrimType for this
                 // reason. With no online device, trimTarget and sensorNo keep their previous
                 // values.
-                if ((object)this.targetDevice != null)
+                if (this.targetDevice != null)
                 {
                     if (this.targetDevice.IsTemperatureHart)
                     {
@@ -209,7 +209,7 @@ namespace VALBERA.UI.HART.Service
             this.hartChannel = channel;
             // When no device is online, targetDevice stays null and the trim type setter below
             // cannot resolve a trim parameter.
-            if ((object)HartService.Entity.HART.OnlineHartDDDevice != null)
+            if (HartService.Entity.HART.OnlineHartDDDevice != null)
             {
                 this.targetDevice = HartService.Entity.HART.OnlineHartDDDevice;
             } 
@@ -228,7 +228,7 @@ namespace VALBERA.UI.HART.Service
         void ucInputBox_OnBtnFetchTapped(object sender, EventArgs e)
         {
             //检查参考传感器 
-            if ((object)this.refChannelControl != null && (object)this.refChannelControl.RefChannel != null)
+            if (this.refChannelControl != null && this.refChannelControl.RefChannel != null)
             {
                 double fValue = double.NaN;
                 //参考传感器与实际要求为同一类型
