@@ -557,7 +557,7 @@ namespace VALBERA.UI.Components
 			// below therefore lands on the old bitmap, not on the bitmap that is shown.
 			if (Locked)
 			{
-				bitmap = (Bitmap)VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
+				bitmap = VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
 			}
 			if (Selected)
 			{
@@ -615,7 +615,7 @@ namespace VALBERA.UI.Components
 					// Gray conversion replaces the bitmap with a new one and the old one is not
 					// disposed here. The image is drawn before the conversion so the locked
 					// picture also comes out grey.
-					bitmap = (Bitmap)VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
+					bitmap = VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
 				}
 			}
 			else if (!string.IsNullOrEmpty(ValueText))
