@@ -48,18 +48,18 @@ namespace VALBERA.Module.ElectricM.Channels {
             if (ElectricMChannel.OnGetLoopPowerEnabled != null) {
                 loopPowerEnabled = ElectricMChannel.OnGetLoopPowerEnabled();
             }
-            EMmAConfig config2 = config as EMmAConfig;
+            EMmAConfig mACfg = config as EMmAConfig;
             // Without a config the current loop-power state is kept; a config overrides it.
-            bool flag2 = this.IsIPIR;
-            if (config2 != null) {
-                flag2 = config2.LoopPowerEnabled;
+            bool loopPower = this.IsIPIR;
+            if (mACfg != null) {
+                loopPower = mACfg.LoopPowerEnabled;
             }
             // The device is switched first; nothing local, including IsIPIR and the profile,
             // changes unless SetMeasureItem succeeds.
-            if (ElectricityM.Commands.SetMeasureItem(base.ItemCode, false, flag2)) {
-                this.IsIPIR = flag2;
+            if (ElectricityM.Commands.SetMeasureItem(base.ItemCode, false, loopPower)) {
+                this.IsIPIR = loopPower;
                 if (!HartService.Entity.HART.HARTFunctionOpened) HartService.Entity.HART.EnableHARTFunction(true);
-                ElectricityM.Entity.LoopPowerEnabled = flag2;
+                ElectricityM.Entity.LoopPowerEnabled = loopPower;
                 // Loop current uses the mA channel's resolution, so the two channels show the same
                 // number of places.
                 this.LoopCurrentDecimals = ElectricityM.ChannelDic[FunctionType.mA].Decimals;
@@ -69,7 +69,7 @@ namespace VALBERA.Module.ElectricM.Channels {
                 }
                 // Only a real config raises the change event; a plain reload with null stays
                 // silent.
-                if (config2 != null)
+                if (mACfg != null)
                     base.TriggerOnChannelConfigChanged(config);
 
                 return true;
@@ -81,12 +81,12 @@ namespace VALBERA.Module.ElectricM.Channels {
         /// Configs that are not EMmAConfig are ignored and report false.
         /// </summary>
         public override bool SetConfig(ChannelConfig config) {
-            bool flag = false;
-            EMmAConfig config2 = config as EMmAConfig;
-            if (config2 != null) {
-                flag = this.Load(false, config2);
+            bool result = false;
+            EMmAConfig mACfg = config as EMmAConfig;
+            if (mACfg != null) {
+                result = this.Load(false, mACfg);
             }
-            return flag;
+            return result;
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace VALBERA.Module.ElectricM.Channels {
             TVar.SetValue(base.SensorTrimmedVar, processValues[1], unit);
             // Captured after the swap, so the filtered, tared and scaled vars all get the same
             // unfiltered shown value.
-            double num4 = processValues[1];
+            double shownValue = processValues[1];
             if (VALBERA.Core.Settings.OverRangeProfile.ApplyFielbusOverrangeAlarm) {
                 // Limits widen the span by a fraction of its width. With LRV 4, URV 20 and a
                 // fraction of 0.1, values below 2.4 or above 21.6 are over range. With NaN bounds
@@ -184,9 +184,9 @@ namespace VALBERA.Module.ElectricM.Channels {
             // Only the stored loop current is filtered; the displayed process var is not.
             if (this.Filter.IsRunning)
                 this._LoopCurrent = this.Filter.GetFilterResult(this._LoopCurrent, 16.0);
-            TVar.SetValue(base.FilterVar, num4, unit);
-            TVar.SetValue(base.TaredVar, num4, unit);
-            TVar.SetValue(base.ScaledVar, num4, unit);
+            TVar.SetValue(base.FilterVar, shownValue, unit);
+            TVar.SetValue(base.TaredVar, shownValue, unit);
+            TVar.SetValue(base.ScaledVar, shownValue, unit);
             base.TriggerOnTaredVarChanged(base.TaredVar);
             base.TriggerOnProcessValueChanged();
             return true;
