@@ -178,8 +178,8 @@ namespace VALBERA.Module.ElectricM.Channels {
                 // Limits widen the span by a fraction of its width. With LRV 4, URV 20 and a
                 // fraction of 0.1, values below 2.4 or above 21.6 are over range. With NaN bounds
                 // every comparison is false, so no alarm is raised.
-                base.IsOverRange = (base.SensorTrimmedVar.Value < (lRV - (Math.Abs((double)(uRV - lRV)) * VALBERA.Core.Settings.OverRangeProfile.FieldbusLowLimit))) || (base.SensorTrimmedVar.Value > (uRV + (Math.Abs((double)(uRV - lRV)) * VALBERA.Core.Settings.OverRangeProfile.FieldbusHighLimit)));
-                base.IsOverRangeAlarm = (base.SensorTrimmedVar.Value < (lRV - (Math.Abs((double)(uRV - lRV)) * VALBERA.Core.Settings.OverRangeProfile.FieldbusLowLowLimit))) || (base.SensorTrimmedVar.Value > (uRV + (Math.Abs((double)(uRV - lRV)) * VALBERA.Core.Settings.OverRangeProfile.FieldbusHighHighLimit)));
+                base.IsOverRange = (base.SensorTrimmedVar.Value < (lRV - (Math.Abs(uRV - lRV) * VALBERA.Core.Settings.OverRangeProfile.FieldbusLowLimit))) || (base.SensorTrimmedVar.Value > (uRV + (Math.Abs(uRV - lRV) * VALBERA.Core.Settings.OverRangeProfile.FieldbusHighLimit)));
+                base.IsOverRangeAlarm = (base.SensorTrimmedVar.Value < (lRV - (Math.Abs(uRV - lRV) * VALBERA.Core.Settings.OverRangeProfile.FieldbusLowLowLimit))) || (base.SensorTrimmedVar.Value > (uRV + (Math.Abs(uRV - lRV) * VALBERA.Core.Settings.OverRangeProfile.FieldbusHighHighLimit)));
             }
             // Only the stored loop current is filtered; the displayed process var is not.
             if (this.Filter.IsRunning)
