@@ -453,10 +453,10 @@ namespace VALBERA.Diagnosis
                 if (!File.Exists(path))
                 {
                     FileStream fs1 = new FileStream(path, FileMode.Create);
-                    string str1 = "SDMemory测试";//写入到文件填入的值
+                    string testText = "SDMemory测试";//写入到文件填入的值
                     // UTF-16 bytes of a fixed string. Only their hash is compared, so the content
                     // itself does not matter.
-                    byte[] b = System.Text.Encoding.Unicode.GetBytes(str1);
+                    byte[] b = System.Text.Encoding.Unicode.GetBytes(testText);
                     fs1.Write(b, 0, b.Length);
                     fs1.Close();
                 }
