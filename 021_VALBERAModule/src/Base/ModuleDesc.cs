@@ -661,7 +661,7 @@ namespace VALBERA.Module.Base
         }
 
         /// <summary>
-        /// FunctionType's names in the first commit, one a code (declared first in the enum).
+        /// FunctionType's codes up to ExtFieldbus by the name declared first for each in the enum.
         /// </summary>
         private static readonly string[] firstNames =
             {
@@ -673,8 +673,8 @@ namespace VALBERA.Module.Base
             };
 
         /// <summary>
-        /// The first commit's name of a code (ToString() prints any name that shares it), so
-        /// ES_V is ES_V, not ES2V; a code the first commit had not, its ToString().
+        /// The name declared first for a code (ToString() prints any name that shares it), so
+        /// ES_V is ES_V, not ES2V; a code after ExtFieldbus, its ToString().
         /// </summary>
         public static string FirstName(FunctionType type)
         {
