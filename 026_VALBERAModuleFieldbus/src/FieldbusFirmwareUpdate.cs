@@ -121,8 +121,7 @@ namespace VALBERA.Module.Fieldbus
             }
             if (vByte > 0)
             {
-                string version = Encoding.UTF8.GetString(v, 0, vByte);
-                return version;
+                return Encoding.UTF8.GetString(v, 0, vByte);
             }
             else
                 return null;

@@ -1186,8 +1186,7 @@ namespace VALBERA.Module.Temperature
         {
             get
             {
-                IChannel[] channels = new IChannel[1];
-                return channels;
+                return new IChannel[1];
             }
         }
 

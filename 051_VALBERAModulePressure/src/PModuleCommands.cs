@@ -799,8 +799,7 @@ namespace VALBERA.Module.Pressure
         {
             byte[] hexStringBytes = StrToToHexByte(data);
             string strTemp = Encoding.ASCII.GetString(hexStringBytes, 0, hexStringBytes.Length);
-            byte[] result = StrToToHexByte(strTemp);
-            return result;
+            return StrToToHexByte(strTemp);
         }
 
         public bool Step2(out int T_krough, out int T_knull, out int P_krough, out int P_knull, out int A_D_full_scale)

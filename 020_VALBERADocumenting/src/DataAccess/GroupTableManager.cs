@@ -26,8 +26,7 @@ namespace VALBERA.Documenting.DataAccess
 
         public static TGroup Load(Guid groupId)
         {
-            var g = GroupTable.LoadGroup(groupId);  
-            return g;
+            return GroupTable.LoadGroup(groupId);
         }
 
         public static List<TGroup> LoadGroups(Guid parentID, int start, int count)

@@ -1043,8 +1043,7 @@ namespace VALBERA.Module.Pressure
             int endFlag = hexString.LastIndexOf("10 03");
             // Removing 11 characters at the end marker drops "10 03 xx xx" (end pair and CRC).
             // Removing beginFlag+6 drops everything up to and including "10 02 ".
-            string output = hexString.Remove(endFlag, 11).Remove(0, beginFlag + 6).Trim();
-            return output;
+            return hexString.Remove(endFlag, 11).Remove(0, beginFlag + 6).Trim();
         }
         private byte[] GetReverseData(string data)
         {
@@ -1063,8 +1062,7 @@ namespace VALBERA.Module.Pressure
             // the start of the payload.
             byte[] output = StrToToHexByte(data);
             string ascii = System.Text.Encoding.ASCII.GetString(output, 0, output.Length);
-            byte[] output1 = StrToToHexByte(ascii);
-            return output1;
+            return StrToToHexByte(ascii);
         }
 
         /// <summary>

@@ -730,8 +730,7 @@ namespace VALBERA.Module.Temperature.Channels
                     double c = TemperatureUnit.ConvertToCelsius(outputValueInDisplayUnit, sConfig.TUnit);
                     // The sensor turns Celsius into its electrical value; a non-temperature sensor
                     // passes the display value through unchanged.
-                    double temp = sConfig.Sensor.ConvertToElectrical(c);
-                    return temp;
+                    return sConfig.Sensor.ConvertToElectrical(c);
                 }
                 else
                     return outputValueInDisplayUnit;
@@ -741,8 +740,7 @@ namespace VALBERA.Module.Temperature.Channels
                 if (!Sensor.IsTemperatureConvertible)
                     return outputValueInDisplayUnit;
                 double c = TemperatureUnit.ConvertToCelsius(outputValueInDisplayUnit, TUnit);
-                double temp = Sensor.ConvertToElectrical(c);
-                return temp;
+                return Sensor.ConvertToElectrical(c);
             }
         }
 

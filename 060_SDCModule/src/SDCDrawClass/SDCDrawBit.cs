@@ -182,8 +182,7 @@ namespace SDCModule.SDCDrawClass
         {
             IntPtr hCVarPtr = GetItem();
             // The shown text is just the bit state: "Set" or "Clear".
-            string displayValue = ReadValue()?"Set":"Clear";
-            return displayValue;
+            return ReadValue()?"Set":"Clear";
         }
 
         /// <summary>
@@ -215,8 +214,7 @@ namespace SDCModule.SDCDrawClass
         {
             IntPtr hCVarPtr = GetItem();
             int index = GetIndex();
-            bool bitEnumValue = SDChCVarInterface.SDChCBitEnumGetDisplayBoolValue(hCVarPtr, (uint)index);
-            return bitEnumValue;
+            return SDChCVarInterface.SDChCBitEnumGetDisplayBoolValue(hCVarPtr, (uint)index);
         }
 
         /// <summary>

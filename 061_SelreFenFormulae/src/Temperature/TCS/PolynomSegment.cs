@@ -93,8 +93,7 @@ namespace SelreFen.Formulae.Temperature.TCS
         {
             double[] newArr = new double[PolynomialCoefficient.Length];
             Array.Copy(PolynomialCoefficient, newArr, newArr.Length);
-            PolynomSegment seg = new PolynomSegment(RangeLow, RangeHigh, newArr);
-            return seg;
+            return new PolynomSegment(RangeLow, RangeHigh, newArr);
         }
         #endregion
     }

@@ -566,8 +566,7 @@ namespace VALBERA.FieldBus.HART.Device.DD
         {
             _iSensor_TrimPointCount.Status = HValueStatus.Bad;
             byte[] requestData = new byte[] { 0x00, 0x00 };
-            HartError err = SendCommand(0x8A, requestData);
-            return err;
+            return SendCommand(0x8A, requestData);
         }
 
         /// <summary>
@@ -583,8 +582,7 @@ namespace VALBERA.FieldBus.HART.Device.DD
                 0x02    // 双点调整
 			};
 
-            HartError err = SendCommand(0x8A, requestData);
-            return err;
+            return SendCommand(0x8A, requestData);
         }
 
         /// <summary>

@@ -33,8 +33,7 @@ namespace SelreFen.Application.Core
                 if (attributes.Length > 0)
                     return ((EnumDescription)attributes[0]).Description;
             }
-            string name = value.ToString();
-            return name;
+            return value.ToString();
         }
     }
 
