@@ -340,7 +340,7 @@ namespace VALBERA.Module.Fieldbus
                         //如果剩余数据为0则退出循环
                         if (readFileData.Length < dwPos)
                         {
-                            segNo = (uint)(segNo - 1);
+                            segNo = segNo - 1;
                             break;
                         }
                         //小于136字节
@@ -358,7 +358,7 @@ namespace VALBERA.Module.Fieldbus
                     }
                 }
                 //根据上传的固件数据段判断是否全部发送成功
-                if ((UInt32)segNo == ((int)readFileData.Length - FIRMWARE_HEADER_LEN) / FIRMWARE_SEGMENT_LEN)
+                if (segNo == (readFileData.Length - FIRMWARE_HEADER_LEN) / FIRMWARE_SEGMENT_LEN)
                 {
                     result = FieldbusIpcApi.CommModuleFirmwareTermDownload(segNo);
                     if ((UInt16)ErrorCodeAPI.FieldbusNoError == result)

@@ -23,7 +23,7 @@ namespace VALBERA.Module.Fieldbus
             // The request body is the single node address byte, so the data size is 1.
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(nodeAddress);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(nodeAddress));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, nodeAddress);
             // A reply is accepted only when it is a response (primitive 1) to this same service
             // and invoke id, and carries at least one whole record. Otherwise -1 is returned and
             // rootMenu keeps its prior content.
@@ -43,7 +43,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(nodeAddress);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(nodeAddress));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, nodeAddress);
             // Same acceptance rule as the process root: response primitive, matching service and
             // invoke id, and at least one whole record.
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSETUPROOTMENU) && (ipcHeader.m_unInvokeId == invokeId) && ipcHeader.m_unDataSize >= System.Runtime.InteropServices.Marshal.SizeOf(rootMenu))
@@ -60,7 +60,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(nodeAddress);
             byte invokeId = ipcHeader.m_unInvokeId;
-            FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(nodeAddress));
+            FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, nodeAddress);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPROCESSSUBMENUNUM) && (ipcHeader.m_unInvokeId == invokeId))
             {
                 // The count arrives in the result field, not in the body; -1 means the reply did
@@ -76,7 +76,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(nodeAddress);
             byte invokeId = ipcHeader.m_unInvokeId;
-            FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(nodeAddress));
+            FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, nodeAddress);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSETUPSUBMENUNUM) && (ipcHeader.m_unInvokeId == invokeId))
             {
                 return ipcHeader.m_nResult;
@@ -102,7 +102,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(menuArrayIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(menuArrayIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, menuArrayIpc);
             // The reply must hold a full record for every array slot; a shorter reply returns -1
             // and leaves the array unchanged.
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPROCESSSUBMENUARRAY) && (ipcHeader.m_unInvokeId == invokeId)
@@ -136,7 +136,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(menuArrayIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(menuArrayIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, menuArrayIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSETUPSUBMENUARRAY) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc)) * processMenu.Length))
             {
@@ -164,7 +164,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(menuArrayIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(menuArrayIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, menuArrayIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSETUPMENUSUBMENUNUM) && (ipcHeader.m_unInvokeId == invokeId))
             {
                 return ipcHeader.m_nResult;
@@ -188,7 +188,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(subMenuArrayIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(subMenuArrayIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, subMenuArrayIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSETUPMENUSUBMENUARRAY) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(FieldbusMenuIpc)) * processMenu.Length))
             {
@@ -224,7 +224,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPARAMINFO) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize >= System.Runtime.InteropServices.Marshal.SizeOf(paramIpc))
             {                
@@ -245,7 +245,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPARAMSUBPARAMNUM) && (ipcHeader.m_unInvokeId == invokeId))
             {                
                 // The sub-parameter count is returned in the result field; callers treat a
@@ -274,7 +274,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPARAMSUBENUMPARAMARRAY) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(EnumParamIpc)) * enumItemArray.Length))
             {
@@ -313,7 +313,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSTRUCTPARAMSUBPARAMARRAY) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(ParamIpc)) * paramArray.Length))
             {
@@ -341,7 +341,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSTRUCTPARAMSUBENUMPARAMNUM) && (ipcHeader.m_unInvokeId == invokeId))
             {
                 return ipcHeader.m_nResult;
@@ -369,7 +369,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETSTRUCTPARAMSUBENUMPARAMARRAY) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize >= (System.Runtime.InteropServices.Marshal.SizeOf(typeof(EnumParamIpc)) * enumItemArray.Length))
             {
@@ -395,7 +395,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             // Any non-empty body is accepted; there is no fixed record size for the parent name.
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPARENTPARAMNAME) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize > 0)
@@ -424,7 +424,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPARAMRELATIONSCOUNT) && (ipcHeader.m_unInvokeId == invokeId))
             {               
                 return ipcHeader.m_nResult;
@@ -444,7 +444,7 @@ namespace VALBERA.Module.Fieldbus
             ipcHeader.m_unInvokeId = 1;//1-255
             ipcHeader.m_unDataSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(getParamIpc);
             byte invokeId = ipcHeader.m_unInvokeId;
-            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, (System.Object)(getParamIpc));
+            byte[] retData = FieldbusIpcComm.IpcSendRecv(FieldbusIpcComm.IpcName, ref ipcHeader, getParamIpc);
             if ((ipcHeader.m_unPrimitive == 1) && (ipcHeader.m_unServiceId == IpcServiceId.FIELDBUS_IPC_GETPARAMRELATIONSARRAY) && (ipcHeader.m_unInvokeId == invokeId)
                 && ipcHeader.m_unDataSize >= (FieldbusIpcComm.defIpcStrNameLength * strArray.Length))
             {

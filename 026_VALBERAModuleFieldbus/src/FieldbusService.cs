@@ -1198,7 +1198,7 @@ namespace VALBERA.Module.Fieldbus
             {
                 if (FieldbusIpcApi.CommModulePAConfig(paStackConfig.loc_add,
                                                       paStackConfig.hsa,
-                                                      (ushort)paStackConfig.tsl,
+                                                      paStackConfig.tsl,
                                                       paStackConfig.ttr) == 0)
                 {
                     PAProtocolStackConfigFlag = true;

@@ -286,7 +286,7 @@ namespace VALBERA.Module.Fieldbus
 			{
 				DisplayItem = (T_CalDisplayItem)BytesToStruct(resp, 0, DisplayItem.GetType());
             }
-            return (short)Header.m_nResult;
+            return Header.m_nResult;
 		}
         /// <summary>
         /// This uses the sensor display-item service rather than the calibration one and returns 0
@@ -329,7 +329,7 @@ namespace VALBERA.Module.Fieldbus
 			{
                 res = (T_CaliServiceRes)BytesToStruct(resp, 0, res.GetType());
 			}
-            return (short)Header.m_nResult;
+            return Header.m_nResult;
 		}
         public static short AfterSensorTrim(
 			ref T_CaliServiceReq req,
@@ -347,7 +347,7 @@ namespace VALBERA.Module.Fieldbus
 			{
                 res = (T_CaliServiceRes)BytesToStruct(resp, 0, res.GetType());
 			}
-            return (short)Header.m_nResult;
+            return Header.m_nResult;
 		}
         public static short SensorTrimProceed(
             ref T_CaliServiceReq req,
@@ -365,7 +365,7 @@ namespace VALBERA.Module.Fieldbus
 			{
                 res = (T_CaliServiceRes)BytesToStruct(resp, 0, res.GetType());
 			}
-            return (short)Header.m_nResult;
+            return Header.m_nResult;
 		}
 
         /// <summary>
@@ -399,9 +399,9 @@ namespace VALBERA.Module.Fieldbus
 				res.m_strValueBuffer = new byte[64];
                 res = (T_ParamResponse)BytesToStruct(resp, 0, res.GetType());
 				paramValue = res.GetValue();
-				return (short)Header.m_nResult;
+				return Header.m_nResult;
 			}
-            return (short)Header.m_nResult;
+            return Header.m_nResult;
         }
         /// <summary>
         /// Unlike GetParamValue, a non-matching reply returns -1 instead of m_nResult. The unit is
@@ -432,7 +432,7 @@ namespace VALBERA.Module.Fieldbus
 				res.m_strValueBuffer = new byte[64];
                 res = (T_ParamResponse)BytesToStruct(resp, 0, res.GetType());
 				paramUnit = res.GetValue();
-				return (short)Header.m_nResult;
+				return Header.m_nResult;
 			}
 			return -1;
 		}
