@@ -322,7 +322,7 @@ namespace VALBERA.FieldBus.HART
                         if ((hartFrame.Delimiter & DELIMITER_ADDRTYPE_BIT).Equals(DELIMITER_ADDRTYPE_BIT)) // 0x80
                         {
                             hartFrame.Address[tmpIdx] = ch;
-                            nChkIn ^= (byte)ch;
+                            nChkIn ^= ch;
                             tmpIdx++;
                             if (tmpIdx == 5)
                             {
@@ -340,7 +340,7 @@ namespace VALBERA.FieldBus.HART
                         else
                         {
                             hartFrame.Address[0] = ch;
-                            nChkIn ^= (byte)ch;
+                            nChkIn ^= ch;
                             if ((hartFrame.Delimiter & DELIMITER_EXPBYTES_BIT) != 0)
                             {
                                 nState = RCVState.RCV_EXPBYTES;
@@ -431,7 +431,7 @@ namespace VALBERA.FieldBus.HART
                         if (hartFrame.ExpBytes == null)
                             hartFrame.ExpBytes = new byte[numOfExpBytes];
                         hartFrame.ExpBytes[tmpIdx] = ch;
-                        nChkIn ^= (byte)ch;
+                        nChkIn ^= ch;
 
                         tmpIdx++;
 
@@ -443,8 +443,8 @@ namespace VALBERA.FieldBus.HART
                         break;
 
                     case RCVState.RCV_CMD:
-                        hartFrame.Command = (byte)ch;
-                        nChkIn ^= (byte)ch;
+                        hartFrame.Command = ch;
+                        nChkIn ^= ch;
                         nState = RCVState.RCV_BCNT;
                         nByteCount++;
 
@@ -461,8 +461,8 @@ namespace VALBERA.FieldBus.HART
                         break;
 
                     case RCVState.RCV_BCNT:
-                        hartFrame.ByteCount = (byte)ch;
-                        nChkIn ^= (byte)ch;
+                        hartFrame.ByteCount = ch;
+                        nChkIn ^= ch;
                         if (hartFrame.ByteCount > 256)
                         {
                             nState = RCVState.RCV_PRE;
@@ -505,8 +505,8 @@ namespace VALBERA.FieldBus.HART
                     case RCVState.RCV_STATE:
                         if (hartFrame.Status == null)
                             hartFrame.Status = new byte[2];
-                        hartFrame.Status[tmpIdx++] = (byte)ch;
-                        nChkIn ^= (byte)ch;
+                        hartFrame.Status[tmpIdx++] = ch;
+                        nChkIn ^= ch;
 
                         if (tmpIdx == 2)
                         {
@@ -530,7 +530,7 @@ namespace VALBERA.FieldBus.HART
                         {
                             if (tmpIdx > 1)
                             {
-                            	hartFrame.Data[tmpIdx - 2] = (byte)ch;
+                            	hartFrame.Data[tmpIdx - 2] = ch;
                             }
                             else if (tmpIdx == 0)
                             {
@@ -538,7 +538,7 @@ namespace VALBERA.FieldBus.HART
                             }
                             else if (tmpIdx == 1)
                             {
-                                hartFrame.ExCommand += (byte)ch;
+                                hartFrame.ExCommand += ch;
                                 if (hartFrame.ExCommand != hart_frame_send.ExCommand)
                                 {
                                     nState = RCVState.RCV_PRE;
@@ -550,9 +550,9 @@ namespace VALBERA.FieldBus.HART
                         }
                         else
                         {
-                            hartFrame.Data[tmpIdx] = (byte)ch;
+                            hartFrame.Data[tmpIdx] = ch;
                         }
-                        nChkIn ^= (byte)ch;
+                        nChkIn ^= ch;
 
                         tmpIdx++;
 
@@ -565,7 +565,7 @@ namespace VALBERA.FieldBus.HART
                         break;
 
                     case RCVState.RCV_CHK:
-                        hartFrame.Check = (byte)ch;
+                        hartFrame.Check = ch;
                         nState = RCVState.RCV_PRE;
 
                         if (hartFrame.Check == nChkIn)
