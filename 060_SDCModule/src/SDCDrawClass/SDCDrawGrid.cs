@@ -379,7 +379,7 @@ namespace SDCModule.SDCDrawClass
                             case ValueVarientType.isSymID:
                                 // A symbol ID stands for a device item; each kind gets its own
                                 // child draw object, which is stored in the cell.
-                                symIDLocal = (UInt32)ValueVarient.SDCCValueVarientGetVariableSymbolID(cellElement);
+                                symIDLocal = ValueVarient.SDCCValueVarientGetVariableSymbolID(cellElement);
                                 cItemBase = IntPtr.Zero;
                                 // With no current device, cItemBase stays zero, so the item-type
                                 // lookup below is done on a zero pointer.

@@ -238,7 +238,7 @@ namespace SDCModule.SDCDrawClass
                 {
                     for (int ii = 0; ii < existingList.Count; ii++)
                     {
-                        if ((IntPtr)existingList[ii] != newList[ii])
+                        if (existingList[ii] != newList[ii])
                         {
                             result = false;
                             break;

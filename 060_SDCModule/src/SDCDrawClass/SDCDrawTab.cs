@@ -68,7 +68,7 @@ namespace SDCModule.SDCDrawClass
 
                 // Both copies are overwritten by the out calls below, so the values read here
                 // serve only as starting values.
-                LeafData construct = (LeafData)newChild.ObjectLocation;
+                LeafData construct = newChild.ObjectLocation;
                 menuHist history = newChild.ObjectHistory;
                 SDChCmenuInterface.SDCCopyMenuTreeToLeafData(out construct, hCmenuTreePtr);
                 newChild.ObjectLocation = construct;
@@ -144,8 +144,8 @@ namespace SDCModule.SDCDrawClass
             ControlPoint relativePos = new ControlPoint() { xPoint = 1, yPoint = 1 };
             SDCDrawPage drawPage = null;
 
-            relativePos.xPoint = relativePos.xPoint + ((int)this.ObjectLocation.LeftTopPosition.xPoint - 1);
-            relativePos.yPoint = relativePos.yPoint + ((int)this.ObjectLocation.LeftTopPosition.yPoint - 1);
+            relativePos.xPoint = relativePos.xPoint + (this.ObjectLocation.LeftTopPosition.xPoint - 1);
+            relativePos.yPoint = relativePos.yPoint + (this.ObjectLocation.LeftTopPosition.yPoint - 1);
 
             // The extra row matches the row FillSize adds above the pages.
             relativePos.yPoint += 1;
