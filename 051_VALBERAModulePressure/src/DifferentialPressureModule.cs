@@ -794,7 +794,7 @@ namespace VALBERA.Module.Pressure
 				if (IsStableRunning)
 					AddMeasureSampleData(stabilizingPoint);
 
-				Thread.Sleep((int)updateStabilizeInterval);
+				Thread.Sleep(updateStabilizeInterval);
 			}
 		}
 		#endregion

@@ -335,8 +335,8 @@ namespace VALBERA.Module.Pressure
                     // Without an atmosphere source, 100 kPa is used for gauge/absolute conversion.
                     double atm = 100;
                     if (GetAtmosphere != null) atm = GetAtmosphere.Invoke();
-                    TPressureVar.SetPType(FilterVar as TPressureVar, PRange.PType, atm);
-                    TPressureVar.SetPType(TaredVar as TPressureVar, PRange.PType, atm);
+                    TPressureVar.SetPType(FilterVar, PRange.PType, atm);
+                    TPressureVar.SetPType(TaredVar, PRange.PType, atm);
 
                     if (pcs.DataStatisticsConfig != pc.DataStatisticsConfig)
                     {
@@ -1086,7 +1086,7 @@ namespace VALBERA.Module.Pressure
             {
                 displayValue = Filter.GetFilterResult(displayValue, PressureUnit.ConverttoKPa(InnerRange.Span, InnerRange.PUnit));
             }
-            TPressureVar.SetTypeAndValue(FilterVar as TPressureVar, displayValue, PressureUnit.kPa, InnerRange.PType, atm);
+            TPressureVar.SetTypeAndValue(FilterVar, displayValue, PressureUnit.kPa, InnerRange.PType, atm);
             #endregion
 
             #region SetOverRangeLimit
@@ -1144,11 +1144,11 @@ namespace VALBERA.Module.Pressure
             if (TareFunc.IsRunning)
             {
                 displayValue = TareFunc.GetTaredValue(displayValue, PressureUnit.kPa);//用膜片压力去皮
-                TPressureVar.SetTypeAndValue(TaredVar as TPressureVar, displayValue, PressureUnit.kPa, InnerRange.PType, atm);
+                TPressureVar.SetTypeAndValue(TaredVar, displayValue, PressureUnit.kPa, InnerRange.PType, atm);
             }
             else
             {
-                TPressureVar.SetTypeAndValue(TaredVar as TPressureVar, displayValue, PressureUnit.kPa, InnerRange.PType, atm);
+                TPressureVar.SetTypeAndValue(TaredVar, displayValue, PressureUnit.kPa, InnerRange.PType, atm);
             }
             TriggerOnTaredVarChanged(TaredVar);
             #endregion

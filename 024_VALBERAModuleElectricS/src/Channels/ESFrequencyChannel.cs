@@ -356,9 +356,9 @@ namespace VALBERA.Module.ElectricS.Channels
                 // Magnitudes up to 1 V are shown as whole millivolts, and larger ones as volts
                 // with 3 decimals. For example 0.5 shows as "500 mV".
                 if (TextConverter.IsLessEqual(Math.Abs(v), 1))
-                    return TextConverter.Format(v * 1000, 0) + " " + ((Unit)ElectricUnit.mV).Name;
+                    return TextConverter.Format(v * 1000, 0) + " " + ElectricUnit.mV.Name;
                 else
-                    return TextConverter.Format(v, 3) + " " + ((Unit)ElectricUnit.V).Name;
+                    return TextConverter.Format(v, 3) + " " + ElectricUnit.V.Name;
             }
         }
 
@@ -478,7 +478,7 @@ namespace VALBERA.Module.ElectricS.Channels
             // If SetConfig fails, both SourceMode and the previous target are put back.
             double originalTarget = TargetInDisplayUnit;
             double initialTarget;
-            ((Unit)ElectricUnit.Hz).Convert(0, (config as ESFrequencyConfig).FrequencyUnit, out initialTarget);
+            ElectricUnit.Hz.Convert(0, (config as ESFrequencyConfig).FrequencyUnit, out initialTarget);
             TargetInDisplayUnit = initialTarget;
             if (!SetConfig(config))
             {
@@ -584,7 +584,7 @@ namespace VALBERA.Module.ElectricS.Channels
 
             // For a unit not referenced to Hz, a zero target returns 0 directly instead of going
             // through Convert, where a zero period would not give a finite Hz value.
-            if (((FactorialUnit)frequencyUnit).Reference != ElectricUnit.Hz && TextConverter.IsEqual(outputValueInDisplayUnit, 0))
+            if (frequencyUnit.Reference != ElectricUnit.Hz && TextConverter.IsEqual(outputValueInDisplayUnit, 0))
                 return 0;
             else
                 return SelreFen.Application.Core.Unit.Convert(outputValueInDisplayUnit, frequencyUnit, ElectricUnit.Hz);
@@ -636,7 +636,7 @@ namespace VALBERA.Module.ElectricS.Channels
 
             int digits1;
             // Filter, tared and scaled vars share one digit setting so they display alike.
-            int decimals1 = GetDynamicDecimals((TVar)this.FilterVar, out digits1);
+            int decimals1 = GetDynamicDecimals(this.FilterVar, out digits1);
             TVar.SetDigits(this.FilterVar, digits1, decimals1);
             TVar.SetDigits(this.TaredVar, digits1, decimals1);
             TVar.SetDigits(this.ScaledVar, digits1, decimals1);
@@ -694,7 +694,7 @@ namespace VALBERA.Module.ElectricS.Channels
             // Units referenced to Hz rise with frequency, so their table is searched upward and
             // the first band whose Urv exceeds the value wins. For example 120 Hz in
             // _InnerRangeDics falls in the 50 to 500 band and gets 6 digits with 3 decimals.
-            if (((FactorialUnit)electricUnit).Reference == ElectricUnit.Hz)
+            if (electricUnit.Reference == ElectricUnit.Hz)
             {
                 for (decimals = 0; decimals < ranges.Length; decimals++)
                 {

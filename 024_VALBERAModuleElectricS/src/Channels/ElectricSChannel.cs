@@ -266,10 +266,10 @@ namespace VALBERA.Module.ElectricS.Channels
         public virtual bool SetProcessValues(params double[] processValues)
         {
             if (SensorRawVar != null)
-                TVar.SetValue(this.SensorRawVar, (double)processValues[0], Unit);
+                TVar.SetValue(this.SensorRawVar, processValues[0], Unit);
 
             if (SensorTrimmedVar != null)
-                TVar.SetValue(this.SensorTrimmedVar, (double)processValues[0], Unit);
+                TVar.SetValue(this.SensorTrimmedVar, processValues[0], Unit);
 
 
             //Filter

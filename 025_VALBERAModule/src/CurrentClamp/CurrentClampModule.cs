@@ -757,7 +757,7 @@ namespace VALBERA.Module.CurrentClamp
             // Each Start creates a new task and sampling thread, so Stop must run before a second
             // Start, or the earlier thread keeps sampling.
             _StabilizingTask = new StabilzingTask(null, ControllerStabilizingTask);
-            (StabilizationManager.Entity as StabilizationManager).Add(_StabilizingTask);
+            StabilizationManager.Entity.Add(_StabilizingTask);
             stabilizeUpdateThreadRunning = true;
             _stabilizingUpdateTask = new Thread(UpdateSamplePoint);
             Helper.SetThreadAffinity(_stabilizingUpdateTask);
@@ -1041,7 +1041,7 @@ namespace VALBERA.Module.CurrentClamp
 
         public IChannel[] Channels
         {
-            get { return new IChannel[] { (IChannel)this }; }
+            get { return new IChannel[] { this }; }
         }
 
         public override bool IsOnline

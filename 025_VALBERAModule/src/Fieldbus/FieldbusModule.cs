@@ -143,11 +143,11 @@ namespace VALBERA.Module.Fieldbus {
         private void RegisterModule(bool isRegister) {
 
             if (isRegister) {
-                ((BaseChannel)ChannelDic[FunctionType.FF_H1]).OnProcessValueChanged += new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
-                ((BaseChannel)ChannelDic[FunctionType.PA]).OnProcessValueChanged += new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
+                ChannelDic[FunctionType.FF_H1].OnProcessValueChanged += new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
+                ChannelDic[FunctionType.PA].OnProcessValueChanged += new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
             } else {
-                ((BaseChannel)ChannelDic[FunctionType.FF_H1]).OnProcessValueChanged -= new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
-                ((BaseChannel)ChannelDic[FunctionType.PA]).OnProcessValueChanged -= new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
+                ChannelDic[FunctionType.FF_H1].OnProcessValueChanged -= new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
+                ChannelDic[FunctionType.PA].OnProcessValueChanged -= new OnProcessValueChangedEventHandler(FieldbusModule_OnProcessValueChanged);
             }
         }
         void FieldbusModule_OnProcessValueChanged(IChannel sender) {

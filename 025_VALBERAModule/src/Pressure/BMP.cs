@@ -292,7 +292,7 @@ namespace VALBERA.Module.Pressure
                 // is attached.
                 double AtmPressure = 100;
                 if (GetAtmosphere != null) AtmPressure = GetAtmosphere();
-                ((TPressureVar)TaredVar).SetPType(PRange.PType, AtmPressure);
+                TaredVar.SetPType(PRange.PType, AtmPressure);
 
                 TriggerOnChannelConfigChanged(CurrentConfig);
                 SaveChannelSettings(ResetChannel);

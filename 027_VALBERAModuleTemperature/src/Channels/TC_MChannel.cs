@@ -239,7 +239,7 @@ namespace VALBERA.Module.Temperature.Channels {
                 return new TCConfig(
                     Sensor,
                     (Sensor.IsTemperatureConvertible) ?
-                    (TemperatureUnit)TUnit : 
+                    TUnit : 
                     (TemperatureUnit)Units.GetUnitById(TMChannelProfile.MTCUnitID),
                     TMChannelProfile.MTCDecimals,
                     TMChannelProfile.MCJCType,
@@ -289,7 +289,7 @@ namespace VALBERA.Module.Temperature.Channels {
             }
             Unit eUnit = Units.GetUnitById(Sensor.ElectricalUnitId);
 
-            InnerRange = new TRange("",(byte)ItemCode,Sensor.EMin,Sensor.EMax,eUnit
+            InnerRange = new TRange("",ItemCode,Sensor.EMin,Sensor.EMax,eUnit
                 ,"",ChannelOverRangeLimitConfig.TM_TC_LRV,ChannelOverRangeLimitConfig.TM_TC_URV);
 
             if(!Sensor.IsTemperatureConvertible) {
@@ -297,7 +297,7 @@ namespace VALBERA.Module.Temperature.Channels {
             }
             else {
                 TemperatureUnit tUnit = (TemperatureUnit)Units.GetUnitById(Sensor.TemperatureUnitId);
-                Range = new TRange("",(byte)ItemCode,TMChannelProfile.MTCDecimals,Sensor.TMin,Sensor.TMax,tUnit,""
+                Range = new TRange("",ItemCode,TMChannelProfile.MTCDecimals,Sensor.TMin,Sensor.TMax,tUnit,""
                     ,Sensor.TMin,Sensor.TMax,7);
 
                 TRange.SetDigits(Range,
@@ -550,7 +550,7 @@ namespace VALBERA.Module.Temperature.Channels {
                 // The adapter always uses a 2-wire Pt100_385 for CJC, whatever the config carried.
                 // This is written back into tcConfig, so the saved profile holds these values too.
                 if(tcConfig.CjcType == CJCType.ADAPTER) {
-                    tcConfig.ExtCJCSensor = (TemperatureSensor)RTD.Pt100_385;
+                    tcConfig.ExtCJCSensor = RTD.Pt100_385;
                     tcConfig.CjcWire = Wires.W2;
                 }
                 Sensor = tcConfig.Sensor;
@@ -559,7 +559,7 @@ namespace VALBERA.Module.Temperature.Channels {
                 cjcChannel.FixedCJC_Celsius = tcConfig.FixedCJCValue_Celsius;
                 Unit eUnit = Units.GetUnitById(Sensor.ElectricalUnitId);
 
-                InnerRange = new TRange("",(byte)ItemCode,Sensor.EMin,Sensor.EMax,eUnit
+                InnerRange = new TRange("",ItemCode,Sensor.EMin,Sensor.EMax,eUnit
                     ,"",ChannelOverRangeLimitConfig.TM_TC_LRV,ChannelOverRangeLimitConfig.TM_TC_URV);
 
                 TVar.SetDigits(SensorRawVar,InnerRange.Digits,InnerRange.Decimals);
@@ -569,7 +569,7 @@ namespace VALBERA.Module.Temperature.Channels {
                     TemperatureUnit tUnit =
                         (TemperatureUnit)Units.GetUnitById(Sensor.TemperatureUnitId);
 
-                    Range = new TRange("",(byte)ItemCode,Sensor.TMin,Sensor.TMax,tUnit,""
+                    Range = new TRange("",ItemCode,Sensor.TMin,Sensor.TMax,tUnit,""
                         ,Sensor.TMin,Sensor.TMax);
 
                     // The range is built in the sensor's own temperature unit and then converted
@@ -592,7 +592,7 @@ namespace VALBERA.Module.Temperature.Channels {
                     TVar.SetUnit(cjcChannel.FixedCJC,TUnit,Digits,Decimals);
                 }
                 else {
-                    Range = new TRange("",(byte)ItemCode,Sensor.EMin,Sensor.EMax,eUnit
+                    Range = new TRange("",ItemCode,Sensor.EMin,Sensor.EMax,eUnit
                         ,"",Sensor.EMin,Sensor.EMax);
 
                     TVar.SetUnit(FilterVar,Unit,Digits,Decimals);
