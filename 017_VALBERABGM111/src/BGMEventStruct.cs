@@ -155,7 +155,7 @@ namespace VALBERA.BGM111
 
             var temp = new byte[length];
             Buffer.BlockCopy(bytes, offset + 1, temp, 0, length);
-            return new ble_uint8array((byte)length, temp);
+            return new ble_uint8array(length, temp);
         }
     }
 

@@ -146,7 +146,7 @@ namespace VALBERA.Diagnosis
             if (VALBERAHost.IsSupportPTypeChange)
             {
                 DiagnosisItem item3 = new DiagnosisItem(BoardType.MainBoard, 0x68, 0x2710, delegate (DiagnosisItem _item) {
-                    bool sensorOnline = ((BaseChannel) BMP.Entity).IsOnline;
+                    bool sensorOnline = BMP.Entity.IsOnline;
                     if (!sensorOnline && (CountATMSensor <= 3))
                     {
                         CountATMSensor = (ushort) (CountATMSensor + 1);

@@ -146,7 +146,7 @@ namespace VALBERA.BGM111V2.Common
         {
             byte[] data = new byte[length];
             var len = IPort.Read(length, ref data);
-            Marshal.Copy(data, 0, (IntPtr)dataArray, (int)length);
+            Marshal.Copy(data, 0, dataArray, (int)length);
             return len;
         }
         /// <summary>
