@@ -56,7 +56,7 @@ namespace VALBERA.Core.Platform
             // Inverse of SetBackLightPercent. Integer division truncates, e.g. raw 33767 gives
             // (31767*100)/63535 = 49, not 50.
             uint raw = GetBackLightRawValue();
-            uint p = (raw < 2000) ? 0 : (raw - 2000) * 100 / 63535;
+            uint p = (raw < BACKLIGHT_MIN) ? 0 : (raw - BACKLIGHT_MIN) * 100 / 63535;
             return (p > 100) ? 100 : p;
         }
 
@@ -75,7 +75,7 @@ namespace VALBERA.Core.Platform
         public static bool SetBackLightPercent(uint percentValue)
         {
             // 0% maps to 2000 and 100% to 65535, e.g. 50% gives 31767 + 2000 = 33767.
-            uint rawValue = percentValue * 63535 / 100 + 2000;
+            uint rawValue = percentValue * 63535 / 100 + BACKLIGHT_MIN;
             // Brightness is stored before the hardware write, so it is kept even when that write
             // returns false.
             Settings.SystemSettings.Brightness = percentValue;
