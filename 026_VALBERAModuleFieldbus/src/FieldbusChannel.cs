@@ -134,7 +134,7 @@ namespace VALBERA.Module.Fieldbus
                         	{
                         		return "+OL";
                         	}else
-                        		return TextFormat.Format(result, 7, this.Decimals);
+                        		return TextFormat.Format(result, PV_TEXT_MAX_LENGTH, this.Decimals);
                         }
                         catch(Exception ex)
                         {
