@@ -100,7 +100,7 @@ namespace VALBERA.Module.Fieldbus
     {
         public FieldbusType m_emFieldbusType;
         public byte m_unDeviceAddr;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = FieldbusIpcComm.defIpcStrNameLength)]
         public byte[] m_strName;
     }
 
@@ -115,7 +115,7 @@ namespace VALBERA.Module.Fieldbus
         public byte m_unParamOffsetIndex;
         public ushort m_unEnumItemOffsetIndex;
         public int m_unArrayLen;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = FieldbusIpcComm.defIpcStrNameLength)]
         public byte[] m_strName;
     }
 
