@@ -634,12 +634,12 @@ namespace VALBERA.Module.ElectricS.Channels
             TVar.SetValue(this.FilterVar, rawValueInDisplayUnit, ElectricUnit.Hz);
             TVar.SetValue(this.TaredVar, rawValueInDisplayUnit, ElectricUnit.Hz);
 
-            int digits1;
+            int filterDigits;
             // Filter, tared and scaled vars share one digit setting so they display alike.
-            int decimals1 = GetDynamicDecimals(this.FilterVar, out digits1);
-            TVar.SetDigits(this.FilterVar, digits1, decimals1);
-            TVar.SetDigits(this.TaredVar, digits1, decimals1);
-            TVar.SetDigits(this.ScaledVar, digits1, decimals1);
+            int filterDecimals = GetDynamicDecimals(this.FilterVar, out filterDigits);
+            TVar.SetDigits(this.FilterVar, filterDigits, filterDecimals);
+            TVar.SetDigits(this.TaredVar, filterDigits, filterDecimals);
+            TVar.SetDigits(this.ScaledVar, filterDigits, filterDecimals);
 
             // The static volatile field holds the last PV reading as a float, shared across
             // instances.
