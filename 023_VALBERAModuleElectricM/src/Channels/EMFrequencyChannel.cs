@@ -733,10 +733,10 @@ namespace VALBERA.Module.ElectricM.Channels
                 // channel to update overwrites it.
                 hzValue = NumericConverter.ConvertToFloat(PV.Value);
 
-                int decimals1;
+                int dutyCycleDecimals;
                 double lowLimit, highLimit;
 
-                GetDutyCycleInfo(out decimals1, out lowLimit, out highLimit);
+                GetDutyCycleInfo(out dutyCycleDecimals, out lowLimit, out highLimit);
                 // Duty cycle is clamped to 0.01..99.99 and rounded to 2 decimals. For example,
                 // 100.4 becomes 99.99 and 0.004 becomes 0.01. Without a third value the previous
                 // duty cycle stays.
@@ -753,7 +753,7 @@ namespace VALBERA.Module.ElectricM.Channels
                         freqVal = highLimit;
                     }
 
-                    dutyCycle = Math.Round(freqVal, decimals1);    
+                    dutyCycle = Math.Round(freqVal, dutyCycleDecimals);    
                 }                
             }
 
