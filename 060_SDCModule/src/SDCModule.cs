@@ -1164,9 +1164,9 @@ namespace SDCModule
                         startSDCModuleErrorCode |= SDCError_RegisterCommnucationSupportFailed;
                     }
                 }
-                catch (Exception ex1)
+                catch (Exception ex)
                 {
-                    LogHelper.WriteFatal(GetType(), string.Format("ReRegist got exception {0}", ex1.ToString()));
+                    LogHelper.WriteFatal(GetType(), string.Format("ReRegist got exception {0}", ex.ToString()));
                 }
             }
 
