@@ -29,14 +29,14 @@ namespace VALBERA.Module.ElectricM.Diagnosis
         public static void InitDiagItems()
         {
             // 初始化诊断项
-            var item6 = new DiagnosisItem(BoardType.Default, 202, 10000, Stm32TempErrCallback);
+            var Stm32TempErrDiagItem = new DiagnosisItem(BoardType.Default, 202, 10000, Stm32TempErrCallback);
             // Each call appends all three items again and nothing removes earlier ones. The codes
             // 202, 207 and 210 must match the codes each callback reports.
-            _diagItems.Add(item6);
-            var item7 = new DiagnosisItem(BoardType.Default, 207, 10000, AD1SPICRCErrCallBack);
-            _diagItems.Add(item7);
-            var item8 = new DiagnosisItem(BoardType.Default, 210, 10000, TMP117For1ErrCallBack);
-            _diagItems.Add(item8);
+            _diagItems.Add(Stm32TempErrDiagItem);
+            var AD1SPICRCDiagItem = new DiagnosisItem(BoardType.Default, 207, 10000, AD1SPICRCErrCallBack);
+            _diagItems.Add(AD1SPICRCDiagItem);
+            var TMP117For1ErrDiagItem = new DiagnosisItem(BoardType.Default, 210, 10000, TMP117For1ErrCallBack);
+            _diagItems.Add(TMP117For1ErrDiagItem);
         }
         /// <summary>
         /// Reads the cached live-data flag rather than querying the device. On a fault it stores a
