@@ -63,7 +63,7 @@ namespace VALBERA.Diagnosis
         /// </summary>
         private static void InitialItems()
         {
-            DiagnosisItem item = new DiagnosisItem(BoardType.MainBoard, 0x6f, 0x2710, delegate (DiagnosisItem _item) {
+            DiagnosisItem system3V3Item = new DiagnosisItem(BoardType.MainBoard, 0x6f, 0x2710, delegate (DiagnosisItem _item) {
                 bool is3V3Online = VALBERA.Core.Platform.Gpios.Is3P3VGood;
                 // The counter only rises while it is at most 3, so it stays within 0 to 4. Any
                 // good reading sets it back to 0, so only consecutive failures count. A failure
@@ -89,10 +89,10 @@ namespace VALBERA.Diagnosis
                 }
                 return is3V3Online;
             });
-            _diagItems.Add(item);
+            _diagItems.Add(system3V3Item);
             // One item covers two codes: 0x6e for battery link and 0x70 for low charge. Each
             // result carries both codes, so raising one code clears the other.
-            DiagnosisItem item2 = new DiagnosisItem(BoardType.MainBoard, 0x6e, 0x2710, delegate (DiagnosisItem _item) {
+            DiagnosisItem batteryItem = new DiagnosisItem(BoardType.MainBoard, 0x6e, 0x2710, delegate (DiagnosisItem _item) {
                 bool powerOnline = false;
                 if (PowerManager.IsBatteryOnline)
                 {
@@ -140,12 +140,12 @@ namespace VALBERA.Diagnosis
                 }
                 return powerOnline;
             });
-            _diagItems.Add(item2);
+            _diagItems.Add(batteryItem);
             // The pressure sensor is only checked on hosts that support a pressure type change.
             // Otherwise no item is added for code 0x68.
             if (VALBERAHost.IsSupportPTypeChange)
             {
-                DiagnosisItem item3 = new DiagnosisItem(BoardType.MainBoard, 0x68, 0x2710, delegate (DiagnosisItem _item) {
+                DiagnosisItem atmSensorItem = new DiagnosisItem(BoardType.MainBoard, 0x68, 0x2710, delegate (DiagnosisItem _item) {
                     bool sensorOnline = BMP.Entity.IsOnline;
                     if (!sensorOnline && (CountATMSensor <= 3))
                     {
@@ -167,12 +167,12 @@ namespace VALBERA.Diagnosis
                     }
                     return sensorOnline;
                 });
-                _diagItems.Add(item3);
+                _diagItems.Add(atmSensorItem);
             }
             if (VALBERAHost.ACMEnable)
             {
                 // Only added when ACM is enabled. This fault uses the prompt-and-log option.
-                DiagnosisItem item4 = new DiagnosisItem(BoardType.MainBoard, 0x72, 0x2710, delegate (DiagnosisItem _item) {
+                DiagnosisItem acmCommItem = new DiagnosisItem(BoardType.MainBoard, 0x72, 0x2710, delegate (DiagnosisItem _item) {
                     bool acmOnline = VALBERA.Module.ADCurrent.ADCurrent.Entity.IsOnline;
                     if (!acmOnline && (CountACMComm <= 3))
                     {
@@ -192,9 +192,9 @@ namespace VALBERA.Diagnosis
                     }
                     return acmOnline;
                 });
-                _diagItems.Add(item4);
+                _diagItems.Add(acmCommItem);
             }
-            DiagnosisItem item5 = new DiagnosisItem(BoardType.MainBoard, 0x73, 0x2710, delegate (DiagnosisItem _item) {
+            DiagnosisItem digitalSourceItem = new DiagnosisItem(BoardType.MainBoard, 0x73, 0x2710, delegate (DiagnosisItem _item) {
                 // While the digital source is disabled, the item passes without touching its
                 // counter or result.
                 if (!DigitalmASourceEnabled)
@@ -222,8 +222,8 @@ namespace VALBERA.Diagnosis
                 }
                 return mbSouceOnline;
             });
-            _diagItems.Add(item5);
-            DiagnosisItem item6 = new DiagnosisItem(BoardType.MainBoard, 0x74, 0x2710, delegate (DiagnosisItem _item) {
+            _diagItems.Add(digitalSourceItem);
+            DiagnosisItem backLightSourceItem = new DiagnosisItem(BoardType.MainBoard, 0x74, 0x2710, delegate (DiagnosisItem _item) {
                 // In standby the backlight is not checked, and the counter keeps its value.
                 if (PowerManager.IsStandByed)
                 {
@@ -250,8 +250,8 @@ namespace VALBERA.Diagnosis
                 }
                 return backlightOnline;
             });
-            _diagItems.Add(item6);
-            DiagnosisItem item7 = new DiagnosisItem(BoardType.MainBoard, 0x75, 0x2710, delegate (DiagnosisItem _item) {
+            _diagItems.Add(backLightSourceItem);
+            DiagnosisItem systemSourceItem = new DiagnosisItem(BoardType.MainBoard, 0x75, 0x2710, delegate (DiagnosisItem _item) {
                 // The system source must lie within 3 to 6 inclusive. This item is checked even in
                 // standby.
                 bool systemSourceOnline = (m_liveData.Voltage_SystemSource >= DiagnosisParams.SYSTEMELECTRICLowLimit) && (m_liveData.Voltage_SystemSource <= DiagnosisParams.SYSTEMELECTRICHighLimit);
@@ -273,8 +273,8 @@ namespace VALBERA.Diagnosis
                 }
                 return systemSourceOnline;
             });
-            _diagItems.Add(item7);
-            DiagnosisItem item8 = new DiagnosisItem(BoardType.MainBoard, 0x76, 0x2710, delegate (DiagnosisItem _item) {
+            _diagItems.Add(systemSourceItem);
+            DiagnosisItem expertAC75VItem = new DiagnosisItem(BoardType.MainBoard, 0x76, 0x2710, delegate (DiagnosisItem _item) {
                 // When ACM is disabled, this rail always counts as online, so its counter resets
                 // on every check.
                 bool express75VOnline = (!VALBERAHost.ACMEnable || ((m_liveData.Voltage_ExpertAC75V >= DiagnosisParams.EXPERT75VLowLimit) && (m_liveData.Voltage_ExpertAC75V <= DiagnosisParams.EXPERT75VHighLimit)));
@@ -296,8 +296,8 @@ namespace VALBERA.Diagnosis
                 }
                 return express75VOnline;
             });
-            _diagItems.Add(item8);
-            DiagnosisItem item9 = new DiagnosisItem(BoardType.MainBoard, 0x77, 0x2710, delegate (DiagnosisItem _item) {
+            _diagItems.Add(expertAC75VItem);
+            DiagnosisItem extPowerItem = new DiagnosisItem(BoardType.MainBoard, 0x77, 0x2710, delegate (DiagnosisItem _item) {
                 // This reads the external power flag from a GPIO, not a measured voltage.
                 bool extpwrIsOnline = VALBERA.Core.Platform.Gpios.IsEXTPFLAGGood;
                 if (!extpwrIsOnline && (CountEXTP_PWR <= 3))
@@ -318,7 +318,7 @@ namespace VALBERA.Diagnosis
                 }
                 return extpwrIsOnline;
             });
-            _diagItems.Add(item9);
+            _diagItems.Add(extPowerItem);
         }
 
         public static ushort CountDigitalSouce
