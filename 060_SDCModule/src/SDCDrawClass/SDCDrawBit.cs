@@ -225,7 +225,6 @@ namespace SDCModule.SDCDrawClass
         /// <returns>True is the update is acception.</returns>
         public override bool Update(UpdateType updateType, int symbolID)
         {
-            bool acception = false;
             // -1 matches any symbol. Any other symbol that differs from SymbolID is rejected
             // without triggering an update.
             if (symbolID != SymbolID && symbolID != -1)
@@ -234,8 +233,7 @@ namespace SDCModule.SDCDrawClass
             }
             else
             {
-                acception = TriggerUpdate(updateType, symbolID);
-                return acception;
+                return TriggerUpdate(updateType, symbolID);
             }
         }
 

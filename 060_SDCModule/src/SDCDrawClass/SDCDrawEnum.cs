@@ -61,7 +61,6 @@ namespace SDCModule.SDCDrawClass
         }
         public override bool Update(UpdateType updateType, int symbolID)
         {
-            bool returnValue = false;
             IntPtr editablePtr = IntPtr.Zero;
             // -1 matches every symbol; any other ID must equal this item's SymbolID.
             if (symbolID != SymbolID && symbolID != -1)
@@ -76,8 +75,7 @@ namespace SDCModule.SDCDrawClass
             {
                 return false;
             }
-            returnValue = TriggerUpdate(updateType, symbolID);
-            return returnValue;
+            return TriggerUpdate(updateType, symbolID);
         }
         public string ReadValue()
         {

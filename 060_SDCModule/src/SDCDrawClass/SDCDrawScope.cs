@@ -234,9 +234,7 @@ namespace SDCModule.SDCDrawClass
         /// </returns>
         public override bool Update(UpdateType updateType, int symbolID)
         {
-            bool returnValue = false;
-            returnValue = this.TriggerUpdate(updateType, symbolID);
-            return returnValue;
+            return this.TriggerUpdate(updateType, symbolID);
         }
 
         /// <summary>
