@@ -296,9 +296,9 @@ namespace VALBERA.Module.Fieldbus
         #endregion
         #region ipc
 
-        public void IpcServerCloseProc(bool flag)
+        public void IpcServerCloseProc(bool forceKill)
         {
-            if (flag)
+            if (forceKill)
             {
                 // Forced kill: a second kill is sent if the process is still alive after 500 ms.
                 if (CEProcess.IsRunning(process.StartInfo.FileName))
