@@ -1308,9 +1308,9 @@ namespace VALBERA.Module.Pressure
             if (isSupportRateSetting(this))
             {
                 int pmpr=3;
-                bool flag = PMCommands.GetMeasurementSpeed(out pmpr);
+                bool speedRead = PMCommands.GetMeasurementSpeed(out pmpr);
                 PressureConfig conf = (PressureConfig)CurrentConfig;
-                if (flag)
+                if (speedRead)
                 {
                     conf.PMReadingRate = pmpr;
                 }
