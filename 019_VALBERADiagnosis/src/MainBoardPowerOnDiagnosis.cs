@@ -392,23 +392,23 @@ namespace VALBERA.Diagnosis
             {
             //目标文件的字节流
             fsWrite = new FileStream(destPath, FileMode.OpenOrCreate, FileAccess.Write);
-            int num = 0;//记录每次读取字节流的长度
+            int bytesLengthRead = 0;//记录每次读取字节流的长度
             if (eachReadLength < fsRead.Length)//判断文件大小是否大于每块的大小
             {
                 byte[] buffer = new byte[eachReadLength];
                 long offset = 0;
                 while (offset <= fsRead.Length - eachReadLength)//分块进行读取
                 {
-                    num = fsRead.Read(buffer, 0, eachReadLength);//读字节流
+                    bytesLengthRead = fsRead.Read(buffer, 0, eachReadLength);//读字节流
                     fsWrite.Write(buffer, 0, eachReadLength);//写字节流
                     fsWrite.Flush();//清空目标文件的流
                     // Keeps the write position equal to the read position, so each chunk lands at
                     // the same offset it came from.
                     fsWrite.Position = fsRead.Position;//设置源文件流的位置和目标文件流的位置相同
-                    offset += num;//已经处理了的长度
+                    offset += bytesLengthRead;//已经处理了的长度
                 }
                 int lest = (int)(fsRead.Length - offset);//剩下的字节数
-                num = fsRead.Read(buffer, 0, lest);//将所剩字节读出到buffer
+                bytesLengthRead = fsRead.Read(buffer, 0, lest);//将所剩字节读出到buffer
                 fsWrite.Write(buffer, 0, lest);//将buffer中存储的字节写入到目标文件中
                 fsWrite.Flush();//清空目标文件的流
             }
