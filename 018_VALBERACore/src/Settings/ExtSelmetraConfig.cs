@@ -11,7 +11,7 @@ namespace VALBERA.Core.Settings
     public class ExtSelmetraConfig
     {
         static iProfile _profile = null;
-        static object obj = new object();
+        static object syncObject = new object();
         static readonly string GeneralSection = "General";
 
         private static iProfile Profile
@@ -20,7 +20,7 @@ namespace VALBERA.Core.Settings
             {
                 if (_profile == null)
                 {
-                    lock (obj)
+                    lock (syncObject)
                     {
                         if (_profile == null)
                             _profile = new iProfile(string.Format("{0}\\ExtSelmetraConfig.config", FilePath.Profiles_Config));

@@ -9,14 +9,14 @@ namespace VALBERA.Core.Settings
 	public class SerialClientConfig
 	{
 		static iProfile _profile = null;
-        static object obj = new object();
+        static object syncObject = new object();
 		public static iProfile Profile
 		{
 			get
 			{
 				if (_profile == null)
 				{
-                    lock (obj)
+                    lock (syncObject)
                     {
                         if (_profile == null)
                         {
