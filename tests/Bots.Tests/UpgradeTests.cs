@@ -36,7 +36,7 @@ public class UpgradeTests : IDisposable
         if (Directory.Exists(root)) Directory.Delete(root, true);
     }
 
-    // The terminal's job: the main window lists the module on the enabled link of the saved link
+    // What the terminal does: the main window lists the module on the enabled link of the saved link
     // settings (the disabled one is left out); its tile connects to the module, which shows its
     // version and main information, the package's version is offered, the tile's upgrade writes the
     // package, and the module then runs that version.
