@@ -43,7 +43,7 @@ namespace VALBERA.SCPI
 
         private static readonly CommandEntry[] applicationCommands = new CommandEntry[]
             {
-                // SCPICommand.2.cs
+                // SCPICommand.ErrorQueueAndHart.cs
                 new CommandEntry("HART:SUPPly:MODE?", "QueryHartSupplyMode"),
                 new CommandEntry("HART:SUPPly:MODE", "SetHartSupplyMode"),
                 new CommandEntry("HART:SEARch", "SetHartToSearch"),
@@ -52,7 +52,7 @@ namespace VALBERA.SCPI
                 new CommandEntry("HART:DEVice:CONNected?", "QueryHartDeviceConnected"),
                 new CommandEntry("HART:DEVice:INFO?", "QueryHartDeviceInfo"),
                 new CommandEntry("HART:DEVice:SENSor:INFO?", "QueryHartDeviceSensorInfo"),
-                // SCPICommand.3.cs
+                // SCPICommand.System.cs
                 new CommandEntry("EXT_CON?", "GetExtOnlingStatus"),
                 new CommandEntry("DEVICE_TYPE?", "GetModule"),
                 new CommandEntry("DEVICE_TYPE", "SetModule"),
@@ -79,7 +79,7 @@ namespace VALBERA.SCPI
                 new CommandEntry("TOUCH_BEEP", "SetTouchBeepState"),
                 new CommandEntry("PROMPT_BEEP?", "QueryPromptBeepState"),
                 new CommandEntry("PROMPT_BEEP", "SetPromptBeepState"),
-                // SCPICommand.4.cs
+                // SCPICommand.Calibrator.cs
                 new CommandEntry("CALibrator:LOWer:OUTPut:VALue?", "GetCalibratorLowerOutputValue"),
                 new CommandEntry("CALibrator:OUTPut:VALue", "SetCalibratorOutputValue"),
                 new CommandEntry("CALibrator:OUTPut:VALue:RAW", "SetCalibratorOutputValueOrRaw"),
@@ -91,7 +91,7 @@ namespace VALBERA.SCPI
                 new CommandEntry("CALibrator:OUTPut:RTD:CONFig?", "GetCalibratorOutputRTDConfig"),
                 new CommandEntry("CALibrator:OUTPut:RTD:CONFig", "SetCalibratorOutputRTDConfig"),
                 new CommandEntry("CALibrator:OUTPut:PULSe:CONFig?", "GetCalibratorOutputPulseConfig"),
-                // SCPICommand.5.cs
+                // SCPICommand.OutputAndFiles.cs
                 new CommandEntry("OUTPut:VALue?", "GetOutputValue"),
                 new CommandEntry("OUTPut:FUNCtion?", "GetOutputFunction"),
                 new CommandEntry("MMEMory:FREE:SIZE?", "QueryMMemoryFreeSize"),
