@@ -386,28 +386,28 @@ namespace App.Updater {
                 // The text before the first '@' is an empty string when the file starts with '@',
                 // and is skipped here.
                 if (string.IsNullOrEmpty(blocks[b])) continue;
-                string content3 = blocks[b].Trim();
+                string blockText = blocks[b].Trim();
 
-                string[] s = content3.Split('\n');
-                if (s == null || s.Length == 0) return false;
+                string[] lines = blockText.Split('\n');
+                if (lines == null || lines.Length == 0) return false;
                 ushort address = 0;
-                string content4 = string.Join(" ", s, 1, s.Length - 1);
-                string[] str2 = content4.Split(' ');
+                string dataText = string.Join(" ", lines, 1, lines.Length - 1);
+                string[] hexBytes = dataText.Split(' ');
                 
                 // An unparsable address line is not rejected; it leaves the address at 0.
                 try {
-                    address = ushort.Parse(s[0], System.Globalization.NumberStyles.HexNumber);
+                    address = ushort.Parse(lines[0], System.Globalization.NumberStyles.HexNumber);
                 } catch (Exception) { }
 
-                if (str2 != null && str2.Length > 0) {
+                if (hexBytes != null && hexBytes.Length > 0) {
                     LSDFlashSegment flashSegment = new LSDFlashSegment();
                     flashSegment.Address = address;
-                    for (int i = 0; i < str2.Length; i++) {
+                    for (int i = 0; i < hexBytes.Length; i++) {
                         byte data = 0;
                         // Tokens that are not hex, such as empty strings left by double spaces,
                         // are dropped silently, so the next byte moves into their place.
                         try {
-                            data = byte.Parse(str2[i], System.Globalization.NumberStyles.HexNumber);
+                            data = byte.Parse(hexBytes[i], System.Globalization.NumberStyles.HexNumber);
                             flashSegment.Block.Add(data);
                         } catch (Exception) { }
                     }
