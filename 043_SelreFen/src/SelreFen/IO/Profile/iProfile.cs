@@ -409,11 +409,11 @@ namespace SelreFen.IO.Profile
                                 item[0] = item[0].Trim();
                                 if (item[0].Equals(key, StringComparison.InvariantCultureIgnoreCase))
                                 {
-                                    string text1 = string.Join("\r\n", items, 0, j);
-                                    string text2 = string.Join("\r\n", items, j+1, items.Length-j-1);
+                                    string textBefore = string.Join("\r\n", items, 0, j);
+                                    string textAfter = string.Join("\r\n", items, j+1, items.Length-j-1);
                                     // Joins the text before and after the removed line with a
                                     // single line break.
-                                    _AllText = text1+"\r\n"+text2;
+                                    _AllText = textBefore+"\r\n"+textAfter;
                                     this.Commit();
                                     return true;
                                 }
@@ -473,9 +473,9 @@ namespace SelreFen.IO.Profile
                             {
                                 // Lines before the header are kept, and everything from line j
                                 // onward is appended. The header through line j-1 is removed.
-                                string text1 = string.Join("\r\n", items, 0, i);
-                                string text2 = string.Join("\r\n", items, j, items.Length -j);
-                                _AllText = text1+"\r\n"+text2;
+                                string textBefore = string.Join("\r\n", items, 0, i);
+                                string textAfter = string.Join("\r\n", items, j, items.Length -j);
+                                _AllText = textBefore+"\r\n"+textAfter;
                                 if (isCommit)
                                     Commit();
 
