@@ -270,9 +270,9 @@ namespace SelreFen.Protocols.SCPI
         /// </summary>
         private string FormatErrorMessage(CommandInfo info)
         {
-            string str = info.ErrorMessage.ToString().Replace("_", " ");
-            string s = string.Format("{0} {1}", info.HeaderPart, info.ParamPart);
-            return string.Format("{0},\"{1};{2}\"", (int)info.ErrorMessage, str, s.Trim());
+            string errorName = info.ErrorMessage.ToString().Replace("_", " ");
+            string commandText = string.Format("{0} {1}", info.HeaderPart, info.ParamPart);
+            return string.Format("{0},\"{1};{2}\"", (int)info.ErrorMessage, errorName, commandText.Trim());
         }
 
         /// <summary>
@@ -522,7 +522,7 @@ namespace SelreFen.Protocols.SCPI
         public bool ProcessCommand(string message, IClient client)
         {
             CommandInfo[] commandsInfo = this.scpiParser.GetCommandsInfo(message);
-            bool flag = true;
+            bool success = true;
             StringBuilder output = new StringBuilder();
             foreach (CommandInfo info in commandsInfo)
             {
@@ -560,25 +560,25 @@ namespace SelreFen.Protocols.SCPI
                         info.Success = false;
                         // A handler exception is reported as -200 Execution error, together with
                         // the command's header and parameters.
-                        string str3 = ExecutionError.Execution_error.ToString().Replace("_", " ");
-                        string str4 = string.Format("{0} {1}", info.HeaderPart, info.ParamPart);
-                        string str5 = string.Format("{0},\"{1};{2}\"", -200, str3, str4.Trim());
-                        flag = false;
-                        this.AddItemToErrorQueue(str5, ErrorType.ExecutionError);
+                        string errorName = ExecutionError.Execution_error.ToString().Replace("_", " ");
+                        string commandText = string.Format("{0} {1}", info.HeaderPart, info.ParamPart);
+                        string errorEntry = string.Format("{0},\"{1};{2}\"", (int)ExecutionError.Execution_error, errorName, commandText.Trim());
+                        success = false;
+                        this.AddItemToErrorQueue(errorEntry, ErrorType.ExecutionError);
                         this.AppendErrorToOutput(info, output);
                         break;
                     }
                 }
                 // Reached only for a parse error, because every other path continues or breaks
                 // above.
-                flag = false;
+                success = false;
                 this.AddItemToErrorQueue(this.FormatErrorMessage(info), ErrorType.CommandError);
                 this.AppendErrorToOutput(info, output);
                 break;
             }
             if (output.Length > 0)
                 client.Send(output.ToString());
-            return flag;
+            return success;
         }
 
         public static bool DoNothing(CommandInfo commandInfo)
