@@ -11,19 +11,19 @@ namespace boot_serialport_recovery.Util
         /// </summary>
         public static string GetDeviceType()
         {
-            string str = "";
+            string deviceType = "";
             try
             {
                 foreach (DirectoryInfo info in new DirectoryInfo(@"\FlashDisk").GetDirectories())
                 {
                     if (info.Name.ToUpper() == "VALBERA")
                     {
-                        str = "VALBERA";
+                        deviceType = "VALBERA";
                         break;
                     }
                     if (info.Name.ToUpper() == "DDT")
                     {
-                        str = "DDT";
+                        deviceType = "DDT";
                         break;
                     }
                 }
@@ -31,7 +31,7 @@ namespace boot_serialport_recovery.Util
             catch (Exception)
             {
             }
-            return str;
+            return deviceType;
         }
 
         /// <summary>
@@ -43,8 +43,8 @@ namespace boot_serialport_recovery.Util
         {
             string startupPath = SelreFen.OS.Utility.StartupPath;
             char[] separator = new char[] { '\\' };
-            string[] strArray = startupPath.Split(separator);
-            return strArray[1];
+            string[] segments = startupPath.Split(separator);
+            return segments[1];
         }
 
         /// <summary>
@@ -53,22 +53,22 @@ namespace boot_serialport_recovery.Util
         /// </summary>
         public static void CopyDirectory(string sourcePath, string destPath)
         {
-            DirectoryInfo info = new DirectoryInfo(sourcePath);
-            foreach (FileSystemInfo info2 in info.GetFileSystemInfos())
+            DirectoryInfo sourceDirectory = new DirectoryInfo(sourcePath);
+            foreach (FileSystemInfo entry in sourceDirectory.GetFileSystemInfos())
             {
                 try
                 {
-                    if (info2 is DirectoryInfo)
+                    if (entry is DirectoryInfo)
                     {
-                        if (!Directory.Exists(destPath + @"\" + info2.Name))
+                        if (!Directory.Exists(destPath + @"\" + entry.Name))
                         {
-                            Directory.CreateDirectory(destPath + @"\" + info2.Name);
+                            Directory.CreateDirectory(destPath + @"\" + entry.Name);
                         }
-                        CopyDirectory(info2.FullName, destPath + @"\" + info2.Name);
+                        CopyDirectory(entry.FullName, destPath + @"\" + entry.Name);
                     }
                     else
                     {
-                        System.IO.File.Copy(info2.FullName, destPath + @"\" + info2.Name, true);
+                        System.IO.File.Copy(entry.FullName, destPath + @"\" + entry.Name, true);
                     }
                 }
                 catch (Exception)
