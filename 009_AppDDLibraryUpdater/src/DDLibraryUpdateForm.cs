@@ -365,10 +365,10 @@ namespace App.DDLibraryUpdater
                 {
                     // Extraction failures are only logged; the cleanup and the XmlDD copy below
                     // still run.
-                    DirectoryInfo dir1 = new DirectoryInfo(ddLibraryPath);
-                    if (dir1.Exists)
+                    DirectoryInfo libraryDirectory = new DirectoryInfo(ddLibraryPath);
+                    if (libraryDirectory.Exists)
                     {
-                        DirectoryInfo[] appDirectoryArray = dir1.GetDirectories();
+                        DirectoryInfo[] appDirectoryArray = libraryDirectory.GetDirectories();
                         foreach (DirectoryInfo eachApp in appDirectoryArray)
                         {
                             // Any library subfolder whose name contains app.ddlibraryupdater is
