@@ -177,7 +177,7 @@ namespace App.DDLibraryUpdater
         {
             // Setting both flags stops whichever worker is running: the extractor through
             // IsUserCancel, and the copy loop through _cancelFlag at its next file or chunk.
-            Log.WriteLine(this.GetType().ToString(), "ERROR:User Cancelled DDLib Update");// VSTS - 942, 2015/0424, MARK
+            Log.WriteLine(this.GetType().ToString(), "ERROR:User Cancelled DDLib Update");
             if (zip != null)
             {
                 zip.IsUserCancel = true;
@@ -357,7 +357,7 @@ namespace App.DDLibraryUpdater
                 }
                 else
                 {
-                    Log.WriteLine(this.GetType().ToString(), "ERROR:Update DD Library Failed!");//Added for IO Trace Log VSTS - 998, 2015/0424, REPAIR
+                    Log.WriteLine(this.GetType().ToString(), "ERROR:Update DD Library Failed!");//Added for IO Trace Log
                 }
 
                 //try to delete certain app directory
@@ -463,7 +463,7 @@ namespace App.DDLibraryUpdater
             }
             catch (Exception ex)
             {
-                Log.WriteLine(this.GetType().ToString(), string.Format("Copy XmlDD failed for error {0}", ex.ToString()));// VSTS - 1012, 2015/0424, MARK
+                Log.WriteLine(this.GetType().ToString(), string.Format("Copy XmlDD failed for error {0}", ex.ToString()));
             }
         }
 
