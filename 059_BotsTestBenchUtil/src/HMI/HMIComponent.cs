@@ -273,17 +273,17 @@ namespace Bots.TestBench.Util.HMI
         #region 传图库
         private ushort aCRCFontLib(byte libID, int length)
         {
-            byte[] flag = new byte[4];
+            byte[] lengthBytes = new byte[4];
             // The segment length goes out as 4 bytes big-endian, so 1048576 is sent as 00 10 00
             // 00.
-            flag[0] = (byte)(length >> 24);
-            flag[1] = (byte)(length >> 16);
-            flag[2] = (byte)(length >> 8);
-            flag[3] = (byte)length;
+            lengthBytes[0] = (byte)(length >> 24);
+            lengthBytes[1] = (byte)(length >> 16);
+            lengthBytes[2] = (byte)(length >> 8);
+            lengthBytes[3] = (byte)length;
 
             //传免不需要的数据都接收了
             SerialPort.DiscardInBuffer();
-            byte[] CRCCommand = new Byte[] { 0xAA, 0xF3, libID, flag[0], flag[1], flag[2], flag[3], 0xCC, 0x33, 0xC3, 0x3C };
+            byte[] CRCCommand = new Byte[] { 0xAA, 0xF3, libID, lengthBytes[0], lengthBytes[1], lengthBytes[2], lengthBytes[3], 0xCC, 0x33, 0xC3, 0x3C };
             aSendPackage(CRCCommand);
             string r_value = string.Empty;
             DateTime dtNow = DateTime.Now;
@@ -478,7 +478,7 @@ namespace Bots.TestBench.Util.HMI
         {
             int len = image.width * image.height * 2;
             byte[] image_bytes = new byte[len];
-            byte r, g, b; byte a, b1; int n = 0;
+            byte r, g, b; byte highByte, lowByte; int n = 0;
             unsafe
             {
                 byte* p = (byte*)image.imageData.ToPointer();
@@ -499,12 +499,12 @@ namespace Bots.TestBench.Util.HMI
 
                         // Packs each pixel as RGB565, high byte first: the high byte holds 5 red
                         // bits and the top 3 green bits, the low byte the low 3 green bits and 5
-                        // blue bits. For white (FF FF FF), a = 0xF8 + 0x07 = 0xFF and b1 = 0xE0 +
-                        // 0x1F = 0xFF. For pure red, a = 0xF8 and b1 = 0x00.
-                        a = (byte)(r + (g >> 5));
-                        b1 = (byte)((g << 3) + (b >> 3));
-                        image_bytes[n++] = a;
-                        image_bytes[n++] = b1;
+                        // blue bits. For white (FF FF FF), highByte = 0xF8 + 0x07 = 0xFF and lowByte = 0xE0 +
+                        // 0x1F = 0xFF. For pure red, highByte = 0xF8 and lowByte = 0x00.
+                        highByte = (byte)(r + (g >> 5));
+                        lowByte = (byte)((g << 3) + (b >> 3));
+                        image_bytes[n++] = highByte;
+                        image_bytes[n++] = lowByte;
 
                     }
                 }
@@ -521,10 +521,10 @@ namespace Bots.TestBench.Util.HMI
                             g = (byte)(p[step * i + (image.width - j - 1) * 3 + 1] & 0xfc);
                             b = (byte)(p[step * i + (image.width - j - 1) * 3 + 0] & 0xf8);
 
-                            a = (byte)(r + (g >> 5));
-                            b1 = (byte)((g << 3) + (b >> 3));
-                            image_bytes[n++] = a;
-                            image_bytes[n++] = b1;
+                            highByte = (byte)(r + (g >> 5));
+                            lowByte = (byte)((g << 3) + (b >> 3));
+                            image_bytes[n++] = highByte;
+                            image_bytes[n++] = lowByte;
                         }
 
                     }
