@@ -186,8 +186,8 @@ namespace Bots.Terminal.App.ViweModel
             openFileDialog.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory + @"FirmwareProgram\" + file.RemoteURL.Replace("/", "\\");
             bool? result = openFileDialog.ShowDialog();
             // Cancel or a null result leaves the file entry unchanged.
-            bool flag = result.GetValueOrDefault() == true && result.HasValue;
-            if (flag)
+            bool fileChosen = result.GetValueOrDefault() == true && result.HasValue;
+            if (fileChosen)
             {
                 file.LocalFilePath = openFileDialog.FileName;
                 // FileName is replaced by the chosen file's name, so later commands for this entry
