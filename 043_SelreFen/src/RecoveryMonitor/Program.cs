@@ -238,9 +238,9 @@ namespace RecoveryMonitor
                 lppe.dwSize = (UInt32)Marshal.SizeOf(lppe);
 
                 StringBuilder sb = new StringBuilder(1024);
-                int flag = Native.Process32First(hSnapshot, ref lppe);
+                int entryFilled = Native.Process32First(hSnapshot, ref lppe);
                 // A return value of 1 means an entry was filled. Any other value ends the walk.
-                while (flag == 1)
+                while (entryFilled == 1)
                 {
                     IntPtr processId = new IntPtr((Int32)lppe.th32ProcessID);
                     // The buffer keeps up to 1024 characters between iterations.
@@ -251,7 +251,7 @@ namespace RecoveryMonitor
                         isNormal = true;
                         break;
                     }
-                    flag = Native.Process32Next(hSnapshot, ref lppe);
+                    entryFilled = Native.Process32Next(hSnapshot, ref lppe);
                 }
             }
             finally
@@ -278,8 +278,8 @@ namespace RecoveryMonitor
                 lppe.dwSize = (UInt32)Marshal.SizeOf(lppe);
 
                 StringBuilder sb = new StringBuilder(1024);
-                int flag = Native.Process32First(hSnapshot, ref lppe);
-                while (flag == 1)
+                int entryFilled = Native.Process32First(hSnapshot, ref lppe);
+                while (entryFilled == 1)
                 {
                     IntPtr processId = new IntPtr((Int32)lppe.th32ProcessID);
                     Native.GetModuleFileName(processId, sb, sb.Capacity);
@@ -289,7 +289,7 @@ namespace RecoveryMonitor
                         // The finally block still closes the snapshot on this early return.
                         return CEProcess.Kill(processId);
                     }
-                    flag = Native.Process32Next(hSnapshot, ref lppe);
+                    entryFilled = Native.Process32Next(hSnapshot, ref lppe);
                 }
             }
             finally
