@@ -394,9 +394,9 @@ namespace boot_serialport_recovery
                         // space and only the second token becomes the arguments. For example,
                         // "\\App\\run.exe -a -b" gives the path "\\App\\run.exe" and the arguments
                         // "-a".
-                        var str = Config.RecoveryConfig.AppInitCommand.Split(' ');
-                        var filePath = str[0];
-                        var args = str.Length >= 2 ? str[1] : "";
+                        var commandParts = Config.RecoveryConfig.AppInitCommand.Split(' ');
+                        var filePath = commandParts[0];
+                        var args = commandParts.Length >= 2 ? commandParts[1] : "";
                         if (File.Exists(filePath))
                         {
                             System.Diagnostics.Process.Start(filePath, args);
@@ -462,9 +462,9 @@ namespace boot_serialport_recovery
         {
             if (!string.IsNullOrEmpty(Config.RecoveryConfig.AppInitCommand))
             {
-                var str = Config.RecoveryConfig.AppInitCommand.Split(' ');
-                var filePath = str[0];
-                var args = str.Length >= 2 ? str[1] : "";
+                var commandParts = Config.RecoveryConfig.AppInitCommand.Split(' ');
+                var filePath = commandParts[0];
+                var args = commandParts.Length >= 2 ? commandParts[1] : "";
                 if (File.Exists(filePath))
                 {
                     System.Diagnostics.Process.Start(filePath, args);

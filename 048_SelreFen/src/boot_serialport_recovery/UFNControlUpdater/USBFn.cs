@@ -111,8 +111,8 @@ namespace boot_serialport_recovery.UFNControlUpdater
 
             bool BRet = Native.DeviceIoControl(hUfn, IOCtrl.IOCTL_UFN_CHANGE_CURRENT_CLIENT, pInBuf, 256, new byte[0],0, IntPtr.Zero,
                     IntPtr.Zero);
-            bool b = Native.CloseHandle(hUfn);
-            if (b == false)
+            bool closed = Native.CloseHandle(hUfn);
+            if (closed == false)
             {
                 throw new Exception("CloseHandle-hUfn-false");
             }
@@ -140,8 +140,8 @@ namespace boot_serialport_recovery.UFNControlUpdater
             if (hResult.ToInt32() != INVALID_HANDLE_VALUE)
             {
                 device = Native.CreateFile(DevInfo.szBusName, GENERIC_READ, FILE_SHARE_READ, 0, OPEN_EXISTING, 0, 0);
-                bool flag =  Native.CloseHandle(hResult);
-                if (flag == false)
+                bool closed =  Native.CloseHandle(hResult);
+                if (closed == false)
                 {
                     throw new Exception("CloseHandle :false");
                 }
