@@ -433,8 +433,8 @@ namespace VALBERA.SCPI
             }
 
             // The reply is "1" while a device is connected and "0" otherwise.
-            string o = HartService.Entity.IsHartConnected ? "1" : "0";
-            ScpiListener.Entity.WriteToOutBuffer(o);
+            string connected = HartService.Entity.IsHartConnected ? "1" : "0";
+            ScpiListener.Entity.WriteToOutBuffer(connected);
 
             return true;
         }
@@ -453,7 +453,7 @@ namespace VALBERA.SCPI
 
             StringBuilder sb = new StringBuilder();
             string result = null;
-            const string s = "|";
+            const string separator = "|";
             bool allflag = false;
             HartError he = null;
 
@@ -482,7 +482,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "manufacturer";
                         }
                         break;
@@ -498,7 +498,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "devicetype";
                         }
                         break;
@@ -513,7 +513,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "deviceid";
                         }
                         break;
@@ -527,7 +527,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "date";
                         }
                         break;
@@ -542,7 +542,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "writeprotect";
                         }
                         break;
@@ -557,7 +557,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "message";
                         }
                         break;
@@ -574,7 +574,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "descriptor";
                         }
                         break;
@@ -589,7 +589,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "finalassemble";
                         }
                         break;
@@ -604,7 +604,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "preambles";
                         }
                         break;
@@ -619,7 +619,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "universalrev";
                         }
                         break;
@@ -634,7 +634,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "hardwarerev";
                         }
                         break;
@@ -649,7 +649,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "softwarerev";
                         }
                         break;
@@ -664,7 +664,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "devicerev";
                         }
                         break;
@@ -678,7 +678,7 @@ namespace VALBERA.SCPI
                         }
                         // A "|" is always appended after device revision, so a single "devicerev"
                         // query also ends with a separator.
-                        sb.Append(s);
+                        sb.Append(separator);
                         break;
                     default:
                         AddMessageToErrorQueue(ExecutionError.Parameter_error, commandInfo);
@@ -728,7 +728,7 @@ namespace VALBERA.SCPI
 
             StringBuilder sb = new StringBuilder();
             string result;
-            const string s = "|";
+            const string separator = "|";
             bool allflag = false;
             HartError he = null;
 
@@ -753,7 +753,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "unit";
                         }
                         break;
@@ -768,7 +768,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "lrl";
                         }
                         break;
@@ -783,7 +783,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "url";
                         }
                         break;
@@ -798,7 +798,7 @@ namespace VALBERA.SCPI
                         }
                         if (allflag)
                         {
-                            sb.Append(s);
+                            sb.Append(separator);
                             goto case "minspan";
                         }
                         break;

@@ -305,7 +305,7 @@ namespace VALBERA.SCPI
 
             if (File.Exists(strFile))
             {
-                string str = string.Empty;
+                string fileText = string.Empty;
                 FileStream fs = new FileStream(strFile, FileMode.Open, FileAccess.Read);
                 using (fs)
                 {
@@ -313,11 +313,11 @@ namespace VALBERA.SCPI
                     StreamReader sr = new StreamReader(fs, Encoding.UTF8);
                     using (sr)
                     {
-                        str = sr.ReadToEnd();
+                        fileText = sr.ReadToEnd();
                     }
                 }
 
-                ScpiListener.Entity.WriteToOutBuffer(str);
+                ScpiListener.Entity.WriteToOutBuffer(fileText);
                 return true;
 
             }
@@ -352,8 +352,8 @@ namespace VALBERA.SCPI
                     Directory.CreateDirectory(source);
                 }
                 ZipHelper z = new ZipHelper();
-                bool b = z.Extract(strFile, password, source);
-                if (b)
+                bool extracted = z.Extract(strFile, password, source);
+                if (extracted)
                 {
                     return true;
                 }

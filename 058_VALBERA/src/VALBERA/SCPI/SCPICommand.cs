@@ -70,7 +70,7 @@ namespace VALBERA.SCPI
             // frequency count stays as reported by the last block.
             item.PointCountVoltage = 6;
 
-            string str = "";
+            string reply = "";
             if (item != null)
             {
 
@@ -150,9 +150,9 @@ namespace VALBERA.SCPI
                 item.CalibrationDate.Month.ToString(),
                 item.CalibrationDate.Day.ToString());
                 stringBuilder.Append(time);
-                str = stringBuilder.ToString();
+                reply = stringBuilder.ToString();
             }
-            ScpiListener.Entity.WriteToOutBuffer(str);
+            ScpiListener.Entity.WriteToOutBuffer(reply);
             return true;
         }
 
@@ -374,7 +374,7 @@ namespace VALBERA.SCPI
                 AddMessageToErrorQueue(ExecutionError.GenericError, commandInfo);
                 return false;
             }
-            string str = "";
+            string reply = "";
             if (item != null)
             {
                 StringBuilder stringBuilder = new StringBuilder();
@@ -403,9 +403,9 @@ namespace VALBERA.SCPI
                 item.CalibrationDate.Month.ToString(),
                 item.CalibrationDate.Day.ToString());
                 stringBuilder.Append(time);
-                str = stringBuilder.ToString();
+                reply = stringBuilder.ToString();
             }
-            ScpiListener.Entity.WriteToOutBuffer(str);
+            ScpiListener.Entity.WriteToOutBuffer(reply);
             return true;
         }
         
