@@ -25,8 +25,7 @@ namespace App.DDLibraryUpdater
             // This entry goes to the default log next to the executable. Log.Initial below
             // redirects later entries to the UpdateLog folder under UserDataPath.
             Log.Entity.WriteLine2("args", args[0]);//Added for IO Trace Log
-            string s = args[0];
-            updateInfo = new UpdateInfo(s);
+            updateInfo = new UpdateInfo(args[0]);
             Log.Initial(string.Format("{0}\\UpdateLog", updateInfo.UserDataPath));//Added for IO Trace Log
             
             string serviceParentFolder = string.Empty;// get service file directory
