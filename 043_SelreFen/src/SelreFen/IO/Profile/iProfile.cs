@@ -624,9 +624,9 @@ namespace SelreFen.IO.Profile
 
         static iProfileContractAttribute GetProfileContractAttribute(object instance)
         {
-            object obj = Attribute.GetCustomAttribute(instance.GetType(), typeof(iProfileContractAttribute), true);
-            if (obj == null) return null;
-            return obj as iProfileContractAttribute;
+            object attribute = Attribute.GetCustomAttribute(instance.GetType(), typeof(iProfileContractAttribute), true);
+            if (attribute == null) return null;
+            return attribute as iProfileContractAttribute;
         }
 
         /// <summary>
