@@ -294,16 +294,16 @@ namespace VALBERA.UI
 			{
 				try
 				{
-					Boolean flag = PowerManager.IsBatteryLowPower(batteryStatus);
+					Boolean batteryIsLow = PowerManager.IsBatteryLowPower(batteryStatus);
 
-                    if (flag)
+                    if (batteryIsLow)
                     {
                         // Only while low: any change in low, AC or battery-ok state clears the
                         // alarm flag, so the warning popup shows again for the new state.
-                        if (lastBatteryIsLow != flag || lastIsACOnline != batteryStatus.IsACOnline || lastIsBatteryOk != batteryStatus.IsBatteryOk)
+                        if (lastBatteryIsLow != batteryIsLow || lastIsACOnline != batteryStatus.IsACOnline || lastIsBatteryOk != batteryStatus.IsBatteryOk)
                         {
                             this.isBatterAlarmAlramed = false;
-                            this.lastBatteryIsLow = flag;
+                            this.lastBatteryIsLow = batteryIsLow;
                             this.lastIsACOnline = batteryStatus.IsACOnline;
                             this.lastIsBatteryOk = batteryStatus.IsBatteryOk;
                         }
@@ -311,7 +311,7 @@ namespace VALBERA.UI
 
 					// The warning and shutdown path applies only on battery power with a usable
 					// battery. With AC online nothing here shuts down.
-					if (!batteryStatus.IsACOnline && batteryStatus.IsBatteryOk && flag)
+					if (!batteryStatus.IsACOnline && batteryStatus.IsBatteryOk && batteryIsLow)
 					{
 						if (!isBatterAlarmAlramed) //one alarm is enough.
 						{
@@ -353,7 +353,7 @@ namespace VALBERA.UI
 					{
 						// Resets both alarm flags together and re-enables the power manager, so a
 						// later low state starts again from the warning.
-						if ((isBatterAlarmAlramed || isShutdownAlarmed) && (batteryStatus.IsACOnline || (!flag)))
+						if ((isBatterAlarmAlramed || isShutdownAlarmed) && (batteryStatus.IsACOnline || (!batteryIsLow)))
 						{
 							this.isBatterAlarmAlramed = false;
 							this.isShutdownAlarmed = false;
