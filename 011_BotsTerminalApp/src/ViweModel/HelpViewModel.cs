@@ -202,24 +202,23 @@ namespace Bots.Terminal.App.ViweModel
 
                 try
                 {
-                    Microsoft.Office.Interop.Word.Application objDoc =
+                    Microsoft.Office.Interop.Word.Application word =
                        (Microsoft.Office.Interop.Word.Application)
                         Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
-                    objDoc.Visible = true;
-                    object NoMessageBox = saveDlg.FileName;
-                    object confile = false;
-                    object RO = true;
-                    object Visible = System.Reflection.Missing.Value;
-                    // By position, confile (false) is the ReadOnly argument and RO (true) is the
-                    // Visible argument. Every other argument is Missing.
-                    objDoc.Documents.Open(ref NoMessageBox, ref Visible, ref confile, ref Visible, ref Visible,
+                    word.Visible = true;
+                    object fileName = saveDlg.FileName;
+                    object readOnly = false;
+                    object visible = true;
+                    object missing = System.Reflection.Missing.Value;
+                    // Every argument but the file name, ReadOnly and Visible is Missing.
+                    word.Documents.Open(ref fileName, ref missing, ref readOnly, ref missing, ref missing,
 
-                     ref Visible, ref Visible, ref Visible, ref Visible, ref Visible, ref Visible, ref RO, ref Visible,
+                     ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref visible, ref missing,
 
-                    ref Visible, ref Visible, ref Visible);
+                    ref missing, ref missing, ref missing);
                     // Word is not quit here, so the saved copy stays open in the visible Word
                     // window for the user.
-                    objDoc = null;
+                    word = null;
 
                 }
                 catch
