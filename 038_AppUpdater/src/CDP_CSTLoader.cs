@@ -258,8 +258,8 @@ namespace App.Updater {
                     bufferList.AddRange(bytes);
                     // The whole buffer is decoded again on each pass, because "UPDATE" can arrive
                     // split across reads.
-                    string str = Encoding.ASCII.GetString(bufferList.ToArray(), 0, bufferList.ToArray().Length);
-                    if (str.ToUpper().Contains("UPDATE")) {
+                    string received = Encoding.ASCII.GetString(bufferList.ToArray(), 0, bufferList.ToArray().Length);
+                    if (received.ToUpper().Contains("UPDATE")) {
                         return true;
                     }
                 }
@@ -569,8 +569,8 @@ namespace App.Updater {
                 if (count > 0) {
                     byte[] bufferRev = new byte[count];
                     Client.Read(bufferRev);
-                    string str = Encoding.Default.GetString(bufferRev, 0, bufferRev.Length);
-                    if (str.Contains("#")) {
+                    string received = Encoding.Default.GetString(bufferRev, 0, bufferRev.Length);
+                    if (received.Contains("#")) {
                         return true;
                     }
                 }
