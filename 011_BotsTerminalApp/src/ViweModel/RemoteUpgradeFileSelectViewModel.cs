@@ -167,18 +167,18 @@ namespace Bots.Terminal.App.ViweModel
             // are appended after the main listing, and duplicates are kept.
             if (!string.IsNullOrEmpty(UpgradeFile.ExtendRemoteURL))
             {
-                string[] rs = UpgradeFile.ExtendRemoteURL.Split(';');
-                if (rs != null && rs.Length > 0)
+                string[] extraSources = UpgradeFile.ExtendRemoteURL.Split(';');
+                if (extraSources != null && extraSources.Length > 0)
                 {
-                    foreach (var ritem in rs)
+                    foreach (var ritem in extraSources)
                     {
                         if (!string.IsNullOrEmpty(ritem))
                         {
-                            string[] rt = ritem.Split('|');
-                            if (rt != null && rt.Length > 1)
+                            string[] sourceParts = ritem.Split('|');
+                            if (sourceParts != null && sourceParts.Length > 1)
                             {
-                                string rfileRemoteDir = string.Join(@"\", rt[0].Replace("/", @"\").Split('\\').Where(a => !string.IsNullOrEmpty(a)).ToArray());
-                                string rfileExtension = rt[1];
+                                string rfileRemoteDir = string.Join(@"\", sourceParts[0].Replace("/", @"\").Split('\\').Where(a => !string.IsNullOrEmpty(a)).ToArray());
+                                string rfileExtension = sourceParts[1];
                                 string rcachPath = @"Files\FirmwareProgram\" + fileRemoteDir;
                                 string rfiles = UpgradeFileHelper.GetFiles(
                                     UpgradeFile.UserName,
