@@ -851,18 +851,18 @@ namespace App.Updater
         public string GetHardwareVersion()
         {
             iCppiV2Dispatcher dispatcher = new iCppiV2Dispatcher(this.Client);
-            string str = string.Empty;
+            string versionText = string.Empty;
             iVersion version = new iVersion();
             var response = dispatcher.Execute(new iCppiV2Telegram(0x01, 0x0008)) as iCppiV2Telegram;
             if (iCppiV2Telegram.IsStatusOk(response))
             {
                 // Trailing zero, carriage return and line feed bytes are trimmed so the text
                 // compares equal to a version string read from a file.
-                str = ASCIIEncoding.ASCII.GetString(response.Block, 0, (int)response.Length);
-                return str = version.Text = str.Trim('\0', '\r', '\n');
+                versionText = ASCIIEncoding.ASCII.GetString(response.Block, 0, (int)response.Length);
+                return versionText = version.Text = versionText.Trim('\0', '\r', '\n');
             }
             else
-                return str;
+                return versionText;
         }
 
         /// <summary>
@@ -878,8 +878,8 @@ namespace App.Updater
             var response = dispatcher.Execute(new iCppiV2Telegram(0x01, 0x0006)) as iCppiV2Telegram;
             if (response.Status == iCppiV2TelegramStatus.Ok)
             {
-                string str = ASCIIEncoding.ASCII.GetString(response.Block, 0, (int)response.Length);
-                v.Text = str.Trim('\0', '\r', '\n');
+                string versionText = ASCIIEncoding.ASCII.GetString(response.Block, 0, (int)response.Length);
+                v.Text = versionText.Trim('\0', '\r', '\n');
                 return true;
             }
             else
