@@ -320,15 +320,15 @@ namespace SelreFen.Protocols.SCPI
         /// </summary>
         public string GetItemFromErrorQueue()
         {
-            string str = string.Empty;
+            string errorEntry = string.Empty;
             if (this.errorQueue.Count > 0)
             {
-                str = this.errorQueue[this.errorQueue.Count - 1];
+                errorEntry = this.errorQueue[this.errorQueue.Count - 1];
                 this.errorQueue.RemoveAt(this.errorQueue.Count - 1);
             }
             else
             {
-                str = "0,\"No error\"";
+                errorEntry = "0,\"No error\"";
             }
             if ((this.errorQueue.Count == 0) &&
                 ((this.statusByteEnable & StatusByteEnableRegister.ErrorQueue) !=
@@ -336,7 +336,7 @@ namespace SelreFen.Protocols.SCPI
             {
                 this.StatusByte &= ~StatusByteRegister.ErrorQueue;
             }
-            return str;
+            return errorEntry;
         }
 
         public void ClearErrorQueue()
@@ -367,8 +367,8 @@ namespace SelreFen.Protocols.SCPI
         {
             if ((data != null) && (data.Length > 0))
             {
-                string str = Convert.ToBase64String(data);
-                this.outBuffer.Add(new OutBufferElement(str, true));
+                string base64 = Convert.ToBase64String(data);
+                this.outBuffer.Add(new OutBufferElement(base64, true));
                 this.outBufferIsEmpty = false;
             }
         }
