@@ -22,8 +22,7 @@ namespace Bots.Terminal.App.ViweModel
             get
             {
                 DirectoryInfo info = new DirectoryInfo(Environment.CurrentDirectory);
-                string Dir = info.FullName;
-                return Dir;
+                return info.FullName;
             }
         }
 

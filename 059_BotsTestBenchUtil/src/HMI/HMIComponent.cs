@@ -305,8 +305,7 @@ namespace Bots.TestBench.Util.HMI
             {
                 if (r_value[0] == 0xAA && r_value[1] == 0xF3 && r_value[4] == 0xCC && r_value[5] == '3' && r_value[6] == 0xC3 && r_value[7] == '<')
                 {
-                    ushort dev_code = (ushort)(r_value[2] << 8 | r_value[3]);
-                    return dev_code;
+                    return (ushort)(r_value[2] << 8 | r_value[3]);
                 }
             }
             return 0;

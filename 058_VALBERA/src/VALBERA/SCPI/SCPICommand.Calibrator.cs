@@ -479,8 +479,7 @@ namespace VALBERA.SCPI
                         };
 
                         //载入通道
-                        var isSucess = ChannelManager.Entity.LoadChannel(currentChannel.FunctionType, config);
-                        return isSucess;
+                        return ChannelManager.Entity.LoadChannel(currentChannel.FunctionType, config);
                     }
                     catch (Exception ex)
                     {
@@ -608,8 +607,7 @@ namespace VALBERA.SCPI
                         };
 
                         //载入通道
-                        var isSucess = ChannelManager.Entity.LoadChannel(FunctionType.TemperatureS_RTD, config);
-                        return isSucess;
+                        return ChannelManager.Entity.LoadChannel(FunctionType.TemperatureS_RTD, config);
                     }
                 }
                 catch (Exception)
