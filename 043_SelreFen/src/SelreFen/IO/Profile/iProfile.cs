@@ -691,8 +691,8 @@ namespace SelreFen.IO.Profile
                     // assigned back so the changes reach the instance.
                     if (p.PropertyType.IsValueType)
                     {
-                        object v1 = LoadFromProfile(v, profile, section);
-                        p.SetValue(instance, v1, null);
+                        object loaded = LoadFromProfile(v, profile, section);
+                        p.SetValue(instance, loaded, null);
                     }
                     else
                     {
