@@ -86,8 +86,8 @@ namespace App.ScreenSaver
         private void floatingTimer_Tick(object sender, EventArgs e)
         {
             // Each 200 ms tick moves the value 6 px horizontally and 4 px vertically; hitting an
-            // edge clamps to it and reverses that direction, e.g. Left 38 with xDir -1 would give
-            // x -... 32, and Left 2 gives -4, clamped to 0 and then moving right.
+            // edge clamps to it and reverses that direction, e.g. Left 38 with xDir -1 gives
+            // x 32, and Left 2 gives -4, clamped to 0 and then moving right.
             int x = lblValue.Left + X_STEP * xDir;
             if (x < 0)
             {
