@@ -1312,16 +1312,16 @@ namespace VALBERA.App.Task.TestForm
                 RunningInfo.ContactRunningResultPointListArray[0] = new TContactRunningResultPointList();
             RunningInfo.ContactRunningResultPointListArray[0].Clear();
 
-            // num is the larger of the two totals. At most _repeats rows are written, and a status
+            // valueCount is the larger of the two totals. At most _repeats rows are written, and a status
             // with fewer values leaves its later rows empty.
-            int num = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
-            if (num > 0)
+            int valueCount = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
+            if (valueCount > 0)
             {
-                int num2 = 0;
-                if (_repeats >= num)
+                int rowCount = 0;
+                if (_repeats >= valueCount)
                 {
-                    num2 = num;
-                    for (int i = 0; i < num2; i++)
+                    rowCount = valueCount;
+                    for (int i = 0; i < rowCount; i++)
                     {
                         if (_openValues.Count - 1 >= i)
                         {
@@ -1337,8 +1337,8 @@ namespace VALBERA.App.Task.TestForm
                 }
                 else
                 {
-                    num2 = _repeats;
-                    for (int i = 0; i < num2; i++)
+                    rowCount = _repeats;
+                    for (int i = 0; i < rowCount; i++)
                     {
                         if (i < _openValues.Count)
                         {
