@@ -920,11 +920,11 @@ namespace VALBERA.App.Task.TestForm
             if (list.Count >= 3)
             {
                 var lastIndex = list.Count - 3;
-                var num = Math.Abs((float)(list[lastIndex] - list[lastIndex + 1]));
-                if (num > _condicationValue) return false;
+                var firstDiff = Math.Abs((float)(list[lastIndex] - list[lastIndex + 1]));
+                if (firstDiff > _condicationValue) return false;
 
-                var num2 = Math.Abs((float)(list[lastIndex + 1] - list[lastIndex + 2]));
-                if (num2 > _condicationValue) return false;
+                var secondDiff = Math.Abs((float)(list[lastIndex + 1] - list[lastIndex + 2]));
+                if (secondDiff > _condicationValue) return false;
 
                 return true;
             }
