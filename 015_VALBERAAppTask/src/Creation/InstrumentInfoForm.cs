@@ -308,7 +308,7 @@ namespace VALBERA.App.Task.Creation
             // Surrounding spaces are dropped before the trailing digits are found, so "PT09 "
             // still increments.
             string str = taskName.Trim();
-            int num = 1;
+            int number = 1;
             int numChars = 0;
             int i = str.Length - 1;
             for (; i >= 0; i--)
@@ -321,12 +321,12 @@ namespace VALBERA.App.Task.Creation
             }
             if (numChars != 0)
             {
-                string text = str.Substring(i + 1, numChars);
+                string digits = str.Substring(i + 1, numChars);
                 try
                 {
                     // If the trailing digits are too large for an int, parsing fails and the
                     // counter restarts at 1, padded to the same width.
-                    num = int.Parse(text) + 1;
+                    number = int.Parse(digits) + 1;
                 }
                 catch
                 {
@@ -337,13 +337,13 @@ namespace VALBERA.App.Task.Creation
                 numChars = 1;
             }
             string strResult = str.Substring(0, i + 1);
-            string text2 = num.ToString(string.Format("d{0}", numChars));
+            string numberText = number.ToString(string.Format("d{0}", numChars));
             // The result is held to 20 characters, the same length keypadEdit_Tapped allows, by
             // cutting the prefix and keeping the number whole. For example, an 18-letter prefix
             // with "99" becomes 17 letters plus "100".
-            if (strResult.Length + text2.Length > 20)
+            if (strResult.Length + numberText.Length > 20)
             {
-                numChars = 20 - text2.Length;
+                numChars = 20 - numberText.Length;
                 if (numChars > 0)
                 {
                     strResult = strResult.Substring(0, numChars);
@@ -353,7 +353,7 @@ namespace VALBERA.App.Task.Creation
                     strResult = string.Empty;
                 }
             }
-            return strResult + text2;
+            return strResult + numberText;
         }
 
         public TRange GetInputRange(CreationSettings settings, Unit defaultUnit)
