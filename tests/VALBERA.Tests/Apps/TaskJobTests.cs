@@ -208,7 +208,7 @@ namespace VALBERA.Tests.Apps
             DateTime?[] starts = options.Select(o => SearchCondition.GetStartTime(o, now)).ToArray();
             Assert.Equal(new DateTime?[] { now.AddMinutes(-15), now.AddHours(-1), now.AddDays(-1), now.AddDays(-7), now.AddMonths(-1),
                 now.AddMonths(-3), null }, starts);
-            // The stored numbers of the first commit's ranges stay as they were.
+            // The ranges' stored numbers stay as they were.
             Assert.Equal(0, (int)DateTimeInternal._1Day);
             Assert.Equal(6, (int)DateTimeInternal._All);
         }
