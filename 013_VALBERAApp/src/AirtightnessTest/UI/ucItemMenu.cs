@@ -152,15 +152,15 @@ namespace VALBERA.App.AirtightnessTest.UI {
         }
 
         private void SetItemEnable() {
-            int num = this.channelList.FindIndex((BaseChannel i) => {
+            int fanIndex = this.channelList.FindIndex((BaseChannel i) => {
                 return i.FunctionType == FunctionType.P_Fan;
             });
-            if (num != -1 && (!ExternalModules.Entity.ExtPA.IsOnline || !ExternalModules.Entity.ExtPB.IsOnline)) {
-                (base.Controls[num] as ucMenuItem).ForeColor = ThemesManager.Theme.DisabledTextClr;
-                (base.Controls[num] as ucMenuItem).Image = ImagesManager.Channel.DP_Forbid;
-                (base.Controls[num] as ucMenuItem).ActiveImage = ImagesManager.Channel.DP_Forbid;
-                (base.Controls[num] as ucMenuItem).ClickedHandler = (EventHandler)Delegate.Remove((base.Controls[num] as ucMenuItem).ClickedHandler, new EventHandler(item_Click));
-                (base.Controls[num] as ucMenuItem).ActiveBackColor = (base.Controls[num] as ucMenuItem).BackColor;
+            if (fanIndex != -1 && (!ExternalModules.Entity.ExtPA.IsOnline || !ExternalModules.Entity.ExtPB.IsOnline)) {
+                (base.Controls[fanIndex] as ucMenuItem).ForeColor = ThemesManager.Theme.DisabledTextClr;
+                (base.Controls[fanIndex] as ucMenuItem).Image = ImagesManager.Channel.DP_Forbid;
+                (base.Controls[fanIndex] as ucMenuItem).ActiveImage = ImagesManager.Channel.DP_Forbid;
+                (base.Controls[fanIndex] as ucMenuItem).ClickedHandler = (EventHandler)Delegate.Remove((base.Controls[fanIndex] as ucMenuItem).ClickedHandler, new EventHandler(item_Click));
+                (base.Controls[fanIndex] as ucMenuItem).ActiveBackColor = (base.Controls[fanIndex] as ucMenuItem).BackColor;
             }
         }
 
