@@ -103,15 +103,15 @@ namespace VALBERA.App.Task.Creation
         /// </summary>
         private int GetRangeDecimals(TRange range, double accuracy)
         {
-            int num = 1;
+            int decimals = 1;
             // Counts the characters after the integer part of one tolerance step, span × accuracy
             // %. Span 200 at 0.5 % gives 1, so "1" minus "1" is 0. Span 100 at 0.25 % gives 0.25,
             // so "0.25" minus "0" is 3: the decimal separator is counted along with the two
             // digits. The starting value of 1 is always overwritten.
-            num = ((range.Span * accuracy) * 0.01).ToString("#####0.####").Length - Math.Round((double) ((range.Span * accuracy) * 0.01), 0).ToString().Length;
+            decimals = ((range.Span * accuracy) * 0.01).ToString("#####0.####").Length - Math.Round((range.Span * accuracy) * 0.01, 0).ToString().Length;
             // The result is at least 1, plus the range's Integerbits, and never more than 7.
             // NewAndEdit and RefreshTaskInfo pass it to TRange.SetDigits.
-            return Math.Min(Math.Max(num, 1) + range.Integerbits, 7);
+            return Math.Min(Math.Max(decimals, 1) + range.Integerbits, 7);
         }
 
         private void InitializeComponent()
@@ -515,7 +515,7 @@ namespace VALBERA.App.Task.Creation
         /// </summary>
         private void RepanelByTC()
         {
-            int num = 0;
+            int rowsAbove = 0;
             // The optional rows start hidden, so a CJC type outside the four cases below leaves
             // all three hidden.
             this.liCjcValue.Visible = this.liCjcSensor.Visible = this.liWires.Visible = false;
@@ -541,14 +541,14 @@ namespace VALBERA.App.Task.Creation
                         this.liWires.Visible = true;
                         this.liWires.Parent = this._secondTabPage;
                         this.liWires.Location = new System.Drawing.Point(0, 0);
-                        num += 2;
+                        rowsAbove += 2;
                         break;
 
                     case VALBERA.Module.ChannelConfigs.CJCType.Fixed:
                         this.liCjcValue.Visible = true;
                         this.liAccuracy.Parent = this._secondTabPage;
                         this.liAccuracy.Location = new System.Drawing.Point(0, 0);
-                        num++;
+                        rowsAbove++;
                         break;
 
                     case VALBERA.Module.ChannelConfigs.CJCType.Automatic:
@@ -573,7 +573,7 @@ namespace VALBERA.App.Task.Creation
                         this._wire = VALBERA.Module.Common.Wires.Three;
                         this.liAccuracy.Parent = this._secondTabPage;
                         this.liAccuracy.Location = new System.Drawing.Point(0, 0x4b);
-                        num += 2;
+                        rowsAbove += 2;
                         break;
                 }
             }
@@ -587,15 +587,15 @@ namespace VALBERA.App.Task.Creation
             }
             // CjcType is offered only for thermocouples.
             this.liCjcType.Visible = this.isTC;
-            // num counts the rows placed above Manufacturer on the second page (Wires and/or
+            // rowsAbove counts the rows placed above Manufacturer on the second page (Wires and/or
             // Accuracy). Manufacturer, Owner, Location and Note move down 75 px per counted row.
-            // ExternalSensor gives num 2, putting Manufacturer at 150 and Note at 375. Fixed gives
-            // num 1, putting Manufacturer at 75. Automatic or a non-thermocouple gives num 0,
+            // ExternalSensor gives rowsAbove 2, putting Manufacturer at 150 and Note at 375. Fixed gives
+            // rowsAbove 1, putting Manufacturer at 75. Automatic or a non-thermocouple gives rowsAbove 0,
             // putting Manufacturer at 0.
-            this.lbManufacturer.Location = new System.Drawing.Point(0, num * 0x4b);
-            this.liOwner.Location = new System.Drawing.Point(0, 0x4b * (1 + num));
-            this.liLocation.Location = new System.Drawing.Point(0, 150 + (num * 0x4b));
-            this.liNote.Location = new System.Drawing.Point(0, 0xe1 + (num * 0x4b));
+            this.lbManufacturer.Location = new System.Drawing.Point(0, rowsAbove * 0x4b);
+            this.liOwner.Location = new System.Drawing.Point(0, 0x4b * (1 + rowsAbove));
+            this.liLocation.Location = new System.Drawing.Point(0, 150 + (rowsAbove * 0x4b));
+            this.liNote.Location = new System.Drawing.Point(0, 0xe1 + (rowsAbove * 0x4b));
         }
     }
 }
