@@ -786,8 +786,8 @@ namespace VALBERA.App.Task.TestForm
                                  _inputCH.StopSource();
                              this._inputCH.Reset();
                              //判断是否能显示数据
-                             int num = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
-                             if (num > 0)
+                             int valueCount = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
+                             if (valueCount > 0)
                              {
                                  InitialReusltView();
 
@@ -1056,12 +1056,12 @@ namespace VALBERA.App.Task.TestForm
         {
             // HighLow judges close values, and every other type judges open values.
             List<TValue> actionValues = (_switchActionType == SwitchSetActionType.HighLow) ? _eachCloseValues : _eachOpenValues;
-            int num = actionValues.Count;
+            int valueCount = actionValues.Count;
             // At least three values are needed. Both steps between the last three must be within
             // _condicationValue. For example, 10.00, 10.10, 10.15 with a limit of 0.2 passes.
-            if (num >= 3) //判断最近三个动作变化是否足够小
+            if (valueCount >= 3) //判断最近三个动作变化是否足够小
             {
-                int endIndex = num - 3;
+                int endIndex = valueCount - 3;
 
                 // The difference is narrowed to float before the comparison.
                 double v2to1 = Math.Abs((float)(actionValues[endIndex] - actionValues[endIndex + 1]));
