@@ -152,14 +152,14 @@ namespace VALBERA.App.Task.TestForm.Components
 		{
 			if (horizontalArea.Lower >= horizontalArea.Upper)
 				return false;
-			bool flag = false;
+			bool areaAdded = false;
 			HorizontalArea ha = horizontalArea;
 			if (areas.Count == 0)
 			{
 				// With no areas yet, two open-ended areas are created around the new one.
 				areas.Add(new HorizontalArea(double.MinValue, ha.Lower, Chart));
 				areas.Add(new HorizontalArea(ha.Upper, double.MaxValue, Chart));
-				flag = true;
+				areaAdded = true;
 			}
 			else
 			{
@@ -174,26 +174,26 @@ namespace VALBERA.App.Task.TestForm.Components
 					{
 						areas.Add(new HorizontalArea(uci.Lower, ha.Lower, Chart));
 						areas.Add(new HorizontalArea(ha.Upper, uci.Upper, Chart));
-						flag = true;
+						areaAdded = true;
 					}
 					else if (ha.Lower == uci.Lower && ha.Upper < uci.Upper)
 					{
 						areas.Add(new HorizontalArea(ha.Upper, uci.Upper, Chart));
-						flag = true;
+						areaAdded = true;
 					}
 					else if (ha.Upper == uci.Upper && ha.Lower > uci.Lower)
 					{
 						areas.Add(new HorizontalArea(uci.Lower, ha.Lower, Chart));
-						flag = true;
+						areaAdded = true;
 					}
-					if (flag) // 已经加入新的区间
+					if (areaAdded) // 已经加入新的区间
 					{
 						areas.Remove(uci);  //去掉原来的区间
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (areaAdded)
 			{
 				areas.Add(ha);
 				// Keeps the order that the Lower and Upper loops depend on.
