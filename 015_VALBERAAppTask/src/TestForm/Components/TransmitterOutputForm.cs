@@ -297,7 +297,7 @@ namespace VALBERA.App.Task.TestForm.Components
 				// back.
 				tempRadioButton.Tag = i * 10;
 				tempRadioButton.Parent = _tabPage2;
-				tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(object)(i * 10)));
+				tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(i * 10)));
 				tempRadioButton.SetSelectedFeatures(i, 2);
 			}
 
@@ -337,7 +337,7 @@ namespace VALBERA.App.Task.TestForm.Components
 					// covers 150–180.
 					tempRadioButton.Tag = (i + 2) * 10;
 					tempRadioButton.Parent = _tabPage2;
-					tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(object)((i + 2) * 10)));
+					tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)((i + 2) * 10)));
 				}
 				i = 13;
 				for (; i < 13 + _FFValueCount; i++)
@@ -349,7 +349,7 @@ namespace VALBERA.App.Task.TestForm.Components
 					tempRadioButton.Tapped += btnFF_Tapped;
 					tempRadioButton.Tag = (i + 2) * 10;
 					tempRadioButton.Parent = _tabPage2;
-					tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(object)((i + 2) * 10)));
+					tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)((i + 2) * 10)));
 				}
 			}
 		}
@@ -376,7 +376,7 @@ namespace VALBERA.App.Task.TestForm.Components
 				tempRadioButton.Tapped += btnHart_Tapped;
 				tempRadioButton.Tag = i * 10;
 				tempRadioButton.Parent = _tabPage2;
-				tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(object)(i * 10)));
+				tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(i * 10)));
 				tempRadioButton.SetSelectedFeatures(i, 2);
 			}
 		}
@@ -407,7 +407,7 @@ namespace VALBERA.App.Task.TestForm.Components
 				tempRadioButton.Tapped += btnHart_Tapped;
 				tempRadioButton.Tag = i * 10;
 				tempRadioButton.Parent = _tabPage2;
-				tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(object)(i * 10)));
+				tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(i * 10)));
 				tempRadioButton.SetSelectedFeatures(i, 2);
 			}
 
@@ -430,27 +430,27 @@ namespace VALBERA.App.Task.TestForm.Components
 				tempLabel2.BackColor = ThemesManager.Theme.ListDarkBackClr;
 				tempLabel2.Transparent = false;
 				tempLabel2.Parent = _tabPage2;
-				int b = 0;
+				int skipped = 0;
 				i = 7;
 				while (i < 7 + _PAValCount)
 				{
 					if (i >= 8 && i <= 9)//热电偶与热电阻带过滤
 					{
-						b++;
+						skipped++;
 					}
 					else
 					{
 						var tempRadioButton = new ucRadioButton();
 						tempRadioButton.Image = null;
 						tempRadioButton.Size = new System.Drawing.Size(195, 50);
-						// Indices 8 and 9 (tags 100 and 110) get no button, and b counts these
+						// Indices 8 and 9 (tags 100 and 110) get no button, and skipped counts these
 						// skips so the remaining PA buttons close the gap. i=7 lands left and i=10
 						// right, both at y 320. i=11 and 12 share the row at y 380.
-						tempRadioButton.Location = new System.Drawing.Point(((i + 1 - b) % 2 == 0) ? 30 : 255, ((i + 1 - b) / 2) * 60 + 80);
+						tempRadioButton.Location = new System.Drawing.Point(((i + 1 - skipped) % 2 == 0) ? 30 : 255, ((i + 1 - skipped) / 2) * 60 + 80);
 						tempRadioButton.Tapped += btnPA_Tapped;
 						tempRadioButton.Tag = (i + 2) * 10;
 						tempRadioButton.Parent = _tabPage2;
-						tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(object)((i + 2) * 10)));
+						tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)((i + 2) * 10)));
 					}
 					i++;
 				}
@@ -467,7 +467,7 @@ namespace VALBERA.App.Task.TestForm.Components
 					tempRadioButton.Tapped += btnFF_Tapped;
 					tempRadioButton.Tag = (i + 2) * 10;
 					tempRadioButton.Parent = _tabPage2;
-					tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)(object)((i + 2) * 10)));
+					tempRadioButton.Text = StringsManager.GetString(EnumDescription.GetEnumDescription((Module.Common.HARTProcessType)((i + 2) * 10)));
 				}
 			}
 		}
