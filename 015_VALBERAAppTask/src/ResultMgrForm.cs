@@ -260,20 +260,20 @@ namespace VALBERA.App.Task
 
         private void btnPage_Tapped(object sender, EventArgs e)
         {
-            using (var num = new NumericBox())
+            using (var pageBox = new NumericBox())
             {
-                num.Style = TextStyle.TextStyleBlue;
-                num.LowLimit = 1;
-                num.HighLimit = _pnlList.TotalPageCount;
+                pageBox.Style = TextStyle.TextStyleBlue;
+                pageBox.LowLimit = 1;
+                pageBox.HighLimit = _pnlList.TotalPageCount;
                 // The box shows 1-based page numbers, and they are changed back to zero-based when
                 // applied below.
-                num.Value = _pnlList.CurrentPageIndex + 1;
-                num.Title = StringsManager.GetString("PageNumber");
-                num.RangeText = string.Format("({0}~{1})", (int)num.LowLimit, (int)num.HighLimit);
+                pageBox.Value = _pnlList.CurrentPageIndex + 1;
+                pageBox.Title = StringsManager.GetString("PageNumber");
+                pageBox.RangeText = string.Format("({0}~{1})", (int)pageBox.LowLimit, (int)pageBox.HighLimit);
 
-                if (num.ShowDialog() == DialogResult.OK)
+                if (pageBox.ShowDialog() == DialogResult.OK)
                 {
-                    int idx = (int)num.Value;
+                    int idx = (int)pageBox.Value;
                     _pnlList.SetCurrentPage(idx - 1);
                 }
             }
