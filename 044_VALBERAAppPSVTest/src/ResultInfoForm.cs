@@ -198,8 +198,8 @@ namespace VALBERA.App.PSVTest
                 {
                     // The splash popup stays up only while the grid switches page.
                     Guid splashingPopupId = GlobalPopupManager.ShowSplashingPopup(StringsManager.GetString("ReadingFile"), StringsManager.GetString("PSVTest"));
-                    int num = (int)page.Value;
-                    this._dataPageList.SetCurrentPage(num - 1);
+                    int pageNumber = (int)page.Value;
+                    this._dataPageList.SetCurrentPage(pageNumber - 1);
                     GlobalPopupManager.CloseSplashingPopup(splashingPopupId);
                 }
             }
