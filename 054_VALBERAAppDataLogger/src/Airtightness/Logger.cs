@@ -918,8 +918,8 @@ namespace VALBERA.App.Airtightness
                     {
                         string jsonString = reader.ReadToEnd();
                         reader.Close();
-                        string[] array = jsonString.Split('\n');
-                        string data = array.Last();
+                        string[] lines = jsonString.Split('\n');
+                        string data = lines.Last();
                         LoggerHeader header = JsonConvert.DeserializeObject<LoggerHeader>(data);
                         if (header != null)
                         {
