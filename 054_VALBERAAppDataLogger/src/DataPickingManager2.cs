@@ -12,7 +12,7 @@ namespace VALBERA.App.DataLogger
     /// </summary>
     class DataPickingManager2 : IDisposable
     {
-        private static object obj = new object();
+        private static object syncObject = new object();
         public delegate void XAixIntervalChangedHandler(int startTime, int interval);
         public event XAixIntervalChangedHandler XAixIntervalChanged = null;
 
@@ -49,7 +49,7 @@ namespace VALBERA.App.DataLogger
             get
             {
                 if (_entity == null)
-                    lock (obj)
+                    lock (syncObject)
                     {
                         if (_entity == null)
                             _entity = new DataPickingManager2();

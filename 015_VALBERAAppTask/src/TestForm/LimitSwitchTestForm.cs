@@ -113,7 +113,7 @@ namespace VALBERA.App.Task.TestForm
         /// </summary>
         private int _eachTestActionCount = 1;
         private bool a = false;
-        private object obj = new object();
+        private object syncObject = new object();
         private bool _switchTestRunning = false;
         private object _switchTestRunningLocker = new object();
         private int _switchTestRunningSatifyCount = 0;
@@ -524,7 +524,7 @@ namespace VALBERA.App.Task.TestForm
         }
 
         /// <summary>
-        /// Reconfigures the ramp on a background thread. The lock on obj keeps two calls from
+        /// Reconfigures the ramp on a background thread. The lock on syncObject keeps two calls from
         /// interleaving their stop and set commands.
         /// </summary>
         void tic(SwitchStatus status, SwitchAction action)
@@ -532,7 +532,7 @@ namespace VALBERA.App.Task.TestForm
         
             new Thread(delegate()
             {
-                lock (this.obj)
+                lock (this.syncObject)
 
                 {
 
