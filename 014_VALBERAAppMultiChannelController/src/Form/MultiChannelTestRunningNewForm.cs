@@ -696,8 +696,7 @@ namespace VALBERA.App.MultiChannelController.Form
             // The time is written without a fractional part or a zone, for example
             // 2000-01-02T03:04:05.
             timeFormat.DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss";
-            string jsonString = JsonConvert.SerializeObject(header, timeFormat);
-            return jsonString;
+            return JsonConvert.SerializeObject(header, timeFormat);
         }
     }
 }

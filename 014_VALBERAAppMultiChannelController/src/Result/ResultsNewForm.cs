@@ -265,8 +265,7 @@ namespace VALBERA.App.MultiChannelController.Result
             // startIndex 20 and count 3, so GetRange(20, 3).
             int startIndex = pageIndex * _pnlList.ItemsPerPage;
             int count = _fileInfos.Count - startIndex;
-            List<FileInfo> result =  _fileInfos.GetRange(startIndex, count < 0 ? 0 : count < _pnlList.ItemsPerPage ? count : _pnlList.ItemsPerPage);
-            return result;
+            return _fileInfos.GetRange(startIndex, count < 0 ? 0 : count < _pnlList.ItemsPerPage ? count : _pnlList.ItemsPerPage);
         }
 
         private void pnlList_PageIndexChanged(int currentPage, int count)

@@ -81,8 +81,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
         }
         public StatisticDataManager GetStatisticInfo(int index)
         {
-            StatisticDataManager info = _statisticManagers[index];
-            return info;
+            return _statisticManagers[index];
         }
 
         public DrawingDataManager GetDrawingDataManager(int index)
@@ -92,8 +91,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
         public string GetCurrentValue(int index)
         {
             var channel = Channels[index];
-            string cValue = _dataCollectors[index].CurrentPoint.Y.Format(channel.Decimals);
-            return cValue;
+            return _dataCollectors[index].CurrentPoint.Y.Format(channel.Decimals);
         }
         /// <summary>
         /// After this, the index-based getters have no buffers and no statistics until Channels is

@@ -286,8 +286,7 @@ namespace VALBERA.App.Task.TestForm.Components
 					}
 					else
 					{
-						string str = TextConverter.Format((float)value, decimals, false);
-						return str;
+						return TextConverter.Format((float)value, decimals, false);
 					}
 				}
 			}
