@@ -359,7 +359,7 @@ namespace VALBERA.App.Task.Creation
                 // This expects the first error entry's tolerance to be a SpanErrorTolerance, which
                 // is the shape NewAndEdit builds. With any other tolerance the as-cast yields null
                 // and reading Accuracy throws.
-                _accuracy = (double)((double)(T.TError.Errors[0].Tolerace as VALBERA.Documenting.Error.SpanErrorTolerance).Accuracy);
+                _accuracy = (double)(T.TError.Errors[0].Tolerace as VALBERA.Documenting.Error.SpanErrorTolerance).Accuracy;
                 _InputRange = T.InputRange;
                 _wire = T.Wire;
                 _CjcType = T.CJCType;

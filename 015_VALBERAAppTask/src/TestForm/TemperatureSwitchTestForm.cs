@@ -364,7 +364,7 @@ namespace VALBERA.App.Task.TestForm
                     // Only during the first run: if the ramp reaches the range end without any
                     // action, the auto test stops and the user is warned. A positive URV means the
                     // ramp is checked against URV. Otherwise it is checked against LRV.
-                    if (_currentTestIndex == 0 && (double)(double)pv >= UUT.InputRange.URV)
+                    if (_currentTestIndex == 0 && (double)pv >= UUT.InputRange.URV)
                     {
                         StopAutoTest();
                         GlobalPopupManager.ShowMessagePopup(StringsManager.GetString("NoActionPoint"), StringsManager.GetString("Task_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -372,7 +372,7 @@ namespace VALBERA.App.Task.TestForm
                 }
                 else
                 {
-                    if (_currentTestIndex == 0 && (double)(double)pv <= UUT.InputRange.LRV)
+                    if (_currentTestIndex == 0 && (double)pv <= UUT.InputRange.LRV)
                     {
                         StopAutoTest();
                         GlobalPopupManager.ShowMessagePopup(StringsManager.GetString("NoActionPoint"), StringsManager.GetString("Task_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -383,7 +383,7 @@ namespace VALBERA.App.Task.TestForm
 
                 //X坐标轴  
                 var pointValue = (Native.GetTickCount() - _startTick) * 0.001;
-                switchChart.AddPoint("Test" + "", Resources.ThemesManager.Theme.SwitchChartLineClr, 2, new Components.DataPoint(pointValue, (double)(double)_inputCH.PV));
+                switchChart.AddPoint("Test" + "", Resources.ThemesManager.Theme.SwitchChartLineClr, 2, new Components.DataPoint(pointValue, (double)_inputCH.PV));
 
                 // The whole auto test is limited to _totalTestTimeLimit minutes from _startTick.
                 // Once this is exceeded the test stops and no point is processed further.
@@ -445,18 +445,18 @@ namespace VALBERA.App.Task.TestForm
                     if (_eachOpenValues.Count >= _eachTestActionCount && _eachCloseValues.Count >= _eachTestActionCount) return;
                     //Y 坐标最大最小值
                     if ((_closeValues.Count == 0 && _openValues.Count == 0) && (_eachOpenValues.Count == 0 && _eachCloseValues.Count == 0))
-                        _chartAxisYmax = _chartAxisYmin = (double)(double)action.Value;
+                        _chartAxisYmax = _chartAxisYmin = (double)action.Value;
                     else
                     {
-                        if ((double)(double)action.Value > _chartAxisYmax)
-                            _chartAxisYmax = (double)(double)action.Value;
-                        if ((double)(double)action.Value < _chartAxisYmin)
-                            _chartAxisYmin = (double)(double)action.Value;
+                        if ((double)action.Value > _chartAxisYmax)
+                            _chartAxisYmax = (double)action.Value;
+                        if ((double)action.Value < _chartAxisYmin)
+                            _chartAxisYmin = (double)action.Value;
                     }
 
                     //X坐标轴  
                     var pointValue = (Native.GetTickCount() - _startTick) * 0.001;
-                    switchChart.AddMarker("Test" + "", pointValue, (double)(double)action.Value, Components.MarkerStyle.Square,
+                    switchChart.AddMarker("Test" + "", pointValue, (double)action.Value, Components.MarkerStyle.Square,
                         status == SwitchStatus.Open ? Resources.ThemesManager.Theme.SwitchChartOpenedClr : Resources.ThemesManager.Theme.SwitchChartClosedClr);
 
                     if (status == SwitchStatus.Open)
