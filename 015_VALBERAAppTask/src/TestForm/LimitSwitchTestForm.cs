@@ -545,7 +545,7 @@ namespace VALBERA.App.Task.TestForm
                         // 多次调用，以防停止失败
                         for (                        count = 0; count < 3; count++)
                         {
-                            if ((bool)SlopeOutPutManager.StopSlope())
+                            if (SlopeOutPutManager.StopSlope())
                             {
                                 break;
                             }
@@ -561,7 +561,7 @@ namespace VALBERA.App.Task.TestForm
                         Thread.Sleep(1000);       
 
                         //设置测试信号，为正向输出
-                        if (!(bool)SlopeOutPutManager.SetSlopeParams(SlopeConfig))
+                        if (!SlopeOutPutManager.SetSlopeParams(SlopeConfig))
                         {
                             Sound.Error();
                         
@@ -575,7 +575,7 @@ namespace VALBERA.App.Task.TestForm
                         // 多次调用，以防停止失败
                         for (count = 0; count < 3; count++)
                         {
-                            if ((bool)SlopeOutPutManager.StopSlope())
+                            if (SlopeOutPutManager.StopSlope())
                             {
                                 break;
                             }
@@ -613,7 +613,7 @@ namespace VALBERA.App.Task.TestForm
                         TRange _Range2 = new TRange(_Range.Digits, lrv, urv, _Range.Unit);
 
 
-                        if (!(bool)SlopeOutPutManager.SetSlopeParams(new SlopeConfig(1, _Range2, 0, 0, time, time)))
+                        if (!SlopeOutPutManager.SetSlopeParams(new SlopeConfig(1, _Range2, 0, 0, time, time)))
                         {
                             Sound.Error();
                         
@@ -939,7 +939,7 @@ namespace VALBERA.App.Task.TestForm
                 // wait, and the test is still marked Finished.
                 for (i = 0; i < 3; i++)
                 {
-                    if ((bool)SlopeOutPutManager.StopSlope()) { break; }
+                    if (SlopeOutPutManager.StopSlope()) { break; }
                 }
                 if (i == 3)
                 {
@@ -1208,7 +1208,7 @@ namespace VALBERA.App.Task.TestForm
             avgResetPoint = list[0].GetSwitchingValueAvg(_switchActionType == SwitchSetActionType.HighHigh ? SwitchStatus.Closed : SwitchStatus.Opened, out actionSpan);
 
             // SP Deviation
-            ErrorResult spDeviationResult = TErrorCalculation.CalculateSwitchSetPointDiviationError(UUT, setPointValue, (TValue)avgResetPoint);
+            ErrorResult spDeviationResult = TErrorCalculation.CalculateSwitchSetPointDiviationError(UUT, setPointValue, avgResetPoint);
             ErrorResult repeatabilityResult = null;
             // With one repeat, no repeatability is computed and its cell stays empty.
             if (maxRepeats > 1)
