@@ -222,7 +222,7 @@ namespace VALBERA.App.Task
             }
             else
             {
-                TResultInfo tResultInfo = (TResultInfo)ResultTableManager.Load(info.ID);
+                TResultInfo tResultInfo = ResultTableManager.Load(info.ID);
                 if (tResultInfo != null)
                 {
                     DialogResult result = DialogResult.None;

@@ -250,7 +250,7 @@ namespace VALBERA.App.Task
                     }
                     else
                     {     
-                        TTask task =new TTask((Instrument)InstrumentTableManager.Load(info.ItemID));
+                        TTask task =new TTask(InstrumentTableManager.Load(info.ItemID));
                         InstrumentInfoForm frm = CategoryForm.CreateInstrumentForm(task, CreationMode.VIEW, _group.ID);
                        
                         DialogResult result = frm.ShowDialog();

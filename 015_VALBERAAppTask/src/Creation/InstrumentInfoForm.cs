@@ -664,7 +664,7 @@ namespace VALBERA.App.Task.Creation
                                         // The instrument is reloaded by task ID after a run, since
                                         // the run may add results and ReFreshBtnLocation reads the
                                         // result count.
-                                        _RefTask.Instrument = (Instrument)InstrumentTableManager.Load(_RefTask.ID);
+                                        _RefTask.Instrument = InstrumentTableManager.Load(_RefTask.ID);
                                     }
                                     runInfoForm.Dispose();
                                     //刷新界面上底部按钮位置
@@ -688,7 +688,7 @@ namespace VALBERA.App.Task.Creation
                 using (ResultMgrForm resultMgrForm = new ResultMgrForm(_RefTask))
                 {
                     resultMgrForm.ShowDialog();
-                    _RefTask.Instrument = (Instrument)InstrumentTableManager.Load(_RefTask.ID);
+                    _RefTask.Instrument = InstrumentTableManager.Load(_RefTask.ID);
                     ReFreshBtnLocation();
                 }
             }

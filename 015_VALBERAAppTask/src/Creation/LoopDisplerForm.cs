@@ -320,14 +320,14 @@ namespace VALBERA.App.Task.Creation
                 scaleConfig = (RefTask.Instrument as LoopDisplayer).ScaleConfig;
 
 
-                this.lbName.TailText = (RefTask.Instrument as Instrument).Name;
-                this.lbSN.TailText = (RefTask.Instrument as Instrument).SN;
-                this.lbOwner.TailText = (RefTask.Instrument as Instrument).Owner;
+                this.lbName.TailText = RefTask.Instrument.Name;
+                this.lbSN.TailText = RefTask.Instrument.SN;
+                this.lbOwner.TailText = RefTask.Instrument.Owner;
 
-                this.lbManufacturer.TailText = (RefTask.Instrument as Instrument).Manufacturer;
+                this.lbManufacturer.TailText = RefTask.Instrument.Manufacturer;
                 this.lbLocation.TailText = RefTask.Instrument.Location;
-                this.lbModel.TailText = (RefTask.Instrument as Instrument).Model;
-                this.lbNote.TailText = (RefTask.Instrument as Instrument).Note;
+                this.lbModel.TailText = RefTask.Instrument.Model;
+                this.lbNote.TailText = RefTask.Instrument.Note;
             }
             else
             {

@@ -478,7 +478,7 @@ namespace VALBERA.App.Task.Search
                 }
                 else
                 {
-                    VALBERA.Documenting.TTask task = new VALBERA.Documenting.TTask((Instrument)(InstrumentTableManager.Load(info.ItemID)));
+                    VALBERA.Documenting.TTask task = new VALBERA.Documenting.TTask(InstrumentTableManager.Load(info.ItemID));
                     InstrumentInfoForm newTask = CategoryForm.CreateInstrumentForm(task ,VALBERA.App.Task.Creation.CreationMode.VIEW, info.ItemID);
                     DialogResult r = newTask.ShowDialog();
                     // Abort from the instrument form adds one to the total and No removes one.
