@@ -533,11 +533,11 @@ namespace VALBERA.App.Task
 
                 table1.RowFont = new System.Drawing.Font("Lucida Sans Unicode", 12f, FontStyle.Bold);
 
-                table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
+                table1.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                table1.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                table1.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                table1.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                table1.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
 
                 table1.AddRow(ROW_HEIGHT_H, string.Format("{0}\n{1}", StringsManager.GetString("Setpoint"), _uut.InputRange.UnitName),
                 string.Format("{0}\n{1}", StringsManager.GetString("Task_Input"), _uut.InputRange.UnitName),
@@ -616,11 +616,11 @@ namespace VALBERA.App.Task
             {
                 resultTable.RowFont = new System.Drawing.Font("Lucida Sans Unicode", 12f, FontStyle.Bold);
 
-                resultTable.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                resultTable.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                resultTable.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                resultTable.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
-                resultTable.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 5));
+                resultTable.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                resultTable.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                resultTable.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                resultTable.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
+                resultTable.AddColumn(string.Empty, UCConstants.MaxWidth / 5);
 
                 TResultProcessPointList processPointList = _resultInfo.ResultData.ProcessPointList;
 
@@ -868,12 +868,12 @@ namespace VALBERA.App.Task
             table1.ColumnHeadHeight = 0;
             table1.ColumnHeadAlwaysVisible = false;
 
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
-            table1.AddColumn(string.Empty, (int)(UCConstants.MaxWidth / 6));
+            table1.AddColumn(string.Empty, UCConstants.MaxWidth / 6);
+            table1.AddColumn(string.Empty, UCConstants.MaxWidth / 6);
+            table1.AddColumn(string.Empty, UCConstants.MaxWidth / 6);
+            table1.AddColumn(string.Empty, UCConstants.MaxWidth / 6);
+            table1.AddColumn(string.Empty, UCConstants.MaxWidth / 6);
+            table1.AddColumn(string.Empty, UCConstants.MaxWidth / 6);
 
             table1.AddRow(50, string.Format("{0}\n{1}", StringsManager.GetString("Setpoint"), _uut.InputRange.UnitName),
                string.Format("{0}\n{1}", StringsManager.GetString("Task_Input"), _uut.InputRange.UnitName),

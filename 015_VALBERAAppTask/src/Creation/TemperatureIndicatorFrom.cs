@@ -300,8 +300,8 @@ namespace VALBERA.App.Task.Creation
                 box.Decimals = this._InputRange.Decimals;
                 // The fixed CJC temperature is limited to -80..300 °C, expressed in the input
                 // unit. For a °F range the box allows -112..572.
-                box.LowLimit = (double) Unit.Convert((float) -80f, (Unit) TemperatureUnit.C, this._InputRange.Unit);
-                box.HighLimit = (double) Unit.Convert((float) 300f, (Unit) TemperatureUnit.C, this._InputRange.Unit);
+                box.LowLimit = (double) Unit.Convert(-80f, (Unit) TemperatureUnit.C, this._InputRange.Unit);
+                box.HighLimit = (double) Unit.Convert(300f, (Unit) TemperatureUnit.C, this._InputRange.Unit);
                 box.Title = StringsManager.GetString("Setpoint");
                 box.RangeText = string.Format("({0}~{1}){2}", new object[] { TextConverter.Format(box.LowLimit, this._InputRange.Decimals, false), TextConverter.Format(box.HighLimit, this._InputRange.Decimals, false), this._InputRange.Unit });
                 if (box.ShowDialog() == System.Windows.Forms.DialogResult.OK)

@@ -460,7 +460,7 @@ namespace VALBERA.App.Task.Search
 
             _isExecutedEnable = false;
             // Position 2 is the "all" option, matching _isExecutedEnable = false.
-            lcIsExecute.SelectedIndex = (int)2;
+            lcIsExecute.SelectedIndex = 2;
         }
 
         private VALBERA.UI.Components.ucTitleBar ucTitleBar;
