@@ -325,7 +325,7 @@ namespace VALBERA.App.Task.Creation
             TRange range = EditRange(lbInPut.HeadText, _inputRange);
             if (range != null)
             {
-                _inputRange = new TPressureRange("", range.LRV, range.URV, (PressureUnit)(range.Unit as Unit), PressureType.Gauge, range.Digits);
+                _inputRange = new TPressureRange("", range.LRV, range.URV, (PressureUnit)range.Unit, PressureType.Gauge, range.Digits);
                 lbInPut.TailText = _inputRange.RangeText;
             }
         }

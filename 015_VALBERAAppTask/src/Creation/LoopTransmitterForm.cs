@@ -445,10 +445,10 @@ namespace VALBERA.App.Task.Creation
                     // A custom mA range is kept so the dialog offers it again when reopened. V and
                     // mV custom ranges share one slot.
                     if (f.IsRangeCustom && f.Output.Unit == ElectricUnit.mA)
-                        _RangemA = f.Output as TRange;
+                        _RangemA = f.Output;
                     if (f.IsRangeCustom && (f.Output.Unit == ElectricUnit.V || f.Output.Unit == ElectricUnit.mV))
-                        _RangeV = f.Output as TRange;
-                    this._range = f.Output as TRange;
+                        _RangeV = f.Output;
+                    this._range = f.Output;
                     this.lbRange.TailText = _range.RangeText;
                 }
             }

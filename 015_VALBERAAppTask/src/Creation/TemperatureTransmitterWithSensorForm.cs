@@ -1190,7 +1190,7 @@ namespace VALBERA.App.Task.Creation
                             }
                             if (this.hartProcessType != VALBERA.Module.Common.HARTProcessType.None && (int)this.xferFunType != (int)VALBERA.Module.ElectricM.Hart.HartService.Entity.TransferFunction)
                             {
-                                if (!VALBERA.Module.ElectricM.Hart.HartService.Entity.SetTransferFunction(((VALBERA.Module.Common.XferFunType)this.xferFunType)))
+                                if (!VALBERA.Module.ElectricM.Hart.HartService.Entity.SetTransferFunction(this.xferFunType))
                                 {
                                     errorMsg = Resources.StringsManager.GetString("ChangeHARTXFuncFailed");
                                     return DialogResult.No;

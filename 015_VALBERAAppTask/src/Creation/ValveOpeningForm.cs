@@ -333,7 +333,7 @@ namespace VALBERA.App.Task.Creation
             }
             else if (transmitterType == TransmitterType.HART)
             {
-                lbOutPut.TailText = string.Format("HART-{0}", StringsManager.GetString(((HARTProcessType)hartProcessType).GetEnumDescription()));
+                lbOutPut.TailText = string.Format("HART-{0}", StringsManager.GetString(hartProcessType.GetEnumDescription()));
                 // HART process types whose numeric value is below 40 have no separate output
                 // range. Their row is hidden and accuracy takes its slot at 375. The rest show the
                 // row and push accuracy to 450.

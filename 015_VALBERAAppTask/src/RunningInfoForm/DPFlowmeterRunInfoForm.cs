@@ -242,7 +242,7 @@ namespace VALBERA.App.Task.RunningInfoForm {
                     ) return false;
             }
 
-            Image im = (Image)ImagesManager.Wiring.Task_Transmitter_TwoWires;
+            Image im = ImagesManager.Wiring.Task_Transmitter_TwoWires;
             _runInfo = new TRunningInfo(im, _task, pointsInfo, this._input, this._output);
             return true;
         }

@@ -227,7 +227,7 @@ namespace VALBERA.App.Task.RunningInfoForm
             }
             else
                 switchChannel.OnGetSourceValue = null;
-            _output = switchChannel as EMSwitchChannel;
+            _output = switchChannel;
             return true;
         }
 
