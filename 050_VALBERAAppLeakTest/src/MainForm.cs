@@ -719,7 +719,7 @@ namespace VALBERA.App.LeakTest
             if (count < 2 * 1800 * 2)
             {
                 start = 0;
-                end = ((int)(count / 1800) + 1) * 1800;
+                end = (count / 1800 + 1) * 1800;
             }
             else
             {

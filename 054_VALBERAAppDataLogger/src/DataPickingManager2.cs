@@ -377,7 +377,7 @@ namespace VALBERA.App.DataLogger
             {
                 double i = temp % (value * 2);
                 newStartTime = (int)(temp - (i > value ? i : i + 2 * value + value * 2));
-                XAixDiv = (int)value;
+                XAixDiv = value;
                 _xAixDivStr = GetXDivTimeStr(XAixDiv);
             }
             else

@@ -1065,7 +1065,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
         public int GetStatisticStartIndex()
         {
             // Integer division, so a start partway through a step gives the step it lies in.
-            return _moveStartTime / (int)XAixDiv;
+            return _moveStartTime / XAixDiv;
         }
 
         /// <summary>
