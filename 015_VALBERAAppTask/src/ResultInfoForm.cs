@@ -306,7 +306,7 @@ namespace VALBERA.App.Task
             // entries; otherwise they are hidden.
             lblInput.Location = new Point(0, 0);
             lblInput.Name = "lblInput";
-            lblInput.Size = new System.Drawing.Size(480, 40);
+            lblInput.Size = new System.Drawing.Size(UCConstants.MaxWidth, 40);
             lblInput.TextImageRelationStyle = TextImageRelationStyle.TextBeforeImage;
             lblInput.Transparent = false;
             lblInput.Parent = _standarPnl;
@@ -316,7 +316,7 @@ namespace VALBERA.App.Task
             // 
             lblOutput.Location = new Point(0, 0);
             lblOutput.Name = "lblOutput";
-            lblOutput.Size = new System.Drawing.Size(480, 40);
+            lblOutput.Size = new System.Drawing.Size(UCConstants.MaxWidth, 40);
             lblOutput.TextImageRelationStyle = TextImageRelationStyle.TextBeforeImage;
             lblOutput.Transparent = false;
             lblOutput.Parent = _standarPnl;
