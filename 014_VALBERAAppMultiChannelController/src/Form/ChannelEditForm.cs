@@ -174,7 +174,7 @@ namespace VALBERA.App.MultiChannelController.Form
             int s = 0;
             int ex = 0;
             int t = 0;
-            int num = 0;
+            int buttonCount = 0;
 
             allChannels.Clear();
             allChannels.AddRange(ChannelManager.Entity.GetChannelList(-2));
@@ -248,7 +248,7 @@ namespace VALBERA.App.MultiChannelController.Form
                             if (_channelList.Exists(x => x.FunctionType == channel.FunctionType)) SourceChannels.Add(channel);
                             break;
                     }
-                    num++;
+                    buttonCount++;
                     // A button is checked when any passed-in channel has the same function type.
                     // The match is by function type, not by channel instance, so several buttons
                     // with one function type are all checked.
