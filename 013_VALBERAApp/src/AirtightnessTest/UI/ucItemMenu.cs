@@ -159,7 +159,7 @@ namespace VALBERA.App.AirtightnessTest.UI {
                 (base.Controls[fanIndex] as ucMenuItem).ForeColor = ThemesManager.Theme.DisabledTextClr;
                 (base.Controls[fanIndex] as ucMenuItem).Image = ImagesManager.Channel.DP_Forbid;
                 (base.Controls[fanIndex] as ucMenuItem).ActiveImage = ImagesManager.Channel.DP_Forbid;
-                (base.Controls[fanIndex] as ucMenuItem).ClickedHandler = (EventHandler)Delegate.Remove((base.Controls[fanIndex] as ucMenuItem).ClickedHandler, new EventHandler(item_Click));
+                (base.Controls[fanIndex] as ucMenuItem).ClickedHandler -= item_Click;
                 (base.Controls[fanIndex] as ucMenuItem).ActiveBackColor = (base.Controls[fanIndex] as ucMenuItem).BackColor;
             }
         }
