@@ -275,11 +275,11 @@ namespace VALBERA.App.DifferentialPressureModule
                     // The offset is kept in kPa whatever units the modules report. Both readings
                     // are converted before subtracting, and the sign follows the current A−B or
                     // B−A choice.
-                    zero = Unit.Convert(pATvar.Value, pATvar.Unit, (Unit)PressureUnit.kPa) - Unit.Convert(pBTvar.Value, pBTvar.Unit, (Unit)PressureUnit.kPa);
+                    zero = Unit.Convert(pATvar.Value, pATvar.Unit, PressureUnit.kPa) - Unit.Convert(pBTvar.Value, pBTvar.Unit, PressureUnit.kPa);
                 }
                 else
                 {
-                    zero = Unit.Convert(pBTvar.Value, pBTvar.Unit, (Unit)PressureUnit.kPa) - Unit.Convert(pATvar.Value, pATvar.Unit, (Unit)PressureUnit.kPa);
+                    zero = Unit.Convert(pBTvar.Value, pBTvar.Unit, PressureUnit.kPa) - Unit.Convert(pATvar.Value, pATvar.Unit, PressureUnit.kPa);
                 }
                 Core.Settings.DifferentialPressureModuleConfig.ZeroOffset =  zero;
                 // The serial numbers of A and B are saved with the offset so it is recorded
@@ -314,11 +314,11 @@ namespace VALBERA.App.DifferentialPressureModule
             {
                 if (Core.Settings.DifferentialPressureModuleConfig.IsATOB)
                 {
-                    zero = Unit.Convert(_pATvar.Value, _pATvar.Unit, (Unit)PressureUnit.kPa) - Unit.Convert(_pBTvar.Value, _pBTvar.Unit, (Unit)PressureUnit.kPa);
+                    zero = Unit.Convert(_pATvar.Value, _pATvar.Unit, PressureUnit.kPa) - Unit.Convert(_pBTvar.Value, _pBTvar.Unit, PressureUnit.kPa);
                 }
                 else
                 {
-                    zero = Unit.Convert(_pBTvar.Value, _pBTvar.Unit, (Unit)PressureUnit.kPa) - Unit.Convert(_pATvar.Value, _pATvar.Unit, (Unit)PressureUnit.kPa);
+                    zero = Unit.Convert(_pBTvar.Value, _pBTvar.Unit, PressureUnit.kPa) - Unit.Convert(_pATvar.Value, _pATvar.Unit, PressureUnit.kPa);
 
                 }
                 Core.Settings.DifferentialPressureModuleConfig.ZeroOffset = zero;
@@ -477,14 +477,14 @@ namespace VALBERA.App.DifferentialPressureModule
                     // Both readings go into kPa values of type None. Each module's own pressure
                     // type and the BMP barometer reading in kPa are passed to SetTypeAndValue.
                     // These use the modules' PV, not the raw sensor values used for zeroing.
-                    TPressureVar p1 = new TPressureVar(PressureType.None, (Unit)PressureUnit.kPa, pa.Digits, pa.Decimals);
-                    TPressureVar p2 = new TPressureVar(PressureType.None, (Unit)PressureUnit.kPa, pb.Digits, pb.Decimals);
-                    double pBaro = Unit.Convert(VALBERA.Module.Pressure.BMP.Entity.PV.Value, VALBERA.Module.Pressure.BMP.Entity.PV.Unit, (Unit)PressureUnit.kPa); 
+                    TPressureVar p1 = new TPressureVar(PressureType.None, PressureUnit.kPa, pa.Digits, pa.Decimals);
+                    TPressureVar p2 = new TPressureVar(PressureType.None, PressureUnit.kPa, pb.Digits, pb.Decimals);
+                    double pBaro = Unit.Convert(VALBERA.Module.Pressure.BMP.Entity.PV.Value, VALBERA.Module.Pressure.BMP.Entity.PV.Unit, PressureUnit.kPa); 
                     TPressureVar.SetTypeAndValue(p1, pa.PV.Value, (PressureUnit)pa.Unit, pa.PType ,pBaro);
                     TPressureVar.SetTypeAndValue(p2, pb.PV.Value, (PressureUnit)pb.Unit, pb.PType, pBaro);
                     // The difference is computed in kPa and only then converted to the display
                     // unit.
-                    double realData = Unit.Convert(GetRealDataKpa(p1, p2), (Unit)PressureUnit.kPa, UnifyUnit);
+                    double realData = Unit.Convert(GetRealDataKpa(p1, p2), PressureUnit.kPa, UnifyUnit);
 
                     lbRealData.TailText = TextConverter.Format(realData, _decimals, false) + UnifyUnit.Name;
                 }
@@ -522,11 +522,11 @@ namespace VALBERA.App.DifferentialPressureModule
                 {
                     // Result in kPa is the chosen difference minus the kPa zero offset. For
                     // example, A 101.3, B 100.8 and offset 0.5 give 0.0.
-                    result = Unit.Convert(pa.Value,pa.Unit, (Unit)PressureUnit.kPa) -Unit.Convert(pB.Value, pB.Unit, (Unit)PressureUnit.kPa) - Core.Settings.DifferentialPressureModuleConfig.ZeroOffset;
+                    result = Unit.Convert(pa.Value,pa.Unit, PressureUnit.kPa) -Unit.Convert(pB.Value, pB.Unit, PressureUnit.kPa) - Core.Settings.DifferentialPressureModuleConfig.ZeroOffset;
                 }
                 else
                 {
-                    result = Unit.Convert(pB.Value, pB.Unit, (Unit)PressureUnit.kPa) -Unit.Convert(pa.Value, pa.Unit, (Unit)PressureUnit.kPa) - Core.Settings.DifferentialPressureModuleConfig.ZeroOffset;
+                    result = Unit.Convert(pB.Value, pB.Unit, PressureUnit.kPa) -Unit.Convert(pa.Value, pa.Unit, PressureUnit.kPa) - Core.Settings.DifferentialPressureModuleConfig.ZeroOffset;
                     
                 }
             }

@@ -296,19 +296,19 @@ namespace VALBERA.App.Task.Creation
         {
             using (NumericBox box = new NumericBox())
             {
-                box.Value = (double) Unit.Convert(this._CjcFixed, (Unit) TemperatureUnit.C, this._InputRange.Unit);
+                box.Value = (double) Unit.Convert(this._CjcFixed, TemperatureUnit.C, this._InputRange.Unit);
                 box.Decimals = this._InputRange.Decimals;
                 // The fixed CJC temperature is limited to -80..300 °C, expressed in the input
                 // unit. For a °F range the box allows -112..572.
-                box.LowLimit = (double) Unit.Convert(-80f, (Unit) TemperatureUnit.C, this._InputRange.Unit);
-                box.HighLimit = (double) Unit.Convert(300f, (Unit) TemperatureUnit.C, this._InputRange.Unit);
+                box.LowLimit = (double) Unit.Convert(-80f, TemperatureUnit.C, this._InputRange.Unit);
+                box.HighLimit = (double) Unit.Convert(300f, TemperatureUnit.C, this._InputRange.Unit);
                 box.Title = StringsManager.GetString("Setpoint");
                 box.RangeText = string.Format("({0}~{1}){2}", new object[] { TextConverter.Format(box.LowLimit, this._InputRange.Decimals, false), TextConverter.Format(box.HighLimit, this._InputRange.Decimals, false), this._InputRange.Unit });
                 if (box.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // The entry is rounded to the range's decimals in the input unit and then
                     // stored in °C. _CjcFixed therefore stays in °C whatever unit the range uses.
-                    this._CjcFixed = Convert.ToSingle((double) Unit.Convert(Math.Round(box.Value, this._InputRange.Decimals), this._InputRange.Unit, (Unit) TemperatureUnit.C));
+                    this._CjcFixed = Convert.ToSingle((double) Unit.Convert(Math.Round(box.Value, this._InputRange.Decimals), this._InputRange.Unit, TemperatureUnit.C));
                     this.liCjcValue.TailText = string.Format("{0}{1}", TextConverter.Format(box.Value, this._InputRange.Decimals, false), this._InputRange.Unit);
                 }
             }

@@ -757,8 +757,8 @@ namespace VALBERA.App.Task.TestForm
                 _rangeup = (float)UUT.InputRange.URV;
                 if (UUT is TemperatureSwitch)
                 {
-                    _rangelow = (float)Units.Convert(UUT.InputRange.LRV, UUT.InputRange.Unit, (Unit)TemperatureUnit.C);
-                    _rangeup = (float)Units.Convert(UUT.InputRange.URV, UUT.InputRange.Unit, (Unit)TemperatureUnit.C);
+                    _rangelow = (float)Units.Convert(UUT.InputRange.LRV, UUT.InputRange.Unit, TemperatureUnit.C);
+                    _rangeup = (float)Units.Convert(UUT.InputRange.URV, UUT.InputRange.Unit, TemperatureUnit.C);
                 }
                 _maxRate = (_rangeup - _rangelow) * 0.1f;
 
