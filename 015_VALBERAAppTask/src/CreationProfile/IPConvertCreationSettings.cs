@@ -27,6 +27,6 @@ namespace VALBERA.App.Task.CreationProfile
         /// Shared preset: 4 to 20 mA input mapped linearly to 0 to 10 kPa gauge output, 6 digits
         /// each side, accuracy 0.1 rather than the field default 0.01.
         /// </summary>
-        public static IPConvertCreationSettings IPConvertGaugeSettings = new IPConvertCreationSettings("IP-000",4,20,6,((Unit)ElectricUnit.mA).Id,0,10,6, ((Unit)PressureUnit.kPa).Id,0.1,PressureType.Gauge, Module.Common.XferFunType.Linear);
+        public static IPConvertCreationSettings IPConvertGaugeSettings = new IPConvertCreationSettings("IP-000",4,20,6,ElectricUnit.mA.Id,0,10,6, PressureUnit.kPa.Id,0.1,PressureType.Gauge, Module.Common.XferFunType.Linear);
     }
 }

@@ -12,7 +12,7 @@ namespace VALBERA.App.Task.CreationProfile
         /// decimals, linear transfer. The positional arguments must line up with the constructor
         /// order, since most are plain doubles.
         /// </summary>
-        public static InstantaneousFlowmeterCreationSettings IFlowmeterSettings = new InstantaneousFlowmeterCreationSettings("IF-000", 4, 20, 6, ((Unit)ElectricUnit.mA).Id, 0, 30, 0, 15, 0, 50000, -100, 100, 0, 10, 6, 2000, "m3/h", 0.1, 3, XferFunType.LinearInt);
+        public static InstantaneousFlowmeterCreationSettings IFlowmeterSettings = new InstantaneousFlowmeterCreationSettings("IF-000", 4, 20, 6, ElectricUnit.mA.Id, 0, 30, 0, 15, 0, 50000, -100, 100, 0, 10, 6, 2000, "m3/h", 0.1, 3, XferFunType.LinearInt);
 
         /// <summary>
         /// Field initialisers are overwritten by the constructor, so these literals only show while
