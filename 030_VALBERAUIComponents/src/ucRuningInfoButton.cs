@@ -487,38 +487,38 @@ namespace VALBERA.UI.Components
 			Graphics graphics = Graphics.FromImage(bitmap);
 			Region clip = new Region(base.ClientRectangle);
 			graphics.Clip = clip;
-			bool flag = Style == RuningInfoButtonStyle.Big;
+			bool isBig = Style == RuningInfoButtonStyle.Big;
 			graphics.Clear(BackColor);
 			// Border colour: the control back colour when disabled, the highlight colour while
 			// pressed, otherwise the normal tile colour. DrawValueText() uses the same rule for
 			// its back fill.
-			Color color = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
-			Native.RoundRect(backColor: ThemesManager.Theme.ucRunningInfoBackClr, g: graphics, dashStyle: DashStyle.Solid, borderWidth: 2, borderColor: color, rect: new Rectangle(1, 1, base.Width - 2, base.Height - 2), width: ThemesManager.Theme.Button_Round_Diameter, height: ThemesManager.Theme.Button_Round_Diameter);
+			Color borderColor = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
+			Native.RoundRect(backColor: ThemesManager.Theme.ucRunningInfoBackClr, g: graphics, dashStyle: DashStyle.Solid, borderWidth: 2, borderColor: borderColor, rect: new Rectangle(1, 1, base.Width - 2, base.Height - 2), width: ThemesManager.Theme.Button_Round_Diameter, height: ThemesManager.Theme.Button_Round_Diameter);
 			// Rounded corners are cancelled by painting a square band one round-diameter tall over
 			// the top or bottom edge. That band takes the border colour, so while the tile is
 			// pressed it shows as a highlight strip.
 			if (!IsUpRound)
 			{
-				SolidBrush solidBrush = new SolidBrush(color);
+				SolidBrush solidBrush = new SolidBrush(borderColor);
 				graphics.FillRectangle(solidBrush, new Rectangle(0, 0, base.Width, ThemesManager.Theme.Button_Round_Diameter));
 				solidBrush.Dispose();
 			}
 			if (!IsDownRound)
 			{
-				SolidBrush solidBrush2 = new SolidBrush(color);
-				graphics.FillRectangle(solidBrush2, new Rectangle(0, base.Height - ThemesManager.Theme.Button_Round_Diameter, base.Width, ThemesManager.Theme.Button_Round_Diameter));
-				solidBrush2.Dispose();
+				SolidBrush solidBrush = new SolidBrush(borderColor);
+				graphics.FillRectangle(solidBrush, new Rectangle(0, base.Height - ThemesManager.Theme.Button_Round_Diameter, base.Width, ThemesManager.Theme.Button_Round_Diameter));
+				solidBrush.Dispose();
 			}
-			Rectangle layoutRectangle = new Rectangle(12, 2, base.Width - 12, 30);
+			Rectangle layoutRectangle = new Rectangle(_HeadPadding, 2, base.Width - _HeadPadding, 30);
 			if (HeaderImage != null)
 			{
 				if (IsDefaultColorKey)
 				{
-					GraphicsHelper.DrawImageWithDefaultColorKey(graphics, HeaderImage, new Rectangle(12, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height));
+					GraphicsHelper.DrawImageWithDefaultColorKey(graphics, HeaderImage, new Rectangle(_HeadPadding, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height));
 				}
 				else
 				{
-					GraphicsHelper.DrawImage(graphics, HeaderImage, new Rectangle(12, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height), Alignment.Right);
+					GraphicsHelper.DrawImage(graphics, HeaderImage, new Rectangle(_HeadPadding, (base.Height - HeaderImage.Height) / 2, HeaderImage.Width, HeaderImage.Height), Alignment.Right);
 				}
 			}
 			if (BottomBorder)
@@ -527,25 +527,25 @@ namespace VALBERA.UI.Components
 				graphics.DrawLine(pen, 0, base.Height - 2, base.Width, base.Height - 2);
 				pen.Dispose();
 			}
-			Color color2 = ((!Locked && Enabled) ? Header_Color : ThemesManager.Theme.InfoTextClr);
+			Color textColor = ((!Locked && Enabled) ? Header_Color : ThemesManager.Theme.InfoTextClr);
 			// The caption starts at x 64 and leaves 30 px free on the right. On Big (354 wide)
 			// that gives 354 - 64 - 30 = 260 px.
-			layoutRectangle = new Rectangle(64, 2, base.Width - 64 - 30, 30);
+			layoutRectangle = new Rectangle(_HeadTextPadding, 2, base.Width - _HeadTextPadding - 30, 30);
 			if (!string.IsNullOrEmpty(HeaderText))
 			{
-				GraphicsHelper.DrawString(graphics, HeaderText, flag ? Big_Header_Font : Small_Header_Font, color2, layoutRectangle, Alignment.Left, needAutoAdjustmentFont: true, isEllipsis: true);
+				GraphicsHelper.DrawString(graphics, HeaderText, isBig ? Big_Header_Font : Small_Header_Font, textColor, layoutRectangle, Alignment.Left, needAutoAdjustmentFont: true, isEllipsis: true);
 				// With a caption the unit goes on a second row at y 35. Without one it takes the
 				// caption row at y 2. The width runs to the right edge of the value rectangle of
 				// the current style.
-				layoutRectangle = ((!flag) ? new Rectangle(64, 35, Small_Value_WithoutHeaderText_Rect.Right - 64, 25) : new Rectangle(64, 35, Big_Value_Rect.Right - 64, 25));
+				layoutRectangle = ((!isBig) ? new Rectangle(_HeadTextPadding, 35, Small_Value_WithoutHeaderText_Rect.Right - _HeadTextPadding, 25) : new Rectangle(_HeadTextPadding, 35, Big_Value_Rect.Right - _HeadTextPadding, 25));
 			}
 			else
 			{
-				layoutRectangle = ((!flag) ? new Rectangle(64, 2, Small_Value_WithoutHeaderText_Rect.Right - 64, 30) : new Rectangle(64, 2, Big_Value_Rect.Right - 64, 30));
+				layoutRectangle = ((!isBig) ? new Rectangle(_HeadTextPadding, 2, Small_Value_WithoutHeaderText_Rect.Right - _HeadTextPadding, 30) : new Rectangle(_HeadTextPadding, 2, Big_Value_Rect.Right - _HeadTextPadding, 30));
 			}
 			if (!string.IsNullOrEmpty(UnitText))
 			{
-				GraphicsHelper.DrawString(graphics, UnitText, flag ? Big_Unit_Font : Small_Unit_Font, color2, layoutRectangle, Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: true);
+				GraphicsHelper.DrawString(graphics, UnitText, isBig ? Big_Unit_Font : Small_Unit_Font, textColor, layoutRectangle, Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: true);
 			}
 			if (!string.IsNullOrEmpty(ValueText) || _Image != null)
 			{
@@ -557,7 +557,7 @@ namespace VALBERA.UI.Components
 			// below therefore lands on the old bitmap, not on the bitmap that is shown.
 			if (Locked)
 			{
-				bitmap = (Bitmap)VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
+				bitmap = VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
 			}
 			if (Selected)
 			{
@@ -573,58 +573,58 @@ namespace VALBERA.UI.Components
 
 		protected void DrawValueText()
 		{
-			bool flag = Style == RuningInfoButtonStyle.Big;
-			Rectangle rectangle;
-			Color color;
-			Font font;
-			if (flag)
+			bool isBig = Style == RuningInfoButtonStyle.Big;
+			Rectangle valueRect;
+			Color textColor;
+			Font valueFont;
+			if (isBig)
 			{
-				rectangle = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
-				font = Big_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueRect = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
+				valueFont = Big_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			else
 			{
 				if (Image != null)
 				{
-					rectangle = Small_Image_Rect;
+					valueRect = Small_Image_Rect;
 				}
 				else
 				{
 					// Small layout choice: no caption and no unit puts the value higher (y 20); a
 					// unit alone uses y 38; a caption uses the lower rectangle at y 65. The unit
 					// test reads the field, while the caption test goes through the property.
-					rectangle = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
+					valueRect = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
 				}
-				font = Small_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueFont = Small_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			// This draws straight onto the control through CreateGraphics, so a value change
 			// repaints only the value area and not the whole tile. The area is cleared first with
 			// the same back colour OnPaint would use, so it blends in. The result is not kept; the
 			// next full paint redraws it through DrawValueText(Graphics).
-			Bitmap bitmap = new Bitmap(rectangle.Width, rectangle.Height);
+			Bitmap bitmap = new Bitmap(valueRect.Width, valueRect.Height);
 			Graphics graphics = Graphics.FromImage(bitmap);
-			Color color2 = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
-			graphics.Clear(color2);
+			Color backgroundColor = ((!Enabled) ? BackColor : ((!Active) ? ThemesManager.Theme.ucRunningInfoBackClr : ThemesManager.Theme.LabelBoxActivedBackColor));
+			graphics.Clear(backgroundColor);
 			if (Image != null)
 			{
-				GraphicsHelper.DrawImageWithDefaultColorKey(graphics, Image, new Rectangle((rectangle.Width - Image.Width) / 2, (rectangle.Height - Image.Height) / 2, Image.Width, Image.Height));
+				GraphicsHelper.DrawImageWithDefaultColorKey(graphics, Image, new Rectangle((valueRect.Width - Image.Width) / 2, (valueRect.Height - Image.Height) / 2, Image.Width, Image.Height));
 				if (Locked)
 				{
 					// Gray conversion replaces the bitmap with a new one and the old one is not
 					// disposed here. The image is drawn before the conversion so the locked
 					// picture also comes out grey.
-					bitmap = (Bitmap)VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
+					bitmap = VALBERA.Windows.Drawing.ImageConverter.ConvertToGrayWithoutDefaultKeyColor(bitmap);
 				}
 			}
 			else if (!string.IsNullOrEmpty(ValueText))
 			{
-				GraphicsHelper.DrawString(graphics, ValueText, font, color, new Rectangle(0, 0, rectangle.Width, rectangle.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
+				GraphicsHelper.DrawString(graphics, ValueText, valueFont, textColor, new Rectangle(0, 0, valueRect.Width, valueRect.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
 			}
-			Graphics graphics2 = CreateGraphics();
-			graphics2.DrawImage(bitmap, rectangle.X, rectangle.Y);
-			graphics2.Dispose();
+			Graphics controlGraphics = CreateGraphics();
+			controlGraphics.DrawImage(bitmap, valueRect.X, valueRect.Y);
+			controlGraphics.Dispose();
 			bitmap.Dispose();
 			graphics.Dispose();
 		}
@@ -636,36 +636,36 @@ namespace VALBERA.UI.Components
 		/// </summary>
 		protected void DrawValueText(Graphics g)
 		{
-			bool flag = Style == RuningInfoButtonStyle.Big;
-			Rectangle rectangle;
-			Color color;
-			Font font;
-			if (flag)
+			bool isBig = Style == RuningInfoButtonStyle.Big;
+			Rectangle valueRect;
+			Color textColor;
+			Font valueFont;
+			if (isBig)
 			{
-				rectangle = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
-				font = Big_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueRect = ((Image != null) ? Big_Image_Rect : Big_Value_Rect);
+				valueFont = Big_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			else
 			{
 				if (Image != null)
 				{
-					rectangle = Small_Image_Rect;
+					valueRect = Small_Image_Rect;
 				}
 				else
 				{
-					rectangle = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
+					valueRect = ((string.IsNullOrEmpty(HeaderText) && string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutUnitText_Rect : ((string.IsNullOrEmpty(HeaderText) && !string.IsNullOrEmpty(unitText)) ? Small_Value_WithoutHeaderText_Rect : Small_Value_WithHeaderText_Rect));
 				}
-				font = Small_Value_Font;
-				color = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
+				valueFont = Small_Value_Font;
+				textColor = ((!Locked && Enabled) ? ValueColor : Small_Value_Color);
 			}
 			if (Image != null)
 			{
-				GraphicsHelper.DrawImageWithDefaultColorKey(g, Image, new Rectangle(rectangle.X + (rectangle.Width - Image.Width) / 2, rectangle.Y + (rectangle.Height - Image.Height) / 2, Image.Width, Image.Height));
+				GraphicsHelper.DrawImageWithDefaultColorKey(g, Image, new Rectangle(valueRect.X + (valueRect.Width - Image.Width) / 2, valueRect.Y + (valueRect.Height - Image.Height) / 2, Image.Width, Image.Height));
 			}
 			else if (!string.IsNullOrEmpty(ValueText))
 			{
-				GraphicsHelper.DrawString(g, ValueText, font, color, new Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
+				GraphicsHelper.DrawString(g, ValueText, valueFont, textColor, new Rectangle(valueRect.X, valueRect.Y, valueRect.Width, valueRect.Height), Alignment.Center, needAutoAdjustmentFont: true, isEllipsis: false);
 			}
 		}
 

@@ -695,18 +695,18 @@ namespace VALBERA.Windows.Forms {
 				if( AutoAdjustmentFont ) {
 					// Shrinks the font 1 point at a time until the text fits 95% of the width and
 					// the full height, and stops once the size is below 10.
-					while( (float)stringSize.Width > (float)textRect.Width * 0.95f || (float)stringSize.Height > (float)textRect.Height ) {
+					while( stringSize.Width > textRect.Width * 0.95f || stringSize.Height > textRect.Height ) {
 						if( printFont.Size < 10 ) {
 							break;
 						}
 
-						Font font2 = printFont;
+						Font oldFont = printFont;
 						printFont = new Font(printFont.Name, printFont.Size - 1, printFont.Style);
 						// The control's own Font is never disposed; only fonts created by this
 						// loop are.
 						if( freeFont ) {
-							font2.Dispose();
-							font2 = null;
+							oldFont.Dispose();
+							oldFont = null;
 						} else {
 							freeFont = true;
 						}
@@ -728,7 +728,7 @@ namespace VALBERA.Windows.Forms {
 					stringX = 2f + textMarin;
 				} else {
 					format.Alignment = StringAlignment.Far;
-					stringX = (float)(textRect.Width - stringSize.Width - 2) - textMarin;
+					stringX = textRect.Width - stringSize.Width - 2 - textMarin;
 				}
 				// Text is kept at least 2 px from the left edge even when it is wider than the
 				// rect.
@@ -742,7 +742,7 @@ namespace VALBERA.Windows.Forms {
 				} else if( vAlignment == VerticalAlignment.Top ) {
 					stringY = 2f;
 				} else {
-					stringY = (float)((textRect.Height - stringSize.Height) - 2);
+					stringY = (textRect.Height - stringSize.Height) - 2;
 				}
 
 				SolidBrush fontBrush = new SolidBrush(foreColor);

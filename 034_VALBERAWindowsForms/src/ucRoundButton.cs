@@ -87,18 +87,18 @@ namespace VALBERA.Windows.Forms {
 				if( AutoAdjustmentFont ) {
 					// Only width is checked here; height overflow is not corrected. At sizes below
 					// 10 the text is re-measured with wrapping at 95% width, and the loop ends.
-					while( (float)stringSize.Width > (float)textRect.Width * 0.95f ) {
+					while( stringSize.Width > textRect.Width * 0.95f ) {
 						if( printFont.Size < 10 ) {
-							Size size = Native.MeasureString(this.Handle, text, new Rectangle(textRect.Left, textRect.Top, (int)((float)textRect.Width * 0.95f), textRect.Height), printFont);
-							stringSize = new SizeF((float)size.Width, (float)size.Height);
+							Size size = Native.MeasureString(this.Handle, text, new Rectangle(textRect.Left, textRect.Top, (int)(textRect.Width * 0.95f), textRect.Height), printFont);
+							stringSize = new SizeF(size.Width, size.Height);
 							break;
 						}
 
-						Font font2 = printFont;
+						Font oldFont = printFont;
 						printFont = new Font(printFont.Name, printFont.Size - 1f, printFont.Style);
 						if( freeFont ) {
-							font2.Dispose();
-							font2 = null;
+							oldFont.Dispose();
+							oldFont = null;
 						}
 
 						stringSize = e.Graphics.MeasureString(text, printFont);

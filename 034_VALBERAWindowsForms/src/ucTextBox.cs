@@ -933,17 +933,17 @@ namespace VALBERA.Windows.Forms
                 {
                     string leftt = Style == TextStyle.Password ? new string('·', text.Length) : text;
                     int wd = (int)gImage.MeasureString(leftt, font).Width;
-                    SizeF ffff =gImage.MeasureString(right, font);
+                    SizeF rightSize =gImage.MeasureString(right, font);
                     int l;
                     // The caret x is the usable right edge minus the width of the text right of
                     // the caret. With Near alignment and text that fits, it counts from the text
                     // end instead. Example: text width 100, usable 200, right part 30 gives x =
                     // 70.
                     if (Alignment == StringAlignment.Near && wd < hw)
-                        l = (int)(wd - hw - ffff.Width);
+                        l = (int)(wd - hw - rightSize.Width);
                     else
                     {
-                        l = -(int)ffff.Width;
+                        l = -(int)rightSize.Width;
                     }
 
                     SelreFen.OS.Native.CreateCaret(Handle, 0, 1, (int)caretHeght);
@@ -1373,7 +1373,7 @@ namespace VALBERA.Windows.Forms
             }
 
             Font font = Font;
-            bool flag = false;
+            bool disposeOldFont = false;
             Font oldFont;
             Graphics graphics = CreateGraphics();
             SizeF size = graphics.MeasureString(Text, font);
@@ -1394,13 +1394,13 @@ namespace VALBERA.Windows.Forms
                     font = new Font(font.Name, font.Size - 1, font.Style);
                     // Only intermediate fonts made in this loop are disposed, never the control's
                     // own Font.
-                    if (flag)
+                    if (disposeOldFont)
                     {
                         oldFont.Dispose();
                         oldFont = null;
                     }
                     size = graphics.MeasureString(Text, font);
-                    flag = true;
+                    disposeOldFont = true;
                 }
             }
             else
@@ -1413,13 +1413,13 @@ namespace VALBERA.Windows.Forms
                     }
                     oldFont = font;
                     font = new Font(font.Name, font.Size + 1, font.Style);
-                    if (flag)
+                    if (disposeOldFont)
                     {
                         oldFont.Dispose();
                         oldFont = null;
                     }
                     size = graphics.MeasureString(Text, font);
-                    flag = true;
+                    disposeOldFont = true;
                 }
             }
             // The control keeps the font object it is given, so the last one made stays undisposed.

@@ -113,7 +113,7 @@ namespace VALBERA.App.Task.TestForm
         /// </summary>
         private int _eachTestActionCount = 1;
         private bool a = false;
-        private object obj = new object();
+        private object syncObject = new object();
         private bool _switchTestRunning = false;
         private object _switchTestRunningLocker = new object();
         private int _switchTestRunningSatifyCount = 0;
@@ -524,7 +524,7 @@ namespace VALBERA.App.Task.TestForm
         }
 
         /// <summary>
-        /// Reconfigures the ramp on a background thread. The lock on obj keeps two calls from
+        /// Reconfigures the ramp on a background thread. The lock on syncObject keeps two calls from
         /// interleaving their stop and set commands.
         /// </summary>
         void tic(SwitchStatus status, SwitchAction action)
@@ -532,7 +532,7 @@ namespace VALBERA.App.Task.TestForm
         
             new Thread(delegate()
             {
-                lock (this.obj)
+                lock (this.syncObject)
 
                 {
 
@@ -545,7 +545,7 @@ namespace VALBERA.App.Task.TestForm
                         // 多次调用，以防停止失败
                         for (                        count = 0; count < 3; count++)
                         {
-                            if ((bool)SlopeOutPutManager.StopSlope())
+                            if (SlopeOutPutManager.StopSlope())
                             {
                                 break;
                             }
@@ -561,7 +561,7 @@ namespace VALBERA.App.Task.TestForm
                         Thread.Sleep(1000);       
 
                         //设置测试信号，为正向输出
-                        if (!(bool)SlopeOutPutManager.SetSlopeParams(SlopeConfig))
+                        if (!SlopeOutPutManager.SetSlopeParams(SlopeConfig))
                         {
                             Sound.Error();
                         
@@ -575,7 +575,7 @@ namespace VALBERA.App.Task.TestForm
                         // 多次调用，以防停止失败
                         for (count = 0; count < 3; count++)
                         {
-                            if ((bool)SlopeOutPutManager.StopSlope())
+                            if (SlopeOutPutManager.StopSlope())
                             {
                                 break;
                             }
@@ -613,7 +613,7 @@ namespace VALBERA.App.Task.TestForm
                         TRange _Range2 = new TRange(_Range.Digits, lrv, urv, _Range.Unit);
 
 
-                        if (!(bool)SlopeOutPutManager.SetSlopeParams(new SlopeConfig(1, _Range2, 0, 0, time, time)))
+                        if (!SlopeOutPutManager.SetSlopeParams(new SlopeConfig(1, _Range2, 0, 0, time, time)))
                         {
                             Sound.Error();
                         
@@ -786,8 +786,8 @@ namespace VALBERA.App.Task.TestForm
                                  _inputCH.StopSource();
                              this._inputCH.Reset();
                              //判断是否能显示数据
-                             int num = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
-                             if (num > 0)
+                             int valueCount = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
+                             if (valueCount > 0)
                              {
                                  InitialReusltView();
 
@@ -939,7 +939,7 @@ namespace VALBERA.App.Task.TestForm
                 // wait, and the test is still marked Finished.
                 for (i = 0; i < 3; i++)
                 {
-                    if ((bool)SlopeOutPutManager.StopSlope()) { break; }
+                    if (SlopeOutPutManager.StopSlope()) { break; }
                 }
                 if (i == 3)
                 {
@@ -1056,12 +1056,12 @@ namespace VALBERA.App.Task.TestForm
         {
             // HighLow judges close values, and every other type judges open values.
             List<TValue> actionValues = (_switchActionType == SwitchSetActionType.HighLow) ? _eachCloseValues : _eachOpenValues;
-            int num = actionValues.Count;
+            int valueCount = actionValues.Count;
             // At least three values are needed. Both steps between the last three must be within
             // _condicationValue. For example, 10.00, 10.10, 10.15 with a limit of 0.2 passes.
-            if (num >= 3) //判断最近三个动作变化是否足够小
+            if (valueCount >= 3) //判断最近三个动作变化是否足够小
             {
-                int endIndex = num - 3;
+                int endIndex = valueCount - 3;
 
                 // The difference is narrowed to float before the comparison.
                 double v2to1 = Math.Abs((float)(actionValues[endIndex] - actionValues[endIndex + 1]));
@@ -1208,7 +1208,7 @@ namespace VALBERA.App.Task.TestForm
             avgResetPoint = list[0].GetSwitchingValueAvg(_switchActionType == SwitchSetActionType.HighHigh ? SwitchStatus.Closed : SwitchStatus.Opened, out actionSpan);
 
             // SP Deviation
-            ErrorResult spDeviationResult = TErrorCalculation.CalculateSwitchSetPointDiviationError(UUT, setPointValue, (TValue)avgResetPoint);
+            ErrorResult spDeviationResult = TErrorCalculation.CalculateSwitchSetPointDiviationError(UUT, setPointValue, avgResetPoint);
             ErrorResult repeatabilityResult = null;
             // With one repeat, no repeatability is computed and its cell stays empty.
             if (maxRepeats > 1)
@@ -1312,16 +1312,16 @@ namespace VALBERA.App.Task.TestForm
                 RunningInfo.ContactRunningResultPointListArray[0] = new TContactRunningResultPointList();
             RunningInfo.ContactRunningResultPointListArray[0].Clear();
 
-            // num is the larger of the two totals. At most _repeats rows are written, and a status
+            // valueCount is the larger of the two totals. At most _repeats rows are written, and a status
             // with fewer values leaves its later rows empty.
-            int num = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
-            if (num > 0)
+            int valueCount = (this._openValues.Count <= this._closeValues.Count) ? this._closeValues.Count : this._openValues.Count;
+            if (valueCount > 0)
             {
-                int num2 = 0;
-                if (_repeats >= num)
+                int rowCount = 0;
+                if (_repeats >= valueCount)
                 {
-                    num2 = num;
-                    for (int i = 0; i < num2; i++)
+                    rowCount = valueCount;
+                    for (int i = 0; i < rowCount; i++)
                     {
                         if (_openValues.Count - 1 >= i)
                         {
@@ -1337,8 +1337,8 @@ namespace VALBERA.App.Task.TestForm
                 }
                 else
                 {
-                    num2 = _repeats;
-                    for (int i = 0; i < num2; i++)
+                    rowCount = _repeats;
+                    for (int i = 0; i < rowCount; i++)
                     {
                         if (i < _openValues.Count)
                         {

@@ -182,8 +182,7 @@ namespace SDCModule.SDCDrawClass
         {
             IntPtr hCVarPtr = GetItem();
             // The shown text is just the bit state: "Set" or "Clear".
-            string displayValue = ReadValue()?"Set":"Clear";
-            return displayValue;
+            return ReadValue()?"Set":"Clear";
         }
 
         /// <summary>
@@ -215,8 +214,7 @@ namespace SDCModule.SDCDrawClass
         {
             IntPtr hCVarPtr = GetItem();
             int index = GetIndex();
-            bool bitEnumValue = SDChCVarInterface.SDChCBitEnumGetDisplayBoolValue(hCVarPtr, (uint)index);
-            return bitEnumValue;
+            return SDChCVarInterface.SDChCBitEnumGetDisplayBoolValue(hCVarPtr, (uint)index);
         }
 
         /// <summary>
@@ -227,7 +225,6 @@ namespace SDCModule.SDCDrawClass
         /// <returns>True is the update is acception.</returns>
         public override bool Update(UpdateType updateType, int symbolID)
         {
-            bool acception = false;
             // -1 matches any symbol. Any other symbol that differs from SymbolID is rejected
             // without triggering an update.
             if (symbolID != SymbolID && symbolID != -1)
@@ -236,8 +233,7 @@ namespace SDCModule.SDCDrawClass
             }
             else
             {
-                acception = TriggerUpdate(updateType, symbolID);
-                return acception;
+                return TriggerUpdate(updateType, symbolID);
             }
         }
 
