@@ -103,7 +103,7 @@ namespace VALBERA.Diagnosis
                     {
                         CountBatteryLow = (ushort) (CountBatteryLow + 1);
                     }
-                    else
+                    else if (PowerManager.BatteryInfo.RemainingCapacity > SHUTDOWN_POWER_LIMIT)
                     {
                         CountBatteryLow = 0;
                     }
@@ -117,6 +117,7 @@ namespace VALBERA.Diagnosis
                     else
                     {
                         powerOnline = true;
+                        _item.DiagResult = new MultiDiagnosisResult(new List<TException> { new TException(0x6e, "", "", ""), new TException(0x70, "", "", "") });
                     }
                 }
                 else

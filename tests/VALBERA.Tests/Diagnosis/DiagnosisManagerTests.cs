@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using SelreFen.Application.ExceptionV2;
+using VALBERA.Core.Power;
 using VALBERA.Diagnosis;
 using VALBERA.Diagnosis.Log;
 using VALBERA.Diagnosis.Type;
@@ -80,6 +82,29 @@ namespace VALBERA.Tests.Diagnosis
             finally
             {
                 if (kept == null) File.Delete(path); else File.WriteAllText(path, kept);
+            }
+        }
+
+        [Fact]
+        public void ALowBatteryFaultClearsOnceTheChargeRecovers()
+        {
+            FieldInfo battery = typeof(PowerManager).GetField("_batteryInfo", BindingFlags.Static | BindingFlags.NonPublic);
+            var items = (List<IDiagnosisable>)typeof(MainBoardMapping).GetField("_diagItems", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            IDiagnosisable item = items.Find(i => i.Code == 0x6e);
+            try
+            {
+                battery.SetValue(null, new BatteryStatusInfo(false, true, 100, 3000, 3700, 0));
+                for (int i = 0; i < 2; i++)
+                    item.Execute();
+                for (int i = 0; i < 3; i++)
+                    Assert.Contains(((MultiDiagnosisResult)item.Execute()).Exceptions, e => e.ErrorCode == 0x70 && e.Active);
+
+                battery.SetValue(null, new BatteryStatusInfo(false, true, 2000, 3000, 3900, 0));
+                Assert.DoesNotContain(((MultiDiagnosisResult)item.Execute()).Exceptions, e => e.Active);
+            }
+            finally
+            {
+                battery.SetValue(null, null);
             }
         }
     }
