@@ -67,13 +67,12 @@ namespace VALBERA.Diagnosis
                 bool is3V3Online = VALBERA.Core.Platform.Gpios.Is3P3VGood;
                 // The counter only rises while it is at most 3, so it stays within 0 to 4. Any
                 // good reading sets it back to 0, so only consecutive failures count. A failure
-                // that arrives while the counter is already 4 also lands in the else branch and
-                // sets it to 0.
+                // that arrives while the counter is already 4 leaves it at 4.
                 if (!is3V3Online && (CountSystem3V3 <= 3))
                 {
                     CountSystem3V3 = (ushort) (CountSystem3V3 + 1);
                 }
-                else
+                else if (is3V3Online)
                 {
                     CountSystem3V3 = 0;
                 }
@@ -152,7 +151,7 @@ namespace VALBERA.Diagnosis
                     {
                         CountATMSensor = (ushort) (CountATMSensor + 1);
                     }
-                    else
+                    else if (sensorOnline)
                     {
                         CountATMSensor = 0;
                     }
@@ -179,7 +178,7 @@ namespace VALBERA.Diagnosis
                     {
                         CountACMComm = (ushort) (CountACMComm + 1);
                     }
-                    else
+                    else if (acmOnline)
                     {
                         CountACMComm = 0;
                     }
@@ -209,7 +208,7 @@ namespace VALBERA.Diagnosis
                 {
                     CountDigitalSouce = (ushort) (CountDigitalSouce + 1);
                 }
-                else
+                else if (mbSouceOnline)
                 {
                     CountDigitalSouce = 0;
                 }
@@ -237,7 +236,7 @@ namespace VALBERA.Diagnosis
                 {
                     CountBackLightSource = (ushort) (CountBackLightSource + 1);
                 }
-                else
+                else if (backlightOnline)
                 {
                     CountBackLightSource = 0;
                 }
@@ -260,7 +259,7 @@ namespace VALBERA.Diagnosis
                 {
                     CountSystemSource = (ushort) (CountSystemSource + 1);
                 }
-                else
+                else if (systemSourceOnline)
                 {
                     CountSystemSource = 0;
                 }
@@ -283,7 +282,7 @@ namespace VALBERA.Diagnosis
                 {
                     CountExpertAC75V = (ushort) (CountExpertAC75V + 1);
                 }
-                else
+                else if (express75VOnline)
                 {
                     CountExpertAC75V = 0;
                 }
@@ -305,7 +304,7 @@ namespace VALBERA.Diagnosis
                 {
                     CountEXTP_PWR = (ushort) (CountEXTP_PWR + 1);
                 }
-                else
+                else if (extpwrIsOnline)
                 {
                     CountEXTP_PWR = 0;
                 }

@@ -107,5 +107,27 @@ namespace VALBERA.Tests.Diagnosis
                 battery.SetValue(null, null);
             }
         }
+
+        [Fact]
+        public void ASupplyOutOfRangeStaysRaisedWhileItLasts()
+        {
+            var items = (List<IDiagnosisable>)typeof(MainBoardMapping).GetField("_diagItems", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            IDiagnosisable item = items.Find(i => i.Code == 0x75);
+            MainBoardMapping.LiveData = new MainBoardLiveData { Voltage_SystemSource = 1 };
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                    item.Execute();
+                for (int i = 0; i < 4; i++)
+                    Assert.True(((SingleDiagnosisResult)item.Execute()).Exception.Active);
+                MainBoardMapping.LiveData.Voltage_SystemSource = 5;
+                Assert.False(((SingleDiagnosisResult)item.Execute()).Exception.Active);
+            }
+            finally
+            {
+                MainBoardMapping.LiveData = null;
+                MainBoardMapping.CountSystemSource = 0;
+            }
+        }
     }
 }
