@@ -13,6 +13,7 @@ namespace VALBERA.Module.ChannelConfigs
     public class CurrentClampMSettings : ChannelSettings
     {
         private FilterConfig _filterConfig;
+        private TareConfig _tareConfig;
         private DataStatisticsConfig _dataStatisticsConfig;
         private ScaleConfig _scaleConfig;
 
@@ -28,6 +29,22 @@ namespace VALBERA.Module.ChannelConfigs
                 {
                     _filterConfig = value;
                     OnChannelFeatureSettingsChanged?.Invoke(FeatureType.Filtering);
+                }
+            }
+        }
+
+        public override TareConfig TareConfig
+        {
+            get
+            {
+                return _tareConfig;
+            }
+            set
+            {
+                if (value != null && _tareConfig != value)
+                {
+                    _tareConfig = value;
+                    OnChannelFeatureSettingsChanged?.Invoke(FeatureType.Tare);
                 }
             }
         }

@@ -1,4 +1,6 @@
+using Newtonsoft.Json;
 using SelreFen.Application.Core;
+using VALBERA.Module.ChannelConfigs;
 using VALBERA.Module.Common;
 using VALBERA.Module.Functions;
 using Xunit;
@@ -47,6 +49,15 @@ namespace VALBERA.Tests.Module
             var xfer = new TStandardXferFunction(XferFunType.SquareRoot, input, output);
             Assert.Equal(12.0, xfer.GetNominalOutput(25.0), 9);
             Assert.Equal(25.0, xfer.GetNominalInput(12.0), 9);
+        }
+
+        [Fact]
+        public void ClampSettingsKeepTheirTareThroughTheirProfile()
+        {
+            var json = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All };
+            var settings = new CurrentClampMSettings { TareConfig = new TareConfig(true, 0.5, ElectricUnit.mA.Id) };
+            var loaded = (CurrentClampMSettings)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(settings, json), typeof(CurrentClampMSettings), json);
+            Assert.Equal(0.5, loaded.TareConfig.TareValue);
         }
     }
 }
