@@ -111,9 +111,9 @@ namespace VALBERA.Module.Temperature.Channels
         {
             this.cjcType = cjctype;
 
-            this.FixedCJC_Celsius = fixedCjc__Celsius;
-
             FixedCJC = new TVar(TemperatureUnit.C, 4, cjcDecimals);
+
+            this.FixedCJC_Celsius = fixedCjc__Celsius;
 
             InnerCJC = new TVar(TemperatureUnit.C, 4, cjcDecimals);
 

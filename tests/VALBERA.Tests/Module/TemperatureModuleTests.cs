@@ -86,5 +86,12 @@ namespace VALBERA.Tests.Module
             tc.SetProcessValues(1, 1);
             Assert.False(alarm || over);
         }
+
+        [Fact]
+        public void AFixedCJCReadsTheTemperatureItWasBuiltWith()
+        {
+            var cjc = new VALBERA.Module.Temperature.Channels.CJCChannel(VALBERA.Module.ChannelConfigs.CJCType.Fixed, 25, 2, "Pt100_385", VALBERA.Module.Common.Wires.Three);
+            Assert.Equal(25.0, cjc.CurrentCjc_Celsius, 9);
+        }
     }
 }
