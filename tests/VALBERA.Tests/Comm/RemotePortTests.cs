@@ -175,6 +175,19 @@ namespace VALBERA.Tests.Comm
         }
 
         [Fact]
+        public void AFileWriteWhoseDataIsNotBase64KeepsTheFile()
+        {
+            Assert.NotNull(registered);
+            ReplyClient client = new ReplyClient();
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "kept");
+            ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("*CLS;WRIT:FILE \"" + path + "\",abc,"), client);
+            Assert.StartsWith("-200,", Ask(client, "SYST:ERR?"));
+            Assert.Equal("kept", System.IO.File.ReadAllText(path));
+            System.IO.File.Delete(path);
+        }
+
+        [Fact]
         public void EveryHeaderOfTheTableFindsItsHandler()
         {
             Assert.NotNull(registered);

@@ -279,11 +279,10 @@ namespace VALBERA.SCPI
                 m = FileMode.Append;
             }
 
+            byte[] buffer = Convert.FromBase64String(strData);
             FileStream fs = new FileStream(strFile, m, FileAccess.Write);
             using (fs)
             {
-                byte[] buffer = Convert.FromBase64String(strData);
-
                 LogHelper.WriteInfo(typeof(SCommand), buffer.Length.ToString());
                 fs.Write(buffer, 0, buffer.Length);
             }
