@@ -67,13 +67,9 @@ namespace uniffi.valbera_ffi {
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_mark_read(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), FfiConverterString.INSTANCE.Lower(upTo), ref _status)
         ));
 
-        /// <summary>
-        /// Unlike its neighbours, this method hands back the RustBuffer exactly as received, with
-        /// no converter lifting it, so reading its contents is left to the caller.
-        /// </summary>
-        public RustBuffer Notifiable() => CallWithPointer(thisPtr => _UniffiHelpers.RustCallWithError(FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus _status) =>
+        public Notifiable[] Notifiable() => CallWithPointer(thisPtr => FfiConverterSequenceTypeNotifiable.INSTANCE.Lift(_UniffiHelpers.RustCallWithError(FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus _status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_notifiable(thisPtr, ref _status)
-        ));
+        )));
 
         public Refusal[] Refusals(string conversationId) => CallWithPointer(thisPtr => FfiConverterSequenceTypeRefusal.INSTANCE.Lift(_UniffiHelpers.RustCallWithError(FfiConverterTypeFfiError.INSTANCE, (ref UniffiRustCallStatus _status) =>
             _UniFFILib.uniffi_valbera_ffi_fn_method_client_refusals(thisPtr, FfiConverterString.INSTANCE.Lower(conversationId), ref _status)
