@@ -232,7 +232,7 @@ namespace VALBERA.App.DataLogger.LoggerEntity
         public void Reset()
         {
             _FirstValidValueAssigned = false;
-            _standardDeviation = _peakToPeak = _ySum = _ySquareSum = _max = _min = double.NaN;
+            _standardDeviation = _peakToPeak = _average = _ySum = _ySquareSum = _max = _min = double.NaN;
             _minText = _maxText = "NaN";
             _validStartIndex = -1;
             _nominalStartIndex = -1;

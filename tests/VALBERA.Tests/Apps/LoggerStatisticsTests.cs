@@ -56,5 +56,19 @@ namespace VALBERA.Tests.Apps
             second.AddPoints(new List<DPoint> { new DPoint(3, 0.1), new DPoint(4, 0.1), new DPoint(5, 0.1) }, 0, 3);
             Assert.Equal(0, SegmentStatisticInfo.Add(first, second).StandardDeviation);
         }
+
+        [Fact]
+        public void AResetSegmentCombinesAsAnEmptyOne()
+        {
+            var first = new SegmentStatisticInfo(2, 0);
+            first.AddPoints(new List<DPoint> { new DPoint(0, 2), new DPoint(1, 4) }, 0, 2);
+            first.Reset();
+            var second = new SegmentStatisticInfo(2, 2);
+            second.AddPoints(new List<DPoint> { new DPoint(2, 6), new DPoint(3, 8) }, 0, 2);
+
+            var all = SegmentStatisticInfo.Add(first, second);
+            Assert.Equal(7, all.Average);
+            Assert.Equal(2, all.PeakToPeak);
+        }
     }
 }
