@@ -272,8 +272,8 @@ namespace VALBERA.App.Airtightness
 			this._currentValue = point.Y;
 			this._currentValueText = point.Text;
 
-			// Only Normal, PlusOL and MinusOL readings affect min, max and _totalCount. Other
-			// types still update the current value.
+			// Only Normal, PlusOL and MinusOL readings affect min, max, _totalCount and the
+			// statistics. Other types still update the current value.
 			if (point.PointType == DPointType.Normal || point.PointType == DPointType.PlusOL || point.PointType == DPointType.MinusOL)
 			{
 				if (this._max < point.Y)
@@ -288,6 +288,11 @@ namespace VALBERA.App.Airtightness
 				}
 				
 				_totalCount++;
+				_ySum += point.Y;
+				_ySquareSum += Math.Pow(point.Y, 2);
+				_average = _ySum / _totalCount;
+				_peakToPeak = _max - _min;
+				_standardDeviation = Math.Pow(Math.Max(0, (YSquareSum / _totalCount) - (Math.Pow(_average, 2))), 0.5);
 			}
 			return result;
 		}

@@ -48,5 +48,17 @@ namespace VALBERA.Tests.Apps
             Assert.Equal(3, collector.Average);
             Assert.Equal(2, collector.PeakToPeak);
         }
+
+        [Fact]
+        public void AirtightnessCollectorStatisticsCoverEveryPoint()
+        {
+            var collector = new VALBERA.App.Airtightness.DataCollector();
+            collector.AddPoint(new DPoint(0, 2));
+            collector.AddPoint(new DPoint(1, 4));
+
+            Assert.Equal(3, collector.Average);
+            Assert.Equal(2, collector.PeakToPeak);
+            Assert.Equal(1, collector.StandardDeviation, 9);
+        }
     }
 }
