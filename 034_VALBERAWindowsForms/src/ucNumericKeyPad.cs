@@ -254,7 +254,7 @@ namespace VALBERA.Windows.Forms
                 // Back and Enter span two rows: 74 + 74 + 10 = 158 pixels high.
                 int posH10 = cellBtnHeight[2] + cellBtnHeight[3] + 10;
 
-                _buttons[13].ClientRectangle = new Rectangle(posX[3], posY[0], posX[3], posY[0]);
+                _buttons[13].ClientRectangle = new Rectangle(posX[3], posY[1], cellBtnWidth[3], cellBtnHeight[1]);
                 _buttons[12].ClientRectangle = new Rectangle(posX[3], posY[0], cellBtnWidth[3], posH10);
                 _buttons[14].ClientRectangle = new Rectangle(posX[3], posY[2], cellBtnWidth[3], posH10);
 

@@ -19,6 +19,15 @@ namespace VALBERA.Tests.UI
         public void TapAt(int x) { OnTap(new GestureEventArgs(x, 1)); }
     }
 
+    class PressablePad : ucNumericKeyPad
+    {
+        public void Press(int x, int y)
+        {
+            OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+    }
+
     class NavigableScreen : ucForm
     {
         public ISelectable Current { get { return Selection; } set { Selection = value; } }
@@ -135,6 +144,23 @@ namespace VALBERA.Tests.UI
                 box.Close();
                 Assert.False(box.Visible);
                 Assert.Equal(3.1, box.Value);
+            }
+        }
+
+        [Fact]
+        public void TheScientificPadsExpKeyAnswersOverItsWholeCell()
+        {
+            using (var form = new Form())
+            {
+                var pad = new PressablePad { IsScientificNum = true };
+                var keys = new System.Collections.Generic.List<Keys>();
+                pad.OnPadKeyPressed += (text, key) => keys.Add(key);
+                form.Controls.Add(pad);
+                // the top of Exp, its middle, then Back in the row below it
+                pad.Press(420, 15);
+                pad.Press(420, 50);
+                pad.Press(420, 130);
+                Assert.Equal(new[] { Keys.E, Keys.E, Keys.Back }, keys.ToArray());
             }
         }
 
