@@ -7,6 +7,12 @@ using Xunit;
 
 namespace VALBERA.Tests.FieldBus
 {
+    class ParsingDevice : HartCommonDevice
+    {
+        public ParsingDevice() : base(new Hart(), new UniqueIdentifier(0, new byte[] { 254, 0x26, 0x12, 5, 7, 1, 1, 0, 0, 0x34, 0x56, 0x78 })) { }
+        public HartError Parse(HartFrame reply) { return GetCommandParser(reply.Command)(reply); }
+    }
+
     public class HartFrameTests
     {
         private static readonly byte[] LongAddress = { 0x26, 0x12, 0x34, 0x56, 0x78 };
@@ -78,6 +84,21 @@ namespace VALBERA.Tests.FieldBus
             // A multi-definition code means something different for each command.
             Assert.Equal("Error_" + (int)HartErrorCode.Command + "_35_9", HartError.GetErrorMessage(new HartCommandError(35, 9)).Key);
             Assert.Equal(string.Empty, HartError.GetErrorMessage(HartError.NoError).Key);
+        }
+
+        [Fact]
+        public void AFixedCurrentReplySetsTheFixedCurrentFlagAndAZeroReplyClearsIt()
+        {
+            var device = new ParsingDevice();
+            var sent = new HartFrame(5, LongAddress, (byte)40, null);
+            foreach (byte[] current in new[] { new byte[] { 0x40, 0x80, 0x00, 0x00 }, new byte[4] })
+            {
+                var frame = new List<byte> { 0x00, 0xFF, 0xFF, 0xFF, 0x86, 0x26, 0x12, 0x34, 0x56, 0x78, 40, 0x06, 0x00, 0x00 };
+                frame.AddRange(current);
+                frame.Add(Xor(frame, 4));
+                device.Parse(HartFrame.Parse(frame.ToArray(), 0, frame.Count, sent));
+                Assert.Equal(current[0] == 0 ? 0 : 1, device.iFixed_Current_Flag.Value);
+            }
         }
 
         [Fact]

@@ -126,11 +126,11 @@ namespace VALBERA.FieldBus.HART.Device
             _iCurrent.Status = HValueStatus.Good;
 
             // A reply current of exactly 0 is taken to mean fixed-current mode has been left, so
-            // the flag is 1 only for a zero reply and 0 for any other value.
+            // the flag is 0 only for a zero reply and 1 for any other value.
             if (_iCurrent.Value == 0)
-                _iFixed_Current_Flag.Value = 1;
-            else
                 _iFixed_Current_Flag.Value = 0;
+            else
+                _iFixed_Current_Flag.Value = 1;
 
             _iFixed_Current_Flag.Status = HValueStatus.Good;
 
