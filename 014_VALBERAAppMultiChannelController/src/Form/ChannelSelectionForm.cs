@@ -199,9 +199,8 @@ namespace VALBERA.App.MultiChannelController.Form
                     // Width is 480 / 2 - 2 * 4 = 232, so two buttons fit side by side: the left
                     // column starts at x 5 and the right one at 242 (5 + 232 + 5).
                     ucbtn.Size = new System.Drawing.Size( 480 / 2 - 2 * 4, 100 );
-                    // The tag is the button's position among the non-null entries of _channelList,
-                    // and it becomes SelectedIndex. Nulls are skipped without advancing it, so
-                    // with nulls in the list it differs from the raw list position.
+                    // The tag is the channel's position in _channelList, and it becomes
+                    // SelectedIndex, which the caller looks up in the list it passed.
                     ucbtn.Tag = index;
                     switch( channel.ModuleType ) {
                         case ModuleType.HighVoltage:
@@ -260,11 +259,11 @@ namespace VALBERA.App.MultiChannelController.Form
                     if( unusedModules.Contains( channel.ModuleType ) ) {
                         ucbtn.Enabled = false;
                     }
-                    // The index advances for every non-null channel, including module types that
-                    // match no case. Such a channel gets a button that appears on no page but
-                    // still uses up a number, which keeps later tags aligned with list order.
-                    index++;
                 }
+                // The index advances for every entry, nulls and module types that match no case
+                // included (such a channel gets a button that appears on no page), which keeps
+                // later tags aligned with list order.
+                index++;
             }
         }
 

@@ -25,6 +25,12 @@ using Config = VALBERA.Core.Settings.MultiChannelConfig;
 
 namespace VALBERA.Tests.Apps
 {
+    class SensorInputChannel : BaseChannel
+    {
+        public SensorInputChannel() : base(Guid.NewGuid(), "Ext", FunctionType.EM_mA, null, null) { }
+        public override ModuleType ModuleType { get { return ModuleType.External; } }
+    }
+
     [Collection("UI")]
     public class MultiChannelControllerTests
     {
@@ -156,6 +162,21 @@ namespace VALBERA.Tests.Apps
                 Config.Name = name;
                 Config.Guid = guid;
                 ChannelManager.Entity.Mode = mode;
+            }
+        }
+
+        /// <summary>
+        /// The channel picked is the one at its place in the list passed in, empty entries
+        /// before it included.
+        /// </summary>
+        [Fact]
+        public void TheChannelPickerAnswersThePickedChannelsPlaceInTheList()
+        {
+            using (ChannelSelectionForm form = new ChannelSelectionForm(new List<BaseChannel> { null, new SensorInputChannel() }))
+            {
+                Control button = ((Control)AppUi.Field(form, "_ExtPage")).Controls[0];
+                typeof(ChannelSelectionForm).GetMethod("btn_Tapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { button, EventArgs.Empty });
+                Assert.Equal(1, form.SelectedIndex);
             }
         }
 
