@@ -100,12 +100,12 @@ namespace VALBERA.BGM111V2.Common
         public static extern StatusCode GetIdentityAddress(ref bd_addr address, ref byte type);
 
         /// <summary>
-        /// The data array is sent in and read back by reference. On return, data_len holds the
+        /// The native code fills the caller's data array in place. On return, data_len holds the
         /// number of bytes written.
         /// </summary>
         [DllImport(PATH, EntryPoint = "sl_bt_system_get_random_data")]
         public static extern StatusCode GetRandomData(byte length, uint max_data_size,
-               ref uint data_len, [MarshalAs(UnmanagedType.LPArray), In, Out]ref byte[] data);
+               ref uint data_len, [MarshalAs(UnmanagedType.LPArray), In, Out]byte[] data);
 
         [DllImport(PATH, EntryPoint = "sl_bt_system_data_buffer_write")]
         public static extern StatusCode DataBufferWrite(uint data_len,
