@@ -625,11 +625,12 @@ namespace VALBERA.App.Task.Creation
                     {
                         HartService.Entity.StartToReadHart(false);
                         // The callback blocks inside the waiting box until the connected handler
-                        // signals. Any result other than OK ends the method.
+                        // signals the search's end; OK only when it found a device. Any result
+                        // other than OK ends the method.
                         var result = IWaitingMessageBox.Show(StringsManager.GetString("HARTConnectting"), "HART", (msgBox) =>
                         {
                             _hartConnectedEvent.WaitOne();
-                            return DialogResult.OK;
+                            return HartService.Entity.IsHartConnected ? DialogResult.OK : DialogResult.Abort;
                         });
                         if (result != DialogResult.OK)   //启动连接失败，此处没有DialogResult.OK，取消和失败都直接返回，退出函数
                         {
@@ -677,9 +678,9 @@ namespace VALBERA.App.Task.Creation
 
         void Entity_OnHartDeviceConnected(HartUniversalDevice sender, bool connected)
         {
-            // Disconnect notifications are ignored. Only a connection releases the polling wait.
-            if (connected)
-                _hartConnectedEvent.Set();
+            // A search reports its end either way (a device found, or none); both release the
+            // polling wait.
+            _hartConnectedEvent.Set();
         }
 
         /// <summary>
