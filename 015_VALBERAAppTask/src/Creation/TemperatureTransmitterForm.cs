@@ -1064,11 +1064,11 @@ namespace VALBERA.App.Task.Creation
                 if ((DialogResult)HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
                 {
                     HartService.Entity.StartToReadHart();
-                    // WaitOne has no timeout and returns only after Entity_OnHartDeviceConnected
-                    // reports connected. The AutoResetEvent clears itself as soon as this wait is
-                    // released.
+                    // WaitOne returns once Entity_OnHartDeviceConnected reports the search's end;
+                    // OK only when it found a device. The AutoResetEvent clears itself as soon as
+                    // this wait is released.
                     if (IWaitingMessageBox.Show(StringsManager.GetString("HARTConnectting"), "HART",
-                        (IWaitingMessageBox msgBox) => { _hartConnectedEvent.WaitOne(); return DialogResult.OK; })
+                        (IWaitingMessageBox msgBox) => { _hartConnectedEvent.WaitOne(); return HartService.Entity.IsHartConnected ? DialogResult.OK : DialogResult.Abort; })
                         != DialogResult.OK)
                     {
                         return;
@@ -1102,12 +1102,12 @@ namespace VALBERA.App.Task.Creation
         }
 
         /// <summary>
-        /// Only a successful connection releases the waiting box; disconnects are ignored.
+        /// A search reports its end either way (a device found, or none); both release the
+        /// waiting box.
         /// </summary>
         private void Entity_OnHartDeviceConnected(HartUniversalDevice sender, bool connected)
         {
-            if (connected)
-                _hartConnectedEvent.Set();
+            _hartConnectedEvent.Set();
         }
 
         /// <summary>
@@ -1138,7 +1138,7 @@ namespace VALBERA.App.Task.Creation
                     }
                     HartService.Entity.StartToReadHart();
                     if (IWaitingMessageBox.Show(StringsManager.GetString("HARTConnectting"), "HART",
-                        (IWaitingMessageBox msgBox) => { _hartConnectedEvent.WaitOne(); return DialogResult.OK; })
+                        (IWaitingMessageBox msgBox) => { _hartConnectedEvent.WaitOne(); return HartService.Entity.IsHartConnected ? DialogResult.OK : DialogResult.Abort; })
                         != DialogResult.OK)
                     {
                         return false;

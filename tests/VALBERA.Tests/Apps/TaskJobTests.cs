@@ -17,6 +17,7 @@ using VALBERA.Documenting.Instruments;
 using VALBERA.Documenting.Search;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;
+using VALBERA.Module.ElectricM.Hart;
 using VALBERA.Module.Functions;
 using VALBERA.Windows.Forms;
 using Xunit;
@@ -352,6 +353,46 @@ namespace VALBERA.Tests.Apps
                     stored.Save();
                 }
             });
+        }
+
+        /// <summary>
+        /// HART > Search on a form, confirmed in the polling form, with no device on the loop: the
+        /// search ends with the service's report that it found none (as its search gives it), and
+        /// the form's search comes back; false when it is still waiting after 10 s.
+        /// </summary>
+        private static bool HartSearchWithNoDeviceEnds(Form form)
+        {
+            ManualResetEvent ended = new ManualResetEvent(false);
+            form.BeginInvoke(new MethodInvoker(() =>
+            {
+                form.GetType().GetMethod("HARTSearchClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+                ended.Set();
+            }));
+            VALBERA.UI.HART.PollingForm polling = AppUi.WaitFor<VALBERA.UI.HART.PollingForm>();
+            AppUi.Tap(((VALBERA.UI.Components.ucTitleBar)AppUi.Field(polling, "titleBar")).RightButton);
+            WaitUntil(() => polling.IsDisposed, "the polling form did not close");
+            typeof(HartService).GetMethod("RaiseConnected", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(HartService.Entity, new object[] { null, false });
+            return ended.WaitOne(10000);
+        }
+
+        [Fact]
+        public void AHartSearchThatFindsNoDeviceEndsTheWaitForIt()
+        {
+            var opens = new List<Func<Form>>
+            {
+                () => new VALBERA.App.Task.Creation.TemperatureTransmitterForm("TemperatureTransmitter", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
+            };
+            foreach (Func<Form> open in opens)
+            {
+                Form form = null;
+                Thread ui = AppUi.Open(() => { form = open(); form.ShowDialog(); });
+                WaitUntil(() => form != null && form.IsHandleCreated && form.Visible, "the form did not open");
+                Assert.True(HartSearchWithNoDeviceEnds(form), form.GetType().Name);
+                AppUi.Close(form);
+                Assert.True(ui.Join(20000));
+            }
         }
 
         [Fact]
