@@ -539,9 +539,8 @@ namespace VALBERA.App.Task.RunningInfoForm
                 {
                     HartService.Entity.StartToReadHart(true);
 
-                    // The waiting box blocks on _hartConnectedEvent and only returns after
-                    // Entity_OnHartDeviceConnected signals a connection; with no device it keeps
-                    // waiting.
+                    // The waiting box blocks on _hartConnectedEvent and returns once
+                    // Entity_OnHartDeviceConnected signals the search's end, a device found or none.
                     IWaitingMessageBox.Show(StringsManager.GetString("HARTConnectting"), "HART", msgBox => { _hartConnectedEvent.WaitOne(); return DialogResult.OK; });
                 }
             }
@@ -615,14 +614,11 @@ namespace VALBERA.App.Task.RunningInfoForm
             VALBERA.UI.HART.ProcessForm.ShowProcessForm(HartMenu.FindChildMenu("ProcessMenu", HartService.Entity.HART.OnlineHartDDDevice.Menu), false, false);
         }
         /// <summary>
-        /// Only a connect signal releases the waits; a disconnect is ignored.
+        /// A search reports its end either way (a device found, or none); both release the waits.
         /// </summary>
         private void Entity_OnHartDeviceConnected(HartUniversalDevice sender, bool connected)
         {
-            if (connected)
-            {
-                _hartConnectedEvent.Set();
-            }
+            _hartConnectedEvent.Set();
         }
         /// <summary>
         /// 配置HART设备在压力校准时的工作状态
@@ -646,9 +642,9 @@ namespace VALBERA.App.Task.RunningInfoForm
                 else return false;
                 HartService.Entity.StartToReadHart(false);
 
-                // This wait also returns only after a connection signal. The event is an
-                // AutoResetEvent, so one stored signal releases exactly one wait.
-                if (IWaitingMessageBox.Show(StringsManager.GetString("HARTConnectting"), "HART", msgBox => { _hartConnectedEvent.WaitOne(); return DialogResult.OK; }
+                // This wait also returns at the search's end, OK only when it found a device. The
+                // event is an AutoResetEvent, so one stored signal releases exactly one wait.
+                if (IWaitingMessageBox.Show(StringsManager.GetString("HARTConnectting"), "HART", msgBox => { _hartConnectedEvent.WaitOne(); return HartService.Entity.IsHartConnected ? DialogResult.OK : DialogResult.Abort; }
                     ) != DialogResult.OK) return false;
 
                 // The handler is removed in the finally block below as well, so an early return or

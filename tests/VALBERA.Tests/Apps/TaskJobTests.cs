@@ -14,6 +14,7 @@ using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.Helper;
 using VALBERA.Documenting.Instruments;
+using VALBERA.Documenting.Instruments.Valve;
 using VALBERA.Documenting.Search;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;
@@ -380,9 +381,15 @@ namespace VALBERA.Tests.Apps
         [Fact]
         public void AHartSearchThatFindsNoDeviceEndsTheWaitForIt()
         {
+            TRange input = new TRange("", 5, 2, 0, 100, GeneralUnit.Percent);
+            TRange output = new TRange("", 5, 4, 4, 20, ElectricUnit.mA);
+            ValveOpening valve = new ValveOpening("VO-1", "V1", "", "", "", "", "", CreationFlag.Created, input, output,
+                new TStandardXferFunction(XferFunType.Linear, input, output), Accuracy(input, 0.5), null, TGroup.RootGroup.ID, 0, null,
+                TransmitterType.HART, HARTProcessType.PV);
             var opens = new List<Func<Form>>
             {
                 () => new VALBERA.App.Task.Creation.TemperatureTransmitterForm("TemperatureTransmitter", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
+                () => new VALBERA.App.Task.RunningInfoForm.ValveOpeningRunInfoForm(new TTask(valve)),
             };
             foreach (Func<Form> open in opens)
             {
