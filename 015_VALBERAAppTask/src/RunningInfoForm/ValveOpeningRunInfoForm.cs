@@ -537,10 +537,11 @@ namespace VALBERA.App.Task.RunningInfoForm
 
                 if (PollingForm.ShowBox() == DialogResult.OK)
                 {
-                    HartService.Entity.StartToReadHart(true);
+                    HartService.Entity.StartToReadHart(false);
 
                     // The waiting box blocks on _hartConnectedEvent and returns once
-                    // Entity_OnHartDeviceConnected signals the search's end, a device found or none.
+                    // Entity_OnHartDeviceConnected signals the search's end, a device found or none;
+                    // a device already connected is read again and signalled the same way.
                     IWaitingMessageBox.Show(StringsManager.GetString("HARTConnectting"), "HART", msgBox => { _hartConnectedEvent.WaitOne(); return DialogResult.OK; });
                 }
             }
