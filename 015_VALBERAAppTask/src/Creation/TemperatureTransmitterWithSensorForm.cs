@@ -1056,8 +1056,8 @@ namespace VALBERA.App.Task.Creation
         {
             try
             {
-                // Subscribed before polling starts, so the connected callback can set
-                // _hartConnectedEvent for the wait below.
+                // Subscribed before polling starts, so the callback that reports the search's end
+                // can set _hartConnectedEvent for the wait below.
                 HartService.Entity.OnHartDeviceConnected += this.Entity_OnHartDeviceConnected;
                 this.LoadHARTChannel();
                 if ((DialogResult)HartFormManager.ShowHartForms("PollingForm") == DialogResult.OK)
@@ -1068,7 +1068,7 @@ namespace VALBERA.App.Task.Creation
                             msgBox =>
                             {
                                 _hartConnectedEvent.WaitOne();
-                                return DialogResult.OK;
+                                return HartService.Entity.IsHartConnected ? DialogResult.OK : DialogResult.Abort;
                             }) != DialogResult.OK)
                         return;
                 }
@@ -1078,6 +1078,11 @@ namespace VALBERA.App.Task.Creation
             catch (Exception ex)
             {
                 SelreFen.IO.Log.LogHelper.WriteDebug(typeof(TemperatureTransmitterWithSensorForm), ex.StackTrace);
+            }
+            finally
+            {
+                // A search that found no device returns early; the handler still goes.
+                HartService.Entity.OnHartDeviceConnected -= this.Entity_OnHartDeviceConnected;
             }
         }
 
@@ -1104,8 +1109,8 @@ namespace VALBERA.App.Task.Creation
 
         private void Entity_OnHartDeviceConnected(HartUniversalDevice sender, bool connected)
         {
-            if (connected)
-                _hartConnectedEvent.Set();
+            // A search reports its end either way (a device found, or none); both release the wait.
+            _hartConnectedEvent.Set();
         }
 
         private bool ConfigHART()
@@ -1129,13 +1134,13 @@ namespace VALBERA.App.Task.Creation
                         return false;
                
                     HartService.Entity.StartToReadHart(false);
-                    // WaitOne has no timeout, so the lambda returns only after
-                    // Entity_OnHartDeviceConnected sets the event.
+                    // The lambda returns once Entity_OnHartDeviceConnected reports the search's
+                    // end; OK only when it found a device.
                     if (IWaitingMessageBox.Show(Resources.StringsManager.GetString("HARTConnectting"), "HART",
                             msgBox =>
                             {
                                 _hartConnectedEvent.WaitOne();
-                                return DialogResult.OK;
+                                return HartService.Entity.IsHartConnected ? DialogResult.OK : DialogResult.Abort;
                             }) != DialogResult.OK)
                         return false;
                

@@ -616,7 +616,7 @@ namespace VALBERA.App.Task.Creation
                     if (IWaitingMessageBox.Show(Resources.StringsManager.GetString("HARTConnectting"), "HART", (msgBox) =>
                     {
                         _hartConnectedEvent.WaitOne();
-                        return DialogResult.OK;
+                        return Hart.HartService.Entity.IsHartConnected ? DialogResult.OK : DialogResult.Abort;
                     }) != DialogResult.OK) return;
 
                 }
@@ -649,8 +649,8 @@ namespace VALBERA.App.Task.Creation
         AutoResetEvent _hartConnectedEvent = new AutoResetEvent(false);
         void Entity_OnHartDeviceConnected(HartUniversalDevice sender, bool connected)
         {
-            if (connected)
-                this._hartConnectedEvent.Set();
+            // A search reports its end either way (a device found, or none); both release the wait.
+            this._hartConnectedEvent.Set();
         }
 
         #region FFPA

@@ -389,6 +389,8 @@ namespace VALBERA.Tests.Apps
             var opens = new List<Func<Form>>
             {
                 () => new VALBERA.App.Task.Creation.TemperatureTransmitterForm("TemperatureTransmitter", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
+                () => new VALBERA.App.Task.Creation.TemperatureTransmitterWithSensorForm("TemperatureTransmitterWithSensor", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
+                () => new VALBERA.App.Task.Creation.TransmitterForm("PressureTransmitter", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
                 () => new VALBERA.App.Task.RunningInfoForm.ValveOpeningRunInfoForm(new TTask(valve)),
             };
             foreach (Func<Form> open in opens)
