@@ -405,6 +405,21 @@ namespace VALBERA.Tests.Apps
         }
 
         [Fact]
+        public void ASwitchChannelShowsTheStateItsContactReports()
+        {
+            using (var panel = new VALBERA.App.Task.TestForm.Components.ucTestChannel())
+            {
+                var changed = typeof(VALBERA.App.Task.TestForm.Components.ucTestChannel).GetMethod("TestCH_OnSwitchStatusChanged",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                var shown = (ucLabel)AppUi.Field(panel, "lblSwitchStatus");
+                changed.Invoke(panel, new object[] { null, SwitchStatus.Closed, new VALBERA.Module.Base.SwitchAction() });
+                Assert.Same(VALBERA.Resources.ImagesManager.MainScreen.SwitchClosed_Middle, shown.Image);
+                changed.Invoke(panel, new object[] { null, SwitchStatus.Open, new VALBERA.Module.Base.SwitchAction() });
+                Assert.Same(VALBERA.Resources.ImagesManager.MainScreen.SwitchOpen_Middle, shown.Image);
+            }
+        }
+
+        [Fact]
         public void AnErrorDividedInPercentOfTheRangeTakesTheToleranceOfTheSegmentItsInputFallsIn()
         {
             TRange input = new TRange("", 5, 3, 0, 200, PressureUnit.kPa);

@@ -731,7 +731,7 @@ namespace VALBERA.App.Task.TestForm.Components
             UIHelper.UIThread(this.lblValue,
                  delegate()
                  {
-                     this.lblSwitchStatus.Image = status == SwitchStatus.Closed ? ImagesManager.MainScreen.SwitchOpen_Middle : ImagesManager.MainScreen.SwitchClosed_Middle;
+                     this.lblSwitchStatus.Image = status == SwitchStatus.Closed ? ImagesManager.MainScreen.SwitchClosed_Middle : ImagesManager.MainScreen.SwitchOpen_Middle;
                  },
                  delegate() { if (_testCH != null) _testCH.OnSwitchStatusChanged -= new TestChannel.OnSwitchStatusChangeHandler(TestCH_OnSwitchStatusChanged); }
                  );
