@@ -993,8 +993,8 @@ namespace VALBERA.App.Task.TestForm
             foreach (var item in lists) if (max < item.Count) max = item.Count;
 
 
-            var _DeadbandMin = (UUT as TemperatureSwitch).DeadbandMin;
-            var _DeadbandMax = (UUT as TemperatureSwitch).DeadbandMax;
+            var _DeadbandMin = UUT is TemperatureSwitch ? (UUT as TemperatureSwitch).DeadbandMin : (UUT as LimitSwitch).DeadbandMin;
+            var _DeadbandMax = UUT is TemperatureSwitch ? (UUT as TemperatureSwitch).DeadbandMax : (UUT as LimitSwitch).DeadbandMax;
             double avg = 0;
             // With Switching, "on" is the close average and "off" is the open average. Any other
             // action type swaps them. The out value `avg` is overwritten by the second call, so
