@@ -14,9 +14,11 @@ using VALBERA.Documenting.DataAccess;
 using VALBERA.Documenting.Error;
 using VALBERA.Documenting.Helper;
 using VALBERA.Documenting.Instruments;
+using VALBERA.Documenting.Instruments.Valve;
 using VALBERA.Documenting.Search;
 using VALBERA.Module.BaseChannels;
 using VALBERA.Module.Common;
+using VALBERA.Module.ElectricM.Hart;
 using VALBERA.Module.Functions;
 using VALBERA.Windows.Forms;
 using Xunit;
@@ -352,6 +354,69 @@ namespace VALBERA.Tests.Apps
                     stored.Save();
                 }
             });
+        }
+
+        /// <summary>
+        /// HART > Search on a form, confirmed in the polling form, with no device on the loop: the
+        /// search ends with the service's report that it found none (as its search gives it), and
+        /// the form's search comes back; false when it is still waiting after 10 s.
+        /// </summary>
+        private static bool HartSearchWithNoDeviceEnds(Form form)
+        {
+            ManualResetEvent ended = new ManualResetEvent(false);
+            form.BeginInvoke(new MethodInvoker(() =>
+            {
+                form.GetType().GetMethod("HARTSearchClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+                ended.Set();
+            }));
+            VALBERA.UI.HART.PollingForm polling = AppUi.WaitFor<VALBERA.UI.HART.PollingForm>();
+            AppUi.Tap(((VALBERA.UI.Components.ucTitleBar)AppUi.Field(polling, "titleBar")).RightButton);
+            WaitUntil(() => polling.IsDisposed, "the polling form did not close");
+            typeof(HartService).GetMethod("RaiseConnected", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(HartService.Entity, new object[] { null, false });
+            return ended.WaitOne(10000);
+        }
+
+        [Fact]
+        public void AHartSearchThatFindsNoDeviceEndsTheWaitForIt()
+        {
+            TRange input = new TRange("", 5, 2, 0, 100, GeneralUnit.Percent);
+            TRange output = new TRange("", 5, 4, 4, 20, ElectricUnit.mA);
+            ValveOpening valve = new ValveOpening("VO-1", "V1", "", "", "", "", "", CreationFlag.Created, input, output,
+                new TStandardXferFunction(XferFunType.Linear, input, output), Accuracy(input, 0.5), null, TGroup.RootGroup.ID, 0, null,
+                TransmitterType.HART, HARTProcessType.PV);
+            var opens = new List<Func<Form>>
+            {
+                () => new VALBERA.App.Task.Creation.TemperatureTransmitterForm("TemperatureTransmitter", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
+                () => new VALBERA.App.Task.Creation.TemperatureTransmitterWithSensorForm("TemperatureTransmitterWithSensor", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
+                () => new VALBERA.App.Task.Creation.TransmitterForm("PressureTransmitter", VALBERA.App.Task.Creation.CreationMode.NEW, null, TGroup.RootGroup.ID),
+                () => new VALBERA.App.Task.RunningInfoForm.ValveOpeningRunInfoForm(new TTask(valve)),
+            };
+            foreach (Func<Form> open in opens)
+            {
+                Form form = null;
+                Thread ui = AppUi.Open(() => { form = open(); form.ShowDialog(); });
+                WaitUntil(() => form != null && form.IsHandleCreated && form.Visible, "the form did not open");
+                Assert.True(HartSearchWithNoDeviceEnds(form), form.GetType().Name);
+                AppUi.Close(form);
+                Assert.True(ui.Join(20000));
+            }
+        }
+
+        [Fact]
+        public void ASwitchChannelShowsTheStateItsContactReports()
+        {
+            using (var panel = new VALBERA.App.Task.TestForm.Components.ucTestChannel())
+            {
+                var changed = typeof(VALBERA.App.Task.TestForm.Components.ucTestChannel).GetMethod("TestCH_OnSwitchStatusChanged",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                var shown = (ucLabel)AppUi.Field(panel, "lblSwitchStatus");
+                changed.Invoke(panel, new object[] { null, SwitchStatus.Closed, new VALBERA.Module.Base.SwitchAction() });
+                Assert.Same(VALBERA.Resources.ImagesManager.MainScreen.SwitchClosed_Middle, shown.Image);
+                changed.Invoke(panel, new object[] { null, SwitchStatus.Open, new VALBERA.Module.Base.SwitchAction() });
+                Assert.Same(VALBERA.Resources.ImagesManager.MainScreen.SwitchOpen_Middle, shown.Image);
+            }
         }
 
         [Fact]
