@@ -266,8 +266,8 @@ namespace VALBERA.Module.Temperature.Channels {
             ItemCode = (byte)0x06;
 
             // The sensor is looked up first among the built-in thermocouples and then, when
-            // enabled, in the sensor library by case-insensitive exact name. If both fail, Sensor
-            // stays null and the next line throws.
+            // enabled, in the sensor library by case-insensitive exact name. If both fail, the
+            // channel takes type K, the profile's default.
             Sensor = TC.GetTCByName(TMChannelProfile.MTCName);
             if(Sensor == null && ApplicationsConfig.SensorLibraryEnable) {
                 SensorLib.SearchCondition condi = new SensorLib.SearchCondition();
@@ -286,6 +286,9 @@ namespace VALBERA.Module.Temperature.Channels {
                 if(uuttc != null) {
                     Sensor = SensorInfosMgr.GetSensor(uuttc);
                 }
+            }
+            if(Sensor == null) {
+                Sensor = TC.K;
             }
             Unit eUnit = Units.GetUnitById(Sensor.ElectricalUnitId);
 

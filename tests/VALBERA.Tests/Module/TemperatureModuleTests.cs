@@ -88,6 +88,22 @@ namespace VALBERA.Tests.Module
         }
 
         [Fact]
+        public void ATCChannelWhoseStoredSensorIsGoneMeasuresWithTypeK()
+        {
+            string stored = VALBERA.Module.Temperature.Channels.TMChannelProfile.MTCName;
+            try
+            {
+                VALBERA.Module.Temperature.Channels.TMChannelProfile.MTCName = "Deleted library TC";
+                var tc = new VALBERA.Module.Temperature.Channels.TC_MChannel();
+                Assert.Same(global::SelreFen.Formulae.Temperature.TCS.TC.K, tc.Sensor);
+            }
+            finally
+            {
+                VALBERA.Module.Temperature.Channels.TMChannelProfile.MTCName = stored;
+            }
+        }
+
+        [Fact]
         public void AFixedCJCReadsTheTemperatureItWasBuiltWith()
         {
             var cjc = new VALBERA.Module.Temperature.Channels.CJCChannel(VALBERA.Module.ChannelConfigs.CJCType.Fixed, 25, 2, "Pt100_385", VALBERA.Module.Common.Wires.Three);
