@@ -216,7 +216,15 @@ namespace RecoveryMonitor
                 // Cleared before Process.Start, so the path is used at most once even if the start
                 // throws.
                 RecoveryMonitorConfig.AutoRunPath = "";
-                Process.Start(start);
+                try
+                {
+                    Process.Start(start);
+                }
+                catch (Exception)
+                {
+                    // A program that can't be started is found not running by the watchdog's
+                    // check, which then starts recovery.
+                }
             }
         }
 

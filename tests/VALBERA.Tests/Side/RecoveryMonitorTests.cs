@@ -11,9 +11,12 @@ namespace VALBERA.Tests.Side
         const string ConfigPath = "/SD Card/Autorun/RecoveryMonitor.Config";
 
         // The watchdog starts the recovery tool when neither the app nor the boot program runs,
-        // by its config's path as the device writes it (backslashes).
-        [Fact]
-        public void TheRecoveryToolStartsWhenTheAppDoesNotRun()
+        // by its config's path as the device writes it (backslashes); also when the app to start
+        // is missing.
+        [Theory]
+        [InlineData("")]
+        [InlineData("missing.exe")]
+        public void TheRecoveryToolStartsWhenTheAppDoesNotRun(string app)
         {
             string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             string marker = Path.Combine(root, "started");
@@ -29,7 +32,7 @@ namespace VALBERA.Tests.Side
                     "class P { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", System.AppDomain.CurrentDomain.BaseDirectory); } }").Errors);
                 string name = Path.GetFileName(root);
                 File.WriteAllText(ConfigPath, "[General]\nCheckWaitTime=200\nAppName=" + name + "app\nBootName="
-                    + name + "boot\nRecoveryPath=" + tool.Replace('/', '\\') + "\n");
+                    + name + "boot\nRecoveryPath=" + tool.Replace('/', '\\') + "\nAutoRunPath=" + (app == "" ? "" : Path.Combine(root, app)) + "\n");
 
                 RunMonitor();
 
@@ -82,6 +85,8 @@ namespace VALBERA.Tests.Side
             string exe = Path.Combine(Path.GetDirectoryName(typeof(RecoveryMonitorTests).Assembly.Location), "RecoveryMonitor.exe");
             ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\" " + string.Join(" ", args));
             start.UseShellExecute = false;
+            // beside the update.exe stand-in, which starting the app calls first
+            start.WorkingDirectory = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(exe), "../../../out"));
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process monitor = Process.Start(start))
                 Assert.True(monitor.WaitForExit(20000));
