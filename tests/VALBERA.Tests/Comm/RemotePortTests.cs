@@ -226,6 +226,14 @@ namespace VALBERA.Tests.Comm
             Assert.Equal("-272,\"TextDataNotAllowed;SOUN:VOL loud\"", Ask(client, "SYST:ERR?"));
             Assert.Equal("40", Ask(client, "SOUN:VOL?"));
 
+            // A brightness whose scale word is misspelled is refused; the backlight keeps its level.
+            Assert.Equal("60", Ask(client, "DISP:BRIG Percentage,60;DISP:BRIG? Percentage"));
+            ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("DISP:BRIG Percent,50"), client);
+            Assert.Equal("-272,\"TextDataNotAllowed;DISP:BRIG Percent,50\"", Ask(client, "SYST:ERR?"));
+            Assert.Equal("60", Ask(client, "DISP:BRIG? Percentage"));
+            ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("DISP:BRIG? Percent"), client);
+            Assert.Equal("-272,\"TextDataNotAllowed;DISP:BRIG? Percent\"", Ask(client, "SYST:ERR?"));
+
             // HART commands need the measure module's HART channel, the calibrator's its screen.
             ScpiListener.Entity.WriteToCommandBuffer(Encoding.UTF8.GetBytes("HART:DEVices?"), client);
             Assert.Equal("-228,\"CanNotExecuteWithCurrentState;HART:DEVices?\"", Ask(client, "SYST:ERR?"));

@@ -168,8 +168,6 @@ namespace VALBERA.SCPI
         {
             string Result = string.Empty;
             uint Brightness = SystemSettings.Brightness;
-            // Any first parameter other than "Percentage" or "Value" leaves Result empty, and an
-            // empty string is still written and reported as success.
             if (commandInfo.ParamInfo[0].Value == "Percentage")
             {
                 Result = string.Format("{0}", Brightness);
@@ -179,6 +177,11 @@ namespace VALBERA.SCPI
                 // Brightness is kept as a percent; the "Value" form maps it linearly onto
                 // 2000..65535. Example: 50% gives 50/100*63535+2000 = 33767.5.
                 Result = string.Format("{0}", Math.Round((float)Brightness / 100 * 63535 + 2000, 2));
+            }
+            else
+            {
+                AddMessageToErrorQueue(ExecutionError.TextDataNotAllowed, commandInfo);
+                return false;
             }
             ScpiListener.Entity.WriteToOutBuffer(Result);
             return true;
@@ -203,8 +206,6 @@ namespace VALBERA.SCPI
                 return false;
             }
 
-            // If the mode word is neither "Percentage" nor "Value", NewBrightness stays 0 and the
-            // backlight is set to 0%.
             uint NewBrightness = 0;
             if (commandInfo.ParamInfo[0].Value == "Percentage")
             {
@@ -226,6 +227,11 @@ namespace VALBERA.SCPI
                     NewBrightness = 0;
                 else
                     NewBrightness = (uint)Percent;
+            }
+            else
+            {
+                AddMessageToErrorQueue(ExecutionError.TextDataNotAllowed, commandInfo);
+                return false;
             }
             // The setting is stored only after the backlight accepted the new level, so the saved
             // value never differs from what the hardware was given.
