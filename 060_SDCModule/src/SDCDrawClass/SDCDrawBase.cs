@@ -521,7 +521,7 @@ namespace SDCModule.SDCDrawClass
                         // Each spanned column is marked as used down to the item's last row.
                         int height = maxRow[cursor.xPoint - 1] + o.ObjectLocation.DrawSize.yPoint;
 
-                        for (widthIndex = 1, i = cursor.xPoint - 1; widthIndex <= o.ObjectLocation.DrawSize.xPoint; widthIndex++, i++)
+                        for (widthIndex = 1, i = cursor.xPoint - 1; widthIndex <= leaf.DrawSize.xPoint; widthIndex++, i++)
                         {
                             maxRow[i] = height;
                         }

@@ -40,5 +40,28 @@ namespace VALBERA.Tests.SDC
             // the newline raised all five columns, so the menu takes the full width
             Assert.Equal(new ControlPoint(5, 3), menu.ObjectLocation.DrawSize);
         }
+
+        class WideVariable : SDCDrawVariable
+        {
+            public WideVariable(SDCDrawBase parent) : base(parent) { }
+
+            public override void FillSize()
+            {
+                LeafData location = ObjectLocation;
+                location.DrawSize = new ControlPoint(6, 1);
+                ObjectLocation = location;
+            }
+        }
+
+        [Fact]
+        public void AnItemWiderThanFiveColumnsInColumnOneIsCutToFive()
+        {
+            var menu = new SDCDrawMenu(null);
+            menu.DrawList.Add(new WideVariable(menu));
+            menu.FillSize();
+
+            Assert.Equal(new ControlPoint(5, 1), menu.DrawList[0].ObjectLocation.DrawSize);
+            Assert.Equal(new ControlPoint(5, 1), menu.ObjectLocation.DrawSize);
+        }
     }
 }
