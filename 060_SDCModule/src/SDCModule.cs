@@ -1517,8 +1517,8 @@ namespace SDCModule
                 delegateGCHandleList.Add(GCHandle.Alloc(CommunicationSupport.NotifyCommErrorResponseCodeSyncEvent, GCHandleType.Pinned));
                 ret &= RegisterNotifyCommErrorResponseCodeSyncEventHandler(CommunicationSupport.NotifyCommErrorResponseCodeSyncEvent);
 
-                delegateGCHandleList.Add(GCHandle.Alloc(CommunicationSupport.NotifyCommErrorResponseCodeSyncEvent, GCHandleType.Pinned));
-                ret &= RegisterNotifyErrorResponseCodeSyncEventHandler(CommunicationSupport.NotifyCommErrorResponseCodeSyncEvent);
+                delegateGCHandleList.Add(GCHandle.Alloc(CommunicationSupport.NotifyErrorResponseCodeSyncEvent, GCHandleType.Pinned));
+                ret &= RegisterNotifyErrorResponseCodeSyncEventHandler(CommunicationSupport.NotifyErrorResponseCodeSyncEvent);
 
                 delegateGCHandleList.Add(GCHandle.Alloc(CommunicationSupport.NotifyHostNoResponseSyncEvent, GCHandleType.Pinned));
                 ret &= RegisterNotifyHostNoResponseSyncEventHandler(CommunicationSupport.NotifyHostNoResponseSyncEvent);
@@ -1714,7 +1714,7 @@ namespace SDCModule
             [MarshalAs(UnmanagedType.FunctionPtr)] NotifyCommErrorResponseCodeSyncEventHandler notifyCommErrorResponseCodeSyncEvent);
         [DllImport("SDCDll.dll")]
         protected static extern bool RegisterNotifyErrorResponseCodeSyncEventHandler(
-            [MarshalAs(UnmanagedType.FunctionPtr)] NotifyCommErrorResponseCodeSyncEventHandler notifyCommErrorResponseCodeSyncEvent);
+            [MarshalAs(UnmanagedType.FunctionPtr)] NotifyErrorResponseCodeSyncEventHandler notifyErrorResponseCodeSyncEvent);
         [DllImport("SDCDll.dll")]
         protected static extern bool RegisterNotifyHostNoResponseSyncEventHandler(
             [MarshalAs(UnmanagedType.FunctionPtr)] NotifyHostNoResponseSyncEventHandler notifyHostNoResponseSyncEvent);
