@@ -133,7 +133,7 @@ namespace VALBERA.Windows.Forms
             }
             private bool ShouldSerializeIsScientificNum()
             {
-                return !this.IsScientificNum;
+                return this.IsScientificNum;
             }
 
             private bool isExponent
