@@ -102,6 +102,7 @@ namespace VALBERA.Windows.Forms
                             break;
                         case TextStyle.IPAddress:
                             _buttons[10].Enabled = false;                            
+                            _buttons[11].Enabled = true;
                             _buttons[15].Enabled = false;
                             break;
                         default:

@@ -165,6 +165,24 @@ namespace VALBERA.Tests.UI
         }
 
         [Fact]
+        public void AnIPAddressPadTypesThePointAndAScientificPadIsKeptByTheDesigner()
+        {
+            using (var form = new Form())
+            {
+                var pad = new PressablePad();
+                var keys = new System.Collections.Generic.List<Keys>();
+                pad.OnPadKeyPressed += (text, key) => keys.Add(key);
+                form.Controls.Add(pad);
+                pad.Style = TextStyle.Integer;
+                pad.Style = TextStyle.IPAddress;
+                pad.Press(300, 290);
+                Assert.Equal(new[] { Keys.Decimal }, keys.ToArray());
+                pad.IsScientificNum = true;
+                Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(pad)["IsScientificNum"].ShouldSerializeValue(pad));
+            }
+        }
+
+        [Fact]
         public void TheKeypadMovesTheSelectionAlongRowsAndColumnsAndWrapsAround()
         {
             using (var screen = new NavigableScreen())
