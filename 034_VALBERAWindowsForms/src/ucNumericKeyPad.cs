@@ -184,7 +184,7 @@ namespace VALBERA.Windows.Forms
 
             /// <summary>
             /// Layout and image choice are rebuilt on every resize and when the pad is put in its
-            /// form (OnParentChanged), which is when the images are first loaded.
+            /// parent (OnParentChanged), which is when the images are first loaded.
             /// </summary>
             protected override void OnResize(EventArgs e)
             {
@@ -200,9 +200,9 @@ namespace VALBERA.Windows.Forms
 
             private void InitializeComponents()
             {
-                // Skips layout until the control sits in a form, except in the designer; before
+                // Skips layout until the control sits in a parent, except in the designer; before
                 // that the images stay null and OnPaint must not run.
-                if (!IsDesignMode && TopLevelControl == null)
+                if (!IsDesignMode && Parent == null)
                     return;
 
                 // Assigning Size here re-enters OnResize, which calls this method again.

@@ -183,6 +183,19 @@ namespace VALBERA.Tests.UI
         }
 
         [Fact]
+        public void ThePadOfAMethodsNumberEntryDrawsOnceItsPanelIsInAForm()
+        {
+            using (var form = new Form())
+            using (var bitmap = new Bitmap(480, 381))
+            {
+                var box = new VALBERA.SDCControls.Forms.SDCNumericEditBox();
+                form.Controls.Add(box);
+                Control pad = box.ucNumericKeyPadNew1;
+                Assert.Null(Record.Exception(() => pad.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size))));
+            }
+        }
+
+        [Fact]
         public void TheKeypadMovesTheSelectionAlongRowsAndColumnsAndWrapsAround()
         {
             using (var screen = new NavigableScreen())
