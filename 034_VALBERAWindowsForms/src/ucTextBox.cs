@@ -955,7 +955,7 @@ namespace VALBERA.Windows.Forms
                     
                     SizeF f = gImage.MeasureString(right, font);
 
-                    string leftt = GetMultiText(gImage, right, Font, Width);
+                    string leftt = GetMultiText(gImage, p.Substring(0, InputIndex + 1), Font, Width);
 
                     string[] ss = leftt.Split('\n');
 
