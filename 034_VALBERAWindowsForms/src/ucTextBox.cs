@@ -754,7 +754,7 @@ namespace VALBERA.Windows.Forms
             }
             if (Text.Length > 0)
             {
-                if (Style != TextStyle.Password)
+                if (Style != TextStyle.Password && Style != TextStyle.IntegerPassword)
                 {
                     string t = this.Text;
                     SizeF sz = g.MeasureString(t, Font);
@@ -1349,7 +1349,7 @@ namespace VALBERA.Windows.Forms
                 code();
                 //重建光标
                 Graphics g = CreateGraphics();
-                if (Style != TextStyle.Password)
+                if (Style != TextStyle.Password && Style != TextStyle.IntegerPassword)
                     DrawCaret(g, Text, Font);
                 g.Dispose();
 
