@@ -743,7 +743,7 @@ namespace VALBERA.Windows.Forms
                     (Height - DeleteAllIconBmp.Width) / 2);
             }
             #endregion
-            if (hint != string.Empty)
+            if (hint != string.Empty && Text.Length == 0)
             {
                 Font fotH = new Font("Arial", 20f);
                 

@@ -196,6 +196,34 @@ namespace VALBERA.Tests.UI
         }
 
         [Fact]
+        public void ATextBoxDropsItsHintOnceTypedInAndMasksAnIntegerPassword()
+        {
+            Func<ucTextBox, Bitmap> draw = box =>
+            {
+                var bmp = new Bitmap(box.Width, box.Height);
+                box.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+                return bmp;
+            };
+            // the hint sits at the top, typed text at the bottom of this tall box
+            using (var box = new ucTextBox { Size = new Size(440, 200), Hint = "Hint" })
+            {
+                Func<int> inked = () =>
+                {
+                    using (Bitmap bmp = draw(box))
+                        return Enumerable.Range(0, 440 * 45).Count(i => bmp.GetPixel(i % 440, i / 440) != bmp.GetPixel(0, 0));
+                };
+                Assert.NotEqual(0, inked());
+                box.Text = "12";
+                Assert.Equal(0, inked());
+            }
+            using (var password = new ucTextBox { Size = new Size(300, 80), Style = TextStyle.Password, Text = "1234" })
+            using (var integer = new ucTextBox { Size = new Size(300, 80), Style = TextStyle.IntegerPassword, Text = "1234" })
+            using (Bitmap a = draw(password))
+            using (Bitmap b = draw(integer))
+                Assert.True(Enumerable.Range(0, 300 * 80).All(i => a.GetPixel(i % 300, i / 300) == b.GetPixel(i % 300, i / 300)));
+        }
+
+        [Fact]
         public void TheKeypadMovesTheSelectionAlongRowsAndColumnsAndWrapsAround()
         {
             using (var screen = new NavigableScreen())
