@@ -1178,9 +1178,8 @@ namespace VALBERA.App.DataLogger.LoggerEntity
         public Dictionary<int, List<int>> GenerateStatisticDic(double interval, int samples)
         {
             Dictionary<int, List<int>> StatisticDic = new Dictionary<int, List<int>>();
-            // Only time bases up to the current move zoom level are built, so at zoom level 0 the
-            // returned dictionary is empty.
-            int cur30 = this._currentMoveZoomRate;
+            // Every time base up to the top zoom level is built, as in the private overload.
+            int cur30 = this._maxMoveZoomRate;
             _statisticSegmentLengthDic = new Dictionary<int, int>();
             List<int> list = new List<int>();
             int samData = XMinScale;

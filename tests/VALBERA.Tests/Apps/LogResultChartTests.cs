@@ -90,5 +90,15 @@ namespace VALBERA.Tests.Apps
             double step = DataPickingManager.GetDimIntervalValue(-22, 15, 5, out start);
             Assert.True(start <= -22 && start + 5 * step >= 15, start + " " + step);
         }
+
+        [Fact]
+        public void TheStatisticBarsAreCountedForEveryTimeBaseBeforeAnyZoom()
+        {
+            // 1000 samples a second apart: 20 s the smallest step, up to four zoom levels.
+            DataPickingManager.Entity.init(1000, 1000, 5);
+            Dictionary<int, List<int>> bars = DataPickingManager.Entity.GenerateStatisticDic(1, 1000);
+            Assert.Equal(4, bars.Count);
+            Assert.True(DataPickingManager.Entity.GetStatisticSegmentLeng() > 0);
+        }
     }
 }
