@@ -392,7 +392,8 @@ namespace VALBERA.App.DataLogger.LoggerEntity
             {
                 // When valid data already exists, the valid start moves later and the nominal
                 // start moves earlier by the block length. Example: valid start 2 and nominal
-                // start 100 with 5 points prepended give 7 and 95.
+                // start 100 with 5 points prepended give 7 and 95. A valid point in the block
+                // then brings the valid start to its own offset in the loop below.
                 oldInfo._validStartIndex += end;
                 oldInfo._nominalStartIndex -= end;
             }
@@ -413,6 +414,8 @@ namespace VALBERA.App.DataLogger.LoggerEntity
                     }
                     else
                     {
+                        // The first valid point of the block comes before the old data's.
+                        if (l < oldInfo._validStartIndex) oldInfo._validStartIndex = l;
                         if (oldInfo._max < point.Y)
                         {
                             oldInfo._max = point.Y;

@@ -58,6 +58,21 @@ namespace VALBERA.Tests.Apps
         }
 
         [Fact]
+        public void PointsPutBeforeASegmentBringItsFirstValidPointForward()
+        {
+            var segment = new SegmentStatisticInfo(-1, 10);
+            segment.AddPoint(new DPoint(10, 5));
+            bool changed;
+            var all = SegmentStatisticInfo.AddInStart(segment, new List<DPoint>
+            {
+                new DPoint(8, double.NaN, "----", DPointType.NaN),
+                new DPoint(9, 3),
+            }, 0, 2, out changed);
+            Assert.Equal(1, all.ValidStartIndex);
+            Assert.Equal(8, all.NominalStartIndex);
+        }
+
+        [Fact]
         public void AResetSegmentCombinesAsAnEmptyOne()
         {
             var first = new SegmentStatisticInfo(2, 0);
