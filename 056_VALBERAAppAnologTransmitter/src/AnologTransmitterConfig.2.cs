@@ -281,7 +281,7 @@ namespace VALBERA.App.AnologTransmitter
                 Profile.SetValue(category, "XferType", (int)transConfig.xferType);
 
                 // The kind is always stored under the pressure section, whatever section the
-                // ranges went to. GetConfig and the Type property both read it from there.
+                // ranges went to. The Type property reads it from there.
                 Profile.SetValue(pressureSection, "tansType", (int)transConfig.tansType);
             }
             catch (Exception)
@@ -300,9 +300,8 @@ namespace VALBERA.App.AnologTransmitter
             {
                 AnologTransmitterConfig config = new AnologTransmitterConfig();
                 string category = null;
-                // Only the section for the requested kind is read. The kind set on the result
-                // comes from the stored value further down, and that value can differ from
-                // transType.
+                // Only the section for the requested kind is read, and the result is of that
+                // kind.
                 switch (transType)
                 {
                     case ConfigForm.TransType.pressureTransmitter:
@@ -413,10 +412,8 @@ namespace VALBERA.App.AnologTransmitter
                 config.OutputUnit = Units.GetUnitByName(Profile.GetValue(category, "OutputUnit"));
                 config.xferType = (XferFunType)int.Parse(Profile.GetValue(category, "XferType"));
 
-                // The kind is read back from the pressure section, not from the section just
-                // loaded. SaveConfig writes it there for every kind, so a profile holds one shared
-                // "last kind" value.
-                config.tansType = (ConfigForm.TransType)int.Parse(Profile.GetValue(pressureSection, "tansType"));
+                // The kind is the one just loaded; the last saved kind is what Type gives.
+                config.tansType = transType;
                 tansConfig = config;
             }
             catch (Exception)

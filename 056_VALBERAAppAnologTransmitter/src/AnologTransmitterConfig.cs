@@ -432,9 +432,8 @@ namespace VALBERA.App.AnologTransmitter
                 // The stored integer is cast to the enum without a range check.
                 analogTransmitterConfig.xferType = (Module.Common.XferFunType)int.Parse(Profile.GetValue(section, "XferType"));
 
-                // The type comes from the last save under pressureSection, not from transType. The
-                // returned config can therefore report a different type than the one requested.
-                analogTransmitterConfig.tansType = (ConfigForm.TransType)int.Parse(Profile.GetValue(pressureSection, "tansType"));
+                // The type is the one just loaded; the last saved type is what Type gives.
+                analogTransmitterConfig.tansType = transType;
                 tansConfig = analogTransmitterConfig;
             }
             catch (Exception)

@@ -51,5 +51,22 @@ namespace VALBERA.Tests.Apps
                 ChannelManager.Entity.Mode = mode;
             }
         }
+
+        [Fact]
+        public void TheRtdConfigReadBackAfterAPressureSaveIsAnRtdConfig()
+        {
+            System.Type type = typeof(ConfigForm).Assembly.GetType("VALBERA.App.AnologTransmitter.AnologTransmitterConfig", true);
+            System.Func<ConfigForm.TransType, ChannelConfig, bool> save = (kind, input) => (bool)type.GetMethod("SaveConfig").Invoke(null, new[]
+            {
+                System.Activator.CreateInstance(type, kind, input, null, 0.0, 100.0, (Unit)TemperatureUnit.C, 4.0, 20.0, (Unit)ElectricUnit.mA, XferFunType.Linear),
+            });
+            Assert.True(save(ConfigForm.TransType.RTDTransmitter, new RTDConfig { Sensor = global::SelreFen.Formulae.Temperature.RTDS.RTD.Pt100_385 }));
+            Assert.True(save(ConfigForm.TransType.pressureTransmitter, new PressureConfig()));
+
+            object[] args = { ConfigForm.TransType.RTDTransmitter, null };
+            Assert.True((bool)type.GetMethod("GetConfig").Invoke(null, args));
+            Assert.IsType<RTDConfig>(type.GetProperty("InConfig").GetValue(args[1]));
+            Assert.Equal(ConfigForm.TransType.RTDTransmitter, type.GetProperty("tansType").GetValue(args[1]));
+        }
     }
 }
