@@ -760,9 +760,9 @@ namespace VALBERA.App.Task.Creation
             // just set. Both use transmitterType as loaded, before the override below.
             RegisterMenuEvent(true);
             InitHartMenu();
-            // When fieldbus or HART support is off, the form treats the transmitter as Basic for
-            // labels and layout.
-            if (!VALBERAHost.FieldbusEnable || !VALBERAHost.HARTEnable)
+            // A bus output the unit cannot use is treated as Basic: any without HART support,
+            // PA and FF without fieldbus support, as the output picker offers them.
+            if ((!VALBERAHost.FieldbusEnable && transmitterType != Documenting.Common.TransmitterType.HART) || !VALBERAHost.HARTEnable)
             {
                 this.transmitterType = Documenting.Common.TransmitterType.Basic;
             }

@@ -407,10 +407,10 @@ namespace VALBERA.App.Task.Creation
 			// them null, and InitHartMenu then throws.
 			RegisterMenuEvent(true);
 			InitHartMenu();
-            // When either fieldbus or HART is disabled on the host, the record is shown as a plain
-            // analog output. The menu handlers were already chosen from the stored type just
-            // above.
-            if(!Settings.VALBERAHost.FieldbusEnable || !Settings.VALBERAHost.HARTEnable)
+            // Without HART on the host, or a PA or FF record without fieldbus, the record is
+            // shown as a plain analog output. The menu handlers were already chosen from the
+            // stored type just above.
+            if((!Settings.VALBERAHost.FieldbusEnable && transmitterType != TransmitterType.HART) || !Settings.VALBERAHost.HARTEnable)
             {
                 transmitterType = TransmitterType.None;
             }

@@ -219,7 +219,7 @@ namespace VALBERA.App.Task.Creation
 
             RegisterMenuEvent(true);
             InitHartMenu();
-            if (!VALBERA.Core.Settings.VALBERAHost.FieldbusEnable||!VALBERA.Core.Settings.VALBERAHost.HARTEnable)
+            if ((!VALBERA.Core.Settings.VALBERAHost.FieldbusEnable && transmitterType != VALBERA.Documenting.Common.TransmitterType.HART)||!VALBERA.Core.Settings.VALBERAHost.HARTEnable)
             {
                 this.transmitterType = VALBERA.Documenting.Common.TransmitterType.Analog;
             }

@@ -420,6 +420,50 @@ namespace VALBERA.Tests.Apps
         }
 
         [Fact]
+        public void AHartTransmitterEditedOnAUnitWithHartButNoFieldbusStaysHart()
+        {
+            var host = new global::SelreFen.IO.Profile.iProfile(VALBERA.Core.FilePath.Profiles + @"\VALBERA.Host");
+            string fieldbus = host.GetValue("Features", "FieldbusEnable");
+            host.SetValue("Features", "FieldbusEnable", false);
+            try
+            {
+                TRange input = new TRange("", 5, 2, 0, 100, TemperatureUnit.C);
+                TRange output = new TRange("", 5, 4, 4, 20, ElectricUnit.mA);
+                TStandardXferFunction xfer = new TStandardXferFunction(XferFunType.Linear, input, output);
+                TRange pressure = new TRange("", 5, 4, 0, 10, PressureUnit.kPa);
+                var opens = new List<Func<Form>>
+                {
+                    () => new VALBERA.App.Task.Creation.TemperatureTransmitterForm("TemperatureTransmitter", VALBERA.App.Task.Creation.CreationMode.EDIT,
+                        new TTask(new TemperatureTransmitter("TT-1", "T1", "", "", "", "", "", CreationFlag.Created, input, output, xfer, Accuracy(input, 0.5), null,
+                            TGroup.RootGroup.ID, 0, null, true, "K", "", false, VALBERA.Module.ChannelConfigs.CJCType.Fixed, "", "", 25f, Wires.Two,
+                            TransmitterType.HART, HARTProcessType.PV)), TGroup.RootGroup.ID),
+                    () => new VALBERA.App.Task.Creation.TemperatureTransmitterWithSensorForm("TemperatureTransmitterWithSensor", VALBERA.App.Task.Creation.CreationMode.EDIT,
+                        new TTask(new TemperatureTransmitterWithSensor("TT-2", "T2", "", "", "", "", "", CreationFlag.Created, input, output, xfer, Accuracy(input, 0.5), null,
+                            TGroup.RootGroup.ID, 0, null, true, "K", "", false, VALBERA.Module.ChannelConfigs.CJCType.Fixed, "", "", 25f, Wires.Two,
+                            TransmitterType.HART, HARTProcessType.PV)), TGroup.RootGroup.ID),
+                    () => new VALBERA.App.Task.Creation.TransmitterForm("PressureTransmitter", VALBERA.App.Task.Creation.CreationMode.EDIT,
+                        new TTask(new PressureTransmitter("PT-1", "T1", "", "", "", "", "", CreationFlag.Created, pressure, output,
+                            new TStandardXferFunction(XferFunType.Linear, pressure, output), Accuracy(pressure, 0.5), null, TGroup.RootGroup.ID, 0, null, PressureType.Gauge, TransmitterType.HART, HARTProcessType.PV)), TGroup.RootGroup.ID),
+                };
+                foreach (Func<Form> open in opens)
+                {
+                    Form form = null;
+                    Thread ui = AppUi.Open(() => { form = open(); form.ShowDialog(); });
+                    WaitUntil(() => form != null && form.IsHandleCreated && form.Visible, "the form did not open");
+                    // The type it saves back is the HART the unit can still use.
+                    Assert.Equal(TransmitterType.HART, (TransmitterType)AppUi.Field(form, "transmitterType"));
+                    AppUi.Close(form);
+                    Assert.True(ui.Join(20000));
+                }
+            }
+            finally
+            {
+                if (string.IsNullOrEmpty(fieldbus)) host.DeleteKey("Features", "FieldbusEnable");
+                else host.SetValue("Features", "FieldbusEnable", fieldbus);
+            }
+        }
+
+        [Fact]
         public void AnErrorDividedInPercentOfTheRangeTakesTheToleranceOfTheSegmentItsInputFallsIn()
         {
             TRange input = new TRange("", 5, 3, 0, 200, PressureUnit.kPa);
