@@ -743,7 +743,7 @@ namespace VALBERA.Windows.Forms
                     (Height - DeleteAllIconBmp.Width) / 2);
             }
             #endregion
-            if (hint != string.Empty)
+            if (hint != string.Empty && Text.Length == 0)
             {
                 Font fotH = new Font("Arial", 20f);
                 
@@ -754,7 +754,7 @@ namespace VALBERA.Windows.Forms
             }
             if (Text.Length > 0)
             {
-                if (Style != TextStyle.Password)
+                if (Style != TextStyle.Password && Style != TextStyle.IntegerPassword)
                 {
                     string t = this.Text;
                     SizeF sz = g.MeasureString(t, Font);
@@ -955,7 +955,7 @@ namespace VALBERA.Windows.Forms
                     
                     SizeF f = gImage.MeasureString(right, font);
 
-                    string leftt = GetMultiText(gImage, right, Font, Width);
+                    string leftt = GetMultiText(gImage, p.Substring(0, InputIndex + 1), Font, Width);
 
                     string[] ss = leftt.Split('\n');
 
@@ -1349,7 +1349,7 @@ namespace VALBERA.Windows.Forms
                 code();
                 //重建光标
                 Graphics g = CreateGraphics();
-                if (Style != TextStyle.Password)
+                if (Style != TextStyle.Password && Style != TextStyle.IntegerPassword)
                     DrawCaret(g, Text, Font);
                 g.Dispose();
 
